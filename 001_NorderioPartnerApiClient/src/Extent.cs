@@ -1,0 +1,6 @@
+internal struct Extent
+{
+    public int Width;
+
+    public int Height;
+}

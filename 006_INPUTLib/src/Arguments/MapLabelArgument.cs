@@ -1,0 +1,13 @@
+using INPUT.Lib.Arguments.ComplexFilterArguments;
+
+namespace INPUT.Lib.Arguments
+{
+    /// <summary>
+    /// Holds a filter-graph link label, so a map switch can point at a labelled output of the
+    /// filter graph.
+    /// </summary>
+    public class MapLabelArgument : SimpleSwitchArgument
+    {
+        public IFfmpegFilterComplexLinkLabel Label { get; }
+    }
+}

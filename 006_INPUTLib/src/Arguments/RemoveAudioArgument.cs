@@ -1,0 +1,10 @@
+namespace INPUT.Lib.Arguments
+{
+    internal class RemoveAudioArgument : ValueOnlyArgument
+    {
+        /// <summary>
+        /// Drops all audio streams from the output.
+        /// </summary>
+        public RemoveAudioArgument() : base("-an") { }
+    }
+}

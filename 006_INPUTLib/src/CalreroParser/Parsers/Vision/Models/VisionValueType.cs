@@ -1,0 +1,23 @@
+namespace INPUT.Lib.CalreroParser.Parsers.Vision.Models;
+
+/// <summary>
+/// Byte codes that tag the type of a stored value; the gaps are part of the encoding.
+/// </summary>
+internal enum VisionValueType : byte
+{
+    Boolean = 1,
+    Byte = 2,
+    Char = 3,
+    Decimal = 5,
+    Double = 6,
+    Int16 = 7,
+    Int32 = 8,
+    Int64 = 9,
+    SByte = 10,
+    Single = 11,
+    TimeSpan = 12,
+    DateTime = 13,
+    UInt16 = 14,
+    UInt32 = 15,
+    UInt64 = 16,
+}

@@ -1,0 +1,28 @@
+using System.Diagnostics.CodeAnalysis;
+
+using INPUT.Lib.Cellebrite.Enumerations;
+using INPUT.Lib.Extensions;
+
+namespace INPUT.Lib.Cellebrite;
+
+/// <summary>
+/// The input for building a File. Only FileInfo can change after construction, through
+/// UpdateOutputFile.
+/// </summary>
+[SuppressMessage("Minor Code Smell", "S1133:Deprecated code should be removed", Justification = "Need to keeps this inted by Cellebrite, Don't ask why")]
+internal class UFDRData
+{
+    /// <summary>
+    /// Points the entry at the output copy, so size, name and hashes are taken from that copy.
+    /// </summary>
+    public void UpdateOutputFile(FileInfo fi)
+    {
+        FileInfo = fi;
+    }
+
+    public FileInfo FileInfo { get; private set; }
+    public FileTag FileType { get; }
+    public GPSData? GpsData { get; }
+    public DateTimeOffset? MediaFileTime { get; }
+    public DateTimeOffset FileCreationTime { get; }
+}

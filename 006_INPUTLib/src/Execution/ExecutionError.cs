@@ -1,0 +1,11 @@
+using INPUT.Lib.Properties;
+using System.Collections.Generic;
+
+namespace INPUT.Lib.Execution;
+
+/// <summary>
+/// One reported problem with a localization key, optional text and suggested solutions.
+/// </summary>
+public record ExecutionError(LocalizationKey LocKey, string? Title, string? Description, IReadOnlyList<string> SuggestedSolutions) : IExecutionError
+{
+}

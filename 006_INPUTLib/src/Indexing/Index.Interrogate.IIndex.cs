@@ -1,0 +1,5 @@
+namespace INPUT.Lib.Indexing;
+
+partial class Index : IIndexKeyFrame
+{
+}

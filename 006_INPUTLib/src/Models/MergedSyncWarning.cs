@@ -1,0 +1,11 @@
+namespace INPUT.Lib.Models;
+
+/// <summary>
+/// None means no merge sync warning applies.
+/// </summary>
+public enum MergedSyncWarning
+{
+    None,
+    TimingSynced,
+    TimingNotSynced
+}

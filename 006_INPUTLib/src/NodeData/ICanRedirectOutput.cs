@@ -1,0 +1,9 @@
+namespace INPUT.Lib.NodeData;
+
+/// <summary>
+/// Returns whether this node's output should be redirected.
+/// </summary>
+public interface ICanRedirectOutput
+{
+    bool RedirectOutput();
+}

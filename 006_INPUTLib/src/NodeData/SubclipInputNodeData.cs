@@ -1,0 +1,52 @@
+using INPUT.Lib.Arguments.Interfaces;
+using INPUT.Lib.Models;
+using INPUT.Lib.NodeData;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace INPUT.Lib.NodeData;
+
+/// <summary>
+/// File input limited to a subclip. NodeVersion is read and written freely, and CurrentNodeVersion
+/// names the version this type expects.
+/// </summary>
+public class SubclipInputNodeData : FileInputNodeData, INPUT.Lib.NodeData.ISubclipNodeData, IInputNodeData, INodeData, System.IEquatable<INodeData>, IHaveOutputType
+{
+    public const int CurrentNodeVersion = 1;
+    
+    public override int NodeVersion { get; set; }
+    
+    public Subclip Subclip { get; }
+
+    /// <summary>
+    /// Single() throws when a stream reports no type or more than one, so each stream here must
+    /// carry exactly one type.
+    /// </summary>
+    public override System.Collections.Generic.IEnumerable<StreamTypes> StreamTypes =>
+        Streams.Select(x => x.StreamTypes.Single());
+
+    protected bool Equals(SubclipInputNodeData other)
+    {
+        return base.Equals(other) && object.Equals((object)this.Subclip, (object)other.Subclip);
+    }
+
+    /// <summary>
+    /// Overrides object.Equals; the INodeData overload inherited from the base still does the
+    /// comparison for INodeData callers.
+    /// </summary>
+    public override bool Equals(object obj)
+    {
+        if (obj == null)
+            return false;
+        if ((object)this == obj)
+            return true;
+        if (obj.GetType() != this.GetType())
+            return false;
+        return this.Equals((SubclipInputNodeData)obj);
+    }
+
+    public override int GetHashCode()
+    {
+        return base.GetHashCode() * 397 ^ (this.Subclip != (Subclip)null ? this.Subclip.GetHashCode() : 0);
+    }
+}

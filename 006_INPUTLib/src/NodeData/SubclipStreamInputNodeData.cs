@@ -1,0 +1,56 @@
+using INPUT.Lib.FileList;
+using INPUT.Lib.Models;
+using INPUT.Lib.NodeData;
+
+namespace INPUT.Lib.NodeData;
+
+/// <summary>
+/// A stream input limited to a subclip; the subclip is part of equality and the hash.
+/// </summary>
+public class SubclipStreamInputNodeData : StreamInputNodeData, ISubclipNodeData, INPUT.Lib.Arguments.Interfaces.IInputNodeData, INodeData, System.IEquatable<INodeData>, IHaveOutputType
+{
+    public SubclipStreamInputNodeData(
+        object source,
+        string name,
+        ForceInputCodec forceInputCodec,
+        double? inputFrameRate,
+        NodeDataTypes outputTypes,
+        Metadata nodeMetadata,
+        FileInputNodeData fileNodeData,
+        Stream stream,
+        Subclip subclip, 
+        InputNodeState state, 
+        string previewImage) : base(source, name, forceInputCodec, inputFrameRate, outputTypes, nodeMetadata, fileNodeData, stream, state, previewImage)
+    {
+        Subclip = subclip;
+    }
+
+    public Subclip Subclip { get; }
+
+    protected bool Equals(SubclipStreamInputNodeData other)
+    {
+        return base.Equals(other) && object.Equals((object)this.Subclip, (object)other.Subclip);
+    }
+
+    /// <summary>
+    /// Overrides object.Equals; the inherited Equals(INodeData) still casts to StreamInputNodeData,
+    /// so it does not compare the Subclip.
+    /// </summary>
+    public override bool Equals(object obj)
+    {
+        if (obj == null)
+            return false;
+        if ((object)this == obj)
+            return true;
+        if (obj.GetType() != this.GetType())
+            return false;
+        return this.Equals((SubclipStreamInputNodeData)obj);
+    }
+
+    public override int GetHashCode()
+    {
+        // A null Subclip adds 0 to the hash, matching object.Equals, which treats two null
+        // subclips as equal.
+        return base.GetHashCode() * 397 ^ (this.Subclip != (Subclip)null ? this.Subclip.GetHashCode() : 0);
+    }
+}

@@ -1,0 +1,9 @@
+namespace INPUT.Converters
+{
+    /// <summary>
+    /// Declares no members beyond those of MarkupValueConverter.
+    /// </summary>
+    public class IntGreaterThanConverter : MarkupValueConverter
+    {
+    }
+}

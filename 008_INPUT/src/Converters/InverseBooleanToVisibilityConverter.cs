@@ -1,0 +1,14 @@
+using System.Windows;
+using System.Windows.Data;
+
+namespace INPUT.Converters
+{
+    [ValueConversion(typeof(bool), typeof(Visibility))]
+    public class InverseBooleanToVisibilityConverter : MarkupValueConverter
+    {
+        /// <summary>
+        /// Visibility used when the bound value is true; defaults to Collapsed.
+        /// </summary>
+        public Visibility TrueValue { get; set; } = Visibility.Collapsed;
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows;
+using System.Windows.Data;
+using INPUT.Interfaces.Formats;
+
+namespace INPUT.Converters
+{
+    /// <summary>
+    /// Converter converts a Visibility enum to an Int, targets Format.Count
+    /// </summary>
+    [ValueConversion(typeof(Visibility), typeof(int))]
+    public class InverseFormatCountToVisibilityConverter : MarkupValueConverter
+    {
+    }
+}

@@ -1,0 +1,130 @@
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace INPUT.Converters;
+
+/// <summary>
+/// Evaluates a simple arithmetic string from left to right without operator precedence, with
+/// parentheses only for grouping.
+/// </summary>
+public class MathConverter : MarkupValueConverter
+{
+    private static readonly char[] _AllOperators = ['+', '-', '*', '/', '%', '(', ')'];
+    private static readonly List<string> _Grouping;
+    private static readonly List<string> _Operators;
+
+    static MathConverter()
+    {
+        _Grouping = ["(", ")"];
+        _Operators = ["+", "-", "*", "/", "%"];
+    }
+
+    /// <summary>
+    /// The numbers list comes in already filled with the operand values in order; each operator
+    /// folds the next number into the slot at index and removes it, and the result is left in
+    /// numbers[index].
+    /// </summary>
+    private static void EvaluateMathString(ref string mathEquation, ref List<double> numbers, int index)
+    {
+        int part1index = index;
+        string token = GetNextToken(mathEquation);
+        while (!string.IsNullOrEmpty(token))
+        {
+            // The consumed token is cut off the front, so the equation string gets shorter as it
+            // is read.
+            string remainingMathEquation = mathEquation.Remove(0, token.Length);
+            mathEquation = remainingMathEquation;
+            if (_Grouping.Contains(token))
+            {
+                if (token == "(")
+                {
+                    // A parenthesised group is reduced to one number at the same slot before
+                    // evaluation goes on.
+                    EvaluateMathString(ref mathEquation, ref numbers, index);
+                }
+                else if (token == ")")
+                {
+                    return;
+                }
+            }
+
+            if (_Operators.Contains(token))
+            {
+                string part2 = GetNextToken(mathEquation);
+                if (part2 == "(")
+                {
+                    // A group on the right of an operator is reduced into the following slot,
+                    // index + 1.
+                    EvaluateMathString(ref mathEquation, ref numbers, index + 1);
+                }
+
+                // A literal operand must equal the number already waiting in the next slot, so the
+                // text and the list stay in step.
+                if (numbers.Count <= index + 1 || (part2 != "(" && Math.Abs(double.Parse(part2, CultureInfo.InvariantCulture) - numbers[index + 1]) >= double.Epsilon))
+                {
+                    throw new FormatException("MathConverter invalid math string");
+                }
+
+                switch (token)
+                {
+                    case "+":
+                        numbers[part1index] += numbers[index + 1];
+                        break;
+
+                    case "-":
+                        numbers[part1index] -= numbers[index + 1];
+                        break;
+
+                    case "*":
+                        numbers[part1index] *= numbers[index + 1];
+                        break;
+
+                    case "/":
+                        numbers[part1index] /= numbers[index + 1];
+                        break;
+
+                    case "%":
+                        numbers[part1index] %= numbers[index + 1];
+                        break;
+                }
+
+                numbers.RemoveAt(index + 1);
+            }
+
+            token = GetNextToken(mathEquation);
+        }
+    }
+
+    /// <summary>
+    /// Returns either a single operator character or the run of characters before the next one;
+    /// spaces are not stripped.
+    /// </summary>
+    private static string GetNextToken(string mathEquation)
+    {
+        if (string.IsNullOrEmpty(mathEquation))
+        {
+            return string.Empty;
+        }
+
+        string parsedToken = "";
+        for (int i = 0; i < mathEquation.Length; i++)
+        {
+            char currChar = mathEquation[i];
+            if (_AllOperators.Contains(currChar))
+            {
+                if (!string.IsNullOrEmpty(parsedToken))
+                {
+                    return parsedToken;
+                }
+
+                // An operator is returned alone only when no operand text came before it.
+                return currChar.ToString(CultureInfo.InvariantCulture);
+            }
+
+            parsedToken += currChar;
+        }
+
+        return parsedToken;
+    }
+}

@@ -1,0 +1,12 @@
+namespace INPUT.Converters;
+
+using INPUT.ViewModels.Nodes;
+
+/// <summary>
+/// Declares a subclip-to-TimeSpan? conversion but adds no conversion of its own.
+/// </summary>
+[ValueConversion(typeof(ISubclipNode), typeof(TimeSpan?))]
+public class NodeToOffsetTimeSpanConverter : MarkupValueConverter
+{
+
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using INPUT.ViewModels.Nodes;
+
+namespace INPUT.Interfaces;
+
+/// <summary>
+/// Holds every file group, the active ones, and those that pass the current filter.
+/// </summary>
+public interface IFileList
+{
+    IList<FileGroupInputNode> FileGroups { get; }
+    IList<FileGroupInputNode> ActiveFileGroups { get; }
+
+    /// <summary>
+    /// Matches FileGroups when IsFiltered is false.
+    /// </summary>
+    IList<FileGroupInputNode> FilterFileGroups { get; }
+
+    Task AddFilesToFileGroup(IEnumerable<BaseFileInputNode> inputNodes, FileGroupInputNode fileGroup);
+    IEnumerable<IInputNode> GetSelectedNodes();
+
+    /// <summary>
+    /// Replaces the current selection with the given nodes; passing none clears it.
+    /// </summary>
+    void SetSelectedNodes(params IInputNode[] nodes);
+
+    /// <summary>
+    /// Adds groups as they are; it does not merge them with existing groups.
+    /// </summary>
+    void AddGroups(IReadOnlyList<FileGroupInputNode> groups);
+    bool IsFiltered { get; }
+}

@@ -1,0 +1,16 @@
+using System.Globalization;
+using INPUT.Properties;
+
+namespace INPUT.Localization;
+
+public static class StringLocalizerMixins
+{
+    extension(ILocalizer localizer)
+    {
+        // Formats with the current culture, so numbers and dates in arguments follow the UI
+        // language.
+        public string GetString(LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, localizer.GetString(key), args);
+        // Casts to the library interface to pick its GetString for library keys.
+        public string GetString(Lib.Properties.LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, ((Lib.Properties.ILocalizer)localizer).GetString(key), args);
+    }
+}

@@ -1,0 +1,35 @@
+using System.Globalization;
+using System.Windows.Data;
+using System.Windows.Markup;
+
+using CommunityToolkit.Mvvm.ComponentModel;
+
+namespace INPUT.MarkupExtensions;
+
+[ObservableObject]
+internal partial class IsCourtApp : MarkupExtension {
+    public bool Invert { get; init; }
+
+    public override object ProvideValue( IServiceProvider serviceProvider ) {
+        var isCourtApp = true;
+
+        if ( !Invert ) {
+            isCourtApp = !isCourtApp;
+        }
+
+        // OneTime binding evaluates the fixed flag once and never writes back, so the converter's
+        // reverse direction is never used.
+        return new Binding {
+            Converter = new IsCourtAppValueConverter(),
+            Mode = BindingMode.OneTime,
+            Source = isCourtApp
+        }.ProvideValue( serviceProvider );
+    }
+
+    private partial class IsCourtAppValueConverter : IValueConverter {
+        /// <summary>
+        /// Converting back is unsupported; the binding is one-way from a constant source.
+        /// </summary>
+        public object ConvertBack( object value, Type targetType, object parameter, CultureInfo culture ) => throw new NotSupportedException();
+    }
+}

@@ -1,0 +1,7 @@
+namespace INPUT.Messages
+{
+    /// <summary>
+    /// Message indicating that project settings have changed
+    /// </summary>
+    public record ProjectSettingsChangedMessage;
+}

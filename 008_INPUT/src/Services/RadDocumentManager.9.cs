@@ -1,0 +1,7 @@
+using INPUT.Interfaces;
+
+namespace INPUT.Services;
+
+public partial class RadDocumentManager : IRadDocumentManager
+{
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+
+namespace INPUT.Utilities
+{
+    [SuppressUnmanagedCodeSecurity]
+    internal static class SafeNativeMethods
+    {
+        /// <summary>
+        /// Sorts like Explorer: digit runs compare numerically, so "file2" precedes "file10"; sign
+        /// of result gives order.
+        /// </summary>
+        [DefaultDllImportSearchPaths(DllImportSearchPath.SafeDirectories)]
+        [DllImport("shlwapi.dll", CharSet = CharSet.Unicode)]
+        public static extern Int32 StrCmpLogicalW(String psz1, String psz2);
+    }
+}

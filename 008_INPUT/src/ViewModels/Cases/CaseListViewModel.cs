@@ -1,0 +1,403 @@
+using System.Text.Json;
+using Norderio.Partner.Api.Client;
+using Norderio.Partner.Api.Client.Cases.Api;
+using Norderio.Partner.Api.Client.Cases.Model;
+using Norderio.Partner.Api.Client.Evidence.Api;
+using Norderio.Partner.Api.Client.Evidence.Model;
+using Norderio.Partner.Api.Client.Footage.Api;
+using Norderio.Partner.Api.Client.Footage.Model;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
+
+using INPUT.Authentication;
+using INPUT.Authentication.Models;
+using INPUT.Collections;
+using INPUT.Constants;
+using INPUT.ExceptionMapping;
+using INPUT.Extensions;
+using INPUT.Helpers;
+using INPUT.Interfaces;
+using INPUT.Lib.Exceptions;
+using INPUT.Lib.Exceptions.ExceptionMapping;
+using INPUT.Lib.Models;
+using INPUT.Lib.Telemetry;
+using INPUT.Lib.Utilities;
+using INPUT.Messages;
+using INPUT.Models;
+using INPUT.Models.Cases;
+using INPUT.Properties;
+using INPUT.Services.Cases;
+using INPUT.Services.Downloads;
+using INPUT.ViewModels.Evidence.EvidenceList.Nodes;
+
+using Microsoft.Extensions.Logging;
+
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+
+
+
+using Telerik.Windows;
+
+namespace INPUT.ViewModels.Cases;
+
+/// <summary>
+/// ViewModel for the list of cases that the current user has access to via the partner api.
+/// </summary>
+public partial class CaseListViewModel : ObservableObject
+{
+    /// <summary>
+    /// Logging handler
+    /// </summary>
+    private ILogger<CaseListViewModel> Logger { get; }
+
+    /// <summary>
+    /// Manages Authentication to the partner api
+    /// </summary>
+    private IAuthenticationProvider AuthenticationProvider { get; }
+
+    /// <summary>
+    /// Allows us to interface with the partner api
+    /// </summary>
+    private IPartnerClient PartnerClient { get; }
+
+    /// <summary>
+    ///  <see cref="IMessenger"/> implementation used to send/receive messages between objects.
+    /// </summary>
+    private IMessenger Messenger { get; }
+
+    /// <summary>
+    /// Used to cancel a download
+    /// </summary>
+    private CancellationManager CancellationManager { get; }
+
+    /// <summary>
+    /// Used for app related string resources
+    /// </summary>
+    private ILocalizer StringLocalizer { get; }
+
+    /// <summary>
+    /// Allows us to show info, warning, error and confirmation messages to the user
+    /// </summary>
+    private IDialogService DialogService { get; }
+
+    /// <summary>
+    /// Used to track product analytics via appcenter
+    /// </summary>
+    private ITelemetry Telemetry { get; }
+
+    /// <summary>
+    /// Creates a fresh folder view model for each case selection.
+    /// </summary>
+    private Func<CaseFolderViewModel> FolderFactory { get; }
+
+    private CaseListEvidenceFactory EvidenceFactory { get; }
+
+    /// <summary>
+    /// See <see cref="EvidenceNodeFactory"/> for more information
+    /// </summary>
+    private EvidenceNodeFactory EvidenceNodeFactory { get; }
+
+    /// <summary>
+    /// All of the cases that the user has access to
+    /// </summary>
+    public ConcurrentCollection<CaseListItemViewModel> Cases { get; }
+
+    /// <summary>
+    /// All of the cases that the user has access to
+    /// </summary>
+    public ConcurrentCollection<CaseItemViewModel> CaseItems { get; }
+
+    /// <summary>
+    /// Current page that the data is on
+    /// </summary>
+    private int? _CurrentPage = 1;
+
+    /// <summary>
+    /// Total possible amount of pages that the query may populate
+    /// </summary>
+    private int? _TotalPages;
+
+    /// <summary>
+    /// Number of objects to return per request relating to the query
+    /// </summary>
+    [ObservableProperty]
+    private int _PageSize = 25;
+
+    /// <summary>
+    /// Determines if it is currently loading cases
+    /// </summary>
+    [ObservableProperty]
+    private bool _SelectingCase;
+
+    /// <summary>
+    /// Current case that is being selected
+    /// </summary>
+    [ObservableProperty]
+    [NotifyCanExecuteChangedFor(nameof(SelectCaseCommand))]
+    private CaseListItemViewModel? _SelectedCase;
+
+    /// <summary>
+    /// Current case that is actively displayed to the user
+    /// </summary>
+    [ObservableProperty]
+    private CaseListItemViewModel? _ActiveCase;
+
+    /// <summary>
+    /// Determins if it is currently loading cases
+    /// </summary>
+    [ObservableProperty]
+    private bool _IsLoading;
+
+    /// <summary>
+    /// When populated displays a user friendly message regarding the cases load failure
+    /// </summary>
+    [ObservableProperty]
+    private string? _ErrorMessage;
+
+    /// <summary>
+    /// Determines when there are no more cases to load when performing lazy loading when a scroll reaches the end
+    /// </summary>
+    [ObservableProperty]
+    private bool _AllCasesLoaded;
+
+    /// <summary>
+    /// When populated used to filter case list items based on title and case number
+    /// </summary>
+    [ObservableProperty]
+    private string? _SearchText;
+
+    public CaseListViewModel(
+        ILogger<CaseListViewModel> logger,
+        IAuthenticationProvider authenticationProvider,
+        IPartnerClient partnerClient,
+        IMessenger messenger,
+        CancellationManager cancellationManager,
+        ILocalizer stringLocalizer,
+        IDialogService dialogService,
+        ITelemetry telemetry,
+        Func<CaseFolderViewModel> folderFactory,
+        CaseListEvidenceFactory evidenceFactory,
+        EvidenceNodeFactory evidenceNodeFactory)
+    {
+        Logger = logger;
+        AuthenticationProvider = authenticationProvider;
+        PartnerClient = partnerClient;
+        Messenger = messenger;
+        CancellationManager = cancellationManager;
+        StringLocalizer = stringLocalizer;
+        DialogService = dialogService;
+        Telemetry = telemetry;
+        FolderFactory = folderFactory;
+        EvidenceFactory = evidenceFactory;
+        EvidenceNodeFactory = evidenceNodeFactory;
+        // Both collections start empty and are filled by loading and by case selection.
+        Cases = [];
+        CaseItems = [];
+    }
+
+    /// <summary>
+    /// Reinitializes the list of cases and fetches them
+    /// </summary>
+    [RelayCommand]
+    private Task ReloadCases()
+    {
+        // Clearing first prevents pages from being appended to the old list. Resetting
+        // AllCasesLoaded lets lazy loading continue afterwards.
+        Cases.Clear();
+        AllCasesLoaded = false;
+        return LoadCases();
+    }
+
+    /// <summary>
+    /// Lazy load the next set of cases
+    /// </summary>
+    public Task LoadNextPage()
+    {
+        // When _TotalPages is still null the lifted comparison is false, so no further page is
+        // requested until a load has reported the total. For example, on page 3 of 4 this loads
+        // page 4, and on page 4 of 4 it does nothing.
+        if (_CurrentPage is int currentPage && currentPage < _TotalPages)
+        {
+            return LoadCases(currentPage + 1);
+        }
+        return Task.CompletedTask;
+    }
+
+
+    /// <summary>
+    /// Determines if its possible to select a case
+    /// </summary>
+    private bool CanSelectCase()
+        => SelectedCase is not null;
+
+    /// <summary>
+    /// Selects the current case
+    /// </summary>
+    [RelayCommand(CanExecute = nameof(CanSelectCase))]
+    private async Task SelectCase()
+    {
+        // Blocks re-entry while a selection is still in flight. The flag is cleared only in the
+        // finally block below.
+        if (SelectingCase) return;
+        if (SelectedCase is null)
+        {
+            return;
+        }
+
+        try
+        {
+            SelectingCase = true;
+
+            // With no selected agency this throws. The catch below turns it into ErrorMessage
+            // rather than letting it escape the command.
+            var agencyId = AuthenticationProvider.SelectedAgency?.AgencyId ?? throw new AgencyNotFoundException();
+            var caseResponse = await RetrieveSelectedCase(SelectedCase.Id, agencyId);
+
+            // The folder is built only after the case fetch succeeds. If the fetch fails, the
+            // previously shown items are left in place.
+            var caseFolder = FolderFactory();
+            caseFolder.InitializeCase(caseResponse.Case, SelectedCase.HasResults);
+
+            // CaseItems always holds exactly one root folder after a successful selection.
+            CaseItems.Clear();
+            CaseItems.Add(caseFolder);
+
+            // ActiveCase changes only once the new folder is in place. OnLoadAsync relies on it to
+            // tell whether case results already exist.
+            ActiveCase = SelectedCase;
+            AllCasesLoaded = false;
+            // Navigation happens only on success; a failure stays on the current view with
+            // ErrorMessage set.
+            Messenger.Send(new NavigateHomeMessage());
+        }
+        catch (Exception ex)
+        {
+            ErrorMessage = ex.GetExceptionMessage();
+            Logger.LogError(ex, $"Exception occured during selecting of a case [{SelectedCase.Id}]");
+        }
+        finally
+        {
+            // Runs on both success and failure so a later selection is not blocked forever.
+            SelectingCase = false;
+        }
+    }
+
+    /// <summary>
+    /// Retrieves the details for the selected case
+    /// </summary>
+    /// <param name="caseId">Identifier of the case to fetch</param>
+    /// <param name="agencyId">The agency id that owns the case (used for switch agency)</param>
+    private async Task<GetCase200ResponseData> RetrieveSelectedCase(Guid caseId, Guid agencyId)
+    {
+        var cases = PartnerClient.Cases;
+
+        return await cases.GetCaseAsync(caseId, agencyId: agencyId);
+    }
+
+    /// <summary>
+    /// Handles the checked state change event for a case item view model
+    /// </summary>
+    private void OnCaseItemCheckedStateChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        // Only checkbox changes affect whether import is possible, so other property changes do
+        // not re-query the command.
+        if (e.PropertyName == nameof(CaseEvidenceViewModel.IsChecked))
+        {
+            ImportSelectedEvidenceCommand.NotifyCanExecuteChanged();
+        }
+    }
+
+    /// <summary>
+    /// Retrieves case evidence basd upon the current filters
+    /// </summary>
+    public Task OnLoadAsync(CancellationToken cancellationToken)
+    {
+        // ensure results arent cleared when the window is reloaded and we've have case results
+        SelectingCase = ActiveCase is null;
+
+        // Loads the first page only when no page has been recorded. Otherwise the existing list is
+        // kept and nothing is fetched.
+        if (_CurrentPage is null)
+        {
+            return LoadCases(page: 1, cancellationToken);
+        }
+
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Yields each root folder before its descendants. The enumeration is lazy and walks the tree
+    /// again on every call.
+    /// </summary>
+    private IEnumerable<CaseItemViewModel> AllCaseItems()
+    {
+        foreach (var caseItem in CaseItems)
+        {
+            yield return caseItem;
+            foreach (var child in caseItem.Descendents())
+            {
+                yield return child;
+            }
+        }
+    }
+
+    private bool CanImportEvidence()
+    {
+        // Import is enabled as soon as any item at any depth is checked and ready for download.
+        return AllCaseItems()
+                .OfType<CaseEvidenceViewModel>()
+                .Any(x => x?.IsChecked == true && x.EvidenceStatus == EvidenceStatus.ReadyForDownload);
+    }
+
+    /// <summary>
+    /// Imports selected case evidence
+    /// </summary>
+    [RelayCommand(CanExecute = nameof(CanImportEvidence))]
+    public async Task ImportSelectedEvidence()
+    {
+        // Evidence is processed one item at a time and each send is awaited, so download requests
+        // are queued in tree order.
+        foreach (var caseEvidence in AllCaseItems().OfType<CaseEvidenceViewModel>())
+        {
+            if (caseEvidence.IsChecked == true && caseEvidence.EvidenceStatus == EvidenceStatus.ReadyForDownload)
+            {
+                // Associated and recommended evidence is never queued here, even when checked and
+                // ready.
+                if(caseEvidence.Type is EvidenceType.Associated or EvidenceType.Recommended)
+                    continue;
+                var node = await CreateEvidenceNode(caseEvidence);
+                // Each node gets its own cancellation handle from the manager so a single download
+                // can be cancelled alone.
+                await Messenger.SendAsync(new DownloadEvidenceMessage(node, CancellationManager.Initialize(node)));
+            }
+        }
+        // Sent once after the loop, even when no evidence qualified.
+        Messenger.Send(new ImportedCaseEvidenceMessage());
+    }
+
+    /// <summary>
+    /// Creates our evidence nodes used for downloading the rest of our data
+    /// </summary>
+    private async Task<EvidenceNode> CreateEvidenceNode(CaseEvidenceViewModel caseEvidence)
+    {
+        // The view model is first turned into an evidence model, which the node factory needs to
+        // build the download node.
+        EvidenceModel evidenceModel = await EvidenceFactory.CreateAsync(caseEvidence);
+        return await EvidenceNodeFactory.CreateAsync(evidenceModel);
+    }
+
+    /// <summary>
+    /// Restores evidence that was removed from the case list
+    /// </summary>
+    /// <param name="caseEvidence">The evidence to restore</param>
+    [RelayCommand]
+    private Task RestoreEvidence(CaseEvidenceViewModel caseEvidence)
+    {
+        // The item restores itself using its own instance as the argument.
+        caseEvidence.Restore(caseEvidence);
+        return Task.CompletedTask;
+    }
+}

@@ -1,0 +1,272 @@
+using Norderio.Investigate.Player;
+using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.Extensions.Logging;
+using Microsoft.FeatureManagement;
+using INPUT.Extensions;
+using System.Threading.Tasks;
+using INPUT.Lib.Services;
+using INPUT.Lib.Services.Camera;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Diagrams.Core;
+using OpenCvSharp;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Threading;
+using INPUT.Common.Presets;
+using INPUT.Helpers;
+using INPUT.JobRunner.Jobs;
+using INPUT.JobRunner.Operations;
+using INPUT.Messages;
+using INPUT.Messages.Maps.ProjectMap;
+using INPUT.ViewModels.Exporter;
+using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
+using INPUT.ViewModels.Mapping.ProjectMap;
+using INPUT.ViewModels.Messaging;
+using INPUT.ViewModels.Narratives;
+using INPUT.ViewModels.Nodes;
+using INPUT.ViewModels.Nodes.FileList;
+using INPUT.ViewModels.Tracking;
+using INPUT.Models;
+using INPUT.Models.Files;
+using INPUT.Models.Nodes.FileList;
+using INPUT.Lib.Models;
+using INPUT.Lib.Models.Framing;
+using INPUT.Lib.Models.Streams.Connections;
+using INPUT.Models.Narratives;
+using INPUT.Services;
+using INPUT.Services.Diagrams;
+using INPUT.Services.Framing;
+using INPUT.Services.Nodes;
+using INPUT.Properties;
+using INPUT.Services.Licensing;
+using INPUT.Lib;
+using INPUT.ViewModels.Fleet;
+using INPUT.Behaviors;
+using INPUT.ViewModels.Menu;
+using INPUT.Interfaces;
+using INPUT.Lib.Aligner;
+using INPUT.Models.Licensing;
+using INPUT.Lib.Extensions;
+
+using INPUT.Lib.Models.Streams;
+using INPUT.Support;
+using INPUT.Helpers.Maps;
+using INPUT.Views.Mapping.ProjectMap;
+using INPUT.Services.Mapping.ProjectMap;
+using INPUT.Utilities;
+using INPUT.Core.MarkersTimeline;
+using INPUT.Models.Mapping.ProjectMap;
+using INPUT.ControllerMessages;
+using INPUT.ViewModels.Dialogs;
+using INPUT.Resources;
+using INPUT.Views.Dockable;
+using Telerik.Windows.Controls.RichTextBox.Commands;
+using ScaleHelper = INPUT.Models.Mapping.ProjectMap.ScaleHelper;
+using INPUT.Lib.Core.DomainSquirrel;
+using Microsoft.Web.WebView2.Core;
+using Size = OpenCvSharp.Size;
+using System.Runtime.CompilerServices;
+using Telerik.Windows.Controls.Wizard;
+using INPUT.Models.Mapping.Carplay.MapCommands;
+using CommunityToolkit.Mvvm.Input;
+using Microsoft.Extensions.Options;
+using INPUT.Config;
+using INPUT.Models.Mapping.ProjectMap.Layouts;
+using INPUT.ViewModels.Settings;
+using INPUT.Models.Mapping.ProjectMap.Annotations;
+using INPUT.Models.Mapping.ProjectMap.Annotations.Heatmap;
+using INPUT.ViewModels.Legal;
+using INPUT.Services.Settings;
+using INPUT.Services.Navigation;
+using INPUT.Services.Nodes.Drive;
+using INPUT.Lib.Indexing;
+using INPUT.Lib.Models.Files;
+using System.Numerics;
+using System.Text.Json;
+using INPUT.Infrastructure.IO;
+using INPUT.Lib.Interfaces;
+using INPUT.Lib.Serialization;
+using INPUT.Helpers.Workspace;
+using INPUT.Interfaces.Workspace;
+using INPUT.Infrastructure.FFmpeg;
+using INPUT.Infrastructure.FFmpeg.Models;
+using INPUT.Models.Prompts;
+using Navigator = INPUT.Services.Navigation.Navigator;
+using ProjectMapModel = INPUT.Models.Mapping.ProjectMap.ProjectMapModel;
+
+namespace INPUT.ViewModels.Mapping.ProjectMap;
+
+public partial class ProjectMapViewModel
+{
+
+    /// <summary>
+    /// Nothing happens and no progress state is set when no camera is selected.
+    /// </summary>
+    private async Task CaptureMapVideo(CaptureMapVideoMessage message, Mat staticAnnotationOverlay)
+    {
+        try
+        {
+            if (SelectedCamera != null)
+            {
+                message.Progress.Progress = 51;
+                var frameEnumerator = default(IEnumerator<Frame>);
+                var annotations = default(List<MapAnnotationViewModel>);
+
+                if (SelectedCamera != null)
+                {
+                    // The playback timeline is needed only when at least one annotation both
+                    // animates and is shown; otherwise the capture skips stream lookup entirely.
+                    if (SelectedCamera.Annotations.OfType<DynamicAnnotation>().Any(x => x is { IsAnimated: true, IsVisible: true }))
+                    {
+
+                        var startFrame = SelectedCamera.ClipStartFrame;
+                        var endFrame = SelectedCamera.ClipEndFrame;
+
+                        // A loaded file index, a first stream and both clip marks are all required
+                        // to walk frames; any missing one aborts the capture as a failure, not a
+                        // silent static render.
+                        if (SelectedCamera.PlaybackViewModel.CurrentFile is not { Index: { } index } ||
+                            SelectedCamera.FirstStream is not { Stream.Index: var streamIndex } ||
+                            startFrame is null || endFrame is null)
+                        {
+                            throw new InvalidOperationException("Unable to determine playback stream for annotation timeline.");
+                        }
+
+                        // Frames strictly after ClipStartFrame up to and including ClipEndFrame;
+                        // SkipWhile drops the start frame itself, and the sequence is lazy, so the
+                        // index is read only while rendering pulls frames.
+                        var frames = index
+                            .GetAllStreamFrames(streamIndex)
+                            .SkipWhile(f => f <= startFrame)
+                            .TakeWhile(f => f <= endFrame);
+
+                        frameEnumerator = frames.GetEnumerator();
+
+                        // Annotations are cloned so the background render can advance their
+                        // animation state without touching the instances bound to the live map
+                        // view.
+                        annotations = SelectedCamera.Annotations
+                            .Select(a => a.Clone())
+                            .ToList();
+                    }
+                }
+
+                // frameEnumerator and annotations stay null when no visible animated annotation
+                // exists; a using on a null resource is allowed and disposes nothing, and the
+                // renderer then draws only the static overlay.
+                using (frameEnumerator)
+                {
+                    // Rendering runs on a dedicated long-running thread so frame encoding does not
+                    // block the UI thread; the token stops it before it starts if cancellation has
+                    // already been requested.
+                    await Task.Factory.StartNew(() =>
+                    {
+                        RenderCapturedMapFrames(
+                            message,
+                            frameEnumerator,
+                            annotations,
+                            staticAnnotationOverlay);
+                    }, message.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default)
+                        .ConfigureAwait(false);
+
+                    // Progress goes 51 before rendering, 80 after it, 85 after the output file
+                    // exists.
+                    message.Progress.Progress = 80;
+
+                    // With an audio source, the muxer writes TargetFile from the temp video plus
+                    // audio shifted by AudioClipOffset; without one, the temp video is copied as
+                    // is.
+                    if (message.AudioSourceFilePath != null)
+                    {
+                        await ProjectMapClipService.MuxAudioAsync(
+                            message.TempCombinedFile,
+                            message.TargetFile,
+                            message.AudioSourceFilePath,
+                            message.AudioClipOffset,
+                            message.Token).ConfigureAwait(false);
+                    }
+                    else
+                    {
+                        // File.Copy without overwrite throws if TargetFile already exists, which
+                        // lands in the general failure handler.
+                        File.Copy(message.TempCombinedFile.FullName, message.TargetFile.FullName);
+                    }
+
+                    message.Progress.Progress = 85;
+
+                    var fileInputNode = new FileInputNode(message.TargetFile.FullName);
+                    fileInputNode.NodeMetadata.MergeMetadata(message.TargetMetadata);
+
+                    // Success is set before the node is sent, so the progress entry completes even
+                    // if adding the node fails afterwards.
+                    message.Progress.State = ProgressState.Success;
+                    Messenger.Send(new AddNodeMessage(fileInputNode, message.FileListFolderName));
+                }
+            }
+        }
+        catch (OperationCanceledException)
+        {
+            message.Progress.State = ProgressState.Cancelled;
+        }
+        catch (AggregateException agg)
+        {
+            message.Progress.State = ProgressState.Failure;
+            foreach (var ex in agg.Flatten().InnerExceptions)
+                Logger.LogError(ex, "Failed to capture left view video");
+
+            await ShowErrorMessage();
+        }
+        catch (Exception ex)
+        {
+            message.Progress.State = ProgressState.Failure;
+            Logger.LogError(ex, "Failed to capture left view video");
+
+            await ShowErrorMessage();
+        }
+    }
+
+
+    private async Task AddCameraMap(CameraViewModel camera)
+    {
+        if (camera == null)
+            return;
+
+        // Only one camera is marked as editing while its dialog is open.
+        Cameras.Where(c => c != camera).ForEach(c => c.IsEditing = false);
+        camera.IsEditing = true;
+
+        var editCameraDialog = EditCameraDialogViewModelFactory();
+        editCameraDialog.LoadCameraData(camera);
+
+        await DialogService.ShowDialog(editCameraDialog).ConfigureAwait(false);
+
+        // Editing ends once the dialog closes, whatever result it returned.
+        camera.IsEditing = false;
+
+    }
+
+    private async Task SetMarkIn()
+    {
+        if (SelectedCamera is not null)
+        {
+            await SelectedCamera.SetMarkIn().ConfigureAwait(false);
+            // The timeline is refreshed only after the camera has stored the new mark, so it shows
+            // the updated value.
+            UpdateMarksOnTimeLine();
+        }
+    }
+
+    private async Task SetMarkOut()
+    {
+        if (SelectedCamera is not null)
+        {
+            await SelectedCamera.SetMarkOut().ConfigureAwait(false);
+            UpdateMarksOnTimeLine();
+        }
+    }
+
+}

@@ -1,0 +1,160 @@
+using System.ComponentModel;
+using System.Net.Http;
+using System.Windows;
+using System.Windows.Input;
+using Norderio.Ffmpeg;
+using Norderio.Ffmpeg.Interfaces;
+using Norderio.Partner.Api.Client.Evidence;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
+using INPUT.Constants;
+using INPUT.Dialogs;
+using INPUT.ExportProfiles;
+using INPUT.Extensions;
+using INPUT.Interfaces;
+using INPUT.Internal;
+using INPUT.Lib.Extensions;
+using INPUT.Lib.Models;
+using INPUT.Lib.Services;
+using INPUT.Messages;
+using INPUT.Models;
+using INPUT.Services;
+using INPUT.Services.Reports;
+using INPUT.ViewModels.Interrogate;
+using INPUT.ViewModels.Nodes;
+using INPUT.ViewModels.Policy;
+using INPUT.Views.Acquire.Pathways;
+using INPUT.Views.Common;
+using INPUT.Views.Interrogate;
+using INPUT.Views.Interrogate.Metadata;
+using INPUT.Views.Interrogate.PathwayBuilders;
+using INPUT.Views.Mapping;
+using INPUT.Views.Mapping.CdsCodes;
+using INPUT.Views.Mapping.PolicyActions;
+using INPUT.Views.Mapping.PolicySubs;
+using INPUT.Views.Mapping.RapidReview;
+using INPUT.Views.Mapping.SyncMap.SourceMaps;
+using INPUT.Views.Playback;
+using Microsoft.Extensions.Logging;
+using ControlzEx.Standard;
+using System.Buffers;
+using Telerik.Windows.Controls;
+using System.Text.RegularExpressions;
+#pragma warning disable CS1591
+
+namespace INPUT.ViewModels.Tabs;
+
+/// <summary>
+/// represents the interrogat viewmodel class. This type extends the <see cref="PlaybackViewModelBase"/> class and coordinates state, commands, and user interactions for the Interrogate tab.
+/// 
+/// # Parameters
+/// None.
+/// 
+/// Implements: IWaveformPlayer, IRecipient for interrogation requests, hotkeys, file and input removal, node and project settings, metadata reload and export, tab changes, seeking, list context changes and project loading and shutdown.
+/// 
+/// </summary>
+[Description("Interrogate")]
+public partial class InterrogateTabViewModel : PlaybackViewModelBase,
+    IDisposable,
+    IRecipient<RequestInterrogateMessage>,
+    IRecipient<HotKeyClickedMessage>,
+    IRecipient<InterrogatedFileRemovedMessage>,
+    IRecipient<NodeSettingsUpdated>,
+    IRecipient<ReloadMetadataMessage>,
+    IRecipient<ApplicationShutDownMessage>,
+    IRecipient<InputRemovedMessage>,
+    IRecipient<ExportMetadataMessage>,
+    IRecipient<RequestTabChangeMessage>,
+    IRecipient<ProjectSettingsChangedMessage>,
+    IRecipient<SeekToPositionMessage>,
+    IRecipient<InterrogateListContextChanged>,
+    IRecipient<ProjectLoadedMessage>,
+    IWaveformPlayer,
+    INotifyPropertyChanged
+{
+    /// <summary>
+    /// Executes the visible behavior defined as the onsubclip changed operation for the interrogat viewmodel view model, including state management and rendering or command handling.
+    /// 
+    /// # Parameters
+    /// - value (Subclip)
+    /// 
+    /// </summary>
+    partial void OnSubclipChanged(Subclip value)
+    {
+        // Runs when the selected subclip changes and maps its frames onto the review range. The
+        // range is clamped to 0–100, so FramePosition is taken to return a percentage of the
+        // media.
+        double rangeEnd = default;
+        // A null subclip leaves the current range as it is.
+        if (value == null) return;
+        // Pads one unit below the subclip start so its first frame sits inside the range, never
+        // below 0. Example: a start at 0.4 gives max(-0.6, 0) = 0.
+        var rangeStart = Math.Max(FramePosition(value.StartingFrame) - 1d, 0d);
+        // Pads one unit past the subclip end, never above 100. Example: an end at 99.5 gives
+        // min(100.5, 100) = 100.
+        rangeEnd = Math.Min(FramePosition(value.EndingFrame) + 1d, 100d);
+        // When the new start lies above the current start minus 10, the range is moving up or only
+        // slightly down, so the end is written before the start. Otherwise the start is written
+        // first. Each setter sees an ordered pair part way through, as long as the new range
+        // itself is ordered.
+        if (rangeStart > RangeStart - 10d)
+        {
+            RangeEnd = rangeEnd;
+            RangeStart = rangeStart;
+            return;
+        }
+        RangeStart = rangeStart;
+        RangeEnd = rangeEnd;
+    }
+
+    /// <summary>
+    /// Toggles between Visible and Collapsed. Any other state, such as Hidden, becomes Visible.
+    /// </summary>
+    [RelayCommand] void ShowContent() { ContentVisibility = ContentVisibility is Visibility.Visible ? Visibility.Collapsed : Visibility.Visible; }
+    [RelayCommand] void OnMoreActions() { }
+    [RelayCommand] private async Task ExportReferences(IInputNode? node) { await ExportReferenceImageAsync(node); }
+    [RelayCommand] private async Task ExportReferencesMetadata() => await ExportReferencesMetadataAsync();
+    /// <summary>
+    /// Concurrent executions are allowed, so a second tool can be started while another is still
+    /// running.
+    /// </summary>
+    [RelayCommand(AllowConcurrentExecutions = true)] private async Task RunProgram(InterrogateTool? tool) => await Run(tool);
+    [RelayCommand] private async Task CycleProgram() => await Cycle();
+    [RelayCommand] private async Task OpenOffsetDateTime() => await ChooseOffsetDateTime();
+    [RelayCommand(CanExecute = nameof(CanExportCurrentFrame))] private async Task ExportCurrentFrame() => await ExportFrameAsync();
+    /// <summary>
+    /// Snapping to mark in runs the same routine as HandleMarkIn but is gated by its own
+    /// CanExecute.
+    /// </summary>
+    [RelayCommand(CanExecute = nameof(CanSnapToMarkIn))] private async Task SnapToMarkIn() => await ExportMarkInAsync();
+    /// <summary>
+    /// Snapping to mark out runs the same routine as HandleMarkOut but is gated by its own
+    /// CanExecute.
+    /// </summary>
+    [RelayCommand(CanExecute = nameof(CanSnapToMarkOut))] private async Task SnapToMarkOut() => await ExportMarkOutAsync();
+    [RelayCommand(CanExecute = nameof(CanLoopMarkSections))] private async Task HandleLoop() => await HandleLoopAsync();
+    [RelayCommand] private async Task OnPositionSelected(double position) => await UpdatePosition(position);
+    [RelayCommand] private async Task GotoParent() => await GoParent();
+    [RelayCommand] private async Task Dock() => await DockPlayer();
+    [RelayCommand] private async Task DockUndock() => await DockUndockPlayer();
+    [RelayCommand] private async Task HandleCycleVideo() => await CycleVideo();
+    [RelayCommand] private async Task HandleCycleAudio() => await CycleAudio();
+    /// <summary>
+    /// A null inclusive flag counts as false. No cancel command is generated for this command.
+    /// </summary>
+    [RelayCommand(CanExecute = nameof(CanCreateSubclip), IncludeCancelCommand = false)] private async Task HandleNewSubclip(bool? inclusive) => await CreateSubclip(inclusive ?? false);
+    [RelayCommand(CanExecute = nameof(CanClearMarkedSection), IncludeCancelCommand = false)] private async Task HandleClearMarkedSection() => await ClearMarkedSectionAsync();
+    [RelayCommand(CanExecute = nameof(CanJumpToNextMarker))] private async Task HandleNextMarker() => await JumpToNextMarkerAsync();
+    [RelayCommand] private async Task HandleResumeMarker() => await ResumeReviewAsync();
+    [RelayCommand(CanExecute = nameof(CanJumpToPreviousMarker))] private async Task HandlePreviousMarker() => await JumpToPreviousMarkerAsync();
+    [RelayCommand(CanExecute = nameof(CanMarkOut))] private async Task HandleMarkOut() => await ExportMarkOutAsync();
+    [RelayCommand(CanExecute = nameof(CanMarkIn))] private async Task HandleMarkIn() => await ExportMarkInAsync();
+    /// <summary>
+    /// The nullable isSubclip flag is passed through unchanged, so null keeps its own meaning in
+    /// AddMarkerAsync.
+    /// </summary>
+    [RelayCommand(CanExecute = nameof(CanSetMarker), IncludeCancelCommand = false)] private async Task HandleAddMarker(bool? isSubclip) => await AddMarkerAsync(isSubclip);
+    [RelayCommand(CanExecute = nameof(CanCaptureMedia))] private async Task HandleCapture() => await Capture();
+    [RelayCommand(IncludeCancelCommand = false)] private async Task HandleHotKeyFrameJump(Key key) => await ApplyHotKeyFrameJumpAsync(key);
+}

@@ -1,0 +1,87 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
+using INPUT.Lib.Services.Analysis.Node;
+using INPUT.Lib.UI;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using INPUT.BackstageMenu.Workflows;
+using INPUT.BackstageMenu.Workflows.Input;
+using INPUT.Commands.Management;
+using INPUT.Converters;
+using INPUT.Lib;
+using INPUT.Lib.Analysis;
+using INPUT.Lib.Execution;
+using INPUT.Lib.Services.Execution.DataExchange.Events;
+using INPUT.Lib.Services.Analysis.Validation;
+using INPUT.Lib.Services.Execution;
+using INPUT.Lib.Services.Execution.Module;
+using INPUT.Lib.Services.Execution.NodeIO;
+using INPUT.Lib.UI.Dialogs;
+using INPUT.Messages;
+using INPUT.Plugins;
+using INPUT.ViewModels.Nodes;
+using INPUT.ViewModels.Nodes.Visuals;
+using INPUT.ViewModels.Workflows;
+using INPUT.Views;
+using INPUT.Views.Diagram;
+using Microsoft.Extensions.Logging;
+using Microsoft.FeatureManagement;
+using Newtonsoft.Json;
+
+namespace INPUT.ViewModels.Tabs
+{
+    public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSource, IRecipient<WorkflowsLoadedMessage>, IRecipient<DuplicateNodeMessage>, IRecipient<ProjectLoadedMessage>, IRecipient<LoadWorkflowMessage>, IRecipient<WorkflowPathsDroppedMessage>, IRecipient<InputRemovedMessage>, IRecipient<SaveAsWorkflowMessage>
+    {
+        /// <summary>
+        /// Runs the workflow execution on a background task.
+        /// </summary>
+        /// <param name="token">Cancellation token for the execution.</param>
+        /// <returns>A task representing the asynchronous operation.</returns>
+        private async Task RunWorkflowAsync(CancellationToken token)
+        {
+            // The outer Task.Run gets CancellationToken.None so it always starts and awaits the
+            // execution; cancellation is left to ExecuteWorkflowAsync through its own token.
+            // ConfigureAwait(false) means code after this await may resume off the UI thread.
+            await Task.Run(() => ExecuteWorkflowAsync(token), CancellationToken.None).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Performs the exportworkflow operation.
+        /// </summary>
+        /// <returns>The result of the operation.</returns>
+        [RelayCommand]
+        private async Task ExportWorkflowAsync()
+        {
+            // Export and import both stop here when workflow actions are not allowed, before any
+            // file work starts.
+            if (!await WorkflowActionsAreEnabled())
+                return;
+
+            // With nothing selected the command silently does nothing.
+            if (SelectedWorkflow != null)
+            {
+                await _WorkflowManager.ExportWorkflowAsync(SelectedWorkflow);
+            }
+        }
+
+        /// <summary>
+        /// Performs the importworkflow operation.
+        /// </summary>
+        /// <returns>The result of the operation.</returns>
+        [RelayCommand]
+        private async Task ImportWorkflowAsync()
+        {
+            if (!await WorkflowActionsAreEnabled())
+                return;
+
+            // The imported workflows are handed to AddWorkflows unchecked; an empty list from the
+            // manager goes straight through to it.
+            List<WorkflowViewModel> workflows = await _WorkflowManager.ImportWorkflowAsync();
+            AddWorkflows(workflows);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using INPUT.ViewModels.Menus;
+
+namespace INPUT.Views.Dialogs;
+
+public partial class ProvisionDongleDialog : UserControl
+{
+    /// <summary>
+    /// The XAML declares the SusNumberTextBox field.
+    /// </summary>
+    public ProvisionDongleDialog()
+    {
+        InitializeComponent();
+    }
+}

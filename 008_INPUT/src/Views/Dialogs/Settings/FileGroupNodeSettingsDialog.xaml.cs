@@ -1,0 +1,38 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+using INPUT.Converters;
+using INPUT.ViewModels.Dialogs.Settings;
+
+namespace INPUT.Views.Dialogs.Settings;
+
+public partial class FileGroupNodeSettingsDialog : UserControl
+{
+    /// <summary>
+    /// Null when the DataContext is unset or of another type, so handlers must check before use.
+    /// </summary>
+    private FileGroupNodeSettingsViewModel? ViewModel => this.DataContext as FileGroupNodeSettingsViewModel;
+
+    public FileGroupNodeSettingsDialog()
+    {
+        this.InitializeComponent();
+
+        // Binding at the control level lets the routed reset command from the map picker inside
+        // this dialog reach this handler.
+        this.CommandBindings.Add(new(Mapping.GpsPicker.LocationReset, OnLocationReset));
+    }
+
+    private void OnLocationReset(object sender, ExecutedRoutedEventArgs e)
+    {
+        // The reset is ignored while no matching view model is attached.
+        if (this.ViewModel is null)
+            return;
+
+        this.ViewModel.MapViewModel.ResetLocation();
+    }
+}
+
+public class FileGroupSelectedTabConverter : MarkupValueConverter
+{
+}

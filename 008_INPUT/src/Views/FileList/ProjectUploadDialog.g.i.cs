@@ -1,0 +1,177 @@
+#pragma warning disable 1591
+
+namespace INPUT.Views.FileList {
+    /// <summary>
+    /// ProjectUploadDialog
+    /// </summary>
+    public class ProjectUploadDialog : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
+        
+        #line 44 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
+        internal INPUT.Controls.DropDownListView CategoryList;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 149 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
+        internal System.Windows.Controls.Button YesButton;
+        
+        #line default
+        #line hidden
+        
+        
+        #line 160 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
+        internal System.Windows.Controls.Button NoButton;
+        
+        #line default
+        #line hidden
+        
+        private bool _contentLoaded;
+        
+        public ProjectUploadDialog() {
+            this.InitializeComponent();
+        }
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.10.0")]
+        public void InitializeComponent() {
+            if (_contentLoaded) {
+                return;
+            }
+            _contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/$iNPUT;V4.5.0.0;component/views/filelist/projectuploaddialog.xaml", System.UriKind.Relative);
+            
+            #line 1 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+            
+            #line default
+            #line hidden
+        }
+        
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.10.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Design", "CA1033:InterfaceMethodsShouldBeCallableByChildTypes")]
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
+        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily")]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            switch (connectionId)
+            {
+            case 1:
+            this.CategoryList = ((INPUT.Controls.DropDownListView)(target));
+            return;
+            case 2:
+            this.YesButton = ((System.Windows.Controls.Button)(target));
+            return;
+            case 3:
+            this.NoButton = ((System.Windows.Controls.Button)(target));
+            return;
+            }
+            this._contentLoaded = true;
+        }
+    }
+    
+    /// <summary>
+    /// VisibleIfHasActiveContentWarningConverter
+    /// </summary>
+    public class VisibleIfHasActiveContentWarningConverter : INPUT.Converters.MarkupMultiValueConverter {
+        
+        public override object? Convert(object?[] values, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) {
+            if ((values == null)) {
+                return System.Windows.Visibility.Collapsed;
+            }
+            if ((values.Length != 2)) {
+                return System.Windows.Visibility.Collapsed;
+            }
+            INPUT.ViewModels.Nodes.BaseInputNode? node = (values[0] as INPUT.ViewModels.Nodes.BaseInputNode);
+            if ((node == null)) {
+                return System.Windows.Visibility.Collapsed;
+            }
+            object? showRed = values[1];
+            if ((showRed is not bool)) {
+                return System.Windows.Visibility.Collapsed;
+            }
+            if (INPUT.Utilities.BaseInputNodeMixins.HasActiveContentWarning(node)) {
+                return System.Windows.Visibility.Visible;
+            }
+            return System.Windows.Visibility.Collapsed;
+        }
+    }
+}
+
+namespace INPUT.Views.FileList.Converters {
+    /// <summary>
+    /// DownloadStatusFailedToBooleanConverter
+    /// </summary>
+    [System.Windows.Data.ValueConversionAttribute(typeof(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses), typeof(bool))]
+    public class DownloadStatusFailedToBooleanConverter : INPUT.Converters.MarkupValueConverter {
+    }
+    
+    /// <summary>
+    /// DownloadStatusToToolTipStringConverter
+    /// </summary>
+    [System.Windows.Data.ValueConversionAttribute(typeof(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses), typeof(string))]
+    public class DownloadStatusToToolTipStringConverter : INPUT.Converters.MarkupValueConverter {
+        
+        INPUT.Properties.ILocalizer? _localizer;
+
+        INPUT.Properties.ILocalizer Localizer { get => _localizer ??= INPUT.Lib.Locator.GetRequiredService<INPUT.Properties.ILocalizer>(); init => _localizer = value; }
+        
+        public DownloadStatusToToolTipStringConverter() {
+        }
+        
+        public DownloadStatusToToolTipStringConverter(INPUT.Properties.ILocalizer localizer) {
+            this.Localizer = localizer;
+        }
+
+        internal static string Convert(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses status, INPUT.Properties.ILocalizer localizer) {
+            System.Text.StringBuilder errorText = new System.Text.StringBuilder();
+            errorText.AppendLine(System.Globalization.CultureInfo.InvariantCulture,
+                    $"{localizer.GetString(INPUT.Properties.LocalizationKey.RemoteStatus_FailedToDownload)}/");
+            if ((status.HasFlag(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses.FileSuccess) == false))
+            {
+                errorText.AppendLine(localizer.GetString(INPUT.Properties.LocalizationKey.RemoteStatus_File));
+            }
+            if ((status.HasFlag(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses.TranscriptSuccess) == false))
+            {
+                errorText.AppendLine(localizer.GetString(INPUT.Properties.LocalizationKey.RemoteStatus_Transcript));
+            }
+            if ((status.HasFlag(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses.FormSuccess) == false))
+            {
+                errorText.AppendLine(localizer.GetString(INPUT.Properties.LocalizationKey.RemoteStatus_Certificates));
+            }
+            return errorText.ToString().TrimEnd();
+        }
+    }
+    
+    /// <summary>
+    /// EvidenceActiveToVisibilityConverter
+    /// </summary>
+    [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(System.Windows.Visibility))]
+    public class EvidenceActiveToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
+    }
+    
+    /// <summary>
+    /// EvidenceArchivedToVisibilityConverter
+    /// </summary>
+    [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(System.Windows.Visibility))]
+    public class EvidenceArchivedToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
+    }
+    
+    /// <summary>
+    /// EvidencePendingToBooleanConverter
+    /// </summary>
+    [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(bool))]
+    public class EvidencePendingToBooleanConverter : INPUT.Converters.MarkupValueConverter {
+    }
+    
+    /// <summary>
+    /// InverseEvidenceActiveToVisibilityConverter
+    /// </summary>
+    [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(System.Windows.Visibility))]
+    public class InverseEvidenceActiveToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
+    }
+}

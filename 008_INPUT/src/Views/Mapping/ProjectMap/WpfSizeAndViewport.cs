@@ -1,0 +1,27 @@
+using Windows.Foundation;
+
+namespace INPUT.Views.Mapping.ProjectMap;
+
+public record WpfSizeAndViewport(Size Size, double ToolbarHeight, Rect Viewport)
+{
+    /// <summary>
+    /// Empty sizes, a zero toolbar height and an empty viewport stand for a view that has not been
+    /// measured yet.
+    /// </summary>
+    public static WpfSizeAndViewport Empty => new(Size.Empty, 0, Rect.Empty);
+}
+
+public class WpfSizeConverter : INPUT.Converters.MarkupMultiValueConverter
+{
+    public override object Convert(object[] values, Type targetType, object? parameter, System.Globalization.CultureInfo? culture)
+    {
+        // Only exactly two doubles produce a size; any other count or type yields UnsetValue, so
+        // the binding falls back instead of throwing.
+        if (values is { Length: 2 } && values[0] is double value1 && values[1] is double height)
+        {
+            return new Size(height, value1);
+        }
+
+        return System.Windows.DependencyProperty.UnsetValue;
+    }
+}

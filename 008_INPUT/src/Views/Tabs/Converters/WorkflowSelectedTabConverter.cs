@@ -1,0 +1,11 @@
+using INPUT.Converters;
+using INPUT.ViewModels.Filter;
+
+namespace INPUT.Views.Tabs.Converters;
+
+/// <summary>
+/// Adds nothing of its own; conversion comes entirely from MarkupValueConverter.
+/// </summary>
+public class WorkflowSelectedTabConverter() : MarkupValueConverter
+{
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace INPUT.Views.Workflows;
+
+public partial class HistoryList : UserControl
+{
+    /// <summary>
+    /// Only loads the content defined in XAML.
+    /// </summary>
+    public HistoryList()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,18 @@
+using Norderio.Partner.Api.Client.CourtExports.Model;
+using Norderio.Partner.Api.Client.Shared;
+using System.ComponentModel.DataAnnotations;
+using System.Runtime.Serialization;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace Norderio.Partner.Api.Client.CourtExports.Model;
+
+/// <summary>
+/// Defines CourtExportCountsData
+/// </summary>
+[JsonConverter(typeof(CourtExportCountsData.CourtExportCountsDataJsonConverter))]
+[DataContract(Name = "CourtExportCounts_data")]
+public partial class CourtExportCountsData : IValidatableObject
+{
+
+}

@@ -1,0 +1,17 @@
+using Norderio.Partner.Api.Client.CourtExports.Model;
+using Norderio.Partner.Api.Client.Shared;
+using System.ComponentModel.DataAnnotations;
+using System.Runtime.Serialization;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace Norderio.Partner.Api.Client.CourtExports.Model;
+
+/// <summary>
+/// CourtExport object.
+             /// </summary>
+[DataContract(Name = "CourtExport_data")]
+public partial class CourtExportData : IValidatableObject
+{
+
+}
