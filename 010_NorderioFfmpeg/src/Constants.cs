@@ -97,6 +97,11 @@ public static class Constants
     public const int EAGAIN = -11;
 
     /// <summary>
+    /// The positive errno value of an invalid argument; AVERROR(EINVAL) gives the native code.
+    /// </summary>
+    public const int EINVAL = 22;
+
+    /// <summary>
     /// Negative error codes returned by native calls. Compare them by equality against return
     /// values; they are not bit flags.
     /// </summary>

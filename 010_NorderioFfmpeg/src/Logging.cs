@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -45,5 +46,43 @@ public static unsafe partial class Logging
 
    // Static members.
 
-   public static ILoggerFactory Factory { get => _Factory ??= NullLoggerFactory.Instance; }
+   /// <summary>
+   /// Setting a factory routes the native log messages to its loggers.
+   /// </summary>
+   public static ILoggerFactory Factory
+   {
+      get => _Factory ??= NullLoggerFactory.Instance;
+      set
+      {
+         _Factory = value;
+         _LogCallback = &LogCallback;
+         av_log_set_callback(_LogCallback);
+      }
+   }
+
+   /// <summary>
+   /// Formats one native message and hands it to the logger of the current flow, or to one from
+   /// the factory; messages above the native log level are dropped, as the default callback does.
+   /// </summary>
+   [UnmanagedCallersOnly(CallConvs = [typeof(CallConvCdecl)])]
+   private static void LogCallback(void* avcl, int level, sbyte* fmt, void** vl)
+   {
+      if (level > av_log_get_level())
+         return;
+
+      var logger = Loggers.Value ?? Factory.CreateLogger(typeof(Logging).FullName!);
+      var logLevel = ((NativeLogLevel)level).ToLogLevel();
+
+      if (!logger.IsEnabled(logLevel))
+         return;
+
+      var buffer = Buffers.Value ??= new sbyte[1024];
+      var printPrefix = 1;
+
+      fixed (sbyte* line = buffer)
+      {
+         av_log_format_line2(avcl, level, fmt, vl, line, buffer.Length, &printPrefix);
+         logger.Log(logLevel, "{Message}", Marshal.PtrToStringUTF8((nint)line)?.TrimEnd());
+      }
+   }
 }

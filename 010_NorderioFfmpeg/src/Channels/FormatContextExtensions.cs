@@ -3,7 +3,6 @@ using System.Threading.Channels;
 using Norderio.Ffmpeg.Codec;
 using Norderio.Ffmpeg.Filters;
 using Norderio.Ffmpeg.Format;
-using Norderio.Ffmpeg.Interop;
 using Norderio.Ffmpeg.Sources;
 using CommunityToolkit.Diagnostics;
 using Microsoft.Extensions.Logging;
@@ -72,7 +71,7 @@ public static class FormatContextExtensions
     /// <returns>
     ///     A sequence of <see cref="Packet" /> objects.
     /// </returns>
-    public static IEnumerable<Packet> Read(this IFormatContext format, SeekOperation? seek, ILogger logger, CancellationToken token)
+    public static IEnumerable<Packet> Read(this IFormatContext format, SeekOperation? seek = null, ILogger logger = null, CancellationToken token = default)
     {
         // Seeking happens only when enumeration starts, because this is an iterator method; a null
         // seek reads from the current position.

@@ -36,6 +36,12 @@ public readonly partial struct Codec : IEquatable<Codec>
     public unsafe string Name =>
         Marshal.PtrToStringUTF8((nint) Native->name) ?? string.Empty;
     
+    /// <summary>
+    /// A null codec reports the default (no) capabilities.
+    /// </summary>
+    public unsafe CodecCapabilities Capabilities =>
+        Native == null ? _DefaultCapabilities : (CodecCapabilities) Native->capabilities;
+
     public unsafe bool IsDecoder => C.av_codec_is_decoder(Native) != 0;
 
     public unsafe bool IsEncoder => C.av_codec_is_encoder(Native) != 0;

@@ -243,6 +243,15 @@ public sealed partial record CodecContext : IDisposable
 	/// This returns a reference that aliases the native flags field, so writes through it change
 	/// the context directly. It has no disposed check.
 	/// </summary>
+	/// <summary>
+	/// The AV_CODEC_FLAG2_* bits.
+	/// </summary>
+	public unsafe int Flags2
+	{
+		get => Native->flags2;
+		set => Native->flags2 = value;
+	}
+
 	public unsafe ref CodecContextOptions Flags
 	{
 		get
@@ -597,6 +606,59 @@ public sealed partial record CodecContext : IDisposable
 		{
 			context?.Dispose();
 		}
+	}
+
+	/// <summary>
+	/// Fills the decoder context from the stream's parameters; packet timestamps are in the
+	/// stream's time base.
+	/// </summary>
+	private static unsafe void ApplyStreamParameters(native.avformat.AVStream* stream, native.avcodec.AVCodecContext* context)
+	{
+		avcodec_parameters_to_context(context, stream->codecpar).ThrowExceptionIfError();
+		context->pkt_timebase = stream->time_base;
+	}
+
+	/// <summary>
+	/// What is still unset after the caller's settings gets the first value the codec supports:
+	/// the pixel format of a video encoder; the sample format, rate and channel layout of an audio
+	/// one.
+	/// </summary>
+	public unsafe void InitializeDefaults(Codec codec)
+	{
+		ObjectDisposedException.ThrowIf(disposed, this);
+		var pointer = Native;
+
+		if (pointer->codec_type == native.avutil.AVMediaType.AVMEDIA_TYPE_VIDEO && pointer->pix_fmt == native.avutil.AVPixelFormat.AV_PIX_FMT_NONE
+		    && SupportedConfig<native.avutil.AVPixelFormat>(codec, native.avcodec.AVCodecConfig.AV_CODEC_CONFIG_PIX_FORMAT) is { } pixelFormat)
+			pointer->pix_fmt = pixelFormat;
+
+		if (pointer->codec_type != native.avutil.AVMediaType.AVMEDIA_TYPE_AUDIO)
+			return;
+
+		if (pointer->sample_fmt == native.avutil.AVSampleFormat.AV_SAMPLE_FMT_NONE
+		    && SupportedConfig<native.avutil.AVSampleFormat>(codec, native.avcodec.AVCodecConfig.AV_CODEC_CONFIG_SAMPLE_FORMAT) is { } sampleFormat)
+			pointer->sample_fmt = sampleFormat;
+
+		if (pointer->sample_rate == 0)
+			pointer->sample_rate = SupportedConfig<int>(codec, native.avcodec.AVCodecConfig.AV_CODEC_CONFIG_SAMPLE_RATE) ?? 44100;
+
+		if (pointer->ch_layout.nb_channels == 0)
+			native.avutil.C.av_channel_layout_default(&pointer->ch_layout, 1);
+	}
+
+	/// <summary>
+	/// The first entry of the codec's list for the given configuration, or null when the codec
+	/// accepts any value.
+	/// </summary>
+	private unsafe T? SupportedConfig<T>(Codec codec, native.avcodec.AVCodecConfig config) where T : unmanaged
+	{
+		void* configs = null;
+		int count = 0;
+
+		if (avcodec_get_supported_config(Native, codec.Native, config, 0, &configs, &count) < 0 || configs == null || count == 0)
+			return null;
+
+		return *(T*)configs;
 	}
 
 	public static unsafe CodecContext? Encoder(MediaStream stream, ILogger? logger = null, FormatFlags flags = default, params KeyValuePair<string, string>[] options)

@@ -154,7 +154,7 @@ public static class FrameEncoding
         };
         codecContext.InitializeDefaults(codec);
         // Any non-zero result from avcodec_open2 throws, so only opened contexts are returned.
-        Guard.IsEqualTo(avcodec.C.avcodec_open2(codecContext.Native, codec.Native, null), 0, "avcodec_open2");
+        Guard.IsEqualTo(native.avcodec.C.avcodec_open2(codecContext.Native, codec.Native, null), 0, "avcodec_open2");
         return codecContext;
     }
     public static IEnumerable<Packet> Encode(this IEnumerable<Frame> frames, CodecContext context)

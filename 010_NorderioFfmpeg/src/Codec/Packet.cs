@@ -52,7 +52,12 @@ public readonly unsafe partial struct Packet : IDisposable, IEquatable<Packet>
     /// <summary>
     /// A packet with no opaque buffer reads as a zero position and size, not null.
     /// </summary>
-    public PacketInfo? Opaque => PacketInfo.ToInfo (Native->opaque_ref);
+    public PacketInfo? Opaque
+    {
+        get => PacketInfo.ToInfo (Native->opaque_ref);
+        set => Native->opaque_ref = PacketInfo.ToBuffer (value.GetValueOrDefault ());
+    }
+    internal byte* DataPtr => Native->data;
     public long Duration { get => Native->duration; set => Native->duration = value; }
     public ref PacketFlags Flags => ref Unsafe.As<int, PacketFlags> (ref Native->flags);
     public long Position { get => Native->pos; set => Native->pos = value; }
@@ -72,7 +77,7 @@ public readonly unsafe partial struct Packet : IDisposable, IEquatable<Packet>
         return new (destination);
     }
 
-    void IDisposable.Dispose ()
+    public void Dispose ()
     {
         // Loops until av_packet_free nulls the local pointer, so a null Native skips freeing;
         // other Packet copies sharing this pointer still hold the freed address.
@@ -106,6 +111,13 @@ public readonly unsafe partial struct Packet : IDisposable, IEquatable<Packet>
     /// Equality is by native pointer identity, not by packet contents.
     /// </summary>
     public bool Equals (Packet other) => pointer == other.pointer;
+
+    private bool PrintMembers (StringBuilder builder)
+    {
+        builder.Append ($"{nameof (StreamIndex)} = {StreamIndex}, {nameof (Pts)} = {Pts}, {nameof (Dts)} = {Dts}, ");
+        builder.Append ($"{nameof (Duration)} = {Duration}, {nameof (Position)} = {Position}, {nameof (Size)} = {Size}, {nameof (Flags)} = {Flags}");
+        return true;
+    }
 
     public readonly struct PacketInfo : IEquatable<PacketInfo>
     {

@@ -48,7 +48,7 @@ public readonly partial struct Dictionary : IDictionary<string, string>, IDispos
     /// Frees the dictionary in the slot but not the slot from the constructor. Copies of this
     /// struct share the same Pointer, so only one copy should be disposed.
     /// </summary>
-    unsafe void IDisposable.Dispose()
+    public unsafe void Dispose()
     {
         C.av_dict_free((AVDictionary**) Pointer);
     }
@@ -196,6 +196,12 @@ public readonly partial struct Dictionary : IDictionary<string, string>, IDispos
     IEnumerator IEnumerable.GetEnumerator()
     {
         return GetEnumerator();
+    }
+
+    private bool PrintMembers(StringBuilder builder)
+    {
+        builder.Append(string.Join(", ", this.Select(x => $"{x.Key} = {x.Value}")));
+        return true;
     }
 
     public override string ToString()

@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using Norderio.Ffmpeg.QueryBuilders;
-using Norderio.Ffmpeg.QueryBuilders.ArgumentAttributes;
 
 namespace Norderio.Ffmpeg.Filters;
 

@@ -1,8 +1,4 @@
-using Norderio.Ffmpeg.Filters.ArgumentAttributes;
-using Norderio.Ffmpeg.Filters.Typed;
 using Norderio.Ffmpeg.Models;
-using Norderio.Ffmpeg.QueryBuilders;
-using Norderio.Ffmpeg.QueryBuilders.ArgumentAttributes;
 
 namespace Norderio.Ffmpeg.Filters;
 

@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
-using Norderio.Ffmpeg.Formats;
 using Norderio.Ffmpeg.Models;
 
 namespace Norderio.Ffmpeg.Filters;

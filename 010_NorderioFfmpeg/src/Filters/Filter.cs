@@ -16,7 +16,7 @@ public readonly unsafe struct Filter
     {
         // An unknown name yields a null pointer, which surfaces later when a context is created
         // from it.
-        Pointer = (nint)C.avfilter_get_by_name (name);
+        Pointer = (nint)LibAVFilter.avfilter_get_by_name (name);
     }
 
     public static implicit operator Filter (string name) => new (name);
@@ -42,6 +42,6 @@ public readonly unsafe struct FilterContext
 
     public void Link (uint sourcePad, FilterContext dest, uint destPad)
     {
-        C.avfilter_link (Native, sourcePad, dest.Native, destPad);
+        LibAVFilter.avfilter_link (Native, sourcePad, dest.Native, destPad);
     }
 }

@@ -16,7 +16,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
     internal AVFilterGraph* Native => (AVFilterGraph*)Pointer;
     
     public BufferSinkFilter SinkSpec {get;}
-    public Rational TimeBase => (Rational) C.av_buffersink_get_time_base (_Sink.Native);
+    public Rational TimeBase => (Rational) LibAVFilter.av_buffersink_get_time_base (_Sink.Native);
     private Dictionary<string, FilterContext> Sources {get;set;} = [];
     private Queue<(string, Frame)> Buffer {get;} = [];
     private HashSet<string> ReceivedInputs {get;} = [];
@@ -50,7 +50,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         while (!_Disposed)
         {
             var graph = Native;
-            C.avfilter_graph_free (&graph);
+            LibAVFilter.avfilter_graph_free (&graph);
             _Disposed = true;
             return;
         }
@@ -84,8 +84,8 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         var graph = Native;
         // The old graph is freed first, so every context, including the sink and sources, is
         // recreated below.
-        C.avfilter_graph_free (&graph);
-        Pointer = (nint)C.avfilter_graph_alloc();
+        LibAVFilter.avfilter_graph_free (&graph);
+        Pointer = (nint)LibAVFilter.avfilter_graph_alloc();
 
         //Create FilterContext's
         var contexts = this.Select (f => f).ToDictionary (f => f, CreateContext);
@@ -112,7 +112,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         Sources = GetRootItems().ToDictionary (x => x.Name, x => contexts[x]);
         // Single throws unless the graph ends in exactly one leaf, the sink.
         _Sink   = contexts[GetLeafItems().Single()];
-        C.avfilter_graph_config (Native, logCtx: null);
+        LibAVFilter.avfilter_graph_config (Native, log_ctx: null);
 
         //Send buffered frames
         while (Buffer.TryDequeue (out var pair))
@@ -123,7 +123,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
             try
             {
                 var source = Sources[name];
-                C.av_buffersrc_write_frame (source.Native, owned.Native);
+                LibAVFilter.av_buffersrc_write_frame (source.Native, owned.Native);
             }
             finally
             {
@@ -139,7 +139,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         AVFilterContext* filter = null;
         Filter filterRef = filterSpec.Filter;
 
-        C.avfilter_graph_create_filter (
+        LibAVFilter.avfilter_graph_create_filter (
             &filter,
             filterRef.Native,
             filterSpec.Name,
@@ -165,7 +165,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         // format differs from the stored spec triggers a rebuild.
         if (Native == null ||
            (frame != default &&
-                ((MediaType) C.av_buffersink_get_type(_Sink.Native) switch
+                ((MediaType) LibAVFilter.av_buffersink_get_type(_Sink.Native) switch
                 {
                     MediaType.Audio =>
                         source.SampleRate    != frame.SampleRate    ||
@@ -213,7 +213,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         }
 
         var src = Sources[source.Name];
-        return C.av_buffersrc_write_frame (src.Native, frame.Native);
+        return LibAVFilter.av_buffersrc_write_frame (src.Native, frame.Native);
     }
 
     public Frame GetFrame (out int error)
@@ -228,7 +228,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         
         // The caller owns the returned frame and must dispose it even when error is set.
         var frame = new Frame();
-        error = C.av_buffersink_get_frame (_Sink.Native, frame.Native);
+        error = LibAVFilter.av_buffersink_get_frame (_Sink.Native, frame.Native);
         return frame;
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Norderio.Ffmpeg.Extensions.Internal;
-using Norderio.Ffmpeg.Filters.Escaping;
 using Norderio.Ffmpeg.Models;
 using Norderio.Ffmpeg.Util;
 

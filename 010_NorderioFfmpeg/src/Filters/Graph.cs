@@ -134,6 +134,39 @@ public class Graph<T> : IEquatable<Graph<T>>, IEnumerable<T>
     }
 
     /// <summary>
+    ///     Removes the vertex containing <paramref name="item" /> and its edges; with
+    ///     <paramref name="connect" /> each of its inputs is linked to each of its outputs
+    /// </summary>
+    /// <returns><b>True</b> if the value was in the graph</returns>
+    public bool Remove(T item, bool connect = true)
+    {
+        if (!Items.Remove(item, out var vertex))
+            return false;
+
+        vertex.Inputs.ForEach(x => Items[x].Outputs.Remove(item));
+        vertex.Outputs.ForEach(x => Items[x].Inputs.Remove(item));
+
+        if (connect)
+            vertex.Inputs.ForEach(input => vertex.Outputs.ForEach(output => Connect(input, output)));
+
+        return true;
+    }
+
+    /// <summary>
+    ///     Puts <paramref name="replacement" /> in the place of <paramref name="original" />,
+    ///     with the same inputs and outputs
+    /// </summary>
+    public void Replace(T original, T replacement)
+    {
+        EnsureInGraph(original, out var vertex);
+        Items.Remove(original);
+        Items[replacement] = new Vertex(replacement) { Inputs = vertex.Inputs, Outputs = vertex.Outputs };
+
+        vertex.Inputs.ForEach(x => Items[x].Outputs.Replace(original, replacement));
+        vertex.Outputs.ForEach(x => Items[x].Inputs.Replace(original, replacement));
+    }
+
+    /// <summary>
     ///     Returns whether the graph contains the value
     /// </summary>
     /// <param name="item">The value within the vertex</param>

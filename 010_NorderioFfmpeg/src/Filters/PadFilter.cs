@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using Norderio.Ffmpeg.Models;

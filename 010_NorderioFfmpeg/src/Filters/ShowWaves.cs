@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using Norderio.Ffmpeg.Models;
-using Norderio.Ffmpeg.Streams;
 
 // ReSharper disable SpecifyStringComparison
 // ReSharper disable CommentTypo
@@ -82,8 +81,8 @@ public abstract record ShowWavesFilterBase : FilterSpecBase
     {
         var builder = new StringBuilder();
 
-        builder.Append(StringResources.Get(10583));
-        builder.Append(StringResources.Get(10563));
+        builder.Append(dw.apz(10583));
+        builder.Append(dw.apz(10563));
         // PrintMembers here always returns true, so the padding space before the closing brace is
         // always added.
         if (this.PrintMembers(builder))
@@ -225,7 +224,7 @@ public record ShowWavesPicFilter : ShowWavesFilterBase
     {
         // The filter name is fixed at construction and copied by the copy constructor, so every
         // instance made through these two constructors shares the same value.
-        this.filter = StringResources.Get(10380);
+        this.filter = dw.apz(10380);
     }
 
     #endregion
@@ -240,7 +239,7 @@ public record ShowWavesFilter : ShowWavesFilterBase
     /// Set through the field initialiser, which the copy constructor does not run; that constructor
     /// assigns the field from the original instead.
     /// </summary>
-    private readonly string filter = StringResources.Get(10464);
+    private readonly string filter = dw.apz(10464);
     /// <summary>
     /// Defaults to P2P until Mode is set.
     /// </summary>
@@ -269,8 +268,8 @@ public record ShowWavesFilter : ShowWavesFilterBase
     {
         var builder = new StringBuilder();
 
-        builder.Append(StringResources.Get(10369));
-        builder.Append(StringResources.Get(10481));
+        builder.Append(dw.apz(10369));
+        builder.Append(dw.apz(10481));
         if (this.PrintMembers(builder))
         {
             builder.Append(' ');
@@ -290,7 +289,7 @@ public record ShowWavesFilter : ShowWavesFilterBase
             builder.Append(", ");
         }
 
-        builder.Append(StringResources.Get(10472));
+        builder.Append(dw.apz(10472));
         builder.Append(this.Mode.ToString());
 
         return true;

@@ -1,4 +1,3 @@
-using Norderio.Ffmpeg.Objects;
 using System.IO;
 using System.Runtime;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using Norderio.Ffmpeg.Objects;
 using System.Runtime.Versioning;
 using System;
 using System.Runtime;

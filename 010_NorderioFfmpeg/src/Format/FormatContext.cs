@@ -13,6 +13,7 @@ using Norderio.Ffmpeg.Collections;
 using Norderio.Ffmpeg.native.avformat;
 using Norderio.Ffmpeg.native.avutil;
 using Norderio.Ffmpeg.Sources;
+using Norderio.Ffmpeg.Util;
 using CommunityToolkit.Diagnostics;
 using Microsoft.Extensions.Logging;
 using static Norderio.Ffmpeg.Extensions.FfmeExtensions;
@@ -20,7 +21,7 @@ using static Norderio.Ffmpeg.Extensions.FfmpegMixins;
 using static Norderio.Ffmpeg.native.avcodec.C;
 using static Norderio.Ffmpeg.native.avformat.C;
 using static Norderio.Ffmpeg.native.avutil.C;
-using static Norderio.Ffmpeg.Util.Constants;
+using static Norderio.Ffmpeg.Constants;
 
 namespace Norderio.Ffmpeg.Format;
 
@@ -327,7 +328,7 @@ public IOContext IOContext {
         : this(default(InputFormat), stream, keepOpen, options) { }
 
     public FormatContext(InputFormat format, Stream stream, bool keepOpen = false, DemuxerGlobalOptions options = new())
-        : this(format, string.Empty, options, AVIOContext.FromStream(stream, keepOpen)) { }
+        : this(format, string.Empty, options, MediaOutput.FromStream(stream, keepOpen)) { }
 
     /// <summary>
     /// Creates an output context whose muxer is chosen by format name and, optionally, by file
@@ -340,9 +341,84 @@ public IOContext IOContext {
     }
 
     public FormatContext(OutputFormat format, Stream stream, bool keepOpen = false)
-        : this(Alloc(format), AVIOContext.FromStream(stream, keepOpen, true)) { }
+        : this(Alloc(format), MediaOutput.FromStream(stream, keepOpen, true)) { }
+
+    /// <summary>
+    /// Creates an output context that writes to the file, opening it unless the muxer does its own
+    /// file handling.
+    /// </summary>
+    public FormatContext(OutputFormat format, FileInfo file)
+        : this(Alloc(format, file.FullName)) {
+        if ((Native->oformat->flags & AVFmtFlags.AVFMT_NOFILE) == 0)
+            avio_open(&Native->pb, file.FullName, (int)IOFlags.Write).ThrowExceptionIfError();
+    }
 
     ~FormatContext() => Dispose(false);
+
+    /// <summary>
+    /// Closes an input context, or frees an output context and the file it opened; a custom I/O
+    /// context is freed with its stream registration.
+    /// </summary>
+    private void Dispose(bool disposing) {
+        if (Disposed) return;
+        Disposed = true;
+
+        var context = Native;
+        if (context is null) return;
+
+        var pb = context->pb;
+        var customIO = (context->flags & 128) != 0;
+
+        if (context->iformat is not null) {
+            avformat_close_input(&context);
+        }
+        else {
+            if (!customIO && pb is not null && (context->oformat->flags & AVFmtFlags.AVFMT_NOFILE) == 0)
+                avio_close(pb);
+            avformat_free_context(context);
+        }
+
+        if (customIO && pb is not null) {
+            var handle = GCHandle.FromIntPtr((nint)pb->opaque);
+            if (disposing && handle.Target is MediaOutput output)
+                output.Dispose();
+            handle.Free();
+            av_free(pb->buffer);
+            avio_context_free(&pb);
+        }
+    }
+
+    /// <summary>
+    /// The container duration, or null when it is unknown.
+    /// </summary>
+    public TimeSpan? Duration {
+        get {
+            ObjectDisposedException.ThrowIf(Disposed, this);
+            return Native->duration == NoPtsValue ? null : Native->duration.ToTimeSpan(DefaultTimeBase);
+        }
+    }
+
+    public Dictionary Metadata {
+        get {
+            ObjectDisposedException.ThrowIf(Disposed, this);
+            return new Dictionary(&Native->metadata);
+        }
+    }
+
+    /// <summary>
+    /// Adds an output stream with the input stream's codec parameters and time base, for remuxing
+    /// without re-encoding.
+    /// </summary>
+    public MediaStream CopyStream(MediaStream input) {
+        ObjectDisposedException.ThrowIf(Disposed, this);
+        var stream = new MediaStream(avformat_new_stream(Native, null));
+        var parameters = stream.CodecParameters;
+        avcodec_parameters_copy(parameters.Native, input.CodecParameters.Native).ThrowExceptionIfError();
+        // The input container's tag may not fit the output container, so the muxer picks its own.
+        parameters.CodecTag = 0;
+        stream.TimeBase = input.TimeBase;
+        return stream;
+    }
 
     public void Dispose() {
         Dispose(true);
@@ -433,6 +509,17 @@ public IOContext IOContext {
         av_seek_frame(Native, seek.StreamIndex, skipPosition, (int)seekFlags).ThrowExceptionIfError();
     }
     /// <summary>
+    /// Reads the next packet into a newly allocated one that the caller disposes; error holds the
+    /// av_read_frame result.
+    /// </summary>
+    public Packet ReadFrame(out int error) {
+        ObjectDisposedException.ThrowIf(Disposed, this);
+        var packet = new Packet();
+        error = av_read_frame(Native, packet.Native);
+        return packet;
+    }
+
+    /// <summary>
     /// Returns EINVAL for a default packet instead of passing a null packet to the muxer, which
     /// would flush it.
     /// </summary>
@@ -455,7 +542,7 @@ public IOContext IOContext {
     /// Returns the stream index, or a negative error code.
     /// </summary>
     public int FindBest(MediaType mediaType, int? wanted = null, int? related = null) {
-        AVCodec* decoder = null;
+        native.avcodec.AVCodec* decoder = null;
         return av_find_best_stream(Native, (AVMediaType)mediaType, wanted ?? -1, related ?? -1, &decoder, 0);
     }
 

@@ -3,6 +3,8 @@ namespace Norderio.Ffmpeg.Format;
 [Flags]
 public enum FormatFlags
 {
+	None = 0,
+
 	/// <summary>
 	/// Demuxer will use avio_open, no opened file should be provided by the caller.
 	/// </summary>

@@ -13,7 +13,7 @@ public interface IFormatContext : IDisposable
 	/// With a null codec, the stream is created without codec parameters, which are then filled in
 	/// by the caller.
 	/// </summary>
-	MediaStream NewStream(Codec.Codec codec = null);
+	MediaStream NewStream(Codec.Codec codec = default);
 	void Seek(SeekOperation seek, Microsoft.Extensions.Logging.ILogger logger);
 	/// <summary>
 	/// The error code is returned through the out parameter; on end of stream or failure, the

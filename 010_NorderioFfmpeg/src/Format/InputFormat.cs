@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using Norderio.Ffmpeg.native.avformat;
+using CommunityToolkit.Diagnostics;
 
 namespace Norderio.Ffmpeg.Format;
 
@@ -87,6 +88,8 @@ public readonly partial struct InputFormat : IEquatable<InputFormat>
         }
     }
 
+    public unsafe FormatFlags Flags => Native == null ? default : (FormatFlags)Native->flags;
+
     public override string ToString() => LongName + " (" + Name + ")";
 
 #region Common
@@ -138,7 +141,7 @@ public readonly partial struct InputFormat : IEquatable<InputFormat>
 
         try
         {
-            Guard.IsGreaterThanOrEqualTo(0, C.avio_open(&ioContext, input, (int)Access.Read));
+            Guard.IsGreaterThanOrEqualTo(0, C.avio_open(&ioContext, input, (int)IOFlags.Read));
             // Probes at most 65536 bytes, starting at offset 0, to guess the format.
             Guard.IsGreaterThanOrEqualTo(0, C.av_probe_input_buffer(ioContext, &format, input, null, 0, 65536));
         }

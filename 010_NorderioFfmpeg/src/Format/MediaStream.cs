@@ -40,6 +40,20 @@ public readonly unsafe partial struct MediaStream : IEquatable<MediaStream>
 
     public uint CodecTag => CodecParameters.CodecTag;
 
+    /// <summary>
+    /// The codec tag as text, as av_fourcc_make_string writes it (unprintable bytes as [n]).
+    /// </summary>
+    public string CodecTagString
+    {
+        get
+        {
+            var buffer = stackalloc sbyte[32];
+            return Marshal.PtrToStringUTF8((nint)native.avutil.C.av_fourcc_make_string(buffer, CodecTag)) ?? string.Empty;
+        }
+    }
+
+    public Collections.Dictionary Metadata => new(&Native->metadata);
+
     public Rational CodecTimeBase => (Rational)Native->time_base;
 
     /// <summary>
@@ -206,6 +220,12 @@ public readonly unsafe partial struct MediaStream : IEquatable<MediaStream>
     /// Equality is by native pointer identity, so two wrappers of the same AVStream are equal.
     /// </summary>
     public bool Equals(MediaStream other) => Pointer.Equals(other.Pointer);
+
+    private bool PrintMembers(StringBuilder builder)
+    {
+        builder.Append($"{nameof(Index)} = {Index}, {nameof(CodecName)} = {CodecName}, {nameof(TimeBase)} = {TimeBase}, {nameof(Duration)} = {Duration}");
+        return true;
+    }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     internal static double hypot(double a, double b) => Math.Sqrt((a * a) + (b * b));

@@ -61,7 +61,7 @@ public readonly partial struct OutputFormat : IEquatable<OutputFormat>
     {
         // av_guess_format returns null when nothing matches, leaving a zero pointer; Name and
         // LongName then return empty strings, but Flags dereferences it without a check.
-        Pointer = (IntPtr)C.av_guess_format(shortName, longName, mimeType);
+        Pointer = (IntPtr)native.avformat.C.av_guess_format(shortName, longName, mimeType);
     }
 
     /// <summary>
@@ -175,7 +175,7 @@ public readonly partial struct OutputFormat : IEquatable<OutputFormat>
                 // Codec ids in the range 65536 to 65572 are always reported unsupported for MP4,
                 // whatever FFmpeg answers; every other codec counts only when avformat_query_codec
                 // returns exactly 1.
-                return (uint)codec >= 65536 && (uint)codec <= 65572 && format == OutputFormat.Mp4 ? false : (C.avformat_query_codec(pointer.Native, (AVCodecID)codec, -1) == 1);
+                return (uint)codec >= 65536 && (uint)codec <= 65572 && format == OutputFormat.Mp4 ? false : (native.avformat.C.avformat_query_codec(pointer.Native, (AVCodecID)codec, -1) == 1);
             }
         });
     }
@@ -197,6 +197,12 @@ public readonly partial struct OutputFormat : IEquatable<OutputFormat>
         builder.Append('}');
 
         return builder.ToString();
+    }
+
+    private bool PrintMembers(StringBuilder builder)
+    {
+        builder.Append($"{nameof(Name)} = {Name}, {nameof(LongName)} = {LongName}");
+        return true;
     }
 
     public static bool operator !=(OutputFormat left, OutputFormat right)

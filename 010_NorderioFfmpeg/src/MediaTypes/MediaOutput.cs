@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using CommunityToolkit.Diagnostics;
 using Norderio.Ffmpeg.native.avformat;
 
-namespace Norderio.Ffmpeg.MediaTypes;
+namespace Norderio.Ffmpeg;
 
 internal sealed class MediaOutput : IDisposable
 {
@@ -64,6 +64,13 @@ internal sealed class MediaOutput : IDisposable
     Dispose(true);
     GC.SuppressFinalize(this);
   }
+
+  /// <summary>
+  /// A custom I/O context over the stream; the handle kept in its opaque pointer leads back to
+  /// this object, which the owning format context disposes.
+  /// </summary>
+  internal static unsafe AVIOContext* FromStream(Stream stream, bool keepOpen, bool forWriting = false)
+    => new MediaOutput(stream, keepOpen, forWriting).Reference;
 
   public unsafe MediaOutput(Stream stream, bool keepOpen, bool forWriting)
   {

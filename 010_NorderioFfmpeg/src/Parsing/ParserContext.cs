@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Threading.Channels;
 using Norderio.Ffmpeg.Codec;
-using Norderio.Ffmpeg.Exceptions;
 using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Format;
 using Norderio.Ffmpeg.native.avcodec;
@@ -251,6 +250,30 @@ public sealed partial class ParserContext : IDisposable, IFrameParser
             // the adjusted time stays unset.
             return p.Dts;
         }
+    }
+
+    /// <summary>
+    /// The decoder is made on first need over the parser's own codec context, and kept for every
+    /// later packet.
+    /// </summary>
+    private ValueTask<ParserDecoder> Decoder(CancellationToken token)
+    {
+        token.ThrowIfCancellationRequested();
+        _Decoder ??= new ParserDecoder(Codec, Stream);
+        return ValueTask.FromResult(_Decoder);
+    }
+
+    /// <summary>
+    /// A field picture is incomplete until the other field of its pair has been parsed; the
+    /// structure of an unpaired field is kept in _LastPicStruct.
+    /// </summary>
+    private unsafe bool CheckIncomplete(CodecContext codec)
+    {
+        var structure = Native->picture_structure;
+        var isField = structure is AVPictureStructure.AV_PICTURE_STRUCTURE_TOP_FIELD or AVPictureStructure.AV_PICTURE_STRUCTURE_BOTTOM_FIELD;
+        var incomplete = isField && (_LastPicStruct == AVPictureStructure.AV_PICTURE_STRUCTURE_UNKNOWN || _LastPicStruct == structure);
+        _LastPicStruct = incomplete ? structure : AVPictureStructure.AV_PICTURE_STRUCTURE_UNKNOWN;
+        return incomplete;
     }
 
     private async ValueTask FlushBuffer(CancellationToken token)

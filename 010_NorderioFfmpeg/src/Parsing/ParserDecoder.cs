@@ -45,7 +45,7 @@ public sealed class ParserDecoder(CodecContext codec, MediaStream stream) : IDis
         _Disposed = true;
     }
 
-    async ValueTask Flush(CancellationToken token)
+    public async ValueTask Complete(CancellationToken token)
     {
         // An empty packet puts the decoder into drain mode; frames are then received until a
         // nonzero code, and only after that is the channel completed.
@@ -62,7 +62,7 @@ public sealed class ParserDecoder(CodecContext codec, MediaStream stream) : IDis
         _FrameChannel.Writer.TryComplete();
     }
 
-    async ValueTask TryWrite(Packet packet, CancellationToken token)
+    public async ValueTask SendPacket(Packet packet, CancellationToken token)
     {
         while (true)
         {

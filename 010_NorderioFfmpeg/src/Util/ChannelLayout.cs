@@ -14,6 +14,18 @@ public readonly unsafe partial struct ChannelLayout : IEquatable<ChannelLayout>
       Native = reference;
    }
 
+   /// <summary>
+   /// A layout in native order: the mask names the channels.
+   /// </summary>
+   public ChannelLayout(int channels, ChannelMask mask)
+   {
+      AVChannelLayout native = default;
+      native.order = AVChannelOrder.AV_CHANNEL_ORDER_NATIVE;
+      native.nb_channels = channels;
+      native.u.mask = (ulong) mask;
+      Native = native;
+   }
+
    public static ChannelLayout Mono { get => new(1, ChannelMask.Mono); }
 
    public static ChannelLayout Stereo { get => new(2, ChannelMask.Stereo); }
@@ -29,7 +41,7 @@ public readonly unsafe partial struct ChannelLayout : IEquatable<ChannelLayout>
       // Descriptions are cached per layout, using the native comparison for equality.
       return LayoutDescriptions.GetOrAdd(this, (layout) =>
       {
-         if (layout is { Order: ChannelOrder.Unspec })
+         if (layout is { Order: ChannelOrder.Unspecified })
          {
             return "unspec";
          }

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Norderio.Ffmpeg.Codec;
-using Norderio.Ffmpeg.Codec.Packet;
+using static Norderio.Ffmpeg.Codec.Packet;
 using Norderio.Ffmpeg.native.avutil;
+using Norderio.Ffmpeg.Collections;
 
 namespace Norderio.Ffmpeg.Util;
 
@@ -24,6 +25,8 @@ public readonly partial struct Frame : IDisposable, IEquatable<Frame>
     /// Returns a reference into the native flags field, so writing through it changes the frame
     /// directly.
     /// </summary>
+    public unsafe Dictionary Metadata => new(&Native->metadata);
+
     public unsafe ref FrameFlags Flags => ref Unsafe.As<int, FrameFlags>(ref Native->flags);
 
 
@@ -150,7 +153,7 @@ public readonly partial struct Frame : IDisposable, IEquatable<Frame>
     /// Copies of this struct share one native frame, so disposing one copy frees the frame for all
     /// of them.
     /// </summary>
-    void IDisposable.Dispose()
+    public void Dispose()
     {
         Free();
     }

@@ -322,4 +322,14 @@ internal static unsafe partial class C
 
     [LibraryImport("avcodec", EntryPoint = "avcodec_descriptor_get_by_name")]
     internal static partial AVCodecDescriptor* avcodec_descriptor_get_by_name_native(byte* __name_native);
+
+    /// <summary>
+    /// String form of <see cref="avcodec_find_encoder_by_name_native"/>: the name is passed as NUL-terminated UTF-8.
+    /// </summary>
+    public static AVCodec* avcodec_find_encoder_by_name(string name)
+    {
+        byte* __name_native = System.Runtime.InteropServices.Marshalling.Utf8StringMarshaller.ConvertToUnmanaged(name);
+        try { return avcodec_find_encoder_by_name_native(__name_native); }
+        finally { System.Runtime.InteropServices.Marshalling.Utf8StringMarshaller.Free(__name_native); }
+    }
 }

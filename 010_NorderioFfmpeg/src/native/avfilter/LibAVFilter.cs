@@ -1,5 +1,6 @@
 using Norderio.Ffmpeg.native.avutil;
 using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.Marshalling;
 namespace Norderio.Ffmpeg.native.avfilter;
 
 internal static partial class LibAVFilter
@@ -16,14 +17,14 @@ internal static partial class LibAVFilter
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("const char *")]
-    public static partial unsafe sbyte* avfilter_configuration();
+    public static unsafe partial sbyte* avfilter_configuration();
 
     /// <summary>
     /// Return the libavfilter license.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("const char *")]
-    public static partial unsafe sbyte* avfilter_license();
+    public static unsafe partial sbyte* avfilter_license();
 
     /// <summary>
     /// Get the name of an AVFilterPad.
@@ -33,7 +34,7 @@ internal static partial class LibAVFilter
     /// <returns>Name of the pad_idx'th pad in pads</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("const char *")]
-    public static partial unsafe sbyte* avfilter_pad_get_name([NativeTypeName("const AVFilterPad *")] AVFilterPad* pads, int pad_idx);
+    public static unsafe partial sbyte* avfilter_pad_get_name([NativeTypeName("const AVFilterPad *")] AVFilterPad* pads, int pad_idx);
 
     /// <summary>
     /// Get the type of an AVFilterPad.
@@ -43,67 +44,67 @@ internal static partial class LibAVFilter
     /// <returns>AVMediaType of the pad_idx'th pad in pads</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("enum AVMediaType")]
-    public static partial unsafe AVMediaType avfilter_pad_get_type([NativeTypeName("const AVFilterPad *")] AVFilterPad* pads, int pad_idx);
+    public static unsafe partial AVMediaType avfilter_pad_get_type([NativeTypeName("const AVFilterPad *")] AVFilterPad* pads, int pad_idx);
 
     /// <summary>
     /// Returns null for software links. The reference is not a new one, so the caller must not
     /// unref it.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVBufferRef* avfilter_link_get_hw_frames_ctx(AVFilterLink* link);
+    public static unsafe partial AVBufferRef* avfilter_link_get_hw_frames_ctx(AVFilterLink* link);
 
     /// <summary>
     /// A nonzero is_output counts output pads, and zero counts input pads.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("unsigned int")]
-    public static partial unsafe uint avfilter_filter_pad_count([NativeTypeName("const AVFilter *")] AVFilter* filter, int is_output);
+    public static unsafe partial uint avfilter_filter_pad_count([NativeTypeName("const AVFilter *")] AVFilter* filter, int is_output);
 
     /// <summary>
     /// Pad indices are zero-based and must be below avfilter_filter_pad_count for the respective
     /// side. Returns 0 or a negative AVERROR.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_link(AVFilterContext* src, [NativeTypeName("unsigned int")] uint srcpad, AVFilterContext* dst, [NativeTypeName("unsigned int")] uint dstpad);
+    public static unsafe partial int avfilter_link(AVFilterContext* src, [NativeTypeName("unsigned int")] uint srcpad, AVFilterContext* dst, [NativeTypeName("unsigned int")] uint dstpad);
 
     /// <summary>
     /// Entries the filter consumes are removed from *options. Anything left over was not
     /// recognized, so callers can report those entries.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_init_dict(AVFilterContext* ctx, AVDictionary** options);
+    public static unsafe partial int avfilter_init_dict(AVFilterContext* ctx, AVDictionary** options);
 
     /// <summary>
     /// Also unlinks the filter and removes it from the graph that owns it.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe void avfilter_free(AVFilterContext* filter);
+    public static unsafe partial void avfilter_free(AVFilterContext* filter);
 
     /// <summary>
     /// Splices filt into an existing link: filt_srcpad_idx is its input pad and filt_dstpad_idx its
     /// output pad.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_insert_filter(AVFilterLink* link, AVFilterContext* filt, [NativeTypeName("unsigned int")] uint filt_srcpad_idx, [NativeTypeName("unsigned int")] uint filt_dstpad_idx);
+    public static unsafe partial int avfilter_insert_filter(AVFilterLink* link, AVFilterContext* filt, [NativeTypeName("unsigned int")] uint filt_srcpad_idx, [NativeTypeName("unsigned int")] uint filt_dstpad_idx);
 
     /// <summary>
     /// Returned as an untyped pointer; use it only as an opaque class handle for option lookups.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("const AVClass *")]
-    public static partial unsafe nint* avfilter_get_class();
+    public static unsafe partial nint* avfilter_get_class();
 
     /// <summary>
     /// Returns null if allocation fails.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVFilterGraph* avfilter_graph_alloc();
+    public static unsafe partial AVFilterGraph* avfilter_graph_alloc();
 
     /// <summary>
     /// Pass one of the AVFILTER_AUTO_CONVERT_* values defined below.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe void avfilter_graph_set_auto_convert(AVFilterGraph* graph, [NativeTypeName("unsigned int")] uint flags);
+    public static unsafe partial void avfilter_graph_set_auto_convert(AVFilterGraph* graph, [NativeTypeName("unsigned int")] uint flags);
 
     /// <summary>
     /// Run this after all filters are linked. It checks for unconnected pads and negotiates formats
@@ -111,26 +112,26 @@ internal static partial class LibAVFilter
     /// meaningful after it succeeds.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_config(AVFilterGraph* graphctx, void* log_ctx);
+    public static unsafe partial int avfilter_graph_config(AVFilterGraph* graphctx, void* log_ctx);
 
     /// <summary>
     /// Takes the address of the graph pointer so it can set it to null after freeing the graph and
     /// every filter in it. A null pointer is accepted.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe void avfilter_graph_free(AVFilterGraph** graph);
+    public static unsafe partial void avfilter_graph_free(AVFilterGraph** graph);
 
     /// <summary>
     /// Returns null if allocation fails. Entries are freed with avfilter_inout_free.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVFilterInOut* avfilter_inout_alloc();
+    public static unsafe partial AVFilterInOut* avfilter_inout_alloc();
 
     /// <summary>
     /// Frees the whole linked list and sets *inout to null.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe void avfilter_inout_free(AVFilterInOut** inout);
+    public static unsafe partial void avfilter_inout_free(AVFilterInOut** inout);
 
     /// <summary>
     /// Call the segment steps in this order: create_filters, apply_opts, init, link. Each step
@@ -138,33 +139,33 @@ internal static partial class LibAVFilter
     /// in one call.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_segment_create_filters(AVFilterGraphSegment* seg, int flags);
+    public static unsafe partial int avfilter_graph_segment_create_filters(AVFilterGraphSegment* seg, int flags);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_segment_apply_opts(AVFilterGraphSegment* seg, int flags);
+    public static unsafe partial int avfilter_graph_segment_apply_opts(AVFilterGraphSegment* seg, int flags);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_segment_init(AVFilterGraphSegment* seg, int flags);
+    public static unsafe partial int avfilter_graph_segment_init(AVFilterGraphSegment* seg, int flags);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_segment_link(AVFilterGraphSegment* seg, int flags, AVFilterInOut** inputs, AVFilterInOut** outputs);
+    public static unsafe partial int avfilter_graph_segment_link(AVFilterGraphSegment* seg, int flags, AVFilterInOut** inputs, AVFilterInOut** outputs);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_segment_apply(AVFilterGraphSegment* seg, int flags, AVFilterInOut** inputs, AVFilterInOut** outputs);
+    public static unsafe partial int avfilter_graph_segment_apply(AVFilterGraphSegment* seg, int flags, AVFilterInOut** inputs, AVFilterInOut** outputs);
 
     /// <summary>
     /// Frees the segment and sets *seg to null; filters already moved into the graph stay owned by
     /// the graph.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe void avfilter_graph_segment_free(AVFilterGraphSegment** seg);
+    public static unsafe partial void avfilter_graph_segment_free(AVFilterGraphSegment** seg);
 
     /// <summary>
     /// Returns AVERROR_EOF once every sink has reached end of stream, and AVERROR(EAGAIN) when more
     /// input is needed.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int avfilter_graph_request_oldest(AVFilterGraph* graph);
+    public static unsafe partial int avfilter_graph_request_oldest(AVFilterGraph* graph);
 
     /// <summary>
     /// Get a frame with filtered data from sink and put it in frame.
@@ -179,7 +180,7 @@ internal static partial class LibAVFilter
     /// A different negative AVERROR code in other failure cases.
     /// </returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_frame_flags(AVFilterContext* ctx, AVFrame* frame, int flags);
+    public static unsafe partial int av_buffersink_get_frame_flags(AVFilterContext* ctx, AVFrame* frame, int flags);
 
     /// <summary>
     /// Set the frame size for an audio buffer sink.
@@ -187,70 +188,70 @@ internal static partial class LibAVFilter
     /// <param name="ctx">Pointer to the sink.</param>
     /// <param name="frame_size">the frame size to set.</param>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe void av_buffersink_set_frame_size(AVFilterContext* ctx, [NativeTypeName("unsigned int")] uint frame_size);
+    public static unsafe partial void av_buffersink_set_frame_size(AVFilterContext* ctx, [NativeTypeName("unsigned int")] uint frame_size);
 
     /// <summary>
     /// Get the properties of the stream
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("enum AVMediaType")]
-    public static partial unsafe AVMediaType av_buffersink_get_type([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVMediaType av_buffersink_get_type([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     /// <summary>
     /// Timestamps of frames pulled from this sink are in this time base.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVRational av_buffersink_get_time_base([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVRational av_buffersink_get_time_base([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     /// <summary>
     /// The result is an AVPixelFormat for video sinks and an AVSampleFormat for audio sinks, so
     /// read it with av_buffersink_get_type.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_format([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial int av_buffersink_get_format([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVRational av_buffersink_get_frame_rate([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVRational av_buffersink_get_frame_rate([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_w([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial int av_buffersink_get_w([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_h([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial int av_buffersink_get_h([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVRational av_buffersink_get_sample_aspect_ratio([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVRational av_buffersink_get_sample_aspect_ratio([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("enum AVColorSpace")]
-    public static partial unsafe AVColorSpace av_buffersink_get_colorspace([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVColorSpace av_buffersink_get_colorspace([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("enum AVColorRange")]
-    public static partial unsafe AVColorRange av_buffersink_get_color_range([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVColorRange av_buffersink_get_color_range([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("enum AVAlphaMode")]
-    public static partial unsafe AVAlphaMode av_buffersink_get_alpha_mode([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVAlphaMode av_buffersink_get_alpha_mode([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_channels([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial int av_buffersink_get_channels([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     /// <summary>
     /// Copies into a caller-provided layout, which must be uninitialized before the call and
     /// released with av_channel_layout_uninit afterwards.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_ch_layout([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx, AVChannelLayout* ch_layout);
+    public static unsafe partial int av_buffersink_get_ch_layout([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx, AVChannelLayout* ch_layout);
 
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_sample_rate([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial int av_buffersink_get_sample_rate([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     /// <summary>
     /// Returns null when the sink carries software frames. The reference stays owned by the sink.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVBufferRef* av_buffersink_get_hw_frames_ctx([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
+    public static unsafe partial AVBufferRef* av_buffersink_get_hw_frames_ctx([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx);
 
     /// <summary>
     /// The count is written to *nb_side_data. The returned array belongs to the sink and must not
@@ -258,7 +259,7 @@ internal static partial class LibAVFilter
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("const AVFrameSideData *const *")]
-    public static partial unsafe AVFrameSideData** av_buffersink_get_side_data([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx, int* nb_side_data);
+    public static unsafe partial AVFrameSideData** av_buffersink_get_side_data([NativeTypeName("const AVFilterContext *")] AVFilterContext* ctx, int* nb_side_data);
 
     /// <summary>
     /// Get a frame with filtered data from sink and put it in frame.
@@ -270,7 +271,7 @@ internal static partial class LibAVFilter
     /// a negative AVERROR on failure.
     /// </returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_frame(AVFilterContext* ctx, AVFrame* frame);
+    public static unsafe partial int av_buffersink_get_frame(AVFilterContext* ctx, AVFrame* frame);
 
     /// <summary>
     /// Get a frame with filtered data from sink and put it in frame.
@@ -283,20 +284,20 @@ internal static partial class LibAVFilter
     /// a negative AVERROR on failure.
     /// </returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersink_get_samples(AVFilterContext* ctx, AVFrame* frame, int nb_samples);
+    public static unsafe partial int av_buffersink_get_samples(AVFilterContext* ctx, AVFrame* frame, int nb_samples);
 
     /// <summary>
     /// Get the number of failed requests.
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("unsigned int")]
-    public static partial unsafe uint av_buffersrc_get_nb_failed_requests(AVFilterContext* buffer_src);
+    public static unsafe partial uint av_buffersrc_get_nb_failed_requests(AVFilterContext* buffer_src);
 
     /// <summary>
     /// Allocate a new AVBufferSrcParameters instance. It should be freed by the caller with av_free().
     /// </summary>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe AVBufferSrcParameters* av_buffersrc_parameters_alloc();
+    public static unsafe partial AVBufferSrcParameters* av_buffersrc_parameters_alloc();
 
     /// <summary>
     /// Initialize the buffersrc or abuffersrc filter with the provided parameters. This function may be called multiple times, the later calls override the previous ones. Some of the parameters may also be set through AVOptions, then whatever method is used last takes precedence.
@@ -305,7 +306,7 @@ internal static partial class LibAVFilter
     /// <param name="param1">the stream parameters. The frames later passed to this filter must conform to those parameters. All the allocated fields in param1->hw_frames_ctx, as well as param1->ch_layout.outchannel_map (if any) are owned by the caller and are not referenced internally.</param>
     /// <returns>0 on success, a negative AVERROR code on failure.</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersrc_parameters_set(AVFilterContext* ctx, AVBufferSrcParameters* param1);
+    public static unsafe partial int av_buffersrc_parameters_set(AVFilterContext* ctx, AVBufferSrcParameters* param1);
 
     /// <summary>
     /// Add a frame to the buffer source.
@@ -314,7 +315,7 @@ internal static partial class LibAVFilter
     /// <param name="frame">frame to add</param>
     /// <returns>0 on success, a negative AVERROR on error.</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersrc_write_frame(AVFilterContext* ctx, [NativeTypeName("const AVFrame *")] AVFrame* frame);
+    public static unsafe partial int av_buffersrc_write_frame(AVFilterContext* ctx, [NativeTypeName("const AVFrame *")] AVFrame* frame);
 
     /// <summary>
     /// Add a frame to the buffer source.
@@ -323,7 +324,7 @@ internal static partial class LibAVFilter
     /// <param name="frame">frame to add</param>
     /// <returns>0 on success, a negative AVERROR on error.</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersrc_add_frame(AVFilterContext* ctx, AVFrame* frame);
+    public static unsafe partial int av_buffersrc_add_frame(AVFilterContext* ctx, AVFrame* frame);
 
     /// <summary>
     /// Add a frame to the buffer source.
@@ -335,7 +336,7 @@ internal static partial class LibAVFilter
     /// >= 0 in case of success, a negative AVERROR code in case of failure
     /// </returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersrc_add_frame_flags(AVFilterContext* buffer_src, AVFrame* frame, int flags);
+    public static unsafe partial int av_buffersrc_add_frame_flags(AVFilterContext* buffer_src, AVFrame* frame, int flags);
 
     /// <summary>
     /// Close the buffer source after EOF, and set EOF timestamp to pts.
@@ -345,7 +346,7 @@ internal static partial class LibAVFilter
     /// <param name="flags">AV_BUFFERSRC_CLOSE_FLAG_* flags</param>
     /// <returns>0 on success, a negative AVERROR code on failure</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersrc_close(AVFilterContext* ctx, [NativeTypeName("int64_t")] long pts, [NativeTypeName("unsigned int")] uint flags);
+    public static unsafe partial int av_buffersrc_close(AVFilterContext* ctx, [NativeTypeName("int64_t")] long pts, [NativeTypeName("unsigned int")] uint flags);
 
     /// <summary>
     /// Get the internal state of the buffer soruce filter.
@@ -353,7 +354,7 @@ internal static partial class LibAVFilter
     /// <param name="ctx">The context of the buffer filter.</param>
     /// <returns>0 if all is well, or one of the EOF constants in case of error.</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
-    public static partial unsafe int av_buffersrc_get_status(AVFilterContext* ctx);
+    public static unsafe partial int av_buffersrc_get_status(AVFilterContext* ctx);
 
     /// <summary>
     /// AVFILTER_AUTO_CONVERT_NONE is -1, but avfilter_graph_set_auto_convert takes a uint, so it
@@ -379,7 +380,7 @@ internal static partial class LibAVFilter
     /// <returns>the next registered filter or NULL when the iteration is finished</returns>
     [LibraryImport("avfilter", StringMarshalling = StringMarshalling.Utf8)]
     [return: NativeTypeName("const AVFilter *")]
-    public static partial unsafe AVFilter* av_filter_iterate(void** opaque);
+    public static unsafe partial AVFilter* av_filter_iterate(void** opaque);
 
     /// <summary>
     /// The string arguments are raw pointers, so the caller must pass NUL-terminated UTF-8 that
@@ -473,4 +474,29 @@ internal static partial class LibAVFilter
     /// <returns>a string, or NULL in case of memory allocation failure; the string must be freed using av_free</returns>
     [DllImport("avfilter", EntryPoint = "avfilter_graph_dump", ExactSpelling = true)]
     internal static extern unsafe byte* avfilter_graph_dump_native(AVFilterGraph* __graph_native, byte* __options_native);
+    /// <summary>
+    /// String form of <see cref="avfilter_get_by_name_native"/>: the name is passed as NUL-terminated UTF-8.
+    /// </summary>
+    public static unsafe AVFilter* avfilter_get_by_name(string name)
+    {
+        byte* __name_native = Utf8StringMarshaller.ConvertToUnmanaged(name);
+        try { return avfilter_get_by_name_native(__name_native); }
+        finally { Utf8StringMarshaller.Free(__name_native); }
+    }
+
+    /// <summary>
+    /// String form of <see cref="avfilter_graph_create_filter_native"/>: name and args are passed as
+    /// NUL-terminated UTF-8, a null args as a null pointer.
+    /// </summary>
+    public static unsafe int avfilter_graph_create_filter(AVFilterContext** filt_ctx, AVFilter* filt, string? name, string? args, void* opaque, AVFilterGraph* graph_ctx)
+    {
+        byte* __name_native = Utf8StringMarshaller.ConvertToUnmanaged(name);
+        byte* __args_native = Utf8StringMarshaller.ConvertToUnmanaged(args);
+        try { return avfilter_graph_create_filter_native(filt_ctx, filt, __name_native, __args_native, opaque, graph_ctx); }
+        finally
+        {
+            Utf8StringMarshaller.Free(__name_native);
+            Utf8StringMarshaller.Free(__args_native);
+        }
+    }
 }

@@ -1,0 +1,18 @@
+using System.Runtime.CompilerServices;
+using Norderio.Ffmpeg.native.avutil;
+using Norderio.Ffmpeg.native.avcodec;
+using Norderio.Ffmpeg.native.avformat;
+using Norderio.Ffmpeg.native.avfilter;
+
+namespace Norderio.Ffmpeg.native.avcodec;
+
+/// <summary>
+/// Native layout of FFmpeg 8.1 <c>AVProfile</c>: the fields and their order follow the header exactly.
+/// </summary>
+internal unsafe partial struct AVProfile
+{
+    public int profile;
+
+    [NativeTypeName("const char *")]
+    public sbyte* name;
+}

@@ -1,0 +1,8 @@
+namespace Norderio.Ffmpeg.native.avfilter;
+
+/// <summary>
+/// Opaque FFmpeg 8.1 <c>AVFilterPad</c>: only handled through pointers.
+/// </summary>
+internal struct AVFilterPad
+{
+}

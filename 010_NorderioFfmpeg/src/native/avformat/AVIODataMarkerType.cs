@@ -1,0 +1,11 @@
+namespace Norderio.Ffmpeg.native.avformat;
+
+internal enum AVIODataMarkerType
+{
+    AVIO_DATA_MARKER_HEADER = 0,
+    AVIO_DATA_MARKER_SYNC_POINT = 1,
+    AVIO_DATA_MARKER_BOUNDARY_POINT = 2,
+    AVIO_DATA_MARKER_UNKNOWN = 3,
+    AVIO_DATA_MARKER_TRAILER = 4,
+    AVIO_DATA_MARKER_FLUSH_POINT = 5,
+}

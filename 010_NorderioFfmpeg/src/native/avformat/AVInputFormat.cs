@@ -1,0 +1,33 @@
+using System.Runtime.CompilerServices;
+using Norderio.Ffmpeg.native.avutil;
+using Norderio.Ffmpeg.native.avcodec;
+using Norderio.Ffmpeg.native.avformat;
+using Norderio.Ffmpeg.native.avfilter;
+
+namespace Norderio.Ffmpeg.native.avformat;
+
+/// <summary>
+/// Native layout of FFmpeg 8.1 <c>AVInputFormat</c>: the fields and their order follow the header exactly.
+/// </summary>
+internal unsafe partial struct AVInputFormat
+{
+    [NativeTypeName("const char *")]
+    public sbyte* name;
+
+    [NativeTypeName("const char *")]
+    public sbyte* long_name;
+
+    [NativeTypeName("int")]
+    public AVFmtFlags flags;
+
+    [NativeTypeName("const char *")]
+    public sbyte* extensions;
+
+    [NativeTypeName("const struct AVCodecTag * const *")]
+    public void** codec_tag;
+
+    public AVClass* priv_class;
+
+    [NativeTypeName("const char *")]
+    public sbyte* mime_type;
+}

@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using Norderio.Ffmpeg.native.avutil;
+using Norderio.Ffmpeg.native.avcodec;
+using Norderio.Ffmpeg.native.avformat;
+using Norderio.Ffmpeg.native.avfilter;
+
+namespace Norderio.Ffmpeg.native.avutil;
+
+/// <summary>
+/// Native layout of FFmpeg 8.1 <c>AVDictionaryEntry</c>: the fields and their order follow the header exactly.
+/// </summary>
+internal unsafe partial struct AVDictionaryEntry
+{
+    [NativeTypeName("char *")]
+    public sbyte* key;
+
+    [NativeTypeName("char *")]
+    public sbyte* value;
+}
