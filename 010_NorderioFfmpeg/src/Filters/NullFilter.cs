@@ -31,11 +31,11 @@ public abstract record NullFilter : FilterSpecBase
     private record VideoNullFilter : NullFilter
     {
         public override MediaTypes Inputs { get; } = MediaTypes.Video;
-        public override string Filter { get; } = "nullsrc";
+        public override string Filter { get; } = "null";
     }
     private record AudioNullFilter : NullFilter
     {
         public override MediaTypes Inputs { get; } = MediaTypes.Audio;
-        public override string Filter { get; } = "anullsrc";
+        public override string Filter { get; } = "anull";
     }
 }

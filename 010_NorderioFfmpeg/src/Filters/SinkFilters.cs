@@ -103,9 +103,8 @@ public record VideoBufferSinkFilter : BufferSinkFilter
     {
         // PixelFormat.None falls back to YUV420P, so the argument always names a concrete format.
         PixelFormat format = PixelFormat is PixelFormat.None ? PixelFormat.YUV420P : PixelFormat;
-        // Produces a single argument built from the property name and the format's name, for
-        // example PixelFormat=yuv420p when the name is yuv420p.
-        return [$"{nameof(PixelFormat)}={format.GetName()}"];
+        // Produces the buffersink's single option, for example pixel_formats=yuv420p.
+        return [$"pixel_formats={format.GetName()}"];
     }
 
     protected override bool PrintMembers(StringBuilder builder)

@@ -24,6 +24,19 @@ public readonly unsafe struct SwsContextRef : IEquatable<SwsContextRef>
 
     private SwsContext* Native => (SwsContext*)Pointer;
 
+    /// <summary>
+    /// Converts a slice of the source planes into the destination planes (sws_scale); returns the
+    /// height of the output slice.
+    /// </summary>
+    public int Scale(byte*[] source, int[] sourceStride, int sliceY, int sliceHeight, byte*[] destination, int[] destinationStride)
+    {
+        fixed (byte** src = source)
+        fixed (int* srcStride = sourceStride)
+        fixed (byte** dst = destination)
+        fixed (int* dstStride = destinationStride)
+            return C.sws_scale(Native, src, srcStride, sliceY, sliceHeight, dst, dstStride);
+    }
+
     public override string ToString()
     {
         var builder = new StringBuilder();

@@ -1,0 +1,107 @@
+using Norderio.Ffmpeg.Channels;
+using Norderio.Ffmpeg.Codec;
+using Norderio.Ffmpeg.Extensions;
+using Norderio.Ffmpeg.Filters;
+using Norderio.Ffmpeg.Format;
+using Norderio.Ffmpeg.Models;
+using Norderio.Ffmpeg.Parsing;
+using Norderio.Ffmpeg.Sources;
+using Norderio.Ffmpeg.Swscale;
+using Norderio.Ffmpeg.Util;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Norderio.Ffmpeg.Tests;
+
+public class CodecTests
+{
+    [Fact]
+    public void DecodesTheVideoFrames()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        var frames = context.Decode(0).Select(f => (f.Width, f.Height, f.IsKeyFrame)).ToList();
+
+        Assert.Equal(50, frames.Count);
+        Assert.All(frames, f => Assert.Equal((320, 240), (f.Width, f.Height)));
+        Assert.Equal(5, frames.Count(f => f.IsKeyFrame));
+    }
+
+    [Fact]
+    public async Task ParsesPacketsIntoFramesWithoutDecoding()
+    {
+        using var context = new FormatContext(Clip.File);
+        var frames = new List<FrameRef>();
+
+        await foreach (var frame in context.Packets(CancellationToken.None).Parse(context, NullLogger.Instance, CancellationToken.None))
+            frames.Add(frame);
+
+        var video = frames.Where(f => f.StreamIndex == 0).ToList();
+        Assert.Equal(50, video.Count);
+        Assert.Equal(5, video.Count(f => f.IsKeyFrame));
+        Assert.Equal(Enumerable.Range(0, 50), video.Select(f => f.PictureNumber));
+    }
+
+    [Fact]
+    public void RunsAFilterGraphOverDecodedFrames()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        var frames = context.Decode(0).Filter(BufferSinkFilter.Video, new ScaleFilter { Width = "160", Height = "120" })
+            .Select(f => (f.Width, f.Height)).ToList();
+
+        Assert.Equal(50, frames.Count);
+        Assert.All(frames, f => Assert.Equal((160, 120), f));
+    }
+
+    [Fact]
+    public unsafe void ConvertsThePixelFormatWithSwscale()
+    {
+        var expected = Clip.Run($"-v error -i \"{Clip.File.FullName}\" -frames:v 1 -pix_fmt bgr24 -f rawvideo -");
+        using var context = new FormatContext(Clip.File);
+        using var scaler = new SwsContextCache();
+        var output = new byte[320 * 240 * 3];
+
+        foreach (var frame in context.Decode(0).Take(1))
+        {
+            var native = frame.Native;
+            fixed (byte* bgr = output)
+            {
+                var lines = scaler.With(frame, PixelFormat.BGR24).Scale(
+                    [native->data.e0, native->data.e1, native->data.e2], [native->linesize[0], native->linesize[1], native->linesize[2]],
+                    0, frame.Height, [bgr], [320 * 3]);
+                Assert.Equal(240, lines);
+            }
+        }
+
+        Assert.Equal(expected.Length, output.Length);
+        Assert.True(expected.Zip(output, (a, b) => Math.Abs(a - b)).Average() < 4);
+    }
+
+    [Fact]
+    public void EncodesFramesAndWritesAFile()
+    {
+        var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "frame.bmp"));
+
+        using (var input = new FormatContext(Clip.File))
+        using (var output = new FormatContext(new OutputFormat("image2"), target))
+        {
+            var stream = output.AddImageStream(new Size(320, 240), Encoders.Bmp, PixelFormat.BGR24);
+            Assert.True(output.WriteHeader() >= 0);
+            input.Decode(0).Filter((BufferSinkFilter)stream, NullFilter.Video).Take(1).Encode(stream)
+                .ForEach(packet => output.WriteFrame(packet));
+            Assert.Equal(0, output.WriteTrailer());
+        }
+
+        using var written = new FormatContext(target);
+        Assert.Equal("bmp", written.Streams[0].CodecName);
+        Assert.Equal((320, 240), (written.Streams[0].CodecParameters.Width, written.Streams[0].CodecParameters.Height));
+    }
+
+    [Fact]
+    public void OutputFormatNamesHiddenInTheStringTableAreNotSupported()
+    {
+        var error = Assert.Throws<TypeInitializationException>(() => OutputFormat.Image);
+
+        Assert.IsType<NotSupportedException>(error.InnerException);
+    }
+}

@@ -1,0 +1,43 @@
+using Norderio.Ffmpeg.Channels;
+using Norderio.Ffmpeg.Format;
+using Norderio.Ffmpeg.Util;
+using Microsoft.Extensions.Logging.Abstractions;
+
+namespace Norderio.Ffmpeg.Tests;
+
+public class FormatContextTests
+{
+    [Fact]
+    public void OpensAFileAndReadsItsStreamsDurationAndMetadata()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        Assert.Equal(2, context.Streams.Count);
+        Assert.Equal("mpeg4", context.Streams[0].CodecName);
+        Assert.Equal("mp4v", context.Streams[0].CodecTagString);
+        Assert.Equal(1, context.FindBest(MediaType.Audio));
+        Assert.InRange(context.Duration!.Value.TotalSeconds, 1.9, 2.1);
+        Assert.Equal("clip", context.Metadata["title"]);
+        Assert.Equal("und", context.Streams[1].Metadata["language"]);
+    }
+
+    [Fact]
+    public void ReadsPacketsAndSeeksToAKeyFrame()
+    {
+        using var context = new FormatContext(Clip.File);
+        var video = context.Packets(CancellationToken.None).Where(p => p.StreamIndex == 0).Select(p => p.Pts).ToList();
+        Assert.Equal(50, video.Count);
+
+        context.Seek(SeekOperation.PtsSeek(video[35], 0), NullLogger.Instance);
+
+        Assert.Equal(video[30], context.Packets(CancellationToken.None).Where(p => p.StreamIndex == 0).Select(p => p.Pts).First());
+    }
+
+    [Fact]
+    public void AFailedSeekThrows()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        Assert.Throws<InvalidOperationException>(() => context.Seek(SeekOperation.ByteSeek(1000, 0), NullLogger.Instance));
+    }
+}
