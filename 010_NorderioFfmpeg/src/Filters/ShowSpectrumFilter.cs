@@ -213,6 +213,10 @@ public abstract record ShowSpectrumFilterBase : FilterSpecBase {
 		/// <remarks>Map according to color intensities.</remarks>
 		[Description("intensity")]
 		Intensity,
+
+		/// <remarks>Map to rainbow colors.</remarks>
+		[Description("rainbow")]
+		Rainbow,
 	}
 
 	/// <summary>

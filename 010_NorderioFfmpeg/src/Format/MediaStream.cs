@@ -197,6 +197,25 @@ public readonly unsafe partial struct MediaStream : IEquatable<MediaStream>
             // atan2(0, 1) = 0 degrees.
             return Math.Atan2(Get(displaymatrix, 1) / scale1, Get(displaymatrix, 0) / scale0) * 180 / Math.PI;
         }
+        set
+        {
+            // Writes the display matrix of a rotation by value degrees into the coded side data,
+            // replacing an earlier one, as av_display_rotation_set lays it out; the getter reads
+            // the same angle back.
+            var par = Native->codecpar;
+            var sd = native.avcodec.C.av_packet_side_data_new(&par->coded_side_data, &par->nb_coded_side_data,
+                AVPacketSideDataType.AV_PKT_DATA_DISPLAYMATRIX, 9 * sizeof(int), 0);
+            var matrix = new Span<byte>(sd->data, 9 * sizeof(int));
+            var radians = -value * Math.PI / 180;
+
+            matrix.Clear();
+            Set(matrix, 0, Math.Cos(radians));
+            Set(matrix, 1, -Math.Sin(radians));
+            Set(matrix, 3, Math.Sin(radians));
+            Set(matrix, 4, Math.Cos(radians));
+            // The last entry is 1.0 in 2.30 fixed point, 1 << 30.
+            Set(matrix, 8, 1 << 14);
+        }
     }
 
     public override string ToString()
