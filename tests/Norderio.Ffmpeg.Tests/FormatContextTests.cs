@@ -1,4 +1,5 @@
 using Norderio.Ffmpeg.Channels;
+using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Format;
 using Norderio.Ffmpeg.Util;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -31,6 +32,19 @@ public class FormatContextTests
         context.Seek(SeekOperation.PtsSeek(video[35], 0), NullLogger.Instance);
 
         Assert.Equal(video[30], context.Packets(CancellationToken.None).Where(p => p.StreamIndex == 0).Select(p => p.Pts).First());
+    }
+
+    [Fact]
+    public async Task RemuxesIntoAnotherContainerKeepingTheTimestamps()
+    {
+        var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "remux.mkv"));
+
+        using (var input = new FormatContext(Clip.File))
+            await input.CopyTo(target, new OutputFormat("matroska"), NullLogger.Instance);
+
+        using var output = new FormatContext(target);
+        Assert.Equal(2, output.Streams.Count);
+        Assert.InRange(output.Duration!.Value.TotalSeconds, 1.9, 2.1);
     }
 
     [Fact]

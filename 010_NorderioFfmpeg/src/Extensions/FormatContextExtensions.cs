@@ -125,6 +125,8 @@ public static partial class FormatContextExtensions
         }
         foreach (var packet in input.Packets(logger, cancellationToken)!)
         {
+            // The output streams keep their own time bases, which the muxer may have changed.
+            packet.RescaleTS(input.Streams[packet.StreamIndex].TimeBase, output.Streams[packet.StreamIndex].TimeBase);
             output.WriteInterleavedFrame(packet);
             // Cancellation is checked only after a packet is written, so one packet may still be
             // written; the trailer is written even after cancelling.
