@@ -1,6 +1,7 @@
 using System.CommandLine;
 using System.CommandLine.Builder;
 using System.CommandLine.Invocation;
+using System.CommandLine.NamingConventionBinder;
 using System.CommandLine.Parsing;
 using System.Diagnostics.CodeAnalysis;
 
@@ -40,7 +41,7 @@ public static class StartupCommands
 	internal static Argument CreateFileArgument()
 	{
 		var argument = new Argument<StartupImports>(
-			"file",
+			"imports",
 			argResult => StartupImports.Parse(argResult.Tokens.Select(x => x.Value)),
 			isDefault: false)
 		{

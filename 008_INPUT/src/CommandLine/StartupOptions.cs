@@ -25,7 +25,7 @@ public record StartupOptions
     /// <summary>
     /// Indicates the name of the tool that should be launched.
     /// </summary>
-    public required string? Tool { get; init; }
+    public string? Tool { get; init; }
 
     /// <summary>
     /// Includes additional dataset, cases, or publisher sections for startup.
