@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -49,12 +50,11 @@ namespace Norderio.Partner.Api.Client.Shared
                 return null;
             }
 
-            // ContentType.Match compares the media type regardless of parameters, so
+            // IsJsonMime compares the media type regardless of parameters, so
             // "application/json; charset=utf-8" is picked over others.
-            var jsonMime = new System.Net.Mime.ContentType("application/json");
             foreach (string contentType in contentTypes)
             {
-                if (jsonMime.Match(contentType))
+                if (IsJsonMime(contentType))
                 {
                     return contentType;
                 }
@@ -98,6 +98,87 @@ namespace Norderio.Partner.Api.Client.Shared
             }
 
             return string.Join(",", accepts);
+        }
+
+        /// <summary>
+        /// Check if the given MIME is a JSON MIME.
+        /// JSON MIME examples:
+        ///    application/json
+        ///    application/json; charset=UTF8
+        ///    APPLICATION/JSON
+        ///    application/vnd.company+json
+        /// </summary>
+        /// <param name="mime">MIME</param>
+        /// <returns>Returns True if MIME type is json.</returns>
+        public static bool IsJsonMime(string mime)
+        {
+            if (string.IsNullOrWhiteSpace(mime)) return false;
+
+            return JsonRegex.IsMatch(mime) || mime.Equals("application/json-patch+json");
+        }
+
+        private static readonly System.Text.RegularExpressions.Regex JsonRegex = new System.Text.RegularExpressions.Regex("(?i)^(application/json|[^;/ \t]+/[^;/ \t]+[+]json)[ \t]*(;.*)?$");
+
+        /// <summary>
+        /// If parameter is DateTime, output in a formatted string (default ISO 8601), customizable with Configuration.DateTime.
+        /// If parameter is a list, join the list with ",".
+        /// Otherwise just return the string.
+        /// </summary>
+        /// <param name="obj">The parameter (header, path, query, form).</param>
+        /// <param name="configuration">An optional configuration instance, providing formatting options used in processing.</param>
+        /// <returns>Formatted string.</returns>
+        public static string ParameterToString(object obj, IReadableConfiguration configuration = null)
+        {
+            if (obj is DateTime dateTime)
+                return dateTime.ToString((configuration ?? GlobalConfiguration.Instance).DateTimeFormat ?? Configuration.ISO8601_DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
+            if (obj is DateTimeOffset dateTimeOffset)
+                return dateTimeOffset.ToString((configuration ?? GlobalConfiguration.Instance).DateTimeFormat ?? Configuration.ISO8601_DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
+            if (obj is DateOnly dateOnly)
+                return dateOnly.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+            if (obj is bool boolean)
+                return boolean ? "true" : "false";
+            if (obj is Enum enumValue)
+            {
+                var member = enumValue.GetType().GetField(enumValue.ToString());
+                var enumMember = member == null ? null : (System.Runtime.Serialization.EnumMemberAttribute)Attribute.GetCustomAttribute(member, typeof(System.Runtime.Serialization.EnumMemberAttribute));
+                return enumMember?.Value ?? enumValue.ToString();
+            }
+            if (obj is string text)
+                return text;
+            if (obj is System.Collections.ICollection collection)
+            {
+                List<string> entries = new List<string>();
+                foreach (var entry in collection)
+                    entries.Add(ParameterToString(entry, configuration));
+                return string.Join(",", entries);
+            }
+
+            return Convert.ToString(obj, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Convert params to key/value pairs.
+        /// Use collectionFormat to properly format lists and collections.
+        /// </summary>
+        /// <param name="collectionFormat">The swagger-supported collection format, one of: csv, tsv, ssv, pipes, multi</param>
+        /// <param name="name">Key name.</param>
+        /// <param name="value">Value object.</param>
+        /// <returns>A key and its values.</returns>
+        public static KeyValuePair<string, List<string>> ParameterToMultiMap(string collectionFormat, string name, object value)
+        {
+            var values = new List<string>();
+
+            if (value is System.Collections.ICollection collection && !(value is string) && collectionFormat == "multi")
+            {
+                foreach (var item in collection)
+                    values.Add(ParameterToString(item));
+            }
+            else
+            {
+                values.Add(ParameterToString(value));
+            }
+
+            return new KeyValuePair<string, List<string>>(name, values);
         }
 
         private sealed class MultipartDetector

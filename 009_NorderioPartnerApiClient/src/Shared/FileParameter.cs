@@ -36,6 +36,14 @@ namespace Norderio.Partner.Api.Client.Shared
         }
 
         /// <summary>
+        /// Constructor for a stream without a name
+        /// </summary>
+        /// <param name="content">Content as a stream</param>
+        public FileParameter(Stream content) : this("no_file_name_provided", content)
+        {
+        }
+
+        /// <summary>
         /// Alternative constructor
         /// </summary>
         /// <param name="name">Name of the given file</param>

@@ -8,6 +8,26 @@ namespace Norderio.Partner.Api.Client.Shared
     public partial class GlobalConfiguration : IReadableConfiguration
     {
         /// <summary>
+        /// Gets the global configuration instance.
+        /// </summary>
+        public static IReadableConfiguration Instance { get; set; } = new GlobalConfiguration();
+
+        /// <summary>
+        /// Gets the base path.
+        /// </summary>
+        public string BasePath => null;
+
+        /// <summary>
+        /// Gets the date time format.
+        /// </summary>
+        public string DateTimeFormat => null;
+
+        /// <summary>
+        /// Gets the default headers.
+        /// </summary>
+        public IDictionary<string, string> DefaultHeaders => null;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="GlobalConfiguration" /> class
         /// </summary>
         public GlobalConfiguration() { }

@@ -27,7 +27,7 @@ public interface IAsynchronousClient
     /// <param name="options">Web request options</param>
     /// <param name="cancellationToken">An optional cancellation token to cancel the operation.</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    Task<ApiResponse<T>> GetAsync<T>(string path, RequestOptions options, CancellationToken cancellationToken = default);
+    Task<ApiResponse<T>> GetAsync<T>(string path, RequestOptions options, IReadableConfiguration configuration = null, CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Executes a non-blocking call to the API endpoint to retrieve binary content (i.e. File).
@@ -47,7 +47,7 @@ public interface IAsynchronousClient
     /// <param name="options">Web request options</param>
     /// <param name="cancellationToken">An optional cancellation token to cancel the operation.</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    Task<ApiResponse<T>> PostAsync<T>(string path, RequestOptions options, CancellationToken cancellationToken = default);
+    Task<ApiResponse<T>> PostAsync<T>(string path, RequestOptions options, IReadableConfiguration configuration = null, CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Executes a non-blocking call to the API endpoint to retrieve binary content (i.e. File).
@@ -67,7 +67,7 @@ public interface IAsynchronousClient
     /// <param name="options">Web request options</param>
     /// <param name="cancellationToken">An optional cancellation token to cancel the operation.</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    Task<ApiResponse<T>> PutAsync<T>(string path, RequestOptions options, CancellationToken cancellationToken = default);
+    Task<ApiResponse<T>> PutAsync<T>(string path, RequestOptions options, IReadableConfiguration configuration = null, CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Executes a non-blocking call to the API endpoint to retrieve binary content (i.e. File).
@@ -87,7 +87,7 @@ public interface IAsynchronousClient
     /// <param name="options">Web request options</param>
     /// <param name="cancellationToken">An optional cancellation token to cancel the operation.</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    Task<ApiResponse<T>> PatchAsync<T>(string path, RequestOptions options, CancellationToken cancellationToken = default);
+    Task<ApiResponse<T>> PatchAsync<T>(string path, RequestOptions options, IReadableConfiguration configuration = null, CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Executes a non-blocking call to the API endpoint to retrieve binary content (i.e. File).
@@ -107,7 +107,7 @@ public interface IAsynchronousClient
     /// <param name="options">Web request options</param>
     /// <param name="cancellationToken">An optional cancellation token to cancel the operation.</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    Task<ApiResponse<T>> DeleteAsync<T>(string path, RequestOptions options, CancellationToken cancellationToken = default);
+    Task<ApiResponse<T>> DeleteAsync<T>(string path, RequestOptions options, IReadableConfiguration configuration = null, CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Executes a non-blocking call to the API endpoint to retrieve binary content (i.e. File).

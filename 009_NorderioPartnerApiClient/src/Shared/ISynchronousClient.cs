@@ -61,7 +61,7 @@ public interface ISynchronousClient
     /// <param name="path">Path of endpoint</param>
     /// <param name="options">Web request options</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    ApiResponse<T> Put<T>(string path, RequestOptions options);
+    ApiResponse<T> Put<T>(string path, RequestOptions options, IReadableConfiguration configuration = null);
 
     /// <summary>
     /// Executes a blocking call to the API endpoint to retrieve binary content (i.e. File).
@@ -79,7 +79,7 @@ public interface ISynchronousClient
     /// <param name="path">Path of endpoint</param>
     /// <param name="options">Web request options</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    ApiResponse<T> Patch<T>(string path, RequestOptions options);
+    ApiResponse<T> Patch<T>(string path, RequestOptions options, IReadableConfiguration configuration = null);
 
     /// <summary>
     /// Executes a blocking call to the API endpoint to retrieve binary content (i.e. File).
@@ -97,7 +97,7 @@ public interface ISynchronousClient
     /// <param name="path">Path of endpoint</param>
     /// <param name="options">Web request options</param>
     /// <returns>Content of T will be deserialized from Json using the registered Json library (System.Text.Json)</returns>
-    ApiResponse<T> Delete<T>(string path, RequestOptions options);
+    ApiResponse<T> Delete<T>(string path, RequestOptions options, IReadableConfiguration configuration = null);
 
     /// <summary>
     /// Executes a blocking call to the API endpoint to retrieve binary content (i.e. File).
