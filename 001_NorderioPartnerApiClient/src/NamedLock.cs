@@ -26,6 +26,16 @@ internal class NamedLock
         }
     }
 
+    /// <summary>
+    /// Waits for the semaphore of <paramref name="name"/>; disposing the result releases it.
+    /// </summary>
+    public async Task<IDisposable> AcquireLockAsync(string name, CancellationToken cancellationToken)
+    {
+        SemaphoreSlim semaphore = GetSemaphore(name);
+        await semaphore.WaitAsync(cancellationToken).ConfigureAwait(false);
+        return new SemaphoreRelease(semaphore);
+    }
+
     private sealed class SemaphoreRelease : IDisposable
     {
         private bool _DisposedValue;

@@ -8,6 +8,11 @@ namespace Norderio.Partner.Api.Client;
 public record PartnerApiClientOptions
 {
     /// <summary>
+    /// The request-id header that the named partner HttpClient sends with every request.
+    /// </summary>
+    public const string RequestIdHeader = "X-Request-Id";
+
+    /// <summary>
     /// Required only takes effect when the options are validated; a plain assignment of null is not
     /// stopped here.
     /// </summary>

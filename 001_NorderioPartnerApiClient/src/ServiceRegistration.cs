@@ -40,14 +40,14 @@ public static class ServiceRegistration
         {
             // Each scope gets a fresh HttpClient from the factory, so DefaultRequestHeaders
             // changes made for one API do not leak into the others.
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Cases.Api.DiscoverApi(httpClient, configuration, null);
         });
 
         services.AddScoped<Cases.Api.ManageApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             // An extra default header is sent only by this client; the Discover and Share clients
             // in this group do not add it.
             httpClient.DefaultRequestHeaders.Add("X-Unreadable", "unreadable");
@@ -57,7 +57,7 @@ public static class ServiceRegistration
 
         services.AddScoped<Cases.Api.ShareApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Cases.Api.ShareApi(httpClient, configuration, null);
         });
@@ -71,14 +71,14 @@ public static class ServiceRegistration
     {
         services.AddScoped<Users.Api.DiscoverApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Users.Api.DiscoverApi(httpClient, configuration, null);
         });
 
         services.AddScoped<Users.Api.ManageApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Users.Api.ManageApi(httpClient, configuration, null);
         });
@@ -90,21 +90,21 @@ public static class ServiceRegistration
     {
         services.AddScoped<Evidence.Api.DiscoverApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Evidence.Api.DiscoverApi(httpClient, configuration, null);
         });
 
         services.AddScoped<Evidence.Api.ShareApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Evidence.Api.ShareApi(httpClient, configuration, null);
         });
 
         services.AddScoped<Evidence.Api.OrganizeApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             httpClient.DefaultRequestHeaders.Add("X-Unreadable", "unreadable");
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Evidence.Api.OrganizeApi(httpClient, configuration, null);
@@ -112,7 +112,7 @@ public static class ServiceRegistration
 
         services.AddScoped<Evidence.Api.UploadStoreApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             httpClient.DefaultRequestHeaders.Add("X-Unreadable", "unreadable");
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Evidence.Api.UploadStoreApi(httpClient, configuration, null);
@@ -125,7 +125,7 @@ public static class ServiceRegistration
     {
         services.AddScoped<Transcription.Api.DiscoverApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             // The transcription clients add TranscriptionDateTimeConverter to their serializer
             // settings; the other API groups keep the default date handling.
@@ -137,7 +137,7 @@ public static class ServiceRegistration
 
         services.AddScoped<Transcription.Api.ManageApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Transcription.Api.ManageApi(httpClient, configuration, null)
             {
@@ -152,7 +152,7 @@ public static class ServiceRegistration
     {
         services.AddScoped<Eforms.Api.DiscoverApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Eforms.Api.DiscoverApi(httpClient, configuration, null);
         });
@@ -164,14 +164,14 @@ public static class ServiceRegistration
     {
         services.AddScoped<Categories.Api.DiscoverApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Categories.Api.DiscoverApi(httpClient, configuration, null);
         });
 
         services.AddScoped<Categories.Api.ManageApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             httpClient.DefaultRequestHeaders.Add("X-Unreadable", "unreadable");
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new Categories.Api.ManageApi(httpClient, configuration, null);
@@ -186,7 +186,7 @@ public static class ServiceRegistration
         // no third constructor argument.
         services.AddScoped<IMediaApi, MediaApi>(provider =>
         {
-            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient("unreadable");
+            HttpClient httpClient = provider.GetRequiredService<IHttpClientFactory>().CreateClient(NorderioPartnerApiHttpClientName);
             Configuration configuration = provider.GetRequiredService<Configuration>();
             return new MediaApi(httpClient, configuration);
         });
@@ -220,6 +220,22 @@ public static class ServiceRegistration
         // Scoped like the per-area APIs it depends on; a singleton here would capture scoped
         // services.
         services.AddScoped<IPartnerClient, PartnerClient>();
+    }
+
+    /// <summary>
+    /// Registers the partner client: the named HttpClient with its retry, base-address and auth
+    /// handlers, the OAuth client and token manager, every generated API and <see cref="IPartnerClient"/>.
+    /// </summary>
+    /// <param name="services">The service collection to add the services to</param>
+    /// <param name="configureOptions">Optional action to configure <see cref="PartnerApiClientOptions"/></param>
+    public static void AddNorderioPartnerClient(this IServiceCollection services, Action<PartnerApiClientOptions>? configureOptions)
+    {
+        AddNorderioPartnerShared(services, configureOptions);
+        services.AddNorderioPartnerAuthentication();
+        AddPartnerClient(services);
+
+        // BaseAddressHandler and OAuthClient take the options themselves, not IOptions<>.
+        services.TryAddSingleton(provider => provider.GetRequiredService<IOptions<PartnerApiClientOptions>>().Value);
     }
 
     /// <summary>
@@ -324,7 +340,7 @@ public static class ServiceRegistration
         services.AddHttpClient<RegionCodeProvider>();
 
         // Register IRegionCodeProvider
-        services.AddSingleton<IRegionCodeProvider, RegionCodeProvider>();
+        services.AddSingleton<IRegionCodeProvider>(provider => provider.GetRequiredService<RegionCodeProvider>());
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Norderio.Partner.Service;
 
 namespace Norderio.Partner.Api.Client.Tests;
@@ -8,7 +9,13 @@ public sealed class PartnerServiceFixture : IDisposable
 {
     private readonly WebApplication _App = PartnerService.Start();
 
-    public Uri BaseAddress => new(_App.Urls.First() + "/");
+    public Uri BaseAddress => new(_App.Urls.First(u => u.StartsWith("http:")) + "/");
+
+    /// <summary>The stand-in's https address as an agency domain ("127.0.0.1:port"), for the calls the code makes to https://{agencyDomain}/….</summary>
+    public string AgencyDomain => new Uri(_App.Urls.First(u => u.StartsWith("https:"))).Authority;
+
+    /// <summary>The stand-in's data: its known client, tokens, session and site info.</summary>
+    public Store Store => _App.Services.GetRequiredService<Store>();
 
     public void Dispose() => _App.StopAsync().GetAwaiter().GetResult();
 }
