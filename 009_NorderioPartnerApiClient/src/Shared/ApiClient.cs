@@ -25,6 +25,16 @@ public partial class ApiClient : IDisposable, ISynchronousClient, IAsynchronousC
     private readonly bool _disposeClient;
 
     /// <summary>
+    /// The base path of the service.
+    /// </summary>
+    public string BasePath => _baseUrl;
+
+    /// <summary>
+    /// The <see cref="System.Net.Http.HttpClient"/> requests are sent with.
+    /// </summary>
+    public HttpClient HttpClient => _httpClient;
+
+    /// <summary>
     /// Specifies the settings on a <see cref="JsonSerializer" /> object.
     /// </summary>
     public JsonSerializerSettings SerializerSettings { get; set; } = new JsonSerializerSettings

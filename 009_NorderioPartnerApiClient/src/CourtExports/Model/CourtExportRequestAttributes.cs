@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.CourtExports.Client.OpenAPIDateConverter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.CourtExports.Model
 {

@@ -1173,6 +1173,40 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
         }
 
         /// <summary>
+        /// Download an evidence file into a stream
+        /// </summary>
+        /// <param name="agencyId"></param>
+        /// <param name="evidenceId">Internal id which uniquely identifies the evidence</param>
+        /// <param name="fileId">Internal id which uniquely identifies the file associated with the evidence</param>
+        /// <param name="outputStream">Stream that receives the file content</param>
+        /// <param name="progress">Receives the fraction (0 to 1) of the file written so far, when the size is known</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of string: the file name the service gives</returns>
+        public async System.Threading.Tasks.Task<string> DownloadEvidenceFileAsync(Guid agencyId, Guid evidenceId, Guid fileId, System.IO.Stream outputStream, IProgress<double> progress, System.Threading.CancellationToken cancellationToken = default)
+        {
+            if (outputStream == null) throw new ArgumentNullException(nameof(outputStream));
+
+            var response = await GetEvidenceFileWithHttpInfoAsync(agencyId, evidenceId, fileId, cancellationToken).ConfigureAwait(false);
+            long length = response.Headers != null && response.Headers.TryGetValue("Content-Length", out var contentLength) && long.TryParse(contentLength, out var parsed) ? parsed : 0;
+
+            await using (var content = response.Data.Content)
+            {
+                var buffer = new byte[81920];
+                long written = 0;
+                int read;
+                while ((read = await content.ReadAsync(buffer, cancellationToken).ConfigureAwait(false)) > 0)
+                {
+                    await outputStream.WriteAsync(buffer.AsMemory(0, read), cancellationToken).ConfigureAwait(false);
+                    written += read;
+                    if (length > 0)
+                        progress?.Report((double)written / length);
+                }
+            }
+
+            return response.Data.Name;
+        }
+
+        /// <summary>
         /// Returns true only when the service explicitly reports the caller as authorized. Every
         /// exception, including cancellation through the token, HTTP failures and JSON parse
         /// errors, ends in false. Callers therefore cannot tell a denial from a failed request.

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json;
 using Norderio.Partner.Api.Client.Shared;
-using Norderio.Partner.Api.Client.Evidence.Client;
+using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Evidence.Model;
 
 namespace Norderio.Partner.Api.Client.Evidence.Api

@@ -1,6 +1,6 @@
 using System;
 using System.Text.Json;
-using Norderio.Partner.Api.Client.Evidence.Client;
+using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Evidence.Model;
 using Norderio.Partner.Api.Client.Shared;
 

@@ -114,13 +114,5 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             return apiResponse;
         }
 
-        /// <summary>
-        /// Submits a background job that sets managed metadata on evidence, discarding the
-        /// response; errors still surface through the exception factory.
-        /// </summary>
-        public async Task V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostAsync(Guid agencyId, V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest v2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest, CancellationToken cancellationToken = default(CancellationToken))
-        {
-            await V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostWithHttpInfoAsync(agencyId, v2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
-        }
     }
 }

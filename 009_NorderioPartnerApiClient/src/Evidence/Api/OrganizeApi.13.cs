@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
 
-using Norderio.Partner.Api.Client.Evidence.Client;
+using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Evidence.Model;
 
 namespace Norderio.Partner.Api.Client.Evidence.Api;
@@ -62,75 +62,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api;
             // under a single-threaded context this can deadlock.
             await V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostWithHttpInfoAsync(agencyId, v2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest, cancellationToken);
         }
-        /// <summary>
-        /// Add Tag to Specified Evidence Asynchronously Configure and submit a job to add an Agency Tag to specific Evidence assets uploaded by your agency.Each job will create a separate row in the response with a corresponding executionId for individual tracking.To retrieve the status of the job, use the &#x60;executionId&#x60; to query the **Execution Status** endpoint.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Evidence.Client.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">agencyId</param>
-        /// <param name="v2AgenciesAgencyIdEvidenceTagsAsyncPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<object>> V2AgenciesAgencyIdEvidenceTagsAsyncPostWithHttpInfoAsync(Guid agencyId, V2AgenciesAgencyIdEvidenceTagsAsyncPostRequest v2AgenciesAgencyIdEvidenceTagsAsyncPostRequest, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
-        {
-            // A fresh options object per call keeps headers and path parameters from leaking
-            // between concurrent requests on the same client.
-            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            // The service expects the JSON:API media type; sending plain application/json here may
-            // be rejected, so keep this in step with the request model's serialization.
-            string[] contentTypes = new string[] {
-                    "application/vnd.api+json"
-                };
-            // The accept list is empty, so the Accept header is added only if SelectHeaderAccept
-            // returns non-null for an empty array; the body of these submissions is read as a
-            // plain object.
-            string[] acceptTypes = new string[] {
-                };
-            string contentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(contentTypes);
-            // SelectHeaderContentType may return null, and skipping it then avoids adding a null
-            // header value.
-            if (contentType != null)
-                requestOptions.HeaderParameters.Add("Content-Type", contentType);
-
-            // Only set Accept when a value is chosen; otherwise the transport's default applies.
-            string accept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(acceptTypes);
-            if (accept != null)
-                requestOptions.HeaderParameters.Add("Accept", accept);
-
-            // path parameter
-            requestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-
-            // The request model becomes the serialized body; a null request object is passed
-            // through unchanged, and this method does no checks of its own.
-            requestOptions.Data = v2AgenciesAgencyIdEvidenceTagsAsyncPostRequest;
-
-            // authentication (bearerAuth) required
-            // http bearer authentication required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
-            {
-                // An Authorization header already placed in requestOptions wins over the
-                // configured token, and an empty or null AccessToken sends no credentials at all.
-                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-            }
-
-            // make the HTTP request
-            var response = await this.AsynchronousClient.PostAsync<object>("/v2/agencies/{agency_id}/evidence/tags/async", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // With no ExceptionFactory configured, no status check happens in this method at all;
-            // error responses are returned like successes.
-            if (this.ExceptionFactory != null)
-            {
-                // The factory decides whether the response counts as a failure; a null result
-                // means the response is returned as-is, so a non-success status can reach the
-                // caller without an exception when the factory is absent.
-                Exception exception = this.ExceptionFactory("V2AgenciesAgencyIdEvidenceTagsAsyncPost", response);
-                if (exception != null) throw exception;
-            }
-            // The typed data is object, so callers must parse the returned executionIds
-            // themselves.
-            return response;
-        }
-
         /// <summary>
         /// Organize a batch of evidence by relationships Asynchronously Configure and submit a job to organize a batch of evidence by relationships. Each job will create a separate row in the response with a corresponding &#x60;executionId&#x60; for individual tracking. To retrieve the status of the job, use the &#x60;executionId&#x60; to query the **Execution Status** endpoint.
         /// </summary>

@@ -74,6 +74,45 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
         /// <param name="agencyId"></param>
         /// <param name="hydrateEvidenceRequest">Evidence Hydration Request Evidence Hydration Request (optional)</param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse<object></returns>
+        public async System.Threading.Tasks.Task<ApiResponse<object>> HydrateEvidenceWithHttpInfoAsync(Guid agencyId, HydrateEvidenceRequest? hydrateEvidenceRequest = default, System.Threading.CancellationToken cancellationToken = default)
+        {
+            RequestOptions requestOptions = new RequestOptions();
+
+            string[] localVarHttpContentTypes = new string[] { "application/json" };
+            string localVarHttpContentType = ClientUtils.SelectHeaderContentType(localVarHttpContentTypes);
+            if (localVarHttpContentType != null) requestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
+
+            String[] localVarHttpHeaderAccepts = Array.Empty<String>();
+            String localVarHttpHeaderAccept = ClientUtils.SelectHeaderAccept(localVarHttpHeaderAccepts);
+            if (localVarHttpHeaderAccept != null) requestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
+
+            requestOptions.PathParameters.Add("agencyId", ClientUtils.ParameterToString(agencyId));
+
+            requestOptions.Data = hydrateEvidenceRequest;
+
+            if (!String.IsNullOrEmpty(Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + Configuration.AccessToken);
+            }
+
+            var localVarResponse = await this.AsynchronousClient.PutAsync<Object>("/v1/agencies/{agencyId}/evidence-hydration", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            if (ExceptionFactory != null)
+            {
+                Exception? exception = ExceptionFactory("HydrateEvidence", localVarResponse);
+                if (exception != null) throw exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
+        /// Test Evidence Hydration for stuck Evidence Test Evidence Hydration for stuck Evidence
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId"></param>
+        /// <param name="hydrateEvidenceRequest">Evidence Hydration Request Evidence Hydration Request (optional)</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of void</returns>
         public async System.Threading.Tasks.Task HydrateEvidenceAsync(Guid agencyId, HydrateEvidenceRequest? hydrateEvidenceRequest = default, CancellationToken cancellationToken = default)
         {
@@ -159,6 +198,49 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
         /// <param name="evidenceId"></param>
         /// <param name="addEvidenceTagsRequest">Request to remove Tags on the Evidence (optional)</param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse<AddEvidenceTagsRequest></returns>
+        public async System.Threading.Tasks.Task<ApiResponse<AddEvidenceTagsRequest>> RemoveEvidenceTagsWithHttpInfoAsync(Guid agencyId, Guid evidenceId, AddEvidenceTagsRequest? addEvidenceTagsRequest = default, System.Threading.CancellationToken cancellationToken = default)
+        {
+            RequestOptions requestOptions = new RequestOptions();
+
+            string[] localVarHttpContentTypes = new string[] { "application/json" };
+            string localVarHttpContentType = ClientUtils.SelectHeaderContentType(localVarHttpContentTypes);
+            if (localVarHttpContentType != null) requestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
+
+            String[] localVarHttpHeaderAccepts = new String[] {
+                    "application/json"
+                };
+            String localVarHttpHeaderAccept = ClientUtils.SelectHeaderAccept(localVarHttpHeaderAccepts);
+            if (localVarHttpHeaderAccept != null) requestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
+
+            requestOptions.PathParameters.Add("agencyId", ClientUtils.ParameterToString(agencyId));
+            requestOptions.PathParameters.Add("evidenceId", ClientUtils.ParameterToString(evidenceId));
+
+            requestOptions.Data = addEvidenceTagsRequest;
+
+            if (!String.IsNullOrEmpty(Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + Configuration.AccessToken);
+            }
+
+            var localVarResponse = await this.AsynchronousClient.DeleteAsync<AddEvidenceTagsRequest>("/v1/agencies/{agencyId}/evidence/{evidenceId}/tags", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            if (ExceptionFactory != null)
+            {
+                Exception? exception = ExceptionFactory("RemoveEvidenceTags", localVarResponse);
+                if (exception != null) throw exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
+        /// Remove Tags from an Evidence
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId"></param>
+        /// <param name="evidenceId"></param>
+        /// <param name="addEvidenceTagsRequest">Request to remove Tags on the Evidence (optional)</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of AddEvidenceTagsRequest</returns>
         public async System.Threading.Tasks.Task<AddEvidenceTagsRequest> RemoveEvidenceTagsAsync(Guid agencyId, Guid evidenceId, AddEvidenceTagsRequest? addEvidenceTagsRequest = default, CancellationToken cancellationToken = default)
         {
@@ -220,6 +302,44 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             var localVarResponse = this.Client.Post<Object>("/v1/agencies/{agencyId}/evidence/{evidenceId}/archive", requestOptions, this.Configuration);
             // Without an ExceptionFactory a failed un-archive is silent, because the void wrapper
             // ignores the returned response.
+            if (ExceptionFactory != null)
+            {
+                Exception? exception = ExceptionFactory("UnarchiveEvidence", localVarResponse);
+                if (exception != null) throw exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
+        /// Un-archive  Evidence This endpoint is responsible for converting archived evidence into regular evidence.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId"></param>
+        /// <param name="evidenceId"></param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse<object></returns>
+        public async System.Threading.Tasks.Task<ApiResponse<object>> UnarchiveEvidenceWithHttpInfoAsync(Guid agencyId, Guid evidenceId, System.Threading.CancellationToken cancellationToken = default)
+        {
+            RequestOptions requestOptions = new RequestOptions();
+
+            string[] localVarHttpContentTypes = Array.Empty<string>();
+            string localVarHttpContentType = ClientUtils.SelectHeaderContentType(localVarHttpContentTypes);
+            if (localVarHttpContentType != null) requestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
+
+            String[] localVarHttpHeaderAccepts = Array.Empty<String>();
+            String localVarHttpHeaderAccept = ClientUtils.SelectHeaderAccept(localVarHttpHeaderAccepts);
+            if (localVarHttpHeaderAccept != null) requestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
+
+            requestOptions.PathParameters.Add("agencyId", ClientUtils.ParameterToString(agencyId));
+            requestOptions.PathParameters.Add("evidenceId", ClientUtils.ParameterToString(evidenceId));
+
+            if (!String.IsNullOrEmpty(Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + Configuration.AccessToken);
+            }
+
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Object>("/v1/agencies/{agencyId}/evidence/{evidenceId}/archive", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
             if (ExceptionFactory != null)
             {
                 Exception? exception = ExceptionFactory("UnarchiveEvidence", localVarResponse);

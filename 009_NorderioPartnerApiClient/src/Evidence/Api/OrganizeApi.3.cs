@@ -58,7 +58,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // The placeholders in this route must match the PathParameters keys added above, or
             // they will not be substituted.
-            var localVarResponse = await this.Client.PatchAsync<UpdateEvidenceLocationRequest>("/v1/agencies/{agencyId}/evidence/{evidenceId}/location", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PatchAsync<UpdateEvidenceLocationRequest>("/v1/agencies/{agencyId}/evidence/{evidenceId}/location", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // With no factory set, the response is returned whatever its status. With a factory, a
             // null result means the response is accepted and handed back unchanged; any non-null
@@ -184,7 +184,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // The cancellation token is forwarded to the HTTP call, so cancelling aborts the
             // request itself, not just the wait.
-            var localVarResponse = await this.Client.PatchAsync<object>("/v1/agencies/{agencyId}/evidence/{evidenceId}/title", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PatchAsync<object>("/v1/agencies/{agencyId}/evidence/{evidenceId}/title", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             if (ExceptionFactory != null)
             {
@@ -262,6 +262,59 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // A blocking PATCH with no cancellation token. The async variant accepts one.
             var localVarResponse = this.Client.Patch<V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest>("/v1/agencies/{agencyId}/evidence/{evidenceId}/external-id", localVarRequestOptions, this.Configuration);
+
+            if (ExceptionFactory != null)
+            {
+                Exception exception = ExceptionFactory("V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatch", localVarResponse);
+                if (exception != null) throw exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
+        /// Update external Id
+        /// </summary>
+        /// <remarks>
+        /// 
+        ///  Either use this endpoint in conjunction with the Post **v1/agencies/{agencyId}/evidence** endpoint if the ExternalId isn’t being set in the Post, or update any existing ExternalId for any evidence that already exists and has an ExternalId attribute.
+        ///
+        /// </remarks>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId"></param>
+        /// <param name="evidenceId"></param>
+        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest">The HTTP body containing the external ID information. (optional)</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest></returns>
+        public async System.Threading.Tasks.Task<ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest>> V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchWithHttpInfoAsync(Guid agencyId, Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest v1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest = default, System.Threading.CancellationToken cancellationToken = default)
+        {
+            RequestOptions localVarRequestOptions = new RequestOptions();
+
+            string[] _accepts = [
+                "application/json"
+            ];
+
+            string[] _contentTypes = [
+                "application/*+json"
+            ];
+
+            string localVarContentType = ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", ClientUtils.ParameterToString(agencyId));
+            localVarRequestOptions.PathParameters.Add("evidenceId", ClientUtils.ParameterToString(evidenceId));
+            localVarRequestOptions.Data = v1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest;
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            var localVarResponse = await this.AsynchronousClient.PatchAsync<V1AgenciesAgencyIdEvidenceEvidenceIdExternalIdPatchRequest>("/v1/agencies/{agencyId}/evidence/{evidenceId}/external-id", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             if (ExceptionFactory != null)
             {

@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using System.Diagnostics.CodeAnalysis;
 using Newtonsoft.Json;
-using Norderio.Partner.Api.Client.Shared.Exceptions;
+using Norderio.Partner.Api.Client.Shared;
 
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -171,7 +171,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // make the HTTP request
 
-            var response = await this.Client.DeleteAsync<object>("/api/v1/agencies/{agencyId}/evidence/{evidenceId}/managed-metadata", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var response = await this.AsynchronousClient.DeleteAsync<object>("/api/v1/agencies/{agencyId}/evidence/{evidenceId}/managed-metadata", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // When ExceptionFactory is null, failed responses are returned to the caller instead
             // of thrown, so callers must check the status themselves.
@@ -263,97 +263,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // A null factory, or a factory returning null, lets the response through; only a
             // non-null exception is thrown.
-            if (ExceptionFactory != null)
-            {
-                Exception? exception = ExceptionFactory("V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost", response);
-                if (exception != null) throw exception;
-            }
-
-            // Returned even for failing status codes when no exception was produced.
-            return response;
-        }
-
-        /// <summary>
-        /// Enables point of view (POV) camera(s) of the evidence. (PFA only) 
-        /// </summary>
-        /// <remarks>
-        /// Subject to agency configuration, writes the Norderio Performance service metadata onto the evidence. (PFA only)<br/><br/>Required API key scopes<br/><ul><li>evidence-metadata:write</li></ul>
-        /// </remarks>
-        /// <exception cref="ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The public identifier for the agency</param>
-        /// <param name="evidenceId">The public identifier for the evidence file</param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost200Response</returns>
-        public async System.Threading.Tasks.Task<V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost200Response> V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostAsync(Guid agencyId, Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest? v1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest = default, CancellationToken cancellationToken = default)
-        {
-            // ConfigureAwait(false) avoids resuming on the caller's context, so library callers on
-            // a UI or single-threaded context do not deadlock when they block on this task.
-            ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost200Response> localVarResponse = await V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostWithHttpInfoAsync(agencyId, evidenceId, v1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest, cancellationToken).ConfigureAwait(false);
-            // As in the blocking form, Data is returned as-is, so error handling depends on
-            // ExceptionFactory.
-            return localVarResponse.Data;
-
-        }
-
-        /// <summary>
-        /// Enables point of view (POV) camera(s) of the evidence. (PFA only) 
-        /// </summary>
-        /// <remarks>
-        /// Subject to agency configuration, writes the Norderio Performance service metadata onto the evidence. (PFA only)<br/><br/>Required API key scopes<br/><ul><li>evidence-metadata:write</li></ul>
-        /// </remarks>
-        /// <exception cref="ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The public identifier for the agency</param>
-        /// <param name="evidenceId">The public identifier for the evidence file</param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost200Response)</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost200Response>> V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostWithHttpInfoAsync(Guid agencyId, Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest? v1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest = default, CancellationToken cancellationToken = default)
-        {
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-
-            string? _contentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-
-            RequestOptions requestOptions = new RequestOptions();
-
-            string[] _accepts = new string[] {
-                "application/vnd.api+json"
-            };
-
-            string? _accept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (_accept != null)
-            {
-                requestOptions.HeaderParameters.Add("Accept", _accept);
-            }
-
-
-            if (_contentType != null)
-            {
-                requestOptions.HeaderParameters.Add("Content-Type", _contentType);
-            }
-
-            // Path keys must match the placeholders in the route passed to PostAsync.
-            requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId));
-            requestOptions.PathParameters.Add("evidenceId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId));
-            // As in the other calls, an empty or null token means the request goes out with no
-            // Authorization header.
-            if (!string.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
-            {
-                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-            }
-
-
-            // A null request body is passed through unchanged.
-            requestOptions.Data = v1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest;
-
-            // make the HTTP request
-
-            var response = await this.Client.PostAsync<V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost200Response>("/api/v1/agencies/{agencyId}/evidence/{evidenceId}/managed-metadata", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // The operation name passed here identifies the endpoint to the factory, so it must
-            // stay in step with the method it reports for.
             if (ExceptionFactory != null)
             {
                 Exception? exception = ExceptionFactory("V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPost", response);

@@ -89,27 +89,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
         }
 
         /// <summary>
-        /// Updates the owner of a piece of evidence.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The ID of the Evidence.com agency.</param>
-        /// <param name="evidenceId">The ID of the evidence.</param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest">Specifies the new users to whom the owner should be changed. (optional)</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest</returns>
-        public async System.Threading.Tasks.Task<V1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest> V1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchAsync(Guid agencyId, Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest? v1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest = null, CancellationToken cancellationToken = default)
-        {
-
-            // Errors surface through the WithHttpInfo call, since it runs the same exception hook
-            // as the synchronous path.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest> localVarResponse = await V1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchWithHttpInfoAsync(agencyId, evidenceId, v1AgenciesAgencyIdEvidenceEvidenceIdOwnerPatchRequest, cancellationToken).ConfigureAwait(false);
-
-            // Only the deserialized body is returned; the status code and headers are dropped.
-            // Callers who need them should use the WithHttpInfo variant.
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
         /// Updates Managed Metadata for one or more pieces of evidence.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
@@ -182,23 +161,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             }
 
             return response;
-        }
-
-        /// <summary>
-        /// Updates Managed Metadata for one or more pieces of evidence.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The ID of the Evidence.com agency.</param>
-        /// <param name="v1AgenciesAgencyIdEvidenceManagedMetadataPatchRequest"> (optional)</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceManagedMetadataPatch200Response</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceManagedMetadataPatch200Response> V1AgenciesAgencyIdEvidenceManagedMetadataPatchAsync(Guid agencyId, V1AgenciesAgencyIdEvidenceManagedMetadataPatchRequest? v1AgenciesAgencyIdEvidenceManagedMetadataPatchRequest = null, CancellationToken cancellationToken = default)
-        {
-
-            // The response metadata is fetched but only Data is handed back to the caller.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdEvidenceManagedMetadataPatch200Response> localVarResponse = await V1AgenciesAgencyIdEvidenceManagedMetadataPatchWithHttpInfoAsync(agencyId, v1AgenciesAgencyIdEvidenceManagedMetadataPatchRequest, cancellationToken).ConfigureAwait(false);
-
-            return localVarResponse.Data;
         }
 
         /// <summary>
@@ -285,6 +247,67 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // Without a hook, a failed tag query comes back as a normal response, not an
             // exception.
+            if (ExceptionFactory != null)
+            {
+                Exception? _exception2 = ExceptionFactory("V1AgenciesAgencyIdTagsGet", response);
+                if (_exception2 != null) throw _exception2;
+            }
+
+            return response;
+        }
+
+        /// <summary>
+        /// Gets a list of tags for the specified agency. Tags are returned sorted alphabetically by the tag&#x27;s name.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">The ID of the Evidence.com agency.</param>
+        /// <param name="filter">Limits results to those that match the specified value.  Supports sorting by name, either ascending (A-Z) or descending (Z-A).  (optional)</param>
+        /// <param name="limit">The maximum number of records that will be returned per page.  The limit defaults to 200. The maximum possible value is 200. A limit greater than 200 will result in a 400 response. (optional)</param>
+        /// <param name="offset">For paginated responses, starts returning records at this offset. (optional)</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdTagsGet200Response></returns>
+        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdTagsGet200Response>> V1AgenciesAgencyIdTagsGetWithHttpInfoAsync(Guid agencyId, string? filter = null, int? limit = null, int? offset = null, System.Threading.CancellationToken cancellationToken = default)
+        {
+            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _contentTypes = new string[0];
+
+            string localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                requestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                requestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId));
+            if (filter != null)
+            {
+                requestOptions.QueryParameters.Add(Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToMultiMap("", "filter", filter));
+            }
+
+            if (limit != null)
+            {
+                requestOptions.QueryParameters.Add(Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToMultiMap("", "limit", limit));
+            }
+
+            if (offset != null)
+            {
+                requestOptions.QueryParameters.Add(Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToMultiMap("", "offset", offset));
+            }
+
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+
+            var response = await this.AsynchronousClient.GetAsync<V1AgenciesAgencyIdTagsGet200Response>("/v1/agencies/{agencyId}/tags", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+
             if (ExceptionFactory != null)
             {
                 Exception? _exception2 = ExceptionFactory("V1AgenciesAgencyIdTagsGet", response);

@@ -1,8 +1,8 @@
 using System;
 using Norderio.Partner.Api.Client.Shared;
-using Norderio.Partner.Api.Client.Shared.Client;
-using Norderio.Partner.Api.Client.Shared.Model;
-using Norderio.Partner.Api.Client.Evidence.Client;
+using Norderio.Partner.Api.Client.Shared;
+using Norderio.Partner.Api.Client.Shared;
+using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Evidence.Model;
 
 namespace Norderio.Partner.Api.Client.Evidence.Api
@@ -227,22 +227,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             }
 
             return localVarResponse;
-        }
-
-        /// <summary>
-        /// Create tags for an agency
-        /// 
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Evidence.Client.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="hydrateEvidenceRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of void</returns>
-        public async System.Threading.Tasks.Task HydrateEvidenceAsync(System.Guid agencyId, Norderio.Partner.Api.Client.Evidence.Model.HydrateEvidenceRequest? hydrateEvidenceRequest = default(Norderio.Partner.Api.Client.Evidence.Model.HydrateEvidenceRequest?), System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
-        {
-            // Only the completion matters here; the ApiResponse is discarded, so any error must
-            // come from the exception factory or from the call itself.
-            await HydrateEvidenceWithHttpInfoAsync(agencyId, hydrateEvidenceRequest, cancellationToken).ConfigureAwait(false);
         }
 
     }

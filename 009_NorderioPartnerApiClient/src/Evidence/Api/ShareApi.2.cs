@@ -154,7 +154,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             }
 
             // make the HTTP request
-            var response = await this.Client.DeleteAsync<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var response = await this.AsynchronousClient.DeleteAsync<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // With no ExceptionFactory set, the response is returned whatever its status code, so
             // callers of the WithHttpInfo form must check the status themselves.
@@ -344,7 +344,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             }
 
             // make the HTTP request
-            var response = await this.Client.DeleteAsync<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members/external", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var response = await this.AsynchronousClient.DeleteAsync<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members/external", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // With no ExceptionFactory set, the response is returned whatever its status code, so
             // callers of the WithHttpInfo form must check the status themselves.

@@ -175,7 +175,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // The cancellation token reaches only the HTTP call. The header and path setup before
             // it is synchronous and cannot be cancelled.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> localVarResponse = await this.Client.PatchAsync<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> localVarResponse = await this.AsynchronousClient.PatchAsync<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             if (ExceptionFactory != null)
             {
@@ -339,7 +339,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // Awaited with ConfigureAwait(false), so the ExceptionFactory call below may run on a
             // thread-pool thread rather than the caller's context.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> localVarResponse = await this.Client.PostAsync<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> localVarResponse = await this.AsynchronousClient.PostAsync<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             if (ExceptionFactory != null)
             {

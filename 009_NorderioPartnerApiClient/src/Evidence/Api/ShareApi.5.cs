@@ -7,9 +7,8 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Norderio.Partner.Api.Client.Shared;
-using Norderio.Partner.Api.Client.Evidence.Client;
+using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Evidence.Model;
-using Norderio.Partner.Api.Client.Evidence.Utils;
 
 namespace Norderio.Partner.Api.Client.Evidence.Api
 {
@@ -95,81 +94,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
                 Exception? exception = this.ExceptionFactory("V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet", response);
                 // A null result from the factory means the response is accepted and returned
                 // unchanged.
-                if (exception != null) throw exception;
-            }
-
-            return response;
-        }
-
-        /// <summary>
-        /// Remove access from users.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="evidenceId"></param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response</returns>
-        public async System.Threading.Tasks.Task<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response?> V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteAsync(Guid agencyId, Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest, CancellationToken cancellationToken = default)
-        {
-            // The delete call reuses the access-list response model for its result.
-            ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> result = await V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteWithHttpInfoAsync(agencyId, evidenceId, v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest, cancellationToken).ConfigureAwait(false);
-            // Only the payload is returned. Status code and headers are dropped, so use the
-            // WithHttpInfo variant when those are needed.
-            return result.Data;
-        }
-
-        /// <summary>
-        /// Remove access from users.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="evidenceId"></param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response</returns>
-        public async System.Threading.Tasks.Task<ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>> V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteWithHttpInfoAsync(Guid agencyId, Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDeleteRequest, CancellationToken cancellationToken = default)
-        {
-            // A new options object per call, as in the read call.
-            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-
-            // The delete call declares a JSON content type, unlike the read call.
-            string[] _contentTypes = new string[] {
-                "application/json"
-            };
-
-            // to determine the Content-Type header
-            string? localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarContentType != null) requestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
-
-            string[] _accepts = new string[] {
-                "application/json"
-            };
-
-            string? localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarAccept != null) requestOptions.HeaderParameters.Add("Accept", localVarAccept);
-
-            // Keys must match the placeholders in the members path template.
-            requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId));
-            requestOptions.PathParameters.Add("evidenceId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId));
-
-            // authentication (OAuth2Auth) required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
-            {
-                // Same token rule as the read call. The ContainsKey check keeps Add from throwing
-                // on a duplicate key if an Authorization header was already placed in the options.
-                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-            }
-
-            // make the HTTP request
-            var response = await this.AsynchronousClient.DeleteAsync<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agencyId}/evidence/{evidenceId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // As with the read call, errors only become exceptions when a factory is configured.
-            if (this.ExceptionFactory != null)
-            {
-                // The operation name identifies this call to the factory.
-                Exception? exception = this.ExceptionFactory("V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersDelete", response);
                 if (exception != null) throw exception;
             }
 

@@ -20,24 +20,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
         /// <param name="evidenceId">The evidence&#x27;s universally unique identifier</param>
         /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest"></param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response</returns>
-        public async System.Threading.Tasks.Task<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostAsync(System.Guid agencyId, System.Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
-        {
-            // Only the deserialized body is passed back, and the status code and headers are
-            // dropped. Callers who need them should use the WithHttpInfo variant.
-            // ConfigureAwait(false) avoids resuming on the caller's synchronization context.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response> localVarResponse = await V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostWithHttpInfoAsync(agencyId, evidenceId, v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest, cancellationToken).ConfigureAwait(false);
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
-        /// Create external access
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The agency&#x27;s universally unique identifier</param>
-        /// <param name="evidenceId">The evidence&#x27;s universally unique identifier</param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response)</returns>
         public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>> V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostWithHttpInfoAsync(System.Guid agencyId, System.Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
@@ -98,77 +80,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             }
 
             return localVarResponse;
-        }
-
-        /// <summary>
-        /// Update access list for a video
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The agency&#x27;s universally unique identifier</param>
-        /// <param name="evidenceId">The evidence&#x27;s universally unique identifier</param>
-        /// <param name="v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response)</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>> V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPatchWithHttpInfoAsync(System.Guid agencyId, System.Guid evidenceId, V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
-        {
-            // Each call builds its own options, so headers set here never carry over to another
-            // request.
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-
-            string[] _accepts = new string[] {
-                "application/vnd.api+json"
-            };
-
-            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarContentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
-
-            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarAccept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
-
-            // These keys must match the placeholders in the PATCH path template below.
-            localVarRequestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-            localVarRequestOptions.PathParameters.Add("evidence_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId)); // path parameter
-            // The same rule applies as for POST: a preset Authorization header is kept, and an
-            // empty token sends none.
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-            // The PATCH uses the same request model as the POST and sends it as the body.
-            localVarRequestOptions.Data = v1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPostRequest;
-
-            // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PatchAsync<V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>("/v1/agencies/{agency_id}/evidence/{evidence_id}/access_list/members", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // The factory is given the PATCH operation name, so it can treat this call separately
-            // from the POST to the same path.
-            if (this.ExceptionFactory != null)
-            {
-                Exception _exception = this.ExceptionFactory("V1AgenciesAgencyIdEvidenceEvidenceIdAccessListMembersPatch", localVarResponse);
-                if (_exception != null) throw _exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Create a secure link for a video
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The agency&#x27;s universally unique identifier</param>
-        /// <param name="evidenceId">The evidence&#x27;s universally unique identifier</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V1AgenciesAgencyIdEvidenceEvidenceIdSecureLinkGet200Response</returns>
-        public async System.Threading.Tasks.Task<V1AgenciesAgencyIdEvidenceEvidenceIdSecureLinkGet200Response> V1AgenciesAgencyIdEvidenceEvidenceIdSecureLinkGetAsync(System.Guid agencyId, System.Guid evidenceId, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
-        {
-            // Only the secure link body is returned. Use the WithHttpInfo variant to inspect the
-            // status or headers.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdSecureLinkGet200Response> localVarResponse = await V1AgenciesAgencyIdEvidenceEvidenceIdSecureLinkGetWithHttpInfoAsync(agencyId, evidenceId, cancellationToken).ConfigureAwait(false);
-            return localVarResponse.Data;
         }
 
         /// <summary>

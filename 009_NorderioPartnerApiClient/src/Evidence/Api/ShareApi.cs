@@ -446,60 +446,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
         }
 
         /// <summary>
-        /// Get the access list for evidence. Retrieves the list of agencies that are authorized to access the evidence.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.Client.ApiException">Thrown when fails to make API call</exception>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.Client.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The unique public ID of the owner agency of the evidence.</param>
-        /// <param name="evidenceId">The unique public ID of the evidence.</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response)</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>> V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGetWithHttpInfoAsync(Guid agencyId, Guid evidenceId, System.Threading.CancellationToken cancellationToken = default)
-        {
-            // Async twin of the sync access-list GET. Both must build identical options.
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            String[] _contentTypes = new String[] {
-            };
-
-            // to determine the Accept header
-            String[] _accepts = new String[] {
-                StringTable.Get(63796)
-            };
-
-
-            String localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarContentType != null) localVarRequestOptions.HeaderParameters.Add(StringTable.Get(63779), localVarContentType);
-
-            String localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarAccept != null) localVarRequestOptions.HeaderParameters.Add(StringTable.Get(63766), localVarAccept);
-
-            localVarRequestOptions.PathParameters.Add(StringTable.Get(63759), Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-            localVarRequestOptions.PathParameters.Add(StringTable.Get(63750), Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId)); // path parameter
-
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) &&
-                !localVarRequestOptions.HeaderParameters.ContainsKey(StringTable.Get(63867)))
-            {
-                localVarRequestOptions.HeaderParameters.Add(StringTable.Get(63867), StringTable.Get(63853) + this.Configuration.AccessToken);
-            }
-
-
-            // make the HTTP request
-
-            var localVarResponse = await this.AsynchronousClient.GetAsync<Norderio.Partner.Api.Client.Evidence.Model.V1AgenciesAgencyIdEvidenceEvidenceIdAccessListGet200Response>(StringTable.Get(63845), localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // Checked after the awaited call, so the factory also sees responses that completed
-            // with error statuses.
-            if (ExceptionFactory != null)
-            {
-                Exception exception = ExceptionFactory(StringTable.Get(63915), localVarResponse);
-                if (exception != null) throw exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
         /// Delete the access list for evidence. Removes the list of user IDs from the access list for the evidence.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.Client.ApiException">Thrown when fails to make API call</exception>

@@ -135,7 +135,7 @@ public class UploadEvidenceRequest
 
         this.CreateEvidenceRequest = new CreateEvidenceRequest(
             ingestion: new CreateEvidenceRequestIngestion( ingestionKeyString ),
-            data: metadata.CreateRequestMetadata() );
+            metadata: metadata.CreateRequestMetadata() );
 
         this.AttachFileRequest = filedata.CreateAttachFileRequest( ingestionKeyString );
 

@@ -6,7 +6,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Evidence.Client.OpenAPIDateConverter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Evidence.Model
 {

@@ -6,8 +6,8 @@ using System.Text;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using FileParameter = Norderio.Partner.Api.Client.Shared.Model.FileParameter;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.Client.OpenAPIDateConverter;
+using FileParameter = Norderio.Partner.Api.Client.Shared.FileParameter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Evidence.Model;
 

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Evidence.Client.OpenAPIDateConverter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Evidence.Model;
 

@@ -8,8 +8,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.ComponentModel.DataAnnotations;
 using Norderio.Partner.Api.Client.Evidence.Model;
-using FileParameter = Norderio.Partner.Api.Client.Shared.Client.FileParameter;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.Client.OpenAPIDateConverter;
+using FileParameter = Norderio.Partner.Api.Client.Shared.FileParameter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Evidence.Model
 {

@@ -12,7 +12,6 @@ namespace Norderio.Partner.Api.Client.Evidence.Model;
 /// </summary>
 [JsonDiscriminator("radarType")]
 [JsonConverter(typeof(V1AgenciesAgencyIdEvidenceEvidenceIdVideoOverlayMetadataTimeseriesGet200ResponseRadarValueJsonConverter))]
-[DataContract(Name = "_v1_agencies__agencyId_evidence__evidenceId__video_overlay_metadata_timeseries_get_200_response_radar_value")]
 public partial class V1AgenciesAgencyIdEvidenceEvidenceIdVideoOverlayMetadataTimeseriesGet200ResponseRadarValue : IValidatableObject
 {
 

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Evidence.Client.OpenAPIDateConverter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Evidence.Model
 {
@@ -16,7 +16,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Model
     /// Represents the Radar value.
     /// </summary>
     [DataContract(Name = "_v1_agencies__agencyId__evidence__evidenceId__video_overlay_metadata_timeseries_get_200_response_radar_value")]
-    public class V1AgenciesAgencyIdEvidenceEvidenceIdVideoOverlayMetadataTimeseriesGet200ResponseRadarValue : IEquatable<V1AgenciesAgencyIdEvidenceEvidenceIdVideoOverlayMetadataTimeseriesGet200ResponseRadarValue>, IValidatableObject
+    public partial class V1AgenciesAgencyIdEvidenceEvidenceIdVideoOverlayMetadataTimeseriesGet200ResponseRadarValue : IEquatable<V1AgenciesAgencyIdEvidenceEvidenceIdVideoOverlayMetadataTimeseriesGet200ResponseRadarValue>, IValidatableObject
     {
         /// <summary>
         /// Defines AntennaMode

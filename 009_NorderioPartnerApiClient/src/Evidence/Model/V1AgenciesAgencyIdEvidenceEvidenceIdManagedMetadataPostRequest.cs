@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+
+namespace Norderio.Partner.Api.Client.Evidence.Model
+{
+    /// <summary>
+    /// V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest
+    /// </summary>
+    [DataContract(Name = "_v1_agencies__agencyId__evidence__evidenceId__managed_metadata_post_request")]
+    public partial class V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest" /> class.
+        /// </summary>
+        public V1AgenciesAgencyIdEvidenceEvidenceIdManagedMetadataPostRequest() { }
+    }
+}
