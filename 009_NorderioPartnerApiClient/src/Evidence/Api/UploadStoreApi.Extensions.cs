@@ -491,9 +491,9 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
           localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
           localVarRequestOptions.PathParameters.Add("evidenceId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId)); // path parameter
           localVarRequestOptions.PathParameters.Add("fileId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(fileId)); // path parameter
-          // The caller's MIME type uses the same Content-Type key as the default added above.
+          // The caller's MIME type replaces the default Content-Type added above.
           if (contentType != null)
-              localVarRequestOptions.HeaderParameters.Add("Content-Type", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(contentType)); // header parameter
+              localVarRequestOptions.HeaderParameters["Content-Type"] = Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(contentType); // header parameter
           // The descriptor header is sent only when it is given.
           if (xFileBlock != null)
               localVarRequestOptions.HeaderParameters.Add("X-File-Block", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(xFileBlock)); // header parameter

@@ -738,7 +738,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
           // The caller's MIME type goes into the same header dictionary under the Content-Type key
           // that was used above.
           if (contentType != null)
-              localVarRequestOptions.HeaderParameters.Add("Content-Type", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(contentType)); // header parameter
+              localVarRequestOptions.HeaderParameters["Content-Type"] = Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(contentType); // header parameter
           // The block descriptor header is sent only when the caller gives one.
           if (xFileBlock != null)
               localVarRequestOptions.HeaderParameters.Add("X-File-Block", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(xFileBlock)); // header parameter
