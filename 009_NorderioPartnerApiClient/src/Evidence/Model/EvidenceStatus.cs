@@ -92,5 +92,15 @@ public enum EvidenceStatus
     /// Enum HydratingV2 for "hydrating_v2"
     /// </summary>
     [System.Runtime.Serialization.EnumMember(Value = "hydrating_v2")]
-    HydratingV2 = 14
+    HydratingV2 = 14,
+
+    // The states below are the ones the app reads and sets; their wire names are not in the source.
+    Available = 15,
+    ArchivedSelfDeleted = 16,
+    Ready = 17,
+    ReadyForDownload = 18,
+    Imported = 19,
+    Error = 20,
+    Expired = 21,
+    Reject = 22
 }
