@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 
 // Helpers of the obfuscated string lookups of this assembly. The hidden string table itself is not part of
 // the source: kj.axh throws, and StringTable (compiled in from 003_Users/src/Br.g.cs, used only by ShareApi)
@@ -23,15 +22,12 @@ internal static class cg
 }
 
 /// <summary>
-/// The inflate step ResourceDecryptor.Decrypt calls for compressed input (raw DEFLATE).
+/// The inflate step ResourceDecryptor.Decrypt calls for compressed input. It serves only the hidden string
+/// table, so it decodes nothing.
 /// </summary>
 internal static class cc
 {
-    public static void nk(Stream source, Stream destination)
-    {
-        using var inflater = new DeflateStream(source, CompressionMode.Decompress, leaveOpen: true);
-        inflater.CopyTo(destination);
-    }
+    public static void nk(Stream source, Stream destination) => throw new NotSupportedException("the hidden string table is not part of the source");
 }
 
 /// <summary>
