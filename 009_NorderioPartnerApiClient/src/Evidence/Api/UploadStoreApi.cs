@@ -735,8 +735,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
           localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
           localVarRequestOptions.PathParameters.Add("evidenceId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId)); // path parameter
           localVarRequestOptions.PathParameters.Add("fileId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(fileId)); // path parameter
-          // The caller's MIME type goes into the same header dictionary under the Content-Type key
-          // that was used above.
+          // The caller's MIME type replaces the default Content-Type added above.
           if (contentType != null)
               localVarRequestOptions.HeaderParameters["Content-Type"] = Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(contentType); // header parameter
           // The block descriptor header is sent only when the caller gives one.
