@@ -173,4 +173,12 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Shared.FileParameter>> V2AgenciesAgencyIdCasesCaseIdAuditPdfGetWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, System.Threading.CancellationToken cancellationToken = default);
         #endregion Asynchronous Operations
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IDiscoverApi : IDiscoverApiSync, IDiscoverApiAsync
+    {
+
+    }
 }

@@ -337,4 +337,12 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPost200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequest, System.Threading.CancellationToken cancellationToken = default);
         #endregion Asynchronous Operations
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IManageApi : IManageApiSync, IManageApiAsync
+    {
+
+    }
 }

@@ -250,4 +250,12 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         Task<ApiResponse<V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response>> V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostWithHttpInfoAsync(Guid agencyId, Guid caseId, V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest? v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest = default(V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest?), CancellationToken cancellationToken = default(CancellationToken));
         #endregion Asynchronous Operations
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IShareApi : IShareApiSync, IShareApiAsync
+    {
+
+    }
 }

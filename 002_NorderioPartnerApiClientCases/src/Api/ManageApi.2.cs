@@ -15,68 +15,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     public partial class ManageApi : IDisposable, IManageApi, IManageApiSync, Norderio.Partner.Api.Client.Shared.IApiAccessor, IManageApiAsync
     {
         /// <inheritdoc />
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost200Response>> AddEvidenceToFolderWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, System.Guid folderId, AddEvidenceToFolderRequest addEvidenceToFolderRequest, System.Threading.CancellationToken cancellationToken = default)
-        {
-            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            // The body is sent as a JSON:API document; the Accept list below holds plain JSON, so
-            // the two media types differ for this call.
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-
-            // to determine the Accept header
-            string[] _accepts = new string[] {
-                 "application/json"
-            };
-
-
-            // Content-Type is added only when SelectHeaderContentType returns a value; on null the
-            // request goes out without it.
-            String localVarHttpContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarHttpContentType != null)
-                requestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
-
-            String localVarHttpHeaderAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarHttpHeaderAccept != null)
-                requestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
-
-
-            // Each key must match a placeholder in the path template passed to PostAsync; a
-            // missing key leaves that placeholder in the URL.
-            requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, Configuration)); // path parameter
-            requestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId, Configuration)); // path parameter
-            requestOptions.PathParameters.Add("folderId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(folderId, Configuration)); // path parameter
-            // The request object becomes the body; its serialization is left to the client.
-            requestOptions.Data = addEvidenceToFolderRequest;
-
-            // authentication (bearerHttpAuthentication) required
-            if (Configuration.AccessToken != null)
-            {
-                // The token is added whenever it is non-null, so an empty token still sends a bare
-                // "Bearer " header, unlike the synchronous methods, which skip an empty token.
-                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + Configuration.AccessToken);
-            }
-
-            // make the HTTP request
-            var localVarResponse = await this.Client.PostAsync<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost200Response>("/{agencyId}/cases/{caseId}/relationships/folders/{folderId}/", requestOptions, Configuration, cancellationToken).ConfigureAwait(false);
-
-            // The factory decides which responses count as failures; when it returns null, the
-            // response is handed back to the caller as is.
-            if (ExceptionFactory != null)
-            {
-                // The operation name passed here lets one shared factory build a message naming
-                // the call that failed.
-                Exception _exception = ExceptionFactory("AddEvidenceToFolder", localVarResponse);
-                if (_exception != null) throw _exception;
-            }
-
-            // The full response comes back, including status and headers, so callers can read more
-            // than the payload.
-            return localVarResponse;
-        }
-
-        /// <inheritdoc />
         public V2AgenciesAgencyIdCasesCaseIdPost200Response V2AgenciesAgencyIdCasesCaseIdPost(System.Guid agencyId, System.Guid caseId, V2AgenciesAgencyIdCasesCaseIdPostRequest v2AgenciesAgencyIdCasesCaseIdPostRequest = default)
         {
             // The synchronous wrapper keeps only the payload; status and headers are dropped, and
@@ -126,7 +64,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = this.Client.Post<V2AgenciesAgencyIdCasesCaseIdPost200Response>("/{agencyId}/cases/{caseId}", requestOptions, Configuration);
+            var localVarResponse = this.Client.Post<V2AgenciesAgencyIdCasesCaseIdPost200Response>("/v2/agencies/{agencyId}/cases/{caseId}", requestOptions, Configuration);
             // Throws only when the factory is set and returns an exception; otherwise a failed
             // response is returned like a successful one.
             if (ExceptionFactory != null)
@@ -186,71 +124,11 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = this.Client.Delete<Norderio.Partner.Api.Client.Cases.Model.AddEvidenceToCase200Response>("/{agencyId}/cases/{caseId}/relationships/evidence", requestOptions, Configuration);
+            var localVarResponse = this.Client.Delete<Norderio.Partner.Api.Client.Cases.Model.AddEvidenceToCase200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/evidence", requestOptions, Configuration);
             if (ExceptionFactory != null)
             {
                 Exception exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsEvidenceDelete", localVarResponse);
                 if (exception != null) throw exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <inheritdoc />
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Cases.Model.AddEvidenceToCase200Response> V2AgenciesAgencyIdCasesCaseIdRelationshipsEvidenceDeleteAsync(System.Guid agencyId, System.Guid caseId, AddEvidenceToCaseRequest addEvidenceToCaseRequest = default, System.Threading.CancellationToken cancellationToken = default)
-        {
-            // The async wrapper awaits without capturing the context, so it can be awaited from
-            // code that holds a synchronization context.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.AddEvidenceToCase200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdRelationshipsEvidenceDeleteWithHttpInfoAsync(agencyId, caseId, addEvidenceToCaseRequest, cancellationToken).ConfigureAwait(false);
-            return localVarResponse.Data;
-        }
-
-        /// <inheritdoc />
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.AddEvidenceToCase200Response>> V2AgenciesAgencyIdCasesCaseIdRelationshipsEvidenceDeleteWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, AddEvidenceToCaseRequest addEvidenceToCaseRequest = default, System.Threading.CancellationToken cancellationToken = default)
-        {
-            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-
-            // to determine the Accept header
-            string[] _accepts = new string[] {
-                "application/json"
-            };
-
-
-            String localVarHttpContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarHttpContentType != null)
-                requestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
-            // This async delete asks for "application/json", while the synchronous delete asks for
-            // "application/vnd.api+json" on the same path.
-            String localVarHttpHeaderAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarHttpHeaderAccept != null)
-                requestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
-
-            // Unlike the synchronous delete, these values are formatted with Configuration.
-            requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, Configuration));
-            requestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId, Configuration));
-            requestOptions.Data = addEvidenceToCaseRequest;
-
-            // authentication (bearerHttpAuthentication) required
-            if (Configuration.AccessToken != null)
-            {
-                // Adds the header whenever the token is non-null, so an empty token yields "Bearer
-                // " with nothing after it; the synchronous delete checks IsNullOrEmpty instead.
-                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + Configuration.AccessToken);
-            }
-
-            // make the HTTP request
-            var localVarResponse = await this.Client.DeleteAsync<Norderio.Partner.Api.Client.Cases.Model.AddEvidenceToCase200Response>("/{agencyId}/cases/{caseId}/relationships/evidence", requestOptions, Configuration, cancellationToken).ConfigureAwait(false);
-
-            if (ExceptionFactory != null)
-            {
-                // The operation name matches the synchronous delete, so the factory cannot tell
-                // the two variants apart.
-                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsEvidenceDelete", localVarResponse);
-                if (_exception != null) throw _exception;
             }
 
             return localVarResponse;
@@ -311,7 +189,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = this.Client.Post<V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePost200Response>("/{agencyId}/cases/{caseId}/relationships/note", requestOptions, Configuration);
+            var localVarResponse = this.Client.Post<V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePost200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/note", requestOptions, Configuration);
             // With no factory configured, error statuses are returned to the caller rather than
             // thrown.
             if (ExceptionFactory != null)

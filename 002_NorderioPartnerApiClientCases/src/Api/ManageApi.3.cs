@@ -102,7 +102,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = this.Client.Delete<object>("/v2/agencies/{agency_id}/cases/{case_id}/relationships/pinned_evidence", localVarRequestOptions, this.Configuration);
+            var localVarResponse = this.Client.Delete<object>("/v2/agencies/{agency_id}/cases/{case_id}/relationships/pinned-evidence", localVarRequestOptions, this.Configuration);
 
             if (ExceptionFactory != null)
             {
@@ -187,7 +187,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.DeleteAsync<object>("/v2/agencies/{agency_id}/cases/{case_id}/relationships/pinned_evidence", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.DeleteAsync<object>("/v2/agencies/{agency_id}/cases/{case_id}/relationships/pinned-evidence", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             if (ExceptionFactory != null)
             {
@@ -200,154 +200,5 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             return localVarResponse;
         }
 
-        /// <summary>
-        /// Pins a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">A UUID identifier for an agency. Agency identifier must be a valid UUID and match the pattern  ^[a-f0-9]{8}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{12}$ </param>
-        /// <param name="caseId">A UUID identifier for a {resource}. ID must be a valid UUID and match the pattern  ^[a-f0-9]{8}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{12}$ </param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest"></param>
-        /// <returns></returns>
-        public void V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePost(System.Guid agencyId, System.Guid caseId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest)
-        {
-            // Like the un-pin wrapper, this returns nothing. Use the WithHttpInfo variant to
-            // inspect the status code.
-            V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePostWithHttpInfo(agencyId, caseId, v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest);
-        }
-
-        /// <summary>
-        /// Pins a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">A UUID identifier for an agency. Agency identifier must be a valid UUID and match the pattern  ^[a-f0-9]{8}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{12}$ </param>
-        /// <param name="caseId">A UUID identifier for a {resource}. ID must be a valid UUID and match the pattern  ^[a-f0-9]{8}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{12}$ </param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest"></param>
-        /// <returns>ApiResponse of Object(void)</returns>
-        public Norderio.Partner.Api.Client.Shared.ApiResponse<object> V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePostWithHttpInfo(System.Guid agencyId, System.Guid caseId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest)
-        {
-            // verify the required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest' is set
-            if (v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest == null)
-                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest' when calling ManageApi->V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePost");
-
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] _contentTypes = new string[] {
-                "application/json"
-            };
-
-            // to determine the Content-Type header
-            string localVarHttpContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarHttpContentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
-
-            string[] _accepts = new string[] {  };
-
-            // to determine the Accept header
-            string localVarHttpHeaderAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarHttpHeaderAccept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
-
-            localVarRequestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-            localVarRequestOptions.PathParameters.Add("case_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
-            // The pin request reuses the
-            // V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest model
-            // as its body, so a change to that model's shape also changes what is sent here.
-            localVarRequestOptions.Data = v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest;
-
-            // authentication (bearerAuth) required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-            {
-                // The token is read from Configuration at call time, so a token changed on the
-                // configuration applies to the next request without rebuilding this object.
-                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-            }
-
-            // make the HTTP request
-            var localVarResponse = this.Client.Post<object>("/v2/agencies/{agency_id}/cases/{case_id}/relationships/pinned_evidence", localVarRequestOptions, this.Configuration);
-
-            if (ExceptionFactory != null)
-            {
-                // The name given to the factory is the Post operation's name, so a factory can
-                // tell pinning apart from un-pinning even though both share one route.
-                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePost", localVarResponse);
-                if (_exception != null) throw _exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Pins a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">A UUID identifier for an agency. Agency identifier must be a valid UUID and match the pattern  ^[a-f0-9]{8}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{12}$ </param>
-        /// <param name="caseId">A UUID identifier for a {resource}. ID must be a valid UUID and match the pattern  ^[a-f0-9]{8}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{4}-[a-f0-9]{12}$ </param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<object>> V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePostWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest, System.Threading.CancellationToken cancellationToken = default)
-        {
-            // verify the required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest' is set
-            if (v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest == null)
-                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest' when calling ManageApi->V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePost");
-
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] _contentTypes = new string[] {
-                "application/json"
-            };
-
-            // to determine the Content-Type header
-            string localVarHttpContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarHttpContentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
-
-            string[] _accepts = new string[] {  };
-
-            // to determine the Accept header
-            string localVarHttpHeaderAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarHttpHeaderAccept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
-
-            localVarRequestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-            localVarRequestOptions.PathParameters.Add("case_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
-            localVarRequestOptions.Data = v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest;
-
-            // authentication (bearerAuth) required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-            {
-                // The "Bearer " prefix with one space is the bearer scheme format; the token
-                // itself is appended as it stands.
-                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-            }
-
-            // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PostAsync<object>("/v2/agencies/{agency_id}/cases/{case_id}/relationships/pinned_evidence", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            if (ExceptionFactory != null)
-            {
-                // This is the same shared route as the un-pin call; only the HTTP verb, POST
-                // rather than DELETE, decides whether evidence is pinned or un-pinned.
-                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsPinnedEvidencePost", localVarResponse);
-                if (_exception != null) throw _exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Updates the retention of a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">A UUID identifier for an agency.</param>
-        /// <param name="caseId">A UUID identifier for a case.</param>
-        /// <param name="v2AgenciesAgencyIdCasesCaseIdRetentionPatchRequest"></param>
-        /// <returns></returns>
-        public void V2AgenciesAgencyIdCasesCaseIdRetentionPatch(System.Guid agencyId, System.Guid caseId, V2AgenciesAgencyIdCasesCaseIdRetentionPatchRequest v2AgenciesAgencyIdCasesCaseIdRetentionPatchRequest)
-        {
-            // Delegates to the WithHttpInfo variant and discards its response, so only exceptions
-            // signal failure.
-            V2AgenciesAgencyIdCasesCaseIdRetentionPatchWithHttpInfo(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdRetentionPatchRequest);
-        }
     }
 }

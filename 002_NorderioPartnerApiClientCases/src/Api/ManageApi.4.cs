@@ -12,27 +12,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     public partial class ManageApi : IDisposable, IManageApi, IManageApiSync, IApiAccessor, IManageApiAsync
     {
         /// <summary>
-        /// Delete a folder.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The public ID of an Agency</param>
-        /// <param name="caseId">The public ID of a case</param>
-        /// <param name="folderId">The folder public ID</param>
-        /// <param name="removeEvidenceFromCase">Remove or archive the evidence files in folder</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdDelete200Response</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdDelete200Response> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdDeleteAsync(System.Guid agencyId, System.Guid caseId, System.Guid folderId, bool removeEvidenceFromCase, System.Threading.CancellationToken cancellationToken = default)
-        {
-            // Only the payload is returned, so callers lose the status code and headers. Call the
-            // WithHttpInfo variant when those are needed.
-            var localVarResponse = await this.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdDeleteWithHttpInfoAsync(agencyId, caseId, folderId, removeEvidenceFromCase, cancellationToken).ConfigureAwait(false);
-            // Data is whatever the client deserialized into the 200 response model. A failed call
-            // surfaces earlier as an exception from the WithHttpInfo call, if ExceptionFactory
-            // produces one.
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
         /// Delete evidence from a folder.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
@@ -134,93 +113,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
             // The raw ApiResponse keeps the status code, headers and the deserialized Data
             // together.
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Delete evidence from a folder.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The public ID of an Agency</param>
-        /// <param name="caseId">The public ID of a case</param>
-        /// <param name="folderId">The folder public ID</param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete200Response)</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, System.Guid folderId, Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest, System.Threading.CancellationToken cancellationToken = default)
-        {
-            // verify the required parameter 'agencyId' is set
-            if (agencyId == null)
-                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'agencyId' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete");
-            // verify the required parameter 'caseId' is set
-            if (caseId == null)
-                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'caseId' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete");
-            // verify the required parameter 'folderId' is set
-            if (folderId == null)
-                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'folderId' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete");
-            // verify the required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest' is set
-            if (v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest == null)
-                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete");
-
-            // This is the asynchronous twin of the synchronous method above. It builds the same
-            // headers, path values and body, so changes to one should be mirrored in the other.
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] localVarHttpContentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-            // The same JSON:API content type is used as in the synchronous path.
-            string localVarHttpContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(localVarHttpContentTypes);
-            if (localVarHttpContentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarHttpContentType);
-
-            // to determine the Accept header
-            string[] localVarHttpHeaderAccepts = new string[] {
-                "application/vnd.api+json"
-            };
-            // Accept is set only when a value was selected from the list.
-            string localVarHttpHeaderAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(localVarHttpHeaderAccepts);
-            if (localVarHttpHeaderAccept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
-
-            // to set the path parameter
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, this.Configuration)); // path parameter
-            // Here ParameterToString receives this.Configuration rather than null. The keys must
-            // still match the placeholders in the path template.
-            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId, this.Configuration)); // path parameter
-            localVarRequestOptions.PathParameters.Add("folderId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(folderId, this.Configuration)); // path parameter
-            // The DELETE body carries the evidence selection, as in the synchronous method.
-            localVarRequestOptions.Data = v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDeleteRequest;
-
-            // authentication (oAuth2) required
-            // oauth required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken))
-            {
-                // A caller-supplied Authorization header takes precedence over the configured
-                // token.
-                if (!localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-                {
-                    // No header is added when AccessToken is null or empty.
-                    localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-                }
-            }
-
-            // make the HTTP request
-
-            var localVarResponse = await this.Client.DeleteAsync<Norderio.Partner.Api.Client.Cases.Model.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete200Response>("/v3/agencies/{agencyId}/cases/{caseId}/relationships/folders/{folderId}/evidence", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // The error hook runs only after the awaited request completes. A cancelled token ends
-            // the call before this point.
-            if (ExceptionFactory != null)
-            {
-                // This uses the same operation name as the synchronous method, so one factory
-                // handles both paths alike.
-                Exception exception = ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdEvidenceDelete", localVarResponse);
-                // When the factory returns null, the response is handed back rather than thrown.
-                if (exception != null) throw exception;
-            }
-
-            // The caller receives status, headers and Data together.
             return localVarResponse;
         }
 
@@ -409,7 +301,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
 
             // make the HTTP request
 
-            var localVarResponse = await this.Client.PutAsync<object>("/v3/agencies/{agencyId}/cases/{caseId}/relationships/folders/{folderId}/move", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PutAsync<object>("/v3/agencies/{agencyId}/cases/{caseId}/relationships/folders/{folderId}/move", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // The hook is consulted only after the awaited PUT finishes.
             if (ExceptionFactory != null)

@@ -21,26 +21,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         /// <param name="caseId"></param>
         /// <param name="folderId"></param>
         /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest"></param>
-        /// <returns>Task of V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response</returns>
-        public async Task<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchAsync(Guid agencyId, Guid caseId, Guid folderId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest, CancellationToken cancellationToken = default)
-        {
-            // ConfigureAwait(false) stops the rest of this method from resuming on the caller's
-            // synchronization context. That lowers the risk of deadlock when callers block on the
-            // task.
-            ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response> localVarResponse = await V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchWithHttpInfoAsync(agencyId, caseId, folderId, v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest, cancellationToken).ConfigureAwait(false);
-            // Only the deserialised body is returned. Status code and headers are dropped, so use
-            // the WithHttpInfo variant when those are needed.
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
-        /// Adds a folder relationship for a given addable resource with this folder.
-        /// </summary>
-        /// <exception cref="ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="caseId"></param>
-        /// <param name="folderId"></param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest"></param>
         /// <returns>ApiResponse of V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response</returns>
         public ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchWithHttpInfo(Guid agencyId, Guid caseId, Guid folderId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest)
         {
@@ -98,77 +78,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
                 // If it returns null, the response is handed back unchanged, whatever its status
                 // code.
                 Exception? exception = ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch", localVarResponse);
-                if (exception != null) throw exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Adds a folder relationship for a given addable resource with this folder.
-        /// </summary>
-        /// <exception cref="ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="caseId"></param>
-        /// <param name="folderId"></param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response)</returns>
-        public async Task<ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchWithHttpInfoAsync(Guid agencyId, Guid caseId, Guid folderId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest, CancellationToken cancellationToken = default)
-        {
-            // This public overload only forwards to the core method, which does all of the request
-            // building.
-            return await V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchWithHttpInfoCoreAsync(agencyId, caseId, folderId, v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest, cancellationToken).ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// Sends the folder relationship request asynchronously.
-        /// </summary>
-        private async Task<ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchWithHttpInfoCoreAsync(Guid agencyId, Guid caseId, Guid folderId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest? v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest, CancellationToken cancellationToken = default)
-        {
-            // The parameter is nullable in this private signature, so the check is repeated here
-            // rather than relying on the public wrapper.
-            if (v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest == null)
-                throw new ApiException(400, "Missing required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch");
-
-            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-            string _contentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (_contentType != null)
-                requestOptions.HeaderParameters.Add("Content-Type", _contentType);
-
-            string[] _accepts = new string[] {
-                "application/vnd.api+json"
-            };
-            var _accept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (_accept != null)
-                requestOptions.HeaderParameters.Add("Accept", _accept);
-
-            requestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId));
-            requestOptions.PathParameters.Add("case_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId));
-            requestOptions.PathParameters.Add("folder_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(folderId));
-
-            requestOptions.Data = v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest;
-
-            // authentication (sf-token) required
-            if (!string.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("sf-token"))
-            {
-                requestOptions.HeaderParameters.Add("sf-token", "Bearer " + this.Configuration.AccessToken);
-            }
-
-            // The cancellation token is not handed to PatchAsync, so cancelling does not interrupt
-            // the request once it has been sent.
-            var localVarResponse = await this.Client.PatchAsync<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response>("/v3/agencies/{agency_id}/cases/{case_id}/relationships/folders/{folder_id}", requestOptions, this.Configuration).ConfigureAwait(false);
-
-            if (ExceptionFactory != null)
-            {
-                // The operation name passed here ends in "Async", unlike the name the synchronous
-                // variant passes. A factory that filters by operation name has to match both
-                // forms.
-                Exception? exception = ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchAsync", localVarResponse);
                 if (exception != null) throw exception;
             }
 
@@ -246,70 +155,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
                 // Raises the factory's exception, if any, instead of returning the failed
                 // response.
                 Exception? exception = ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost", localVarResponse);
-                if (exception != null) throw exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Adds files to a Folder.
-        /// </summary>
-        /// <exception cref="ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="caseId"></param>
-        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost200Response)</returns>
-        public async Task<ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostWithHttpInfoAsync(Guid agencyId, Guid caseId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest, CancellationToken cancellationToken = default)
-        {
-            return await V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostWithHttpInfoCoreAsync(agencyId, caseId, v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest, cancellationToken).ConfigureAwait(false);
-        }
-
-        /// <summary>
-        /// Sends the folder import request asynchronously.
-        /// </summary>
-        private async Task<ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostWithHttpInfoCoreAsync(Guid agencyId, Guid caseId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest? v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest, CancellationToken cancellationToken = default)
-        {
-            // The import body is required here too, even though the parameter type allows null.
-            if (v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest == null)
-                throw new ApiException(400, "Missing required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost");
-
-            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-            string _contentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (_contentType != null)
-                requestOptions.HeaderParameters.Add("Content-Type", _contentType);
-
-            string[] _accepts = new string[] {
-                "application/vnd.api+json"
-            };
-            var _accept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (_accept != null)
-                requestOptions.HeaderParameters.Add("Accept", _accept);
-
-            requestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId));
-            requestOptions.PathParameters.Add("case_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId));
-
-            requestOptions.Data = v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostRequest;
-
-            // authentication (sf-token) required
-            if (!string.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("sf-token"))
-            {
-                requestOptions.HeaderParameters.Add("sf-token", "Bearer " + this.Configuration.AccessToken);
-            }
-
-            // This uses the same route literal as the synchronous import, so keep the two in step.
-            var localVarResponse = await this.Client.PostAsync<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPost200Response>("/v3/agencies/{agency_id}/cases/{case_id}/relationships/folders/import", requestOptions, this.Configuration).ConfigureAwait(false);
-
-            if (ExceptionFactory != null)
-            {
-                // The operation name carries the "Async" suffix, as in the other async core
-                // methods.
-                Exception? exception = ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersImportPostAsync", localVarResponse);
                 if (exception != null) throw exception;
             }
 

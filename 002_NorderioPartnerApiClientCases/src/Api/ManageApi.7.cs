@@ -17,25 +17,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     {
 
         /// <summary>
-        /// Adds a note to a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Cases.Client.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">Unique identifier for the agency</param>
-        /// <param name="caseId">Unique identifier for the case</param>
-        /// <param name="v2AgenciesAgencyIdCasesCaseIdRelationshipsNotePostRequest">Json object that contains the note properties</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePost200Response</returns>
-        public async System.Threading.Tasks.Task<V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePost200Response> V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePostAsync(Guid agencyId, Guid caseId, V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePostRequest v2AgenciesAgencyIdCasesCaseIdRelationshipsNotePostRequest, CancellationToken cancellationToken = default)
-        {
-            // Only the deserialised body is kept; status code and headers are dropped, so callers
-            // needing them should use the WithHttpInfo variant.
-            ApiResponse<V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePost200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdRelationshipsNotePostWithHttpInfoAsync(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdRelationshipsNotePostRequest, cancellationToken).ConfigureAwait(false);
-            // Data may be null if the response body was empty or could not be read into the model
-            // and no exception was raised.
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
         /// Allows **_3rd Party_** developers to remove evidence from a case
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Cases.Client.ApiException">Thrown when fails to make API call</exception>

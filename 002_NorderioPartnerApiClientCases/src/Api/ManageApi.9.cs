@@ -16,13 +16,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     public partial class ManageApi : IDisposable, IManageApi, IManageApiSync, Norderio.Partner.Api.Client.Shared.IApiAccessor, IManageApiAsync
     {
         /// <summary>
-        /// This default returns null for every call and response, so it never raises an error.
-        /// Every constructor shown replaces it, so it only applies to code that reads the factory
-        /// before construction finishes.
-        /// </summary>
-        private Norderio.Partner.Api.Client.Shared.ExceptionFactory _exceptionFactory = (name, response) => null;
-
-        /// <summary>
         /// Initializes a new instance of the <see cref="ManageApi"/> class
         /// using Configuration object
         /// </summary>
@@ -38,36 +31,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             Configuration = configuration;
             // This constructor sets only Configuration and the error factory; it never assigns
             // Client or AsynchronousClient here.
-            ExceptionFactory = Norderio.Partner.Api.Client.Cases.ParenthesizedMark.edcobmfXSwYX;
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ManageApi"/> class
-        /// using a Configuration object and client instance.
-        /// </summary>
-        /// <param name="client">The client interface for synchronous API access.</param>
-        /// <param name="asyncClient">The client interface for asynchronous API access.</param>
-        /// <param name="configuration">The configuration object.</param>
-        public ManageApi(Norderio.Partner.Api.Client.Shared.ISynchronousClient client, Norderio.Partner.Api.Client.Shared.IAsynchronousClient asyncClient, Norderio.Partner.Api.Client.Shared.IReadableConfiguration configuration)
-        {
-            // All three dependencies are checked before any is stored, so a failed check never
-            // leaves a half-built instance.
-            if (client == null)
-                throw new ArgumentNullException("client");
-
-            if (asyncClient == null)
-                throw new ArgumentNullException("asyncClient");
-
-            if (configuration == null)
-                throw new ArgumentNullException("configuration");
-
-            Client = client;
-            AsynchronousClient = asyncClient;
-            Configuration = configuration;
-            // Without a caller-supplied factory, this instance turns responses into errors through
-            // the library's shared factory, so failed calls surface as exceptions and are not
-            // returned.
-            ExceptionFactory = Norderio.Partner.Api.Client.Cases.ParenthesizedMark.edcobmfXSwYX;
+            ExceptionFactory = Norderio.Partner.Api.Client.Shared.Configuration.DefaultExceptionFactory;
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
 
             // make the HTTP request
 
-            var localVarResponse = await this.Client.GetAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.GetAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // With no ExceptionFactory set, the response is returned whatever its status, so
             // callers must check it themselves. A factory may also return null to accept the
@@ -132,66 +132,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = this.Client.Delete<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list/members", localVarRequestOptions, this.Configuration);
-
-            // Same rule as the other calls: with no factory set, or a factory that returns null,
-            // the response is returned unchecked.
-            if (ExceptionFactory != null)
-            {
-                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete", localVarResponse);
-                if (_exception != null) throw _exception;
-            }
-
-            return localVarResponse;
-        }
-
-        public async Task<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete200Response> V2AgenciesAgencyIdCasesCaseIdAccessListMembersDeleteAsync(Guid agencyId, Guid caseId, CancellationToken cancellationToken = default)
-        {
-            // Only the body is returned from the full response.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdAccessListMembersDeleteWithHttpInfoAsync(agencyId, caseId, cancellationToken).ConfigureAwait(false);
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
-        /// Async form of the members DELETE. It builds the same headers and path parameters as the
-        /// sync form, so changes to one should be mirrored in the other.
-        /// </summary>
-        public async Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete200Response>> V2AgenciesAgencyIdCasesCaseIdAccessListMembersDeleteWithHttpInfoAsync(Guid agencyId, Guid caseId, CancellationToken cancellationToken = default)
-        {
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-
-            string[] _contentTypes = new string[] {
-            };
-            string[] _accepts = new string[] {
-                "application/vnd.api+json"
-            };
-
-            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarContentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
-
-            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarAccept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
-
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
-            // authentication (OAuth) required
-            // oauth required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken))
-            {
-                // A header already present is kept. The configured token applies only when
-                // AccessToken is non-empty.
-                if (!localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-                {
-                    localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-                }
-            }
-
-            // make the HTTP request
-
-            var localVarResponse = await this.Client.DeleteAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list/members", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = this.Client.Delete<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersDelete200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list/members", localVarRequestOptions, this.Configuration);
 
             // Same rule as the other calls: with no factory set, or a factory that returns null,
             // the response is returned unchecked.
@@ -260,68 +201,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = this.Client.Patch<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list/members", localVarRequestOptions, this.Configuration);
-
-            // Same rule as the other calls: with no factory set, or a factory that returns null,
-            // the response is returned unchecked.
-            if (ExceptionFactory != null)
-            {
-                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdAccessListMembersPatch", localVarResponse);
-                if (_exception != null) throw _exception;
-            }
-
-            return localVarResponse;
-        }
-
-        public async Task<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> V2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchAsync(Guid agencyId, Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchRequest? v2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchRequest = null, CancellationToken cancellationToken = default)
-        {
-            // Only the body is returned from the full response.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchWithHttpInfoAsync(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchRequest, cancellationToken).ConfigureAwait(false);
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
-        /// Async members PATCH. The cancellation token is passed through to the HTTP call.
-        /// </summary>
-        public async Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>> V2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchWithHttpInfoAsync(Guid agencyId, Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchRequest? v2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchRequest = null, CancellationToken cancellationToken = default)
-        {
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-
-            string[] _contentTypes = new string[] {
-                "application/vnd.api+json"
-            };
-            string[] _accepts = new string[] {
-                "application/vnd.api+json"
-            };
-
-            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (localVarContentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
-
-            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (localVarAccept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
-
-            // The request may be null, in which case the PATCH is sent with null as its body data.
-            localVarRequestOptions.Data = v2AgenciesAgencyIdCasesCaseIdAccessListMembersPatchRequest;
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
-            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
-            // authentication (OAuth) required
-            // oauth required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken))
-            {
-                // A header already present is kept. The configured token applies only when
-                // AccessToken is non-empty.
-                if (!localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-                {
-                    localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-                }
-            }
-
-            // make the HTTP request
-
-            var localVarResponse = await this.Client.PatchAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list/members", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = this.Client.Patch<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list/members", localVarRequestOptions, this.Configuration);
 
             // Same rule as the other calls: with no factory set, or a factory that returns null,
             // the response is returned unchecked.
@@ -342,6 +222,55 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             // Only the body is returned from the full response.
             Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> localVarResponse = V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostWithHttpInfo(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest);
             return localVarResponse.Data;
+        }
+
+        /// <summary>
+        /// Add members to the case access list.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <param name="v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest"></param>
+        /// <returns>ApiResponse of Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response</returns>
+        public Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostWithHttpInfo(Guid agencyId, Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest? v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest = null)
+        {
+            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _contentTypes = new string[] {
+                "application/vnd.api+json"
+            };
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
+            localVarRequestOptions.Data = v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest;
+
+            // authentication (bearerAuth) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // make the HTTP request
+            var localVarResponse = this.Client.Post<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list/members", localVarRequestOptions, this.Configuration);
+
+            if (ExceptionFactory != null)
+            {
+                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdAccessListMembersPost", localVarResponse);
+                if (_exception != null) throw _exception;
+            }
+
+            return localVarResponse;
         }
     }
 }

@@ -13,6 +13,20 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     public partial class ShareApi : IDisposable, IShareApi, IShareApiSync, Norderio.Partner.Api.Client.Shared.IApiAccessor, IShareApiAsync
     {
         /// <summary>
+        /// Update the copies of a case.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <param name="v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPatchRequest"></param>
+        /// <returns>Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response</returns>
+        public Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPatch(Guid agencyId, Guid caseId, V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPatchRequest? v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPatchRequest = null)
+        {
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response> localVarResponse = V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPatchWithHttpInfo(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPatchRequest);
+            return localVarResponse.Data;
+        }
+
+        /// <summary>
         /// Updates the copies of a case.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
@@ -160,7 +174,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             }
 
             // make the HTTP request
-            var localVarResponse = await this.Client.PatchAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/copies", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PatchAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/copies", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // The async path gives ExceptionFactory the same operation name as the sync update, so
             // both raise identical errors.
@@ -242,82 +256,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             {
                 // Create errors are reported under the Post operation name, which is separate from
                 // the Patch name used for updates.
-                Exception exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost", localVarResponse);
-                if (exception != null) throw exception;
-            }
-
-            return localVarResponse;
-        }
-
-        /// <summary>
-        /// Creates copies of a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="caseId"></param>
-        /// <param name="v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest">  (optional)</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response> V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostAsync(Guid agencyId, Guid caseId, V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest = null, CancellationToken cancellationToken = default)
-        {
-            // Only Data is returned, and ConfigureAwait(false) avoids capturing the caller's
-            // context.
-            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostWithHttpInfoAsync(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest, cancellationToken).ConfigureAwait(false);
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
-        /// Creates copies of a case.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId"></param>
-        /// <param name="caseId"></param>
-        /// <param name="v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest">  (optional)</param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of ApiResponse (V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response)</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response>> V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostWithHttpInfoAsync(Guid agencyId, Guid caseId, V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest = null, CancellationToken cancellationToken = default)
-        {
-            // This has the same setup as the synchronous create, and the two must change together.
-            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
-
-            String[] _contentTypes = new String[] {
-                "application/vnd.api+json"
-            };
-
-            // to determine the Accept header
-            String[] _accepts = new String[] {
-                "application/vnd.api+json"
-            };
-
-            String _contentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
-            if (_contentType != null)
-                localVarRequestOptions.HeaderParameters.Add("Content-Type", _contentType);
-
-            String _accept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
-            if (_accept != null)
-                localVarRequestOptions.HeaderParameters.Add("Accept", _accept);
-
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId));
-            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId));
-            localVarRequestOptions.Data = v2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPostRequest;
-
-            // authentication (OAuth2) required
-            if (!String.IsNullOrEmpty(this.Configuration.AccessToken))
-            {
-                // An Authorization header that is already present is left untouched.
-                if (!localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
-                {
-                    localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
-                }
-            }
-
-            // make the HTTP request
-            var localVarResponse = await this.Client.PostAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/copies", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
-
-            // Like the sync create, the async create reports errors under the Post name, so a
-            // factory cannot tell the two create paths apart.
-            if (ExceptionFactory != null)
-            {
                 Exception exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesPost", localVarResponse);
                 if (exception != null) throw exception;
             }

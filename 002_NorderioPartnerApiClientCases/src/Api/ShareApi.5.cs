@@ -19,27 +19,6 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         /// <param name="caseId">The unique identifier of the resource being referenced.</param>
         /// <param name="v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest"></param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
-        /// <returns>Task of V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostAsync(System.Guid agencyId, System.Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest? v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
-        {
-            // ConfigureAwait(false) lets the continuation run on any thread, so callers that block
-            // on this task from a single-threaded synchronization context do not deadlock waiting
-            // for it.
-            Norderio.Partner.Api.Client.Shared.IApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostWithHttpInfoAsync(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest, cancellationToken).ConfigureAwait(false);
-
-            // Only the deserialized body is returned, so status code and headers are dropped.
-            // Callers that need them should call the WithHttpInfo variant instead.
-            return localVarResponse.Data;
-        }
-
-        /// <summary>
-        /// Partner may list access grants on a Member.
-        /// </summary>
-        /// <exception cref="Norderio.Partner.Api.Client.Shared.Client.ApiException">Thrown when fails to make API call</exception>
-        /// <param name="agencyId">The Agency Identifier.</param>
-        /// <param name="caseId">The unique identifier of the resource being referenced.</param>
-        /// <param name="v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest"></param>
-        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response)</returns>
         public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>> V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostWithHttpInfoAsync(System.Guid agencyId, System.Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest? v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
@@ -85,7 +64,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             requestOptions.Data = v2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest;
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PostAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list-members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list/members", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // Error handling is delegated entirely to ExceptionFactory. If it is unset or returns
             // null, a failed response is handed back as if it succeeded, and its Data may be
@@ -102,6 +81,69 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         }
 
         /// <summary>
+        /// Update the case access list.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <param name="v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest"></param>
+        /// <returns>Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response</returns>
+        public Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response V2AgenciesAgencyIdCasesCaseIdAccessListPatch(Guid agencyId, Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest? v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest = null)
+        {
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> localVarResponse = V2AgenciesAgencyIdCasesCaseIdAccessListPatchWithHttpInfo(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest);
+            return localVarResponse.Data;
+        }
+
+        /// <summary>
+        /// Update the case access list.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <param name="v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest"></param>
+        /// <returns>ApiResponse of Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response</returns>
+        public Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> V2AgenciesAgencyIdCasesCaseIdAccessListPatchWithHttpInfo(Guid agencyId, Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest? v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest = null)
+        {
+            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _contentTypes = new string[] {
+                "application/vnd.api+json"
+            };
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
+            localVarRequestOptions.Data = v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest;
+
+            // authentication (bearerAuth) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // make the HTTP request
+            var localVarResponse = this.Client.Patch<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list", localVarRequestOptions, this.Configuration);
+
+            if (ExceptionFactory != null)
+            {
+                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdAccessListPatch", localVarResponse);
+                if (_exception != null) throw _exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
         /// Lists access grants for a given Case. Incl. Include members with access to the case.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.Client.ApiException">Thrown when fails to make API call</exception>
@@ -112,7 +154,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         /// <returns>Task of V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response</returns>
         public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> V2AgenciesAgencyIdCasesCaseIdAccessListPatchAsync(System.Guid agencyId, System.Guid caseId, Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest? v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest = null, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            Norderio.Partner.Api.Client.Shared.IApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdAccessListPatchWithHttpInfoAsync(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest, cancellationToken).ConfigureAwait(false);
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdAccessListPatchWithHttpInfoAsync(agencyId, caseId, v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest, cancellationToken).ConfigureAwait(false);
 
             return localVarResponse.Data;
         }
@@ -163,7 +205,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             requestOptions.Data = v2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest;
 
             // make the HTTP request
-            var localVarResponse = await this.AsynchronousClient.PatchAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access/list", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PatchAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdAccessListGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/access-list", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // A non-success status throws only if ExceptionFactory produces an exception.
             // Otherwise the raw response is returned to the caller.
@@ -171,6 +213,65 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             {
                 Exception? exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdAccessListPatch", localVarResponse);
                 if (exception != null) throw exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
+        /// List the copies of a case.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <returns>Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response</returns>
+        public Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet(Guid agencyId, Guid caseId)
+        {
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response> localVarResponse = V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGetWithHttpInfo(agencyId, caseId);
+            return localVarResponse.Data;
+        }
+
+        /// <summary>
+        /// List the copies of a case.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <returns>ApiResponse of Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response</returns>
+        public Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response> V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGetWithHttpInfo(Guid agencyId, Guid caseId)
+        {
+            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _contentTypes = new string[] {
+            };
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
+
+            // authentication (bearerAuth) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // make the HTTP request
+            var localVarResponse = this.Client.Get<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/copies", localVarRequestOptions, this.Configuration);
+
+            if (ExceptionFactory != null)
+            {
+                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet", localVarResponse);
+                if (_exception != null) throw _exception;
             }
 
             return localVarResponse;
@@ -188,9 +289,56 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         {
             // The sync-context reasoning here matches the other async wrappers, and this GET call
             // sends no request body.
-            Norderio.Partner.Api.Client.Shared.IApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGetWithHttpInfoAsync(agencyId, caseId, cancellationToken).ConfigureAwait(false);
+            Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response> localVarResponse = await V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGetWithHttpInfoAsync(agencyId, caseId, cancellationToken).ConfigureAwait(false);
 
             return localVarResponse.Data;
+        }
+
+        /// <summary>
+        /// List the copies of a case.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="caseId">Unique identifier of a given case.</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse of Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response</returns>
+        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response>> V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGetWithHttpInfoAsync(Guid agencyId, Guid caseId, System.Threading.CancellationToken cancellationToken = default)
+        {
+            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _contentTypes = new string[] {
+            };
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
+
+            // authentication (bearerAuth) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // make the HTTP request
+            var localVarResponse = await this.AsynchronousClient.GetAsync<Norderio.Partner.Api.Client.Cases.Model.V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet200Response>("/v2/agencies/{agencyId}/cases/{caseId}/relationships/copies", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+
+            if (ExceptionFactory != null)
+            {
+                Exception _exception = ExceptionFactory("V2AgenciesAgencyIdCasesCaseIdRelationshipsCopiesGet", localVarResponse);
+                if (_exception != null) throw _exception;
+            }
+
+            return localVarResponse;
         }
     }
 }

@@ -353,6 +353,58 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         }
 
         /// <summary>
+        /// Create evidence share download.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">Agency identifier</param>
+        /// <param name="v1AgenciesAgencyIdEvidenceShareDownloadPostRequest">Download request</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse of Norderio.Partner.Api.Client.Cases.Model.V1AgenciesAgencyIdEvidenceShareDownloadPost201Response</returns>
+        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<Norderio.Partner.Api.Client.Cases.Model.V1AgenciesAgencyIdEvidenceShareDownloadPost201Response>> V1AgenciesAgencyIdEvidenceShareDownloadPostWithHttpInfoAsync(Guid agencyId, V1AgenciesAgencyIdEvidenceShareDownloadPostRequest v1AgenciesAgencyIdEvidenceShareDownloadPostRequest, System.Threading.CancellationToken cancellationToken = default)
+        {
+            // verify the required parameter 'v1AgenciesAgencyIdEvidenceShareDownloadPostRequest' is set
+            if (v1AgenciesAgencyIdEvidenceShareDownloadPostRequest == null)
+                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'v1AgenciesAgencyIdEvidenceShareDownloadPostRequest' when calling ShareApi->V1AgenciesAgencyIdEvidenceShareDownloadPost");
+
+            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _contentTypes = new string[] {
+                "application/vnd.api+json"
+            };
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                localVarRequestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            localVarRequestOptions.Data = v1AgenciesAgencyIdEvidenceShareDownloadPostRequest;
+
+            // authentication (bearerAuth) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // make the HTTP request
+            var localVarResponse = await this.AsynchronousClient.PostAsync<Norderio.Partner.Api.Client.Cases.Model.V1AgenciesAgencyIdEvidenceShareDownloadPost201Response>("/v1/agencies/{agencyId}/evidence-share/downloads", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+
+            if (ExceptionFactory != null)
+            {
+                Exception _exception = ExceptionFactory("V1AgenciesAgencyIdEvidenceShareDownloadPost", localVarResponse);
+                if (_exception != null) throw _exception;
+            }
+
+            return localVarResponse;
+        }
+
+        /// <summary>
         /// Get case access list.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>

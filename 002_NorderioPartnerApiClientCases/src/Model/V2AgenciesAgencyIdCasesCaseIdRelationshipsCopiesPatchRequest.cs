@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using System.Collections.Generic;
-using Norderio.Partner.Api.Client.Core;
+using Norderio.Partner.Api.Client.Shared;
 
 namespace Norderio.Partner.Api.Client.Cases.Model
 {

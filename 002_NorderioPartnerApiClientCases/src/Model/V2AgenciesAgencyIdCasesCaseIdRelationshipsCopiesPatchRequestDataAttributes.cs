@@ -6,8 +6,8 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using FileParameter = Norderio.Partner.Api.Client.Cases.Client.FileParameter;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Cases.Client.OpenAPIDateConverter;
+using FileParameter = Norderio.Partner.Api.Client.Shared.FileParameter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Cases.Model
 {

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+
+namespace Norderio.Partner.Api.Client.Cases.Model
+{
+    /// <summary>
+    /// Changes to a case access list.
+    /// </summary>
+    [DataContract(Name = "V2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest")]
+    public class V2AgenciesAgencyIdCasesCaseIdAccessListPatchRequest
+    {
+    }
+}

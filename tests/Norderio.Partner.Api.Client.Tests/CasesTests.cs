@@ -1,0 +1,103 @@
+using Norderio.Partner.Api.Client.Cases.Api;
+using Norderio.Partner.Api.Client.Cases.Model;
+using Norderio.Partner.Api.Client.Shared;
+
+namespace Norderio.Partner.Api.Client.Tests;
+
+/// <summary>
+/// The Cases API (Discover, Manage, Share) over an HttpClient against the stand-in: cases, their evidence, folders
+/// and access lists, and the error path of a failed request.
+/// </summary>
+public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposable
+{
+    private readonly HttpClient _Http = new();
+    private readonly DiscoverApi _Discover;
+    private readonly ManageApi _Manage;
+    private readonly ShareApi _Share;
+    private readonly Guid _AgencyId = Guid.NewGuid();
+
+    public CasesTests(PartnerServiceFixture service)
+    {
+        var configuration = new Configuration { BasePath = service.BaseAddress.ToString(), AccessToken = service.Store.IssueToken(false).AccessToken };
+        _Discover = new DiscoverApi(_Http, configuration);
+        _Manage = new ManageApi(_Http, configuration);
+        _Share = new ShareApi(_Http, configuration);
+    }
+
+    public void Dispose() => _Http.Dispose();
+
+    private async Task<Guid> CreateCaseAsync(string title, Guid? agencyId = null) =>
+        (await _Manage.V2AgenciesAgencyIdCasesPostAsync(agencyId ?? _AgencyId, new V2AgenciesAgencyIdCasesPostRequest(title))).Data.Id;
+
+    [Fact]
+    public async Task ListCases_ReturnsTheAgencysCasesOnly()
+    {
+        var first = await CreateCaseAsync("Burglary");
+        var second = await CreateCaseAsync("Arson");
+        await CreateCaseAsync("Elsewhere", Guid.NewGuid());
+
+        var response = await _Discover.ListCasesAsync(_AgencyId);
+
+        Assert.Equal([(second, "Arson"), (first, "Burglary")], response.Data.Select(c => (c.Id, c.Attributes.Title)));
+        Assert.Equal(2, response.Meta.Count);
+    }
+
+    [Fact]
+    public async Task GetCase_ReturnsTheCreatedCase()
+    {
+        var caseId = await CreateCaseAsync("Theft");
+
+        var response = await _Discover.GetCaseAsync(_AgencyId, caseId);
+
+        Assert.Equal(caseId, response.Data.Id);
+        Assert.Equal("Theft", response.Data.Attributes.Title);
+    }
+
+    [Fact]
+    public async Task AddEvidenceToCase_ListsTheEvidenceOnTheCase()
+    {
+        var caseId = await CreateCaseAsync("Robbery");
+        var evidenceId = Guid.NewGuid().ToString();
+
+        await _Manage.AddEvidenceToCaseAsync(_AgencyId, caseId, new AddEvidenceToCaseRequest([new($"id{evidenceId}", evidenceId)]));
+
+        var evidence = await _Discover.ListCaseEvidenceAsync(_AgencyId, caseId);
+        Assert.Equal([evidenceId], evidence.Data.Select(e => e.Id));
+    }
+
+    [Fact]
+    public async Task CreatedFolder_IsFoundByNameWithTheIdOfItsSelfLink()
+    {
+        var caseId = await CreateCaseAsync("Fraud");
+        var request = new V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequest(
+            new V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequestData(folderObject: "Folder", new V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequestDataAttributes("Uploads"), null));
+
+        var created = await _Manage.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostAsync(_AgencyId, caseId, request);
+
+        var folders = await _Discover.ListFoldersAsync(_AgencyId, caseId, null, null, null);
+        var found = Assert.Single(folders.Data, f => f.Attributes.Name == "Uploads");
+        Assert.Equal(Path.GetFileName(created.Data.Links.Self), found.Id);
+        Assert.True(Guid.TryParse(found.Id, out _));
+    }
+
+    [Fact]
+    public async Task ShareCase_AddsTheMembersToTheAccessList()
+    {
+        var caseId = await CreateCaseAsync("Assault");
+        var members = new V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest([new("user-1", "user"), new("group-1", "group")]);
+
+        await _Share.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostAsync(_AgencyId, caseId, members);
+
+        var accessList = await _Share.V2AgenciesAgencyIdCasesCaseIdAccessListGetAsync(_AgencyId, caseId);
+        Assert.Equal([("group-1", "group"), ("user-1", "user")], accessList.Data.Select(m => (m.Id, m.Type)));
+    }
+
+    [Fact]
+    public async Task FailedRequest_ThrowsApiExceptionWithTheStatus()
+    {
+        var error = await Assert.ThrowsAsync<ApiException>(() => _Discover.GetCaseAsync(_AgencyId, Guid.NewGuid()));
+
+        Assert.Equal(404, error.ErrorCode);
+        Assert.Contains("GetCase", error.Message);
+    }
+}
