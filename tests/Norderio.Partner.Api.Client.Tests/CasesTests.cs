@@ -43,14 +43,16 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     }
 
     [Fact]
-    public async Task GetCase_ReturnsTheCreatedCase()
+    public async Task GetCase_ReturnsTheCreatedCase_AlsoThroughCore()
     {
         var caseId = await CreateCaseAsync("Theft");
 
         var response = await _Discover.GetCaseAsync(_AgencyId, caseId);
+        var core = await ((ICoreApiAsync)_Discover).GetCaseAsync(caseId, _AgencyId, expand: null, fields: null);
 
         Assert.Equal(caseId, response.Data.Id);
         Assert.Equal("Theft", response.Data.Attributes.Title);
+        Assert.Equal((caseId, "Theft"), (core.Data.Id, core.Data.Attributes.Title));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     /// <summary>
     /// Represents a collection of functions to interact with the API endpoints
     /// </summary>
-    public class DiscoverApi : IDisposable, IDiscoverApi
+    public class DiscoverApi : IDisposable, IDiscoverApi, ICoreApiAsync
     {
         private bool _isDisposed;
         /// <summary>
@@ -414,6 +414,54 @@ namespace Norderio.Partner.Api.Client.Cases.Api
 
             // The response is returned unchanged when the factory yields no exception.
             return localVarResponse;
+        }
+
+        /// <summary>
+        /// Gets the Case object for a given CaseId (Cases.Core), with the optional expand and fields query parameters
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="caseId">Norderio Case ID</param>
+        /// <param name="agencyId">Discover agency ID</param>
+        /// <param name="expand">Related resources to include (optional)</param>
+        /// <param name="fields">Fields to return (optional)</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of GetCase200Response</returns>
+        async System.Threading.Tasks.Task<GetCase200Response> ICoreApiAsync.GetCaseAsync(Guid caseId, Guid agencyId, string expand, string fields, System.Threading.CancellationToken cancellationToken)
+        {
+            Norderio.Partner.Api.Client.Shared.RequestOptions localVarRequestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            string[] _accepts = new string[] {
+                "application/json"
+            };
+
+            // to determine the Accept header
+            String localVarHttpHeaderAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarHttpHeaderAccept != null)
+                localVarRequestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
+
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            localVarRequestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
+            if (expand != null)
+                localVarRequestOptions.QueryParameters.Add(Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToMultiMap("", "expand", expand));
+            if (fields != null)
+                localVarRequestOptions.QueryParameters.Add(Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToMultiMap("", "fields", fields));
+
+            // authentication (bearerAuth) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !localVarRequestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                localVarRequestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // make the HTTP request
+            Norderio.Partner.Api.Client.Shared.ApiResponse<GetCase200Response> localVarResponse = await this.AsynchronousClient.GetAsync<GetCase200Response>("/v3/agencies/{agencyId}/cases/{caseId}", localVarRequestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+
+            if (ExceptionFactory != null)
+            {
+                Exception exception = ExceptionFactory("GetCase", localVarResponse);
+                if (exception != null) throw exception;
+            }
+
+            return localVarResponse.Data;
         }
 
         /// <summary>
