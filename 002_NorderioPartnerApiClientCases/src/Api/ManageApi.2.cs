@@ -110,8 +110,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
                 requestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
 
 
-            // The identifiers are formatted without Configuration here, while the async delete
-            // passes Configuration for the same values.
+            // The identifiers are formatted without Configuration here.
             requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, null)); // path parameter
             requestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId, null)); // path parameter
             // The evidence to remove goes in the body of a DELETE, not in the path or query.
