@@ -39,7 +39,7 @@ internal class AesStreamDecryptor
             {
                 if (useHelperCopy)
                 {
-                    StreamHelper.ei(cryptoStream, result);
+                    DeflateDecoder.CopyInflated(cryptoStream, result);
                 }
                 else
                 {
@@ -49,7 +49,7 @@ internal class AesStreamDecryptor
         }
         else if (useHelperCopy)
         {
-            StreamHelper.ei(source, result);
+            DeflateDecoder.CopyInflated(source, result);
         }
         else
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Norderio.Partner.Api.Client.Categories.Client;
 using Norderio.Partner.Api.Client.Categories.Model;
 using Norderio.Partner.Api.Client.Shared;
 
@@ -30,6 +29,14 @@ namespace Norderio.Partner.Api.Client.Categories.Api
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (ListCategories200Response)</returns>
         System.Threading.Tasks.Task<ApiResponse<ListCategories200Response>> ListCategoriesWithHttpInfoAsync(Guid agencyId, CancellationToken cancellationToken = default);
+
+    }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IDiscoverApi : IDiscoverApiSync, IDiscoverApiAsync
+    {
 
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Norderio.Partner.Api.Client.Categories.Client;
 using Norderio.Partner.Api.Client.Categories.Model;
 using Norderio.Partner.Api.Client.Shared;
 

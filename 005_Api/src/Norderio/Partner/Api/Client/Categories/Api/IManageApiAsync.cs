@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Norderio.Partner.Api.Client.Categories.Client;
 using Norderio.Partner.Api.Client.Categories.Model;
 using Norderio.Partner.Api.Client.Shared;
 
@@ -32,5 +31,13 @@ namespace Norderio.Partner.Api.Client.Categories.Api
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (CreateCategory201Response)</returns>
         System.Threading.Tasks.Task<ApiResponse<CreateCategory201Response>> CreateCategoryWithHttpInfoAsync(Guid agencyId, CreateCategoryRequest createCategoryRequest = default, CancellationToken cancellationToken = default);
+    }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IManageApi : IManageApiSync, IManageApiAsync
+    {
+
     }
 }

@@ -77,3 +77,10 @@ public interface IMediaApiAsync : Shared.IApiAccessor
         CancellationToken cancellationToken = default
     );
 }
+
+/// <summary>
+/// Represents a collection of functions to interact with the API endpoints
+/// </summary>
+public interface IMediaApi : IMediaApiSync, IMediaApiAsync
+{
+}

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Mime;
 using Newtonsoft.Json;
-using Norderio.Partner.Api.Client.Eforms.Client;
 using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Eforms.Model;
 
@@ -163,5 +162,13 @@ namespace Norderio.Partner.Api.Client.Eforms.Api
         /// <returns>Task of ApiResponse (ListTemplates200Response)</returns>
         System.Threading.Tasks.Task<ApiResponse<Model.ListTemplates200Response>> ListTemplatesWithHttpInfoAsync(Guid partnerId, CancellationToken cancellationToken = default(CancellationToken));
         #endregion Asynchronous Operations
+    }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IDiscoverApi : IDiscoverApiSync, IDiscoverApiAsync
+    {
+
     }
 }

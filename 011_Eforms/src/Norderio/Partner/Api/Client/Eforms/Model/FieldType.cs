@@ -3,8 +3,8 @@ using System.Net.Mime;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.ComponentModel.DataAnnotations;
-using FileParameter = Norderio.Partner.Api.Client.Eforms.Client.FileParameter;
-using OpenAPIDateConverter = Norderio.Partner.Api.Client.Eforms.Client.OpenAPIDateConverter;
+using FileParameter = Norderio.Partner.Api.Client.Shared.FileParameter;
+using OpenAPIDateConverter = Norderio.Partner.Api.Client.Shared.OpenAPIDateConverter;
 
 namespace Norderio.Partner.Api.Client.Eforms.Model
 {
