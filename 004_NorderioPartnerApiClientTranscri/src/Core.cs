@@ -52,14 +52,14 @@ internal class AesStreamDecryptor
         {
             using var cryptoStream = new CryptoStream(encryptedStream, recoveredAES.CreateDecryptor(), CryptoStreamMode.Read);
             if (compressed)
-                DeflateDecoder.Decompress(cryptoStream, decryptedStream);
+                DeflateDecoder.CopyInflated(cryptoStream, decryptedStream);
             else
                 CopyStream(cryptoStream, decryptedStream);
         }
         else
         {
             if (compressed)
-                DeflateDecoder.Decompress(encryptedStream, decryptedStream);
+                DeflateDecoder.CopyInflated(encryptedStream, decryptedStream);
             else
                 CopyStream(encryptedStream, decryptedStream);
         }

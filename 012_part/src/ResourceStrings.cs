@@ -29,7 +29,7 @@ internal sealed class ResourceStrings
 
         private PageCache()
         {
-            MemoryStream memoryStream = o.db(Assembly.GetExecutingAssembly().GetManifestResourceStream(decoder.Invoke(0)));
+            MemoryStream memoryStream = AesStreamDecryptor.Decrypt(Assembly.GetExecutingAssembly().GetManifestResourceStream(decoder.Invoke(0)));
             long length = memoryStream.Length;
             BinaryReader binaryReader = new BinaryReader(memoryStream);
             this.pages = new Dictionary<int, string>();

@@ -95,4 +95,12 @@ namespace Norderio.Partner.Api.Client.Transcription.Api
         System.Threading.Tasks.Task<ApiResponse<Norderio.Partner.Api.Client.Transcription.Model.GetTranscriptionStatus200Response>> GetTranscriptionStatusWithHttpInfoAsync(Guid evidenceId, Guid agencyId, CancellationToken cancellationToken = default);
         #endregion Asynchronous Operations
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IDiscoverApi : IDiscoverApiSync, IDiscoverApiAsync
+    {
+
+    }
 }

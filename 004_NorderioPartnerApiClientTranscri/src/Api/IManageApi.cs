@@ -55,4 +55,12 @@ namespace Norderio.Partner.Api.Client.Transcription.Api
         System.Threading.Tasks.Task<ApiResponse<object>> SubmitTranscriptionRequestWithHttpInfoAsync(Guid evidenceId, Guid agencyId, Norderio.Partner.Api.Client.Transcription.Model.SubmitTranscriptionRequestRequest submitTranscriptionRequestRequest = default(Norderio.Partner.Api.Client.Transcription.Model.SubmitTranscriptionRequestRequest), CancellationToken cancellationToken = default);
         #endregion Asynchronous Operations
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IManageApi : IManageApiSync, IManageApiAsync
+    {
+
+    }
 }

@@ -42,4 +42,11 @@ namespace Norderio.Partner.Api.Client.Users.Api
         ListUsers200Response ListUsers(Guid agencyId, string email = null, string badgeNumber = null, string externalId = null, string username = null, int? limit = default, int? offset = default);
         ApiResponse<ListUsers200Response> ListUsersWithHttpInfo(Guid agencyId, string email = null, string badgeNumber = null, string externalId = null, string username = null, int? limit = default, int? offset = default);
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IDiscoverApi : IDiscoverApiSync, IDiscoverApiExtendedAsync
+    {
+    }
 }

@@ -74,4 +74,11 @@ namespace Norderio.Partner.Api.Client.Users.Api
         V4AgenciesAgencyIdUsersImportStatusGet200Response V4AgenciesAgencyIdUsersImportStatusGet(Guid agencyId, int? limit = default, int? offset = default);
         ApiResponse<V4AgenciesAgencyIdUsersImportStatusGet200Response> V4AgenciesAgencyIdUsersImportStatusGetWithHttpInfo(Guid agencyId, int? limit = default, int? offset = default);
     }
+
+    /// <summary>
+    /// Represents a collection of functions to interact with the API endpoints
+    /// </summary>
+    public interface IManageApi : IManageApiSync, IManageApiAsync
+    {
+    }
 }

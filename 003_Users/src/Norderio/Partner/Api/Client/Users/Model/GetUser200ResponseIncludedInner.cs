@@ -1,3 +1,5 @@
+using Norderio.Partner.Api.Client.Shared;
+
 namespace Norderio.Partner.Api.Client.Users.Model
 {
     /// <summary>
