@@ -1,14 +1,11 @@
+using System;
 using System.IO;
-using System.IO.Compression;
 
 internal static class CryptoHelpers
 {
     /// <summary>
-    /// Inflates the raw DEFLATE data of <paramref name="source"/> into <paramref name="destination"/>.
+    /// The inflate step StreamDecryptor.DecryptStream calls for compressed input. StreamDecryptor is the
+    /// obfuscator's helper for hidden resources, so this decodes nothing.
     /// </summary>
-    public static void mj(Stream source, Stream destination)
-    {
-        using DeflateStream inflater = new DeflateStream(source, CompressionMode.Decompress, leaveOpen: true);
-        inflater.CopyTo(destination);
-    }
+    public static void mj(Stream source, Stream destination) => throw new NotSupportedException("the hidden string table is not part of the source");
 }
