@@ -1,3 +1,4 @@
+global using static INPUT.Lib.GlobalUsings;
 using System.Diagnostics;
 
 namespace INPUT.Lib;

@@ -381,7 +381,10 @@ namespace INPUT.Lib.CalreroParser
             /// </summary>
             NotDetected = 0,
             Inactive = 0,
-            Success = 1
+            Success = 1,
+            CarvingSucceeded = 2,
+            NoMarkersFound = 3,
+            Failure = 4
         }
 
         /// <summary>

@@ -94,5 +94,9 @@ public partial class CalreroParsedFrame
         NonReferenceNonPFrame,
         NonReferenceBFrame,
         Gps,
+        I,
+        P,
+        Video,
+        Other,
     }
 }

@@ -53,4 +53,19 @@ public static class MetadataKey
     public const string SubclipStartTime = "4E64799F-901C-40DA-918A-DD8F1B0655FE";
     public const string SubclipEndTime = "52F1AB52-85B5-49E6-90DB-B6CE6F303D1B";
     public const string MarkerTimestamp = "83D0A470-510C-4A2B-AAF1-6CE121DC2660";
+    public const string EndNodeId = "59857544-7A1C-4501-A9ED-4A5D24CE9EED";
+    public const string EndNodeName = "4F1F471B-1DE6-4B14-8373-FE76D8E3234F";
+    public const string EndNodeType = "8ACFC384-ECF9-4DFB-BC38-366C6F2B0A96";
+    public const string IsSynthetic = "9A7B8920-8480-4236-B6EB-8D344C29100B";
+    public const string ConcatId = "22E2CDCA-56DA-426D-A832-2E33D156D31C";
+    public const string ConcatInputIndex = "40E99B76-C8D9-4C06-BE3E-03F80E44FA2A";
+    public const string CompositeId = "64e91974-b5c0-4afa-b33c-4017e26105a0";
+    public const string CompositeSlot = "7ab17728-b3e3-4b44-bb81-1b8b98fecd99";
+    public const string CompositeSlotName = "0352cc4f-ae0d-4215-9f24-73091b992a99";
+    public const string RelativeElapsedSeconds = "6CD2912E-13C4-437F-AFED-6A6178EC5F0F";
+    public const string AddedSpatialReportTime = "225C4746-A648-443F-AFE2-6772AF009E03";
+    public const string AddedTemporalReportTime = "5AA97C38-A330-4165-AA66-DF52D2A3B5B9";
+    public const string Addr = "A85B2DA7-DBC1-4828-BBD3-40B3F86B8EB4";
+    public const string CueID = "ec408499-23e6-489c-864c-5ae89878bb12";
+    public const string LaooWorkingDirectory = "CCB27298-0B34-4A8D-8321-E3DAE506604A";
 }

@@ -55,5 +55,11 @@ public enum ForceInputCodec
 
     [Description ("MEncoder")]
     [Value ("mencoder")]
-    MEncoder = 9
+    MEncoder = 9,
+
+    [Value (null)]
+    None = 10,
+
+    [Value (null)]
+    FileGrid = 11
 }

@@ -384,7 +384,7 @@ public sealed class RemoteIndex
 				.ConfigureAwait(false);
 			await InternalIndex.AddTransientFrames(requested,
 				request.StreamIndex,
-				request.SeekInTime ? SeekMode.Time : SeekMode.BytePosition)
+				request.SeekInTime ? SeekMode.Time : SeekMode.Bytes)
 				.ConfigureAwait(false);
 		}
 		catch (ObjectDisposedException)

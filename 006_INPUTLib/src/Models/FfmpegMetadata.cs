@@ -37,7 +37,7 @@ public class FfmpegMetadata : IEquatable<FfmpegMetadata>
 			if (Format is not null)
 			{
 				// seekmode with default is faster but is not reliable for all input files for generating thumbnails etc.
-				seekMode = Format.Duration != null ? SeekMode.Default : SeekMode.KeyFrame;
+				seekMode = Format.Duration != null ? SeekMode.Time : SeekMode.Bytes;
 			}
 
 			return seekMode;

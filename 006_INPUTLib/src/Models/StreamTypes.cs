@@ -26,5 +26,9 @@ public enum StreamTypes
     Attachment = 8,
 
     [Description ("x")]
-    All = 15
+    All = 15,
+
+    Main = 16,
+
+    Auxiliary = 32
 }

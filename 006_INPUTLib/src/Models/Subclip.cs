@@ -143,8 +143,8 @@ public sealed record Subclip
 
     public Subclip(SeekMode seekMode, Frame startingKeyFrame, int distanceToStartingFrame, Frame startingFrame, Frame endingFrame, string sourceFilePath, int streamIndex)
     {
-        // NotSpecified is refused so every clip states how seeking is done.
-        if (seekMode == SeekMode.NotSpecified)
+        // Unknown is refused so every clip states how seeking is done.
+        if (seekMode == SeekMode.Unknown)
             throw new ArgumentException("A seek mode must be specified", nameof(seekMode));
         
         ArgumentOutOfRangeException.ThrowIfNegative(distanceToStartingFrame);

@@ -93,4 +93,12 @@ public enum OutputCodec
     [Description("h263")]
     [Value("h263")]
     H263,
+
+    [Description ("GIF")]
+    [Value ("gif")]
+    Gif,
+
+    [Description ("CUR")]
+    [Value ("image2")]
+    Cur,
 }

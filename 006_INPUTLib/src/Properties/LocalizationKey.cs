@@ -10,6 +10,7 @@ public enum LocalizationKey
     /// Zero is the default for an unset key, so it maps to no text.
     /// </summary>
     Unknown = 0,
+    None = -1,
     AceFormatMessage_AudioProvideSample_Text = 1,
     AceFormatMessage_BetaSolution_Text = 2,
     AceFormatMessage_HikVision_Text = 3,

@@ -11,5 +11,7 @@ public enum WavFormat : ushort
     Mulaw = 0x0007,
     MsImaAdpcm = 17,
     G726 = 0x0045,
-    Speex = 0xA109
+    Mpeg = 0x0050,
+    Speex = 0xA109,
+    ExtensiblePCM = 0xFFFE
 }

@@ -9,6 +9,8 @@ public enum NalUnitType
 {
     Unknown = 0,
     PFrame = 1,
+    CodedSliceNonIdr = PFrame,
+    NonIdrFrame = PFrame,
     CodedSliceA = 2,
     CodedSliceB = 3,
     CodedSliceC = 4,
@@ -28,10 +30,12 @@ public enum NalUnitType
     PrefixNalUnit = 14,
     SubsetSps = 15,
     DepthParameterSet = 16,
+    Ignore = 23,
 
     /// <summary>
     /// StapA and FuA are RTP payload types that aggregate or fragment NAL units, not coded data.
     /// </summary>
     StapA = 24,
-    FuA = 28
+    FuA = 28,
+    FuB = 29
 }

@@ -1,0 +1,8 @@
+namespace INPUT.Lib.Arguments.Interfaces;
+
+/// <summary>
+/// Marks a node that takes every input of the graph, not one chain.
+/// </summary>
+public interface IConsumeAllInputs
+{
+}

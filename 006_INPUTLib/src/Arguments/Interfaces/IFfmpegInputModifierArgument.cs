@@ -1,0 +1,5 @@
+namespace INPUT.Lib.Arguments.Interfaces;
+
+public interface IFfmpegInputModifierArgument : IOption
+{
+}
