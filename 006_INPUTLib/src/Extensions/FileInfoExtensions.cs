@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using CommunityToolkit.HighPerformance.Buffers;
 using INPUT.Lib.Models;
 using INPUT.Lib.Utilities;
+using Stream = System.IO.Stream;
 
 namespace INPUT.Lib.Extensions;
 

@@ -2,7 +2,6 @@ using System.IO.Pipelines;
 using System.Security.Cryptography;
 using CommunityToolkit.Diagnostics;
 using INPUT.Lib.Utilities;
-using INPUT.Lib.ViewModels.ProgressBars;
 
 namespace INPUT.Lib.Extensions;
 

@@ -1,6 +1,5 @@
 using System.Security.Cryptography;
 using INPUT.Lib.Utilities;
-using INPUT.Lib.ViewModels.ProgressBars;
 
 namespace INPUT.Lib.Extensions;
 

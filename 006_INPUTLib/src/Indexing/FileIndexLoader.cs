@@ -8,6 +8,7 @@ using INPUT.Lib.Models;
 using INPUT.Lib.Utilities;
 using INPUT.Lib.Models.Framing;
 using static System.IO.File;
+using Stream = System.IO.Stream;
 
 namespace INPUT.Lib.Indexing;
 

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 
 using Norderio.Ffmpeg;
-using Norderio.Ffmpeg.Enums;
 
 using INPUT.Lib.Indexing.Remote;
 using INPUT.Lib.Models;

@@ -3,9 +3,7 @@ using System.Collections.Immutable;
 
 using Microsoft.Extensions.Caching.Memory;
 
-using INPUT.Lib.Enums;
 
-using SortOrder = INPUT.Lib.Enums.SortOrder;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using CommunityToolkit.HighPerformance.Helpers;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
-using INPUT.Lib.Parsers;
+using Decoding = INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using Microsoft.Extensions.Caching.Memory;
 
 namespace INPUT.Lib.Utilities;

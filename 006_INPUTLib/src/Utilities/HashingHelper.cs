@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using INPUT.Lib.Models;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Services;
+using Stream = INPUT.Lib.Models.Stream;
 
 namespace INPUT.Lib.Utilities
 {

@@ -1,3 +1,5 @@
+using INPUT.Lib.Ffmpeg;
+using INPUT.Lib.Utilities;
 namespace INPUT.Lib.Indexing.Remote;
 
 /// <summary>

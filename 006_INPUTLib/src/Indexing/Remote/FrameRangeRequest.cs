@@ -1,3 +1,4 @@
+using ProtoBuf;
 namespace INPUT.Lib.Indexing.Remote;
 
 [ProtoContract]

@@ -1,3 +1,4 @@
+using INPUT.Lib.Ffmpeg;
 namespace INPUT.Lib.Indexing.Remote;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Norderio.Ffmpeg;
-using INPUT.Lib.Ffmpeg.Ffme;
 using Newtonsoft.Json;
 using ProtoBuf;
 using System;
