@@ -1,6 +1,5 @@
 using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Codec;
-using Norderio.Ffmpeg.Codec.Args;
 using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Filters;
 using Norderio.Ffmpeg.Format;
