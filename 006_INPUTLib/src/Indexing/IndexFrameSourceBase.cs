@@ -39,7 +39,7 @@ public abstract class IndexFrameSourceBase(IProgress<ProcessingProgress> process
         ConcurrentDictionary<Int32, List<Frame>> frameDataMap = [];
         ProcessingProgress progress = new();
 
-        await foreach (IndexFrame? frame in LoadAllFrames(token).ConfigureAwait(false))
+        await foreach (IndexFrame frame in LoadAllFrames(token).ConfigureAwait(false))
         {
             Int32 streamIndex = frame.StreamIndex;
             List<Frame> dataList = frameDataMap.GetOrAdd(streamIndex, static _ => []);

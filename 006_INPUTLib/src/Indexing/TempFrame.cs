@@ -39,14 +39,14 @@ public class TempFrame : Frame
                 Pts = video.Pts == Constants.NoPtsValue ? null : video.Pts;
                 // Time is made relative to the stream start, e.g. 12.5 with a start of 2.5 gives
                 // 10.
-                AdjustedTimePosition = video.TimePosition - video.Stream.StartTime;
+                AdjustedTimePosition = video.TimePosition - (double?)video.Stream.StartTime;
                 break;
 
             // Audio frames carry no byte position, frame number or frame type, so those keep their
             // defaults.
             case AudioFrameData audio:
                 Pts = audio.Pts == Constants.NoPtsValue ? null : audio.Pts;
-                AdjustedTimePosition = audio.TimePosition - audio.Stream.StartTime;
+                AdjustedTimePosition = audio.TimePosition - (double?)audio.Stream.StartTime;
                 break;
 
             default:

@@ -13,7 +13,7 @@ public static class UnsupportedConversionCodecs
    // Codecs that Microsoft say are supported, but actually cause breakages - Bug VA-3188
    public static IReadOnlySet<CodecId> VideoCodecs { get; } = new HashSet<CodecId>
    {
-      CodecId.HEVC,
+      CodecId.Hevc,
       CodecId.H264
    };
 

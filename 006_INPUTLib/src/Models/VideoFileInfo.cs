@@ -27,7 +27,7 @@ public class VideoFileInfo : INotifyPropertyChanged
         // Drops streams with no type and audio streams that fail validation, so all later stream
         // lookups see only usable streams.
         this.Metadata.Streams = this.Metadata.Streams?
-            .Where(x => x.Types != Norderio.Ffmpeg.Stream.StreamTypes.None
+            .Where(x => x.Types != StreamTypes.Unknown
                 && (!x.IsAudio || x.IsValidAudioStream())).ToList();
     }
 

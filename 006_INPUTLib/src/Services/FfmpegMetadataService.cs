@@ -6,7 +6,6 @@ using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
-using INPUT.Lib.Extensions;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.Settings;
 using INPUT.Lib.Utilities;
@@ -65,16 +64,16 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
             bool wroteFrame = false;
 
             using var memoryStream = new MemoryStream();
-            using (var output = new FormatContext("md5", memoryStream))
+            using (var output = new FormatContext((OutputFormat)"md5", memoryStream))
             {
-                _ = output.NewStream(input.Streams[streamIndex].CodecParameters);
+                _ = output.CopyStream(input.Streams[streamIndex]);
                 try
                 {
                     _ = output.WriteHeader();
 
                     input.Streams.Where(ms => ms.Index != streamIndex)
-                        .ForEach(ms => ms.Discard = Discard.AVDISCARD_ALL);
-                    _ = input.Seek(SeekOperation.Start(streamIndex), Logger);
+                        .ForEach(ms => ms.Discard = Discard.All);
+                    input.Seek(SeekOperation.Start(streamIndex), Logger);
 
                     bool isNull = false;
                     ProcessingProgress progressUpdate = new(new Dictionary<FileSystemInfo, double?>
@@ -88,8 +87,8 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                         {
                             bool isBlank = decoder.CodecType switch
                             {
-                                MediaType.AVMEDIA_TYPE_VIDEO => BlackDetectFilter.IsBlackFrame(ref frame, isNull),
-                                MediaType.AVMEDIA_TYPE_AUDIO => SilenceDetectFilter.IsSilentFrame(ref frame, isNull),
+                                MediaType.Video => BlackDetectFilter.IsBlackFrame(ref frame, isNull),
+                                MediaType.Audio => SilenceDetectFilter.IsSilentFrame(ref frame, isNull),
                                 _ => false,
                             };
 
@@ -176,7 +175,7 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                             CodecTag = $"0x{s.CodecTag:x4}",
                             CodecTagString = s.CodecTagString,
                             CodecTimeBase = ToRatioString((AVRational)s.CodecTimeBase),
-                            CodecType = Marshal.PtrToStringUTF8((nint)C.av_get_media_type_string(s.CodecType)),
+                            CodecType = Marshal.PtrToStringUTF8((nint)C.av_get_media_type_string((AVMediaType)s.CodecType)),
                             AverageFrameRate = ToRatioString((AVRational)s.AverageFrameRate),
                             RFrameRate = ToRatioString((AVRational)s.RealBaseFrameRate),
                             TimeBase = ToRatioString((AVRational)s.TimeBase),
@@ -189,10 +188,10 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                             Channels = (short)codecParams.Layout.Channels
                         };
 
-                        stream.ChannelLayout = s.CodecType == MediaType.AVMEDIA_TYPE_AUDIO && codecParams.Layout.Order != ChannelOrder.AV_CHANNEL_ORDER_UNSPEC
+                        stream.ChannelLayout = s.CodecType == MediaType.Audio && codecParams.Layout.Order != ChannelOrder.Unspecified
                             ? codecParams.Layout.ToString()
                             : default;
-                        stream.BitsPerSample = Norderio.Ffmpeg.native.avcodec.C.av_get_bits_per_sample(s.CodecId);
+                        stream.BitsPerSample = Norderio.Ffmpeg.native.avcodec.C.av_get_bits_per_sample((Norderio.Ffmpeg.native.avcodec.AVCodecID)s.CodecId);
                         stream.SampleFormat = s.SampleFormatName;
                         stream.SampleRate = codecParams.SampleRate;
                         stream.SampleAspectRatio = ToRatioString((AVRational)s.SampleAspectRatio);
@@ -201,17 +200,17 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                         stream.Width = codecParams.Width;
                         stream.PixelFormat = s.PixelFormatName;
 
-                        var colorRange = Marshal.PtrToStringUTF8((nint)C.av_color_range_name(codecParams.ColorRange));
-                        stream.ColorRange = codecParams.ColorRange is ColorRange.AVCOL_RANGE_UNSPECIFIED || string.IsNullOrEmpty(colorRange)
+                        var colorRange = Marshal.PtrToStringUTF8((nint)C.av_color_range_name((AVColorRange)codecParams.ColorRange));
+                        stream.ColorRange = codecParams.ColorRange is ColorRange.Unspecified || string.IsNullOrEmpty(colorRange)
                             ? "unknown"
                             : colorRange;
-                        var colorSpace = Marshal.PtrToStringUTF8((nint)C.av_color_space_name(codecParams.ColorSpace));
-                        stream.ColorSpace = codecParams.ColorSpace is ColorSpace.AVCOL_SPC_UNSPECIFIED || string.IsNullOrEmpty(colorSpace)
+                        var colorSpace = Marshal.PtrToStringUTF8((nint)C.av_color_space_name((AVColorSpace)codecParams.ColorSpace));
+                        stream.ColorSpace = codecParams.ColorSpace is ColorSpace.Unspecified || string.IsNullOrEmpty(colorSpace)
                             ? "unknown"
                             : colorSpace;
 
                         stream.NumberOfFrames = s.NumberOfFrames;
-                        stream.Tags = new TagCollection(s.Metadata);
+                        stream.Tags = new TagCollection(s.Metadata.AsReadOnly());
                         return stream;
                     })
                     .ToList()
@@ -237,14 +236,14 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
     {
         switch (decoder.CodecType)
         {
-            case MediaType.AVMEDIA_TYPE_VIDEO:
+            case MediaType.Video:
             {
                 yield return new ScaleFilter
                 {
                     Name = "auto_scaler",
                     Width = decoder.Width.ToString(CultureInfo.InvariantCulture),
                     Height = decoder.Height.ToString(CultureInfo.InvariantCulture),
-                    Algorithm = ScalingAlgorithm.SWS_FAST_BILINEAR
+                    Algorithm = ScalingAlgorithm.FastBilinear
                 };
                 yield return new BlackDetectFilter
                 {
@@ -256,7 +255,7 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
 
                 break;
             }
-            case MediaType.AVMEDIA_TYPE_AUDIO:
+            case MediaType.Audio:
                 yield return new AFormatFilter
                 {
                     SampleFormats = "u8|s16|s32",

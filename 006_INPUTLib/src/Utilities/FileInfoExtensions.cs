@@ -22,6 +22,27 @@ namespace INPUT.Lib.Utilities
       return IsZipFile(stream);
     }
 
+    /// <summary>
+    /// Looks for a zip signature (a local file header, or the end record of an empty archive) at
+    /// the start of the stream; the stream's position is left as it was.
+    /// </summary>
+    public static bool IsZipFile(this Stream stream)
+    {
+      ArgumentNullException.ThrowIfNull(stream);
+      long position = stream.Position;
+      try
+      {
+        Span<byte> buffer = stackalloc byte[4];
+        stream.Position = 0;
+        return stream.ReadAtLeast(buffer, buffer.Length, false) == buffer.Length
+          && (buffer.SequenceEqual("PK\x03\x04"u8) || buffer.SequenceEqual("PK\x05\x06"u8));
+      }
+      finally
+      {
+        stream.Position = position;
+      }
+    }
+
     public static bool IsPdfFile(this FileInfo file)
     {
       ArgumentNullException.ThrowIfNull(file);

@@ -1,4 +1,6 @@
 using INPUT.Lib.Ffmpeg;
+using Norderio.Ffmpeg.Format;
+using Norderio.Ffmpeg.Parsing;
 using INPUT.Lib.Utilities;
 namespace INPUT.Lib.Indexing.Remote;
 
@@ -105,7 +107,7 @@ public class FrameRangeIndex : Disposable
                     // A byte seek can land between packets and never match exactly; on the first
                     // frame past the target, the frame nearest the requested byte position is
                     // taken as the target instead.
-                    if (currentSeek.SeekType == SeekType.ByteSeek && framesAfterTarget == 1 && foundFrames.Count > 1 && targetFrameIndex is null)
+                    if (currentSeek.SeekType == SeekType.BytePosition && framesAfterTarget == 1 && foundFrames.Count > 1 && targetFrameIndex is null)
                     {
                         // The seek was inaccurate, so the wanted frame could not be found with a byte seek.
                         // Find the nearest frame instead; If it's not the correct one, try seeking again.
@@ -182,8 +184,8 @@ public class FrameRangeIndex : Disposable
             // Seek further. If the previous seek somehow set the position to 0 while the current one didn't, just leave.
             currentSeek = currentSeek.SeekType switch
             {
-                SeekType.ByteSeek => SeekOperation.ByteSeek(Math.Max(0, bytePosition < currentSeek.GetBytePosition() ? bytePosition : bytePosition - SeekEarlierIncrement), currentSeek.StreamIndex),
-                SeekType.PtsSeek => SeekOperation.PtsSeek(Math.Max(0, pts), currentSeek.StreamIndex),
+                SeekType.BytePosition => SeekOperation.ByteSeek(Math.Max(0, bytePosition < currentSeek.GetBytePosition() ? bytePosition : bytePosition - SeekEarlierIncrement), currentSeek.StreamIndex),
+                SeekType.Pts => SeekOperation.PtsSeek(Math.Max(0, pts), currentSeek.StreamIndex),
                 _ => throw new InvalidOperationException(),
             };
 

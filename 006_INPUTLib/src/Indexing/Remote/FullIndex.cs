@@ -1,4 +1,5 @@
 using INPUT.Lib.Ffmpeg;
+using Norderio.Ffmpeg.Parsing;
 namespace INPUT.Lib.Indexing.Remote;
 
 /// <summary>

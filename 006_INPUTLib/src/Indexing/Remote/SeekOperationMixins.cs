@@ -29,7 +29,7 @@ internal static class SeekOperationMixins
             return seekOperation?.SeekType switch
             {
                 SeekType.Pts => GetPtsCompareTo(seekOperation.GetPts(), frame),
-                SeekType.Byte => GetByteCompareTo(seekOperation.GetBytePosition(), frame),
+                SeekType.BytePosition => GetByteCompareTo(seekOperation.GetBytePosition(), frame),
                 _ => throw new InvalidOperationException()
             };
         }
@@ -39,7 +39,7 @@ internal static class SeekOperationMixins
             return seekOperation?.SeekType switch
             {
                 SeekType.Pts => GetPtsCompareTo(seekOperation.GetPts(), frame),
-                SeekType.Byte => GetByteCompareTo(seekOperation.GetBytePosition(), frame),
+                SeekType.BytePosition => GetByteCompareTo(seekOperation.GetBytePosition(), frame),
                 _ => throw new InvalidOperationException()
             };
         }
@@ -51,7 +51,7 @@ internal static class SeekOperationMixins
             return seekOperation.SeekType switch
             {
                 SeekType.Pts => seekOperation.GetPts() <= context.GetStartingPts(),
-                SeekType.Byte => seekOperation.GetBytePosition() <= 0,
+                SeekType.BytePosition => seekOperation.GetBytePosition() <= 0,
                 _ => throw new InvalidOperationException("Invalid seek mode")
             };
         }

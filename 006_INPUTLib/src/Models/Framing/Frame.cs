@@ -1,4 +1,5 @@
 using Norderio.Ffmpeg;
+using Norderio.Ffmpeg.Extensions;
 using Newtonsoft.Json;
 using ProtoBuf;
 using System;

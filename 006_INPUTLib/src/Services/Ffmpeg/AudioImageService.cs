@@ -5,7 +5,6 @@ using Norderio.Ffmpeg.Filters;
 using Norderio.Ffmpeg.Format;
 using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
-using INPUT.Lib.Extensions;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Services.Ffmpeg;
