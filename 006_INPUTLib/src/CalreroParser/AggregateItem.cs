@@ -11,7 +11,7 @@ namespace INPUT.Lib.CalreroParser;
 /// Grouped media files with their source and type; equality and printing follow the same pattern as
 /// DirectoryItem.
 /// </summary>
-public class AggregateItem : AggregatorItemBase, IEquatable<AggregateItem?> {
+public record AggregateItem : AggregatorItemBase {
 	/// <summary>
 	/// Empty by default, so an item made from a name alone prints and compares against an empty
 	/// list.
@@ -83,10 +83,6 @@ public class AggregateItem : AggregatorItemBase, IEquatable<AggregateItem?> {
 		return true;
 	}
 
-	public static bool operator !=(AggregateItem? left, AggregateItem? right) => !(left == right);
-
-	public static bool operator ==(AggregateItem? left, AggregateItem? right) => ReferenceEquals(left, right) || (!(left is null) && left.Equals(right));
-
 	public override int GetHashCode() {
 		// Each field's hash is folded in with the same multiplier, in the order Equals compares
 		// them.
@@ -95,21 +91,12 @@ public class AggregateItem : AggregatorItemBase, IEquatable<AggregateItem?> {
 				* -1521134295) + EqualityComparer<IReadOnlyList<RelatedPath>>.Default.GetHashCode(_files);
 	}
 
-	public override bool Equals(object? obj) => this.Equals(obj as AggregateItem);
-
-	/// <summary>
-	/// Sealed so base-typed comparisons always go through the type check in Equals(object).
-	/// </summary>
-	public sealed override bool Equals(AggregatorItemBase? other) => this.Equals((object?)other);
-
 	public virtual bool Equals(AggregateItem? other)
 		=> ReferenceEquals(this, other)
 		|| (base.Equals(other)
 		&& EqualityComparer<AggregateMediaType>.Default.Equals(_type, other._type)
 		&& EqualityComparer<FileSystemInfo>.Default.Equals(_source, other._source)
 		&& EqualityComparer<IReadOnlyList<RelatedPath>>.Default.Equals(_files, other._files));
-
-	public override AggregateItem Clone() => new(this);
 
 	/// <summary>
 	/// Copy constructor used by Clone; it shares the Files list and Source with the original

@@ -2,7 +2,6 @@ using Microsoft.Extensions.Logging;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Indexing;
-using INPUT.Lib.MetaFile;
 using INPUT.Lib.Models;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Services;

@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using Norderio.Ffmpeg;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Models;

@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using INPUT.Lib.Models;
 
 namespace INPUT.Lib.CalreroParser;

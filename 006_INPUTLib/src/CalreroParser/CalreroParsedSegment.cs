@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using Norderio.Ffmpeg.Util;
 using INPUT.Lib.Models;
 

@@ -8,6 +8,7 @@ using INPUT.Lib.NodeData;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.Telemetry;
 using INPUT.Lib.Utilities;
+using Microsoft.Extensions.Logging;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable LocalizableElement

@@ -1,4 +1,3 @@
-using INPUT.Lib.GeoData;
 using INPUT.Lib.NodeData;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -8,7 +7,7 @@ using System.Text;
 namespace INPUT.Lib.CalreroParser;
 
 
-public partial class DirectoryItem : AggregatorItemBase, IEquatable<DirectoryItem?> {
+public partial record DirectoryItem : AggregatorItemBase {
 	/// <summary>
 	/// Equality compares this type first, so a DirectoryItem never equals a base or sibling item
 	/// holding the same fields.
@@ -72,10 +71,6 @@ public partial class DirectoryItem : AggregatorItemBase, IEquatable<DirectoryIte
 		return true;
 	}
 
-	public static bool operator !=(DirectoryItem? left, DirectoryItem? right) => !(left == right);
-
-	public static bool operator ==(DirectoryItem? left, DirectoryItem? right) => ReferenceEquals(left, right) || (!(left is null) && left.Equals(right));
-
 	public override int GetHashCode() {
 		// Combines base, folder and children hashes with the same multiplier at each step,
 		// matching the fields compared in Equals.
@@ -84,19 +79,14 @@ public partial class DirectoryItem : AggregatorItemBase, IEquatable<DirectoryIte
 				+ EqualityComparer<IReadOnlyList<AggregatorItemBase>>.Default.GetHashCode(_children);
 	}
 
-	public override bool Equals(object? obj) => this.Equals(obj as DirectoryItem);
-
 	/// <summary>
 	/// Routes base-typed comparisons through the object overload, so only another DirectoryItem can
 	/// compare equal.
 	/// </summary>
-	public sealed override bool Equals(AggregatorItemBase? other) => this.Equals((object?)other);
-
 	public virtual bool Equals(DirectoryItem? other)
 		=> ReferenceEquals(this, other)
 		|| (base.Equals(other)
 		&& EqualityComparer<DirectoryInfo>.Default.Equals(_directory, other._directory)
 		&& EqualityComparer<IReadOnlyList<AggregatorItemBase>>.Default.Equals(_children, other._children));
 
-	public override DirectoryItem Clone() => new(this);
 }

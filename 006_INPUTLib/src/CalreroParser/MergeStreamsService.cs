@@ -1,6 +1,5 @@
 using Norderio.Ffmpeg;
 using CommunityToolkit.Diagnostics;
-using INPUT.Lib.CalreroParser.ParserAlgorithm;
 
 namespace INPUT.Lib.CalreroParser;
 

@@ -16,7 +16,6 @@ using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
 using Norderio.Ffmpeg.native.avcodec;
-using Norderio.Ffmpeg.Codec.Info;
 using DateTime = System.DateTime;
 
 namespace INPUT.Lib.CalreroParser;

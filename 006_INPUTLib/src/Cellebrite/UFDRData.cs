@@ -12,6 +12,15 @@ namespace INPUT.Lib.Cellebrite;
 [SuppressMessage("Minor Code Smell", "S1133:Deprecated code should be removed", Justification = "Need to keeps this inted by Cellebrite, Don't ask why")]
 internal class UFDRData
 {
+    public UFDRData(FileInfo fileInfo, GPSData? gpsData, DateTimeOffset? mediaFileTime)
+    {
+        FileInfo = fileInfo;
+        FileType = fileInfo.Extension.IsImageExtension() ? UfdrFileType.Image : UfdrFileType.Video;
+        GpsData = gpsData;
+        MediaFileTime = mediaFileTime;
+        FileCreationTime = fileInfo.CreationTime;
+    }
+
     /// <summary>
     /// Points the entry at the output copy, so size, name and hashes are taken from that copy.
     /// </summary>
@@ -21,7 +30,7 @@ internal class UFDRData
     }
 
     public FileInfo FileInfo { get; private set; }
-    public FileTag FileType { get; }
+    public UfdrFileType FileType { get; }
     public GPSData? GpsData { get; }
     public DateTimeOffset? MediaFileTime { get; }
     public DateTimeOffset FileCreationTime { get; }

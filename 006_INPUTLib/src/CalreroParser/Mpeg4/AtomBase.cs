@@ -1,5 +1,4 @@
 using System.Xml.Linq;
-using Norderio.Ffmpeg.Json;
 using INPUT.Lib.Extensions;
 
 namespace INPUT.Lib.CalreroParser.Mpeg4;
@@ -25,5 +24,21 @@ public abstract record AtomBase<TAtom>(long? Offset, long? Length) where TAtom :
 	/// </summary>
 	public abstract ReadOnlyMemory<byte> FourCc { get; }
 	
+	/// <summary>
+	/// Reads the box's payload, which starts after its 8-byte size and type header. A box that was
+	/// not found in the document (no Offset) is returned as it is.
+	/// </summary>
+	public TAtom Parse(Stream stream)
+	{
+		if (Offset is not { } offset)
+		{
+			return (TAtom)this;
+		}
+
+		using var reader = new BigEndianReader(stream, System.Text.Encoding.ASCII, true);
+		stream.Position = offset + 8;
+		return Parse(reader);
+	}
+
 	protected abstract TAtom Parse(BigEndianReader reader);
 }

@@ -7,14 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using INPUT.Lib.Extensions;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses.Audio;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses.Histograms;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses.Miscellaneous;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses.Positioning;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses.TypeBased;
-using INPUT.Lib.CalreroParser.Mpeg4.Clauses.Video;
-using INPUT.Shared.UI.Extensions;
 
 namespace INPUT.Lib.CalreroParser.Mpeg4;
 

@@ -1,9 +1,9 @@
-namespace INPUT.Lib.Cellebrite.Enumerations;
+namespace INPUT.Lib.Cellebrite;
 
 /// <summary>
 /// Classifies a file item as either a still image or a video.
 /// </summary>
-public enum FileTag
+public enum UfdrFileType
 {
     Image,
     Video,

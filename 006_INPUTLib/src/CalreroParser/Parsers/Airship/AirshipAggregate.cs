@@ -4,7 +4,7 @@ using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Airship;
 
-public class AirshipAggregate : IAggregateFormat
+public class AirshipAggregate : IAggregateFormat, IDirectoryFormat
 {
     public AirshipAggregate(IAirshipParser parser)
     {

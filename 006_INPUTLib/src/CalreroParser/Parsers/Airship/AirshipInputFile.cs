@@ -1,7 +1,5 @@
 using CommunityToolkit.HighPerformance.Buffers;
 
-using INPUT.Lib.Helpers;
-using INPUT.Lib.CalreroParser.Interfaces.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;
 

@@ -4,7 +4,6 @@ using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Format;
 
 using INPUT.Lib.Extensions;
-using INPUT.Lib.CalreroParser.Interfaces.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;

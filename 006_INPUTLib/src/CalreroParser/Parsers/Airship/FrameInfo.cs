@@ -2,7 +2,6 @@ using System.Buffers.Binary;
 using CommunityToolkit.Diagnostics;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Length;
-using INPUT.Shared.UI.Services;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Airship;
 

@@ -1,7 +1,6 @@
 using System.Buffers.Binary;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Length;
-using INPUT.Shared.UI.Services;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Airship;
 

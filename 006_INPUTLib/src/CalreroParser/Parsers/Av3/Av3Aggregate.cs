@@ -22,6 +22,10 @@ public partial class Av3Aggregate : IAggregateFormat, IAggregateBuilder
 
     AggregateMediaType IAggregateBuilder.MediaType => AggregateMediaType.AV3;
 
+    /// <summary>How the AV3 parts are joined into one file is not part of the source.</summary>
+    Task<FileInfo> IAggregateBuilder.BuildSingleFileAsync(AggregatedFileInfo aggregate, DirectoryInfo outputDirectory, CancellationToken token)
+        => throw new NotSupportedException("Joining the AV3 parts into one file is not part of the source.");
+
     /// <summary>
     ///     根据实际的测试文件将 .av3 和 m.xml 结尾的文件作为主文件聚合
     ///     其后缀如下解释：

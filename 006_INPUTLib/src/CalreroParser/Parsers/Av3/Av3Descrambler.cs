@@ -76,6 +76,12 @@ public partial class Av3Descrambler : IAv3Descrambler
                | ((frameHash & 0xFF) << 16));
     }
 
+    /// <summary>
+    /// The key hash. Its algorithm (and the table <see cref="Get"/> reads) is not part of the source.
+    /// </summary>
+    private static uint Hash(ulong value)
+        => throw new NotSupportedException("The AV3 key hash is not part of the source.");
+
     internal static ushort Get(int index) =>
         index switch
         {

@@ -2,7 +2,6 @@ using INPUT.Lib.CalreroParser.Mpeg4;
 using INPUT.Lib.CalreroParser.Utilities;
 using INPUT.Lib.CalreroParser.Wave;
 using INPUT.Lib.Utilities;
-using CalreroParser.CRUD;
 using System.Linq;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Av3;

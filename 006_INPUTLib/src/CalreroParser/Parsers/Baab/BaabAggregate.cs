@@ -18,7 +18,7 @@ using INPUT.Lib.Utilities;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Baab;
 
-public class BaabAggregate : IAggregateFormat
+public class BaabAggregate : IAggregateFormat, IDirectoryFormat
 {
     public string Name { get; } = "Baab";
 

@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Text;
 
-using INPUT.Lib.Annotations;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Baab;
 

@@ -23,7 +23,7 @@ public class DATFormat(ITempFileManager tempFileManager,
     IFrameProcessor frameProcessor,
     CommunityToolkit.Mvvm.Messaging.IMessenger messenger,
     ILocalizer stringLocalizer,
-    ILogger<DATFormat> logger) : ITranscodeFormat
+    ILogger<DATFormat> logger) : ITranscodeFormat, IFileFormat
 {
     private ITempFileManager _tempFileManager = tempFileManager;
     private IMergeStreamsService _mergeStreams = mergeStreams;

@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Norderio.Ffmpeg.Utilities;
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.HighPerformance.Buffers;
 using System.Buffers;
@@ -14,13 +13,8 @@ using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;
 using INPUT.Lib.CalreroParser.Wave;
-using INPUT.Lib.Parsing.Video;
-using INPUT.Lib.Spud;
 using INPUT.Lib.Utilities;
-using static INPUT.Lib.CalreroParser.Parsers.ExeAllProReference.ExeAllProParser;
-using static INPUT.Lib.CalreroParser.Utilities.CustomParserHelpers;
-using static INPUT.Lib.Parsing.Video.Converters;
-using static INPUT.Lib.Parsing.Video.Decoders;
+using static INPUT.Lib.CalreroParser.Parsers.CustomParserHelpers;
 
 namespace INPUT.Lib.CalreroParser.Parsers.ExeNex;
 

@@ -22,23 +22,23 @@ internal static class XmlDocumentExtensions
     /// Selects all channel descriptions from the XML document that have a valid key integer.
     /// </summary>
     /// <param name="document">The XML document to parse.</param>
-    /// <returns>An enumerable of <see cref="AVChannelDescription"/> objects representing the channel descriptions.
+    /// <returns>An enumerable of <see cref="ChannelDescription"/> objects representing the channel descriptions.
     /// </returns>
-    public static IEnumerable<AVChannelDescription> ChannelDescriptions(this XDocument document) =>
+    public static IEnumerable<ChannelDescription> ChannelDescriptions(this XDocument document) =>
         document
             .XPathSelectElements("//AvChannelDescriptions/item[./key/int]")
-            .Select(x => (AVChannelDescription)x!);
+            .Select(x => (ChannelDescription)x!);
 
     /// <summary>
     /// Selects all common names from the XML document's device information.
     /// </summary>
     /// <param name="document">The XML document to parse.</param>
-    /// <returns>An enumerable of <see cref="CommonNameOfDevice"/> objects representing the common names of the
+    /// <returns>An enumerable of <see cref="CommonName"/> objects representing the common names of the
     /// device.</returns>
-    public static IEnumerable<CommonNameOfDevice> CommonNames(this XDocument document) =>
+    public static IEnumerable<CommonName> CommonNames(this XDocument document) =>
         document
             .XPathSelectElements("//FileInformation/DeviceInfo/CommonNames/CommonName")
-            .Select(x => (CommonNameOfDevice)x!);
+            .Select(x => (CommonName)x!);
 
     /// <summary>
     /// Selects the AV channel content from the XML document.
@@ -59,7 +59,7 @@ internal static class XmlDocumentExtensions
     /// <param name="audioChannelCount">A reference to the audio channel count. This method will increment it if necessary</param>
     /// <returns>The name of the NEX camera, or null if it cannot be determined.</returns>
     public static string? GetNexCameraName(
-        this AVChannelDescription channel,
+        this ChannelDescription channel,
         XDocument meta,
         ref int audioChannelCount)
     {
@@ -70,7 +70,7 @@ internal static class XmlDocumentExtensions
         // makes FirstOrDefault below yield null rather than a default struct when nothing matches.
         var nameOfDevice = CommonNames(meta)
             .Where(x => x.Index == $"{channel.Id}")
-            .Select(x => (CommonNameOfDevice?)x)
+            .Select(x => (CommonName?)x)
             .ToList();
         
         // ChannelType is upper-cased before matching, so the switch is case-insensitive; a null or
@@ -88,7 +88,7 @@ internal static class XmlDocumentExtensions
                 .FirstOrDefault(x =>
                     string.Equals(x?.Type, AnalogCamera, StringComparison.OrdinalIgnoreCase) 
                     || string.Equals(x?.Type, IpCamera, StringComparison.OrdinalIgnoreCase)),
-            _ => default(CommonNameOfDevice?)
+            _ => default(CommonName?)
         };
 
         // Returns null both when no name matched and when the matched entry itself carries no

@@ -8,7 +8,6 @@ using CommunityToolkit.HighPerformance;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using INPUT.Lib.DateTimeUtilities;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.NodeData;
@@ -17,7 +16,6 @@ using INPUT.Lib.CalreroParser.Parsers.FL4.Inputs;
 using INPUT.Lib.CalreroParser.Parsers.FL4.Models;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.Properties;
-using INPUT.Lib.Parsers;
 
 namespace INPUT.Lib.CalreroParser.Parsers.FL4;
 

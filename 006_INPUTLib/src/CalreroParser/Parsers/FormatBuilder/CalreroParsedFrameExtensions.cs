@@ -1,5 +1,3 @@
-using INPUT.Lib.CalreroParser.Models;
-using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Types.Variables;
 using INPUT.Lib.Utilities;
 using System.IO;
 

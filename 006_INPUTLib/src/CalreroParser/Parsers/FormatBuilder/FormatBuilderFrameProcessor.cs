@@ -5,7 +5,7 @@ namespace INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 
 public class FormatBuilderFrameProcessor : IFrameProcessor
 {
-    public IEnumerable<CalreroParsedFrame> Process(Stream stream, Parsers.FormatBuilderParser.FormatBuilder format,
+    public IEnumerable<CalreroParsedFrame> Process(Stream stream, FormatBuilder format,
         CancellationToken token)
     {
         // Rewinding first makes every call parse the whole recording from its start; the stream

@@ -7,7 +7,7 @@ namespace INPUT.Lib.CalreroParser.Parsers.G64;
 
 public class G64FileParser : IG64FileParser
 {
-    public IReadOnlyList<CalreroParsedSegment> Parse(IEnumerable<(string FileName, Stream Stream)> files, FormatCarvingOptions options)
+    public IReadOnlyList<CalreroParsedSegment> Parse(IEnumerable<(string fileName, Stream stream)> files, FormatCarvingOptions options)
     {
         G64StreamOutput ParseFrames(BinaryReader reader, IReadOnlyList<G64Frame> frames)
         {

@@ -1,6 +1,5 @@
 using System.IO.Compression;
 using System.IO.Packaging;
-using INPUT.Lib.Norderio;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;

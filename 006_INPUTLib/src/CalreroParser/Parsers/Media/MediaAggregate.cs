@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using CommunityToolkit.HighPerformance.Buffers;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.NodeData.Matchers;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Utilities;
 using INPUT.Lib.CalreroParser.Wave;
@@ -13,7 +12,7 @@ namespace INPUT.Lib.CalreroParser.Parsers.Media;
 /// Combines the .media chunk files of one folder with the sibling .bin and .info files into a
 /// single opaque aggregate, which Parse splits into a video stream and an audio stream.
 /// </summary>
-public class MediaAggregate : IAggregateFormat
+public class MediaAggregate : IAggregateFormat, IDirectoryFormat
 {
     /// <summary>
     /// Signature the .info file must start with before a folder is treated as media: an opening

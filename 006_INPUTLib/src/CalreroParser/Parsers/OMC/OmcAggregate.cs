@@ -10,7 +10,7 @@ using INPUT.Lib.CalreroParser.Utilities;
 
 namespace INPUT.Lib.CalreroParser.Parsers.OMC;
 
-public partial class OmcAggregate : IAggregateFormat
+public partial class OmcAggregate : IAggregateFormat, IDirectoryFormat
 {
 	/// <summary>
 	/// The media file must start with this tag, and Identifier2 must follow at offset 109; a

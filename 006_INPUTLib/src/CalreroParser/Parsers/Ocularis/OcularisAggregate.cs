@@ -7,7 +7,7 @@ using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Ocularis;
 
-public class OcularisAggregate : IAggregateFormat
+public class OcularisAggregate : IAggregateFormat, IDirectoryFormat
 {
     public string Name { get; } = "Ocularis";
     

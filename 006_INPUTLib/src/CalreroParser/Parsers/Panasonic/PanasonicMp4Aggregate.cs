@@ -10,7 +10,7 @@ using INPUT.Lib.Settings;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Panasonic;
 
-public partial class PanasonicMp4Aggregate(IExternalTools externalTools, IProcessManager processManager) : IAggregateFormat
+public partial class PanasonicMp4Aggregate(IExternalTools externalTools, IProcessManager processManager) : IAggregateFormat, IDirectoryFormat
 {
     private readonly IExternalTools _ExternalTools = externalTools;
     private readonly IProcessManager _ProcessManager = processManager;

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Synetics;
 
-public partial class SyneticsAggregate(ISyneticsParser parser) : IAggregateFormat
+public partial class SyneticsAggregate(ISyneticsParser parser) : IAggregateFormat, IDirectoryFormat
 {
     private readonly ISyneticsParser Parser = parser;
 

@@ -13,7 +13,7 @@ using File = System.IO.File;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Vicon;
 
-public class ViconAggregate : IAggregateFormat
+public class ViconAggregate : IAggregateFormat, IDirectoryFormat
 {
   public string Name => "Vicon";
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using System.Extensions;
 using System.IO;
 using System.Linq;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.CatalogModels;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Utilities;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.CatalogModels;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;

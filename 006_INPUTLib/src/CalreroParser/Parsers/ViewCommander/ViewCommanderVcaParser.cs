@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.CatalogModels;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;

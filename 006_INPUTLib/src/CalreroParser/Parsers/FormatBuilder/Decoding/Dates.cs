@@ -1,7 +1,6 @@
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.HighPerformance.Buffers;
 using CommunityToolkit.HighPerformance.Helpers;
-using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Conversion;
 using System.Buffers.Binary;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;

@@ -1,8 +1,6 @@
 using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.Models;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Carving;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.RuleProcessors;
-using INPUT.Lib.SubtitleParser.Formats.G7x.Protobuf;
 using INPUT.Lib.Utilities;
 using Microsoft.Extensions.Logging;
 using System.Collections.Concurrent;

@@ -2,7 +2,6 @@ using System.IO;
 using System.IO.Pipelines;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Ffmpeg.Ffme;
-using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.FormatCarving;
 using INPUT.Lib.CalreroParser.Wave;
 using INPUT.Lib.Services;
 

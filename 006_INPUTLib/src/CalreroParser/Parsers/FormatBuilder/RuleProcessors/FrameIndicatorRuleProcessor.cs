@@ -1,7 +1,5 @@
 using INPUT.Lib.Extensions;
-using INPUT.Lib.CalreroParser.Models;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Carving;
-using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Types.Variables;
 using Microsoft.Extensions.Primitives;
 using System.IO;
 using System.Runtime.CompilerServices;

@@ -13,44 +13,44 @@ internal static class Utf8Utils
         }
     }
 
-    public static void SkipPrimitive(this BinaryReader reader, Primitive primitiveType)
+    public static void SkipPrimitive(this BinaryReader reader, VisionValueType primitiveType)
     {
         // Each case advances by the size of the value type; Decimal is stored as a length-prefixed
         // string, so it is skipped as one.
         switch (primitiveType)
         {
-            case Primitive.Boolean:
-            case Primitive.Byte:
-            case Primitive.SByte:
+            case VisionValueType.Boolean:
+            case VisionValueType.Byte:
+            case VisionValueType.SByte:
                 reader.ReadBoolean();
                 break;
-            case Primitive.Char:
+            case VisionValueType.Char:
                 reader.ReadChar();
                 break;
-            case Primitive.Int16:
-            case Primitive.UInt16:
+            case VisionValueType.Int16:
+            case VisionValueType.UInt16:
                 reader.ReadInt16();
                 break;
-            case Primitive.Int32:
-            case Primitive.UInt32:
+            case VisionValueType.Int32:
+            case VisionValueType.UInt32:
                 reader.ReadInt32();
                 break;
-            case Primitive.Int64:
-            case Primitive.TimeSpan:
-            case Primitive.DateTime:
-            case Primitive.UInt64:
+            case VisionValueType.Int64:
+            case VisionValueType.TimeSpan:
+            case VisionValueType.DateTime:
+            case VisionValueType.UInt64:
                 reader.ReadInt64();
                 break;
-            case Primitive.Single:
+            case VisionValueType.Single:
                 reader.ReadSingle();
                 break;
-            case Primitive.Double:
+            case VisionValueType.Double:
                 reader.ReadDouble();
                 break;
-            case Primitive.Decimal:
+            case VisionValueType.Decimal:
                 reader.SkipString();
                 break;
-            case Primitive.String:
+            case VisionValueType.String:
             // String and unknown types have no fixed size here, so the caller must handle them
             // instead of skipping.
             default:

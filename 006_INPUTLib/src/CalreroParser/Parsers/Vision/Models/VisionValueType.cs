@@ -20,4 +20,5 @@ internal enum VisionValueType : byte
     UInt16 = 14,
     UInt32 = 15,
     UInt64 = 16,
+    String = 18,
 }
