@@ -56,7 +56,7 @@ public class CalreroIndexFrameSource : IndexFrameSourceBase
         if (nearestFrame != null)
         {
             frame.Timestamp = nearestFrame.Timestamp;
-            frame.ParseTimestamp();
+            frame.ParseTimestamp(null);
             frame.OriginalBytePosition = nearestFrame.OriginalBytePosition;
         }
         else if (frame is { Index: 0, Timestamp: null })

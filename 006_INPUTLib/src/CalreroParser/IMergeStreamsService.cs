@@ -9,5 +9,5 @@ public interface IMergeStreamsService
     /// <summary>
     /// Merges the streams of the parse result, reports progress and can be cancelled.
     /// </summary>
-    Task MergeStreams(CalreroParseResult result, IProgress<ProcessingProgress> progress, CancellationToken cancellationToken);
+    Task MergeStreams(CalreroParseResult result, IProgress<ProcessingProgress>? progress = null, CancellationToken cancellationToken = default);
 }

@@ -19,7 +19,7 @@ public static class ExeContainerData {
 
 	public static ReadOnlyMemory<byte> ExeHeaderBytes { get; } = "MZ"u8.ToArray();
 
-	public static long GetExeHeaderLength(Stream stream) {
+	public static long GetExeHeaderLength(this Stream stream) {
 		byte[] data = new byte[4];
 
 		// Offset 0x3c holds the 32-bit position of the PE header.

@@ -12,7 +12,7 @@ public partial class ZipDetector : IZipDetector
 	/// </summary>
 	public bool IsZipFile(FileInfo file)
 	{
-		if (!IsZipFileImpl(file))
+		if (!file.IsZipFile())
 		{
 			return false;
 		}

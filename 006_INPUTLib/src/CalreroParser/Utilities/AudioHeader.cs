@@ -10,9 +10,9 @@ public record AudioHeader(int SampleRate, int ChannelCount, short BitsPerSample)
 
     public AudioHeader() : this(16000, 1, 8){ }
 
-    public AudioHeader(WavFormat codec, int sampleRate, int channelCount = 1, short bitsPerSample = 8) : this(
-        sampleRate, channelCount, bitsPerSample){
-        Codec = codec;
+    public AudioHeader(WavFormat format, int sampleRate, int channels = 1, short bitsPerSample = 8) : this(
+        sampleRate, channels, bitsPerSample){
+        Codec = format;
     }
 
     public WavFormat Codec{ get; init; }

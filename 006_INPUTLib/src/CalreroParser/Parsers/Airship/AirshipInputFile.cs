@@ -1,3 +1,4 @@
+using System.Collections.Immutable;
 using CommunityToolkit.HighPerformance.Buffers;
 
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
@@ -88,7 +89,7 @@ public partial record AirshipInputFile
 
 					list.AddRange(x);
 
-					return (IReadOnlyList<FrameInfo>)new ImmutableList<FrameInfo>(list);
+					return (IReadOnlyList<FrameInfo>)ImmutableList.CreateRange(list);
 				}
 			);
 

@@ -6,7 +6,7 @@ using System.IO;
  
 namespace INPUT.Lib.CalreroParser.Parsers.Avigilon;
  
-internal static class RcfcCarving
+internal static class AveFrameCarver
 {
     /// <summary>
     /// Enumerates media frames across all chunks by resolving the owning channel and carving its
@@ -35,8 +35,7 @@ internal static class RcfcCarving
             // A null carve result is treated as an empty run.
             foreach (var frame in channel.Carve(chunk, stream) ?? [])
             {
-                frame.Timestamp = frameTimeContext;
-                yield return frame;
+                yield return frame with { Timestamp = frameTimeContext };
             }
         }
     }

@@ -8,7 +8,7 @@ public class BlkAggregate: IAggregateFormat, IBlkAggregate
 {
     public IEnumerable<AggregatedFileInfo> Aggregate(DirectoryInfo directory)
     {
-        if (directory.GetBlkProjectFileScpFiles().Any())
+        if (BlkParser.GetBlkProjectFileScpFiles(directory).Any())
         {
             yield return new AggregatedFileInfo(directory.FullName, AggregateMediaType.Blk, []) { IsOpaqueFormat = true };
         }

@@ -86,7 +86,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
         }
 
         Dictionary<int, FileStream> outputFileSegments = new();
-        CalreroParseResult calreroParseResult = new(fileLocation: inputFile, fileType: "CalreroExeNex") { Status = CalreroParseResult.ParseResultStatus.ErrorEncountered };
+        CalreroParseResult calreroParseResult = new(inputFile, "CalreroExeNex") { Status = CalreroParseResult.ParseResultStatus.ErrorEncountered };
 
         try
         {

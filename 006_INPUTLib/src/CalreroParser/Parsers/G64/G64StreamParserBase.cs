@@ -213,7 +213,7 @@ internal abstract record G64StreamParserBase
 		{
 			// The packet is sized to the whole sequence, so all payload segments of a frame become
 			// one muxer packet.
-			var packet = new Norderio.Ffmpeg.Codec.Packet((ulong)data.Length);
+			var packet = new global::Norderio.Ffmpeg.Codec.Packet((ulong)data.Length);
 			try
 			{
 				data.CopyTo(packet.Data);

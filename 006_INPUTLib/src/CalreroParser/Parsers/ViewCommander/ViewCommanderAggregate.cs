@@ -98,9 +98,9 @@ public class ViewCommanderAggregate(
     }
 
     private static AggregatedFileInfo Aggregate(FileSystemInfo source, IEnumerable<FileInfo> related) => new(
-        InputPath: source.FullName,
-        MediaType: AggregateMediaType.ViewCommander,
-        RelatedFiles: related.Select(x => new RelatedPath(x.FullName))
+        source.FullName,
+        AggregateMediaType.ViewCommander,
+        related.Select(x => new RelatedPath(x.FullName))
     );
 
     internal static bool IsExisting([NotNullWhen(true)] FileInfo? file) => file is not null && file.Exists;
@@ -155,9 +155,9 @@ public class ViewCommanderAggregate(
 
         // At most one aggregate is yielded for the directory, and its related file list is empty.
         yield return new AggregatedFileInfo(
-            InputPath: directory.FullName,
-            MediaType: AggregateMediaType.ViewCommander,
-            RelatedFiles: []
+            directory.FullName,
+            AggregateMediaType.ViewCommander,
+            (IEnumerable<RelatedPath>)[]
         );
     }
 }

@@ -106,9 +106,9 @@ public class ViewCommanderExeParser(IFileFormatCollection formatCollection, IFra
 
         var nameLength = DistanceBetween.Find(
             stream,
-            start: endOfVcaHeader,
-            maximum: 100,
-            pattern: "00000000");
+            endOfVcaHeader,
+            100,
+            "00000000");
 
         // A negative result from the search means no terminator was found; it becomes an empty
         // name.

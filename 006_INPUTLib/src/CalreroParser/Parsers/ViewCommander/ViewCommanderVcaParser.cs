@@ -75,9 +75,9 @@ public class ViewCommanderVcaParser(IFileFormatCollection formatCollection, IFra
         stream.Position = currentPosition;
         var alignment = DistanceBetween.Find(
             stream,
-            start: currentPosition,
-            maximum: 500,
-            pattern: StartCode);
+            currentPosition,
+            500,
+            StartCode);
 
         if (alignment < 0)
         {

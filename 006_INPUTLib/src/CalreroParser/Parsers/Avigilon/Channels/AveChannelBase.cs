@@ -19,7 +19,7 @@ public abstract record AveChannelBase
 	/// Offset and Length stay settable so a chunk can be moved or trimmed in place; End is always
 	/// derived, e.g. offset 100 and length 40 give End 140.
 	/// </summary>
-	public record struct Chunk(long Offset, long Length)
+	public record struct Chunk(long Offset, long Length = 0)
 	{
 		public long Offset { get; set; } = Offset;
 

@@ -8,6 +8,7 @@ using INPUT.Lib.CalreroParser.Mpeg4;
 using INPUT.Lib.CalreroParser.Parsers.Avigilon.Channels;
 using JetBrains.Annotations;
 using ProtoBuf;
+using CommunityToolkit.HighPerformance;
 using CommunityToolkit.HighPerformance.Buffers;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Avigilon.Models;

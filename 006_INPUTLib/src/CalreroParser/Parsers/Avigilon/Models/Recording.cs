@@ -216,7 +216,7 @@ public record Recording : AtomBase<Recording>
                                     Id = sc.Id << 16,
                                     Rotation = Rotation,
                                 },
-                            _ => null!
+                            _ => (AveChannelBase)null!
                         })
                     .OfType<AveChannelBase>()
                     .ToList()
@@ -285,9 +285,9 @@ public record Recording : AtomBase<Recording>
         [property: ProtoMember(6)] public int BitsPerSample { get; init; }
 
         public AveAudioChannel Channel => new(
-            sampleRate:SampleRate,
-            channelCount: ChannelCount,
-            bitsPerSample: BitsPerSample
+            SampleRate: SampleRate,
+            ChannelCount: ChannelCount,
+            BitsPerSample: BitsPerSample
         );
     }
 

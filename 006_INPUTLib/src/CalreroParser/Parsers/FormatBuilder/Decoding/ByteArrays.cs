@@ -18,6 +18,15 @@ namespace INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 /// </summary>
 public static class ByteArrays
 {
+	public const int SIZE_OF_UINT8 = sizeof(byte);
+	public const int SIZE_OF_UINT16 = sizeof(ushort);
+	public const int SIZE_OF_UINT32 = sizeof(uint);
+	public const int SIZE_OF_UINT64 = sizeof(ulong);
+	public const int SIZE_OF_INT16 = sizeof(short);
+	public const int SIZE_OF_INT32 = sizeof(int);
+	public const int UNIX_YEAR_1970 = 1970;
+	public const int UNIX_YEAR_2000 = 2000;
+
 	/// <summary>
 	/// Builds a call to the stream Match overload. With two arguments the pattern's length comes
 	/// from the constant itself; with three the middle argument is the length. Any other
@@ -39,7 +48,7 @@ public static class ByteArrays
 			[_, not null and var arg, _] => arg,
 			_ => Expression.Constant(1L)
 		};
-		return Expression.Call(typeof(Global), nameof(Match), null, Stream, arguments[0], length,
+		return Expression.Call(typeof(Global), nameof(Match), null, FormatBuilderRule.Stream, arguments[0], length,
 			Expression.Convert(lastArgument, typeof(FuzzyByteArray)));
 	}
 
@@ -61,7 +70,7 @@ public static class ByteArrays
 			"INTCHAR" => ReadOrEmpty<char>(nameof(IntChar), position, length),
 			"INTL2R" => ReadOrEmpty<long>(nameof(IntL2R), position, length),
 			"INTR2L" => ReadOrEmpty<long>(nameof(IntR2L), position, length),
-			"NMEA" => Expression.Call(null, new Func<Stream, long, long, CalreroParsedFrame, TimestampedGpsLocation?>(Nmea).Method, Stream, position, length, Frame),
+			"NMEA" => Expression.Call(null, new Func<Stream, long, long, CalreroParsedFrame, TimestampedGpsLocation?>(Nmea).Method, FormatBuilderRule.Stream, position, length, Frame),
 			"INTRNIBBLE" => ReadOrEmpty<byte>(nameof(IntRNibble), position, length),
 			_ => throw new FormatException($"Invalid decoder: {typeName}")
 		};
@@ -206,7 +215,7 @@ public static class ByteArrays
 			typeof(StreamExtensions),
 			nameof(StreamExtensions.ReadExactly),
 			[typeof(T)],
-			Stream, position, length, parserExpression);
+			FormatBuilderRule.Stream, position, length, parserExpression);
 	}
 
 	internal static (double? latitude, double? longitude, DateTime? timestamp) GetTimestampedLocation(Stream stream, long location, int length)

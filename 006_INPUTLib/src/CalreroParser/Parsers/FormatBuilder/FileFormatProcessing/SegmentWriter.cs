@@ -15,7 +15,7 @@ internal class SegmentWriter(CalreroParsedSegmentType segmentType, FormatCarving
 {
     private Pipe Pipe { get; } = new Pipe();
 
-    private Stream WriterStream => field ??= Pipe.Writer.AsStream(forceSync: false);
+    private Stream WriterStream => field ??= Pipe.Writer.AsStream();
 
     private Task? WriteTask { get; set; }
 
