@@ -5,10 +5,15 @@ namespace INPUT.Lib.CalreroParser.Parsers;
 /// </summary>
 public static class CustomParserHelpers
 {
-    /// <summary>True when the bytes at <paramref name="offset"/> equal <paramref name="pattern"/>.</summary>
-    public static bool MatchesPattern(this Stream stream, ReadOnlySpan<byte> pattern, long offset = 0)
+    /// <summary>
+    /// True when the bytes at <paramref name="offset"/> (by default the stream's position) equal
+    /// <paramref name="pattern"/>.
+    /// </summary>
+    public static bool MatchesPattern(this Stream stream, ReadOnlySpan<byte> pattern, long? offset = null)
     {
-        if (offset < 0 || offset + pattern.Length > stream.Length)
+        var start = offset ?? stream.Position;
+
+        if (start < 0 || start + pattern.Length > stream.Length)
         {
             return false;
         }
@@ -18,7 +23,7 @@ public static class CustomParserHelpers
         try
         {
             Span<byte> buffer = pattern.Length <= 256 ? stackalloc byte[pattern.Length] : new byte[pattern.Length];
-            stream.Position = offset;
+            stream.Position = start;
             stream.ReadExactly(buffer);
             return buffer.SequenceEqual(pattern);
         }
@@ -28,17 +33,17 @@ public static class CustomParserHelpers
         }
     }
 
-    public static bool MatchesPattern(this Stream stream, ReadOnlyMemory<byte> pattern, long offset = 0)
+    public static bool MatchesPattern(this Stream stream, ReadOnlyMemory<byte> pattern, long? offset = null)
         => stream.MatchesPattern(pattern.Span, offset);
 
-    public static bool MatchesPattern(this Stream stream, byte[] pattern, long offset = 0)
+    public static bool MatchesPattern(this Stream stream, byte[] pattern, long? offset = null)
         => stream.MatchesPattern(pattern.AsSpan(), offset);
 
-    /// <summary>True when <paramref name="pattern"/> starts anywhere in [start, end) of the stream.</summary>
+    /// <summary>True when <paramref name="pattern"/> lies anywhere within bytes [start, end) of the stream.</summary>
     public static bool ContainsPattern(this Stream stream, ReadOnlySpan<byte> pattern, (long Start, long End) range)
     {
         var start = Math.Max(0, range.Start);
-        var end = Math.Min(stream.Length, range.End + pattern.Length - 1);
+        var end = Math.Min(stream.Length, range.End);
 
         if (pattern.IsEmpty || end - start < pattern.Length)
         {

@@ -10,5 +10,5 @@ public interface IAggregateBuilder
 {
     AggregateMediaType MediaType { get; }
 
-    Task<FileInfo> BuildSingleFileAsync(AggregatedFileInfo aggregate, DirectoryInfo outputDirectory, CancellationToken token);
+    Task<FileInfo> BuildSingleFileAsync(AggregateMediaInfo aggregate, DirectoryInfo outputDirectory, CancellationToken token);
 }

@@ -26,9 +26,9 @@ internal readonly record struct HevcHeader{
             // Accepts only the listed type ranges; any other value, including the gaps between
             // ranges, is treated as invalid.
             return Type switch{
-                >= HevcNalUnitType.TRAIL_N and <= HevcNalUnitType.RASL_R => true,
-                >= HevcNalUnitType.BLA_W_LP and <= HevcNalUnitType.CRA_NUT => true,
-                >= HevcNalUnitType.VPS_NUT and <= HevcNalUnitType.SUFFIX_SEI_NUT => true,
+                >= HevcNalUnitType.CodedSliceTrailN and <= HevcNalUnitType.CodedSliceTfd => true,
+                >= HevcNalUnitType.CodedSliceBla and <= HevcNalUnitType.CodedSliceCra => true,
+                >= HevcNalUnitType.Vps and <= HevcNalUnitType.SeiSuffix => true,
                 _ => false
             };
         }

@@ -23,7 +23,7 @@ public partial class Av3Aggregate : IAggregateFormat, IAggregateBuilder
     AggregateMediaType IAggregateBuilder.MediaType => AggregateMediaType.AV3;
 
     /// <summary>How the AV3 parts are joined into one file is not part of the source.</summary>
-    Task<FileInfo> IAggregateBuilder.BuildSingleFileAsync(AggregatedFileInfo aggregate, DirectoryInfo outputDirectory, CancellationToken token)
+    Task<FileInfo> IAggregateBuilder.BuildSingleFileAsync(AggregateMediaInfo aggregate, DirectoryInfo outputDirectory, CancellationToken token)
         => throw new NotSupportedException("Joining the AV3 parts into one file is not part of the source.");
 
     /// <summary>

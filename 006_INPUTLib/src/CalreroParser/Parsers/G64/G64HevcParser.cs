@@ -27,7 +27,7 @@ internal record G64HevcParser(BinaryReader reader, IReadOnlyList<G64Frame> frame
             }
 
             var nal = new HevcHeader(payload.Span);
-            if (nal.Type is HevcNalUnitType.PrefixSei or HevcNalUnitType.SuffixSei)
+            if (nal.Type is HevcNalUnitType.Sei or HevcNalUnitType.SeiSuffix)
             {
                 continue;
             }

@@ -11,6 +11,9 @@ public readonly record struct NalHeader(
     byte NalRefIdc,
     NalUnitType Type)
 {
+    /// <summary>Bits 4-0 of the header byte: the NAL unit type.</summary>
+    public const int TypeMask = 0x1F;
+
     public static ReadOnlyMemory<byte> Indicator { get; } =
         new byte[]
         {

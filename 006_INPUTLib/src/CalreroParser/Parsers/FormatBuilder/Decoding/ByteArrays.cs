@@ -18,14 +18,6 @@ namespace INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 /// </summary>
 public static class ByteArrays
 {
-	public const int SIZE_OF_UINT8 = sizeof(byte);
-	public const int SIZE_OF_UINT16 = sizeof(ushort);
-	public const int SIZE_OF_UINT32 = sizeof(uint);
-	public const int SIZE_OF_UINT64 = sizeof(ulong);
-	public const int SIZE_OF_INT16 = sizeof(short);
-	public const int SIZE_OF_INT32 = sizeof(int);
-	public const int UNIX_YEAR_1970 = 1970;
-	public const int UNIX_YEAR_2000 = 2000;
 
 	/// <summary>
 	/// Builds a call to the stream Match overload. With two arguments the pattern's length comes
