@@ -18,7 +18,6 @@ namespace INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 /// </summary>
 public static class ByteArrays
 {
-
 	/// <summary>
 	/// Builds a call to the stream Match overload. With two arguments the pattern's length comes
 	/// from the constant itself; with three the middle argument is the length. Any other
