@@ -1,5 +1,5 @@
 using Norderio.Ffmpeg;
-using INPUT.Lib.Ffmpeg.Ffme;
+using Norderio.Ffmpeg.Extensions;
 using Newtonsoft.Json;
 using ProtoBuf;
 using System;

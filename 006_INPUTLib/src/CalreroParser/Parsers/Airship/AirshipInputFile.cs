@@ -1,7 +1,6 @@
+using System.Collections.Immutable;
 using CommunityToolkit.HighPerformance.Buffers;
 
-using INPUT.Lib.Helpers;
-using INPUT.Lib.CalreroParser.Interfaces.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;
 
@@ -90,7 +89,7 @@ public partial record AirshipInputFile
 
 					list.AddRange(x);
 
-					return (IReadOnlyList<FrameInfo>)new ImmutableList<FrameInfo>(list);
+					return (IReadOnlyList<FrameInfo>)ImmutableList.CreateRange(list);
 				}
 			);
 

@@ -2,7 +2,6 @@ using System.IO;
 using System.IO.Pipelines;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Ffmpeg.Ffme;
-using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.FormatCarving;
 using INPUT.Lib.CalreroParser.Wave;
 using INPUT.Lib.Services;
 
@@ -16,7 +15,7 @@ internal class SegmentWriter(CalreroParsedSegmentType segmentType, FormatCarving
 {
     private Pipe Pipe { get; } = new Pipe();
 
-    private Stream WriterStream => field ??= Pipe.Writer.AsStream(forceSync: false);
+    private Stream WriterStream => field ??= Pipe.Writer.AsStream();
 
     private Task? WriteTask { get; set; }
 
