@@ -54,6 +54,19 @@ public class CodecTests
     }
 
     [Fact]
+    public void RunsAnAudioFilterGraphOverDecodedFrames()
+    {
+        using var context = new FormatContext(Clip.File);
+        var sink = new AudioBufferSinkFilter { SampleFormat = SampleFormat.Signed16, SampleRate = 8000, ChannelLayout = ChannelLayout.Mono };
+
+        var frames = context.Decode(1).Filter(sink, NullFilter.FromStream(context.Streams[1]))
+            .Select(f => (f.SampleRate, f.SampleFormat, f.ChannelLayout.Channels, f.NumberSamples)).ToList();
+
+        Assert.All(frames, f => Assert.Equal((8000, SampleFormat.Signed16, 1), (f.SampleRate, f.SampleFormat, f.Channels)));
+        Assert.InRange(frames.Sum(f => f.NumberSamples), 15_000, 17_000);
+    }
+
+    [Fact]
     public unsafe void ConvertsThePixelFormatWithSwscale()
     {
         var expected = Clip.Run($"-v error -i \"{Clip.File.FullName}\" -frames:v 1 -pix_fmt bgr24 -f rawvideo -");

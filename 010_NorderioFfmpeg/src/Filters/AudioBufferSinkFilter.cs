@@ -100,7 +100,7 @@ public record AudioBufferSinkFilter : BufferSinkFilter
         }
         return
         [
-            "sample_fmts=" + SampleFormat.GetName(),
+            "sample_formats=" + SampleFormat.GetName(),
             $"channel_layouts={channelLayout}",
             $"samplerates={SampleRate}"
         ];
