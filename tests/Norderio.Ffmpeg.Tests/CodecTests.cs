@@ -19,11 +19,13 @@ public class CodecTests
     {
         using var context = new FormatContext(Clip.File);
 
-        var frames = context.Decode(0).Select(f => (f.Width, f.Height, f.IsKeyFrame)).ToList();
+        var frames = context.Decode(0).Select(f => (f.Width, f.Height, f.IsKeyFrame, f.Pts)).ToList();
 
         Assert.Equal(50, frames.Count);
         Assert.All(frames, f => Assert.Equal((320, 240), (f.Width, f.Height)));
         Assert.Equal(5, frames.Count(f => f.IsKeyFrame));
+        // 25 fps in the mp4 time base of 1/12800: one frame every 512 ticks.
+        Assert.Equal(Enumerable.Range(0, 50).Select(i => i * 512L), frames.Select(f => f.Pts));
     }
 
     [Fact]

@@ -609,13 +609,14 @@ public sealed partial record CodecContext : IDisposable
 	}
 
 	/// <summary>
-	/// Fills the decoder context from the stream's parameters; packet timestamps are in the
-	/// stream's time base.
+	/// Fills the decoder context from the stream's parameters. Packets and frames keep the
+	/// stream's time base, which the context's TimeBase then reports.
 	/// </summary>
 	private static unsafe void ApplyStreamParameters(native.avformat.AVStream* stream, native.avcodec.AVCodecContext* context)
 	{
 		avcodec_parameters_to_context(context, stream->codecpar).ThrowExceptionIfError();
 		context->pkt_timebase = stream->time_base;
+		context->time_base = stream->time_base;
 	}
 
 	/// <summary>
