@@ -8,7 +8,7 @@ using System.Security.Cryptography;
 /// </summary>
 internal struct IntPair
 {
-    public int First, Second;
+    public int First, High;
 }
 
 internal class ResourceDecryptor

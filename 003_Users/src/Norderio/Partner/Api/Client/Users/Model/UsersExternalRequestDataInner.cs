@@ -24,6 +24,16 @@ namespace Norderio.Partner.Api.Client.Users.Model
         [JsonConstructorAttribute]
         protected UsersExternalRequestDataInner() { }
         /// <summary>
+        /// Initializes a new instance of the <see cref="UsersExternalRequestDataInner" /> class.
+        /// </summary>
+        /// <param name="id">ID of the user.</param>
+        /// <param name="attributes">attributes.</param>
+        public UsersExternalRequestDataInner(string id = default, UsersExternalRequestDataInnerAttributes attributes = default)
+        {
+            Id = id;
+            Attributes = attributes;
+        }
+        /// <summary>
         /// Gets or Sets Id
         /// </summary>
         [DataMember(Name = "id", EmitDefaultValue = false)]

@@ -19,13 +19,13 @@ namespace Norderio.Partner.Api.Client.Users.Model
         /// <summary>
         /// Initializes a new instance of the <see cref="UsersExternalRequestDataInnerAttributes" /> class.
         /// </summary>
-        /// <param name="domain">domain (required).</param>
-        public UsersExternalRequestDataInnerAttributes(string domain)
+        /// <param name="agencyId">The agency of the user, sent as domain (required).</param>
+        public UsersExternalRequestDataInnerAttributes(string agencyId)
         {
             // The domain is stored unchecked even though it is described as required. A null
             // domain is omitted on output because of EmitDefaultValue = false, and nothing here
             // rejects it.
-            Domain = domain;
+            Domain = agencyId;
         }
 
         /// <summary>
