@@ -49,7 +49,7 @@ namespace Norderio.Partner.Api.Client.Media.Api
 
             // The session token goes into the path as given, with no escaping, and the two flags
             // follow in fixed order: rotate, then PTS fix.
-            var path = basePath + $"/partner/{partnerId}/evidence/{evidenceId}/file/{fileId}/inline/{streamingSessionToken}/{autoRotateValue}/{autoFixPtsValue}";
+            var path = basePath + $"partner/{partnerId}/evidence/{evidenceId}/file/{fileId}/inline/{streamingSessionToken}/{autoRotateValue}/{autoFixPtsValue}";
 
             // UriKind.Absolute throws UriFormatException when the configured base path is not an
             // absolute address, such as a relative or empty one.
