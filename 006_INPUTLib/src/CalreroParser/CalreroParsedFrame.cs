@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using Norderio.Ffmpeg;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Models;
@@ -94,5 +95,9 @@ public partial class CalreroParsedFrame
         NonReferenceNonPFrame,
         NonReferenceBFrame,
         Gps,
+        I,
+        P,
+        Video,
+        Other,
     }
 }

@@ -1,12 +1,10 @@
 using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Codec;
-using Norderio.Ffmpeg.Codec.Args;
 using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Filters;
 using Norderio.Ffmpeg.Format;
 using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
-using INPUT.Lib.Extensions;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Services.Ffmpeg;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.CatalogModels;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;
@@ -107,9 +106,9 @@ public class ViewCommanderExeParser(IFileFormatCollection formatCollection, IFra
 
         var nameLength = DistanceBetween.Find(
             stream,
-            start: endOfVcaHeader,
-            maximum: 100,
-            pattern: "00000000");
+            endOfVcaHeader,
+            100,
+            "00000000");
 
         // A negative result from the search means no terminator was found; it becomes an empty
         // name.
