@@ -6,6 +6,7 @@ using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
+using INPUT.Lib.Extensions;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.Settings;
 using INPUT.Lib.Utilities;
@@ -71,8 +72,7 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                 {
                     _ = output.WriteHeader();
 
-                    input.Streams.Where(ms => ms.Index != streamIndex)
-                        .ForEach(ms => ms.Discard = Discard.All);
+                    EnumerableMixins.ForEach(input.Streams.Where(ms => ms.Index != streamIndex), ms => ms.Discard = Discard.All);
                     input.Seek(SeekOperation.Start(streamIndex), Logger);
 
                     bool isNull = false;
@@ -81,7 +81,7 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                         [new FileInfo(file)] = 0.5
                     });
 
-                    input.Decode(streamIndex, Logger)
+                    EnumerableMixins.ForEach(input.Decode(streamIndex, Logger)
                         .Filter(output.Streams[0], GetFilterSpecs(decoder).ToArray())
                         .Where(frame =>
                         {
@@ -94,8 +94,7 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
 
                             return !(isNull = isBlank);
                         })
-                        .Encode(output.Streams[0])
-                        .ForEach(packet =>
+                        .Encode(output.Streams[0]), packet =>
                         {
                             token.ThrowIfCancellationRequested();
                             wroteFrame = true;

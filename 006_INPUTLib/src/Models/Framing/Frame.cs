@@ -1,5 +1,6 @@
 using Norderio.Ffmpeg;
 using Norderio.Ffmpeg.Extensions;
+using Norderio.Ffmpeg.Util;
 using Newtonsoft.Json;
 using ProtoBuf;
 using System;
@@ -233,8 +234,8 @@ public class Frame: IEquatable<Frame>
       // as it is.
       if (this.Pts is { } pts && pts != Constants.NoPtsValue)
       {
-         TimeSpan timestamp = pts.ToTimeSpan(scaleFromTimebase);
-         this.Pts = timestamp.ToLong(scaleToTimebase);
+         TimeSpan timestamp = pts.ToTimeSpan(new Rational((int)scaleFromTimebase.Numerator, (int)scaleFromTimebase.Denominator));
+         this.Pts = timestamp.ToLong(new Rational((int)scaleToTimebase.Numerator, (int)scaleToTimebase.Denominator));
       }
    }
 }

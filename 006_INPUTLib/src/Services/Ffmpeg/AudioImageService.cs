@@ -6,6 +6,7 @@ using Norderio.Ffmpeg.Format;
 using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
 using INPUT.Lib.Ffmpeg;
+using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Services.Ffmpeg;
 using Microsoft.Extensions.Logging;
@@ -63,8 +64,7 @@ public class AudioImageService(
                 output.WriteHeader();
 
                 // Every other stream is discarded so that demuxing skips its packets.
-                input.Streams.Where(ms => ms.Index != streamIndex)
-                    .ForEach(ms => ms.Discard = Discard.All);
+                EnumerableMixins.ForEach(input.Streams.Where(ms => ms.Index != streamIndex), ms => ms.Discard = Discard.All);
                 input.Seek(SeekOperation.Start(streamIndex), Logger);
 
                 var filters = new List<FilterSpecBase>();
@@ -82,7 +82,7 @@ public class AudioImageService(
                 }
                 filters.AddRange(request.Filters);
 
-                input.Decode(streamIndex, Logger).TakeWhile(
+                EnumerableMixins.ForEach(input.Decode(streamIndex, Logger).TakeWhile(
                     frame =>
                     {
                         var pts = frame.GetPresentationTime();
@@ -93,8 +93,7 @@ public class AudioImageService(
                     })
                     .Filter((BufferSinkFilter)videoStream, filters.ToArray())
                     .Take(1)
-                    .Encode(videoStream)
-                    .ForEach(pkt => output.WriteFrame(ref pkt));
+                    .Encode(videoStream), pkt => output.WriteFrame(ref pkt));
             }
             finally
             {
