@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.CatalogModels;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
 using INPUT.Lib.CalreroParser.Parsers.FormatBuilder.Decoding;
 using INPUT.Lib.CalreroParser.Utilities;
@@ -76,9 +75,9 @@ public class ViewCommanderVcaParser(IFileFormatCollection formatCollection, IFra
         stream.Position = currentPosition;
         var alignment = DistanceBetween.Find(
             stream,
-            start: currentPosition,
-            maximum: 500,
-            pattern: StartCode);
+            currentPosition,
+            500,
+            StartCode);
 
         if (alignment < 0)
         {

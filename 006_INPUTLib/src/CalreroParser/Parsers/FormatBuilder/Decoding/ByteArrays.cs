@@ -48,7 +48,7 @@ public static class ByteArrays
 			[_, not null and var arg, _] => arg,
 			_ => Expression.Constant(1L)
 		};
-		return Expression.Call(typeof(Global), nameof(Match), null, Stream, arguments[0], length,
+		return Expression.Call(typeof(Global), nameof(Match), null, FormatBuilderRule.Stream, arguments[0], length,
 			Expression.Convert(lastArgument, typeof(FuzzyByteArray)));
 	}
 
@@ -70,7 +70,7 @@ public static class ByteArrays
 			"INTCHAR" => ReadOrEmpty<char>(nameof(IntChar), position, length),
 			"INTL2R" => ReadOrEmpty<long>(nameof(IntL2R), position, length),
 			"INTR2L" => ReadOrEmpty<long>(nameof(IntR2L), position, length),
-			"NMEA" => Expression.Call(null, new Func<Stream, long, long, CalreroParsedFrame, TimestampedGpsLocation?>(Nmea).Method, Stream, position, length, Frame),
+			"NMEA" => Expression.Call(null, new Func<Stream, long, long, CalreroParsedFrame, TimestampedGpsLocation?>(Nmea).Method, FormatBuilderRule.Stream, position, length, Frame),
 			"INTRNIBBLE" => ReadOrEmpty<byte>(nameof(IntRNibble), position, length),
 			_ => throw new FormatException($"Invalid decoder: {typeName}")
 		};
@@ -215,7 +215,7 @@ public static class ByteArrays
 			typeof(StreamExtensions),
 			nameof(StreamExtensions.ReadExactly),
 			[typeof(T)],
-			Stream, position, length, parserExpression);
+			FormatBuilderRule.Stream, position, length, parserExpression);
 	}
 
 	internal static (double? latitude, double? longitude, DateTime? timestamp) GetTimestampedLocation(Stream stream, long location, int length)
