@@ -10,7 +10,12 @@ namespace INPUT.Lib.Arguments;
 /// </summary>
 public class InputFilterArgument : SimpleSwitchArgument, IFfmpegInputArgument
 {
-	public IReadOnlyList<Stream> Streams { get; }
+	public InputFilterArgument(LibAVFilterInput filter) : base("-i", filter.Url)
+	{
+		Filter = filter;
+	}
+
+	public IReadOnlyList<Stream> Streams { get; } = Array.Empty<Stream>();
 
 	/// <summary>
 	/// A new list is created on every read, so additions to it are lost.

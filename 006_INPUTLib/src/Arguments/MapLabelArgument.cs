@@ -8,6 +8,11 @@ namespace INPUT.Lib.Arguments
     /// </summary>
     public class MapLabelArgument : SimpleSwitchArgument
     {
+        public MapLabelArgument(IFfmpegFilterComplexLinkLabel label) : base("-map", label.MapLabel)
+        {
+            Label = label;
+        }
+
         public IFfmpegFilterComplexLinkLabel Label { get; }
     }
 }

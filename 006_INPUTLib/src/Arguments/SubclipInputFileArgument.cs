@@ -4,6 +4,11 @@ namespace INPUT.Lib.Arguments
 {
     internal class SubclipInputFileArgument : InputFileArgument
     {
+        public SubclipInputFileArgument(Subclip subclip) : base(ToPath(subclip))
+        {
+            Subclip = subclip;
+        }
+
         public Subclip? Subclip { get; }
 
         /// <summary>

@@ -107,7 +107,7 @@ public class ExecutionContext : IDataProvider
 
     public virtual IEnumerable<ExecutionStep> GetPreviousSteps(ExecutionStep currentStep)
     {
-        return _ExecutionSteps.GetAllPreviousItems(currentStep, includeCurrentItem: false);
+        return _ExecutionSteps.GetAllPreviousItems(currentStep, includeInput: false);
     }
 
     public Task<IDisposable> GetExecutionHandle(string executable, CancellationToken? token = null)

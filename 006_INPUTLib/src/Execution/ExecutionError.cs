@@ -8,4 +8,11 @@ namespace INPUT.Lib.Execution;
 /// </summary>
 public record ExecutionError(LocalizationKey LocKey, string? Title, string? Description, IReadOnlyList<string> SuggestedSolutions) : IExecutionError
 {
+    /// <summary>
+    /// The title is the localized text of the key.
+    /// </summary>
+    public ExecutionError(LocalizationKey locKey, string? description, ILocalizer localizer, params string[] suggestedSolutions)
+        : this(locKey, localizer.GetString(locKey), description, suggestedSolutions)
+    {
+    }
 }

@@ -8,5 +8,12 @@ namespace INPUT.Lib.Execution;
 /// </summary>
 public record ExecutionResult(bool IsSuccess, IReadOnlyList<ExecutionError> Errors)
 {
+    /// <summary>
+    /// A failed result with the given errors.
+    /// </summary>
+    public ExecutionResult(IReadOnlyList<ExecutionError> errors) : this(false, errors)
+    {
+    }
+
     public static ExecutionResult Success { get; } = new(true, Array.Empty<ExecutionError>());
 }

@@ -19,7 +19,7 @@ public static class FfmpegServiceMixins
 		ArgumentNullException.ThrowIfNull(seekOperation);
 
 		// Seeks only when requested; otherwise frames start from the context's current position.
-		if (seekOperation.SeekType != SeekType.None)
+		if (seekOperation.SeekType != SeekType.Unknown)
 		{
 			fileContext.Seek(seekOperation, logger);
 		}

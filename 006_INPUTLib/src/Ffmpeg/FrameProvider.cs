@@ -68,7 +68,7 @@ public class FrameProvider : IFrameProvider
         int keyFramesSeen = 0;
 
         foreach (var seekedFrame in SeekToTargetFrame(fileContext, seekOperation, tempFrame, holdingCancellation)
-                     .WithPixelFormat(PixelFormat.Bgra))
+                     .WithPixelFormat(PixelFormat.BGRA))
         {
             var frame = seekedFrame;
             var adjustedTimePosition =
@@ -168,7 +168,7 @@ public class FrameProvider : IFrameProvider
                     
                     // first frame past the target on a byte seek.
                     // we need to check the frame before to determine which one is the target frame.
-                    if (seekOperation.SeekType == SeekType.Bytes && 
+                    if (seekOperation.SeekType == SeekType.BytePosition && 
                          !sawFirstFrameAfterSeek && 
                          seeksContinued == 1 &&
                          frameBefore.HasValue )
@@ -282,11 +282,11 @@ public class FrameProvider : IFrameProvider
                 // ByteSeekAdjustAmount back so the seek always moves earlier.
                 seekOperation = seekOperation.SeekType switch
                 {
-                    SeekType.Bytes => SeekOperation.ByteSeek(
+                    SeekType.BytePosition => SeekOperation.ByteSeek(
                         Math.Max(0, earlierByte >= seekOperation.GetBytePosition()
                             ? earlierByte - ByteSeekAdjustAmount
                             : earlierByte), seekOperation.StreamIndex),
-                    SeekType.TimeStamp => SeekOperation.PtsSeek(
+                    SeekType.Pts => SeekOperation.PtsSeek(
                         Math.Max(0, earlierPts), seekOperation.StreamIndex),
                     _ => throw new InvalidOperationException()
                 };
@@ -326,8 +326,8 @@ public class FrameProvider : IFrameProvider
     {
         return seekType switch
         {
-            SeekType.TimeStamp => pts <= fileContext.GetStartingPts(),
-            SeekType.Bytes => bytePosition <= 0,
+            SeekType.Pts => pts <= fileContext.GetStartingPts(),
+            SeekType.BytePosition => bytePosition <= 0,
             _ => throw new InvalidOperationException("Invalid seek mode")
         };
     }
@@ -337,10 +337,10 @@ public class FrameProvider : IFrameProvider
     {
         long distance = seekType switch
         {
-            SeekType.TimeStamp => targetFrame.Pts is {} targetPts 
+            SeekType.Pts => targetFrame.Pts is {} targetPts 
                 ? targetFrame.BytePosition == frame.Position ? 0 : frame.GetPresentationTime() - targetPts
                 : throw new InvalidOperationException("targetFrame has no Pts on time seeking file"),
-            SeekType.Bytes => frame.Position - targetFrame.BytePosition,
+            SeekType.BytePosition => frame.Position - targetFrame.BytePosition,
             _ => -1
         };
 

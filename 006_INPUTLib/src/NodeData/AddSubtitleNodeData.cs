@@ -1,7 +1,4 @@
 using System;
-using INPUT.Lib.Annotations;
-using INPUT.Lib.NodeData.Document;
-using INPUT.Lib.NodeData.Subtitle;
 
 namespace INPUT.Lib.NodeData;
 

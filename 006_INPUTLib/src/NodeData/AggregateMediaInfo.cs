@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using INPUT.Lib.Converters;
 
 namespace INPUT.Lib.NodeData;
 
@@ -35,7 +34,7 @@ public record AggregateMediaInfo(AggregateMediaType MediaType, IReadOnlyList<Rel
 
                     // Jumps from one separator to the next; either slash style counts. The loop
                     // stops when no separator remains or the end of the shorter path is reached.
-                    for (var pos = 0; pos is >= 0 and < len; pos = current.IndexOfAny(['\\', '/'], pos + 1)) {
+                    for (var pos = 0; pos >= 0 && pos < len; pos = current.IndexOfAny(['\\', '/'], pos + 1)) {
                         if (current[..pos] != next[..pos] || (pos > 0 && current[pos] != next[pos])) {
                             break;
                         }

@@ -1,6 +1,5 @@
 using Norderio.Ffmpeg.Models;
 using System;
-using INPUT.Lib.Annotations;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData.Audio;
 

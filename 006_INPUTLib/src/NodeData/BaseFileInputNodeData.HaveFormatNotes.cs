@@ -1,4 +1,3 @@
-using INPUT.Lib.Converters;
 using static System.String;
 
 namespace INPUT.Lib.NodeData;

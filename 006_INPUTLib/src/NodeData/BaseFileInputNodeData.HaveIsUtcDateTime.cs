@@ -1,4 +1,3 @@
-using INPUT.Lib.Converters;
 
 namespace INPUT.Lib.NodeData;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Norderio.Ffmpeg.Filters;
 using CommunityToolkit.Diagnostics;
-using INPUT.Lib.Converters;
 using INPUT.Lib.Models;
+using INPUT.Lib.FileList;
 using static System.String;
 
 namespace INPUT.Lib.NodeData;
@@ -11,6 +11,15 @@ namespace INPUT.Lib.NodeData;
 public partial class BaseFileInputNodeData : BaseInputNodeData,
     IUpdateSource<MetadataLoadStatus>
 {
+    protected BaseFileInputNodeData(object source, string name, ForceInputCodec forceInputCodec, double? inputFrameRate, NodeDataTypes outputTypes,
+        Metadata nodeMetadata, string filePath, string originalFilePath, InputNodeState state, string previewImage)
+        : base(source, name, forceInputCodec, inputFrameRate, outputTypes, nodeMetadata, state, previewImage)
+    {
+        FilePath = filePath;
+        OriginalFilePath = originalFilePath;
+        GeneratedStreams = new();
+    }
+
     /// <summary>
     /// FilePath and OriginalFilePath compare case-sensitively, so paths differing only in letter
     /// case are treated as different inputs.

@@ -122,7 +122,11 @@ public class CanvasEditorNodeData(
         }
     }
 
-    internal record CePadFilter : PadFilter;
+    internal record CePadFilter : PadFilter
+    {
+        [System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
+        public CePadFilter() { }
+    }
 
     internal class CeOverlayArgument : OverlayArgument;
 }

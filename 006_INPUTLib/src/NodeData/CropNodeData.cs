@@ -1,3 +1,5 @@
+using INPUT.Lib.Settings;
+
 namespace INPUT.Lib.NodeData
 {
     public class CropNodeData: BaseNodeData

@@ -5,6 +5,17 @@ namespace INPUT.Lib.NodeData;
 
 public class FfmpegOutputNodeData : OutputNodeData, ICanRedirectOutput, ICanSendOutputToFileList
 {
+    public FfmpegOutputNodeData(object source, TranscodeVideo? transcodeVideo, string outputPath, string name, OutputCodec outputCodec, int? compression, PixelFormat pixelFormat,
+        string inputFrameRate, string frameRate, int? gopInterval, TranscodeAudio? transcodeAudio, bool hasVideoSettings, bool ignoreDeltaFrames, H264Preset? h264Preset,
+        bool isBestPerformance, bool copyToFilePath, bool h264ForceEvenSize, bool sendOutputToFileList, bool setMaxMuxingQueueSize, bool movFastStart)
+        : base(source, transcodeVideo, outputPath, name, outputCodec, compression, pixelFormat, inputFrameRate, frameRate, gopInterval, transcodeAudio, hasVideoSettings,
+            ignoreDeltaFrames, h264Preset, isBestPerformance, h264ForceEvenSize, setMaxMuxingQueueSize)
+    {
+        CopyToFilePath = copyToFilePath;
+        SendOutputToFileListPane = sendOutputToFileList;
+        MovFastStart = movFastStart;
+    }
+
     public bool CopyToFilePath { get; }
 
     public override IEnumerable<IArgumentsModifier> GetArgumentsModifiers()
@@ -20,7 +31,7 @@ public class FfmpegOutputNodeData : OutputNodeData, ICanRedirectOutput, ICanSend
 
         // Image outputs get an appended output name and lose their audio output; WAV loses its
         // video output.
-        if (OutputCodec is OutputCodec.JPEG or OutputCodec.Png or OutputCodec.Gif or OutputCodec.Bmp)
+        if (OutputCodec is OutputCodec.Jpeg or OutputCodec.Png or OutputCodec.Gif or OutputCodec.Bmp)
         {
             yield return new AppendImageOutputNameModifier();
             yield return new RemoveAudioOutputFromFilterGraphModifier();

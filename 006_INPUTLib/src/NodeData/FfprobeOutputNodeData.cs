@@ -1,4 +1,3 @@
-using Norderio.Ffmpeg.Arguments.Models;
 
 namespace INPUT.Lib.NodeData;
 

@@ -17,6 +17,14 @@ public class FileInputNodeData : BaseFileInputNodeData, IHaveStreamTypes, IUpdat
     private NodeDataTypes? _FallbackOutputType;
     private ContentType _ContentType;
     public override int NodeVersion { get; set; }
+
+    public FileInputNodeData(object source, string name, ForceInputCodec forceInputCodec, double? inputFrameRate = null, NodeDataTypes outputTypes = default,
+        Metadata metadata = null, string inputPath = null, string filePath = null, InputNodeState state = default, int nodeVersion = CurrentNodeVersion,
+        string previewImage = null)
+        : base(source, name, forceInputCodec, inputFrameRate, outputTypes, metadata, inputPath, filePath, state, previewImage)
+    {
+        NodeVersion = nodeVersion;
+    }
     public List<StreamInputNodeData> Streams { get; } = new();
     /// <summary>
     /// When metadata lists streams, those stream types are used and Streams is ignored; generated
@@ -24,7 +32,7 @@ public class FileInputNodeData : BaseFileInputNodeData, IHaveStreamTypes, IUpdat
     /// </summary>
     public virtual IEnumerable<StreamTypes> StreamTypes => (Metadata?.Streams?.Select(x => x.Types) ??
                                                             Streams.Select(x => x.Stream.Types))
-                                                           .Concat(GeneratedStreams.Select(x => x.Outputs));
+                                                           .Concat(GeneratedStreams.Select(x => (StreamTypes)x.Outputs));
 
     public VideoFileInfo? FileInfo
     {

@@ -15,7 +15,7 @@ public class FilterInputNodeData : BaseInputNodeData, IHaveStreamTypes
     {
     }
 
-    public IEnumerable<StreamTypes> StreamTypes => Streams.Select(x => x.Outputs);
+    public IEnumerable<StreamTypes> StreamTypes => Streams.Select(x => (StreamTypes)x.Outputs);
 
     public override bool Equals(INodeData? other)
     {

@@ -4,6 +4,18 @@ namespace INPUT.Lib.NodeData;
 
 public class FrameAverageOutputNodeData : OutputNodeData, ICanRedirectOutput, IConsumeAllInputs, IHaveOutputType
 {
+    /// <summary>
+    /// The averaged result is a single image written to the output path.
+    /// </summary>
+    public FrameAverageOutputNodeData(object source, bool alignImages, bool quickAlign, string name, IList<INodeData> inputs, string outputPath)
+        : base(source, null, outputPath, name, default, null, PixelFormat.SameAsInput, null, null, null, null, false, false, null, false, false, false)
+    {
+        AlignImages = alignImages;
+        QuickAlign = quickAlign;
+        Inputs = inputs;
+        OutputTypes = NodeDataTypes.Image;
+    }
+
     public bool AlignImages { get; }
     public bool QuickAlign { get; }
 

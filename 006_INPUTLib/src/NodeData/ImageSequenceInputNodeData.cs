@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using INPUT.Lib.FileList;
-using INPUT.Lib.Helpers;
 using INPUT.Lib.Models;
 
 namespace INPUT.Lib.NodeData;

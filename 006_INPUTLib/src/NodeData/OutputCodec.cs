@@ -101,4 +101,6 @@ public enum OutputCodec
     [Description ("CUR")]
     [Value ("image2")]
     Cur,
+
+    Unknown,
 }

@@ -11,6 +11,29 @@ namespace INPUT.Lib.NodeData;
 /// </summary>
 public abstract class OutputNodeData : INPUT.Lib.Arguments.NodeVisitors.IOutputNodeData, INodeData, System.IEquatable<INodeData>, IHaveArgumentsModifiers
 {
+    protected OutputNodeData(object source, TranscodeVideo? transcodeVideo, string outputPath, string name, OutputCodec outputCodec, int? compression, PixelFormat pixelFormat,
+        string inputFrameRate, string frameRate, int? gopInterval, TranscodeAudio? transcodeAudio, bool hasVideoSettings, bool ignoreDeltaFrames, H264Preset? h264Preset,
+        bool isBestPerformance, bool h264ForceEvenSize, bool setMaxMuxingQueueSize)
+    {
+        Source = source;
+        TranscodeVideo = transcodeVideo;
+        OutputPath = outputPath;
+        Name = name;
+        OutputCodec = outputCodec;
+        Compression = compression;
+        PixelFormat = pixelFormat;
+        InputFrameRate = inputFrameRate;
+        FrameRate = frameRate;
+        GopInterval = gopInterval;
+        TranscodeAudio = transcodeAudio;
+        HasVideoSettings = hasVideoSettings;
+        IgnoreDeltaFrames = ignoreDeltaFrames;
+        H264Preset = h264Preset;
+        IsBestPerformance = isBestPerformance;
+        H264ForceEvenSize = h264ForceEvenSize;
+        SetMaxMuxingQueueSize = setMaxMuxingQueueSize;
+    }
+
     public abstract bool Equals(INodeData other);
 
     public object Source { get; }

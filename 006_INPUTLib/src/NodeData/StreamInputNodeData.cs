@@ -1,6 +1,7 @@
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Models;
+using Stream = INPUT.Lib.Models.Stream;
 using System.Collections.Generic;
 
 namespace INPUT.Lib.NodeData;
@@ -33,7 +34,7 @@ public class StreamInputNodeData : BaseInputNodeData, INamedStream, IHaveStreamT
     /// Copies the types into a new collection on each read, so callers never hold the stream's own
     /// collection.
     /// </summary>
-    public IEnumerable<StreamTypes> StreamTypes => [.. Stream.Types];
+    public IEnumerable<StreamTypes> StreamTypes => [Stream.Types];
 
     public FileInputNodeData FileNodeData { get; }
 

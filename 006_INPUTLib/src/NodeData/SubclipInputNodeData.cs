@@ -18,6 +18,13 @@ public class SubclipInputNodeData : FileInputNodeData, INPUT.Lib.NodeData.ISubcl
     
     public Subclip Subclip { get; }
 
+    public SubclipInputNodeData(object source, string name, FileList.ForceInputCodec forceInputCodec, double? inputFrameRate, NodeDataTypes outputTypes, Metadata nodeMetadata,
+        string filePath, string originalFilePath, Subclip subclip, InputNodeState state, int nodeVersion, string previewImage)
+        : base(source, name, forceInputCodec, inputFrameRate, outputTypes, nodeMetadata, filePath, originalFilePath, state, nodeVersion, previewImage)
+    {
+        Subclip = subclip;
+    }
+
     /// <summary>
     /// Single() throws when a stream reports no type or more than one, so each stream here must
     /// carry exactly one type.

@@ -1,5 +1,6 @@
 using INPUT.Lib.FileList;
 using INPUT.Lib.Models;
+using Stream = INPUT.Lib.Models.Stream;
 using INPUT.Lib.NodeData;
 
 namespace INPUT.Lib.NodeData;

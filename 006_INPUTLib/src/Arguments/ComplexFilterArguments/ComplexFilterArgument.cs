@@ -44,7 +44,7 @@ namespace INPUT.Lib.Arguments.ComplexFilterArguments
         {
             yield return new(Inputs, Outputs);
         }
-        protected record GroupedLabels(IReadOnlyList<IFfmpegFilterComplexLinkLabel> Inputs, IReadOnlyList<IFfmpegFilterComplexLinkLabel> Outputs)
+        protected record GroupedLabels(IList<IFfmpegFilterComplexLinkLabel> Inputs, IList<IFfmpegFilterComplexLinkLabel> Outputs)
         {
             public GroupedLabels(IFfmpegFilterComplexLinkLabel input, IFfmpegFilterComplexLinkLabel output) : this([input], [output])
             {
@@ -74,7 +74,7 @@ namespace INPUT.Lib.Arguments.ComplexFilterArguments
         where TFilter : FilterSpecBase
     {
         public TFilter FilterSpec { get; } = filter;
-        protected override StreamTypes AcceptedInputs => FilterSpec.Inputs;
+        protected override StreamTypes AcceptedInputs => (StreamTypes)FilterSpec.Inputs;
         protected override string FilterName => FilterSpec.Filter;
         protected override IEnumerable<string> GetValues()
         {

@@ -1,7 +1,6 @@
 using System;
 using Norderio.Ffmpeg.Models;
 using INPUT.Lib.Models;
-using File = Norderio.Ffmpeg.Sources.File;
 
 namespace INPUT.Lib.Arguments.ComplexFilterArguments;
 

@@ -1,5 +1,6 @@
 using Norderio.Ffmpeg.Sources;
 using INPUT.Lib.Models;
+using Stream = INPUT.Lib.Models.Stream;
 using System.Collections.Generic;
 
 namespace INPUT.Lib.Arguments.Interfaces;

@@ -61,7 +61,7 @@ namespace INPUT.Lib.Arguments.Modifiers
                                 // Scale is source fps over target fps, rounded to 5 places: 30/1
                                 // played at 24 gives 1.25.
                                 return new ItsScaleArgument(
-                                    Math.Round(ratio.Numerator / ratio.Denominator / rate.Value, 5).ToString(CultureInfo.InvariantCulture),
+                                    Math.Round(ratio.Numerator / ratio.Denominator / (decimal)rate.Value, 5).ToString(CultureInfo.InvariantCulture),
                                     s.Index);
 
                             })

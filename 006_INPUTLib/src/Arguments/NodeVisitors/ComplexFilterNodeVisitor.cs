@@ -73,7 +73,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
              filterHandlers.Set<ResizeNodeData>(GetFilterComplexArguments);
              filterHandlers.Set<SubclipInputNodeData>(GetFilterComplexArguments);
              filterHandlers.Set<SubclipStreamInputNodeData>(GetFilterComplexArguments);
-             filterHandlers.Set<MacroblockNodeData.VisualizeMacroblockNodeData>(GetFilterComplexArguments);
+             filterHandlers.Set<NodeData.MacroblockNodeData.VisualizeMacroblockNodeData>(GetFilterComplexArguments);
              filterHandlers.Set<StabilizeNodeData>(GetFilterComplexArguments);
              filterHandlers.Set<TimePadNodeData>(GetFilterComplexArguments);
              filterHandlers.Set<WatermarkNodeData>(GetFilterComplexArguments);
@@ -302,9 +302,9 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
    }
 
    private static IEnumerable<IComplexFilterArgument> GetFilterComplexArguments(DeinterlaceNodeData node, Variables variables) {
-      if(node.Mode == DeinterlaceMode.SmartDeinterlace) {
+      if(node.Mode == DeinterlaceOption.Default) {
          yield return new ComplexFilterArgument<DeinterlaceFilter>(new() {
-            DeinterlaceMode = DeinterlaceFilter.Mode.Smart
+            DeinterlaceMode = DeinterlaceFilter.Mode.SendFrame
          });
       }
    }
@@ -317,7 +317,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       IEnumerable<string> GetConditions() {
          // When both conditions apply, each one becomes its own select filter, so a frame must
          // pass both.
-         if(node.FrameType != FrameType.None && node.FrameType.GetValue() is { } frameTypeValue) {
+         if(node.FrameType != SelectFrameType.AllFrames && node.FrameType.GetValue() is { } frameTypeValue) {
             yield return frameTypeValue;
          }
 
@@ -427,7 +427,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       yield return new ComplexFilterArgument<ScaleFilter>(new() {
          Width = node.Size.Width.AsFfmpegSize(),
          Height = node.Size.Height.AsFfmpegSize(),
-         Algorithm = node.InterpolationMethod,
+         Algorithm = (ScalingAlgorithm)node.InterpolationMethod,
          ForceAspectRatio = node.MaintainAspectRatio == true ? ForceAspectRatio.Decrease : null
       });
    }
@@ -496,20 +496,20 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       });
    }
 
-   private static IEnumerable<IComplexFilterArgument> GetFilterComplexArguments(MacroblockNodeData.VisualizeMacroblockNodeData node, Variables variables) {
+   private static IEnumerable<IComplexFilterArgument> GetFilterComplexArguments(NodeData.MacroblockNodeData.VisualizeMacroblockNodeData node, Variables variables) {
       if(node.IncludeForwardPredictedMotionVectorsOfPFrames || node.IncludeForwardPredictedMotionVectorsOfBFrames || node.IncludeBackwardPredictedMotionVectorsOfBFrames) {
          var vectors = default(MotionVectors);
 
          if(node.IncludeForwardPredictedMotionVectorsOfPFrames) {
-            vectors |= MotionVectors.ForwardPredictedMotionVectorsOfPFrames;
+            vectors |= MotionVectors.ForwardPredictedPFrames;
          }
 
          if(node.IncludeForwardPredictedMotionVectorsOfBFrames) {
-            vectors |= MotionVectors.ForwardPredictedMotionVectorsOfBFrames;
+            vectors |= MotionVectors.ForwardPredictedBFrames;
          }
 
          if(node.IncludeBackwardPredictedMotionVectorsOfBFrames) {
-            vectors |= MotionVectors.BackwardPredictedMotionVectorsOfBFrames;
+            vectors |= MotionVectors.BackwardPredictedBFrames;
          }
 
          var filter = new CodecViewFilter {
@@ -612,7 +612,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       var list = new List<StreamDescriptor>();
 
       list.AddRange(streams.Select(x => new StreamDescriptor(x)));
-      list.AddRange(node.GeneratedStreams.Select(f => new StreamDescriptor(-1, f.Outputs)));
+      list.AddRange(node.GeneratedStreams.Select(f => new StreamDescriptor(-1, (StreamTypes)f.Outputs)));
 
       StreamDescriptor[] mapping = list.ToArray();
 
@@ -629,7 +629,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       list.AddRange(node.Metadata.Streams.Select(x => new StreamDescriptor(x) {
          Index = x.Index
       }));
-      list.AddRange(node.GeneratedStreams.Select(f => new StreamDescriptor(-1, f.Outputs)));
+      list.AddRange(node.GeneratedStreams.Select(f => new StreamDescriptor(-1, (StreamTypes)f.Outputs)));
 
       StreamDescriptor[] mapping = list.ToArray();
 
@@ -656,7 +656,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
    private static IEnumerable<FileLabelContainer> GetInputs(MarkerInputNodeData node) {
       var inputs = new List<StreamDescriptor> { new(0, StreamTypes.Video) };
 
-      inputs.AddRange(node.GeneratedStreams.Select(x => new StreamDescriptor(-1, x.Outputs)));
+      inputs.AddRange(node.GeneratedStreams.Select(x => new StreamDescriptor(-1, (StreamTypes)x.Outputs)));
 
       yield return new FileLabelContainer(inputs.ToArray());
    }
@@ -667,7 +667,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
 
    private static IEnumerable<FileLabelContainer> GetInputs(FilterInputNodeData node) {
       // Filter inputs are indexed by position, not by their source stream index.
-      yield return new FileLabelContainer(node.Streams.Select((x, i) => new StreamDescriptor(i, x.Outputs) {
+      yield return new FileLabelContainer(node.Streams.Select((x, i) => new StreamDescriptor(i, (StreamTypes)x.Outputs) {
          Index = i
       }).ToArray());
    }
@@ -796,7 +796,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
 
                var output = GetOutputsForArgument(argument).ToList();
 
-               argument.Outputs.AddRange(output);
+               EnumerableMixins.AddRange(argument.Outputs, output);
                labelTracker.Add(node, output);
 
                if(!_Arguments.Contains(argument)) {
@@ -946,7 +946,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       // The split output labels are created here, so any caller receives a fully linked split
       // argument.
       splitFilter.Inputs.Add(label);
-      splitFilter.Outputs.AddRange(GetOutputsForArgument(splitFilter));
+      EnumerableMixins.AddRange(splitFilter.Outputs, GetOutputsForArgument(splitFilter));
 
       return splitFilter;
    }

@@ -1,8 +1,6 @@
-using INPUT.Lib.Arguments.ArgumentNodes;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Models;
 using INPUT.Lib.Settings;
-using INPUT.Lib.Tools;
 using Microsoft.EntityFrameworkCore;
 using System;
 

@@ -309,14 +309,14 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
             // The pad keeps only the first ordered input. Each overlay then chains the previous
             // output with the next input, so the inputs are stacked in order on top of the padded
             // base.
-            padFilter.Inputs.ReplaceAll(padInputs[currentInputIndex++]);
+            padFilter.Inputs.ReplaceAll([padInputs[currentInputIndex++]]);
 
             var currentOutput = padFilter.Outputs[0];
-            padFilter.Outputs.ReplaceAll(currentOutput);
+            padFilter.Outputs.ReplaceAll([currentOutput]);
 
             foreach (var overlayFilter in arguments.OfType<CanvasEditorNodeData.CeOverlayArgument>())
             {
-                overlayFilter.Inputs.ReplaceAll(currentOutput, padInputs[currentInputIndex++]);
+                overlayFilter.Inputs.ReplaceAll([currentOutput, padInputs[currentInputIndex++]]);
                 currentOutput = overlayFilter.Outputs[0];
             }
         });

@@ -11,7 +11,6 @@ using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
 using CommunityToolkit.HighPerformance;
 using Size = Norderio.Ffmpeg.Models.Size;
-using INPUT.Lib.NodeData.PictureNodeData;
 using INPUT.Lib.Models;
 using Microsoft.Extensions.Logging;
 

@@ -7,11 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.HighPerformance.Enumerables;
-using INPUT.Lib.Arguments.AttributeAttachable.AttributeNameValueAttributes;
 using INPUT.Lib.Arguments.Interfaces;
 using INPUT.Lib.Arguments.NodeVisitors;
-using INPUT.Lib.Exceptions;
-using INPUT.Lib.Execution.Converters;
 using INPUT.Lib.Execution.Steps;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
@@ -19,7 +16,6 @@ using INPUT.Lib.Graphs;
 using INPUT.Lib.Models;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
-using INPUT.Lib.VideoConfiguration;
 
 namespace INPUT.Lib.Execution.Processors
 {
@@ -68,7 +64,7 @@ namespace INPUT.Lib.Execution.Processors
                             // The scratch path is derived from the output path with a fresh GUID,
                             // so graphs with the same output name never collide in the temp
                             // directory.
-                            newNode.OutputPath = newNode.OutputPath.GetGuidBasedTempPathFileName(Guid.NewGuid(), currentTemp);
+                            newNode.OutputPath = PathHelper.GetGuidBasedTempPathFileName(newNode.OutputPath, Guid.NewGuid(), currentTemp);
                         }  
                         var newGraph = data.Graph.Clone();
                         newGraph.Replace(node, newNode);
@@ -89,7 +85,7 @@ namespace INPUT.Lib.Execution.Processors
                         newNode.OutputPath = Path.ChangeExtension(newNode.OutputPath, ".bmp");
                         if (OutputToScratchDisk)
                         {
-                            newNode.OutputPath = newNode.OutputPath.GetGuidBasedTempPathFileName(Guid.NewGuid(), currentTemp);
+                            newNode.OutputPath = PathHelper.GetGuidBasedTempPathFileName(newNode.OutputPath, Guid.NewGuid(), currentTemp);
                         }
                         var newGraph = data.Graph.Clone();
                         newGraph.Replace(node,newNode);
@@ -112,7 +108,7 @@ namespace INPUT.Lib.Execution.Processors
                     if (OutputToScratchDisk)
                     {
                         item.OutputPath =
-                            item.OutputPath.GetGuidBasedTempPathFileName(Guid.NewGuid(), currentTemp);
+                            PathHelper.GetGuidBasedTempPathFileName(item.OutputPath, Guid.NewGuid(), currentTemp);
                     }
 
                     newGraph.Replace(node, item);

@@ -6,12 +6,9 @@ using System.IO.Compression;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.HighPerformance.Enumerables;
-using INPUT.Lib.Arguments.AttributeAttachable.AttributeNameValueAttributes;
 using INPUT.Lib.Arguments.Interfaces;
 using INPUT.Lib.Arguments.NodeVisitors;
 using INPUT.Lib.Cellebrite;
-using INPUT.Lib.Exceptions;
-using INPUT.Lib.Execution.Converters;
 using INPUT.Lib.Execution.Steps;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
@@ -19,7 +16,6 @@ using INPUT.Lib.Graphs;
 using INPUT.Lib.Models;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
-using INPUT.Lib.VideoConfiguration;
 using File = System.IO.File;
 using SourceExtractions = INPUT.Lib.Cellebrite.SourceExtractions;
 using XmlSerializer = System.Xml.Serialization.XmlSerializer;
@@ -38,6 +34,12 @@ namespace INPUT.Lib.Execution.Processors
         private const string ImageDirName = "Images";
         private const string VideoDirName = "Video";
         private const string FilesDirName = "Files";
+
+        public UFDRExecutionProcessor(CellebriteUfdrOutputNodeData node, IEnumerable<ExecutionGraph> graphs, ITempFileManager tempFileManager,
+            IServiceProvider serviceProvider, ILogger<UFDRExecutionProcessor> logger) : base(graphs, node, tempFileManager, serviceProvider, logger)
+        {
+            _ufdrNodeData = node;
+        }
         /// <summary>
         /// Scratch output is required: each graph's output is later looked up as the single file in
         /// its output directory.

@@ -1,3 +1,4 @@
+using INPUT.Lib.Arguments.Interfaces;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Graphs;
@@ -38,7 +39,7 @@ namespace INPUT.Lib.Execution.Steps
                     {
                         // Without alignment, output file dates are reset to the minimum value
                         // rather than taken from any single input.
-                        context.SetData(NodeDataConstants.OutputFileDates, DateTime.MinValue);
+                        context.SetData(SetOutputPropertiesStep.OutputFileDates, DateTime.MinValue);
                     }
 
                     // Every input node in the graph is padded, not only those feeding this canvas.
@@ -60,7 +61,7 @@ namespace INPUT.Lib.Execution.Steps
                     if (times.All(x => x is { Item1: null, Item2: null }))
                     {
                         Logger.LogInformation("Not aligning times/duration as the inputs don't have timing.");
-                        context.SetData(NodeDataConstants.OutputFileDates, DateTime.MinValue);
+                        context.SetData(SetOutputPropertiesStep.OutputFileDates, DateTime.MinValue);
                     }
                     else
                     {

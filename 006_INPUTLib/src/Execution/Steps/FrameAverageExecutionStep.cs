@@ -9,11 +9,9 @@ using INPUT.Lib.Execution.Utilities;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Graphs;
-using INPUT.Lib.Helpers;
 using INPUT.Lib.Properties;
 using INPUT.Lib.Services;
 using INPUT.Lib.Settings;
-using INPUT.Lib.TimeCodes;
 
 namespace INPUT.Lib.Execution.Steps
 {

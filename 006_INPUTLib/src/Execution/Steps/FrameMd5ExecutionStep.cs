@@ -35,7 +35,7 @@ public class FrameMd5ExecutionStep : RunProcessExecutionStep, IHaveOutputPath {
         // output argument is found.
         var visitor = new FrameMd5NodeVisitor(provider);
 
-        IDataProvider data = visitor.Visit(executionGraph, IDataProvider.Empty);
+        var data = visitor.Visit(executionGraph, IDataProvider.Empty);
 
         OutputPath = data.GetOptions<OutputArgument>().Single().Value;
     }

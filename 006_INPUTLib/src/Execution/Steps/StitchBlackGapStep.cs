@@ -71,7 +71,7 @@ namespace INPUT.Lib.Execution.Steps
                         {
                             // Rounding keeps three decimals, e.g. 1.23456 s becomes 1.235 s.
                             var roundedTime = TimeSpan.FromSeconds(Math.Round(pair.Item2.TotalSeconds, 3));
-                            var timePadNode = new NodeData.TimePadNodeData()
+                            var timePadNode = new NodeData.TimePadNodeData(new())
                             {
                                 FrameRate = pair.Item1 switch
                                 {
