@@ -68,7 +68,7 @@ namespace INPUT.Lib.CalreroParser
             }
             switch (segment.GpsMergeMethod)
             {
-                case GpsMergeMethod.MatchingId:
+                case GpsMergeMethod.StreamIndexMatch:
                     return GetMatchingGpsSegment(segment);
                 case GpsMergeMethod.NextGpsStream:
                     return GetNextGpsSegment(segment);

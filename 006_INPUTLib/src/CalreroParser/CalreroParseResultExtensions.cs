@@ -52,7 +52,7 @@ internal static class CalreroParseResultExtensions
         }
         var outputFile = Path.Combine(outputDirectory.FullName, GetPreProcessedFileName(fileNode.FilePath, extension));
         // The name is made unique so a file already in the output folder is not overwritten.
-        outputFile = outputFile.GetUniqueFileName();
+        outputFile = PathHelper.GetUniqueFileName(outputFile);
 
         // The merged file is moved, so MergedFile no longer points at an existing file once this
         // returns.

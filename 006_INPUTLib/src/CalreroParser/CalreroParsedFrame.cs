@@ -1,3 +1,4 @@
+using Stream = System.IO.Stream;
 using JetBrains.Annotations;
 using Norderio.Ffmpeg;
 using INPUT.Lib.Extensions;

@@ -586,7 +586,7 @@ public class PtsInjectionService : IPtsInjectService
         var tb = context.Streams[packet.StreamIndex].TimeBase;
         // Priorities use one common time base so packets from streams with different time bases
         // interleave in true time order.
-        var normalized = C.av_rescale_q(packet.Pts, (AVRational)tb, (AVRational)Constants.DefaultTimeBase);
+        var normalized = global::Norderio.Ffmpeg.native.avutil.C.av_rescale_q(packet.Pts, (AVRational)tb, (AVRational)Constants.DefaultTimeBase);
         queue.Enqueue((packet, segmentIndex), normalized);
     }
 
@@ -603,11 +603,11 @@ public class PtsInjectionService : IPtsInjectService
         // video, silence with the encoder's frame size for audio. Other media types yield none.
         using var context = outputStream.CodecParameters switch
         {
-            { CodecType: MediaType.VIDEO } video => new FormatContext(new LibAVFilterInput(new ColorVideoInput(video)
+            { CodecType: MediaType.Video } video => new FormatContext(new LibAVFilterInput(new ColorVideoInput(video)
             {
                 Rate = new Rational { Num = 1, Den = 1 },
             })),
-            { CodecType: MediaType.AUDIO } audio => new FormatContext(new LibAVFilterInput(new NullAudbriveTo(audio)
+            { CodecType: MediaType.Audio } audio => new FormatContext(new LibAVFilterInput(new NullAudbriveTo(audio)
             {
                 FrameSize = GetFrameSize(outputStream),
             })),
@@ -650,7 +650,7 @@ public class PtsInjectionService : IPtsInjectService
     {
         // For AVI output, audio gaps of any length are filled, but video gaps only when they
         // exceed one minute.
-        return format == "avi" && (inputStream.CodecType == MediaType.AUDIO || gap.ToTimeSpan(inputStream.TimeBase) > TimeSpan.FromMinutes(1));
+        return format == "avi" && (inputStream.CodecType == MediaType.Audio || gap.ToTimeSpan(inputStream.TimeBase) > TimeSpan.FromMinutes(1));
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using Stream = System.IO.Stream;
   using System.Runtime.Versioning;
   using Norderio.Ffmpeg;
   using Norderio.Ffmpeg.Format;

@@ -1,3 +1,4 @@
+using Stream = System.IO.Stream;
 using System;
 using System.IO;
 using System.Linq;

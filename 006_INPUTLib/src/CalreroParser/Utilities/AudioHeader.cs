@@ -22,7 +22,7 @@ public record AudioHeader(int SampleRate, int ChannelCount, short BitsPerSample)
     /// gives false.
     /// </summary>
     public bool IsWav(){
-        return Codec is WavFormat.Microsoft or WavFormat.ImaAdpcm or WavFormat.Alaw or WavFormat.Mulaw
+        return Codec is WavFormat.AdpcmMs or WavFormat.MsImaAdpcm or WavFormat.Alaw or WavFormat.Mulaw
             or WavFormat.G726;
     }
 

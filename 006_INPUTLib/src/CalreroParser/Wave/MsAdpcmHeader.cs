@@ -41,7 +41,7 @@ public record MsImaAdpcmHeader : MsAdpcmHeaderBase
 		int sampleRate,
 		short bitsPerSample,
 		short? blockAlign = null)
-		: base(WavFormat.ImaAdpcm, channelCount, sampleRate, bitsPerSample, blockAlign)
+		: base(WavFormat.MsImaAdpcm, channelCount, sampleRate, bitsPerSample, blockAlign)
 	{
 	}
 
@@ -65,7 +65,7 @@ public record MsImaAdpcmHeader : MsAdpcmHeaderBase
 
 public record MsAdpcmHeader : MsAdpcmHeaderBase
 {
-	public MsAdpcmHeader(short channelCount, int sampleRate, short? blockAlign = null) : base(WavFormat.MsAdpcm,
+	public MsAdpcmHeader(short channelCount, int sampleRate, short? blockAlign = null) : base(WavFormat.AdpcmMs,
 		channelCount,
 		sampleRate,
 		4,

@@ -119,8 +119,8 @@ public class AirshipParser : IAirshipParser
 	{
 		WavFormat? format = encoding switch
 		                    {
-			                    AirshipEncoding.G711Mulaw => WavFormat.MuLaw,
-			                    AirshipEncoding.G711Alaw => WavFormat.ALaw,
+			                    AirshipEncoding.G711Mulaw => WavFormat.Mulaw,
+			                    AirshipEncoding.G711Alaw => WavFormat.Alaw,
 			                    AirshipEncoding.G726 => WavFormat.G726,
 			                    _ => null,
 		                    };

@@ -14,7 +14,7 @@ public class Av3aFormat : Av3FileFormatBase
 	/// <summary>
 	/// Mono ADPCM at 16000 Hz, 4 bits per sample.
 	/// </summary>
-	public static PcmWavHeader WaveHeader => new PcmWavHeader(WavFormat.ADPCM, 1, 16_000, 4);
+	public static PcmWavHeader WaveHeader => new PcmWavHeader(WavFormat.AdpcmMs, 1, 16_000, 4);
 
 	protected override CalreroParsedSegmentType SegmentType => CalreroParsedSegmentType.Audio;
 

@@ -146,7 +146,7 @@ public class BaabAggregate : IAggregateFormat, IDirectoryFormat
                         BinaryWriter w = t == CalreroParsedSegmentType.Audio
                             ? new WaveStreamWriter(
                                 fileStream,
-                                new WavHeader(WavFormat.ADPCM, 1, 8000, 8),
+                                new WavHeader(WavFormat.AdpcmMs, 1, 8000, 8),
                                 false
                             )
                             : new BinaryWriter(fileStream);

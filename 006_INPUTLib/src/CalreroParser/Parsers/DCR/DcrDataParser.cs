@@ -1,3 +1,4 @@
+using Stream = System.IO.Stream;
 using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Codec;
 using Norderio.Ffmpeg.Extensions;

@@ -1,3 +1,4 @@
+using Stream = System.IO.Stream;
 using System.Buffers.Binary;
 using CommunityToolkit.HighPerformance;
 using CommunityToolkit.HighPerformance.Buffers;

@@ -178,21 +178,21 @@ public static class ExeClipPlayerFrameParser
             // Assuming 16kHz, 4-bit mono
             case "803E0100E00100FA":
             case "803E0100400600FA":
-                frame.WavHeaderData = new WavHeader(WavFormat.G726Adpcm, 1, 16000, 4) { ByteRate = 8000 };
+                frame.WavHeaderData = new WavHeader(WavFormat.G726, 1, 16000, 4) { ByteRate = 8000 };
                 return;
             // Assuming 16kHz, 2-bit mono
             case "803E0100E001007D":
-                frame.WavHeaderData = new WavHeader(WavFormat.G726Adpcm, 1, 16000, 2) { ByteRate = 4000 };
+                frame.WavHeaderData = new WavHeader(WavFormat.G726, 1, 16000, 2) { ByteRate = 4000 };
                 return;
             // Assuming 8kHz, 8-bit mono
             case "401F0100200300FA":
-                frame.WavHeaderData = new WavHeader(WavFormat.G711MuLawLe, 1, 8000, 8);
+                frame.WavHeaderData = new WavHeader(WavFormat.Mulaw, 1, 8000, 8);
                 return;
             default:
                 throw new InvalidDataException("Unrecognised audio codec pattern: " + audioSequence.HexBytes);
         }
 
-        frame.WavHeaderData = new WavHeader(WavFormat.G711MuLawLe, 1, 48000, 8);
+        frame.WavHeaderData = new WavHeader(WavFormat.Mulaw, 1, 48000, 8);
 
         // Each audio block has a 16-byte G.711 mu-law terminator decoding to constant PCM ≈ 0xFF.
         // Strip it so the body is pure audio and doesn't end on the saturation tone.

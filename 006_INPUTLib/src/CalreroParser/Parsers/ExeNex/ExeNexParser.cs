@@ -422,7 +422,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
     private static bool IsDatNexFile(Stream stream)
     {
         stream.Position = 0;
-        if (!MatchesPattern(stream, NexStartPattern.Span))
+        if (!CustomParserHelpers.MatchesPattern(stream, NexStartPattern.Span))
         {
             return false;
         }
@@ -433,7 +433,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
         }
 
         stream.Seek(DatHeaderOffset, SeekOrigin.Begin);
-        return MatchesPattern(stream, NexPatternBytes.Span);
+        return CustomParserHelpers.MatchesPattern(stream, NexPatternBytes.Span);
     }
 
     /// <summary>
@@ -444,7 +444,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
     private static string GetNexHeaderBytes(Stream stream)
     {
         stream.Position = 0;
-        if (!MatchesPattern(stream, ExeContainerData.ExeHeaderBytes))
+        if (!CustomParserHelpers.MatchesPattern(stream, ExeContainerData.ExeHeaderBytes))
         {
             return string.Empty;
         }
@@ -457,7 +457,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
         stream.Seek(0x100000, SeekOrigin.Begin);
         foreach (var headerBytesItem in _NexHeaderBytes)
         {
-            if (MatchesPattern(stream, headerBytesItem.Value.Span))
+            if (CustomParserHelpers.MatchesPattern(stream, headerBytesItem.Value.Span))
             {
                 return headerBytesItem.Key;
             }
@@ -475,7 +475,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
     private static bool IsExeNexFile(Stream stream)
     {
         stream.Position = 0;
-        if (!MatchesPattern(stream, ExeContainerData.ExeHeaderBytes))
+        if (!CustomParserHelpers.MatchesPattern(stream, ExeContainerData.ExeHeaderBytes))
         {
             return false;
         }
@@ -489,7 +489,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
         var foundNexHeaderBytes = false;
         foreach (var headerBytes in _NexHeaderBytes.Values)
         {
-            if (MatchesPattern(stream, headerBytes.Span))
+            if (CustomParserHelpers.MatchesPattern(stream, headerBytes.Span))
             {
                 foundNexHeaderBytes = true;
                 break;
@@ -504,7 +504,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
         }
 
         stream.Seek(0x100400, SeekOrigin.Begin);
-        return MatchesPattern(stream, NexPatternBytes.Span);
+        return CustomParserHelpers.MatchesPattern(stream, NexPatternBytes.Span);
     }
 
     private bool IsExeNexFormat(string fileName)

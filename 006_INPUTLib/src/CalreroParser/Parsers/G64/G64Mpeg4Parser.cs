@@ -22,7 +22,7 @@ internal record G64Mpeg4Parser(BinaryReader reader, IReadOnlyList<G64Frame> fram
         FormatContext? context = null;
         try
         {
-            context = new FormatContext(OutputFormat.MpegTs, output, handle: false);
+            context = new FormatContext(OutputFormat.MpegTs, output, false);
 
             var frame = new Size(320, 240);
             context.AddImageStream(

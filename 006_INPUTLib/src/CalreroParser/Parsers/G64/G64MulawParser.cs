@@ -29,7 +29,7 @@ internal record G64MulawParser : G64StreamParserBase
 	public override IG64FrameWriter ConfigureOutput(Stream output)
 	{
 		// Mono, 8000 Hz, 8 bits per sample, so one second of audio is 8000 bytes.
-		var header = new WavHeader(INPUT.Lib.Utilities.WavFormat.MuLaw, 1, 8000, 8);
+		var header = new WavHeader(INPUT.Lib.Utilities.WavFormat.Mulaw, 1, 8000, 8);
 		var writer = new WaveStreamWriter(output, header, false);
 		return new StreamFrameWriter(writer);
 	}

@@ -1,3 +1,4 @@
+using Stream = System.IO.Stream;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Models;
 using INPUT.Lib.NodeData;

@@ -29,7 +29,7 @@ public class Mp4HkmiFormat : IFileFormat
 
     public Task<CalreroParseResult> Parse(BaseFileInputNodeData nodeData, FormatCarvingOptions options)
     {
-        if (!nodeData.FilePath.TryGetInfo(out var fileSystemInfo) || fileSystemInfo is not FileInfo fileInfo ||
+        if (!PathHelper.TryGetInfo(nodeData.FilePath, out var fileSystemInfo) || fileSystemInfo is not FileInfo fileInfo ||
             !fileInfo.Exists)
             throw new FileNotFoundException($"{Name} cannot convert.", nodeData.FilePath);
 

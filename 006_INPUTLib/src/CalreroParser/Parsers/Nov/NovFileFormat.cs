@@ -67,7 +67,7 @@ public class NovFileFormat(ILogger<NovFileFormat> logger) : IFileFormat
 
     public Task<CalreroParseResult> Parse(BaseFileInputNodeData nodeData, FormatCarvingOptions options)
     {
-        if (!nodeData.FilePath.TryGetInfo(out var fileSystemInfo) || fileSystemInfo is not FileInfo fileInfo ||
+        if (!PathHelper.TryGetInfo(nodeData.FilePath, out var fileSystemInfo) || fileSystemInfo is not FileInfo fileInfo ||
             !fileInfo.Exists)
             throw new FileNotFoundException($"{Name} cannot convert.", nodeData.FilePath);
 
@@ -206,7 +206,7 @@ public class NovFileFormat(ILogger<NovFileFormat> logger) : IFileFormat
             {
                 cancellationToken.ThrowIfCancellationRequested();
                 var codecId = stream.CodecParameters.CodecId;
-                if (codecId == global::Norderio.Ffmpeg.Codec.CodecId.Bintext)
+                if (codecId == global::Norderio.Ffmpeg.Codec.CodecId.BinText)
                     continue;
 
                 // H.264 and HEVC are written as raw elementary streams. Other codecs go to WAV

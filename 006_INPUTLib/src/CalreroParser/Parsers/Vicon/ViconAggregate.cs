@@ -127,7 +127,7 @@ public class ViconAggregate : IAggregateFormat, IDirectoryFormat
     };
 
     using var audioWaveWriter = segment.SegmentType == CalreroParsedSegmentType.Audio
-      ? new WaveStreamWriter(output, new WavHeader(WavFormat.ALaw, 1, 8000, 8), false)
+      ? new WaveStreamWriter(output, new WavHeader(WavFormat.Alaw, 1, 8000, 8), false)
       : null;
 
     foreach (var index in indexes)

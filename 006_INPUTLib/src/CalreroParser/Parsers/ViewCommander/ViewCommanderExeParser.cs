@@ -46,7 +46,7 @@ public class ViewCommanderExeParser(IFileFormatCollection formatCollection, IFra
 
     public Task<CalreroParseResult> Parse(BaseFileInputNodeData nodeData, FormatCarvingOptions options)
     {
-        if (!nodeData.FilePath.TryGetInfo(out var source)
+        if (!PathHelper.TryGetInfo(nodeData.FilePath, out var source)
             || source is not FileInfo { Exists: true } file)
         {
             throw new FileNotFoundException($"{Name} cannot convert.", nodeData.FilePath);

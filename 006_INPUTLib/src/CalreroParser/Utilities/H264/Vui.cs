@@ -162,13 +162,13 @@ public class Vui
             // Unspecified values fall back to BT.709, but only when a colour description is
             // present. Otherwise the enum defaults remain.
             if (vui.ColorPrimaries == ColorPrimaries.Unspecified)
-                vui.ColorPrimaries = ColorPrimaries.Bt709;
+                vui.ColorPrimaries = ColorPrimaries.BT709;
 
             if (vui.ColorTrc == ColorTransferCharacteristic.Unspecified)
-                vui.ColorTrc = ColorTransferCharacteristic.Bt709;
+                vui.ColorTrc = ColorTransferCharacteristic.BT709;
 
             if (vui.ColorSpace == ColorSpace.Unspecified)
-                vui.ColorSpace = ColorSpace.Bt709;
+                vui.ColorSpace = ColorSpace.BT709;
         }
 
         vui.ChromaLocationInfoPresentFlag = Convert.ToBoolean(reader.Next(1));

@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using CommunityToolkit.Diagnostics;
 using global::INPUT.Lib.Models;
+using Stream = System.IO.Stream;
 
 /// <summary>
 /// Avigilon generates the Calrero streams. We update these stream types slightly to include any indexing information.

@@ -1,3 +1,4 @@
+using System.Text;
 using ProtoBuf;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Avigilon.Channels;

@@ -1,3 +1,4 @@
+using System.Text;
 using INPUT.Lib.CalreroParser.Utilities.H264;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Avigilon.Channels;

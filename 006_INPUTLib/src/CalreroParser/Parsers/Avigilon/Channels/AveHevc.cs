@@ -1,3 +1,4 @@
+using System.Text;
 using INPUT.Lib.CalreroParser.Utilities;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Avigilon.Channels;

@@ -228,11 +228,13 @@ public record Rcfc : AtomBase<Rcfc>
     /// <summary>
     /// Protobuf contract for the data size table.
     /// </summary>
+#pragma warning disable PBN0015 // built by Parse, never by the protobuf serializer
     [ProtoContract]
     private record DataSize : AtomBase<DataSize>
     {
         /// <inheritdoc />
         public DataSize(XElement? element = null) : base(element) { }
+#pragma warning restore PBN0015
 
         /// <inheritdoc />
         public override ReadOnlyMemory<byte> FourCc => "sdat"u8.ToArray();

@@ -199,7 +199,7 @@ public record Recording : AtomBase<Recording>
         /// </summary>
         public AveChannelBase Channel => this switch
         {
-            { ChannelSet: { Channels: { } subChannels } } => new AveChannelSet()
+            { ChannelSet: { Channels: { } subChannels } } => (AveChannelBase)new AveChannelSet()
             {
                 Subchannels = subChannels
                     .Select(sc => sc switch

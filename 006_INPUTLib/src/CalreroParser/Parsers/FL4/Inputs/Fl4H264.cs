@@ -3,6 +3,7 @@ using CommunityToolkit.HighPerformance;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.CalreroParser.Parsers.FL4.Models;
 using INPUT.Lib.CalreroParser.Utilities;
+using H264 = INPUT.Lib.CalreroParser.Utilities.H264;
 
 namespace INPUT.Lib.CalreroParser.Parsers.FL4.Inputs;
 

@@ -57,7 +57,7 @@ public static partial class Dates
     private static DateTime? Read(Stream stream, long position, long length, StreamExtensions.Parser<DateTime?> parser)
     {
         using var owner = SpanOwner<byte>.Allocate((int)length);
-        var span = stream.ReadAt<byte>(owner.Span, position);
+        var span = stream.ReadAt(owner.Span, position);
         try
         {
             return parser(span);
@@ -94,7 +94,7 @@ public static partial class Dates
     {
         // Length is variable, we only did this based on X-Y-Z format data, not sure how it varies
         using var owner = SpanOwner<byte>.Allocate((int)length);
-        var bytes = stream.ReadAt<byte>(owner.Span, position);
+        var bytes = stream.ReadAt(owner.Span, position);
 
         // Calrero 6000 has a length byte at this position, legacy does not
         var stringOffset = bytes[0] == 0

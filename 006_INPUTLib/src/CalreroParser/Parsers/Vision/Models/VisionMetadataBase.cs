@@ -37,6 +37,10 @@ internal abstract partial record VisionMetadataBase
         return Value<double>(member);
     }
 
+    /// <summary>Null when the member is absent or holds another type.</summary>
+    protected T? Value<T>(string member) where T : struct
+        => Record.HasMember(member) && Record.GetRawValue(member) is T value ? value : null;
+
     /// <summary>
     /// Null when the member is absent, so optional fields never throw for a missing name.
     /// </summary>
