@@ -96,5 +96,9 @@ public partial class CalreroParsedFrame
         NonReferenceNonPFrame,
         NonReferenceBFrame,
         Gps,
+        I,
+        P,
+        Video,
+        Other,
     }
 }
