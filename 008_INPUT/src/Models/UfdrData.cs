@@ -1,4 +1,4 @@
-using INPUT.Lib.Cellebrite.Enumerations;
+using INPUT.Lib.Cellebrite;
 
 namespace INPUT.Models;
 
@@ -21,5 +21,5 @@ internal class UfdrData
     /// <value>
     ///     The imported file tag.
     /// </value>
-    public FileTag FileTag { get; set; }
+    public UfdrFileType FileTag { get; set; }
 }
