@@ -96,7 +96,7 @@ namespace Norderio.Partner.Api.Client.Cases.Api
 
             // The POST goes to the case-level transfer route and passes the cancellation token
             // through. Cancelling raises from this await, before any exception mapping runs.
-            var localVarResponse = await this.AsynchronousClient.PostAsync<AddEvidenceToCase200Response>("/agencies/{agencyId}/cases/{caseId}/relationships/evidences/import", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+            var localVarResponse = await this.AsynchronousClient.PostAsync<AddEvidenceToCase200Response>("/v2/agencies/{agencyId}/cases/{caseId}/transfer", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
 
             // When ExceptionFactory is set it decides whether this response becomes an exception.
             // When it is null, or returns null, the response goes back unchanged even if the
