@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Norderio.Partner.Api.Client.Cases.Api;
 using Norderio.Partner.Api.Client.Cases.Model;
 using Norderio.Partner.Api.Client.Shared;
-using Norderio.Partner.Api.Client.Shared.Serialization;
 
 namespace Norderio.Partner.Api.Client
 {
