@@ -20,6 +20,6 @@ public class FrameTimeConverter : IFrameTimeConverter
     {
         var timeBase = stream.GetTimeBaseRatio() ?? throw new ArgumentException("Could not parse timebase from the stream", nameof(stream));
         Rational timeBaseRational = new((int)timeBase.Numerator, (int)timeBase.Denominator);
-        return stream.StartPts + timeSpan.ToLong(timeBaseRational);
+        return (stream.StartPts != long.MinValue ? stream.StartPts : 0) + timeSpan.ToLong(timeBaseRational);
     }
 }
