@@ -459,7 +459,7 @@ public static class NodeDataMixins
             FileInputNodeData fileInputNodeData
                 =>
                     GetFileDuration(fileInputNodeData),
-            StreamInputNodeData { Stream: {} stream }
+            StreamInputNodeData { Stream: {} } stream
                 =>
                     CalcuateByteSeekingTimeSpan(stream),
             _ => null
