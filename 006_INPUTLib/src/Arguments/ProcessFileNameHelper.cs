@@ -45,9 +45,9 @@ namespace INPUT.Lib.Arguments
                 [InputFileName] = FromInputFileName,
             };
 
-            // Group 1 captures whichever token name follows "%(", and matching is case-sensitive
+            // Group 1 captures whichever token name follows "%", and matching is case-sensitive
             // even though the lookup below ignores case; nothing after the name is consumed.
-            Pattern = new Regex(@"%\(" + string.Join('|', [Type, StreamName, Datetime, CreatedDatetime, OriginalFileExtension, InputFileName]) + ")");
+            Pattern = new Regex("%(" + string.Join('|', [Type, StreamName, Datetime, CreatedDatetime, OriginalFileExtension, InputFileName]) + ")");
         }
         public string ProcessOutputFileName(INodeData node, string outputPath)
         {
@@ -158,7 +158,7 @@ namespace INPUT.Lib.Arguments
 
         /// <summary>
         /// Every token is replaced by the one given string; when that string is null or empty, the
-        /// token name without "%(" is left in place.
+        /// token name without "%" is left in place.
         /// </summary>
         public string ProcessMultipleOutputFileName(string replacementString, string outputPath)
         {
