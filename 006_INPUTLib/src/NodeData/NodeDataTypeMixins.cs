@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Stream = INPUT.Lib.Models.Stream;
+using static INPUT.Lib.NodeData.CodecIdMixins;
 
 namespace INPUT.Lib.NodeData;
 

@@ -12,7 +12,7 @@ public class StreamInputLinkLabel
     : IFfmpegFilterComplexLinkLabel,
         IReusableLinkLabel
 {
-    public StreamInputLinkLabel(int inputFileIndex, int streamIndex, StreamTypes streamTypes, Size? videoSize)
+    public StreamInputLinkLabel(int inputFileIndex, int streamIndex, StreamTypes streamTypes, Size? videoSize = null)
     {
         // Only the file index is checked. The stream index may be negative, and -1 is what
         // FilterGraphSourceArgument matches on.

@@ -68,7 +68,7 @@ namespace INPUT.Lib.Execution.Steps
                 MaintainTimes = maintainTimes
             };
 
-            var result = await calreroParser.Parse(requeset, cancellationToken: cancellationToken).ConfigureAwait(false);
+            var result = await calreroParser.Parse(requeset, null, cancellationToken).ConfigureAwait(false);
 
 #pragma warning disable IDISP005 // Return value implements IDisposable
             // A missing, empty or nonexistent merged path yields (null, null), which leaves the
