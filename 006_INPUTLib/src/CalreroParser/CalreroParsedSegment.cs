@@ -10,6 +10,13 @@ public class CalreroParsedSegment : CalreroParsedSegmentBase, INamedStream
     private readonly Lazy<double?> _EstimatedFrameRate;
     private readonly Lazy<CalreroParsedSegmentType?> _CalculatedSegmentType;
 
+    public CalreroParsedSegment()
+    {
+        Frames = [];
+        _EstimatedFrameRate = new(this.EstimateFrameRate);
+        _CalculatedSegmentType = new(CalculatedSegmentType);
+    }
+
     public override CalreroParsedSegmentType SegmentType
     {
         // An explicitly set type wins; otherwise the type is inferred lazily from the frames and
