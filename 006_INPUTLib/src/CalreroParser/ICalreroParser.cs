@@ -16,8 +16,8 @@ public interface ICalreroParser
 
     Task<CalreroParseResult> Parse(
         ParserMergeRequest request,
-        IProgress<ProcessingProgress> progress,
-        CancellationToken cancellationToken);
+        IProgress<ProcessingProgress>? progress = null,
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Parses the input and writes one (or more) <see cref="CalreroParseResult"/> per
@@ -29,8 +29,8 @@ public interface ICalreroParser
     /// </summary>
     Task<IReadOnlyList<CalreroParseResult>> ParseSplit(
         ParserMergeRequest request,
-        IProgress<ProcessingProgress> progress,
-        CancellationToken cancellationToken);
+        IProgress<ProcessingProgress>? progress = null,
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     /// Parses the input into the same per-stream
@@ -54,6 +54,6 @@ public interface ICalreroParser
     Task<IReadOnlyList<CalreroParsedSegment>> ParseSegments(
         BaseFileInputNodeData fileInputNodeData,
         DirectoryInfo tempDirectory,
-        IProgress<ProcessingProgress> progress,
-        CancellationToken cancellationToken);
+        IProgress<ProcessingProgress>? progress = null,
+        CancellationToken cancellationToken = default);
 }

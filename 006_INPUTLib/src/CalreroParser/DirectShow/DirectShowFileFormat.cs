@@ -176,7 +176,7 @@ public class DirectShowFileFormat : ITranscodeFormat
                     // streamIndex counts only the inputs added here, so it lines up with the
                     // position of the matching input argument, while stream.Index selects the
                     // stream inside that file.
-                    args.Add(new MapLabelArgument(new StreamInputLinkLabel(streamIndex++, stream.Index, StreamTypes.All)));
+                    args.Add(new MapLabelArgument(new StreamInputLinkLabel(streamIndex++, stream.Index, StreamTypes.All, null)));
                     if (stream.CodecParameters.CodecType == MediaType.Audio )
                     {
                         // Brand audio is decoded to 16-bit little-endian PCM, which fits in AVI.

@@ -27,7 +27,7 @@ public partial class PFrameProcessor : IPFrameProcessor {
             var filtered = FrameEncoding.Filter(decoder, bufferSource, (BufferSinkFilter)context.Streams[0],
                 new FilterSpecBase[]{ NullFilter.Video });
             var p1 = FrameEncoding.Encode(filtered, context.Streams[0].CodecParameters);
-            p1.ForEach(p => {
+            EnumerableMixins.ForEach(p1, p => {
                 // Skips packets whenever the output context or encoder is missing.
                 if (context == null || encoder == null) return;
                 p.RescaleTS(encoder.TimeBase, context.Streams[0].TimeBase);

@@ -109,7 +109,7 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
                     return relatedPath;
                 }).ToList();
 
-                await FileLoader.Value.LoadNodeData(nodes, cancellationToken: cancellationToken).ConfigureAwait(false);
+                await FileLoader.Value.LoadNodeData(nodes, token: cancellationToken).ConfigureAwait(false);
                 foreach (var node in nodes)
                 {
                     // Parse the file using Calrero

@@ -80,7 +80,7 @@ public partial class FileFormatManager : Disposable, IFileFormatCollection
             this.FileSystemWatcher.Changed += OnUserFormatsChanged;
             this.FileSystemWatcher.Error += this.OnFileWatcherError;
         }
-        catch (Exception e) when (e is IOException or UnauthorizedAccessException)
+        catch (Exception e) when (e is IOException or UnauthorizedAccessException or ArgumentException)
         {
             this.FileSystemWatcher?.Dispose();
             this.FileSystemWatcher = null;
