@@ -486,6 +486,8 @@ public class ConcurrentCollection<T> : ObservableObject, IList<T>, IList, IReadO
 
     public ConcurrentCollection() { }
 
+    public ConcurrentCollection(IEnumerable<T>? collection) { if (collection is not null) Items = [.. collection]; }
+
     private List<T> Items { get; set; } = [];
 
     /// <summary>

@@ -1,6 +1,6 @@
+using System.IO;
 using System.Linq;
 using System.Management;
-using Peltelor.Common.IO;
 using INPUT.Lib.Extensions;
 
 
@@ -19,7 +19,7 @@ public class RemovableDrivesDiagnostics : BaseDiagnostic
         
     }
 
-    public override async Task ExecuteAsync(IndentedStringBuilder logMessage)
+    public override async Task Run(IndentedStringBuilder logMessage)
     {
         // Yields first so the drive enumeration and WMI queries below run after the caller regains
         // control.
@@ -110,7 +110,7 @@ public class RemovableDrivesDiagnostics : BaseDiagnostic
         }
 
         // With no removable drives the check fails.
-        Status = passed ? DiagnosticsStatus.Passed : DiagnosticsStatus.Failed;
+        Status = passed ? DiagnosticsStatus.Success : DiagnosticsStatus.Failure;
     }
 
     

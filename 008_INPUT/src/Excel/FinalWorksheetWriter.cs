@@ -78,7 +78,7 @@ public sealed partial class FinalWorksheetWriter {
 				var lightboardCalculations = Enumerable.ToArray(parsedData);
 
 				WriteIntervalTable(worksheet, lightboardCalculations);
-				worksheet.Clear(XLClearOptions.All & ~XLClearOptions.DataType);
+				worksheet.Clear(XLClearOptions.All);
 				// The number of "Rev n Frame #" headers follows the last calculation's interval
 				// count. It falls back to 100 only when there are no calculations.
 				this.WriteHeaderRow(worksheet, Enumerable.LastOrDefault(lightboardCalculations)?.IntervalCalculations.Count ?? 100);

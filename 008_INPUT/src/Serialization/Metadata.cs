@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.IO.Compression;
 using INPUT.Lib.Utilities;
 

@@ -1,6 +1,7 @@
 using System;
 using INPUT.Lib.Utilities;
 using System.Timers;
+using Timer = System.Timers.Timer;
 
 namespace INPUT.Utilities
 {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
@@ -5,6 +6,7 @@ using System.Text.Json.Serialization;
 using CommunityToolkit.Diagnostics;
 
 using INPUT.Lib.Services;
+using INPUT.Properties;
 
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
