@@ -127,6 +127,15 @@ public partial class ApiClient : IDisposable, ISynchronousClient, IAsynchronousC
         {
             request.Content = Serialize(options.Data, contentType);
         }
+        else if (options.FileParameters != null && options.FileParameters.Count > 0)
+        {
+            var multipart = new MultipartFormDataContent();
+            foreach (var parameter in options.FormParameters ?? [])
+                multipart.Add(new StringContent(parameter.Value ?? string.Empty), parameter.Key);
+            foreach (var file in options.FileParameters)
+                multipart.Add(Serialize(file.Value, null), file.Key, file.Value.Name ?? file.Key);
+            request.Content = multipart;
+        }
         else if (options.FormParameters != null && options.FormParameters.Count > 0)
         {
             request.Content = new FormUrlEncodedContent(options.FormParameters);

@@ -30,6 +30,11 @@ namespace Norderio.Partner.Api.Client.Shared
         public IList<KeyValuePair<string, string>> FormParameters { get; set; }
 
         /// <summary>
+        /// File parameters to be sent along with the request, as parts of a multipart form.
+        /// </summary>
+        public IDictionary<string, FileParameter> FileParameters { get; set; }
+
+        /// <summary>
         /// Cookies to be sent along with the request.
         /// </summary>
         public IList<KeyValuePair<string, string>> Cookies { get; set; }
@@ -55,6 +60,7 @@ namespace Norderio.Partner.Api.Client.Shared
             this.QueryParameters = new Dictionary<string, List<string>>();
             this.HeaderParameters = new Dictionary<string, string>();
             this.FormParameters = new List<KeyValuePair<string, string>>();
+            this.FileParameters = new Dictionary<string, FileParameter>();
             this.Cookies = new List<KeyValuePair<string, string>>();
         }
     }
