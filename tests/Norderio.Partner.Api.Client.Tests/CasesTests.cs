@@ -68,18 +68,18 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     }
 
     [Fact]
-    public async Task CreatedFolder_IsFoundByNameWithTheIdOfItsSelfLink()
+    public async Task GetOrCreateFolder_CreatesTheFolderOnce_TheSecondCallFindsIt()
     {
         var caseId = await CreateCaseAsync("Fraud");
-        var request = new V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequest(
-            new V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequestData(folderObject: "Folder", new V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequestDataAttributes("Uploads"), null));
+        ICasesApi cases = new CasesApi(_Discover, _Manage, _Share);
 
-        var created = await _Manage.V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostAsync(_AgencyId, caseId, request);
+        var created = await cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads");
+        var found = await cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads");
 
-        var folders = await _Discover.ListFoldersAsync(_AgencyId, caseId, null, null, null);
-        var found = Assert.Single(folders.Data, f => f.Attributes.Name == "Uploads");
-        Assert.Equal(Path.GetFileName(created.Data.Links.Self), found.Id);
-        Assert.True(Guid.TryParse(found.Id, out _));
+        Assert.NotNull(created);
+        Assert.Equal(created, found);
+        var folder = Assert.Single((await _Discover.ListFoldersAsync(_AgencyId, caseId)).Data);
+        Assert.Equal((created.ToString(), "Uploads"), (folder.Id, folder.Attributes.Name));
     }
 
     [Fact]
