@@ -354,7 +354,7 @@ public static class ServiceRegistration
         services.AddPolicyRegistry((provider, registry) =>
         {
             // Add standard HTTP resilience policy
-            registry.Add("http-standard", GetRetryPolicy(provider));
+            registry.Add(RetryOnUnauthorizedPolicyKey, GetRetryPolicy(provider));
         });
 
         // Register named HttpClient with retry policy
@@ -365,7 +365,7 @@ public static class ServiceRegistration
                 // value.
                 client.DefaultRequestHeaders.Add(PartnerApiClientOptions.RequestIdHeader, "unreadable");
             })
-            .AddPolicyHandlerFromRegistry("http-standard")
+            .AddPolicyHandlerFromRegistry(RetryOnUnauthorizedPolicyKey)
             .AddBaseAddressHandler()
             .AddAuthHandler();
 
