@@ -1,7 +1,8 @@
 namespace INPUT.Lib.Services;
 
 /// <summary>
-/// The folders and files the program keeps its data in.
+/// The folders and files the program keeps its data in. Each folder is created when it is first
+/// asked for, so callers (a file watcher, for one) can rely on it being there.
 /// </summary>
 public static class PathManager
 {
@@ -15,25 +16,26 @@ public static class PathManager
     /// <summary>
     /// Shared by every user of the machine (licences, hardware ids).
     /// </summary>
-    public static string InputCommonAppDataPath { get; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ProductFolder);
-
-    private static string InputAppDataPath { get; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ProductFolder);
+    public static string InputCommonAppDataPath => Folder(Environment.SpecialFolder.CommonApplicationData);
 
     /// <summary>
     /// The user's documents folder of the program; it also held licence files in earlier versions.
     /// </summary>
-    public static string InputAceDocumentsDirectoryPath { get; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), ProductFolder);
+    public static string InputAceDocumentsDirectoryPath => Folder(Environment.SpecialFolder.MyDocuments);
 
     /// <summary>
     /// The user's own format files (*.aceformat).
     /// </summary>
-    public static string FormatBuilderDirectoryPath { get; } = Path.Combine(InputAceDocumentsDirectoryPath, "Formats");
+    public static string FormatBuilderDirectoryPath => Folder(Environment.SpecialFolder.MyDocuments, "Formats");
 
-    public static string WorkflowsDirectoryPath { get; } = Path.Combine(InputAceDocumentsDirectoryPath, "Workflows");
+    public static string WorkflowsDirectoryPath => Folder(Environment.SpecialFolder.MyDocuments, "Workflows");
 
-    public static string TemplatesPath { get; } = Path.Combine(InputAceDocumentsDirectoryPath, "Templates");
+    public static string TemplatesPath => Folder(Environment.SpecialFolder.MyDocuments, "Templates");
 
-    public static string LogsDirectoryPath { get; } = Path.Combine(InputAppDataPath, "Logs");
+    public static string LogsDirectoryPath => Folder(Environment.SpecialFolder.ApplicationData, "Logs");
 
-    public static string UserSettingsFilePath { get; } = Path.Combine(InputAppDataPath, "usersettings.json");
+    public static string UserSettingsFilePath => Path.Combine(Folder(Environment.SpecialFolder.ApplicationData), "usersettings.json");
+
+    private static string Folder(Environment.SpecialFolder root, params string[] parts) =>
+        Directory.CreateDirectory(Path.Combine([Environment.GetFolderPath(root, Environment.SpecialFolderOption.Create), ProductFolder, .. parts])).FullName;
 }
