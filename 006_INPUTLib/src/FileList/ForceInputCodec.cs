@@ -58,8 +58,5 @@ public enum ForceInputCodec
     MEncoder = 9,
 
     [Value (null)]
-    None = 10,
-
-    [Value (null)]
-    FileGrid = 11
+    FileGrid = 10
 }

@@ -91,7 +91,7 @@ public class FfmpegMetadata : IEquatable<FfmpegMetadata>
 	/// <summary>
 	/// Calculates a new effective codec.
 	/// </summary>
-	public ForceInputCodec EffectiveCodec => LoadedWithCodec != ForceInputCodec.None ? LoadedWithCodec : ProcessedWithCodec;
+	public ForceInputCodec EffectiveCodec => LoadedWithCodec != ForceInputCodec.Auto ? LoadedWithCodec : ProcessedWithCodec;
 
 	/// <summary>
 	/// If the user somehow has not specified a particular codec ahead of time we can try to detect the file type here.
@@ -106,7 +106,7 @@ public class FfmpegMetadata : IEquatable<FfmpegMetadata>
 			// A user-chosen codec always wins; otherwise the first enum value whose text occurs in
 			// the lower-cased format name is picked, and with no match the enum default is
 			// returned.
-			return LoadedWithCodec != ForceInputCodec.None || string.IsNullOrWhiteSpace(formatName)
+			return LoadedWithCodec != ForceInputCodec.Auto || string.IsNullOrWhiteSpace(formatName)
 				? LoadedWithCodec
 				: Enum.GetValues<ForceInputCodec>()
 					.Select(@enum => new { @enum, enumValue = @enum.GetValue() })
