@@ -382,9 +382,9 @@ namespace INPUT.Lib.CalreroParser
             NotDetected = 0,
             Inactive = 0,
             Success = 1,
-            CarvingSucceeded = 2,
-            NoMarkersFound = 3,
-            Failure = 4
+            CarvingSucceeded = Success,
+            NoMarkersFound = NotDetected,
+            Failure = ErrorEncountered
         }
 
         /// <summary>

@@ -96,9 +96,9 @@ public partial class CalreroParsedFrame
         NonReferenceNonPFrame,
         NonReferenceBFrame,
         Gps,
-        I,
-        P,
-        Video,
-        Other,
+        I = Reference,
+        P = NonReference,
+        Video = Reference,
+        Other = Reference,
     }
 }
