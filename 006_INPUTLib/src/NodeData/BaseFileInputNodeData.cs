@@ -18,6 +18,7 @@ public partial class BaseFileInputNodeData : BaseInputNodeData,
         FilePath = filePath;
         OriginalFilePath = originalFilePath;
         GeneratedStreams = new();
+        AggregateInfo = AggregateMediaInfo.Default;
     }
 
     /// <summary>
