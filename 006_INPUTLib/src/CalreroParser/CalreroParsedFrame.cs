@@ -96,9 +96,11 @@ public partial class CalreroParsedFrame
         NonReferenceNonPFrame,
         NonReferenceBFrame,
         Gps,
-        I,
-        P,
-        Video,
-        Other,
+        // Names some parsers use for the same kinds: an I-frame is a reference (key) frame and a
+        // P-frame a non-reference one. Carving keeps video from the first reference frame on.
+        I = Reference,
+        P = NonReference,
+        Video = Reference,
+        Other = Reference,
     }
 }
