@@ -19,11 +19,13 @@ public class CodecTests
     {
         using var context = new FormatContext(Clip.File);
 
-        var frames = context.Decode(0).Select(f => (f.Width, f.Height, f.IsKeyFrame)).ToList();
+        var frames = context.Decode(0).Select(f => (f.Width, f.Height, f.IsKeyFrame, f.Pts)).ToList();
 
         Assert.Equal(50, frames.Count);
         Assert.All(frames, f => Assert.Equal((320, 240), (f.Width, f.Height)));
         Assert.Equal(5, frames.Count(f => f.IsKeyFrame));
+        // 25 fps in the mp4 time base of 1/12800: one frame every 512 ticks.
+        Assert.Equal(Enumerable.Range(0, 50).Select(i => i * 512L), frames.Select(f => f.Pts));
     }
 
     [Fact]
@@ -51,6 +53,19 @@ public class CodecTests
 
         Assert.Equal(50, frames.Count);
         Assert.All(frames, f => Assert.Equal((160, 120), f));
+    }
+
+    [Fact]
+    public void RunsAnAudioFilterGraphOverDecodedFrames()
+    {
+        using var context = new FormatContext(Clip.File);
+        var sink = new AudioBufferSinkFilter { SampleFormat = SampleFormat.Signed16, SampleRate = 8000, ChannelLayout = ChannelLayout.Mono };
+
+        var frames = context.Decode(1).Filter(sink, NullFilter.FromStream(context.Streams[1]))
+            .Select(f => (f.SampleRate, f.SampleFormat, f.ChannelLayout.Channels, f.NumberSamples)).ToList();
+
+        Assert.All(frames, f => Assert.Equal((8000, SampleFormat.Signed16, 1), (f.SampleRate, f.SampleFormat, f.Channels)));
+        Assert.InRange(frames.Sum(f => f.NumberSamples), 15_000, 17_000);
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using Norderio.Ffmpeg.Models;
 using INPUT.Lib.Models;
-using File = Norderio.Ffmpeg.Sources.File;
 
 namespace INPUT.Lib.Arguments.ComplexFilterArguments;
 
@@ -13,7 +12,7 @@ public class StreamInputLinkLabel
     : IFfmpegFilterComplexLinkLabel,
         IReusableLinkLabel
 {
-    public StreamInputLinkLabel(int inputFileIndex, int streamIndex, StreamTypes streamTypes, Size? videoSize)
+    public StreamInputLinkLabel(int inputFileIndex, int streamIndex, StreamTypes streamTypes, Size? videoSize = null)
     {
         // Only the file index is checked. The stream index may be negative, and -1 is what
         // FilterGraphSourceArgument matches on.
