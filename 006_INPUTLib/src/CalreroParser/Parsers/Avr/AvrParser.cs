@@ -28,7 +28,8 @@ public class AvrParser : IFileFormat
 
     public bool Supports(Stream stream)
     {
-        // Check for header
+        // Check for header (the detector hands on the stream where the previous format left it)
+        stream.Position = 0;
         if (!stream.MatchesPattern(HeaderIdentifier))
         {
             return false;
