@@ -96,6 +96,8 @@ public partial class CalreroParsedFrame
         NonReferenceNonPFrame,
         NonReferenceBFrame,
         Gps,
+        // Names some parsers use for the same kinds: an I-frame is a reference (key) frame and a
+        // P-frame a non-reference one. Carving keeps video from the first reference frame on.
         I = Reference,
         P = NonReference,
         Video = Reference,
