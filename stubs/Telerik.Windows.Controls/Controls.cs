@@ -1,0 +1,302 @@
+// Stand-in for Telerik UI for WPF's Telerik.Windows.Controls assembly (not served here): only the types and
+// members the app uses. Controls are plain WPF controls with the properties and events the app sets; themes
+// and palettes only hold their values.
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media;
+
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.telerik.com/2008/xaml/presentation", "Telerik.Windows.Controls")]
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.telerik.com/2008/xaml/presentation", "Telerik.Windows.Controls.Docking")]
+
+namespace Telerik.Windows.Controls
+{
+    public class Theme
+    {
+    }
+
+    public class Windows11Theme : Theme
+    {
+    }
+
+    public static class StyleManager
+    {
+        public static Theme? ApplicationTheme { get; set; }
+    }
+
+    public enum IconsSet
+    {
+        Light,
+        Dark
+    }
+
+    public static class IconSources
+    {
+        public static IconsSet CurrentIconsSet { get; private set; }
+
+        public static void ChangeIconsSet(IconsSet iconsSet) => CurrentIconsSet = iconsSet;
+    }
+
+    public class Windows11Palette
+    {
+        public enum ColorVariation
+        {
+            Light,
+            Dark
+        }
+
+        public static Windows11Palette Palette { get; } = new();
+
+        public static ColorVariation CurrentVariation { get; private set; }
+
+        /// <summary>Resets the palette to the given variation's default values.</summary>
+        public static void LoadPreset(ColorVariation variation)
+        {
+            CurrentVariation = variation;
+            var p = Palette;
+            p.FocusThickness = new Thickness(2);
+            p.InputFocusThickness = new Thickness(0, 0, 0, 2);
+            p.CornerRadius = new CornerRadius(4);
+            p.OverlayCornerRadius = new CornerRadius(8);
+            p.AccentColor = p.AccentSelectedColor = variation == ColorVariation.Dark ? Color.FromRgb(0x60, 0xCD, 0xFF) : Color.FromRgb(0x00, 0x5F, 0xB8);
+            p.AccentMouseOverColor = p.AccentPressedColor = p.AccentColor;
+        }
+
+        public Thickness FocusThickness { get; set; }
+        public Thickness InputFocusThickness { get; set; }
+        public CornerRadius CornerRadius { get; set; }
+        public CornerRadius OverlayCornerRadius { get; set; }
+        public Color AccentColor { get; set; }
+        public Color AccentSelectedColor { get; set; }
+        public Color AccentMouseOverColor { get; set; }
+        public Color AccentPressedColor { get; set; }
+        public FontFamily FontFamily { get; set; } = new("Segoe UI");
+    }
+
+    public class LocalizationManager
+    {
+        public static LocalizationManager Manager { get; set; } = new();
+
+        public CultureInfo? Culture { get; set; }
+    }
+
+    public class RadRoutedEventArgs : RoutedEventArgs
+    {
+        public RadRoutedEventArgs()
+        {
+        }
+
+        public RadRoutedEventArgs(RoutedEvent routedEvent) : base(routedEvent)
+        {
+        }
+
+        public RadRoutedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source)
+        {
+        }
+    }
+
+    public class RadContextMenu : ContextMenu
+    {
+        public static readonly DependencyProperty ContextMenuProperty = DependencyProperty.RegisterAttached(
+            "ContextMenu", typeof(RadContextMenu), typeof(RadContextMenu),
+            new PropertyMetadata(null, (d, e) =>
+            {
+                if (d is FrameworkElement fe) fe.ContextMenu = e.NewValue as ContextMenu;
+            }));
+
+        public static RadContextMenu? GetContextMenu(DependencyObject element) => (RadContextMenu?)element.GetValue(ContextMenuProperty);
+
+        public static void SetContextMenu(DependencyObject element, RadContextMenu? value) => element.SetValue(ContextMenuProperty, value);
+
+        /// <summary>The element of type T the menu was opened on.</summary>
+        public T? GetClickedElement<T>() where T : DependencyObject
+        {
+            DependencyObject? element = PlacementTarget ?? System.Windows.Input.Mouse.DirectlyOver as DependencyObject;
+            return element as T ?? element.ParentOfType<T>();
+        }
+    }
+
+    public class RadMenuItem : MenuItem
+    {
+    }
+
+    public class RadColorPicker : Control
+    {
+        public static readonly DependencyProperty SelectedColorProperty = DependencyProperty.Register(
+            nameof(SelectedColor), typeof(Color), typeof(RadColorPicker),
+            new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((RadColorPicker)d).SelectedColorChanged?.Invoke(d, EventArgs.Empty)));
+
+        public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register(
+            nameof(IsDropDownOpen), typeof(bool), typeof(RadColorPicker), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public static readonly RoutedEvent ClickEvent = EventManager.RegisterRoutedEvent(
+            nameof(Click), RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RadColorPicker));
+
+        public Color SelectedColor
+        {
+            get => (Color)GetValue(SelectedColorProperty);
+            set => SetValue(SelectedColorProperty, value);
+        }
+
+        public bool IsDropDownOpen
+        {
+            get => (bool)GetValue(IsDropDownOpenProperty);
+            set => SetValue(IsDropDownOpenProperty, value);
+        }
+
+        public event EventHandler? SelectedColorChanged;
+
+        public event RoutedEventHandler Click
+        {
+            add => AddHandler(ClickEvent, value);
+            remove => RemoveHandler(ClickEvent, value);
+        }
+
+        protected override void OnMouseLeftButtonUp(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonUp(e);
+            RaiseEvent(new RoutedEventArgs(ClickEvent, this));
+        }
+    }
+
+    /// <summary>A text box with a list of suggestions (ItemsSource); choosing one submits it as the query.</summary>
+    public class RadAutoSuggestBox : ItemsControl
+    {
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+            nameof(Text), typeof(string), typeof(RadAutoSuggestBox),
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, _) => ((RadAutoSuggestBox)d).OnTextChanged(AutoSuggestBox.TextChangeReason.ProgrammaticChange)));
+
+        public string Text
+        {
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
+        }
+
+        public event EventHandler<string>? QuerySubmitted;
+
+        /// <summary>Submits a query, as when the user picks a suggestion or presses Enter.</summary>
+        public void SubmitQuery(string query, object? suggestion) => OnQuerySubmitted(query, suggestion!);
+
+        protected virtual void OnTextChanged(AutoSuggestBox.TextChangeReason reason)
+        {
+        }
+
+        protected virtual void OnQuerySubmitted(string query, object suggestion) => QuerySubmitted?.Invoke(this, query);
+    }
+
+    public class RadWrapPanel : WrapPanel
+    {
+    }
+
+    /// <summary>A wrap panel; the stand-in lays out every child (no virtualization).</summary>
+    public class VirtualizingWrapPanel : WrapPanel
+    {
+    }
+
+    public class RadTabControl : TabControl
+    {
+    }
+
+    public class RadRibbonToggleButton : ToggleButton
+    {
+    }
+
+    public class RadRibbonComboBox : ComboBox
+    {
+    }
+
+    public class RadRibbonComboBoxItem : ComboBoxItem
+    {
+    }
+
+    public class RadRibbonGallery : ListBox
+    {
+    }
+
+    public static class ParentOfTypeExtensions
+    {
+        /// <summary>The nearest visual (or logical) ancestor of the given type.</summary>
+        public static T? ParentOfType<T>(this DependencyObject? element) where T : DependencyObject
+        {
+            var parent = GetParent(element);
+            while (parent != null && parent is not T) parent = GetParent(parent);
+            return parent as T;
+        }
+
+        public static IEnumerable<DependencyObject> GetParents(this DependencyObject? element)
+        {
+            for (var parent = GetParent(element); parent != null; parent = GetParent(parent)) yield return parent;
+        }
+
+        private static DependencyObject? GetParent(DependencyObject? element) => element switch
+        {
+            null => null,
+            Visual or System.Windows.Media.Media3D.Visual3D => VisualTreeHelper.GetParent(element) ?? (element as FrameworkElement)?.Parent,
+            FrameworkContentElement fce => fce.Parent,
+            _ => null
+        };
+    }
+
+    public static class ChildrenOfTypeExtensions
+    {
+        /// <summary>All visual descendants of the given type.</summary>
+        public static IEnumerable<T> ChildrenOfType<T>(this DependencyObject element) where T : DependencyObject
+        {
+            var count = VisualTreeHelper.GetChildrenCount(element);
+            for (var i = 0; i < count; i++)
+            {
+                var child = VisualTreeHelper.GetChild(element, i);
+                if (child is T t) yield return t;
+                foreach (var d in ChildrenOfType<T>(child)) yield return d;
+            }
+        }
+
+        public static T? FindChildByType<T>(this DependencyObject element) where T : DependencyObject => element.ChildrenOfType<T>().FirstOrDefault();
+    }
+}
+
+namespace Telerik.Windows.Controls.Docking
+{
+    public class ToolWindow : Window
+    {
+    }
+
+    public class ElementCreatedEventArgs : EventArgs
+    {
+        public ElementCreatedEventArgs(DependencyObject createdElement) => CreatedElement = createdElement;
+
+        public DependencyObject CreatedElement { get; }
+    }
+}
+
+namespace Telerik.Windows.Controls.AutoSuggestBox
+{
+    public enum TextChangeReason
+    {
+        UserInput,
+        ProgrammaticChange,
+        SuggestionChosen
+    }
+
+    public class TextChangedEventArgs : RoutedEventArgs
+    {
+        public TextChangedEventArgs(RoutedEvent routedEvent, object source, TextChangeReason reason) : base(routedEvent, source) => Reason = reason;
+
+        public TextChangeReason Reason { get; }
+    }
+}
+
+namespace Telerik.Windows.DragDrop
+{
+    public static class DragDropManager
+    {
+        public static void AddDragEnterHandler(DependencyObject element, DragEventHandler handler, bool handledEventsToo = false)
+            => (element as UIElement)?.AddHandler(UIElement.DragEnterEvent, handler, handledEventsToo);
+
+        public static void RemoveDragEnterHandler(DependencyObject element, DragEventHandler handler)
+            => (element as UIElement)?.RemoveHandler(UIElement.DragEnterEvent, handler);
+    }
+}
