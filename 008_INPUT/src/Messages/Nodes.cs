@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using CommunityToolkit.Mvvm.Messaging.Messages;
+using INPUT.Lib.Messages;
+using INPUT.ViewModels;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Settings;
 
@@ -32,4 +35,24 @@ public record NodeSettingsUpdated(INode Node, IReadOnlyList<ChangedProperty> Cha
                 return node.GetHashCode();
         }
     }
+}
+
+/// <summary>
+/// Asks the file list to export the given nodes, or its selection when none are given; the sender
+/// waits until the export ends.
+/// </summary>
+public record ExportSelectedItemsMessage(IReadOnlyList<IInputNode>? Nodes = null) : DeferrableMessage;
+
+/// <summary>
+/// Asks the file list to export the given nodes, or its selection when none are given, as image
+/// sequences; the sender waits until the export ends.
+/// </summary>
+public record ExportImageSequenceMessage(IReadOnlyList<IInputNode>? Nodes = null) : DeferrableMessage;
+
+/// <summary>
+/// Sent when the file list filter changes; null when nothing is filtered.
+/// </summary>
+public class SearchFilterChangedMessage(SearchFilter? searchFilter) : ValueChangedMessage<SearchFilter?>(searchFilter)
+{
+    public SearchFilter? SearchFilter => Value;
 }

@@ -1,0 +1,6 @@
+namespace INPUT.Messages;
+
+/// <summary>
+/// Tells listeners whether the sender is busy.
+/// </summary>
+public record WorkingMessage(bool IsWorking);
