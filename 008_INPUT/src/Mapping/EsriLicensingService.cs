@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using Microsoft.Extensions.Logging;

@@ -1,5 +1,4 @@
 using System.Windows;
-using INPUT.Lib.Text;
 using INPUT.Lib.Utilities;
 using Newtonsoft.Json;
 using OpenCvSharp;

@@ -1,6 +1,5 @@
 using System.Text.Json.Serialization;
 using INPUT.Models;
-using INPUT.Models.Timeline;
 
 namespace INPUT.Projects;
 

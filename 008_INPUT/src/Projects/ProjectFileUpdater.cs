@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
-using INPUT.ViewModels.Review;
 
 namespace INPUT.Projects;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using INPUT.Core.Interfaces;
 
 namespace INPUT.Services
 {

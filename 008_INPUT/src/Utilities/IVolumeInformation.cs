@@ -1,4 +1,3 @@
-using INPUT.Lib.Common;
 
 namespace INPUT.Utilities;
 

@@ -1,4 +1,4 @@
-namespace INPUT.Extensions.DependencyInjection;
+namespace INPUT.Properties;
 
 public class Versioning {
 	/// <summary>

@@ -39,8 +39,8 @@ namespace INPUT.Imaging.LensCorrection
         /// Calculates the distortion coefficients (k1, k2) from a set of lines
         /// for the given source and output image sizes.
         /// </summary>
-        (double, double) CalculationDistortion(IReadOnlyList<IReadOnlyList<Point2d>> lines, Size sourceImageSize, Size outputImageSize,
-            (double, double)? k1Range = null, CancellationToken token = default);
+        (double K1, double K2) CalculationDistortion(IReadOnlyList<IReadOnlyList<Point2d>> lines, Size sourceImageSize, Size outputImageSize,
+            (double OpacityMin, double OpacityMax)? k1Range = null, CancellationToken token = default);
 
         /// <summary>
         /// Undistorts an image using the distortion coefficients (k1, k2).

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using INPUT.Common.CompositeFile.Project;
 using INPUT.Projects;
 using INPUT.ViewModels.CourtProject;
 
