@@ -15,7 +15,7 @@ internal class EnsureNamespacesCorrectMigration : IMigration<ZipArchive>
 
     const string WorkflowEntry = "workflow";
 
-    public async Task ApplyAsync(ZipArchive archive)
+    public async Task Run(ZipArchive archive)
     {
         var workflowZipEntry = archive.GetEntry(WorkflowEntry);
         if (workflowZipEntry == null)

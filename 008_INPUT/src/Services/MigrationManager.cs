@@ -29,7 +29,7 @@ public class MigrationManager<T>
     /// <param name="fromVersion">Starting migration version.</param>
     /// <param name="toVersion">Target migration version.</param>
     /// <returns>Task representing the async operation.</returns>
-    public async Task ExecuteAsync(T item, int fromVersion, int toVersion)
+    public async Task Migrate(T item, int fromVersion, int toVersion)
     {
         // Get migrations in order and filter by version range
         var applicableMigrations = Migrations
