@@ -33,7 +33,7 @@ public static class EnumMixins
     /// </summary>
     private static (TKey?, object[]) GetKey<TKey, TAttribute>(this Enum value, Func<TAttribute, (TKey?, object[])> accessor) where TKey : struct, Enum where TAttribute : Attribute
     {
-        var (localizationKey, arguments) = value.GetEnumAttributeValue(accessor);
+        var (localizationKey, arguments) = Lib.Extensions.EnumMixins.GetEnumAttributeValue(value, accessor);
         if (localizationKey.HasValue && !localizationKey.Value.Equals(default(TKey)))
         {
             return (localizationKey, arguments);

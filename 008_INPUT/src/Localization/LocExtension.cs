@@ -49,6 +49,8 @@ public partial class LocExtension : MarkupExtension
         Key = key;
     }
 
+    public override object? ProvideValue(IServiceProvider serviceProvider) => ProvideValueImpl(serviceProvider);
+
     /// <summary>
     /// Fallback and Uppercase are never read here; with no key set, value stays null.
     /// </summary>

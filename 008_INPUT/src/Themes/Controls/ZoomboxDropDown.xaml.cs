@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Markup;
 using INPUT.Lib.Extensions;
 using Xceed.Wpf.Toolkit.Zoombox;
 
