@@ -1,33 +1,42 @@
+using Microsoft.Extensions.DependencyInjection;
 using Norderio.Partner.Api.Client.Cases.Api;
 using Norderio.Partner.Api.Client.Cases.Model;
 using Norderio.Partner.Api.Client.Shared;
+using Norderio.Partner.Service;
 
 namespace Norderio.Partner.Api.Client.Tests;
 
 /// <summary>
-/// The Cases API (Discover, Manage, Share) over an HttpClient against the stand-in: cases, their evidence, folders
-/// and access lists, and the error path of a failed request.
+/// The Cases API (Discover, Manage, Share, GetOrCreateFolder) through IPartnerClient as the app resolves it
+/// (AddNorderioPartnerClient, client-credentials sign-in), against the stand-in: cases, their evidence, folders and
+/// access lists, and the error path of a failed request.
 /// </summary>
 public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposable
 {
-    private readonly HttpClient _Http = new();
-    private readonly DiscoverApi _Discover;
-    private readonly ManageApi _Manage;
-    private readonly ShareApi _Share;
+    private readonly ServiceProvider _Provider;
+    private readonly IServiceScope _Scope;
+    private readonly ICasesApi _Cases;
     private readonly Guid _AgencyId = Guid.NewGuid();
 
     public CasesTests(PartnerServiceFixture service)
     {
-        var configuration = new Configuration { BasePath = service.BaseAddress.ToString(), AccessToken = service.Store.IssueToken(false).AccessToken };
-        _Discover = new DiscoverApi(_Http, configuration);
-        _Manage = new ManageApi(_Http, configuration);
-        _Share = new ShareApi(_Http, configuration);
+        var services = new ServiceCollection();
+        services.AddLogging();
+        services.AddNorderioPartnerClient(options => options.BaseAddress = service.BaseAddress);
+        services.AddNorderioAuthClient(Store.PartnerId, Store.ClientId, Store.ClientSecret);
+        _Provider = services.BuildServiceProvider();
+        _Scope = _Provider.CreateScope();
+        _Cases = _Scope.ServiceProvider.GetRequiredService<IPartnerClient>().Cases;
     }
 
-    public void Dispose() => _Http.Dispose();
+    public void Dispose()
+    {
+        _Scope.Dispose();
+        _Provider.Dispose();
+    }
 
     private async Task<Guid> CreateCaseAsync(string title, Guid? agencyId = null) =>
-        (await _Manage.V2AgenciesAgencyIdCasesPostAsync(agencyId ?? _AgencyId, new V2AgenciesAgencyIdCasesPostRequest(title))).Data.Id;
+        (await _Cases.Manage.V2AgenciesAgencyIdCasesPostAsync(agencyId ?? _AgencyId, new V2AgenciesAgencyIdCasesPostRequest(title))).Data.Id;
 
     [Fact]
     public async Task ListCases_ReturnsTheAgencysCasesOnly()
@@ -36,7 +45,7 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
         var second = await CreateCaseAsync("Arson");
         await CreateCaseAsync("Elsewhere", Guid.NewGuid());
 
-        var response = await _Discover.ListCasesAsync(_AgencyId);
+        var response = await _Cases.Discover.ListCasesAsync(_AgencyId);
 
         Assert.Equal([(second, "Arson"), (first, "Burglary")], response.Data.Select(c => (c.Id, c.Attributes.Title)));
         Assert.Equal(2, response.Meta.Count);
@@ -47,8 +56,8 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     {
         var caseId = await CreateCaseAsync("Theft");
 
-        var response = await _Discover.GetCaseAsync(_AgencyId, caseId);
-        var core = await ((ICoreApiAsync)_Discover).GetCaseAsync(caseId, _AgencyId, expand: null, fields: null);
+        var response = await _Cases.Discover.GetCaseAsync(_AgencyId, caseId);
+        var core = await ((ICoreApiAsync)_Cases.Discover).GetCaseAsync(caseId, _AgencyId, expand: null, fields: null);
 
         Assert.Equal(caseId, response.Data.Id);
         Assert.Equal("Theft", response.Data.Attributes.Title);
@@ -61,9 +70,9 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
         var caseId = await CreateCaseAsync("Robbery");
         var evidenceId = Guid.NewGuid().ToString();
 
-        await _Manage.AddEvidenceToCaseAsync(_AgencyId, caseId, new AddEvidenceToCaseRequest([new($"id{evidenceId}", evidenceId)]));
+        await _Cases.Manage.AddEvidenceToCaseAsync(_AgencyId, caseId, new AddEvidenceToCaseRequest([new($"id{evidenceId}", evidenceId)]));
 
-        var evidence = await _Discover.ListCaseEvidenceAsync(_AgencyId, caseId);
+        var evidence = await _Cases.Discover.ListCaseEvidenceAsync(_AgencyId, caseId);
         Assert.Equal([evidenceId], evidence.Data.Select(e => e.Id));
     }
 
@@ -71,14 +80,12 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     public async Task GetOrCreateFolder_CreatesTheFolderOnce_TheSecondCallFindsIt()
     {
         var caseId = await CreateCaseAsync("Fraud");
-        ICasesApi cases = new CasesApi(_Discover, _Manage, _Share);
-
-        var created = await cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads");
-        var found = await cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads");
+        var created = await _Cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads");
+        var found = await _Cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads");
 
         Assert.NotNull(created);
         Assert.Equal(created, found);
-        var folder = Assert.Single((await _Discover.ListFoldersAsync(_AgencyId, caseId)).Data);
+        var folder = Assert.Single((await _Cases.Discover.ListFoldersAsync(_AgencyId, caseId)).Data);
         Assert.Equal((created.ToString(), "Uploads"), (folder.Id, folder.Attributes.Name));
     }
 
@@ -88,16 +95,16 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
         var caseId = await CreateCaseAsync("Assault");
         var members = new V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostRequest([new("user-1", "user"), new("group-1", "group")]);
 
-        await _Share.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostAsync(_AgencyId, caseId, members);
+        await _Cases.Share.V2AgenciesAgencyIdCasesCaseIdAccessListMembersPostAsync(_AgencyId, caseId, members);
 
-        var accessList = await _Share.V2AgenciesAgencyIdCasesCaseIdAccessListGetAsync(_AgencyId, caseId);
+        var accessList = await _Cases.Share.V2AgenciesAgencyIdCasesCaseIdAccessListGetAsync(_AgencyId, caseId);
         Assert.Equal([("group-1", "group"), ("user-1", "user")], accessList.Data.Select(m => (m.Id, m.Type)));
     }
 
     [Fact]
     public async Task FailedRequest_ThrowsApiExceptionWithTheStatus()
     {
-        var error = await Assert.ThrowsAsync<ApiException>(() => _Discover.GetCaseAsync(_AgencyId, Guid.NewGuid()));
+        var error = await Assert.ThrowsAsync<ApiException>(() => _Cases.Discover.GetCaseAsync(_AgencyId, Guid.NewGuid()));
 
         Assert.Equal(404, error.ErrorCode);
         Assert.Contains("GetCase", error.Message);
