@@ -18,11 +18,13 @@ public class CasesApi : ICasesApi
             throw new ArgumentNullException("share");
 
         Discover = discoverApi;
+        Core = discoverApi;
         Manage = manage;
         Share = share;
     }
 
     public Cases.Api.IDiscoverApiAsync Discover { get; }
+    public Cases.Api.ICoreApiAsync Core { get; }
     public Cases.Api.IManageApiAsync Manage { get; }
     public Cases.Api.IShareApiAsync Share { get; }
 }

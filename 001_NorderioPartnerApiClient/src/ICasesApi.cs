@@ -20,6 +20,11 @@ namespace Norderio.Partner.Api.Client
         IDiscoverApiAsync Discover { get; }
 
         /// <summary>
+        /// Core API
+        /// </summary>
+        ICoreApiAsync Core { get; }
+
+        /// <summary>
         /// Manage API
         /// </summary>
         IManageApiAsync Manage { get; }
