@@ -103,4 +103,9 @@ public enum FfmpegMetadataItemType
 
     [Localization.Localization(LocalizationKey.Settings_BaseInputNode_LocationLongitude_Text)]
     Longitude,
+
+    /// <summary>
+    /// A file metadata entry; its warning is shown as the tooltip.
+    /// </summary>
+    FileMetaData,
 }

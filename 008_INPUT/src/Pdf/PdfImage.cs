@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace INPUT.Pdf
 {
     public class PdfImage : PdfElementBase

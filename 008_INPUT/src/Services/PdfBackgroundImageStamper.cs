@@ -70,7 +70,7 @@ public class PdfBackgroundImageStamper(PdfDocumentConfiguration configuration) :
     {
         var headerFont = new iTextSharp.text.Font(
             BaseFont.CreateFont(Path.Combine(AppContext.BaseDirectory, "Fonts", "MyriadPro-Regular.otf"),
-                BaseFont.WINANSI, true), 24, iTextSharp.text.Font.NORMAL, iTextSharp.text.Color.WHITE);
+                BaseFont.WINANSI, true), 24, iTextSharp.text.Font.NORMAL, new iTextSharp.text.BaseColor(255, 255, 255));
         
         // Writing to DirectContent keeps the banner out of the document flow, hence the spacer
         // table.
