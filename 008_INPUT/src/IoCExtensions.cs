@@ -80,6 +80,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
+using Microsoft.FeatureManagement;
 using Newtonsoft.Json.Serialization;
 using NLog.Extensions.Logging;
 using Polly;
@@ -140,6 +141,7 @@ namespace INPUT
                     .AddJsonStream(stream)
                     .AddJsonFile(PathManager.UserSettingsFilePath, true, true)
                     .AddUserSecrets<App>()
+                    .AddAssemblyAttributes()
                     .AddJsonFile($"appsettings.{Environment.MachineName}.json", true)
                     .AddEnvironmentVariables("INPUT_")
                     .AddCommandLine(args ?? Array.Empty<string>());
@@ -344,14 +346,9 @@ namespace INPUT
                     .WaitAndRetryAsync(3, (retryNumber, _, _) => TimeSpan.FromSeconds(retryNumber * 3),
                         (_, _, _, _) => Task.CompletedTask));
 
-            // This replaces the host configuration for anything that resolves IConfiguration from
-            // the container, since the last registration wins. It holds only user secrets and
-            // assembly attributes, not the layered app settings.
-            services
-                .AddScoped<IConfiguration>(_ => new ConfigurationBuilder()
-                    .AddUserSecrets<App>()
-                    .AddAssemblyAttributes()
-                    .Build());
+            services.AddFeatureManagement()
+                .AddFeatureFilter<MaximumReleaseFilter>()
+                .AddFeatureFilter<RequireFullAppFilter>();
 
             services.AddScoped<IPlayButtonOverlayService, PlayButtonOverlayService>();
             services.AddScoped<IOpenSourceLicenseService, OpenSourceLicenseService>();

@@ -6,21 +6,13 @@ using Microsoft.Extensions.Logging;
 using Microsoft.FeatureManagement;
 using Telerik.Windows.Controls;
 
-using INPUT.AI;
 using INPUT.CommandLine;
-using INPUT.Data;
-using INPUT.Data.Persistence;
 using INPUT.Lib;
-using INPUT.Security;
 using INPUT.Services;
 using INPUT.ViewModels;
 using INPUT.ViewModels.Cases;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Partners;
 using INPUT.Views;
-using INPUT.Views.AI;
-using INPUT.Views.Cases;
-using INPUT.Views.Common;
 using Norderio.Ffmpeg;
 using System.Windows;
 

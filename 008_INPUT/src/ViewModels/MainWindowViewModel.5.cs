@@ -69,14 +69,14 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
 
     public async void Receive(LoadProjectMessage message)
     {
-        var projectFile = message.Payload;
+        var projectFile = message.ProjectFile;
         // Only files with the project extension are handled, compared case-insensitively; any
         // other path is ignored and the open project stays as it is.
-        if (Path.GetExtension(projectFile).Equals(AppInfo.ProjectExtension, StringComparison.OrdinalIgnoreCase))
+        if (projectFile.Extension.Equals(AppInfo.ProjectExtension, StringComparison.OrdinalIgnoreCase))
         {
             // Asking is skipped when no project is open or the same file is loaded again, so
             // reopening the current project reloads it without saving.
-            if (CurrentProject is not null && CurrentProject.ProjectFilePath != projectFile)
+            if (CurrentProject is not null && CurrentProject.ProjectFilePath != projectFile.FullName)
             {
                 var response = await AskProjectDropped().ConfigureAwait(false);
                 // The dialog offers only save-and-clear or cancel, so anything other than

@@ -65,45 +65,14 @@ public sealed partial class MainWindowViewModel
         return true;
     }
 
-    /// <summary>
-    /// As an async void handler, any exception from loading is raised on the synchronization
-    /// context instead of reaching the message sender.
-    /// </summary>
-    public async void Receive(LoadProjectMessage message)
-    {
-        var projectFile = message.ProjectFile;
-        IsProjectLoading = true;
-
-        try
-        {
-            // The save prompt appears only when the project is modified and has at least one file
-            // group. A modified but empty project is replaced without asking.
-            if (CurrentProject.IsModified && _FileList.FileGroups.Count > 0)
-            {
-                await _Dispatcher.InvokeAsync(async () =>
-                {
-                    await _MessageManager.SendToSpecifiedRecipientsAsync(new SaveProjectMessage { Content = Resources.Strings.Close_Current_Project_Question });
-                });
-
-                // The requested project is not loaded on this path; only the save prompt is sent,
-                // and the finally block still clears the loading flag.
-                return;
-            }
-
-            // Because of ConfigureAwait(false), the finally block may run off the UI thread, so
-            // IsProjectLoading can be cleared from a background thread.
-            await LoadProject(projectFile).ConfigureAwait(false);
-        }
-        finally
-        {
-            IsProjectLoading = false;
-        }
-    }
-
     public async void Receive(NewProjectMessage message)
     {
         await NewProject().ConfigureAwait(false);
     }
+
+    void IRecipient<DiskFullMessage>.Receive(DiskFullMessage message) => OnDiskFull();
+
+    void IRecipient<InvalidInputNodeForOutput>.Receive(InvalidInputNodeForOutput message) => HandleInvalidInputNodeForOutput(message);
 
     private async void OnDiskFull()
     {

@@ -5,20 +5,15 @@ using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Lib.Services.Programs;
 using Telerik.Windows.Documents.Spreadsheet.Expressions.Functions;
 using Microsoft.Extensions.Configuration;
 using INPUT.Messages;
 using INPUT.Models;
 using INPUT.Services.CourtPackage;
 using INPUT.Services.Dialog;
-using INPUT.Services.Integrations.Memex;
-using INPUT.Services.Licensing;
 using INPUT.ViewModels.CourtProject;
-using INPUT.ViewModels.References;
 using INPUT.ViewModels.Tabs;
 using INPUT.Lib.Messages;
-using INPUT.Services.Recents;
 using INPUT.Views;
 using Microsoft.Extensions.FileProviders;
 using StringLocalizer = INPUT.Services.StringLocalizer;
@@ -31,7 +26,6 @@ using CommunityToolkit.Mvvm;
 using INPUT.Converters;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Tabs.Tools;
-using INPUT.Services.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.FeatureManagement;
@@ -40,7 +34,6 @@ using INPUT.Lib.Models;
 using INPUT.Lib.Services;
 using INPUT.Lib.Services.FileMetadata;
 using INPUT.Lib.Utilities;
-using INPUT.Lib.ViewModels;
 using MahApps.Metro.Controls.Dialogs;
 using CourtProjectSelectionViewModel = INPUT.ViewModels.CourtProject.CourtProjectSelectionViewModel;
 using INPUT.Lib.Extensions;
@@ -150,6 +143,8 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
     /// Runs as async void, so any exception escaping the try blocks cannot be observed by the
     /// sender.
     /// </summary>
+    void IRecipient<PreviewReportMessage>.Receive(PreviewReportMessage message) => PreviewReport(message);
+
     private async void PreviewReport(PreviewReportMessage message)
     {
         ProgressItem? item = null;

@@ -8,37 +8,26 @@ using INPUT.Properties;
 using System.Threading.Tasks;
 using INPUT.Messages;
 using INPUT.Models;
-using INPUT.UserControls;
-using INPUT.ViewModels.Exhibits;
 using INPUT.ViewModels.Workflows;
-using INPUT.ViewModels.Transcriptions;
 using INPUT.ViewModels.Mapping.ProjectMap;
 using Microsoft.Extensions.Configuration;
 using Microsoft.FeatureManagement;
 using Microsoft.Web.WebView2.Core;
 using CommunityToolkit.Mvvm.Input;
 using INPUT.Projects;
-using INPUT.Updates;
-using INPUT.Filters;
 using Polly;
 
 using static INPUT.NativeMethods;
-using INPUT.Views.Workflow;
 using System.Windows.Threading;
-using INPUT.Views.Workflow.Restart;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.IconPacks;
-using INPUT.Views.Investigate;
-using INPUT.ViewModels.Investigate;
 using Esri.ArcGISRuntime.Security;
 using INPUT.ViewModels.Nodes;
 using Microsoft.Extensions.DependencyInjection;
-using INPUT.ViewModels.Maps.Offline;
 using INPUT.ViewModels.Settings;
-using INPUT.Views.Settings.Administration;
 using INPUT.Lib;
 using INPUT.Lib.Messages;
 using INPUT.Licensing;
@@ -49,34 +38,19 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using INPUT.ViewModels.Interrogate;
 using System.ComponentModel.Design;
 using ControlzEx.Theming;
-using INPUT.AI.Landing;
 using Microsoft.Extensions.Options;
 using Microsoft.Extensions.Configuration.UserSecrets;
 using Velopack;
-using ReportModel = INPUT.Narrative;
-using ReportProject = INPUT.Narrative;
-using ReportProjectModel = INPUT.Narrative;
-using ReportProjectViewModel = INPUT.ViewModels.Narratives;
 using Norderio.Partner.Api.Client.Evidence;
-using INPUT.AI;
-using INPUT.QueryFilters;
 using INPUT.Projects.Extensions;
 using System.Text;
 using static INPUT.ViewModels.Nodes.NarrativeReportNode;
 using INPUT.Interfaces;
-using INPUT.ViewModels.Exhibits.maps;
-using INPUT.ViewModels.AI;
-using INPUT.Views.Settings.AdminSettings;
 using System.Windows.Media.Media3D;
 using MahApps.Metro;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Reporting.Projects;
-using INPUT.ViewModels.Tasks;
-using INPUT.ViewModels.Narratives;
 using INPUT.Views.Mapping.ProjectMap;
-using INPUT.Reporting.Projects.Visitors;
 using static System.Net.Mime.MediaTypeNames;
-using INPUT.Projects.Discovery;
 
 namespace INPUT.ViewModels
 {
@@ -205,6 +179,7 @@ namespace INPUT.ViewModels
             }
         }
 
+        [RelayCommand]
         public async Task NewProject()
         {
             try

@@ -8,59 +8,38 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Common.Telemetry;
 using INPUT.Converters;
-using INPUT.Exceptions;
 using INPUT.Interfaces;
 using INPUT.Licensing;
 using INPUT.Messages;
 using INPUT.Models;
-using INPUT.Models.Transcription;
-using INPUT.Models.Entities.Processing;
 using INPUT.Properties;
 using INPUT.Projects;
 using INPUT.Services;
 using INPUT.Services.PartnerApi;
-using INPUT.Services.Plugins;
-using INPUT.Services.Workflows.UI.Configure;
 using INPUT.ViewModels.CourtProject;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.FileList;
-using INPUT.ViewModels.FileList.Uploads;
-using INPUT.ViewModels.Jobs;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.NarrativeReport;
 using INPUT.ViewModels.Tabs;
 using INPUT.ViewModels.Workflows;
-using INPUT.ViewModels.Workflows.Nodes.Settings;
-using INPUT.ViewModels.Workflows.Dialogs;
 using INPUT.Views;
-using INPUT.Views.AdvancedProcessing;
-using INPUT.Services.Evidence.Uploading;
-using INPUT.ViewModels.Workflows.Dialogs.AdvancedProcessing;
-using INPUT.ViewModels.Dialogs.Transcription;
 using INPUT.Views.Dialogs;
-using INPUT.Views.Dialogs.Transcription;
 using INPUT.Views.Evidence;
 using INPUT.Views.Logging;
 using INPUT.Views.Mapping;
-using INPUT.Views.Processing;
 using INPUT.Lib;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Services;
-using INPUT.Lib.ViewModels;
 using INPUT.Lib.Utilities;
-using INPUT.Projects.Validators;
 using INPUT.ViewModels.Dialogs.Settings;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Telerik.Windows.Controls.Docking;
-using INPUT.Services.Evidence;
 using Microsoft.FeatureManagement;
 using Telerik.Windows.Data;
-using INPUT.Messages.Import;
-using INPUT.ViewModels.Dialogs.Import;
-using INPUT.Views.Dialogs.ProjectSettings;
 using MouseEventHandler = System.Windows.Input.MouseEventHandler;
 
 namespace INPUT.ViewModels;
@@ -282,26 +261,4 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
     }
 
     public string LogoImagePath => $"{EncodedStrings.Get(25653)}{(_FeatureToggle.IsLiteVersion() ? EncodedStrings.Get(25604) : EncodedStrings.Get(25619))}";
-
-    [RelayCommand]
-    private async Task NewProject()
-    {
-        // The save prompt appears only when the current project has a file that exists on disk; an
-        // unsaved new project is replaced without asking.
-        if (ProjectFileUtility.CheckFileExists(_CurrentProject?.ProjectFile))
-        {
-            // A false result from the dialog cancels the new project, and the current one stays
-            // loaded.
-            if (!WindowManager.ShowDialog<SaveProjectDialog, SaveItemsViewModel>((m, s) => m.SetItemsToSave(s), SaveDialogFactory(CurrentProject), SaveItemsContext.Create(SaveProjectItem.All)))
-            {
-                return;
-            }
-        }
-
-        CurrentProject = await _ProjectManager.CreateNewProject();
-
-        // Panes are closed after the new project is assigned, so handlers of this message already
-        // see the new project.
-        Messenger.Send(new CloseAllPanesMessage(true, true, true, true));
-    }
 }

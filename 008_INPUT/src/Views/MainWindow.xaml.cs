@@ -16,7 +16,6 @@ using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.NarrativeReport;
 using INPUT.ViewModels.Playlists;
 using INPUT.ViewModels.VfrLightboard;
-using INPUT.ViewModels.Workflow;
 using INPUT.ViewModels.Tabs;
 using INPUT.ViewModels.Tabs.Tools;
 using INPUT.ViewModels.Mapping.ProjectMap;
@@ -67,6 +66,7 @@ internal partial class MainWindow : MahApps.Metro.Controls.MetroWindow,
     public MainWindow()
     {
         InitializeComponent();
+        DataContext = Locator.GetRequiredService<ViewModels.MainWindowViewModel>();
 
         _Messenger.RegisterAll(this);
 
