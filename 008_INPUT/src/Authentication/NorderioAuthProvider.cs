@@ -45,7 +45,7 @@ public class NorderioAuthProvider : IAuthenticationProvider, IAuthenticationHand
 
     private AuthResult? AuthResult { get; set; }
 
-    public async Task<AuthResult> Login(string agencyDomain, CancellationToken cancellationToken)
+    public async Task<AuthResult> GetAuthResult(CancellationToken cancellationToken)
     {
         // A result is cached only after a successful dialog or a login whose session carries at
         // least one feature flag, so later calls return it without showing the dialog again;

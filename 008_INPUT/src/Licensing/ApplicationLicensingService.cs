@@ -87,7 +87,7 @@ namespace INPUT.Licensing
             return licenseCode;
         }
 
-        public async Task<string?> GetLicenseAxNumber()
+        public async Task<string?> GetLicenseNorderioAXNumber()
         {
             string? licenseCode = null;
 

@@ -1,3 +1,4 @@
+using System.IO;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Authentication;
 using INPUT.Common.Licensing;
@@ -5,6 +6,7 @@ using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Licensing;
 using INPUT.Lib.Services;
+using INPUT.Localization;
 using INPUT.Properties;
 using Microsoft.Extensions.Logging;
 
@@ -347,12 +349,12 @@ public class FeatureToggle : IFeatureToggle
             // Null here means the folder held no .dat files at all, which is reported as
             // NoLicenseFile.
             return licenseData ?? LicenseData.CreateFailure(LicenseResult.NoLicenseFile, null, null,
-                _DeviceInformation.GetHardwareId());
+                _DeviceInformation.GetHardwareId(), null);
         }
         catch (Exception e)
         {
             Log.ErrorLoadingLicenseFile(_Logger, e);
-            return LicenseData.CreateFailure(LicenseResult.Unknown, null, null, _DeviceInformation.GetHardwareId());
+            return LicenseData.CreateFailure(LicenseResult.Unknown, null, null, _DeviceInformation.GetHardwareId(), null);
         }
     }
 
@@ -365,7 +367,7 @@ public class FeatureToggle : IFeatureToggle
         LicenseData licenseData = null;
         foreach (var dat in GetFiles())
         {
-            licenseData = _LicenseFileService.ValidateLicense(dat);
+            licenseData = _LicenseFileService.ValidateLicense(dat, null);
             if (licenseData.Success) break;
         }
         

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text;
 
@@ -99,7 +100,7 @@ public partial class LicenseFileService : ILicenseFileService
             {
                 Log.LicenseValidationFailure(Logger, f.GetType().Name, f.Message, f.HowToResolve);
             }
-            return LicenseData.CreateFailure(validationFailures.OfType<LicenseExpiredValidationFailure>().Any() ? LicenseResult.Expired : LicenseResult.Invalid, license, licensePath, hardwareId, dongleKey);
+            return LicenseData.CreateFailure(validationFailures.OfType<LicenseExpiredValidationFailure>().Any() ? LicenseResult.Expired : LicenseResult.Rejected, license, licensePath, hardwareId, dongleKey);
         }
         // A missing hardware id fails only for machine licenses; a dongle license carries on
         // without one.

@@ -60,7 +60,7 @@ internal static partial class ThemeManagerExtensions
             (theme ==
             AppTheme.Dark
             ||
-            (theme == AppTheme.System && isLightTheme == false)) switch
+            (theme == AppTheme.SystemDefault && isLightTheme == false)) switch
             {
                 true =>
                     (UiDarkTheme, Windows11Palette.ColorVariation.Dark, IconsSet.Dark),
