@@ -77,6 +77,18 @@ public class MediaEngineTests : IDisposable
     }
 
     [Fact]
+    public async Task ChangeMediaReopensWithTheChosenStreamsAtTheShownPosition()
+    {
+        await _Engine.Open(_Clip.Value);
+        await _Engine.Seek(TimeSpan.FromSeconds(1.2));
+        _Engine.MediaChanging += (_, e) => e.Options.AudioStream = null;
+
+        Assert.True(await _Engine.ChangeMedia());
+
+        Assert.Equal((TimeSpan.FromSeconds(1.2), -1), (_Engine.Position, _Engine.State.AudioStreamIndex));
+    }
+
+    [Fact]
     public async Task ScrubLandsOnTheKeyFrameBeforeTheTime()
     {
         await _Engine.Open(_Clip.Value);
