@@ -48,4 +48,6 @@ public sealed class MediaOptions
     public string? SubtitlesSource { get; set; }
 
     public int SubtitleBlockCache { get; set; }
+
+    public Norderio.Ffmpeg.VideoSyncMethod VideoSyncMethod { get; set; }
 }
