@@ -342,6 +342,7 @@ namespace Esri.ArcGISRuntime.UI
 
         public string? Text { get; set; }
         public string? DetailText { get; set; }
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
     }
 }
 

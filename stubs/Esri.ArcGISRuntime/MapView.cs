@@ -15,6 +15,12 @@ namespace Esri.ArcGISRuntime.UI
 {
     public class SelectionProperties
     {
+        public SelectionProperties()
+        {
+        }
+
+        public SelectionProperties(Color color) => Color = color;
+
         public Color Color { get; set; } = Colors.Cyan;
     }
 }
@@ -56,7 +62,7 @@ namespace Esri.ArcGISRuntime.UI.Controls
 
         public GraphicsOverlayCollection GraphicsOverlays { get; } = new();
 
-        public SelectionProperties SelectionProperties { get; } = new();
+        public SelectionProperties SelectionProperties { get; set; } = new();
 
         public double MapScale { get; private set; } = 1e8;
 

@@ -104,6 +104,10 @@ namespace Telerik.Windows.Documents.Model
 
         public virtual IEnumerable<DocumentElement> Children => Array.Empty<DocumentElement>();
 
+        public DocumentElement? PreviousSibling => Parent?.Children.TakeWhile(c => c != this).LastOrDefault();
+
+        public DocumentElement? NextSibling => Parent?.Children.SkipWhile(c => c != this).Skip(1).FirstOrDefault();
+
         public RadDocument? Document => this as RadDocument ?? Parent?.Document;
 
         /// <summary>This element's descendants of type T, in document order.</summary>
@@ -396,10 +400,25 @@ namespace Telerik.Windows.Documents.Model
 
         public void Clear() => _Selected.Clear();
 
-        public void AddSelectionStart(DocumentPosition position)
+        private Inline? _Start;
+
+        public void SetSelectionStart(DocumentPosition position)
         {
             _Selected.Clear();
-            if (position.CurrentInline != null) _Selected.Add(position.CurrentInline);
+            _Start = position.CurrentInline;
+            if (_Start != null) _Selected.Add(_Start);
+        }
+
+        public void AddSelectionStart(DocumentPosition position) => SetSelectionStart(position);
+
+        /// <summary>Extends the selection from its start to the given position's inline (document order).</summary>
+        public void AddSelectionEnd(DocumentPosition position)
+        {
+            if (_Start?.Document is not { } document || position.CurrentInline is not { } end) return;
+            var all = document.EnumerateChildrenOfType<Inline>().ToList();
+            int a = all.IndexOf(_Start), b = all.IndexOf(end);
+            _Selected.Clear();
+            if (a >= 0 && b >= 0) _Selected.AddRange(all.GetRange(Math.Min(a, b), Math.Abs(b - a) + 1));
         }
 
         public string GetSelectedText() => string.Concat(_Selected.OfType<Span>().Select(s => s.Text));
@@ -440,6 +459,9 @@ namespace Telerik.Windows.Documents.Model
         public void Measure(Size size) => DesiredSize = size;
 
         public void Arrange(Rect rect) => IsLayoutValid = true;
+
+        /// <summary>The annotation markers (hyperlink range starts and ends, ...) of the given type.</summary>
+        public IEnumerable<T> GetAnnotationMarkersOfType<T>() where T : Inline => EnumerateChildrenOfType<T>();
 
         public void MeasureAndArrangeInDefaultSize()
         {
