@@ -303,3 +303,11 @@ namespace Telerik.Windows.Diagrams.Core
         }
     }
 }
+
+namespace Telerik.Windows.Diagrams.Core.Layout
+{
+    /// <summary>The app imports this namespace (Services/SignatureResult.cs) and uses none of its types.</summary>
+    internal static class NamespaceMarker
+    {
+    }
+}

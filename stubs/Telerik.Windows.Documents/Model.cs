@@ -8,6 +8,47 @@ using Telerik.Windows.Documents.Layout;
 
 namespace Telerik.Windows.Documents.Layout
 {
+    using Telerik.Windows.Documents.Model;
+
+    public class LayoutBox
+    {
+        public LayoutBox(Model.DocumentElement? associatedElement) => AssociatedDocumentElement = associatedElement;
+
+        public Model.DocumentElement? AssociatedDocumentElement { get; }
+        public RectangleF BoundingRectangle { get; set; }
+        public LayoutBoxCollection ChildLayoutBoxes { get; } = new();
+    }
+
+    public class LayoutBoxCollection : Collection<LayoutBox>
+    {
+        public LayoutBox? First => Count > 0 ? this[0] : null;
+        public LayoutBox? Last => Count > 0 ? this[^1] : null;
+    }
+
+    public class DocumentLayoutBox : LayoutBox
+    {
+        public DocumentLayoutBox(Model.RadDocument document) : base(document)
+        {
+        }
+    }
+
+    public class SectionLayoutBox : LayoutBox
+    {
+        public SectionLayoutBox(Model.Section section, int pageNumber) : base(section) => PageNumber = pageNumber;
+
+        public int PageNumber { get; }
+    }
+
+    public class FormattingSymbolLayoutBox : LayoutBox
+    {
+        public FormattingSymbolLayoutBox(Model.DocumentElement element, bool isParagraphEnd) : base(element) => IsParagraphEnd = isParagraphEnd;
+
+        public bool IsParagraphEnd { get; }
+    }
+}
+
+namespace Telerik.Windows.Documents.Model
+{
     public struct SizeF
     {
         public SizeF(float width, float height)
@@ -55,45 +96,6 @@ namespace Telerik.Windows.Documents.Layout
         public PointF Location => new(X, Y);
     }
 
-    public class LayoutBox
-    {
-        public LayoutBox(Model.DocumentElement? associatedElement) => AssociatedDocumentElement = associatedElement;
-
-        public Model.DocumentElement? AssociatedDocumentElement { get; }
-        public RectangleF BoundingRectangle { get; set; }
-        public LayoutBoxCollection ChildLayoutBoxes { get; } = new();
-    }
-
-    public class LayoutBoxCollection : Collection<LayoutBox>
-    {
-        public LayoutBox? First => Count > 0 ? this[0] : null;
-        public LayoutBox? Last => Count > 0 ? this[^1] : null;
-    }
-
-    public class DocumentLayoutBox : LayoutBox
-    {
-        public DocumentLayoutBox(Model.RadDocument document) : base(document)
-        {
-        }
-    }
-
-    public class SectionLayoutBox : LayoutBox
-    {
-        public SectionLayoutBox(Model.Section section, int pageNumber) : base(section) => PageNumber = pageNumber;
-
-        public int PageNumber { get; }
-    }
-
-    public class FormattingSymbolLayoutBox : LayoutBox
-    {
-        public FormattingSymbolLayoutBox(Model.DocumentElement element, bool isParagraphEnd) : base(element) => IsParagraphEnd = isParagraphEnd;
-
-        public bool IsParagraphEnd { get; }
-    }
-}
-
-namespace Telerik.Windows.Documents.Model
-{
     public abstract class DocumentElement
     {
         private readonly List<LayoutBox> _LayoutBoxes = new();
