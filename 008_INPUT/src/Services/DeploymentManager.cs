@@ -1,3 +1,4 @@
+using System.IO;
 using INPUT.Lib.Services;
 using INPUT.Lib.Utilities;
 using INPUT.Properties;
@@ -29,7 +30,7 @@ public class DeploymentManager : IDeploymentManager
         try
         {
             var assembly = System.Reflection.Assembly.Load(nameof(INPUT));
-            var currentVersionString = assembly.GetAssemblyVersion();
+            var currentVersionString = AssemblyEx.GetAssemblyVersion(assembly);
             // Runs only when the deployed version differs from this assembly's version, so
             // templates are copied once per version.
             if (!string.Equals(_Settings.CurrentValue.DeployedTemplates, currentVersionString, StringComparison.OrdinalIgnoreCase))
