@@ -1,3 +1,4 @@
+using System.IO;
 using Norderio.Ffmpeg.Format;
 
 using Microsoft.Extensions.Logging;

@@ -8,19 +8,19 @@ namespace INPUT.Excel.FrameReporting;
 /// <summary>
 /// Each property's Localization key supplies the caption for its column in the spreadsheet export.
 /// </summary>
-public readonly record struct ProbeDataRow : IEquatable<ProbeDataRow>
+public record struct ProbeDataRow : IEquatable<ProbeDataRow>
 {
 	[Localization(LocalizationKey.FrameAnalysis_Type)]
 	public string? Type { get; init; }
 
 	[Localization(LocalizationKey.FrameAnalysis_Stream)]
-	public int Stream { get; init; }
+	public int Stream { get; set; }
 
 	[Localization(LocalizationKey.FrameAnalysis_FrameNumber)]
-	public int FrameNumber { get; init; }
+	public int FrameNumber { get; set; }
 
 	[Localization(LocalizationKey.FrameAnalysis_Hash)]
-	public string Hash { get; init; }
+	public string Hash { get; set; }
 
 	[Localization(LocalizationKey.FrameAnalysis_KeyFrame)]
 	public bool KeyFrame { get; init; }

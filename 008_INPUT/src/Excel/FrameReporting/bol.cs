@@ -21,14 +21,14 @@ using System.Threading;
 
 namespace INPUT.Excel.FrameReporting;
 
-static class bol
+static class ProbeExec
 {
     public const long NoPtsValue = long.MinValue;
 
     public static IEnumerable<ProbeDataRow> Probe(this FormatContext context, ILogger logger, IProgress<int> progress, CancellationToken token)
     {
         // Streams with no codec are discarded so they get neither decoder nor flush packet.
-        context.Streams.Where(x => x.Codec.CodecId is AVCodecID.AV_CODEC_ID_NONE).ForEach(ms => ms.Discard = Discard.All);
+        context.Streams.Where(x => x.CodecId is CodecId.None).ForEach(ms => ms.Discard = Discard.All);
         return context.Read(SeekOperation.Start(0), logger, token).Flush(context).Decode(context, logger, progress);
     }
 
@@ -60,11 +60,8 @@ static class bol
         context.Streams.Select(x =>
         {
             CodecParameters parameters = x.CodecParameters;
-            MediaStream stream = parameters.CodecType switch
-            {
-                MediaType.Video or MediaType.Audio => hashContext.NewStream(parameters),
-                _ => hashContext.NewStream(default(Codec))
-            };
+            MediaStream stream = hashContext.NewStream(default(Codec));
+            if (parameters.CodecType is MediaType.Video or MediaType.Audio) parameters.CopyTo(stream.CodecParameters);
             return stream;
         }).ToList();
         hashContext.WriteHeader();
@@ -100,7 +97,7 @@ static class bol
             bool resend = error == Constants.AVERROR(-11);
             while (true)
             {
-                using Frame frame = codec.ReceiveFrame(ref error);
+                using Frame frame = codec.ReceiveFrame(out error);
                 if (error < 0)
                 {
                     if (resend)
@@ -110,7 +107,7 @@ static class bol
 
                     // Progress is the byte position as a percentage of file size; empty flush
                     // packets and unknown sizes report nothing.
-                    if (!packet.IsEmpty && size > 0) progress?.Report((int)((packet.Position * 100) / size));
+                    if (packet.Size > 0 && size > 0) progress?.Report((int)((packet.Position * 100) / size));
 
                     break;
                 }
@@ -202,7 +199,7 @@ static class bol
         Frame flush = default;
         encoder.SendFrame(ref flush);
         int error = default;
-        using Packet packet = encoder.ReceivePacket(ref error);
+        using Packet packet = encoder.ReceivePacket(out error);
         string hash = System.Security.Cryptography.MD5.HashData(packet.Data).ToHexString(true);
         return hash;
     }
