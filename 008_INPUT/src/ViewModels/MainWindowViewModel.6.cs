@@ -65,7 +65,7 @@ public sealed partial class MainWindowViewModel
         return true;
     }
 
-    public async void Receive(NewProjectMessage message)
+    async void IRecipient<NewProjectMessage>.Receive(NewProjectMessage message)
     {
         await NewProject().ConfigureAwait(false);
     }
