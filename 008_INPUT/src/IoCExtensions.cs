@@ -53,6 +53,7 @@ using INPUT.Services.CourtPackage;
 using INPUT.Services.FileList;
 using INPUT.Services.OS;
 using INPUT.Services.Support;
+using INPUT.Services.Workflows;
 using INPUT.Services.Workflows.History;
 using INPUT.Utilities;
 using INPUT.ViewModels;
@@ -95,7 +96,26 @@ namespace INPUT
         /// ConfigureAppConfiguration below.
         /// </summary>
         public static IHostBuilder CreateHostBuilder(string[] args) => Host.CreateDefaultBuilder(args)
-            .ConfigureServices((_, services) => services.AddInvestigate())
+            .ConfigureServices((context, services) =>
+            {
+                services.AddInvestigate();
+                // The user settings are bound to the sections the defaults below are seeded under,
+                // and written back to the same keys.
+                var config = context.Configuration;
+                services.AddUserOptions<PdfReportOptions>(config.GetSection(PdfReportOptions.SectionKey));
+                services.AddUserOptions<InterrogateSettings>(config.GetSection(InterrogateSettings.SectionKey));
+                services.AddUserOptions<LocalStorage>(config.GetSection(nameof(LocalStorage)));
+                services.AddUserOptions<IgnoreFilesSettings>(config.GetSection(nameof(IgnoreFilesSettings)));
+                services.AddUserOptions<GeneralAppSettings>(config.GetSection(GeneralAppSettings.SectionKey));
+                services.AddUserOptions<LicensingOptions>(config.GetSection(LicensingOptions.SectionKey));
+                services.AddUserOptions<ProjectSaveServiceSettings>(config.GetSection(ProjectSaveServiceSettings.SectionKey));
+                services.AddUserOptions<WorkflowOptions>(config.GetSection(WorkflowOptions.SectionKey));
+                services.AddUserOptions<LastAgencyOptions>(config.GetSection(LastAgencyOptions.SectionKey));
+                services.AddUserOptions<Versioning>(config.GetSection(Versioning.SectionKey));
+                services.AddUserOptions<TermsAndConditionsService.Options>(config.GetSection(TermsAndConditionsService.Options.SectionKey));
+                services.AddUserOptions<WatermarkNode.LastWatermarkSettings>(config.GetSection(WatermarkNode.LastWatermarkSettings.SectionKey));
+                services.AddOptions<InvestigateWebOptions>().Bind(config.GetSection(nameof(InvestigateWebOptions)));
+            })
             .ConfigureAppConfiguration((_, config) =>
             {
                 // Configuration sources are layered so that a later source overrides any key set
@@ -105,13 +125,13 @@ namespace INPUT
                 // override everything before them.
                 config
                     .Add<LegacyConfigurationDataSource>(null)
-                    .AddUserDefaults<PdfReportOptions>(nameof(PdfReportOptions))
-                    .AddUserDefaults<InterrogateSettings>(nameof(InterrogateSettings))
+                    .AddUserDefaults<PdfReportOptions>(PdfReportOptions.SectionKey)
+                    .AddUserDefaults<InterrogateSettings>(InterrogateSettings.SectionKey)
                     .AddUserDefaults<LocalStorage>(nameof(LocalStorage))
                     .AddUserDefaults<IgnoreFilesSettings>(nameof(IgnoreFilesSettings))
-                    .AddUserDefaults<GeneralAppSettings>(nameof(GeneralAppSettings))
-                    .AddUserDefaults<LicensingOptions>(nameof(LicensingOptions))
-                    .AddUserDefaults<ProjectSaveServiceSettings>(nameof(ProjectSaveServiceSettings))
+                    .AddUserDefaults<GeneralAppSettings>(GeneralAppSettings.SectionKey)
+                    .AddUserDefaults<LicensingOptions>(LicensingOptions.SectionKey)
+                    .AddUserDefaults<ProjectSaveServiceSettings>(ProjectSaveServiceSettings.SectionKey)
                     .AddInMemoryCollection(new Dictionary<string, string?>
                     {
                         [$"{nameof(HatGeneralSettings)}:AppName"] = "Domino",
