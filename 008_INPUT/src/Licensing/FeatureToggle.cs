@@ -262,11 +262,11 @@ public class FeatureToggle : IFeatureToggle
     }
 
     /// <summary>
-    /// Returns true when any of these features is enabled.
+    /// Returns true when none of these features is enabled.
     /// </summary>
     public bool IsLiteVersion()
     {
-        return IsFeatureEnabled(LicenseFeature.Fps) ||
+        return !(IsFeatureEnabled(LicenseFeature.Fps) ||
                IsFeatureEnabled(LicenseFeature.Stitch) ||
                IsFeatureEnabled(LicenseFeature.Merge) ||
                IsFeatureEnabled(LicenseFeature.Decimate) ||
@@ -278,7 +278,7 @@ public class FeatureToggle : IFeatureToggle
                IsFeatureEnabled(LicenseFeature.OutputOptions) ||
                IsFeatureEnabled(LicenseFeature.FrameAnalysis) ||
                IsFeatureEnabled(LicenseFeature.Reconstructions) ||
-               IsFeatureEnabled(LicenseFeature.Detections);
+               IsFeatureEnabled(LicenseFeature.Detections));
     }
 
     public string GetLicenseCodeOrAgencyName()
@@ -318,7 +318,7 @@ public class FeatureToggle : IFeatureToggle
                 _LoadedLicense.Success ?
                     _StringLocalizer.GetString(LocalizationKey.FeatureToggle_LocalFeatures_Text,
                         _LoadedLicense.Result, _LoadedLicense.IsDongleLicense,
-                        (IsLiteVersion() ? FeatureFlags.InputFull : FeatureFlags.InputPro) + ", " + _LoadedLicense.License.Type) :
+                        (IsLiteVersion() ? FeatureFlags.NorderioInvestigate : FeatureFlags.NorderioInvestigatePro) + ", " + _LoadedLicense.License.Type) :
                     _StringLocalizer.GetString(LocalizationKey.FeatureToggle_Local_Text, _LoadedLicense.Result, _LoadedLicense.IsDongleLicense) : 
                 _StringLocalizer.GetString(LocalizationKey.FeatureToggle_LocalNoLicenseFound_Text);
         return message;

@@ -3,10 +3,14 @@ namespace INPUT.Lib.Common.Licensing;
 /// <summary>
 /// A product feature a licence can carry (read with GetFeatureValue). None is never licensed.
 /// </summary>
+/// <remarks>
+/// NodeDescriptionAttribute reads the values 3 to 14, 17 to 34 and 38 as features that tell what a
+/// node is not (Invert); none of these is such a feature, so they are numbered from 39 on.
+/// </remarks>
 public enum LicenseFeature
 {
-    None,
-    AddAdvancedNodes,
+    None = 0,
+    AddAdvancedNodes = 39,
     AddFilterNode,
     AddSubtitleNode,
     AdvancedNodes,
