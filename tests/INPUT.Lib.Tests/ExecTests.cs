@@ -10,7 +10,6 @@ using INPUT.Lib.Execution.Processors;
 using INPUT.Lib.Execution.Steps;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Graphs;
-using INPUT.Lib.Indexing;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Properties;
 using INPUT.Lib.Settings;
@@ -53,7 +52,7 @@ public sealed class ExecFixture : IDisposable
     }
 }
 
-public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>
+public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>, IDisposable
 {
     private readonly IServiceProvider _Sp = fx.Root.CreateScope().ServiceProvider;
     private string Out(string name) => Path.Combine(fx.Dir.CreateSubdirectory(Guid.NewGuid().ToString("N")).FullName, name);
@@ -81,7 +80,10 @@ public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>
     private static Task<ExecutionResult> Run(ExecutionProcessor processor, IProgress<int>? progress = null) =>
         processor.Execute(new ExecutionSettings(FileConflictStrategy.Overwrite, true, CancellationToken.None), progress);
 
+    // The app starts a naming context around each run, as ExecutionGraphService does.
     private readonly IDisposable _Naming = FileNamingContext.Start();
+
+    public void Dispose() => _Naming.Dispose();
 
     [Fact]
     public async Task StandardExport_WritesAPlayableFile()
