@@ -8,6 +8,47 @@ using Telerik.Windows.Documents.Layout;
 
 namespace Telerik.Windows.Documents.Layout
 {
+    using Telerik.Windows.Documents.Model;
+
+    public class LayoutBox
+    {
+        public LayoutBox(Model.DocumentElement? associatedElement) => AssociatedDocumentElement = associatedElement;
+
+        public Model.DocumentElement? AssociatedDocumentElement { get; }
+        public RectangleF BoundingRectangle { get; set; }
+        public LayoutBoxCollection ChildLayoutBoxes { get; } = new();
+    }
+
+    public class LayoutBoxCollection : Collection<LayoutBox>
+    {
+        public LayoutBox? First => Count > 0 ? this[0] : null;
+        public LayoutBox? Last => Count > 0 ? this[^1] : null;
+    }
+
+    public class DocumentLayoutBox : LayoutBox
+    {
+        public DocumentLayoutBox(Model.RadDocument document) : base(document)
+        {
+        }
+    }
+
+    public class SectionLayoutBox : LayoutBox
+    {
+        public SectionLayoutBox(Model.Section section, int pageNumber) : base(section) => PageNumber = pageNumber;
+
+        public int PageNumber { get; }
+    }
+
+    public class FormattingSymbolLayoutBox : LayoutBox
+    {
+        public FormattingSymbolLayoutBox(Model.DocumentElement element, bool isParagraphEnd) : base(element) => IsParagraphEnd = isParagraphEnd;
+
+        public bool IsParagraphEnd { get; }
+    }
+}
+
+namespace Telerik.Windows.Documents.Model
+{
     public struct SizeF
     {
         public SizeF(float width, float height)
@@ -55,45 +96,6 @@ namespace Telerik.Windows.Documents.Layout
         public PointF Location => new(X, Y);
     }
 
-    public class LayoutBox
-    {
-        public LayoutBox(Model.DocumentElement? associatedElement) => AssociatedDocumentElement = associatedElement;
-
-        public Model.DocumentElement? AssociatedDocumentElement { get; }
-        public RectangleF BoundingRectangle { get; set; }
-        public LayoutBoxCollection ChildLayoutBoxes { get; } = new();
-    }
-
-    public class LayoutBoxCollection : Collection<LayoutBox>
-    {
-        public LayoutBox? First => Count > 0 ? this[0] : null;
-        public LayoutBox? Last => Count > 0 ? this[^1] : null;
-    }
-
-    public class DocumentLayoutBox : LayoutBox
-    {
-        public DocumentLayoutBox(Model.RadDocument document) : base(document)
-        {
-        }
-    }
-
-    public class SectionLayoutBox : LayoutBox
-    {
-        public SectionLayoutBox(Model.Section section, int pageNumber) : base(section) => PageNumber = pageNumber;
-
-        public int PageNumber { get; }
-    }
-
-    public class FormattingSymbolLayoutBox : LayoutBox
-    {
-        public FormattingSymbolLayoutBox(Model.DocumentElement element, bool isParagraphEnd) : base(element) => IsParagraphEnd = isParagraphEnd;
-
-        public bool IsParagraphEnd { get; }
-    }
-}
-
-namespace Telerik.Windows.Documents.Model
-{
     public abstract class DocumentElement
     {
         private readonly List<LayoutBox> _LayoutBoxes = new();
@@ -103,6 +105,10 @@ namespace Telerik.Windows.Documents.Model
         public object? Tag { get; set; }
 
         public virtual IEnumerable<DocumentElement> Children => Array.Empty<DocumentElement>();
+
+        public DocumentElement? PreviousSibling => Parent?.Children.TakeWhile(c => c != this).LastOrDefault();
+
+        public DocumentElement? NextSibling => Parent?.Children.SkipWhile(c => c != this).Skip(1).FirstOrDefault();
 
         public RadDocument? Document => this as RadDocument ?? Parent?.Document;
 
@@ -396,10 +402,25 @@ namespace Telerik.Windows.Documents.Model
 
         public void Clear() => _Selected.Clear();
 
-        public void AddSelectionStart(DocumentPosition position)
+        private Inline? _Start;
+
+        public void SetSelectionStart(DocumentPosition position)
         {
             _Selected.Clear();
-            if (position.CurrentInline != null) _Selected.Add(position.CurrentInline);
+            _Start = position.CurrentInline;
+            if (_Start != null) _Selected.Add(_Start);
+        }
+
+        public void AddSelectionStart(DocumentPosition position) => SetSelectionStart(position);
+
+        /// <summary>Extends the selection from its start to the given position's inline (document order).</summary>
+        public void AddSelectionEnd(DocumentPosition position)
+        {
+            if (_Start?.Document is not { } document || position.CurrentInline is not { } end) return;
+            var all = document.EnumerateChildrenOfType<Inline>().ToList();
+            int a = all.IndexOf(_Start), b = all.IndexOf(end);
+            _Selected.Clear();
+            if (a >= 0 && b >= 0) _Selected.AddRange(all.GetRange(Math.Min(a, b), Math.Abs(b - a) + 1));
         }
 
         public string GetSelectedText() => string.Concat(_Selected.OfType<Span>().Select(s => s.Text));
@@ -440,6 +461,9 @@ namespace Telerik.Windows.Documents.Model
         public void Measure(Size size) => DesiredSize = size;
 
         public void Arrange(Rect rect) => IsLayoutValid = true;
+
+        /// <summary>The annotation markers (hyperlink range starts and ends, ...) of the given type.</summary>
+        public IEnumerable<T> GetAnnotationMarkersOfType<T>() where T : Inline => EnumerateChildrenOfType<T>();
 
         public void MeasureAndArrangeInDefaultSize()
         {

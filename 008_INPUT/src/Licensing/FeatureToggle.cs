@@ -1,3 +1,4 @@
+using System.IO;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Authentication;
 using INPUT.Common.Licensing;
@@ -5,6 +6,7 @@ using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Licensing;
 using INPUT.Lib.Services;
+using INPUT.Localization;
 using INPUT.Properties;
 using Microsoft.Extensions.Logging;
 
@@ -260,11 +262,11 @@ public class FeatureToggle : IFeatureToggle
     }
 
     /// <summary>
-    /// Returns true when any of these features is enabled.
+    /// Returns true when none of these features is enabled.
     /// </summary>
     public bool IsLiteVersion()
     {
-        return IsFeatureEnabled(LicenseFeature.Fps) ||
+        return !(IsFeatureEnabled(LicenseFeature.Fps) ||
                IsFeatureEnabled(LicenseFeature.Stitch) ||
                IsFeatureEnabled(LicenseFeature.Merge) ||
                IsFeatureEnabled(LicenseFeature.Decimate) ||
@@ -276,7 +278,7 @@ public class FeatureToggle : IFeatureToggle
                IsFeatureEnabled(LicenseFeature.OutputOptions) ||
                IsFeatureEnabled(LicenseFeature.FrameAnalysis) ||
                IsFeatureEnabled(LicenseFeature.Reconstructions) ||
-               IsFeatureEnabled(LicenseFeature.Detections);
+               IsFeatureEnabled(LicenseFeature.Detections));
     }
 
     public string GetLicenseCodeOrAgencyName()
@@ -316,7 +318,7 @@ public class FeatureToggle : IFeatureToggle
                 _LoadedLicense.Success ?
                     _StringLocalizer.GetString(LocalizationKey.FeatureToggle_LocalFeatures_Text,
                         _LoadedLicense.Result, _LoadedLicense.IsDongleLicense,
-                        (IsLiteVersion() ? FeatureFlags.InputFull : FeatureFlags.InputPro) + ", " + _LoadedLicense.License.Type) :
+                        (IsLiteVersion() ? FeatureFlags.NorderioInvestigate : FeatureFlags.NorderioInvestigatePro) + ", " + _LoadedLicense.License.Type) :
                     _StringLocalizer.GetString(LocalizationKey.FeatureToggle_Local_Text, _LoadedLicense.Result, _LoadedLicense.IsDongleLicense) : 
                 _StringLocalizer.GetString(LocalizationKey.FeatureToggle_LocalNoLicenseFound_Text);
         return message;
@@ -347,12 +349,12 @@ public class FeatureToggle : IFeatureToggle
             // Null here means the folder held no .dat files at all, which is reported as
             // NoLicenseFile.
             return licenseData ?? LicenseData.CreateFailure(LicenseResult.NoLicenseFile, null, null,
-                _DeviceInformation.GetHardwareId());
+                _DeviceInformation.GetHardwareId(), null);
         }
         catch (Exception e)
         {
             Log.ErrorLoadingLicenseFile(_Logger, e);
-            return LicenseData.CreateFailure(LicenseResult.Unknown, null, null, _DeviceInformation.GetHardwareId());
+            return LicenseData.CreateFailure(LicenseResult.Unknown, null, null, _DeviceInformation.GetHardwareId(), null);
         }
     }
 
@@ -365,7 +367,7 @@ public class FeatureToggle : IFeatureToggle
         LicenseData licenseData = null;
         foreach (var dat in GetFiles())
         {
-            licenseData = _LicenseFileService.ValidateLicense(dat);
+            licenseData = _LicenseFileService.ValidateLicense(dat, null);
             if (licenseData.Success) break;
         }
         
