@@ -376,10 +376,10 @@ public class FrameStepper : Disposable, IFrameStepper {
             Interlocked.Exchange(ref _CurrentCacheRequest, request);
             try {
                 // An already complete GOP needs no decode. Both results are still set so waiters
-                // return.
+                // return, the frame one with the target frame the cache already holds.
                 if (_GopCache.HasCompletedGopWithKeyPosition(request.SeekTarget.BytePosition)) {
                     request.SetCompletionResult();
-                    request.TrySetResult(null);
+                    request.TrySetResult(_GopCache.GetFrameWrapper(request.TargetFrame, 0, request.VideoFile.Metadata.SeekMode));
                     continue;
                 }
 
