@@ -101,9 +101,16 @@ namespace Telerik.Windows.Diagrams.Core
         public static Rect GetActualBounds(this IShape shape) => shape.Bounds;
     }
 
+    public class ShapeCollection : ReadOnlyCollection<IShape>
+    {
+        public ShapeCollection(IList<IShape> shapes) : base(shapes)
+        {
+        }
+    }
+
     public interface IGraph
     {
-        IEnumerable<IShape> Shapes { get; }
+        ShapeCollection Shapes { get; }
         IEnumerable<IConnection> Connections { get; }
         IEnumerable<IGroup> Groups { get; }
         IShape AddShape(object shapeSource, Point? position = null, bool? useUndoRedo = true);

@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Telerik.Windows;
 using Telerik.Windows.Controls.Diagrams;
 using Telerik.Windows.Diagrams.Core;
 
@@ -280,7 +281,7 @@ namespace Telerik.Windows.Controls
         public bool IsResizingEnabled { get; set; } = true;
         public bool IsRotationEnabled { get; set; } = true;
 
-        public IEnumerable<IShape> Shapes => Items.OfType<IShape>();
+        public ShapeCollection Shapes => new(Items.OfType<IShape>().ToList());
 
         public IEnumerable<IConnection> Connections => Items.OfType<IConnection>();
 
@@ -489,6 +490,11 @@ namespace Telerik.Windows.Controls.Diagrams
         {
             if (Items.Remove(item)) item.ParentGroup = null;
         }
+    }
+
+    /// <summary>The canvas a diagram lays its items out on.</summary>
+    public class DiagramSurface : Canvas
+    {
     }
 
     public class DiagramItemsChangedEventArgs : EventArgs

@@ -12,6 +12,8 @@ using System.Windows.Media;
 
 namespace Telerik.Windows.Controls
 {
+    using Telerik.Windows;
+
     public class Theme
     {
     }
@@ -79,21 +81,6 @@ namespace Telerik.Windows.Controls
         public static LocalizationManager Manager { get; set; } = new();
 
         public CultureInfo? Culture { get; set; }
-    }
-
-    public class RadRoutedEventArgs : RoutedEventArgs
-    {
-        public RadRoutedEventArgs()
-        {
-        }
-
-        public RadRoutedEventArgs(RoutedEvent routedEvent) : base(routedEvent)
-        {
-        }
-
-        public RadRoutedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source)
-        {
-        }
     }
 
     public class RadContextMenu : ContextMenu
@@ -298,5 +285,23 @@ namespace Telerik.Windows.DragDrop
 
         public static void RemoveDragEnterHandler(DependencyObject element, DragEventHandler handler)
             => (element as UIElement)?.RemoveHandler(UIElement.DragEnterEvent, handler);
+    }
+}
+
+namespace Telerik.Windows
+{
+    public class RadRoutedEventArgs : RoutedEventArgs
+    {
+        public RadRoutedEventArgs()
+        {
+        }
+
+        public RadRoutedEventArgs(RoutedEvent routedEvent) : base(routedEvent)
+        {
+        }
+
+        public RadRoutedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source)
+        {
+        }
     }
 }
