@@ -53,6 +53,7 @@ using INPUT.Services.CourtPackage;
 using INPUT.Services.FileList;
 using INPUT.Services.OS;
 using INPUT.Services.Support;
+using INPUT.Services.Workflows;
 using INPUT.Services.Workflows.History;
 using INPUT.Utilities;
 using INPUT.ViewModels;
@@ -80,6 +81,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
+using Microsoft.FeatureManagement;
 using Newtonsoft.Json.Serialization;
 using NLog.Extensions.Logging;
 using Polly;
@@ -94,7 +96,26 @@ namespace INPUT
         /// ConfigureAppConfiguration below.
         /// </summary>
         public static IHostBuilder CreateHostBuilder(string[] args) => Host.CreateDefaultBuilder(args)
-            .ConfigureServices((_, services) => services.AddInvestigate())
+            .ConfigureServices((context, services) =>
+            {
+                services.AddInvestigate();
+                // The user settings are bound to the sections the defaults below are seeded under,
+                // and written back to the same keys.
+                var config = context.Configuration;
+                services.AddUserOptions<PdfReportOptions>(config.GetSection(PdfReportOptions.SectionKey));
+                services.AddUserOptions<InterrogateSettings>(config.GetSection(InterrogateSettings.SectionKey));
+                services.AddUserOptions<LocalStorage>(config.GetSection(nameof(LocalStorage)));
+                services.AddUserOptions<IgnoreFilesSettings>(config.GetSection(nameof(IgnoreFilesSettings)));
+                services.AddUserOptions<GeneralAppSettings>(config.GetSection(GeneralAppSettings.SectionKey));
+                services.AddUserOptions<LicensingOptions>(config.GetSection(LicensingOptions.SectionKey));
+                services.AddUserOptions<ProjectSaveServiceSettings>(config.GetSection(ProjectSaveServiceSettings.SectionKey));
+                services.AddUserOptions<WorkflowOptions>(config.GetSection(WorkflowOptions.SectionKey));
+                services.AddUserOptions<LastAgencyOptions>(config.GetSection(LastAgencyOptions.SectionKey));
+                services.AddUserOptions<Versioning>(config.GetSection(Versioning.SectionKey));
+                services.AddUserOptions<TermsAndConditionsService.Options>(config.GetSection(TermsAndConditionsService.Options.SectionKey));
+                services.AddUserOptions<WatermarkNode.LastWatermarkSettings>(config.GetSection(WatermarkNode.LastWatermarkSettings.SectionKey));
+                services.AddOptions<InvestigateWebOptions>().Bind(config.GetSection(nameof(InvestigateWebOptions)));
+            })
             .ConfigureAppConfiguration((_, config) =>
             {
                 // Configuration sources are layered so that a later source overrides any key set
@@ -104,13 +125,13 @@ namespace INPUT
                 // override everything before them.
                 config
                     .Add<LegacyConfigurationDataSource>(null)
-                    .AddUserDefaults<PdfReportOptions>(nameof(PdfReportOptions))
-                    .AddUserDefaults<InterrogateSettings>(nameof(InterrogateSettings))
+                    .AddUserDefaults<PdfReportOptions>(PdfReportOptions.SectionKey)
+                    .AddUserDefaults<InterrogateSettings>(InterrogateSettings.SectionKey)
                     .AddUserDefaults<LocalStorage>(nameof(LocalStorage))
                     .AddUserDefaults<IgnoreFilesSettings>(nameof(IgnoreFilesSettings))
-                    .AddUserDefaults<GeneralAppSettings>(nameof(GeneralAppSettings))
-                    .AddUserDefaults<LicensingOptions>(nameof(LicensingOptions))
-                    .AddUserDefaults<ProjectSaveServiceSettings>(nameof(ProjectSaveServiceSettings))
+                    .AddUserDefaults<GeneralAppSettings>(GeneralAppSettings.SectionKey)
+                    .AddUserDefaults<LicensingOptions>(LicensingOptions.SectionKey)
+                    .AddUserDefaults<ProjectSaveServiceSettings>(ProjectSaveServiceSettings.SectionKey)
                     .AddInMemoryCollection(new Dictionary<string, string?>
                     {
                         [$"{nameof(HatGeneralSettings)}:AppName"] = "Domino",
@@ -140,6 +161,7 @@ namespace INPUT
                     .AddJsonStream(stream)
                     .AddJsonFile(PathManager.UserSettingsFilePath, true, true)
                     .AddUserSecrets<App>()
+                    .AddAssemblyAttributes()
                     .AddJsonFile($"appsettings.{Environment.MachineName}.json", true)
                     .AddEnvironmentVariables("INPUT_")
                     .AddCommandLine(args ?? Array.Empty<string>());
@@ -344,14 +366,9 @@ namespace INPUT
                     .WaitAndRetryAsync(3, (retryNumber, _, _) => TimeSpan.FromSeconds(retryNumber * 3),
                         (_, _, _, _) => Task.CompletedTask));
 
-            // This replaces the host configuration for anything that resolves IConfiguration from
-            // the container, since the last registration wins. It holds only user secrets and
-            // assembly attributes, not the layered app settings.
-            services
-                .AddScoped<IConfiguration>(_ => new ConfigurationBuilder()
-                    .AddUserSecrets<App>()
-                    .AddAssemblyAttributes()
-                    .Build());
+            services.AddFeatureManagement()
+                .AddFeatureFilter<MaximumReleaseFilter>()
+                .AddFeatureFilter<RequireFullAppFilter>();
 
             services.AddScoped<IPlayButtonOverlayService, PlayButtonOverlayService>();
             services.AddScoped<IOpenSourceLicenseService, OpenSourceLicenseService>();
