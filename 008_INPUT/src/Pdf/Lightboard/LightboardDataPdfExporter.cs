@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.DependencyInjection;
 using INPUT.Converters;
-using INPUT.Helpers;
 using INPUT.Interfaces;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
@@ -66,7 +65,7 @@ public sealed partial class LightboardDataPdfExporter : ILightboardDataPdfExport
     /// <param name="calculations"> <see cref="LightboardCalculation"/> containing the lightboard calculations.</param>
     /// <param name="includeSignature">Whether a signature is appended to the PDF file.</param>
     /// <returns>Returns true if the PDF file was created.</returns>
-    public async Task<bool> ExportAsync(string filePath, VfrFileInfo vfrFileInfo, int intervalStart, int intervalEnd, IEnumerable<LightboardCalculation> calculations, bool includeSignature)
+    public async Task<bool> ExportData(string filePath, IEnumerable<LightboardCalculation> calculations, VfrFileInfo vfrFileInfo, int intervalStart, int intervalEnd, bool includeSignature)
     {
         // The sequence is read only once here, so later Min, Max and per-interval reads all see
         // the same list.
