@@ -26,7 +26,6 @@ using INPUT.ViewModels.FileList;
 using INPUT.ViewModels.NarrativeReport;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Playlists;
-using INPUT.ViewModels.PopUps;
 using INPUT.ViewModels.Tabs.Tools;
 using INPUT.Views.Interrogate;
 

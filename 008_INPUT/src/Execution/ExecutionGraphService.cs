@@ -5,14 +5,10 @@ using System.Threading.Tasks;
 using System.Linq;
 using INPUT.Services;
 using INPUT.Lib.Graphs;
-using INPUT.Lib.Mapping;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Execution;
 using INPUT.Lib.Execution.Processors;
-using INPUT.Models.EffectClips;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Mapping.MapImages;
-using INPUT.ViewModels.Mapping.MapLayers;
 
 namespace INPUT.Execution;
 

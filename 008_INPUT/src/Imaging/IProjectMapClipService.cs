@@ -8,7 +8,6 @@ using Esri.ArcGISRuntime.UI;
 using Esri.ArcGISRuntime.UI.Controls;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
-using INPUT.Lib.Services.Mapping.Camera.Framing;
 using INPUT.Messages;
 using INPUT.ViewModels.Mapping.ProjectMap;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Norderio.Ffmpeg.Swscale;
 using Norderio.Ffmpeg.Codec;
 using Norderio.Ffmpeg.Extensions;
-using Norderio.Investigate.Player.Common;
 using INPUT.Ffmpeg;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Ffmpeg;

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using Norderio;
-using Norderio.ViewModels;
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Collections;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using INPUT.Common.Models;
 
 namespace INPUT.Interfaces;
 

@@ -9,7 +9,6 @@ using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
 using Point = System.Windows.Point;
-using INPUT.FileImport;
 using INPUT.Models;
 using INPUT.Services;
 using INPUT.ViewModels.Nodes;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using INPUT.Lib.Services;
 using INPUT.Services;
-using INPUT.Services.SecureStorage;
 using NLog;
 
 namespace INPUT.Migrations;

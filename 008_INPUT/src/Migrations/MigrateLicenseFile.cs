@@ -1,6 +1,5 @@
 using System.IO;
 using System.Security.AccessControl;
-using Norderio.Device.Licensing;
 using INPUT.Lib.Services;
 using INPUT.Services;
 

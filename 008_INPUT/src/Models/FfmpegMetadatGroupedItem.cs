@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.NodeData.Metadata;
-using INPUT.Lib.NodeData.Metadata.Ffmpeg;
 using INPUT.Properties;
 using INPUT.Services;
 using CommunityToolkit.Mvvm.Messaging;

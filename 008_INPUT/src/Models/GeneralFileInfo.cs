@@ -2,8 +2,6 @@ using System;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.NodeData.Metadata;
-using INPUT.Lib.NodeData.Metadata.Ffmpeg;
 using INPUT.Properties;
 using INPUT.Localization;
 using INPUT.Services;

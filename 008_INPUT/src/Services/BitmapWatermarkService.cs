@@ -1,9 +1,5 @@
-using INPUT.AppPortal;
 using INPUT.Interfaces;
-using INPUT.Lib.Common.Licensing;
-using INPUT.Modules;
 using INPUT.Utilities;
-using INPUT.Utilities.Overlays;
 
 using Microsoft.Extensions.DependencyInjection;
 

@@ -1,6 +1,5 @@
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Common.Licensing;
 using INPUT.Interfaces;
 using INPUT.Licensing;
 using INPUT.Messages;

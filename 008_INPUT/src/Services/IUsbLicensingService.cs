@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using INPUT.Common.Licensing;
 
 namespace INPUT.Services;
 

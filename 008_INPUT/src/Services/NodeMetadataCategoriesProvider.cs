@@ -1,5 +1,4 @@
 using INPUT.Interfaces;
-using INPUT.Lib.NodeData.Metadata;
 using INPUT.Models;
 using INPUT.Properties;
 using INPUT.ViewModels.Nodes;

@@ -14,8 +14,6 @@ using INPUT.Lib.Indexing;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Models;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.NodeData.Serialization;
-using INPUT.Lib.Progress;
 using Exception = System.Exception;
 using ExecutionResult = INPUT.Lib.Execution.ExecutionResult;
 

@@ -12,7 +12,6 @@ using Telerik.Windows.Documents.Model;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Interfaces;
 using INPUT.ViewModels.Nodes;
-using INPUT.Views.Mapping.NarrativeReports.RadQuickStart;
 
 namespace INPUT.Services;
 

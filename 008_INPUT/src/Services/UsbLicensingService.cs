@@ -1,4 +1,3 @@
-using INPUT.Common.Licensing;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

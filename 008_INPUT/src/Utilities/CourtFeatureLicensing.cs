@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 
 using INPUT.Authentication;
 using INPUT.Interfaces;
-using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Licensing;
 using INPUT.Licensing;
 using INPUT.Properties;

@@ -6,13 +6,8 @@ using Norderio.Ffmpeg;
 
 using ClosedXML.Excel;
 
-using INPUT.Common.Extensions;
-using INPUT.Core.Services;
-using INPUT.Excel.Internals;
-using INPUT.Lib.Artifacts;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.Services.Project;
 using INPUT.Lib.Utilities;
 using INPUT.Localization;
 using INPUT.Models;

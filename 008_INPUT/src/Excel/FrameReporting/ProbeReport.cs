@@ -1,8 +1,5 @@
 using ClosedXML.Excel;
-using INPUT.Common.Helper;
 using INPUT.Lib.Arguments.Interfaces;
-using INPUT.Lib.Entities;
-using INPUT.Lib.Helper;
 using INPUT.Lib.Indexing;
 using INPUT.Properties;
 using Microsoft.Extensions.Options;

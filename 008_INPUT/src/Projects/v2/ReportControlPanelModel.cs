@@ -1,6 +1,5 @@
 using System.IO;
 using Newtonsoft.Json;
-using Norderio.Investigate.Player.Models;
 using INPUT.Projects.v2;
 using static INPUT.Common.Helpers.Helpers;
 namespace INPUT.Projects.v2;

@@ -1,9 +1,7 @@
 using INPUT.Lib.Models;
 using Newtonsoft.Json;
 using Norderio;
-using Norderio.Ffmpeg.Nodes;
 using Norderio.Ffmpeg.Parsing;
-using Norderio.Ffmpeg.Processes;
 
 namespace INPUT.Projects.v2;
 

@@ -1,13 +1,11 @@
 using Norderio.Partner.Api.Client;
 using Norderio.Partner.Api.Client.Eforms.Model;
-using Norderio.Partner.Api.Client.Evidence.ApiProxy;
 using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Api.Client.Shared.Utility;
 using Norderio.Partner.Api.Client.Transcription.Model;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Authentication;
 using INPUT.Converters;
-using INPUT.ExtensionMethods;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib.Models;

@@ -4,10 +4,8 @@ using INPUT.Lib.NodeData.Audio;
 using INPUT.Lib.NodeData.MacroblockNodeData;
 using INPUT.Lib.Settings;
 using INPUT.Localization;
-using INPUT.Models.Workflows.History;
 using INPUT.Properties;
 using INPUT.Services.Workflows;
-using INPUT.Services.Workflows.Report;
 using INPUT.ViewModels.Nodes;
 
 namespace INPUT.Services.Workflows.History;

@@ -8,9 +8,6 @@ using INPUT.Lib.NodeData;
 using INPUT.Localization;
 using INPUT.Pdf;
 using INPUT.Properties;
-using INPUT.Services.Files;
-using INPUT.Services.Transcription;
-using INPUT.Services.Transcription.Pdf;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Workflows;
 

@@ -1,8 +1,6 @@
-using Norderio.Partner.Api.Client.Transcription.Models;
 using INPUT.Lib;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Settings;
-using INPUT.Lib.Validators;
 using INPUT.Localization;
 using INPUT.Pdf;
 using INPUT.Properties;
