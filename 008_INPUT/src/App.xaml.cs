@@ -101,9 +101,9 @@ public partial class App:Application, IApp, IDisposable
 
         StyleManager.ApplicationTheme = new Windows11Theme();
 
-        ThemeManager.Current.AddLibraryTheme(new LibraryTheme(new Uri("/INPUT;component/Themes/MahApps.Metro.Custom.xaml", UriKind.Relative), MahAppsLibraryThemeProvider.DefaultInstance));
+        ThemeManager.Current.AddLibraryTheme(new LibraryTheme(new Uri("/INPUT;component/src/Themes/MahApps.Metro.Custom.xaml", UriKind.Relative), MahAppsLibraryThemeProvider.DefaultInstance));
 
-        ThemeManager.Current.AddLibraryTheme(new LibraryTheme(new Uri("/INPUT;component/Themes/MahApps.Metro.Custom.xaml", UriKind.Relative),
+        ThemeManager.Current.AddLibraryTheme(new LibraryTheme(new Uri("/INPUT;component/src/Themes/MahApps.Metro.Custom.xaml", UriKind.Relative),
                 MahAppsLibraryThemeProvider.DefaultInstance));
 
         ThemeManager.Current.ChangeTheme(settings.CurrentValue.AppTheme);
