@@ -9,12 +9,14 @@ public class StartupTests
     {
         var file = Path.GetTempFileName();
 
-        var options = StartupCommands.ProcessCommandLine("--new-instance", new Uri(file).AbsoluteUri,
-            "https://portal.example/cases?case=" + Guid.NewGuid());
+        var options = StartupCommands.ProcessCommandLine("--new-instance", "--tool", nameof(ToolOption.Workflow),
+            "--enable-automation", new Uri(file).AbsoluteUri, "https://portal.example/cases?case=" + Guid.NewGuid());
 
         Assert.Equal(file, Assert.Single(options.Imports.Files).FullName);
         Assert.Empty(options.Imports.Cases);
         Assert.True(options.Imports.PreferExistingProcess);
+        Assert.Equal(nameof(ToolOption.Workflow), options.Tool);
+        Assert.True(options.EnableAutomation);
         Assert.False(StartupCommands.ProcessCommandLine().Imports.PreferExistingProcess);
     }
 }

@@ -26,6 +26,8 @@ public static class StartupCommands
 		var rootCommand = new RootCommand("");
 		rootCommand.Add(new Option<bool>("--new-instance"));
 		rootCommand.Add(new Option<bool>("--new-instance-failed"));
+		rootCommand.Add(new Option<string>("--tool"));
+		rootCommand.Add(new Option<bool>("--enable-automation"));
 		rootCommand.Add(CreateFileArgument());
 		var options = new StartupOptions();
 		// The handler only captures the bound options; if parsing fails or help is shown, the

@@ -112,24 +112,25 @@ internal partial class MainWindow : MahApps.Metro.Controls.MetroWindow,
         var currentView = CurrentView;
         if (currentView is not null)
         {
-            // Pages listed first are always reachable. The rest get a page only when the
+            // Each page is named by its path in the build (the XAML lies under src/). Pages listed
+            // first are always reachable. The rest get a page only when the
             // RequireFullApp feature is enabled; otherwise the string is null and no navigation
             // happens.
             var pageUriString = currentView switch
             {
-                InterrogateTabViewModel => $"/{nameof(InterrogateTab)}.xaml",
-                PdfViewerViewModel => $"/{nameof(PdfViewerPage)}.xaml",
-                SpreadsheetViewModel => $"/{nameof(SpreadsheetPage)}.xaml",
-                ProjectMapViewModel => $"/{nameof(ProjectMapPage)}.xaml",
+                InterrogateTabViewModel => $"/src/Views/Tabs/{nameof(Tabs.InterrogateTabView)}.xaml",
+                PdfViewerViewModel => $"/src/Views/Interrogate/{nameof(PdfViewerPage)}.xaml",
+                SpreadsheetViewModel => $"/src/Views/Interrogate/{nameof(SpreadsheetViewer)}.xaml",
+                ProjectMapViewModel => $"/src/Views/Mapping/ProjectMap/{nameof(ProjectMapTabView)}.xaml",
                 _ => await FeatureManager.IsEnabledAsync(Feature.RequireFullApp).ConfigureAwait(true)
                     ? currentView switch
                     {
-                        WorkflowTabViewModel => $"/{nameof(WorkflowTab)}.xaml",
-                        DocumentSetViewModel => $"/{nameof(Workflow.DocumentSetPage)}.xaml",
-                        AutomateToolViewModel => $"/{nameof(AutomateToolPage)}.xaml",
-                        DuplicateFileDetectionToolViewModel => $"/{nameof(DuplicateFilesToolPage)}.xaml",
-                        CameraMatchOverlayViewModel => $"/{nameof(CameraMatchOverlayPage)}.xaml",
-                        VfrLightboardViewModel => $"/{nameof(VfrLightboardPage)}.xaml",
+                        WorkflowTabViewModel => $"/src/Views/Tabs/{nameof(Tabs.WorkflowTabView)}.xaml",
+                        DocumentSetViewModel => "/src/Views/NarrativeReport/ReportPage.xaml",
+                        AutomateToolViewModel => $"/src/Views/Tabs/Tools/{nameof(Tabs.Tools.AutomationToolView)}.xaml",
+                        DuplicateFileDetectionToolViewModel => $"/src/Views/Tabs/Tools/{nameof(Tabs.Tools.DuplicateFileDetectionToolView)}.xaml",
+                        CameraMatchOverlayViewModel => $"/src/Views/Tabs/Tools/{nameof(Tabs.Tools.CameraMatchOverlayView)}.xaml",
+                        VfrLightboardViewModel => $"/src/Views/VfrLightboard/{nameof(VfrLightboard.VfrLightboardView)}.xaml",
                         _ => null,
                     }
                     : null,
