@@ -7,7 +7,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 
-using INPUT.Dependency;
 using INPUT.Interfaces;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Services;
@@ -16,7 +15,6 @@ using INPUT.Localization;
 using INPUT.Models;
 using INPUT.Pdf;
 using INPUT.Properties;
-using INPUT.Views.Shared;
 
 using Microsoft.Extensions.Options;
 

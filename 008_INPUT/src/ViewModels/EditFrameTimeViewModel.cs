@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Interfaces;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
-using INPUT.Services.Converters;
 using INPUT.ViewModels.Nodes;
 using System;
 using System.Collections.Generic;

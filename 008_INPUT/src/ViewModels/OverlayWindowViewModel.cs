@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.Input;
 using INPUT.Models;
 using INPUT.Lib.Extensions;
 using OpenCvSharp;
+using INPUT.Services.Media;
 
 namespace INPUT.ViewModels;
 

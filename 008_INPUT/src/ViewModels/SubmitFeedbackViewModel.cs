@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using Common.Lib.Interaction;
 using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Utilities;

@@ -8,6 +8,9 @@ using INPUT.Messages;
 using INPUT.ViewModels.Nodes;
 
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Messaging;
+using System.Collections.ObjectModel;
 
 namespace INPUT.ViewModels;
 

@@ -4,8 +4,6 @@ using CommunityToolkit.Mvvm.Messaging.Messages;
 using INPUT.Collections;
 using INPUT.Lib.Extensions;
 using System.Linq;
-using INPUT.ViewModels.Main;
-using INPUT.ViewModels.Project;
 using INPUT.Services;
 
 namespace INPUT.ViewModels.Cases

@@ -1,10 +1,7 @@
 using System.Windows;
-using Norderio.Investigate.Properties;
 using Norderio.Partner.Api.Client.Cases.Model;
 using Norderio.Partner.Api.Client.Evidence.Model;
 using CommunityToolkit.Mvvm.ComponentModel;
-using INPUT.Async;
-using INPUT.Async.Limits;
 using INPUT.Lib.Models;
 using INPUT.ViewModels.Ffplay;
 using INPUT.ViewModels.Nodes;

@@ -1,6 +1,3 @@
-using Norderio.Partner.Api.Client.Common.Exceptions;
-using Norderio.Partner.Api.Client.Common.Options;
-using Norderio.Partner.Api.Client.DataConnect.Core.Model;
 using Norderio.Partner.Api.Client.Evidence;
 using Norderio.Partner.Api.Client.Evidence.Model;
 using Norderio.Partner.Api.Client.Users;

@@ -6,14 +6,9 @@ using System.Runtime.CompilerServices;
 using System.Windows.Data;
 using Norderio.Partner.Api.Client.Cases.Model;
 using CommunityToolkit.Mvvm.ComponentModel;
-using INPUT.Lib.Enums;
-using INPUT.Lib.Logger;
-using INPUT.Messaging;
-using INPUT.Models.Evidence;
-using INPUT.Models.Folder;
 using INPUT.Services;
-using INPUT.ViewModels.Workspace;
 using ListEvidence200ResponseDataInner = Norderio.Partner.Api.Client.Evidence.Model.ListEvidence200ResponseDataInner;
+using Norderio.Partner.Api.Client;
 
 namespace INPUT.ViewModels.Cases;
 

@@ -5,8 +5,6 @@ using Norderio.Partner.Api.Client.Evidence.Model;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.AppState;
-using INPUT.Helpers.Common;
 using INPUT.Services;
 
 namespace INPUT.ViewModels.Cases;

@@ -1,8 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using INPUT.Adapters;
-using INPUT.ConfigurationOptions;
-using INPUT.Dialog;
 using INPUT.Properties;
 using INPUT.Services;
 

@@ -4,12 +4,8 @@ using INPUT.Lib.Extensions;
 using INPUT.Models;
 using Norderio.Partner.Api.Client.Cases;
 using Norderio.Partner.Api.Client.Cases.Model;
-using Norderio.Partner.Api.Client.Discover;
 using Norderio.Partner.Api.Client.Evidence;
-using INPUT.Common.Models.Queries;
-using INPUT.Common.Repositories;
 using INPUT.Common.Models;
-using INPUT.Common.Models.Queries.Case;
 using System.Threading.Tasks;
 
 namespace INPUT.ViewModels.Cases;

@@ -4,32 +4,20 @@ using Norderio.Partner.Api.Client.Cases.Api;
 using Norderio.Partner.Api.Client.Cases.Model;
 using Norderio.Partner.Api.Client.Evidence.Api;
 using Norderio.Partner.Api.Client.Evidence.Model;
-using Norderio.Partner.Api.Client.Footage.Api;
-using Norderio.Partner.Api.Client.Footage.Model;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 
 using INPUT.Authentication;
-using INPUT.Authentication.Models;
 using INPUT.Collections;
-using INPUT.Constants;
-using INPUT.ExceptionMapping;
 using INPUT.Extensions;
-using INPUT.Helpers;
 using INPUT.Interfaces;
-using INPUT.Lib.Exceptions;
-using INPUT.Lib.Exceptions.ExceptionMapping;
 using INPUT.Lib.Models;
 using INPUT.Lib.Telemetry;
 using INPUT.Lib.Utilities;
 using INPUT.Messages;
 using INPUT.Models;
-using INPUT.Models.Cases;
 using INPUT.Properties;
-using INPUT.Services.Cases;
-using INPUT.Services.Downloads;
-using INPUT.ViewModels.Evidence.EvidenceList.Nodes;
 
 using Microsoft.Extensions.Logging;
 

@@ -1,4 +1,3 @@
-using INPUT.Views.Cases;
 using INPUT.ViewModels.Nodes;
 using Norderio.Partner.Api.Client;
 using Norderio.Partner.Api.Client.Authentication;
@@ -6,12 +5,10 @@ using Norderio.Partner.Api.Client.Cases;
 using Norderio.Partner.Api.Client.Cases.Model;
 using Norderio.Partner.Api.Client.Categories;
 using Norderio.Partner.Api.Client.Evidence;
-using Norderio.Partner.Api.Client.Folders;
 using INPUT.Authentication;
 using INPUT.Lib;
 using INPUT.Properties;
 using INPUT.Services.PartnerApi;
-using INPUT.Services.UI;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Polly;

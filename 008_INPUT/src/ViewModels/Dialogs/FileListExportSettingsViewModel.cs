@@ -17,7 +17,6 @@ using INPUT.Models;
 using INPUT.Properties;
 using INPUT.Services.Workflows;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Validation;
 
 using Microsoft.Extensions.Options;
 

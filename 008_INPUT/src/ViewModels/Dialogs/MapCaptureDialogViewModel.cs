@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.ComponentModel.Validation;
 using INPUT.Interfaces;
-using INPUT.Lib.ComponentModel.Validation;
 using INPUT.Lib.NodeData;
 using INPUT.Models;
 using System;

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using INPUT.Interfaces;
-using INPUT.Lib.ComponentModel.Validation;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Models.Drawing;
 using INPUT.Lib.NodeData;

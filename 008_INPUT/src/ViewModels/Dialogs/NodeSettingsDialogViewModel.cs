@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
-using INPUT.Lib.Interfaces;
 using INPUT.ViewModels.Nodes;
 
 namespace INPUT.ViewModels.Dialogs;

@@ -2,7 +2,6 @@ using INPUT.Interfaces;
 using INPUT.Lib.FileList;
 using INPUT.Lib.CalreroParser;
 using INPUT.Messages;
-using INPUT.Messages.Dialogs;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;

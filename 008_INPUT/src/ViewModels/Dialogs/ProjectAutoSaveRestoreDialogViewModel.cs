@@ -1,6 +1,5 @@
 using CommunityToolkit.Diagnostics;
 using INPUT.Messages;
-using INPUT.Messages.Dialogs;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Diagnostics.CodeAnalysis;

@@ -8,13 +8,10 @@ using Norderio.Partner.Api.Client.ExtendedAccess;
 using INPUT.Collections;
 using INPUT.Properties;
 using INPUT.Services.ApplicationInsights;
-using INPUT.Services.TermsAndConditionsService;
 using Microsoft.Extensions.Options;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.DependencyInjection;
-using INPUT.Authentication.Platform;
 using INPUT.Common.Telemetry;
-using INPUT.Services.NorderioLogger;
 using INPUT.Views.Dialogs;
 
 namespace INPUT.ViewModels.Dialogs;

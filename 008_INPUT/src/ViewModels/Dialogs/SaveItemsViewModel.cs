@@ -7,7 +7,6 @@ using INPUT.Interfaces;
 using INPUT.Lib.Extensions;
 using INPUT.Localization;
 using INPUT.Messages;
-using INPUT.Messages.Dialogs;
 using INPUT.Projects;
 using INPUT.Properties;
 using INPUT.ViewModels.Tabs;

@@ -9,7 +9,6 @@ using INPUT.Common.Telemetry;
 using INPUT.Interfaces;
 using INPUT.Properties;
 using INPUT.Services.ApplicationInsights;
-using INPUT.Services.TermsAndConditionsService;
 using Microsoft.Extensions.Options;
 using Options = INPUT.Services.TermsAndConditionsService.Options;
 

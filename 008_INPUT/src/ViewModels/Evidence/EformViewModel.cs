@@ -7,6 +7,7 @@ using INPUT.Pdf;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Extensions.Logging;
 using Norderio.Partner.Api.Client.Evidence;
+using INPUT.Lib.Models;
 
 namespace INPUT.ViewModels.Evidence;
 

@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using Norderio.Investigate.Player.Common;
 using INPUT.Lib.Models.Framing;
+using System.IO;
 
 namespace INPUT.ViewModels.Ffplay;
 

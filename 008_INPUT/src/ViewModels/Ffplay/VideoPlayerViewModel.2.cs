@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Lib.Models;
 using INPUT.Models;
-using INPUT.Models.Configuration;
 using INPUT.Properties;
 using INPUT.ViewModels.Cases;
 using INPUT.Views.Interrogate;

@@ -3,7 +3,6 @@ using System.Windows;
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using INPUT.Framing;
 using INPUT.Lib.Indexing;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;

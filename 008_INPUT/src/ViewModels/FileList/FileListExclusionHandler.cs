@@ -1,6 +1,5 @@
 using CommunityToolkit.HighPerformance;
 using CommunityToolkit.HighPerformance.Buffers;
-using INPUT.Lib.Interface;
 using Microsoft.Extensions.Options;
 using System;
 using System.Collections.Generic;

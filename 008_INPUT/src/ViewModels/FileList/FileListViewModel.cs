@@ -6,7 +6,6 @@ using INPUT.Converters;
 using INPUT.Execution;
 using INPUT.Interfaces;
 using INPUT.Lib;
-using INPUT.Lib.AppData;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Messages;

@@ -1,3 +1,4 @@
+using System.IO;
 namespace INPUT.ViewModels.FileList;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using INPUT.Lib.Execution.ExhibitGenerator;
 using INPUT.ViewModels.Nodes;
 
 namespace INPUT.ViewModels.FileList;

@@ -1,7 +1,6 @@
 using INPUT.Lib.Execution.Processors;
 using INPUT.Properties;
 using INPUT.Services;
-using INPUT.Services.Exhibits;
 using INPUT.ViewModels.Nodes;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;

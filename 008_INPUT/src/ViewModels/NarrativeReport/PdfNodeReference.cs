@@ -1,4 +1,5 @@
 using INPUT.ViewModels.Nodes;
+using System.IO;
 
 namespace INPUT.ViewModels.NarrativeReport;
 

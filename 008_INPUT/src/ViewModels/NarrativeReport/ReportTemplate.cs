@@ -1,4 +1,5 @@
 using CommunityToolkit.Diagnostics;
+using System.IO;
 
 namespace INPUT.ViewModels.NarrativeReport;
 

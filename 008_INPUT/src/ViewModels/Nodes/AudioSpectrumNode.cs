@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Norderio.Ffmpeg.Models;
-using INPUT.AudioVisualization;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.Common;

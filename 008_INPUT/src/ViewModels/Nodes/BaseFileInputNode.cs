@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using INPUT.Lib.Services;
 
 namespace INPUT.ViewModels.Nodes;
 

@@ -16,10 +16,10 @@ using INPUT.Messages;
 using INPUT.Models;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Dialogs.Settings;
-using INPUT.ViewModels.Views;
 using INPUT.ViewModels.Workflows;
 using Norderio.Partner.Api.Client.Transcription.Model;
 using Newtonsoft.Json;
+using INPUT.Lib.Services;
 
 namespace INPUT.ViewModels.Nodes;
 

@@ -3,12 +3,12 @@ using System.Windows.Media;
 using INPUT.Lib;
 using Microsoft.Extensions.Logging;
 using INPUT.Lib.Execution.Processors;
-using INPUT.Lib.Execution.Registers;
 using INPUT.Lib.Graphs;
 using INPUT.Lib.NodeData;
 using INPUT.Localization;
 using INPUT.Properties;
 using INPUT.Views.Diagram;
+using System.IO;
 
 namespace INPUT.ViewModels.Nodes;
 

@@ -3,7 +3,6 @@ using INPUT.Common.Telemetry;
 using INPUT.Converters;
 using INPUT.Extensions;
 using INPUT.Interfaces;
-using INPUT.Json;
 using INPUT.Lib;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.ComponentModel;

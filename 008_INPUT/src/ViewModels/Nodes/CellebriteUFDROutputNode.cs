@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using INPUT.Execution;
-using INPUT.Execution.Processors;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.Common.Licensing;

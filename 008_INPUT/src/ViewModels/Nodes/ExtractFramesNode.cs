@@ -1,12 +1,10 @@
 using System.ComponentModel;
 using System.Threading.Tasks;
-using Norderio.Ffmpeg.Framework;
 using INPUT.Converters;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.NodeData;
-using INPUT.Lib.State.GeneralMetadataState;
 using INPUT.Localization;
 using INPUT.Properties;
 using INPUT.ViewModels.Dialogs.Nodes;

@@ -10,11 +10,11 @@ using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.NodeData;
 using INPUT.Messages;
-using INPUT.Resources;
 using INPUT.Services;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Dialogs.Settings;
 using Newtonsoft.Json;
+using INPUT.Lib.Services;
 
 namespace INPUT.ViewModels.Nodes;
 

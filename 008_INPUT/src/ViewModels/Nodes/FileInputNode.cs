@@ -22,6 +22,7 @@ using Newtonsoft.Json;
 using System.Globalization;
 using INPUT.Localization;
 using Stream = INPUT.Lib.Models.Stream;
+using INPUT.Lib.Services;
 
 #endregion
 

@@ -1,10 +1,8 @@
 using INPUT.Lib;
-using INPUT.Lib.Execution.ExportPdfGraph;
 using INPUT.Lib.Execution.Processors;
 using INPUT.Lib.Graphs;
 using INPUT.Lib.Models;
 using INPUT.Services;
-using INPUT.Services.Exhibits;
 using INPUT.Views.Mapping.ProjectMap;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json;
 
-using INPUT.Exceptions;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.NodeData;

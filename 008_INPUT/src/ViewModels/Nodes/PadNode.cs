@@ -1,3 +1,10 @@
+using INPUT.Lib.Common.Licensing;
+using INPUT.Lib.ComponentModel;
+using INPUT.Lib.NodeData;
+using INPUT.Lib.Settings;
+using Newtonsoft.Json;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
 namespace INPUT.ViewModels.Nodes;
 
 /// <summary>

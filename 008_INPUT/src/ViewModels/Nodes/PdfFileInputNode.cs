@@ -1,3 +1,6 @@
+using CommunityToolkit.Mvvm.Messaging;
+using INPUT.Lib.Services.FileMetadata;
+using Newtonsoft.Json;
 namespace INPUT.ViewModels.Nodes;
 
 using System.Collections.Generic;

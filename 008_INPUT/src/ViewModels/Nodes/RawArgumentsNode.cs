@@ -1,3 +1,7 @@
+using INPUT.Lib.Common.Licensing;
+using INPUT.Lib.NodeData;
+using Newtonsoft.Json;
+using System.ComponentModel;
 namespace INPUT.ViewModels.Nodes;
 
 /// <summary>

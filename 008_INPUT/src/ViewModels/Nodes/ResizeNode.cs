@@ -1,3 +1,9 @@
+using INPUT.Lib.Common.Licensing;
+using INPUT.Lib.ComponentModel;
+using INPUT.Lib.NodeData;
+using INPUT.Lib.Settings;
+using Newtonsoft.Json;
+using System.ComponentModel;
 namespace INPUT.ViewModels.Nodes;
 
 /// <summary>

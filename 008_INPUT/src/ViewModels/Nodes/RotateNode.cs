@@ -1,3 +1,9 @@
+using INPUT.Lib.Common.Licensing;
+using INPUT.Lib.ComponentModel;
+using INPUT.Lib.NodeData;
+using INPUT.ViewModels.Settings;
+using Newtonsoft.Json;
+using System.ComponentModel;
 namespace INPUT.ViewModels.Nodes;
 
 [Description("Rotate")]

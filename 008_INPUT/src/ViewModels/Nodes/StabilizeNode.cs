@@ -2,7 +2,6 @@ using System.ComponentModel;
 using INPUT.Converters;
 using INPUT.Interfaces;
 using INPUT.Lib;
-using INPUT.Lib.Commands;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Execution.Processors;
 using INPUT.Lib.Graphs;

@@ -1,7 +1,6 @@
 using INPUT.Converters;
 using INPUT.Interfaces;
 using INPUT.Lib;
-using INPUT.Lib.Commands;
 using INPUT.Lib.Execution.Processors;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
@@ -11,7 +10,6 @@ using INPUT.Lib.Utilities;
 using INPUT.Models;
 using INPUT.Properties;
 using INPUT.ViewModels.Dialogs.Nodes;
-using INPUT.ViewModels.Nodes.Extensions;
 using INPUT.Views;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

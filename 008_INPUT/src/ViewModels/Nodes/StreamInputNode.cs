@@ -1,13 +1,11 @@
 using System.Runtime.CompilerServices;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
-using INPUT.Lib.Interfaces;
 using INPUT.Lib.Models;
 using INPUT.Collections;
 using INPUT.Common.Utilities;
 using INPUT.Converters;
 using INPUT.Lib;
-using INPUT.Lib.Commands;
 using INPUT.Lib.NodeData;
 using INPUT.Properties;
 using CommunityToolkit.Mvvm.Messaging;

@@ -1,14 +1,9 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.BaseClasses;
-using INPUT.Lib.Locale;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.NodeData;
-using INPUT.MetadataModels;
-using INPUT.Rendering;
-using INPUT.ViewModels.Nodes.Progress;
 using INPUT.ViewModels.Settings;
 using Newtonsoft.Json;
 using System.Collections.Concurrent;

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Reflection;
 
-using INPUT.Lib.Helpers;
 using INPUT.Properties;
 
 namespace INPUT.ViewModels.Settings;

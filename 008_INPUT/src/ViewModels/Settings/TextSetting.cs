@@ -7,7 +7,6 @@ using INPUT.ComponentModel;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.ComponentModel;
-using INPUT.Lib.FileSystem;
 using INPUT.Properties;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Dialogs;

@@ -2,12 +2,12 @@ using System.Collections;
 using System.Windows.Data;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Input;
-using INPUT.Dialogs;
 using INPUT.Interfaces;
 using INPUT.Lib.NodeData;
 using INPUT.Services;
 using INPUT.ViewModels.Nodes;
 using System.Linq;
+using System.IO;
 
 namespace INPUT.ViewModels.Tabs;
 

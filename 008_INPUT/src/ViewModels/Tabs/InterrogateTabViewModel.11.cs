@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Execution;
 using INPUT.Interfaces;
-using INPUT.Lib.Handlers;
 using INPUT.Lib.Indexing;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;

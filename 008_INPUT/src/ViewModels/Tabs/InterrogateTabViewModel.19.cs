@@ -1,8 +1,6 @@
 using System.Buffers;
 using System.Windows;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Dialogs;
-using INPUT.Dialogs.Masking;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib;
@@ -14,8 +12,6 @@ using INPUT.Messages;
 using INPUT.Models;
 using INPUT.Utilities;
 using INPUT.ViewModels.Ffplay;
-using INPUT.ViewModels.Ligs;
-using INPUT.ViewModels.Masking;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Mapping.ProjectMap;
 using Microsoft.FeatureManagement;

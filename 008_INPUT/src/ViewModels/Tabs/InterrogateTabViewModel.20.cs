@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Norderio.Ffmpeg.Model;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -17,26 +16,15 @@ using Microsoft.Win32;
 
 using Telerik.Windows.Controls;
 
-using INPUT.Common.Enums;
 using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
-using INPUT.Lib.Enums;
-using INPUT.Lib.Helper;
-using INPUT.Lib.Helpers.Collections;
 using INPUT.Lib.Indexing;
-using INPUT.Lib.Metadata;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.Services;
 using INPUT.Messages;
 using INPUT.Properties;
 using INPUT.Services;
-using INPUT.Services.Licensing;
-using INPUT.Services.ObjectDetection;
-using INPUT.Services.Transcription.Azure;
-using INPUT.ViewModels.Metadata;
-using INPUT.ViewModels.ObjectDetection;
-using INPUT.Views.Exporting;
 
 namespace INPUT.ViewModels.Tabs
 {

@@ -21,25 +21,15 @@ using Norderio.Ffmpeg;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib.Services;
-using INPUT.Lib.Exports.StreamCopy;
-using INPUT.Services.Nodes;
-using INPUT.Services.Player;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views;
 using INPUT.Views.Dialogs;
 using INPUT.Views.Mapping;
 using Microsoft.Extensions.DependencyInjection;
 using Telerik.Windows.Imaging.FileFormats.Bmp;
-using INPUT.Lib.Services.Networking;
-using INPUT.Lib.Exports;
-using INPUT.Lib.Exports.Splitm4a.Enums;
-using INPUT.Lib.Exports.Video;
 using INPUT.Lib.Models;
 using TimeSpan = System.TimeSpan;
 using INPUT.Messages;
-using INPUT.ViewModels.ExportProfiles;
-using INPUT.ViewModels.Tabs.LocalMetadatas;
-using INPUT.Lib.Models.Nodes;
 
 namespace INPUT.ViewModels.Tabs;
 

@@ -18,13 +18,8 @@ using INPUT.Lib.Models.Framing;
 using INPUT.Lib.Utilities;
 using INPUT.Messages;
 using INPUT.Models;
-using INPUT.Repository;
-using INPUT.Resources;
-using INPUT.Stores;
-using INPUT.Strategies.Searching;
 using INPUT.Utilities;
 using INPUT.ViewModels.Nodes;
-using INPUT.VisualExclusions;
 
 namespace INPUT.ViewModels.Tabs
 {

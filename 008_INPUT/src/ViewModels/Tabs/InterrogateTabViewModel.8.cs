@@ -4,27 +4,17 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
 using INPUT.Messages;
 using INPUT.Services;
-using INPUT.Services.Extensions;
-using INPUT.Services.Localizer;
 using INPUT.Utilities;
 using INPUT.ViewModels.Dialogs;
-using INPUT.ViewModels.Listings;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views;
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
-using Norderio.Interrogate.Services;
-using Norderio.Investigate.Player.Handlers;
 using INPUT.Converters;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Models;
 using INPUT.Lib.Services;
-using INPUT.Messages.Reporting;
-using INPUT.Services.Playback;
-using INPUT.Services.Playback.Targets;
-using INPUT.Views.Node;
-using INPUT.Views.Node.Command;
 using Telerik.Windows.Controls.Diagrams;
 
 

@@ -1,20 +1,13 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Converters;
-using INPUT.Lib.Configuration;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.Indexing;
 using INPUT.Lib.Models;
-using INPUT.Lib.Models.Artifacts;
 using INPUT.Lib.Models.Framing;
-using INPUT.Lib.Models.Manifests;
 using INPUT.Lib.Utilities;
-using INPUT.Lib.ViewModels;
 using INPUT.Messages;
-using INPUT.Services.Playback;
 using INPUT.ViewModels.Interrogate;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Quickmarks;
-using INPUT.ViewModels.Search;
 using Microsoft.Extensions.Logging;
 
 namespace INPUT.ViewModels.Tabs;

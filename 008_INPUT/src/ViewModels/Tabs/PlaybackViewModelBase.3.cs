@@ -1,33 +1,18 @@
-using AsyncManager;
-using CommunityToolkit.Common.Collections;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using Norderio.Ffmpeg.Binaries.Installer.Application.Contracts;
-using INPUT.Common.Views.Contracts;
 using INPUT.Lib;
-using INPUT.Lib.Contracts;
-using INPUT.Lib.Helpers;
-using INPUT.Lib.Controls.Media.Playback;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.NodeData;
 using INPUT.Messages;
-using INPUT.Messages.Ffmpeg;
-using INPUT.Messages.EventAnalyzer;
-using INPUT.Messages.Playback;
 using INPUT.Models;
-using INPUT.Models.Media.Playback;
 using INPUT.Services;
 using INPUT.ViewModels.Ffplay;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Tabs.Contracts;
-using INPUT.ViewModels.TranscriptEditor;
 using INPUT.Views;
-using INPUT.Configuration.FeatureManagement;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;
-using Utilities;
 
 namespace INPUT.ViewModels.Tabs;
 

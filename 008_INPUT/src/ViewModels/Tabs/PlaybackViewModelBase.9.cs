@@ -12,9 +12,6 @@ using INPUT.Models;
 using INPUT.Properties;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Nodes.MetadataProviders;
-using INPUT.ViewModels.Overlays;
-using INPUT.ViewModels.Players;
-using INPUT.Views.Controls.Video;
 using Microsoft.Extensions.Logging;
 
 namespace INPUT.ViewModels.Tabs;

@@ -2,19 +2,14 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 
-using INPUT.Configuration;
 using INPUT.Localization;
 using INPUT.Messages;
 using INPUT.Properties;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Tabs.Templates;
 using INPUT.ViewModels.Workflows;
 using INPUT.Views;
 using INPUT.Views.Diagram;
 using INPUT.Views.Mapping.ProjectMap;
-using INPUT.Services.Ffmpeg;
-using Norderio.Partner.Api.Client.Transcription.Template;
-using Norderio.Ffmpeg.Response;
 
 using MahApps.Metro.Controls.Dialogs;
 

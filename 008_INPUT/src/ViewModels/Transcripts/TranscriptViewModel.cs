@@ -9,36 +9,19 @@ using CommunityToolkit.Mvvm.Input;
 using Velopack;
 using Telerik.Windows.Documents.Extensions;
 using IValidatableObject = System.ComponentModel.DataAnnotations.IValidatableObject;
-using Norderio.Investigate.Player.Core.ViewModels;
-using INPUT.ViewModels.SystemOrganization;
-using Norderio.Investigate.Player.Core.Models;
 using Norderio.Partner.Api.Client.Transcription.Model;
 using INPUT.ViewModels.Nodes;
-using Norderio.Investigate.Player.Core.Parsers.Interfaces;
-using Norderio.Investigate.Player.Core.Parsers;
 using Microsoft.Win32;
-using INPUT.ViewModels.Builders;
-using INPUT.ViewModels.People;
 using ControlzEx.Standard;
-using INPUT.Views.PublicSafety;
 using Telerik.Windows.Controls.RichTextBoxUI;
-using INPUT.ViewModels.Reports.Narrative;
 using INPUT.Lib.Models.Framing;
 using CommunityToolkit.Mvvm.ComponentModel;
-using INPUT.Services.Messages;
-using Norderio.Investigate.Player.Core.Services;
 using INPUT.Messages;
 using Microsoft.Extensions.Primitives;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Lib.Constants;
-using INPUT.ViewModels.Reports.Overview;
 using Telerik.Windows.Data;
 using Telerik.Windows.Controls;
-using INPUT.ViewModels.Extensions;
-using INPUT.Messages.Transcripts;
-using INPUT.Messages.Windows;
 using INPUT.Interfaces;
-using Norderio.Investigate.Player.Core.Events;
 
 namespace INPUT.ViewModels.Transcripts
 {

@@ -1,4 +1,3 @@
-using INPUT.Lib.Execution.LightboardGraph;
 using OpenCvSharp;
 
 namespace INPUT.ViewModels.VfrLightboard;

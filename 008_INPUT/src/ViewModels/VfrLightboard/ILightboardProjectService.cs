@@ -1,4 +1,4 @@
-using INPUT.ViewModels.Workflows.Lightboard;
+using System.IO;
 
 namespace INPUT.ViewModels.VfrLightboard;
 

@@ -11,6 +11,7 @@ using INPUT.ViewModels.Nodes;
 using Microsoft.Extensions.Logging;
 using OpenCvSharp;
 using Rect = System.Windows.Rect;
+using System.IO;
 
 namespace INPUT.ViewModels.VfrLightboard;
 

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Input;
-using INPUT.Services.Settings;
 using System.Windows;
 
 namespace INPUT.ViewModels.VfrLightboard;

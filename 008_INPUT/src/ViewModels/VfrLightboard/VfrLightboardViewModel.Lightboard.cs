@@ -12,10 +12,7 @@ using INPUT.Lib.Services;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
-using INPUT.Lib.Models.Lightboard;
-using INPUT.Lib.Models.Configurations;
 
-using INPUT.Animations;
 using INPUT.Extensions;
 using INPUT.ViewModels.Nodes;
 

@@ -1,4 +1,5 @@
 using INPUT.Properties;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace INPUT.ViewModels.Workflows;
 

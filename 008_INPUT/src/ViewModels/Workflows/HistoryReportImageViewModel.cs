@@ -4,10 +4,8 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
 using INPUT.Properties;
-using INPUT.ViewModels.Diagram;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Diagram;
-using INPUT.Views.Workflow.Nodes;
 using Telerik.Windows.Diagrams.Core;
 using NodesModel = INPUT.ViewModels.Nodes;
 

@@ -1,4 +1,3 @@
-using INPUT.Lib.Helpers;
 
 namespace INPUT.ViewModels.Workflows;
 

@@ -20,7 +20,6 @@ using INPUT.Services.Workflows;
 using INPUT.Services.Workflows.History;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Progress;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

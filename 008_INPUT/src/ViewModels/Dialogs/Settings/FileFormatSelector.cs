@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 
-using INPUT.Json;
 using INPUT.Localization;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;

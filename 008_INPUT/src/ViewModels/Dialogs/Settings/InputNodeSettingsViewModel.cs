@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.ExtensionMethods;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.FileList;

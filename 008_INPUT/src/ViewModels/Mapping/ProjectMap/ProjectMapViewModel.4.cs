@@ -6,24 +6,14 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Extensions;
 using INPUT.Interfaces;
-using INPUT.Lib.NorderioApi;
-using INPUT.Lib.Constants;
-using INPUT.Lib.Discovery;
-using INPUT.Lib.Enums;
-using INPUT.Lib.Extensions.MapMixins;
-using INPUT.Lib.Extensions.MetadataMixins;
-using INPUT.Lib.Extensions.SystemMixins;
-using INPUT.Lib.Helpers;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Models;
 using INPUT.Lib.Services;
-using INPUT.Lib.Services.ProgressServices;
-using INPUT.Lib.ViewModels.Enums;
 using INPUT.Services;
-using INPUT.Services.Interfaces;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Mapping.ProjectMap;
+using System.IO;
 
 namespace INPUT.ViewModels.Mapping.ProjectMap;
 

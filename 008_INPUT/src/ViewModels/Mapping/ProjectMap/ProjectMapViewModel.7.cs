@@ -10,7 +10,6 @@ using INPUT.Messages;
 using INPUT.Properties;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Player;
 using INPUT.Views.Mapping.ProjectMap;
 using Microsoft.Extensions.Logging;
 using Windows.Foundation;

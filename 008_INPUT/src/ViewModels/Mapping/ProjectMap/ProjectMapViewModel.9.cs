@@ -2,17 +2,9 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using INPUT.Lib;
 using INPUT.Lib.Messages;
-using INPUT.Lib.Project;
 using INPUT.Models;
 using INPUT.Services;
-using INPUT.Services.Annotations;
-using INPUT.Services.Logging;
-using INPUT.Services.Map;
-using INPUT.Services.User;
-using INPUT.ViewModels.Documents;
-using INPUT.ViewModels.HardwareStatus;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
-using INPUT.ViewModels.Mapping.ProjectMap.Documents;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Mapping.ProjectMap;
 

@@ -1,13 +1,8 @@
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using INPUT.Code;
-using INPUT.ExportFormats;
 using INPUT.Lib.Models;
 using INPUT.Models;
 using INPUT.Services;
-using INPUT.Services.Events;
-using INPUT.ViewModels.Nodes.Metadata;
-using INPUT.ViewModels.Node;
 using Microsoft.Extensions.Logging;
 using OpenCvSharp;
 using Telerik.Windows.Documents.Spreadsheet.Formatting;

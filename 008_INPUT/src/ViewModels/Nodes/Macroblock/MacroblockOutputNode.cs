@@ -12,7 +12,6 @@ using INPUT.Lib.NodeData.MacroblockNodeData;
 using INPUT.Lib.Utilities;
 using INPUT.Localization;
 using INPUT.Properties;
-using INPUT.Properties.Managers;
 using INPUT.Services.Workflows;
 using INPUT.ViewModels.Dialogs.Nodes;
 using Microsoft.Extensions.Logging;

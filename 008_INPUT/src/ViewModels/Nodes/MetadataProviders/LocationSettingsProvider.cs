@@ -11,17 +11,10 @@ using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Properties;
-using INPUT.Lib.Ui.Wpf;
-using INPUT.Lib.Ui.Wpf.ViewModels.Controls;
-using INPUT.Lib.Workspace;
 using INPUT.Models;
 using INPUT.Properties;
-using INPUT.ViewModels.Header.Onboarding;
-using INPUT.ViewModels.Niche;
 using INPUT.ViewModels.Nodes.MetadataProviders;
 using INPUT.Views.Dialogs;
-using INPUT.Views.Metadata;
-using INPUT.Views.Nodes;
 using Microsoft.FeatureManagement;
 
 namespace INPUT.ViewModels.Nodes.MetadataProviders;

@@ -1,6 +1,5 @@
 using INPUT.Lib.Models;
 using INPUT.Models;
-using INPUT.ViewModels.Node;
 
 namespace INPUT.ViewModels.Nodes.MetadataProviders;
 

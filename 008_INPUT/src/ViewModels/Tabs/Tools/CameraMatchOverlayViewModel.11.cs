@@ -10,18 +10,11 @@ using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
-using INPUT.Attributes.ViewModelInterception;
-using INPUT.Geometry;
 using INPUT.Interfaces;
-using INPUT.KeyPress;
-using INPUT.Mixins;
 using INPUT.Models;
-using INPUT.Mvp;
 using INPUT.Properties;
 using INPUT.Services;
-using INPUT.Services.ExternalProcesses;
 using INPUT.ViewModels.Nodes;
-using INPUT.Views.Diagram.Nodes;
 
 using Microsoft.Extensions.Logging;
 

@@ -1,5 +1,8 @@
 using CommunityToolkit.Mvvm.Input;
 using static INPUT.Properties.LocalizationKey;
+using CommunityToolkit.Mvvm.ComponentModel;
+using INPUT.Views.Diagram;
+using OpenCvSharp;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 

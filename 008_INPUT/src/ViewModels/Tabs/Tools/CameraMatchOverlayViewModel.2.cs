@@ -14,7 +14,6 @@ using INPUT.Lib.Utilities;
 using INPUT.Models;
 using INPUT.Properties;
 using INPUT.Services;
-using INPUT.Tools.CameraMatch;
 using INPUT.Views;
 using INPUT.Views.Diagram;
 using MahApps.Metro.Controls.Dialogs;

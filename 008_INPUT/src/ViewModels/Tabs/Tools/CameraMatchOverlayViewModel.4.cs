@@ -1,7 +1,5 @@
 using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
-using INPUT.Services.EventManager;
-using INPUT.Services.SidebarForm;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Diagram;
 using Microsoft.Extensions.Logging;

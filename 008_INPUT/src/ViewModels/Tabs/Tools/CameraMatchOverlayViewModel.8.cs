@@ -7,9 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using INPUT.Constants;
-using INPUT.Database;
-using INPUT.Dialogs;
 using INPUT.Services;
 using INPUT.Extensions;
 using INPUT.Models;
@@ -17,9 +14,6 @@ using INPUT.Imaging;
 using INPUT.Imaging.LensCorrection;
 using INPUT.Lib.Extensions;
 using INPUT.Properties;
-using INPUT.Services.Measuring;
-using INPUT.ViewModels.Lockscreen;
-using INPUT.ViewModels.Photos;
 using INPUT.Views.Diagram;
 using Microsoft.Extensions.Logging;
 using OpenCvSharp;
@@ -27,7 +21,6 @@ using Mat = OpenCvSharp.Mat;
 using Rect = OpenCvSharp.Rect;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Messages;
-using INPUT.ViewModels.Tabs.Members;
 using INPUT.Views.Mapping.ProjectMap;
 
 

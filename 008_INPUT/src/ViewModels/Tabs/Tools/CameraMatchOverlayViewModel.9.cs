@@ -11,17 +11,8 @@ using INPUT.Imaging.LensCorrection;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Utilities;
 using INPUT.Models;
-using INPUT.Services.Camera;
-using INPUT.Services.Dialog;
-using INPUT.Services.Navigation;
-using INPUT.Utilities.Observable;
-using INPUT.ViewModels.Base;
-using INPUT.ViewModels.Ffmpeg;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Tabs.Shared;
 using INPUT.Views.Diagram;
-using INPUT.Views.Diagram.Connectors;
-using INPUT.Constants;
 
 using Microsoft.Extensions.Logging;
 

@@ -6,6 +6,7 @@ using INPUT.Lib.Utilities;
 using Microsoft.Extensions.Logging;
 
 using OpenCvSharp;
+using System.IO;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 

@@ -12,7 +12,6 @@ using Telerik.Windows.Diagrams.Core;
 using INPUT.Messages;
 using INPUT.Models;
 using INPUT.Properties;
-using INPUT.Dialogs;
 using INPUT.Interfaces;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.NarrativeReport;

@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 
-using INPUT.Models.NarrativeReportProject;
 using INPUT.Messages;
 using INPUT.Services;
 using INPUT.ViewModels.NarrativeReport;
@@ -19,10 +18,8 @@ using Telerik.Windows.Controls.Diagrams;
 using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows;
-using INPUT.Services.TelerikReportServices;
 using Telerik.Windows.Controls.ImageEditor;
 using System.Windows.Media.Effects;
-using INPUT.Assets.Converters.ColorPicker;
 
 namespace INPUT.ViewModels.Tabs.Tools
 {

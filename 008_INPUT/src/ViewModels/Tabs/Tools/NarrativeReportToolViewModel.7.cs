@@ -4,10 +4,9 @@ using INPUT.Lib.Extensions;
 using INPUT.Messages;
 using INPUT.ViewModels.NarrativeReport;
 using Telerik.Windows.Documents.Spreadsheet.Model;
-using Vms;
-using Vms.Webviews;
 using Windows.Data.Pdf;
 using Windows.Storage.Streams;
+using System.IO;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 

@@ -10,14 +10,11 @@ using System.Windows;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Annotations;
 using INPUT.Collections;
 using INPUT.Common;
 using INPUT.Converters;
-using INPUT.CustomControls.PropertyEditing.Attributes;
 using INPUT.Extensions;
 using INPUT.Interfaces;
-using INPUT.Interop.Advapi32;
 using INPUT.Lib;
 using INPUT.Localization;
 using INPUT.Messages;
@@ -48,11 +45,6 @@ using Telerik.Windows.Documents.Media;
 using Telerik.Windows.Documents.Model;
 using Document = Telerik.Windows.Documents.Flow.Model.RadFlowDocument;
 using Vertical = Telerik.Windows.Documents.Flow.Model.Vertical;
-using LadonClient.Api;
-using LadonClient.Client;
-using INPUT.Utilities.ViewModelBroker;
-using Norderio.Investigate.Player.Models.Media.External;
-using Norderio.Partner.Api.Client.Transcription.Models;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 

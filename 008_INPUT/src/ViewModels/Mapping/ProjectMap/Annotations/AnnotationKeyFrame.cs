@@ -1,4 +1,3 @@
-using INPUT.Lib.Converters;
 using INPUT.Lib.Models.Framing;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
