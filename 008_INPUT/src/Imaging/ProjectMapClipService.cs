@@ -22,6 +22,7 @@ using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations.Filters;
 using INPUT.ViewModels.Nodes;
 using OpenCvSharp;
+using Norderio.Investigate.Player.Common;
 
 namespace INPUT.Imaging;
 

@@ -5,6 +5,7 @@ using INPUT.Authentication;
 using INPUT.Lib.Services;
 using INPUT.Licensing;
 using System.Threading.Tasks;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Interfaces;
 

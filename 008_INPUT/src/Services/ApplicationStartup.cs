@@ -23,6 +23,7 @@ using System.Windows.Input;
 using INPUT.Localization;
 using INPUT.Logging;
 using Esri.ArcGISRuntime;
+using INPUT.Common.Telemetry;
 
 namespace INPUT.Services
 {

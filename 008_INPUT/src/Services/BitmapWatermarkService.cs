@@ -5,6 +5,7 @@ using Microsoft.Extensions.DependencyInjection;
 
 using System.IO;
 using System.Windows.Media.Imaging;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Services;
 

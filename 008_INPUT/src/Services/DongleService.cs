@@ -9,6 +9,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using INPUT.Common.Licensing;
 
 namespace INPUT.Services;
 

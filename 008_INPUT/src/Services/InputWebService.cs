@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using CommunityToolkit.Diagnostics;
 using INPUT.Interfaces;
 using Microsoft.Extensions.Logging;
+using INPUT.Common.Models;
 
 namespace INPUT.Services;
 

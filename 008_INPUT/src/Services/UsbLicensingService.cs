@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Management;
 using System.Text.RegularExpressions;
+using INPUT.Common.Licensing;
 
 namespace INPUT.Services
 {

@@ -8,6 +8,7 @@ using INPUT.Interfaces;
 using INPUT.Lib.Licensing;
 using INPUT.Licensing;
 using INPUT.Properties;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Utilities;
 

@@ -1,3 +1,4 @@
+using INPUT.Lib.Common;
 
 namespace INPUT.Utilities;
 

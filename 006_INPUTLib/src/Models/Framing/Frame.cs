@@ -7,6 +7,7 @@ using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Globalization;
 using System.Text;
+using INPUT.Lib.Ffmpeg.Ffme;
 
 namespace INPUT.Lib.Models.Framing;
 

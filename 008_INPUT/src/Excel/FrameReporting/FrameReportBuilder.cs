@@ -18,6 +18,7 @@ using INPUT.ViewModels.Workflows;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using INPUT.Properties;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Excel.FrameReporting;
 

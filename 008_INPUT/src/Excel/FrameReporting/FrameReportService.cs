@@ -11,6 +11,7 @@ using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
 using INPUT.Localization;
 using INPUT.Models;
+using INPUT.Common.Extensions;
 
 namespace INPUT.Excel.FrameReporting;
 
