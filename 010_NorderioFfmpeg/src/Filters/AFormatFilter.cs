@@ -4,9 +4,9 @@ public record AFormatFilter : FilterSpecBase
 {
 	private readonly MediaTypes _inputs = MediaTypes.Audio;
 	/// <summary>
-	/// Both placeholders always appear, so each option is emitted even when its property is null.
+	/// The filter's name; its options come from the properties below.
 	/// </summary>
-	private readonly string _filter = "aformat=sample_fmts={SampleFormats}:channel_layouts={ChannelLayouts}";
+	private readonly string _filter = "aformat";
 
 	public override MediaTypes Inputs => _inputs;
 	public override string Filter => _filter;

@@ -5,9 +5,9 @@ namespace Norderio.Ffmpeg.Filters;
 public record AddSubtitleFilter : FilterSpecBase
 {
 	/// <summary>
-	/// Placeholders in braces name the properties whose values fill the FFmpeg option string.
+	/// The filter's name; its options come from the properties below.
 	/// </summary>
-	private readonly string _filter = "subtitles=filename='{Filename}':stream_index={StreamIndex}";
+	private readonly string _filter = "subtitles";
 
 	public override string Filter => _filter;
 	public override MediaTypes Inputs => MediaTypes.Video;
