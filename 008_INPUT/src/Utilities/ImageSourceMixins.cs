@@ -43,7 +43,7 @@ public static class ImageSourceMixins
             // in finally even if conversion throws, or the GDI handle leaks.
             handle = src.GetHbitmap();
 
-            return Imaging.CreateBitmapSourceFromHBitmap(
+            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
                 handle,
                 IntPtr.Zero,
                 System.Windows.Int32Rect.Empty,
