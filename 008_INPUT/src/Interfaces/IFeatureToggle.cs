@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using INPUT.Authentication;
+using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Services;
 using INPUT.Licensing;
 using System.Threading.Tasks;

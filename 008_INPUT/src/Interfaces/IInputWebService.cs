@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using INPUT.Common.Models;
 
 namespace INPUT.Interfaces;
 

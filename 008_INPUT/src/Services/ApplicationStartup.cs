@@ -22,6 +22,7 @@ using INPUT.Utilities;
 using System.Windows.Input;
 using INPUT.Localization;
 using INPUT.Logging;
+using INPUT.Common.Telemetry;
 using Esri.ArcGISRuntime;
 
 namespace INPUT.Services

@@ -1,4 +1,5 @@
 using INPUT.Interfaces;
+using INPUT.Lib.Common.Licensing;
 using INPUT.Utilities;
 
 using Microsoft.Extensions.DependencyInjection;

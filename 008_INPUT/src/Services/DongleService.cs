@@ -1,5 +1,6 @@
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.Mvvm.Messaging;
+using INPUT.Common.Licensing;
 using INPUT.Interfaces;
 using INPUT.Licensing;
 using INPUT.Messages;

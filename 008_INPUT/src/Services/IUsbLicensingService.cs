@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using INPUT.Common.Licensing;
 
 namespace INPUT.Services;
 

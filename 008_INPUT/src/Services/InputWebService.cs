@@ -2,6 +2,7 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using CommunityToolkit.Diagnostics;
+using INPUT.Common.Models;
 using INPUT.Interfaces;
 using Microsoft.Extensions.Logging;
 

@@ -1,3 +1,4 @@
+using INPUT.Common.Licensing;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

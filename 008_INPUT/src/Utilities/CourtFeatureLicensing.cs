@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 
 using INPUT.Authentication;
 using INPUT.Interfaces;
+using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Licensing;
 using INPUT.Licensing;
 using INPUT.Properties;

@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using ClosedXML.Excel;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
+using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Arguments.Interfaces;
 using INPUT.Lib.Messages;

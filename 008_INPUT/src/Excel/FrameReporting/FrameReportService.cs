@@ -6,6 +6,7 @@ using Norderio.Ffmpeg;
 
 using ClosedXML.Excel;
 
+using INPUT.Common.Extensions;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
