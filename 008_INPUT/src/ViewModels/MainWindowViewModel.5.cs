@@ -70,9 +70,9 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
     public async void Receive(LoadProjectMessage message)
     {
         var projectFile = message.ProjectFile;
-        // Only files with the project extension are handled, compared case-insensitively; any
+        // Only files with a project extension are handled, compared case-insensitively; any
         // other path is ignored and the open project stays as it is.
-        if (projectFile.Extension.Equals(AppInfo.ProjectExtension, StringComparison.OrdinalIgnoreCase))
+        if (Projects.ProjectViewModel.AllExtensions.Contains(projectFile.Extension, StringComparer.OrdinalIgnoreCase))
         {
             // Asking is skipped when no project is open or the same file is loaded again, so
             // reopening the current project reloads it without saving.
