@@ -104,7 +104,7 @@ namespace INPUT
                 var config = context.Configuration;
                 services.AddUserOptions<PdfReportOptions>(config.GetSection(PdfReportOptions.SectionKey));
                 services.AddUserOptions<InterrogateSettings>(config.GetSection(InterrogateSettings.SectionKey));
-                services.AddUserOptions<LocalStorage>(config.GetSection(nameof(LocalStorage)));
+                services.AddUserOptions<LocalStorage>(config.GetSection(LocalStorage.SectionKey));
                 services.AddUserOptions<IgnoreFilesSettings>(config.GetSection(nameof(IgnoreFilesSettings)));
                 services.AddUserOptions<GeneralAppSettings>(config.GetSection(GeneralAppSettings.SectionKey));
                 services.AddUserOptions<LicensingOptions>(config.GetSection(LicensingOptions.SectionKey));
@@ -127,7 +127,7 @@ namespace INPUT
                     .Add<LegacyConfigurationDataSource>(null)
                     .AddUserDefaults<PdfReportOptions>(PdfReportOptions.SectionKey)
                     .AddUserDefaults<InterrogateSettings>(InterrogateSettings.SectionKey)
-                    .AddUserDefaults<LocalStorage>(nameof(LocalStorage))
+                    .AddUserDefaults<LocalStorage>(LocalStorage.SectionKey)
                     .AddUserDefaults<IgnoreFilesSettings>(nameof(IgnoreFilesSettings))
                     .AddUserDefaults<GeneralAppSettings>(GeneralAppSettings.SectionKey)
                     .AddUserDefaults<LicensingOptions>(LicensingOptions.SectionKey)
