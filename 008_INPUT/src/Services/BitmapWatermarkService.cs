@@ -1,14 +1,11 @@
-using INPUT.AppPortal;
 using INPUT.Interfaces;
-using INPUT.Lib.Common.Licensing;
-using INPUT.Modules;
 using INPUT.Utilities;
-using INPUT.Utilities.Overlays;
 
 using Microsoft.Extensions.DependencyInjection;
 
 using System.IO;
 using System.Windows.Media.Imaging;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Services;
 

@@ -1,6 +1,5 @@
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Common.Licensing;
 using INPUT.Interfaces;
 using INPUT.Licensing;
 using INPUT.Messages;
@@ -10,6 +9,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using INPUT.Common.Licensing;
 
 namespace INPUT.Services;
 

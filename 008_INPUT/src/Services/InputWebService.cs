@@ -2,9 +2,9 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using CommunityToolkit.Diagnostics;
-using INPUT.Common.Models;
 using INPUT.Interfaces;
 using Microsoft.Extensions.Logging;
+using INPUT.Common.Models;
 
 namespace INPUT.Services;
 

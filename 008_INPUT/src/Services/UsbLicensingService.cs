@@ -1,4 +1,3 @@
-using INPUT.Common.Licensing;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -7,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Management;
 using System.Text.RegularExpressions;
+using INPUT.Common.Licensing;
 
 namespace INPUT.Services
 {

@@ -5,10 +5,10 @@ using System.Threading.Tasks;
 
 using INPUT.Authentication;
 using INPUT.Interfaces;
-using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Licensing;
 using INPUT.Licensing;
 using INPUT.Properties;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Utilities;
 
