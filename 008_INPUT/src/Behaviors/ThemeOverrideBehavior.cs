@@ -1,6 +1,5 @@
 using System.Windows;
 using ControlzEx.Theming;
-using INPUT.Lib.Behaviors;
 using INPUT.Lib.Settings;
 using Microsoft.Xaml.Behaviors;
 

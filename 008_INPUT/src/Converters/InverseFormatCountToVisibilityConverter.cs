@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Data;
-using INPUT.Interfaces.Formats;
 
 namespace INPUT.Converters
 {

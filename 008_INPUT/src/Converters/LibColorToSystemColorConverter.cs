@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Markup;
 using INPUT.Common.Extensions;
-using INPUT.Lib.Common.Extensions;
 
 namespace INPUT.Converters;
 

@@ -7,8 +7,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using INPUT.Common.Extensions;
-using INPUT.CommunityToolkit.Mvvm;
-using INPUT.Lib.Common.Extensions;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Localization;

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using CommunityToolkit.Mvvm;
 using CommunityToolkit.Mvvm.Messaging;
 using GongSolutions.Wpf.DragDrop.Utilities;
-using INPUT.Assets;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.NodeData;

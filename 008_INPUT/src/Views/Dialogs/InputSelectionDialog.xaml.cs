@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using INPUT.Resources;
 using INPUT.Services;
-using INPUT.Views.Common;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace INPUT.Views.Dialogs;

@@ -1,17 +1,13 @@
 using CommunityToolkit.Mvvm.Messaging;
 
-using INPUT.Configuration;
 using INPUT.Converters;
 using INPUT.Interfaces;
 using INPUT.Lib;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.ComponentModel;
-using INPUT.Lib.Messaging;
 using INPUT.Lib.Utilities;
 using INPUT.Localization;
 using INPUT.Messages;
-using INPUT.Messages.Authorization;
-using INPUT.Messages.Media;
 using INPUT.Properties;
 using INPUT.Services;
 using INPUT.ViewModels;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using INPUT.ViewModels.Menus;
 
 namespace INPUT.Views.Dialogs;
 

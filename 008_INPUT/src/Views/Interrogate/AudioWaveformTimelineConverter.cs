@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Converters;
 using INPUT.Lib;
-using INPUT.Lib.Indexing.Ffmpeg;
 using INPUT.Lib.Models;
 using INPUT.Lib.Services.Ffmpeg;
 using INPUT.Services;

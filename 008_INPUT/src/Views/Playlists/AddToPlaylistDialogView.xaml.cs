@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using INPUT.ViewModels.Board;
 using INPUT.ViewModels.Playlists;
 using System.Windows;
 

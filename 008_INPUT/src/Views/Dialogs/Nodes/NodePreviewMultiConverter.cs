@@ -7,7 +7,6 @@ using INPUT.Lib;
 using INPUT.Services;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.RenderableClips;
 using Microsoft.Extensions.Logging;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Diagrams.Core;

@@ -11,7 +11,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Lib;
 using INPUT.ViewModels.Mapping.ProjectMap;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
-using INPUT.ViewModels.Mapping.ProjectMap.BehaviorTracks;
 namespace INPUT.Views.Mapping.ProjectMap;
 
 public partial class MapAnnotationCanvas : UserControl, IRecipient<FocusAnnotationMessage> {

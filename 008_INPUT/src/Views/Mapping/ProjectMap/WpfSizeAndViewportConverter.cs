@@ -1,4 +1,3 @@
-using INPUT.Constants;
 using INPUT.Converters;
 using System.Globalization;
 using System.Windows;

@@ -1,5 +1,4 @@
 using INPUT.Converters;
-using INPUT.ViewModels.Filter;
 
 namespace INPUT.Views.Tabs.Converters;
 

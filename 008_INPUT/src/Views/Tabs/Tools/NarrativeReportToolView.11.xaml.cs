@@ -13,7 +13,6 @@ using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.RichTextBoxCommands;
 using INPUT.Messages;
 using INPUT.Services;
-using INPUT.Services.Narrative;
 using TextAlignment = System.Windows.TextAlignment;
 
 namespace INPUT.Views.Tabs.Tools

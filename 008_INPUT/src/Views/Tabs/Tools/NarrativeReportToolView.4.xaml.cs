@@ -8,7 +8,6 @@ using System.Windows.Shapes;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Messages;
-using INPUT.Models.NarrativeReport;
 using INPUT.Services;
 using INPUT.Utilities;
 using INPUT.ViewModels.Nodes;

@@ -1,12 +1,7 @@
-using Norderio.Partner.Api.Client.Transcription.Models;
-using Norderio.Partner.Api.Client.Transcription.Models.Collections;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Configuration.Nodes;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Converters;
-using INPUT.Factories;
-using INPUT.Helpers;
 using INPUT.Lib.Extensions;
 using INPUT.Messages;
 using INPUT.Services;

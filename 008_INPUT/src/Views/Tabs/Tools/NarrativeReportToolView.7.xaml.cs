@@ -1,9 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
-using INPUT.Adapters;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Messages;
 using INPUT.Services;
-using INPUT.Services.Reports;
 using INPUT.ViewModels;
 using INPUT.ViewModels.Tabs.Tools;
 using Microsoft.Extensions.DependencyInjection;
