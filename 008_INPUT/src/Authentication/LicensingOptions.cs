@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 
-using INPUT.Utilities.Annotations;
 using INPUT.Utilities.UserEnvironment;
 
 namespace INPUT.Authentication;

@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http;
+using System.Net.Http.Json;
 using System.Threading.Tasks;
 using CommunityToolkit.Diagnostics;
 using INPUT.Common.Models;
@@ -87,6 +88,30 @@ public class InputWebService : IInputWebService
     }
 
     /// <summary>
+    /// Asynchronously retrieves the user registered for a license code by making an HTTP GET request.
+    /// </summary>
+    /// <param name="licenseCode">The license code to look up.</param>
+    /// <returns>The user as a string if found; otherwise, empty.</returns>
+    public async Task<string?> GetUserFromLicense(string licenseCode)
+    {
+        return await this._HttpClient.GetStringAsync(
+            "?ctl=u&bl=" + licenseCode).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Asynchronously retrieves the product name of a license code by making an HTTP GET request.
+    /// </summary>
+    /// <param name="licenseCode">The license code to look up.</param>
+    /// <returns>The product name as a string if found; otherwise, empty.</returns>
+    public async Task<string?> GetLicenseProductName(string licenseCode)
+    {
+        Guard.IsNotNullOrWhiteSpace(licenseCode, nameof(licenseCode));
+
+        return await this._HttpClient.GetStringAsync(
+            "?ctl=p&bl=" + licenseCode).ConfigureAwait(false);
+    }
+
+    /// <summary>
     /// Asynchronously retrieves the Norderio ID for a license code by making an HTTP GET request.
     /// </summary>
     /// <param name="licenseCode">The license code to look up.</param>
@@ -135,7 +160,7 @@ public class InputWebService : IInputWebService
         // The status is checked before reading the content so that an error body is never
         // deserialized as a LicenseActivationResponse.
         response.EnsureSuccessStatusCode();
-        var result = await response.Content.ReadAsAsync<LicenseActivationResponse>()
+        var result = await response.Content.ReadFromJsonAsync<LicenseActivationResponse>()
             .ConfigureAwait(false);
         return result;
     }

@@ -1,0 +1,60 @@
+using System.Net;
+using INPUT.Common.Models;
+using INPUT.Interfaces;
+using INPUT.Properties;
+using INPUT.Services;
+using Licensing.Service;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
+
+namespace INPUT.Tests;
+
+/// <summary>
+/// Activation through the app's licensing client against the stand-in licensing server, which refuses everything.
+/// </summary>
+public sealed class LicensingActivationTests : IAsyncLifetime
+{
+    private WebApplication _Server = null!;
+    private IInputWebService _WebService = null!;
+
+    public Task InitializeAsync()
+    {
+        _Server = LicensingService.Start();
+        var services = new ServiceCollection()
+            .AddLogging()
+            .AddSingleton(Options.Create(new InvestigateWebOptions { LicensingServiceEndpoint = new Uri(_Server.Urls.First() + "/") }));
+        // As IoCExtensions registers the client: its base address is the options' licensing endpoint.
+        services.AddHttpClient<IInputWebService, InputWebService>((provider, client) =>
+        {
+            var options = provider.GetRequiredService<IOptions<InvestigateWebOptions>>();
+            client.BaseAddress = options.Value.LicensingServiceEndpoint;
+            client.Timeout = TimeSpan.FromSeconds(30);
+        });
+        _WebService = services.BuildServiceProvider().GetRequiredService<IInputWebService>();
+        return Task.CompletedTask;
+    }
+
+    public async Task DisposeAsync() => await _Server.DisposeAsync();
+
+    [Fact]
+    public async Task RefusedActivationsThrowAndActivateNothing()
+    {
+        var licence = await Assert.ThrowsAsync<HttpRequestException>(() =>
+            _WebService.ActivateLicense(new LicenseActivationRequest { ActivationCode = "CODE", HardwareId = "hardware" }));
+        var dongle = await Assert.ThrowsAsync<HttpRequestException>(() =>
+            _WebService.ActivateDongle(new DongleActivationRequest("ORDER", "dongle")));
+
+        Assert.Equal(HttpStatusCode.Forbidden, licence.StatusCode);
+        Assert.Equal(HttpStatusCode.Forbidden, dongle.StatusCode);
+    }
+
+    [Fact]
+    public async Task RefusedLookupsThrowExceptTheVersionCheckWhichReadsAsEmpty()
+    {
+        await Assert.ThrowsAsync<HttpRequestException>(() => _WebService.GetUserFromLicense("CODE"));
+        await Assert.ThrowsAsync<HttpRequestException>(() => _WebService.GetLicenseProductName("CODE"));
+        await Assert.ThrowsAsync<ArgumentException>(() => _WebService.GetLicenseProductName(""));
+        Assert.Equal("", await _WebService.GetMinimumRequiredVersion());
+    }
+}
