@@ -1,11 +1,14 @@
 using System.Net;
 using INPUT.Common.Models;
+using INPUT.Common.Telemetry;
 using INPUT.Interfaces;
+using INPUT.Licensing;
 using INPUT.Properties;
 using INPUT.Services;
 using Licensing.Service;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 
 namespace INPUT.Tests;
@@ -56,5 +59,32 @@ public sealed class LicensingActivationTests : IAsyncLifetime
         await Assert.ThrowsAsync<HttpRequestException>(() => _WebService.GetLicenseProductName("CODE"));
         await Assert.ThrowsAsync<ArgumentException>(() => _WebService.GetLicenseProductName(""));
         Assert.Equal("", await _WebService.GetMinimumRequiredVersion());
+    }
+
+    private sealed class Telemetry : ITelemetry
+    {
+        public List<string> Set { get; } = new();
+        public void TrackPageView(string pageName) { }
+        public void TrackEvent(string eventName, IDictionary<string, string>? properties = null, string? description = null) { }
+        public void TrackException(Exception e) { }
+        public void SetLicenseCode(string licenseCode) => Set.Add(licenseCode);
+        public void SetLicenseProductName(string licenseProductName) => Set.Add(licenseProductName);
+        public void SetUserId(string userId) => Set.Add(userId);
+        public void SetProperty(TelemetryProperty property, string? value) => Set.Add(property.ToString());
+        public void SetClientWithInstrumentationKey(string instrumentationKey) { }
+    }
+
+    [Fact]
+    public async Task UnlicensedMachineGetsNoLicenceCodeOrProductNameFromTheRefusingServer()
+    {
+        var telemetry = new Telemetry();
+        IApplicationLicensingService licensing = new ApplicationLicensingService(LicensingTests.Toggle(), telemetry, _WebService,
+            new LicensingTests.NoDongle(), Options.Create(new ReleaseChannelOptions()), NullLogger<ApplicationLicensingService>.Instance);
+
+        // With no licence and no dongle, the code is looked up by hardware id, which the server refuses.
+        Assert.Null(await licensing.GetLicenseCode());
+        Assert.Null(await licensing.GetLicenseProductName());
+        Assert.Null(await licensing.GetLicenseNorderioAXNumber());
+        Assert.Empty(telemetry.Set);
     }
 }

@@ -42,7 +42,7 @@ public sealed class LicensingTests : IDisposable
         public string GetHardwareId() => HardwareId;
     }
 
-    private sealed class NoDongle : IDongleService
+    internal sealed class NoDongle : IDongleService
     {
         public Task Initialize() => Task.CompletedTask;
         public string? DongleKey => null;
@@ -68,7 +68,7 @@ public sealed class LicensingTests : IDisposable
     private static ILicenseFileService Service(string? publicKey) =>
         new LicenseFileService(new Device(), NullLogger<LicenseFileService>.Instance, publicKey);
 
-    private static FeatureToggle Toggle() =>
+    internal static FeatureToggle Toggle() =>
         new(new Dialogs(), new Localizer(), new Device(), Service(null), new NoDongle(), new StrongReferenceMessenger(), NullLogger<FeatureToggle>.Instance);
 
     /// <summary>A licence for this machine with every feature on, signed with the test's own key.</summary>
