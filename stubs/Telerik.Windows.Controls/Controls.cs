@@ -183,10 +183,6 @@ namespace Telerik.Windows.Controls
     {
     }
 
-    public class RadTabControl : TabControl
-    {
-    }
-
     public class RadRibbonToggleButton : ToggleButton
     {
     }

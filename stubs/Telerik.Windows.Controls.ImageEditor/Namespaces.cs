@@ -1,0 +1,23 @@
+// Stand-in (see the project file): namespaces of the vendor library that app files import while using none of
+// their types here. Each holds one internal marker so that the using directives resolve; no API is added.
+
+namespace Telerik.Windows.Controls.ImageEditor
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Telerik.Windows.Imaging.FileFormats.Bmp
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Telerik.Windows.Imaging.Tools
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
