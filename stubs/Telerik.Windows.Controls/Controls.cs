@@ -183,6 +183,12 @@ namespace Telerik.Windows.Controls
     {
     }
 
+    public static class TextSearch
+    {
+        /// <summary>How long typed characters add up to one search text.</summary>
+        public static TimeSpan AutoCompleteTimeout { get; set; } = TimeSpan.FromSeconds(1);
+    }
+
     public class RadRibbonToggleButton : ToggleButton
     {
     }
@@ -247,6 +253,23 @@ namespace Telerik.Windows.Controls.Docking
     {
     }
 
+    public class Compass : Control
+    {
+        public bool IsLeftIndicatorVisible { get; set; } = true;
+        public bool IsRightIndicatorVisible { get; set; } = true;
+        public bool IsTopIndicatorVisible { get; set; } = true;
+        public bool IsBottomIndicatorVisible { get; set; } = true;
+        public bool IsCenterIndicatorVisible { get; set; } = true;
+    }
+
+    public class PreviewShowCompassEventArgs : RoutedEventArgs
+    {
+        public PreviewShowCompassEventArgs(Compass compass) => Compass = compass;
+
+        public Compass Compass { get; }
+        public bool Canceled { get; set; }
+    }
+
     public class ElementCreatedEventArgs : EventArgs
     {
         public ElementCreatedEventArgs(DependencyObject createdElement) => CreatedElement = createdElement;
@@ -274,13 +297,52 @@ namespace Telerik.Windows.Controls.AutoSuggestBox
 
 namespace Telerik.Windows.DragDrop
 {
+    /// <summary>Drag event data: Data is the dragged object (the single format's data, else the data object).</summary>
+    public class DragEventArgs : RoutedEventArgs
+    {
+        private readonly System.Windows.DragEventArgs _Inner;
+
+        internal DragEventArgs(System.Windows.DragEventArgs inner) : base(inner.RoutedEvent, inner.Source)
+        {
+            _Inner = inner;
+            var formats = inner.Data.GetFormats();
+            Data = formats.Length == 1 ? inner.Data.GetData(formats[0]) : inner.Data;
+        }
+
+        public object? Data { get; }
+
+        public DragDropEffects AllowedEffects => _Inner.AllowedEffects;
+
+        public DragDropEffects Effects
+        {
+            get => _Inner.Effects;
+            set => _Inner.Effects = value;
+        }
+
+        public Point GetPosition(IInputElement relativeTo) => _Inner.GetPosition(relativeTo);
+    }
+
+    public delegate void DragEventHandler(object sender, DragEventArgs e);
+
     public static class DragDropManager
     {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<DragEventHandler, System.Windows.DragEventHandler> _Wrappers = new();
+
         public static void AddDragEnterHandler(DependencyObject element, DragEventHandler handler, bool handledEventsToo = false)
-            => (element as UIElement)?.AddHandler(UIElement.DragEnterEvent, handler, handledEventsToo);
+        {
+            var wrapper = _Wrappers.GetValue(handler, h => (sender, e) =>
+            {
+                var args = new DragEventArgs(e);
+                h(sender, args);
+                e.Handled |= args.Handled;
+            });
+            (element as UIElement)?.AddHandler(UIElement.DragEnterEvent, wrapper, handledEventsToo);
+        }
 
         public static void RemoveDragEnterHandler(DependencyObject element, DragEventHandler handler)
-            => (element as UIElement)?.RemoveHandler(UIElement.DragEnterEvent, handler);
+        {
+            if (_Wrappers.TryGetValue(handler, out var wrapper)) (element as UIElement)?.RemoveHandler(UIElement.DragEnterEvent, wrapper);
+        }
     }
 }
 
