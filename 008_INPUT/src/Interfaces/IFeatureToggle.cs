@@ -6,6 +6,7 @@ using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Services;
 using INPUT.Licensing;
 using System.Threading.Tasks;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Interfaces;
 

@@ -24,6 +24,7 @@ using INPUT.Localization;
 using INPUT.Logging;
 using INPUT.Common.Telemetry;
 using Esri.ArcGISRuntime;
+using INPUT.Common.Telemetry;
 
 namespace INPUT.Services
 {

@@ -5,6 +5,7 @@ using CommunityToolkit.Diagnostics;
 using INPUT.Common.Models;
 using INPUT.Interfaces;
 using Microsoft.Extensions.Logging;
+using INPUT.Common.Models;
 
 namespace INPUT.Services;
 

@@ -12,6 +12,7 @@ using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
 using INPUT.Localization;
 using INPUT.Models;
+using INPUT.Common.Extensions;
 
 namespace INPUT.Excel.FrameReporting;
 
