@@ -25,7 +25,7 @@ namespace INPUT.ViewModels;
 /// at construction rather than on first use.
 /// </summary>
 [Description("About")]
-public sealed class AboutWindowViewModel(IOptions<ReleaseChannelOptions> channel, 
+public sealed partial class AboutWindowViewModel(IOptions<ReleaseChannelOptions> channel, 
                                          IDialogService dialogService, 
                                          ILocalizer stringLocalizer, 
                                          ITaskRunner taskRunner,

@@ -159,6 +159,13 @@ namespace INPUT.ViewModels
 			EndDate = null;
 		}
 
+		public bool IsFiltered => !string.IsNullOrEmpty(SearchText) || !string.IsNullOrEmpty(Id) || !string.IsNullOrEmpty(Title)
+			|| Subclips || Markers || StartDate.HasValue || EndDate.HasValue;
+
+		private bool CanClearStart() => StartDate.HasValue;
+
+		private bool CanClearEnd() => EndDate.HasValue;
+
 		#endregion 
 
 		private SearchFilter GetSearchFilter()

@@ -16,6 +16,7 @@ using Norderio.Partner.Api.Client.Authentication;
 using Norderio.Partner.Api.Client.Evidence.Model;
 using Norderio.Partner.Api.Client.Media.Model;
 using Norderio.Partner.Api.Client.Shared;
+using IMediaApi = Norderio.Partner.Api.Client.IMediaApi;
 
 namespace INPUT.ViewModels.Cases;
 
@@ -60,7 +61,7 @@ public class StreamingLocator(
       return null;
    }
 
-   private async Task<EcomEvidenceReference?> GetEvidenceInfo(EcomEvidenceReference evidence, CancellationToken token)
+   public async Task<EcomEvidenceReference?> GetEvidenceInfo(EcomEvidenceReference evidence, CancellationToken token)
    {
       if (evidence.EvidenceId == Guid.Empty)
          return null;

@@ -85,6 +85,8 @@ public sealed partial class OffsetDateTimeViewModel : ResultDialog<string>
         };
     }
 
+    private bool CanSubmitFrameTime() => EditFrameTimeViewModel.StartTime.HasValue;
+
     [RelayCommand(CanExecute = nameof(CanSubmitFrameTime))]
     private void SubmitFrameTime()
     {

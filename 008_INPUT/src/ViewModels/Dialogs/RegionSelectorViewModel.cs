@@ -7,6 +7,7 @@ using INPUT.Authentication;
 using Norderio.Partner.Api.Client.ExtendedAccess;
 using INPUT.Collections;
 using INPUT.Properties;
+using static INPUT.Services.TermsAndConditionsService;
 using INPUT.Services.ApplicationInsights;
 using Microsoft.Extensions.Options;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -8,6 +8,7 @@ using INPUT.Authentication;
 using INPUT.Common.Telemetry;
 using INPUT.Interfaces;
 using INPUT.Properties;
+using static INPUT.Services.TermsAndConditionsService;
 using INPUT.Services.ApplicationInsights;
 using Microsoft.Extensions.Options;
 using Options = INPUT.Services.TermsAndConditionsService.Options;
@@ -43,7 +44,7 @@ public partial class TermsAndConditionsViewModel : DialogViewModel
 
     public RegionSelectorViewModel RegionSelector { get; }
 
-    protected override async Task OnLoadAsync(CancellationToken cancellationToken)
+    public override async Task OnLoadAsync(CancellationToken cancellationToken)
     {
         await base.OnLoadAsync(cancellationToken).ConfigureAwait(false);
 

@@ -17,8 +17,6 @@ namespace INPUT.ViewModels.Ffplay;
 
 public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
 {
-    private async Task<IVideoPlayer> GetPlayer() =>
-        await _RegisteredVideoPlayer.Task.ConfigureAwait(false);
     public async Task<bool> Open(VideoFileInfo fileInfo, int? selectedStreamIndex, double? inputFrameRate, CancellationToken token = default)
     {
         Guard.IsNotNull(fileInfo);

@@ -3,7 +3,7 @@ using Norderio.Ffmpeg.Models;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
-using INPUT.Lib.Locator;
+using static INPUT.Lib.Locator;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Models.Drawing;
 using INPUT.Lib.NodeData;

@@ -4,7 +4,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
-using INPUT.Lib.Locator;
+using static INPUT.Lib.Locator;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Models.Drawing;
 using INPUT.Lib.NodeData;

@@ -79,6 +79,12 @@ namespace INPUT.ViewModels.Settings
             }
         }
 
+        public static ValidationResult? ValidateRange(double value, ValidationContext context)
+        {
+            var setting = (SlidingRangeSetting)context.ObjectInstance;
+            return ValidateValue(new Range(setting.MinValue, setting.MaxValue), context);
+        }
+
         protected override object GetValueToCommit() => new Range(MinValue, MaxValue);
 
         private double _MinValue;

@@ -10,7 +10,7 @@ using INPUT.Interfaces;
 using INPUT.Models;
 using INPUT.Properties;
 using INPUT.ViewModels.Nodes;
-using INPUT.ViewModels.Nodes.WatermarkNode;
+using static INPUT.ViewModels.Nodes.WatermarkNode;
 using INPUT.ViewModels.Dialogs;
 
 namespace INPUT.ViewModels.Dialogs.Nodes;

@@ -95,7 +95,7 @@ public partial class CameraMatchOverlayViewModel : CommunityToolkit.Mvvm.Compone
     /// <summary>
     /// Groups pixels with their brightness, summed over the three channels, for distance checks.
     /// </summary>
-    class Cluster
+    partial class Cluster
     {
         private readonly List<(int Column, int Row, int Brightness)> _Points = new();
         public void Add((int Column, int Row, Vec3b Value) value)
