@@ -1,4 +1,5 @@
 using INPUT.Lib.Utilities;
+using System.Globalization;
 
 namespace INPUT.Converters;
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace INPUT.Converters;
 
 public class AllAreEqualMultiValueConverter : MarkupMultiValueConverter

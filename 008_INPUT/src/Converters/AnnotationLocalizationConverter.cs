@@ -3,6 +3,7 @@ using System.Windows.Data;
 using INPUT.Lib;
 using INPUT.Properties;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
+using System.Globalization;
 
 namespace INPUT.Converters;
 

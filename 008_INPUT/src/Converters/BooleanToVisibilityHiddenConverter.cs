@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Data;
 using Telerik.Windows.Controls.Diagrams;
+using System.Globalization;
 
 namespace INPUT.Converters;
 

@@ -1,4 +1,5 @@
 using System.Windows.Data;
+using System.Globalization;
 
 namespace INPUT.Converters;
 

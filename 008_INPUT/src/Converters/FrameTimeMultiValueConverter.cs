@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace INPUT.Converters;
 
 public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, IFileDateTimeFinder

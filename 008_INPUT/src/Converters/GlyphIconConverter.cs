@@ -1,3 +1,4 @@
+using System.Windows.Media;
 namespace INPUT.Converters;
 
 public class GlyphIconConverter : GlyphIconConverterBase

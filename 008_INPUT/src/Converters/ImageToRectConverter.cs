@@ -2,6 +2,7 @@ using OpenCvSharp;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
+using Rect = System.Windows.Rect;
 
 namespace INPUT.Converters
 {

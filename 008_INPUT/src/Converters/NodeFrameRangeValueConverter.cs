@@ -8,6 +8,7 @@ using INPUT.Properties;
 using INPUT.ViewModels.Nodes;
 using Microsoft.Extensions.Options;
 using Microsoft.Xaml.Behaviors;
+using System.Windows.Data;
 
 /// <summary>
 /// Shows a node's frame range as localized text, shifted to one-based unless frames are counted

@@ -1,6 +1,7 @@
 namespace INPUT.Converters;
 
 using System.Globalization;
+using System.Windows;
 
 /// <summary>
 /// Gives true or false for non-null input, or a Visibility when the target is Visibility.

@@ -4,6 +4,7 @@ using System.Globalization;
 using INPUT.Properties;
 using Microsoft.Extensions.Options;
 using Microsoft.Xaml.Behaviors;
+using System.Windows.Data;
 
 /// <summary>
 /// Shifts zero-based frame numbers for display and shifts edited values back.

@@ -6,6 +6,7 @@ using INPUT.Properties;
 using System.Collections;
 using System.Diagnostics;
 using System.Windows.Markup;
+using EnumMixins = INPUT.Localization.EnumMixins;
 
 namespace INPUT.MarkupExtensions;
 

@@ -1,6 +1,7 @@
 using INPUT.Converters;
 using INPUT.Utilities;
 using INPUT.ViewModels.Nodes;
+using System.Globalization;
 
 namespace INPUT.Views.FileList;
 

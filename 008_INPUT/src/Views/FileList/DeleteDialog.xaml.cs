@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 namespace INPUT.Views.FileList;
 
 /// <summary>

@@ -1,4 +1,6 @@
 using INPUT.ViewModels.FileList;
+using System.Windows;
+using System.Windows.Controls;
 
 namespace INPUT.Views.FileList;
 

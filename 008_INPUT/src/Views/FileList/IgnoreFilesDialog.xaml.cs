@@ -1,4 +1,5 @@
 using INPUT.ViewModels;
+using System.Windows.Controls;
 
 namespace INPUT.Views.FileList;
 

@@ -1,4 +1,6 @@
 using Xceed.Wpf.Toolkit.Zoombox;
+using System.Globalization;
+using System.Windows.Shapes;
 
 namespace INPUT.Views.Interrogate.Presenter;
 

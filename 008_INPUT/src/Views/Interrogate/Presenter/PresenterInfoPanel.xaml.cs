@@ -1,6 +1,8 @@
 using INPUT.Lib;
 using INPUT.Lib.Extensions;
 using INPUT.ViewModels.Playlists;
+using System.Windows;
+using System.Windows.Controls;
 
 namespace INPUT.Views.Interrogate.Presenter;
 

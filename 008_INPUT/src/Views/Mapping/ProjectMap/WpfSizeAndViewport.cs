@@ -1,4 +1,5 @@
 using Windows.Foundation;
+using System.Windows;
 
 namespace INPUT.Views.Mapping.ProjectMap;
 
