@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Norderio.Ffmpeg.Swscale;
 using Norderio.Ffmpeg.Codec;
 using Norderio.Ffmpeg.Extensions;
-using Norderio.Investigate.Player.Common;
 using INPUT.Ffmpeg;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Ffmpeg;
@@ -23,6 +22,7 @@ using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations.Filters;
 using INPUT.ViewModels.Nodes;
 using OpenCvSharp;
+using Norderio.Investigate.Player.Common;
 
 namespace INPUT.Imaging;
 

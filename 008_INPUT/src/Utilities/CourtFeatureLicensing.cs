@@ -9,6 +9,7 @@ using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.Licensing;
 using INPUT.Licensing;
 using INPUT.Properties;
+using INPUT.Lib.Common.Licensing;
 
 namespace INPUT.Utilities;
 
