@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Text;
 using System.Windows;
+using INPUT.Lib.Extensions;
 using INPUT.ViewModels.VfrLightboard;
 
 namespace INPUT.Converters;

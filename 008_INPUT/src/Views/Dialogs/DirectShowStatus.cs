@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using INPUT.Lib.FileList;
 using Microsoft.Win32;
+using System.IO;
 
 namespace INPUT.Views.Dialogs;
 

@@ -2,6 +2,7 @@ using INPUT.Converters;
 using INPUT.Utilities;
 using INPUT.ViewModels.Nodes;
 using System.Globalization;
+using System.Windows;
 
 namespace INPUT.Views.FileList;
 
