@@ -1,6 +1,8 @@
 using INPUT.Converters;
 using INPUT.Utilities;
 using INPUT.ViewModels.Nodes;
+using System.Globalization;
+using System.Windows;
 
 namespace INPUT.Views.FileList;
 
