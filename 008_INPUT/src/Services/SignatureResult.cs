@@ -1,3 +1,4 @@
+using System.IO;
 using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Diagrams.Core.Layout;
 using Telerik.Windows.Documents.UI;
