@@ -117,5 +117,7 @@ public enum LocalizationKey
     TranscodeVideo_MotionJpeg_Text = 97,
     TranscodeVideo_RemoveVideo_Text = 98,
     TranscodeVideo_SameAsInput_Text = 99,
-    TranscodeVideo_Uncompressed_Text = 100
+    TranscodeVideo_Uncompressed_Text = 100,
+    _Auto = 101,
+    FieldValue = 102
 }
