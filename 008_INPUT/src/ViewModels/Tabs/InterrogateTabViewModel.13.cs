@@ -25,7 +25,6 @@ using INPUT.Views.Mapping;
 
 namespace INPUT.ViewModels.Tabs;
 
-[Description("Interrogate")]
 public partial class InterrogateTabViewModel :
         PlaybackViewModelBase,
         IDisposable,

@@ -25,7 +25,6 @@ using NodeExtensions = INPUT.ViewModels.Nodes.NodeExtensions;
 
 namespace INPUT.ViewModels.Tabs;
 
-[Description("Interrogate")]
 public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         IDisposable,
         IRecipient<RequestInterrogateMessage>,

@@ -21,7 +21,6 @@ using INPUT.Views.Tabs;
 
 namespace INPUT.ViewModels.Tabs
 {
-    [Description("Interrogate")]
     public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposable, IRecipient<RequestInterrogateMessage>,
         IRecipient<HotKeyClickedMessage>, IRecipient<InterrogatedFileRemovedMessage>, IRecipient<NodeSettingsUpdated>,
         IRecipient<ReloadMetadataMessage>, IRecipient<ApplicationShutDownMessage>, IRecipient<InputRemovedMessage>,

@@ -21,7 +21,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.FeatureManagement;
 namespace INPUT.ViewModels.Tabs;
 
-[Description("Interrogate")]
 public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         IDisposable,
         IRecipient<RequestInterrogateMessage>,

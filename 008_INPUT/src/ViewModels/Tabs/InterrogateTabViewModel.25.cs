@@ -23,7 +23,6 @@ namespace INPUT.ViewModels.Tabs;
 /// </summary>
 public record InterrogateListContextChanged(FileListTab Tab);
 
-[Description("Interrogate")]
 public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposable,
     IRecipient<RequestInterrogateMessage>,
     IRecipient<HotKeyClickedMessage>,

@@ -20,7 +20,6 @@ using Telerik.Windows.Controls.Diagrams;
 
 namespace INPUT.ViewModels.Tabs
 {
-    [Description("Interrogate")]
     public partial class InterrogateTabViewModel
         : PlaybackViewModelBase,
             IDisposable,

@@ -37,7 +37,6 @@ namespace INPUT.ViewModels.Tabs;
 /// Implements: IWaveformPlayer, IRecipient for interrogation requests, hotkeys, file and input removal, node and project settings, metadata reload and export, tab changes, seeking, list context changes and project loading and shutdown.
 /// 
 /// </summary>
-[Description("Interrogate")]
 public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     IDisposable,
     IRecipient<RequestInterrogateMessage>,

@@ -1,5 +1,6 @@
 #pragma warning disable CS9113, CS0067, CS8618, CS8613, CS8625, CS8618, CS0414, CS8600, CS8602, CS8601 // Some warnings are artifacts of source generators.
 using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 
 using INPUT.Localization;
@@ -31,8 +32,6 @@ using System.Windows.Forms;
 
 namespace INPUT.ViewModels.Tabs
 {
-    [Description("Workflow")]
-    [JsonObject(MemberSerialization.OptIn)]
     public partial class WorkflowTabViewModel : ObservableRecipient,
         IDiagramDataSource,
         INotifyPropertyChanged,
@@ -176,6 +175,7 @@ namespace INPUT.ViewModels.Tabs
         /// workflow as a new template (via Save As) or overwrites the existing template on disk otherwise, and
         /// marks the workflow as clean (IsModified = false).
         /// </summary>
+        [RelayCommand]
         private async Task SaveWorkflow()
         {
             if (!await WorkflowActionsAreEnabled())

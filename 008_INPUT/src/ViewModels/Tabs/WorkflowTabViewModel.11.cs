@@ -16,8 +16,6 @@ using Newtonsoft.Json;
 
 namespace INPUT.ViewModels.Tabs;
 
-[Description("Workflow")]
-[JsonObject(MemberSerialization.OptIn)]
 public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSource, IRecipient<WorkflowsLoadedMessage>, IRecipient<DuplicateNodeMessage>, IRecipient<ProjectLoadedMessage>, IRecipient<LoadWorkflowMessage>, IRecipient<WorkflowPathsDroppedMessage>, IRecipient<InputRemovedMessage>, IRecipient<SaveAsWorkflowMessage>
 {
     /// <summary>

@@ -117,13 +117,6 @@ public partial class WorkflowTabViewModel :
 		return Task.CompletedTask;
 	}
 
-	[RelayCommand]
-	private Task SaveWorkflow()
-	{
-		_WorkflowManager.SaveUserWorkflows();
-		return Task.CompletedTask;
-	}
-
 	void IRecipient<WorkflowsLoadedMessage>.Receive(WorkflowsLoadedMessage message)
 	{
 		// This runs before the lists are replaced, so the selection is reset from the first

@@ -17,8 +17,6 @@ using INPUT.Lib.Execution;
 
 namespace INPUT.ViewModels.Tabs;
 
-[Description("Workflow")]
-[JsonObject(MemberSerialization.OptIn)]
 public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSource,
     IRecipient<WorkflowsLoadedMessage>,
     IRecipient<DuplicateNodeMessage>,
@@ -29,12 +27,6 @@ public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSou
     IRecipient<SaveAsWorkflowMessage>
 {
     private static Logger Logger { get; } = LogManager.GetCurrentClassLogger();
-
-    [ObservableProperty]
-    WorkflowTab _SelectedTab;
-
-    [ObservableProperty]
-    private int _NewHistoryCount;
 
     [ObservableProperty]
     private ObservableCollection<WorkflowViewModel> _RecentlyUsedWorkflows = [];

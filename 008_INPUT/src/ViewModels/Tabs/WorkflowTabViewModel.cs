@@ -95,8 +95,6 @@ namespace INPUT.ViewModels.Tabs
             }
         }
 
-        [ObservableProperty]
-        private ObservableCollection<WorkflowViewModel> _RecentlyUsedWorkflows;
         /// <summary>
         /// A new read-only copy is built on every read, so callers cannot change the manager's
         /// list, and each read reflects the manager's current presets.

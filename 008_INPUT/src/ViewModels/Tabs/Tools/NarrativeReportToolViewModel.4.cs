@@ -17,7 +17,6 @@ using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.NarrativeReport;
 namespace INPUT.ViewModels.Tabs.Tools;
  
-[Description(nameof(NarrativeReport))]
 public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipient<InputRemovedMessage>, IRecipient<NewProjectMessage>, IRecipient<RemoveAppendPdfItemMessage>
 {
 	/// <summary>

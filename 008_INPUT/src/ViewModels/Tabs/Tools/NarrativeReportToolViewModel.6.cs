@@ -23,7 +23,6 @@ using System.Windows.Media.Effects;
 
 namespace INPUT.ViewModels.Tabs.Tools
 {
-    [Description("NarrativeReport")]
     public partial class NarrativeReportToolViewModel : ObservableRecipient,
         IRecipient<InputRemovedMessage>, IRecipient<NewProjectMessage>, IRecipient<RemoveAppendPdfItemMessage>
     {

@@ -48,7 +48,6 @@ using Vertical = Telerik.Windows.Documents.Flow.Model.Vertical;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 
-[Description("NarrativeReport")]
 public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipient<InputRemovedMessage>,
     IRecipient<NewProjectMessage>, IRecipient<RemoveAppendPdfItemMessage>
 {

@@ -30,7 +30,6 @@ using Color = System.Windows.Media.Color;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 
-[Description("NarrativeReport")]
 public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipient<InputRemovedMessage>, IRecipient<NewProjectMessage>, IRecipient<RemoveAppendPdfItemMessage>
 {
     #region Members
