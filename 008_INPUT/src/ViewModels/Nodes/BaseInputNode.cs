@@ -133,6 +133,13 @@ public abstract partial class BaseInputNode : ObservableObject,
         set => SetProperty(ref _Progress, value);
     }
 
+    public void StateChanged(bool isActive, int progress, InputNodeState state)
+    {
+        IsActive = isActive;
+        Progress = progress;
+        State = state;
+    }
+
     public abstract NodeDataTypes OutputTypes { get; }
     public string PreviewImage { get; set; }
 

@@ -21,6 +21,8 @@ public class HistoryEventHashCalculator(IMessenger messenger) : BackgroundServic
 	private Channel<HistoryEvent> Channel { get; } = System.Threading.Channels.Channel.CreateUnbounded<HistoryEvent>();
 	private IMessenger Messenger { get; } = messenger;
 
+	public ValueTask AddFile(HistoryEvent fileRef) => Channel.Writer.WriteAsync(fileRef);
+
 	protected override async Task ExecuteAsync(CancellationToken token)
 	{
 		try
