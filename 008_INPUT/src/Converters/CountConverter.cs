@@ -8,6 +8,13 @@ namespace INPUT.Converters
 {
     public partial class CountConverter : IValueConverter
     {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value switch
+        {
+            System.Collections.ICollection collection => collection.Count,
+            System.Collections.IEnumerable enumerable => enumerable.Cast<object>().Count(),
+            _ => 0,
+        };
+
         /// <summary>
         /// One-way converter; write-back is not supported.
         /// </summary>

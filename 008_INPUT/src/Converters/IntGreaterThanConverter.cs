@@ -1,9 +1,10 @@
+using System.Globalization;
+
 namespace INPUT.Converters
 {
-    /// <summary>
-    /// Declares no members beyond those of MarkupValueConverter.
-    /// </summary>
     public class IntGreaterThanConverter : MarkupValueConverter
     {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => System.Convert.ToInt32(value, culture) > System.Convert.ToInt32(parameter, CultureInfo.InvariantCulture);
     }
 }

@@ -8,6 +8,13 @@ namespace INPUT.Converters
     [ValueConversion(typeof(bool?), typeof(bool?))]
     public class InverseBooleanConverter : MarkupValueConverter
     {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is bool boolValue)
+                return !boolValue;
+            return null;
+        }
+
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Inverts on the way back as well; a null bool? stays null.

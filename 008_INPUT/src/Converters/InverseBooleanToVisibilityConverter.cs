@@ -10,5 +10,8 @@ namespace INPUT.Converters
         /// Visibility used when the bound value is true; defaults to Collapsed.
         /// </summary>
         public Visibility TrueValue { get; set; } = Visibility.Collapsed;
+
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => value is true ? TrueValue : Visibility.Visible;
     }
 }

@@ -1,9 +1,10 @@
+using System.Globalization;
+
 namespace INPUT.Converters
 {
-    /// <summary>
-    /// Declares no members beyond those of MarkupValueConverter.
-    /// </summary>
     public class InverseScaleConverter : MarkupValueConverter
     {
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            => 1.0 / System.Convert.ToDouble(value, culture);
     }
 }

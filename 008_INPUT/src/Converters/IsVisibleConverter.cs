@@ -8,6 +8,13 @@ namespace INPUT.Converters;
 
 public partial class IsVisibleConverter : IValueConverter
 {
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        if (value is Visibility visibility)
+            return visibility == Visibility.Visible;
+        return value is true ? Visibility.Visible : Visibility.Collapsed;
+    }
+
     /// <summary>
     /// Converting back runs the same conversion as the forward direction, so the mapping is treated
     /// as its own inverse.

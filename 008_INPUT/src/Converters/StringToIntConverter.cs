@@ -6,6 +6,9 @@ namespace INPUT.Converters;
 
 public partial class StringToIntConverter : IValueConverter
 {
+    public object? ConvertBack(object? value, Type targetType, object parameter, CultureInfo culture)
+        => value is int number ? number.ToString(CultureInfo.InvariantCulture) : Binding.DoNothing;
+
     public object? Convert(object? value, Type targetType, object parameter, CultureInfo culture)
     {
         // Null and unparsable text leave the target unchanged rather than pushing a value.

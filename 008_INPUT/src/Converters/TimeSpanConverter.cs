@@ -7,6 +7,9 @@ namespace INPUT.Converters;
 
 public partial class TimeSpanConverter : IValueConverter
 {
+    public object? Convert(object? value, Type targetType, object parameter, CultureInfo culture)
+        => value is TimeSpan span ? span.ToString(null, culture) : Binding.DoNothing;
+
     public object? ConvertBack(object? value, Type targetType, object parameter, CultureInfo culture)
     {
         if (value == null)

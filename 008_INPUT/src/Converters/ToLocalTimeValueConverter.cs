@@ -1,8 +1,13 @@
+using System.Globalization;
+
 namespace INPUT.Converters;
 
-/// <summary>
-/// Markup converter declared with no overrides of its own.
-/// </summary>
 public class ToLocalTimeValueConverter : MarkupValueConverter
 {
+    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value switch
+    {
+        DateTime dateTime => dateTime.ToLocalTime(),
+        DateTimeOffset dateTimeOffset => dateTimeOffset.ToLocalTime(),
+        _ => value,
+    };
 }
