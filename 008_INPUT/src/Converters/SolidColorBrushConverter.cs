@@ -9,6 +9,9 @@ namespace INPUT.Converters;
 /// </summary>
 public class SolidColorBrushConverter : MarkupValueConverter
 {
+    public override object? Convert(object? value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        => ConvertBack(value, targetType, parameter, culture);
+
     public override object? ConvertBack(object? value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
     {
         if (value is SolidColorBrush convert)

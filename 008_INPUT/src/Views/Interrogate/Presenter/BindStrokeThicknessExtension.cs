@@ -1,5 +1,6 @@
 using Xceed.Wpf.Toolkit.Zoombox;
 using System.Globalization;
+using System.Windows.Data;
 using System.Windows.Shapes;
 
 namespace INPUT.Views.Interrogate.Presenter;
