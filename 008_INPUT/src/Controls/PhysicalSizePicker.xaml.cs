@@ -56,7 +56,7 @@ namespace INPUT.Controls
             name: nameof(PhysicalSize),
             propertyType: typeof(PhysicalSize),
             ownerType: typeof(PhysicalSizePicker),
-            defaultMetadata: new FrameworkPropertyMetadata(defaultValue: null,
+            typeMetadata: new FrameworkPropertyMetadata(defaultValue: null,
             flags: FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
             propertyChangedCallback: new PropertyChangedCallback(OnPhysicalSizeChanged)));
 
