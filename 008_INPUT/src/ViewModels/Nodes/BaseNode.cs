@@ -25,7 +25,7 @@ namespace INPUT.ViewModels.Nodes;
 
 [JsonObject(MemberSerialization.OptIn)]
 public abstract partial class
-    BaseNode : ObservableObject, IMiddleNode
+    BaseNode : ObservableObject, IMiddleNode, IWatchInputsChanged
 {
     /// <summary>
     /// The collection instance is never replaced; the Inputs setter copies into it so the

@@ -89,7 +89,7 @@ public class ConcatenateNode : OrderedConsumingNode<OrderedInput>, INode
 [INPUT.Localization.Localization(LocalizationKey.MiddleNode_Crop_Text)]
 [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.OptIn)]
 [System.ComponentModel.Description("Crop")]
-[INPUT.Lib.ComponentModel.NodeType(NodeTypeEnum.Standard)]
+[NodeType(NodeTypeEnum.Standard)]
 [NodeDescription(LicenseFeature.CropVideo)]
 [INPUT.ViewModels.Settings.ShowImagePreview]
 public class CropNode : BaseNode

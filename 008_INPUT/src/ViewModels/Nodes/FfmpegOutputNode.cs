@@ -70,6 +70,8 @@ namespace INPUT.ViewModels.Nodes
         Locator.GetRequiredService<ILogger<FfmpegExecutionProcessor>>());
     }
 
+    public override bool HasVideoSettings() => true;
+
     /// <summary>
     /// Still-image formats carry no audio, so they report no audio settings; every other codec
     /// does.

@@ -253,7 +253,7 @@ public sealed partial class FileGroupInputNode : BaseInputNode, IHaveChildNodes,
         }
     }
     
-    protected override async Task LoadNodeData(IFileLoader fileLoader, IMetadataService metadataService)
+    public override async Task LoadNodeData(IFileLoader fileLoader, IMetadataService metadataService)
     {
         await base.LoadNodeData(fileLoader, metadataService).ConfigureAwait(false);
 

@@ -45,7 +45,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
 
     private VideoFileInfo? _FileInfo;
 
-    [ObservableProperty] private PreProcessedState? _PreProcessedState;
+    [ObservableProperty] private PreProcessedState _PreProcessedState;
 
     private NodeDataTypes? _FallbackOutputType;
 
@@ -251,7 +251,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
         // The codec the metadata was loaded with is adopted only when the user forced none. It is
         // written through base so the overridden setter does not clear the streams and send a
         // reload.
-        if (ForceInputCodec == ForceInputCodec.None
+        if (ForceInputCodec == ForceInputCodec.Auto
             && fileInfo?.Metadata is not null
             && fileInfo.Metadata.EffectiveCodec != ForceInputCodec)
         {

@@ -1,4 +1,4 @@
-using INPUT.Lib.Properties;
+using INPUT.Properties;
 
 namespace INPUT.ViewModels.Nodes;
 
@@ -7,12 +7,12 @@ namespace INPUT.ViewModels.Nodes;
 /// </summary>
 public enum InterpolationMethod
 {
-    [Lib.Localization.Localization(LocalizationKey.InterpolationMethod_Bilinear_Text)]
+    [Localization.Localization(LocalizationKey.InterpolationMethod_Bilinear_Text)]
     Bilinear = 2,
 
-    [Lib.Localization.Localization(LocalizationKey.InterpolationMethod_Bicubic_Text)]
+    [Localization.Localization(LocalizationKey.InterpolationMethod_Bicubic_Text)]
     Bicubic = 3,
 
-    [Lib.Localization.Localization(LocalizationKey.InterpolationMethod_NearestNeighbor_Text)]
+    [Localization.Localization(LocalizationKey.InterpolationMethod_NearestNeighbor_Text)]
     NearestNeighbor = 5
 }

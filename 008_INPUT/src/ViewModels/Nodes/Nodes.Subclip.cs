@@ -1,5 +1,5 @@
-using INPUT.Lib.Localization;
-using INPUT.Lib.Properties;
+using INPUT.Localization;
+using INPUT.Properties;
 using Newtonsoft.Json;
 
 namespace INPUT.ViewModels.Nodes;

@@ -3,6 +3,8 @@ using INPUT.Lib.ComponentModel;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Settings;
 using Newtonsoft.Json;
+using INPUT.Localization;
+using INPUT.Properties;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 namespace INPUT.ViewModels.Nodes;

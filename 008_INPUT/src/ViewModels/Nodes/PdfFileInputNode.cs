@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Lib.Services.FileMetadata;
 using Newtonsoft.Json;
+using INPUT.Properties;
 namespace INPUT.ViewModels.Nodes;
 
 using System.Collections.Generic;

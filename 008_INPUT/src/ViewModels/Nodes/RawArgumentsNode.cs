@@ -1,6 +1,8 @@
 using INPUT.Lib.Common.Licensing;
 using INPUT.Lib.NodeData;
 using Newtonsoft.Json;
+using INPUT.Localization;
+using INPUT.Properties;
 using System.ComponentModel;
 namespace INPUT.ViewModels.Nodes;
 

@@ -3,7 +3,10 @@ using INPUT.Lib.ComponentModel;
 using INPUT.Lib.NodeData;
 using INPUT.ViewModels.Settings;
 using Newtonsoft.Json;
+using INPUT.Localization;
+using INPUT.Properties;
 using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
 namespace INPUT.ViewModels.Nodes;
 
 [Description("Rotate")]

@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Converters;
+using INPUT.Lib.FileList;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.NodeData;
