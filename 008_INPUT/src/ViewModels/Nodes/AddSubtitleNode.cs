@@ -62,7 +62,7 @@ public class AddSubtitleNode : BaseNode
         return new AddSubtitleNodeData(this, subtitleNode.GetData());
     }
 
-    protected override async Task SettingsEdited(object sender, EditorEventArgs args)
+    protected override async Task OnShowSettings()
     {
         Locator.GetRequiredServices<ITelemetry, IDialogService, IServiceProvider>(out ITelemetry telemetry, out IDialogService dialogService, out IServiceProvider services);
 

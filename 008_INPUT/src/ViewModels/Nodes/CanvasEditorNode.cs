@@ -104,7 +104,7 @@ public class CanvasEditorNode(
     )
     {
         var nodeData = new CanvasEditorNodeData(
-            node: this,
+            source: this,
             canvasSize: CanvasSize,
             backgroundColor: BackgroundColor.ToInputColor(),
             canvasText: CanvasText,
@@ -162,8 +162,8 @@ public class CanvasEditorNode(
             {
                 Location = new System.Windows.Point(tile.X, tile.Y),
                 Size = new(
-                    width: tile.Width,
-                    height: tile.Height
+                    Width: tile.Width,
+                    Height: tile.Height
                 )
             }).ToList();
 
@@ -185,7 +185,7 @@ public class CanvasEditorNode(
         // layout.
         nodeData.CanvasSize = CanvasSize;
 
-        nodeData.InputData = OrderedItems.Select(x => new CanvasEditorInputData(node: x)
+        nodeData.InputData = OrderedItems.Select(x => new CanvasEditorInputData(source: x)
         {
             Location = x.Location.ConvertSystemPointToLibPoint(),
             Size = x.Size

@@ -15,8 +15,8 @@ public class NodeExtensionService : INodeExtensionService
                 // Intermediate nodes are replaced by their input nodes. Other node kinds add
                 // nothing.
                 return x is IMiddleNode middleNode ? middleNode.GetInputNodes() :
-                    x is INPUT.Interfaces.IInputNode node ? new[] {node} :
-                    Array.Empty<INPUT.Interfaces.IInputNode>();
+                    x is IInputNode node ? new[] {node} :
+                    Array.Empty<IInputNode>();
             })
             .SelectMany(x =>
                 {

@@ -118,8 +118,8 @@ namespace INPUT.ViewModels.Nodes
         {
             switch (codec)
             {
-                case OutputCodec.Jpeg2000:
-                case OutputCodec.Jpeg200:
+                case OutputCodec.Cur:
+                case OutputCodec.Jpeg:
                 case OutputCodec.Png:
                 case OutputCodec.Bmp:
                     return true;

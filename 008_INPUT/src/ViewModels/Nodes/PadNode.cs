@@ -31,7 +31,7 @@ public class PadNode : BaseNode
     protected override INodeData CreateData()
     {
         // Size may be null here; it is passed through as is, together with the X and Y strings.
-        return new PadNodeData(this, Size, X, Y, OutputTypes);
+        return new PadNodeData(this, Size.GetValueOrDefault(), X, Y, OutputTypes);
     }
 
     public override bool ShowSettings => true;

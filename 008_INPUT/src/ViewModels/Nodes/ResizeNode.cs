@@ -27,7 +27,7 @@ public class ResizeNode : BaseNode
 
     protected override INodeData CreateData()
     {
-        return new ResizeNodeData(this, Size, InterpolationMethod, OutputTypes);
+        return new ResizeNodeData(this, Size.GetValueOrDefault(), (Lib.Settings.InterpolationMethod)InterpolationMethod, OutputTypes);
     }
 
     [Localization(LocalizationKey.MiddleNode_Resize_InterpolationMethod_Text)]

@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Lib.Services.FileMetadata;
 using Newtonsoft.Json;
 using INPUT.Properties;
+using INPUT.Services;
 namespace INPUT.ViewModels.Nodes;
 
 /// <summary>
