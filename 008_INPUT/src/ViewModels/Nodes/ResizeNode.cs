@@ -3,6 +3,8 @@ using INPUT.Lib.ComponentModel;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Settings;
 using Newtonsoft.Json;
+using INPUT.Localization;
+using INPUT.Properties;
 using System.ComponentModel;
 namespace INPUT.ViewModels.Nodes;
 
@@ -25,7 +27,7 @@ public class ResizeNode : BaseNode
 
     protected override INodeData CreateData()
     {
-        return new ResizeNodeData(this, Size, InterpolationMethod, OutputTypes);
+        return new ResizeNodeData(this, Size.GetValueOrDefault(), (Lib.Settings.InterpolationMethod)InterpolationMethod, OutputTypes);
     }
 
     [Localization(LocalizationKey.MiddleNode_Resize_InterpolationMethod_Text)]
