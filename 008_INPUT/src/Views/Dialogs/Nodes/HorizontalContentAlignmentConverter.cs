@@ -11,5 +11,14 @@ namespace INPUT.Views.Dialogs.Nodes;
 [ValueConversion(typeof(SubtitleAlignment), typeof(HorizontalAlignment))]
 public class HorizontalContentAlignmentConverter : MarkupValueConverter
 {
+    public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+    {
+        var alignment = (SubtitleAlignment)value;
+        if (alignment.HasFlag(SubtitleAlignment.Left))
+            return HorizontalAlignment.Left;
+        if (alignment.HasFlag(SubtitleAlignment.Right))
+            return HorizontalAlignment.Right;
+        return HorizontalAlignment.Center;
+    }
 
 }

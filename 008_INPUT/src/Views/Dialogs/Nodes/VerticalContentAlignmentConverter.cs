@@ -11,5 +11,14 @@ namespace INPUT.Views.Dialogs.Nodes;
 [ValueConversion(typeof(SubtitleAlignment), typeof(VerticalAlignment))]
 public class VerticalContentAlignmentConverter : MarkupValueConverter
 {
+    public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+    {
+        var alignment = (SubtitleAlignment)value;
+        if (alignment.HasFlag(SubtitleAlignment.Top))
+            return VerticalAlignment.Top;
+        if (alignment.HasFlag(SubtitleAlignment.Bottom))
+            return VerticalAlignment.Bottom;
+        return VerticalAlignment.Center;
+    }
 
 }
