@@ -1,3 +1,4 @@
+using System.IO;
 using Metadata = INPUT.Lib.NodeData.Metadata;
 
 namespace INPUT.Messages;

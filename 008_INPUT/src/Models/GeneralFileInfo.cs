@@ -10,7 +10,7 @@ using CommunityToolkit.Mvvm.Messaging;
 
 namespace INPUT.Models
 {
-    public partial class GeneralFileInfo : ObservableRecipient, IRecipient<MetadataUpdated>
+    public partial class GeneralFileInfo : ObservableRecipient, IRecipient<Metadata.MetadataUpdated>
     {
         #region Node
 
@@ -106,7 +106,7 @@ namespace INPUT.Models
             this.Messenger.RegisterAll(this);
         }
 
-        public void Receive(MetadataUpdated message)
+        public void Receive(Metadata.MetadataUpdated message)
         {
             // Reference comparison: only updates sent by this node's own metadata object trigger a
             // refresh; with no node, only a message with a null sender matches.

@@ -174,7 +174,7 @@ public partial class OutputSelectionViewModel : DialogViewModel
     private bool _MaintainGapDateTime;
 
     [ObservableProperty]
-    private Nodes.PixelFormat _PixelFormat;
+    private INPUT.Lib.NodeData.PixelFormat _PixelFormat;
 
     [ObservableProperty]
     private bool _QuickAlign;
@@ -183,10 +183,10 @@ public partial class OutputSelectionViewModel : DialogViewModel
     private bool _SendOutputToFileListPane;
 
     [ObservableProperty]
-    private Nodes.TranscodeAudio? _TranscodeAudio;
+    private INPUT.ViewModels.Nodes.TranscodeAudio? _TranscodeAudio;
 
     [ObservableProperty]
-    private Nodes.TranscodeVideo? _TranscodeVideo;
+    private INPUT.ViewModels.Nodes.TranscodeVideo? _TranscodeVideo;
 
     #region Event Methods
 

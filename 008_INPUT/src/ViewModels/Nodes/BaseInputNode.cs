@@ -183,13 +183,6 @@ public abstract partial class BaseInputNode : ObservableObject,
 
     public virtual Task LoadNodeData(IFileLoader fileLoader, IMetadataService metadataService) => Task.CompletedTask;
 
-    public void StateChanged(bool isActive, int progress, InputNodeState state)
-    {
-        IsActive = isActive;
-        Progress = progress;
-        State = state;
-    }
-
     [RelayCommand]
     private void Remove() => Messenger.Send(new RemoveNodeMessage(this));
 
