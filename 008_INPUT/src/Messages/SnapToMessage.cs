@@ -13,7 +13,8 @@ public record SnapToMessage(
 	string Value,
 	SnapToMessageType MessageType,
 	bool IsInterval = false,
-	int? StreamIndex = null)
+	int? StreamIndex = null,
+	bool IgnoreFlags = false)
 {
 	/// <summary>
 	/// Gets the <see cref="FrameStep"/> corresponding to this request.
@@ -29,11 +30,11 @@ public record SnapToMessage(
 			{
 				if(parsed > 0)
 				{
-					return FrameStep.Next;
+					return FrameStep.Forward;
 				}
 				else if(parsed < 0)
 				{
-					return FrameStep.Prev;
+					return FrameStep.Backward;
 				}
 			}
 
