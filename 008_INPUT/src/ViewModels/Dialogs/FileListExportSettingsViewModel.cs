@@ -1,3 +1,4 @@
+using System.IO;
 #nullable enable
 
 using System.ComponentModel.DataAnnotations;
