@@ -1,9 +1,12 @@
 #!/usr/bin/env bash
-# Builds FFmpeg 8.1.2 (shared libraries and the ffmpeg/ffprobe programs) from Debian's source package
+# Builds FFmpeg 8.1.2 with libx264 (shared libraries and the ffmpeg/ffprobe programs) from Debian's source package
 # into a cache folder outside the checkout, once; later runs reuse it. Prints nothing but progress on stderr.
 # Usage: source .ci/ffmpeg.sh   (exports FFMPEG_DIR, PATH and LD_LIBRARY_PATH)
 set -euo pipefail
-FFMPEG_DIR="${FFMPEG_DIR:-/opt/input-cache/ffmpeg-8.1.2}"
+FFMPEG_DIR="${FFMPEG_DIR:-/opt/input-cache/ffmpeg-8.1.2-x264}"
+if ! dpkg -s libx264-dev >/dev/null 2>&1; then
+  apt-get install -y libx264-dev >&2 || { apt-get update >&2 && apt-get install -y libx264-dev >&2; }
+fi
 if [ ! -x "$FFMPEG_DIR/bin/ffmpeg" ] || [ ! -e "$FFMPEG_DIR/lib/libavcodec.so.62" ]; then
   work="$(mktemp -d)"
   mkdir -p "$work/lists/partial"
@@ -15,7 +18,7 @@ if [ ! -x "$FFMPEG_DIR/bin/ffmpeg" ] || [ ! -e "$FFMPEG_DIR/lib/libavcodec.so.62
   (cd "$work" && apt-get "${opts[@]}" source --download-only ffmpeg=7:8.1.2-2 >&2)
   tar -xJf "$work"/ffmpeg_8.1.2.orig.tar.xz -C "$work"
   (cd "$work"/ffmpeg-8.1.2 && ./configure --prefix="$FFMPEG_DIR" --enable-shared --disable-static --disable-doc \
-      --disable-debug --disable-x86asm >&2 && make -j"$(nproc)" >&2 && make install >&2)
+      --disable-debug --disable-x86asm --enable-gpl --enable-libx264 >&2 && make -j"$(nproc)" >&2 && make install >&2)
   rm -rf "$work"
 fi
 export FFMPEG_DIR
