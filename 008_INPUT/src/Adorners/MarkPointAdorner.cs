@@ -152,6 +152,17 @@ namespace INPUT.Adorners
         }
 
 
+        private void OnMouseLeave(object sender, MouseEventArgs e)
+        {
+            // Leaving the element ends marking the same way releasing Ctrl does.
+            if (_DoRender)
+            {
+                Mouse.OverrideCursor = null;
+                _DoRender = false;
+                InvalidateVisual();
+            }
+        }
+
         private void OnPreviewMouseMove(object sender, MouseEventArgs e)
         {
             if (_DoRender && AdornedElement.IsMouseOver)

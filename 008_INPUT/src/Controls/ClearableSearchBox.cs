@@ -9,6 +9,8 @@ namespace INPUT.Controls;
 /// </summary>
 public partial class ClearableSearchBox : System.Windows.Controls.Control
 {
+    public const string ClearButtonPartName = "PART_ClearButton";
+
     public static readonly DependencyProperty PlaceholderProperty =
         DependencyProperty.Register(nameof(Placeholder), typeof(string), typeof(ClearableSearchBox), new PropertyMetadata(string.Empty));
 

@@ -72,6 +72,14 @@ public partial class Pagination : Control
         e.CanExecute = CurrentPage > 1;
     }
 
+    private void OnSelectPage(object sender, ExecutedRoutedEventArgs e)
+    {
+        if (e.Parameter is int page)
+        {
+            CurrentPage = page;
+        }
+    }
+
     private void CanSelectPage(object sender, CanExecuteRoutedEventArgs e)
     {
         // Accepts only an int parameter; a string page number from XAML leaves the command

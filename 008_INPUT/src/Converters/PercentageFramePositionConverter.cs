@@ -3,6 +3,7 @@ namespace INPUT.Converters;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 using INPUT.ViewModels.Nodes;
+using System.IO;
 using System.Windows.Data;
 
 [ValueConversion(typeof(ISubclipNode), typeof(double))]

@@ -14,5 +14,13 @@ namespace INPUT.Utilities
         [DefaultDllImportSearchPaths(DllImportSearchPath.SafeDirectories)]
         [DllImport("shlwapi.dll", CharSet = CharSet.Unicode)]
         public static extern Int32 StrCmpLogicalW(String psz1, String psz2);
+
+        [DefaultDllImportSearchPaths(DllImportSearchPath.SafeDirectories)]
+        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool GetVolumeInformationW(
+            String lpRootPathName, System.Text.StringBuilder? lpVolumeNameBuffer, Int32 nVolumeNameSize,
+            out UInt32 lpVolumeSerialNumber, out UInt32 lpMaximumComponentLength, out UInt32 lpFileSystemFlags,
+            System.Text.StringBuilder? lpFileSystemNameBuffer, Int32 nFileSystemNameSize);
     }
 }
