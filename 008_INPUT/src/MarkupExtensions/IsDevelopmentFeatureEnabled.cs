@@ -18,7 +18,7 @@ using System.Windows.Markup;
 
 namespace INPUT.MarkupExtensions;
 
-public class IsDevelopmentFeatureEnabled : MarkupExtension
+public partial class IsDevelopmentFeatureEnabled : MarkupExtension
 {
     private static ConcurrentDictionary<Feature, ObservableFeature> Sources { get; } = new();
     public Feature Feature { get; init; }
@@ -119,5 +119,8 @@ public class IsDevelopmentFeatureEnabled : MarkupExtension
         }
     }
 
-    private class EnabledConverter : BooleanValueConverterBase;
+    private class EnabledConverter : BooleanValueConverterBase
+    {
+        public override bool Convert(object value, object parameter) => value is true;
+    }
 }
