@@ -117,6 +117,11 @@ internal partial class DocumentPagePresenterPositionBehavior : Behavior<RadRichT
 
     private partial class DoubleToTopThicknessConverter : IValueConverter
     {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            => new Thickness(0, value is double top && !double.IsNaN(top) ? top : 0, 0, 0);
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            => throw new NotSupportedException();
     }
 
     #region Event Handlers

@@ -27,6 +27,12 @@ internal partial class IsCourtApp : MarkupExtension {
     }
 
     private partial class IsCourtAppValueConverter : IValueConverter {
+        // As the app's other boolean converters: Visibility targets get Visible/Collapsed, others the bool.
+        public object Convert( object value, Type targetType, object parameter, CultureInfo culture ) =>
+            targetType == typeof( System.Windows.Visibility )
+                ? value is true ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed
+                : value is true;
+
         /// <summary>
         /// Converting back is unsupported; the binding is one-way from a constant source.
         /// </summary>

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Data;
 using System.Windows.Markup;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -54,6 +55,12 @@ public partial class IsProApp : MarkupExtension, IRecipient<LicenseUpdatedMessag
 
     private partial class IsProAppValueConverter : IValueConverter
     {
+        // As the app's other boolean converters: Visibility targets get Visible/Collapsed, others the bool.
+        public object Convert(object? value, System.Type targetType, object? parameter, System.Globalization.CultureInfo? culture) =>
+            targetType == typeof(System.Windows.Visibility)
+                ? value is true ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed
+                : value is true;
+
         public object? ConvertBack(object? value, System.Type? targetType, object? parameter, System.Globalization.CultureInfo? culture)
         {
             // Conversion runs one way only, so a TwoWay Mode fails when the target writes back.

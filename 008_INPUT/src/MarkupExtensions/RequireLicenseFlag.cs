@@ -17,7 +17,7 @@ using System.Windows.Markup;
 namespace INPUT.MarkupExtensions
 {
 	[global::CommunityToolkit.Mvvm.ComponentModel.ObservableObject]
-	public partial class RequireLicenseFlag : MarkupExtension, global::CommunityToolkit.Mvvm.Messaging.IRecipient<LicenseUpdatedMessage>, global::System.ComponentModel.INotifyPropertyChanged, global::System.ComponentModel.INotifyPropertyChanging
+	public partial class RequireLicenseFlag : MarkupExtension, global::CommunityToolkit.Mvvm.Messaging.IRecipient<LicenseUpdatedMessage>
 	{
 		[global::CommunityToolkit.Mvvm.ComponentModel.ObservableProperty]
 		bool _Value;
@@ -69,6 +69,13 @@ namespace INPUT.MarkupExtensions
 
 		partial record HasFlagConverter(bool Invert) : IValueConverter
 		{
+			// As the app's other boolean converters: Visibility targets get Visible/Collapsed, others the bool.
+			public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+			{
+				var flag = value is true != Invert;
+				return targetType == typeof(Visibility) ? (flag ? Visibility.Visible : Visibility.Collapsed) : flag;
+			}
+
 			/// <summary>
 			/// Writing back is not supported, so a two-way Mode throws when the target pushes a
 			/// value.

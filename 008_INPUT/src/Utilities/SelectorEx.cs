@@ -151,6 +151,12 @@ internal static partial class SelectorEx
       // The generator is required; the converter has nothing to map through without it.
       _ItemContainerGenerator = itemContainerGenerator ?? throw new ArgumentNullException( bvb.pvx(62487) );
     }
+
+    public object? Convert( object? value, Type targetType, object? parameter, System.Globalization.CultureInfo culture )
+      => value is null ? null : _ItemContainerGenerator.ContainerFromItem( value );
+
+    public object ConvertBack( object? value, Type targetType, object? parameter, System.Globalization.CultureInfo culture )
+      => throw new NotSupportedException();
   }
 
   #endregion
