@@ -38,7 +38,7 @@ namespace INPUT.Commands;
 /// Command sink for the review UI. It registers for selection and search-filter messages so the
 /// CanExecute state of export, upload and remove commands follows the file list.
 /// </summary>
-public class CommandHandlers
+public partial class CommandHandlers
 	: ObservableRecipient,
 	  IInterrogateCommands,
 	  IRecipient<FileListSelectionChanged>,

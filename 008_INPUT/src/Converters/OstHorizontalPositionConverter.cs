@@ -46,4 +46,32 @@ public class OstHorizontalPositionConverter : MarkupMultiValueConverter
 [ExcludeFromCodeCoverage]
 public class OstVerticalPositionConverter : MarkupMultiValueConverter
 {
+    /// <summary>
+    /// The vertical counterpart of <see cref="OstHorizontalPositionConverter"/>: shifts the tray
+    /// so it stays within the diagram's height.
+    /// </summary>
+    public override object? Convert(
+        object?[] values,
+        Type targetType,
+        object? parameter,
+        CultureInfo culture)
+    {
+        ArgumentNullException.ThrowIfNull(values, nameof(values));
+        var value = 0.0;
+        if (values[0] is RadDiagram diagram
+            && values[1] is Grid grid
+            && values[2] is ToolBarTray toolbarTray
+            && grid.TranslatePoint(new Point(0, 0), diagram) is { } position)
+        {
+            if (position.Y + toolbarTray.ActualHeight > diagram.ActualHeight)
+            {
+                value = diagram.ActualHeight - position.Y - toolbarTray.ActualHeight;
+            }
+            else if (position.Y < 0)
+            {
+                value = -position.Y;
+            }
+        }
+        return value;
+    }
 }
