@@ -399,6 +399,23 @@ namespace Telerik.Windows.Controls
             }
         }
 
+        /// <summary>Writes each item's id and position, one per line; numbers in the current culture.</summary>
+        public string Save()
+            => string.Join("\n", Items.OfType<IDiagramItem>().Select(i => $"{i.Id}\t{i.Position.X}\t{i.Position.Y}"));
+
+        /// <summary>Moves the items to the positions Save wrote; lines of unknown ids are skipped.</summary>
+        public void Load(string data)
+        {
+            var info = new SerializationInfo();
+            foreach (var line in data.Split('\n', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var parts = line.Split('\t');
+                if (parts.Length == 3) info[parts[0]] = new Point(double.Parse(parts[1]), double.Parse(parts[2]));
+            }
+
+            Deserialize(info);
+        }
+
         /// <summary>Renders the diagram's visual into the stream with the given encoder (PNG by default).</summary>
         public void ExportToImage(Stream stream, BitmapEncoder? encoder = null, Rect? enclosingBounds = null, Size returnImageSize = default, Brush? backgroundBrush = null, Thickness margin = default, double dpi = 96.0)
         {
@@ -558,6 +575,7 @@ namespace Telerik.Windows.Controls.Diagrams.Extensions
         public string? ItemType { get; set; }
         public object? Icon { get; set; }
         public RadDiagramShapeBase? Shape { get; set; }
+        public Brush? ToolboxItemBackground { get; set; }
     }
 
     public class Gallery

@@ -36,13 +36,6 @@ namespace Telerik.Windows.Documents.Spreadsheet.Model.Drawing
     }
 }
 
-namespace Telerik.Windows.Documents.Spreadsheet.Model.Shapes
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Telerik.Windows.Documents.Spreadsheet.Model.Shapes.Geometries
 {
     internal static class NamespaceMarker
