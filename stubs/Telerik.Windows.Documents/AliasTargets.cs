@@ -1,9 +1,13 @@
 // Stand-in for Telerik UI for WPF's document types (not served here) that the app names only in using aliases
-// and uses no member of; each type holds none.
+// or using static directives and uses no member of; each type holds none.
 
 namespace Telerik.Windows.Documents
 {
     public class TextSelectionChangedEventArgs : System.EventArgs
+    {
+    }
+
+    public static class ExportStreamConstants
     {
     }
 }

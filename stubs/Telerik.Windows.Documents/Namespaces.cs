@@ -127,9 +127,3 @@ namespace Telerik.Windows.Controls.RichTextBox.Commands
     }
 }
 
-namespace Telerik.Windows.Controls.RichTextBoxUI.Menus
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
