@@ -22,6 +22,20 @@ namespace Telerik.Windows.Media.Imaging
             Bitmap = source;
         }
 
+        /// <summary>Renders the element into a bitmap at its laid-out size (measured and arranged first if it has none).</summary>
+        public RadBitmap(UIElement element)
+        {
+            if (element.RenderSize.IsEmpty || element.RenderSize.Width == 0 || element.RenderSize.Height == 0)
+            {
+                element.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                element.Arrange(new Rect(element.DesiredSize));
+            }
+
+            var bitmap = new RenderTargetBitmap(Math.Max(1, (int)Math.Ceiling(element.RenderSize.Width)), Math.Max(1, (int)Math.Ceiling(element.RenderSize.Height)), 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(element);
+            Bitmap = bitmap;
+        }
+
         public BitmapSource Bitmap { get; }
         public int Width => Bitmap.PixelWidth;
         public int Height => Bitmap.PixelHeight;
