@@ -138,7 +138,7 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
     }
 
     [Fact]
-    public async Task TheProbeReadsTheStreamsAndHashesTheVideoStream()
+    public async Task TheProbeReadsTheStreamsAndHashesThem()
     {
         var service = clip.Get<IMetadataService>();
 
@@ -149,6 +149,7 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
         Assert.Equal(1, metadata.Streams[1].Channels);
         Assert.Matches("^[0-9a-f]{32}$", video);
         Assert.Equal(video, await service.GetStreamHash(clip.File.FullName, 0, ForceInputCodec.Auto, null!, CancellationToken.None));
+        Assert.Matches("^[0-9a-f]{32}$", await service.GetStreamHash(clip.File.FullName, 1, ForceInputCodec.Auto, null!, CancellationToken.None));
     }
 
     [Fact]
