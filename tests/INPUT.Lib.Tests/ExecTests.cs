@@ -337,7 +337,7 @@ internal static class Exec
             (int.Parse(Values("width")[0]), int.Parse(Values("height")[0])));
     }
 
-    private static string Run(string program, string arguments)
+    public static string Run(string program, string arguments)
     {
         using var process = Process.Start(new ProcessStartInfo(program, arguments) { RedirectStandardOutput = true, RedirectStandardError = true })!;
         var output = process.StandardOutput.ReadToEnd();

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO.Compression;
 using INPUT.Lib;
 using INPUT.Lib.CalreroParser;
@@ -28,11 +27,9 @@ public sealed class FoundationClip : IDisposable
     public FoundationClip()
     {
         File = new FileInfo(Path.Combine(Directory.FullName, "clip.mkv"));
-        using var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg",
-            "-v error -f lavfi -i testsrc=size=160x120:rate=10:duration=2 -f lavfi -i sine=duration=2 " +
+        Exec.Ffmpeg("-v error -f lavfi -i testsrc=size=160x120:rate=10:duration=2 -f lavfi -i sine=duration=2 " +
             "-c:v mpeg4 -g 5 -c:a aac -metadata creation_time=2024-05-06T07:08:09Z " +
-            $"-metadata:s:v:0 title=Cam1 -metadata:s:a:0 title=Mic1 \"{File.FullName}\"") { UseShellExecute = false })!;
-        ffmpeg.WaitForExit();
+            $"-metadata:s:v:0 title=Cam1 -metadata:s:a:0 title=Mic1 \"{File.FullName}\"");
     }
 
     public FileInputNodeData Node(FileInfo file) => new(new object(), file.Name, ForceInputCodec.Auto, filePath: file.FullName, inputPath: file.FullName) { AggregateInfo = AggregateMediaInfo.Default };

@@ -1,5 +1,4 @@
 using System.Buffers.Binary;
-using System.Diagnostics;
 using System.Text;
 using INPUT.Lib;
 using INPUT.Lib.CalreroParser;
@@ -138,7 +137,7 @@ public sealed class ParserTests : IDisposable
     public async Task Bodycam_mp4_gps_is_read_into_the_gps_index()
     {
         var path = Path.Combine(_Dir.FullName, "bodycam.mp4");
-        Ffmpeg($"-v error -y -f lavfi -i testsrc=duration=1:size=64x48:rate=5 -c:v mpeg4 \"{path}\"");
+        Exec.Ffmpeg($"-v error -y -f lavfi -i testsrc=duration=1:size=64x48:rate=5 -c:v mpeg4 \"{path}\"");
         using (var file = File.Open(path, FileMode.Append))
         {
             file.Write(Box("uuid", [.. Guid.Parse("41786F6E-4174-6F6D-A2EF-EC7915247061").ToByteArray(),
@@ -270,7 +269,7 @@ public sealed class ParserTests : IDisposable
             {
                 // cam.idx: "Oculari5", the channel name at 2057, chunk records from 20800 (start and end in
                 // unix ms, 12 bytes, the chunk's offset in cam.bin, 4 bytes); cam.bin is an MPEG-4 stream.
-                Ffmpeg($"-v error -y -f lavfi -i testsrc=duration=2:size=64x48:rate=5 -c:v mpeg4 -f m4v \"{Path.Combine(dir, "cam.bin")}\"");
+                Exec.Ffmpeg($"-v error -y -f lavfi -i testsrc=duration=2:size=64x48:rate=5 -c:v mpeg4 -f m4v \"{Path.Combine(dir, "cam.bin")}\"");
                 byte[] idx = new byte[20800 + 36];
                 "Oculari5"u8.CopyTo(idx);
                 "Cam 2"u8.CopyTo(idx.AsSpan(2057));
@@ -421,12 +420,5 @@ public sealed class ParserTests : IDisposable
         output[code] = (byte)(output.Count - code);
         output.Add(0);
         return [.. output];
-    }
-
-    private static void Ffmpeg(string arguments)
-    {
-        using var process = Process.Start(new ProcessStartInfo("ffmpeg", arguments))!;
-        process.WaitForExit();
-        Assert.Equal(0, process.ExitCode);
     }
 }

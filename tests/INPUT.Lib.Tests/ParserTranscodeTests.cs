@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using INPUT.Common.Utilities;
 using INPUT.Lib.CalreroParser;
 using INPUT.Lib.FileList;
@@ -35,7 +34,7 @@ public sealed class ParserTranscodeTests : IDisposable
     {
         // "M4DATA" then an all-intra MPEG-4 stream; each frame opens with 00 00 01 B0 and is a third of it.
         var m4v = Path.Combine(_Dir.FullName, "cam.m4v");
-        Run("ffmpeg", $"-v error -y -f lavfi -i color=red:size=64x48:rate=5 -frames:v 3 -g 1 -c:v mpeg4 -qscale:v 5 -f m4v \"{m4v}\"");
+        Exec.Ffmpeg($"-v error -y -f lavfi -i color=red:size=64x48:rate=5 -frames:v 3 -g 1 -c:v mpeg4 -qscale:v 5 -f m4v \"{m4v}\"");
         var video = File.ReadAllBytes(m4v);
         var json = JsonConvert.SerializeObject(new
         {
@@ -52,18 +51,9 @@ public sealed class ParserTranscodeTests : IDisposable
         var format = _Services.GetRequiredService<ITranscoder>().Detect(node, out _);
         var segment = Assert.Single((await ((IFormat)format).Parse(node, new(_Dir.CreateSubdirectory("temp")))).ParsedSegments);
 
-        Assert.Equal("h264,64,48,3", Run("ffprobe", $"-v error -count_frames -show_entries stream=codec_name,width,height,nb_read_frames -of csv=p=0 \"{segment.FileLocation}\""));
+        Assert.Equal("h264,64,48,3", Exec.Run("ffprobe", $"-v error -count_frames -show_entries stream=codec_name,width,height,nb_read_frames -of csv=p=0 \"{segment.FileLocation}\"").Trim());
         // Processing goes on to merge the segment, whose container names are hidden strings.
         var e = await Assert.ThrowsAnyAsync<Exception>(() => format.Process(node, _Dir.CreateSubdirectory("out"), default));
         Assert.IsType<NotSupportedException>(e.GetBaseException());
-    }
-
-    private static string Run(string program, string arguments)
-    {
-        using var process = Process.Start(new ProcessStartInfo(program, arguments) { RedirectStandardOutput = true })!;
-        var output = process.StandardOutput.ReadToEnd();
-        process.WaitForExit();
-        Assert.Equal(0, process.ExitCode);
-        return output.Trim();
     }
 }
