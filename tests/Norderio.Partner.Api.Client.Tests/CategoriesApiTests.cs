@@ -9,7 +9,7 @@ public sealed class CategoriesApiTests(PartnerServiceFixture service) : IClassFi
 {
     private readonly HttpClient _Http = new();
 
-    private Configuration Configuration => new() { BasePath = service.BaseAddress.ToString().TrimEnd('/'), AccessToken = service.Store.IssueToken(false).AccessToken };
+    private Configuration Configuration => service.ClientConfiguration();
 
     public void Dispose() => _Http.Dispose();
 

@@ -10,7 +10,7 @@ public sealed class EformsApiTests(PartnerServiceFixture service) : IClassFixtur
 {
     private readonly HttpClient _Http = new();
 
-    private Configuration Configuration => new() { BasePath = service.BaseAddress.ToString().TrimEnd('/'), AccessToken = service.Store.IssueToken(false).AccessToken };
+    private Configuration Configuration => service.ClientConfiguration();
 
     public void Dispose() => _Http.Dispose();
 

@@ -12,7 +12,7 @@ public sealed class EvidenceApiTests(PartnerServiceFixture service) : IClassFixt
     private readonly HttpClient _Http = new();
     private readonly Guid _AgencyId = Guid.NewGuid();
 
-    private Configuration Configuration => new() { BasePath = service.BaseAddress.ToString().TrimEnd('/'), AccessToken = service.Store.IssueToken(false).AccessToken };
+    private Configuration Configuration => service.ClientConfiguration();
 
     public void Dispose() => _Http.Dispose();
 

@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Service;
 
 namespace Norderio.Partner.Api.Client.Tests;
@@ -16,6 +17,9 @@ public sealed class PartnerServiceFixture : IDisposable
 
     /// <summary>The stand-in's data: its known client, tokens, session and site info.</summary>
     public Store Store => _App.Services.GetRequiredService<Store>();
+
+    /// <summary>A client configuration for the stand-in, with an access token it has just issued.</summary>
+    public Configuration ClientConfiguration() => new() { BasePath = BaseAddress.ToString().TrimEnd('/'), AccessToken = Store.IssueToken(false).AccessToken };
 
     public void Dispose() => _App.StopAsync().GetAwaiter().GetResult();
 }

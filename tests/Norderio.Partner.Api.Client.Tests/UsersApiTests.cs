@@ -11,7 +11,7 @@ public sealed class UsersApiTests(PartnerServiceFixture service) : IClassFixture
     private readonly HttpClient _Http = new();
     private readonly Guid _AgencyId = Guid.NewGuid();
 
-    private Configuration Configuration => new() { BasePath = service.BaseAddress.ToString().TrimEnd('/'), AccessToken = service.Store.IssueToken(false).AccessToken };
+    private Configuration Configuration => service.ClientConfiguration();
 
     public void Dispose() => _Http.Dispose();
 
