@@ -22,7 +22,7 @@ public static partial class PartnerService
 
         app.MapPost("/v2/agencies/{agencyId:guid}/cases", async (Guid agencyId, HttpRequest request) =>
         {
-            var title = (string?)(await ReadCasesBodyAsync(request))?["title"];
+            var title = (string?)(await ReadJsonAsync(request))?["title"];
             if (string.IsNullOrWhiteSpace(title))
                 return CasesError(400, "A case needs a title.");
             var created = new StoredCase(Guid.NewGuid(), agencyId, title, DateTime.UtcNow);
@@ -36,7 +36,7 @@ public static partial class PartnerService
 
         app.MapPost("/v2/agencies/{agencyId:guid}/cases/{caseId:guid}/transfer", async (Guid agencyId, Guid caseId, HttpRequest request) =>
         {
-            var ids = CaseEntryIds(await ReadCasesBodyAsync(request));
+            var ids = CaseEntryIds(await ReadJsonAsync(request));
             return WithCase(store, agencyId, caseId, c =>
             {
                 c.EvidenceIds.UnionWith(ids);
@@ -57,7 +57,7 @@ public static partial class PartnerService
 
         app.MapPost(Folders, async (Guid agencyId, Guid caseId, HttpRequest request) =>
         {
-            var data = (await ReadCasesBodyAsync(request))?["data"];
+            var data = (await ReadJsonAsync(request))?["data"];
             var name = (string?)data?["attributes"]?["name"];
             if (string.IsNullOrEmpty(name))
                 return CasesError(400, "A folder needs a name.");
@@ -71,7 +71,7 @@ public static partial class PartnerService
 
         app.MapPost(Folders + "/{folderId}/import", async (Guid agencyId, Guid caseId, string folderId, HttpRequest request) =>
         {
-            var ids = CaseEntryIds(await ReadCasesBodyAsync(request));
+            var ids = CaseEntryIds(await ReadJsonAsync(request));
             return WithCase(store, agencyId, caseId, c =>
             {
                 if (!c.Folders.TryGetValue(folderId, out var folder))
@@ -89,7 +89,7 @@ public static partial class PartnerService
 
         app.MapPost(AccessList + "/members", async (Guid agencyId, Guid caseId, HttpRequest request) =>
         {
-            var members = ((await ReadCasesBodyAsync(request))?["data"] as JsonArray ?? [])
+            var members = ((await ReadJsonAsync(request))?["data"] as JsonArray ?? [])
                 .Select(m => ((string?)m?["id"], (string?)m?["type"] ?? "user")).ToList();
             if (members.Count == 0 || members.Any(m => string.IsNullOrEmpty(m.Item1)))
                 return CasesError(400, "Members need an id.");
@@ -122,12 +122,6 @@ public static partial class PartnerService
     /// <summary>The evidence ids of an add-to-case or add-to-folder body: {"data":[{"lid":…,"id":…}]}.</summary>
     static List<string> CaseEntryIds(JsonNode? body) =>
         (body?["data"] as JsonArray ?? []).Select(e => (string?)e?["id"]).OfType<string>().ToList();
-
-    static async Task<JsonNode?> ReadCasesBodyAsync(HttpRequest request)
-    {
-        try { return await JsonNode.ParseAsync(request.Body); }
-        catch (System.Text.Json.JsonException) { return null; }
-    }
 
     static IResult CasesError(int status, string detail) =>
         Results.Json(new { errors = new[] { new { status = status.ToString(), detail } } }, statusCode: status);
