@@ -155,6 +155,13 @@ namespace MahApps.Metro.Controls
     {
     }
 
+    public static class ThicknessExtensions
+    {
+        /// <summary>The room a thickness takes: left plus right wide, top plus bottom high.</summary>
+        public static Size CollapseThickness(this Thickness thickness) =>
+            new(thickness.Left + thickness.Right, thickness.Top + thickness.Bottom);
+    }
+
     public static class TreeHelper
     {
         public static T? TryFindParent<T>(this DependencyObject child) where T : DependencyObject

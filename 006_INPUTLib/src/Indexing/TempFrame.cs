@@ -12,6 +12,11 @@ namespace INPUT.Lib.Indexing;
 /// </summary>
 public class TempFrame : Frame
 {
+    /// <summary>
+    /// Shown in place of a frame number for a temporary frame, whose index is not known.
+    /// </summary>
+    public const string Marker = "?";
+
     public TempFrame()
     {
     }

@@ -79,6 +79,11 @@ public class FfmpegMetadata : IEquatable<FfmpegMetadata>
 	public long SkipInitialBytes { get; set; }
 
 	/// <summary>
+	/// The last playback position (seconds) the player was sent to, so a reload can restore it.
+	/// </summary>
+	public double? Position { get; set; }
+
+	/// <summary>
 	/// The md5 hash for this file
 	/// </summary>
 	public string Md5Hash { get; set; }

@@ -18,7 +18,7 @@ public static class PlayerExtensions
         }
         // Byte-position files have no meaningful time position, so null is returned instead of
         // seconds.
-        if (currentFile.Metadata is { SeekMode: SeekMode.BytePosition })
+        if (currentFile.Metadata is { SeekMode: SeekMode.Bytes })
         {
             return null;
         }

@@ -22,7 +22,7 @@ internal static class VideoPlayerMixins
         bool result;
         switch (seekMode)
         {
-            case SeekMode.Timestamp:
+            case SeekMode.Time:
                 if (frame?.AdjustedTimePosition is double presentationTimeStampDouble)
                 {
                     // The second argument is passed as true.
@@ -33,7 +33,7 @@ internal static class VideoPlayerMixins
                 {
                     throw new ArgumentException("Frame object does not contain presentation timestamp.", nameof(frame));
                 }
-            case SeekMode.BytePosition:
+            case SeekMode.Bytes:
                 // prevKeyFrame is not null-checked, so byte-position seeks need a key frame or
                 // throw NullReferenceException.
                 result = await player.Seek(frame.BytePosition, prevKeyFrame.BytePosition);

@@ -38,7 +38,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
 
     private void PlayerPositionChanged(object? sender, PositionChangedEventArgs e)
     {
-        jif?.Invoke(this, e);
+        PositionChanged?.Invoke(this, e);
     }
 
     private void PlayerOnCurrentFrameChanged(object? sender, FrameEventArgs e)
@@ -47,7 +47,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         // dropped.
         if (e.FrameData.StreamIndex == GetCurrentStreamIndex())
         {
-            jie?.Invoke(this, e);
+            CurrentFrameChanged?.Invoke(this, e);
         }
     }
 
@@ -67,7 +67,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         }
 
         // Stream-only seeking reports a fixed 100 instead of the format duration.
-        if (File?.Metadata.SeekMode == SeekMode.StreamOnly)
+        if (File?.Metadata.SeekMode == SeekMode.Bytes)
         {
             return 100;
         }
@@ -82,7 +82,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
 
     public bool IsPaused => Player?.IsPaused ?? false;
 
-    public bool IsSpedUp => VideoSpeed != PlaybackSpeed.x1;
+    public bool IsSpedUp => VideoSpeed != PlaybackSpeed.Normal;
 
     [RelayCommand]
     private void SetScaling(ScalingMode mode) => ScalingMode = mode;
@@ -128,7 +128,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
 
     public async Task<bool> InitAsync(VideoFileInfo fileInfo, int? selectedStreamIndex, double? inputFrameRate, CancellationToken token)
     {
-        if (await LoadFileAsync(fileInfo, selectedStreamIndex, inputFrameRate, token))
+        if (await Open(fileInfo, selectedStreamIndex, inputFrameRate, token))
         {
             SeekToPosition(File!.Metadata.Position ?? 0);
             return true;
@@ -144,23 +144,23 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             return;
         }
 
-        var streams = File.Metadata.Program.Streams;
+        var streams = File.Metadata.Streams;
         // Captured before the stream switch so the reload receives the index that was showing.
         var oldStream = GetCurrentStreamIndex();
 
         if (VideoStream is not null)
         {
-            VideoStream = CycleStreams(streams, VideoStream.Index, s => s.Type is StreamType.Video);
+            VideoStream = CycleStreams(streams, VideoStream.Index, s => s.IsVideo);
         }
-        else if (File.Metadata.Streams.Count(s => s.Type is StreamType.Video) == 1)
+        else if (File.Metadata.Streams.Count(s => s.IsVideo) == 1)
         {
-            VideoStream = streams.FirstOrDefault(s => s.Type is StreamType.Video);
+            VideoStream = streams.FirstOrDefault(s => s.IsVideo);
         }
 
         // Position is read before the reload and reapplied after it, so cycling keeps the playback
         // point.
         var position = File.Metadata.Position;
-        await LoadFileAsync(File, oldStream, null);
+        await Open(File, oldStream, null);
         if (position is not null)
         {
             SeekToPosition(position.Value);
@@ -186,12 +186,10 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             return;
         }
 
-        var programs = File.Metadata.Program;
         var oldStream = GetCurrentStreamIndex();
-        Program.Initialize(programs);
 
         OnPropertyChanged(nameof(File));
-        await LoadFileAsync(File, oldStream, null);
+        await Open(File, oldStream, null);
     }
 
     /// <summary>
@@ -243,7 +241,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         File.Metadata.Position = position;
         var player = await GetPlayer();
         // Seconds become milliseconds for the player, so 12.5 becomes 12500.
-        await player.SeekAsync(Convert.ToInt64(position * 1000));
+        await player.Seek(TimeSpan.FromMilliseconds(Convert.ToInt64(position * 1000)), true);
     }
 
     /// <summary>

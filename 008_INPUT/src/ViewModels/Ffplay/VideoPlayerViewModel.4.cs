@@ -39,7 +39,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         AudioStream = CycleStreams(File?.Metadata.Streams,
             audioStream.Index,
             x => x.IsAudio);
-        await player.MediaUpdated().ConfigureAwait(false);
+        await player.MediaUpdated();
     }
 
     private async Task PivotVideoStreamTo()
@@ -64,7 +64,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         // before the refresh.
         var wasPaused = player.IsPaused;
 
-        await player.MediaUpdated().ConfigureAwait(false);
+        await player.MediaUpdated();
 
         // Clears the shown frame so an image from the previous video track is not left on screen.
         FrameImage = null;
@@ -72,7 +72,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         // Playback resumes only if it was running before; a paused player stays paused.
         if (wasPaused is false)
         {
-            await player.Play().ConfigureAwait(false);
+            await player.Play();
         }
     }
 
@@ -101,11 +101,11 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             await CycleVideo().ConfigureAwait(false);
         }
 
-        await player.MediaUpdated().ConfigureAwait(false);
+        await player.MediaUpdated();
 
         if (wasPaused is false)
         {
-            await player.Play().ConfigureAwait(false);
+            await player.Play();
         }
     }
 

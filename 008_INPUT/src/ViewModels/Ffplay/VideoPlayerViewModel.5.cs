@@ -119,7 +119,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         // Volume is reapplied from current settings on each play so changes made while stopped
         // take effect.
         Volume = _Settings.CurrentValue.AudioVolume;
-        if (!await player.Play().ConfigureAwait(false))
+        if (!await player.Play())
         {
             return false;
         }
@@ -138,7 +138,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             return true;
         }
         var player = await GetPlayer().ConfigureAwait(false);
-        if (!await player.Pause().ConfigureAwait(false))
+        if (!await player.Pause())
         {
             return false;
         }

@@ -52,7 +52,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             // other mode falls back to frame seeking.
             var seekMode = File?.Metadata.SeekMode is SeekMode.Bytes
                 ? SeekMode.Bytes
-                : SeekMode.Frame;
+                : SeekMode.Time;
 
             seeked = await player.Seek(frame, keyFrame, seekMode).ConfigureAwait(false);
         }
@@ -62,7 +62,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
 
         if (isPaused) return seeked;
 
-        return await player.Play().ConfigureAwait(false);
+        return await player.Play();
     }
 
     private async Task SeekAsync(TimeSpan timeSpan, double? inputFrameRate)
@@ -75,7 +75,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
 
         if (player is null) return;
 
-        if (file.Metadata is { SeekMode: SeekMode.Frame })
+        if (file.Metadata is { SeekMode: SeekMode.Time })
         {
             await player.Seek(timeSpan, true);
             return;

@@ -19,7 +19,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         var player = await GetPlayer().ConfigureAwait(false);
 
         if (IsAudioOnly == false && File?.Metadata is { } metadata
-            && metadata.SeekMode is SeekMode.SeekFramesIndex)
+            && metadata.SeekMode is SeekMode.Bytes)
         {
             // In frame-index mode the position is a percentage, clamped to 100 and turned into a 0
             // to 1 fraction.
@@ -37,7 +37,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
                 {
                     Index = (int)Math.Floor(frameCount * position),
                     StreamIndex = stream.Index
-                }, byDecodedTime: false, SeekMode.SeekFramesIndex).ConfigureAwait(false);
+                }, 0, SeekMode.Bytes, CancellationToken.None).ConfigureAwait(false);
                 filePosition = frame?.BytePosition;
             }
 
@@ -61,7 +61,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
                     }
                 }
 
-                filePosition = GetFileOffset(position);
+                filePosition = GetBytePosition(position);
             }
 
             if (index is not null && stream is not null)
@@ -87,7 +87,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             // Outside frame-index mode, including audio-only files, the position is read as
             // seconds rather than a percentage.
             var ts = TimeSpan.FromSeconds(position);
-            await player.Seek(ts).ConfigureAwait(false);
+            await player.Seek(ts, true).ConfigureAwait(false);
         }
 
         // Clearing the frame image drops the frame shown before the seek.
@@ -99,7 +99,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         var player = Player;
         if (player is not null)
         {
-            await player.Stop().ConfigureAwait(false);
+            await player.Stop();
         }
 
         FrameImage = null;

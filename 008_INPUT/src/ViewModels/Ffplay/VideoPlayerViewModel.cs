@@ -55,7 +55,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         set
         {
             if (SetProperty(ref _SubtitlesSource, value))
-                OnPropertyChanged(nameof(SubtitlesAvailable));
+                OnPropertyChanged(nameof(HasSubtitles));
         }
     }
 
@@ -137,6 +137,15 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
     /// </summary>
     public bool IsAudioOnly => AudioStream is not null && VideoStream is null;
 
+    public bool IsVideoAvailable => VideoStream is not null;
+
+    public bool IsAudioAvailable => AudioStream is not null;
+
+    /// <summary>
+    /// Whether newly opened media starts paused.
+    /// </summary>
+    public bool BeginPaused { get; set; } = true;
+
     public bool? IsPlayingAudio => Player?.IsPlayingAudio;
 
     public INPUT.Lib.Models.Stream? AudioStream
@@ -215,6 +224,12 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         Player.VolumeChanged -= PlayerOnIsVolumeChanged;
         Player.PositionChanged -= PlayerPositionChanged;
         Player.IsPausedChanged -= PlayerOnIsPausedChanged;
+    }
+
+    private void PlayerOnIsVolumeChanged(object? sender, VolumeChangedEventArgs e)
+    {
+        OnPropertyChanged(nameof(Volume));
+        OnPropertyChanged(nameof(IsMuted));
     }
 
     private void PlayerAudioSeekCompleted(object? sender, AudioFrameData e)

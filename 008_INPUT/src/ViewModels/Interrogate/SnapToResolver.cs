@@ -55,12 +55,12 @@ public class SnapToResolver : ISnapToResolver
 
         switch( message.StepDirection )
         {
-            case FrameStep.Following:  {
+            case FrameStep.Forward:  {
                 rce = await index.GetNextFrame( rce, inputFile.Metadata.SeekMode, token ).ConfigureAwait( false );
 
                 break;
             }
-            case FrameStep.Preceding:  {
+            case FrameStep.Backward:  {
                 rce = await index.GetPreviousFrame( rce, inputFile.Metadata.SeekMode, token ).ConfigureAwait( false );
 
                 break;
@@ -106,7 +106,7 @@ public class SnapToResolver : ISnapToResolver
 
             // Any PTS on the current frame forces the PTS path, even when the seek mode is not
             // PTS.
-            if( inputFile.Metadata.SeekMode == SeekMode.Pts || currentFrame?.Pts is not null )
+            if( inputFile.Metadata.SeekMode == SeekMode.Time || currentFrame?.Pts is not null )
             {
                 if( message.IsInterval && currentFrame?.Pts is not null )
                 {

@@ -18,7 +18,7 @@ public partial class PlaylistItemViewModel : PlaylistTreeItemViewModel, IPlaylis
     public PlaylistItemViewModel(BaseInputNode node, IMessenger messenger, IFileList fileList) : base(messenger)
     {
         Node = node;
-        Watch(Node, nameof(Node.Name), (_, i) => i.OnPropertyChanged(nameof(Node.HasNotes)));
+        Watch(Node, nameof(Node.Name), (_, i) => i.OnPropertyChanged(nameof(Title)));
 
         // A stream's subtitle is its parent file's name, found by searching every file in the
         // list; if no file owns the stream, Subtitle stays null.
@@ -55,4 +55,12 @@ public partial class PlaylistItemViewModel : PlaylistTreeItemViewModel, IPlaylis
     /// Any note edit marks the project as changed.
     /// </summary>
     partial void OnNotesChanged(string value) => Messenger.Send<ProjectItemChangedMessage>();
+
+    /// <summary>
+    /// Runs <paramref name="onChanged"/> whenever <paramref name="source"/> raises a change of
+    /// <paramref name="propertyName"/>; the subscription is weak, so the item does not keep the node alive.
+    /// </summary>
+    private void Watch<T>(T source, string propertyName, Action<T, PlaylistItemViewModel> onChanged)
+        where T : System.ComponentModel.INotifyPropertyChanged =>
+        System.ComponentModel.PropertyChangedEventManager.AddHandler(source, (_, _) => onChanged(source, this), propertyName);
 }

@@ -259,7 +259,7 @@ public partial class PlaylistTabViewModel : ObservableRecipient,
         { 
             Name = x.Name,
             IsExpanded = x.IsExpanded,
-            Items = new ReadOnlyArray<IPlaylists.PlaylistItem>([.. x.Items.Select(i => new IPlaylists.PlaylistItem(i.Node.Id, i.Notes))])
+            Items = Array.AsReadOnly<IPlaylists.PlaylistItem>([.. x.Items.Select(i => new IPlaylists.PlaylistItem(i.Node.Id, i.Notes))])
         }).ToList();
     }
     

@@ -110,7 +110,7 @@ namespace INPUT.ViewModels.Tabs
 
             // In byte seek mode the out frame is compared by byte position only. The out frame
             // itself is still allowed to play.
-            if (this.Subclip.SeekMode == SeekMode.Byte)
+            if (this.Subclip.SeekMode == SeekMode.Bytes)
             {
                 if (currentFrame.BytePosition <= out_frame.BytePosition)
                 {

@@ -43,7 +43,7 @@ namespace INPUT.ViewModels.Tabs
         /// Byte seek mode applies only to files with a video stream; audio-only playback never
         /// reports byte mode.
         /// </summary>
-        private bool IsByteMode => CurrentMetadata is not null && CurrentMetadata.SeekMode == SeekMode.Byte &&
+        private bool IsByteMode => CurrentMetadata is not null && CurrentMetadata.SeekMode == SeekMode.Bytes &&
                                    !VideoPlayerViewModel.IsAudioOnly;
 
         protected override void OnCurrentFileChangedCore(VideoFileInfo fileInfo)

@@ -302,7 +302,7 @@ public partial class InterrogateTabViewModel:
         // RegisterAll only covers the default channel; this extra registration also receives
         // interrogate requests sent on the ContentType.None token, so both plain and token-scoped
         // requests reach Receive.
-        Messenger.Register<RequestInterrogateMessage, ContentTypeToken>(this, ContentType.None);
+        Messenger.Register<RequestInterrogateMessage, ContentTypeToken>(this, ContentType.Unknown);
 
         NavigationButtonCommand = new RelayCommand(OnNavigationButtonClick);
     }

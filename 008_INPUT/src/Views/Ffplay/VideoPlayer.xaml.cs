@@ -282,6 +282,21 @@ namespace INPUT.Views.Ffplay
             }
         }
 
+        private void VideoPlayerIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if (e.NewValue is not true) { return; }
+
+            // The first showing fits the content; later showings keep the last viewport when asked to.
+            if (_HasBeenVisible && PreserveViewportOnVisibilityChange)
+            {
+                ZoomTo(Viewport);
+                return;
+            }
+
+            _HasBeenVisible = true;
+            ZoomboxFitContent();
+        }
+
         private void OnVideoPlayerUndocked(FitVideoToWindowMessage a)
         {
             ZoomboxFitContent();
@@ -586,6 +601,12 @@ namespace INPUT.Views.Ffplay
                 IsSeeking = false;
             }
         }
+
+        /// <summary>
+        /// Byte-offset seeking: the player here positions by media time only, so byte seeks are refused.
+        /// </summary>
+        public Task<bool> Seek(long bytePosition, long? prevKeyPosition = null) =>
+            throw new NotSupportedException("The player seeks by media time only; byte-offset seeking is not available.");
 
         public void SetSpeedRatio(double ratio, double? framerateOverride)
         {

@@ -140,4 +140,33 @@ public partial class AudioWaveformConverter : MarkupMultiValueConverter
             AudioVisual audioVisual,
             TimeSpan? duration) => Load(file, streamIndex, audioVisual, duration); 
     }
+    /// <summary>
+    /// The rows of the waveform picture that hold drawing: the first drawn row and the row after the last
+    /// one. A pixel is drawn when it differs from the background colour of the top-left pixel; a picture
+    /// with no drawing gives (0, 0).
+    /// </summary>
+    private static (int Top, int Bottom) GetDrawingBounds(BitmapSource image)
+    {
+        var bgra = new FormatConvertedBitmap(image, System.Windows.Media.PixelFormats.Bgra32, null, 0);
+        int width = bgra.PixelWidth, height = bgra.PixelHeight, stride = width * 4;
+        if (width == 0 || height == 0) return (0, 0);
+
+        var pixels = new int[width * height];
+        bgra.CopyPixels(pixels, stride, 0);
+        int background = pixels[0];
+
+        int top = -1, bottom = -1;
+        for (int y = 0; y < height; y++)
+        {
+            for (int x = 0; x < width; x++)
+            {
+                if (pixels[y * width + x] == background) continue;
+                if (top < 0) top = y;
+                bottom = y;
+                break;
+            }
+        }
+
+        return top < 0 ? (0, 0) : (top, bottom + 1);
+    }
 }

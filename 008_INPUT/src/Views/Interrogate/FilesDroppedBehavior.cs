@@ -37,6 +37,6 @@ public class FilesDroppedBehavior : Behavior<FrameworkElement>
     {
         // Only a non-empty file path array is forwarded; other dropped formats are ignored.
         if (args.Data.GetData(DataFormats.FileDrop) is string[] arr && arr.Length > 0)
-            _Messenger.Send(new FileListPathsDropped(GroupNode: null, 0, arr));
+            _Messenger.Send(new FileListPathsDropped(Group: null, 0, arr));
     }
 }

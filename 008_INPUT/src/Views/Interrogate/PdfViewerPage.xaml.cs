@@ -22,7 +22,7 @@ public partial class PdfViewerPage
 		InitializeComponent();
 		Loaded += PdfViewerPage_Loaded;
 
-		if (IsInDesignMode)
+		if (WpfMvvmExtensions.IsInDesignMode)
 			return;
 		
 		_TempFileManager = Locator.GetRequiredService<ITempFileManager>();
@@ -127,4 +127,13 @@ public partial class PdfViewerPage
 	private void webView_NavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e) => webView.CoreWebView2.ExecuteScriptAsync("""  """);
 }
 
-public class PlaybackSpeedConverter() : MarkupValueConverter();
+public class PlaybackSpeedConverter() : MarkupValueConverter
+{
+	/// <summary>
+	/// Shows a playback speed as its rate multiplier, e.g. Speed3 as "4x".
+	/// </summary>
+	public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+		value is INPUT.ViewModels.Ffplay.PlaybackSpeed speed
+			? string.Format(culture, "{0}x", INPUT.ViewModels.Ffplay.PlaybackSpeedExtensions.GetSpeedRatio(speed))
+			: value;
+}

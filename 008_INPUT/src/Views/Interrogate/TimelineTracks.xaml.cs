@@ -14,6 +14,18 @@ namespace INPUT.Views.Interrogate;
 [TemplatePart(Name = "PART_RowBackgrounds", Type = typeof(Panel))]
 public partial class TimelineTracks : ListView
 {
+    public static readonly DependencyProperty CurrentFileProperty =
+        DependencyProperty.Register(nameof(CurrentFile), typeof(VideoFileInfo), typeof(TimelineTracks), new PropertyMetadata(null));
+
+    public static readonly DependencyProperty CurrentNodeProperty =
+        DependencyProperty.Register(nameof(CurrentNode), typeof(BaseInputNode), typeof(TimelineTracks), new PropertyMetadata(null));
+
+    /// <summary>
+    /// The start and end (fractions of the timeline) an item covers, set on each item container.
+    /// </summary>
+    public static readonly DependencyProperty ItemRangeProperty =
+        DependencyProperty.RegisterAttached("ItemRange", typeof(object), typeof(TimelineTracks), new PropertyMetadata(null));
+
     public VideoFileInfo? CurrentFile
     {
         get => GetValue(CurrentFileProperty) as VideoFileInfo;
@@ -219,12 +231,12 @@ public partial class TimelineTracks : ListView
         /// a fraction, e.g. 25 becomes 0.25; otherwise the time position is divided by the
         /// duration. The result is null if either value is missing.
         /// </summary>
-        private static double? Offset(VideoFileInfo inputFile, Framing.Frame frame, double? duration)
+        private static double? Offset(VideoFileInfo inputFile, INPUT.Lib.Models.Framing.Frame frame, double? duration)
         {
             var seekMode = inputFile.Metadata.SeekMode;
             return seekMode switch
             {
-                SeekMode.ByTimespan when PercentageFramePositionConverter.GetPercentagePosition(frame, inputFile) is { } a => a / 100,
+                SeekMode.Time when PercentageFramePositionConverter.GetPercentagePosition(frame, inputFile) is { } a => a / 100,
                 _ => frame.AdjustedTimePosition is { } position && duration is { } d ? position / d : null
             };
         }

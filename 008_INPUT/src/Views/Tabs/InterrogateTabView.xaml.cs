@@ -29,8 +29,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Telerik.Windows.Documents.Model;
-using Windows.ApplicationModel.VoiceCommands;
-using Windows.UI.Notifications;
 
 namespace INPUT.Views.Tabs
 {
@@ -429,6 +427,37 @@ namespace INPUT.Views.Tabs
         {
             VideoPlayer.IsFullScreen = true;
             SetFlyoutVisualState(OpenedFlyout.Presenter);
+        }
+
+        /// <summary>
+        /// Opens the go-to popup on the dialog model the view model sent.
+        /// </summary>
+        private void ReceiveGoToMessage(GoToViewModel message)
+        {
+            StepIntervalDialog.IsOpen = false;
+            GoToDialog.DataContext = message;
+            GoToDialog.IsOpen = true;
+        }
+
+        /// <summary>
+        /// Opens the step-interval popup on the dialog model the view model sent.
+        /// </summary>
+        private void ReceiveStepIntervalMessage(StepIntervalViewModel message)
+        {
+            GoToDialog.IsOpen = false;
+            StepIntervalDialog.DataContext = message;
+            StepIntervalDialog.IsOpen = true;
+        }
+
+        /// <summary>
+        /// Shows the given flyout; unlike the toggle, an already open flyout stays open.
+        /// </summary>
+        private void SetFlyoutVisualState(OpenedFlyout openedFlyout)
+        {
+            if (FlyoutState != openedFlyout)
+            {
+                ToggleFlyoutVisualState(openedFlyout);
+            }
         }
 
         private void ReceiveSnapToMessage(SnapToMessage message)

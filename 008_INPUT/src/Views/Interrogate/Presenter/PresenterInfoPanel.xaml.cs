@@ -3,6 +3,7 @@ using INPUT.Lib.Extensions;
 using INPUT.ViewModels.Playlists;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace INPUT.Views.Interrogate.Presenter;
 
