@@ -19,27 +19,13 @@ public partial class InterrogateTabViewModel
     [RelayCommand]
     private async Task SelectReferences(IList items, CancellationToken token)
     {
-        await InternalSelectReferences(items.OfType<BaseInputNode>()).ConfigureAwait(false);
+        await OnItemsSelected(items, token).ConfigureAwait(false);
     }
 
     [RelayCommand]
     private async Task FocusReference(BaseInputNode? reference, CancellationToken token)
     {
         await OnItemClickedAsync(reference).ConfigureAwait(false);
-    }
-
-    [RelayCommand]
-    private void ClearFocus()
-    {
-        // Subclips of the playing file keep their focus; every other subclip is unfocused.
-        foreach (IInputNode node in FileList.GetAllDescendants())
-        {
-            // Don't overwrite currently playing file
-            if (node is not ISubclipNode subclip || subclip.SourceId == CurrentFile?.Id)
-                continue;
-
-            subclip.IsFocused = false;
-        }
     }
 
     [RelayCommand(CanExecute = nameof(IsFullApp))]

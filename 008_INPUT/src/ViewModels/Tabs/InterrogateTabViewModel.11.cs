@@ -80,7 +80,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                fin.OriginalFilePath == currentFile.OriginalFilePath;
     }
 
-    private async Task LoadMetadataAsync(CancellationToken token)
+    private async Task CollectExportableMetadataAsync(List<BaseFileInputNode> files, List<PdfExportableMetadata> inputData, ExportMetadataJob progressItem, int currentFileIndex, CancellationToken token)
     {
         foreach (var fileNode in files)
         {

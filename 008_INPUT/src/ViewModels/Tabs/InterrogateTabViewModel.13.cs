@@ -83,7 +83,7 @@ public partial class InterrogateTabViewModel :
         using var deferral = message.GetDeferral();
 
         // Only file and stream input nodes are exported. Other selected node kinds are dropped.
-        await ExportMetadata(FileList.GetSelectedNodes().Where(node => node is BaseFileInputNode or StreamInputNode).ToArray()).ConfigureAwait(false);
+        await ExportNodesMetadata(FileList.GetSelectedNodes().Where(node => node is BaseFileInputNode or StreamInputNode).ToArray()).ConfigureAwait(false);
     }
 
     async void IRecipient<HotKeyClickedMessage>.Receive(HotKeyClickedMessage message)
@@ -106,16 +106,6 @@ public partial class InterrogateTabViewModel :
         }
     }
 
-    async void IRecipient<InputRemovedMessage>.Receive(InputRemovedMessage message)
-    {
-        await ClearPlayerAsync().ConfigureAwait(false);
-    }
-
-    async void IRecipient<NodeSettingsUpdated>.Receive(NodeSettingsUpdated message)
-    {
-        await VideoPlayerViewModel.Stop().ConfigureAwait(false);
-    }
-
     async void IRecipient<ReloadMetadataMessage>.Receive(ReloadMetadataMessage message)
     {
         // Only nodes that have already been interrogated are reloaded. Any other node that is not
@@ -134,8 +124,4 @@ public partial class InterrogateTabViewModel :
         }
     }
 
-    async void IRecipient<RequestInterrogateMessage>.Receive(RequestInterrogateMessage message)
-    {
-        await VideoPlayerViewModel.Stop().ConfigureAwait(false);
-    }
 }

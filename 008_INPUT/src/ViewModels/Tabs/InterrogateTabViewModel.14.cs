@@ -171,7 +171,7 @@ namespace INPUT.ViewModels.Tabs
 
             // The last argument is the inverse of the requested pause, so a paused request does
             // not autoplay.
-            await PlayAsync(message.Node, message.IsResumeMode, isPaused, !message.Paused)
+            await LoadNode(message.Node, isPaused, !message.Paused, message.IsResumeMode)
                 .ConfigureAwait(false);
         }
     }

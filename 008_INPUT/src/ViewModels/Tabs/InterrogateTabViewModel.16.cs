@@ -132,7 +132,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         // among the references.
         if (this.FileList.GetSelectedNodes().Intersect(this.References).ToList() is { } selection)
         {
-            await this.ExportMetadata(selection).ConfigureAwait(false);
+            await this.ExportNodesMetadata(selection).ConfigureAwait(false);
         }
     }
 

@@ -63,20 +63,12 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 	}
 
 	/// <summary>
-	/// Any failure of the tool is logged and swallowed, so callers can fire this without handling
-	/// exceptions.
+	/// Runs the outside tool on the file being interrogated, at the current frame.
 	/// </summary>
-	protected async Task RunProgram(InterrogateTool tool)
-	{
-		try
-		{
-			await RunProgramImplementation(tool).ConfigureAwait(false);
-		}
-		catch (Exception ex)
-		{
-			Logger.LogError(ex, "Error running InterrogateTool: {tool}", tool);
-		}
-	}
+	private Task RunProgramImplementation(InterrogateTool tool) =>
+		CurrentFile?.SourceFilePath is { } sourceFile
+			? _InterrogateTabToolExecutionService.RunProcess(tool, sourceFile, CurrentFrame)
+			: Task.CompletedTask;
 
 	private async Task ResumeMarkImplementation()
 	{

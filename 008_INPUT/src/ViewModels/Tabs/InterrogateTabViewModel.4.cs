@@ -51,7 +51,6 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     IWaveformPlayer,
     INotifyPropertyChanged
 {
-    public Subclip? Subclip { get; set; }
     
        /// <summary>
     /// Resolves the media file node for a given input node.
@@ -80,18 +79,6 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             return null;
         }
         return fileNode;
-    }
-    
-    /// <summary>
-    /// Runs the base load first; the frame-rate timer is only reset when the player model is
-    /// actually changing, and that reset is marshalled onto the UI dispatcher.
-    /// </summary>
-    private protected override async Task LoadFromMetadata([NotNull]VideoFileInfo fileInfo, int? streamIndex, double? inputFrameRate, CancellationToken token)
-    {
-        await base.LoadFromMetadata(fileInfo, streamIndex, inputFrameRate, token);
-        if (!IsPlayerModelChanging)
-            return;
-        await Application.Current.Dispatcher.InvokeAsync(() => SetTimer(inputFrameRate));
     }
     
     /// <summary>
@@ -135,80 +122,4 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         return existingSection;
     }
     
-    protected override async Task ClearPlayerAsync()
-    {
-        // The source is read into a local and the field is cleared only after it is cancelled and
-        // disposed, so the base clear never sees a live control-state token.
-        var ctsToCancel = _controlStateControlStateCts;
-        if (ctsToCancel is not null)
-        {
-            await ctsToCancel.CancelAsync();
-            ctsToCancel.Dispose();
-        }
-        _controlStateControlStateCts = null;
-        await base.ClearPlayerAsync();
-    }
-    
-    private async Task ExportMetadata(IReadOnlyList<IInputNode> nodes)
-    {
-        _ = MessengerInstance.PublishFileExportRequest(new ExportMetadataMessageInternal(this, nodes));
-    }
-    
-    [RelayCommand(AllowConcurrentExecutions = true)]
-    private async Task RunProgram(InterrogateTool tool)
-    {
-        await OutputInterrogatedFileParamsMessage.ExecuteAsync(this, tool);
-    }
-    
-    protected override async Task<bool> OnBeforeResume()
-    {
-        var result = await base.OnBeforeResume();
-        _ = OutputWindow.UpdateVideoPlayPauseResumeItemAsync(MessageTrigger.InterrogateTabViewModel);
-        return result;
-    }
-    
-    /// <summary>
-    /// Marks, list context, metadata viewer, export type and control state are all reset before a
-    /// new list item is picked, so nothing from the previous video carries over.
-    /// </summary>
-    private async Task OnCycleVideo()
-    {
-        MarkManager.ClearAll();
-        ReleaseVideoListContext();
-        CurrentMetaViewerViewModel?.SafeDispose(); CurrentMetaViewerViewModel = null;
-        SubclipCollectionExportType = OutputType.None;
-        ClearMetadataState(resetMarks: true);
-        await ClearControlStateAsync();
-        ExporterObject = null;
-
-        // Only a list item whose metadata is a VideoFileInfo becomes the selection; otherwise the
-        // current selection stays.
-        if (Subclip?.ParentListItemViewModel is { Model: { Metadata: VideoFileInfo } listItem } vm) 
-            SelectedListVM = vm;
-    }
-    
-    [RelayCommand]
-    private async Task CycleProgram()
-    {
-        // Returns early when the dialog gives no result or the user chose not to interrogate in
-        // the player.
-        if (await InterrogateClick is not { } args || args.InterrogateInPlayer == false) return;
-        _ = OutputWindow.UpdateVideoPlayPauseResumeItemAsync(MessageTrigger.InterrogateTabViewModel);
-    }
-    
-    /// <summary>
-    /// Async void message handler: an exception here is not observed by the sender.
-    /// </summary>
-    async void IRecipient<NodeSettingsUpdated>.Receive(NodeSettingsUpdated message)
-    {
-        await RequestStateChangeAsync(MessageTrigger.InterrogateTabViewModel);
-        // Control-state work is restarted only after the state change has been requested.
-        RestartControlStateTask();
-    }
-    
-    [RelayCommand]
-    async Task OpenOffsetDateTime()
-    {
-        await (App.MainViewModel.RequestMoveNextTabToAsync<OffsetDateTimeTabViewModel>());
-    }
 }

@@ -38,38 +38,6 @@ namespace INPUT.ViewModels.Tabs
             IRecipient<ProjectLoadedMessage>,
             IWaveformPlayer {
 
-        #region Properties
-
-        /// <summary>
-        /// Editor for the time offset applied to the reviewed media.
-        /// </summary>
-        [ObservableProperty]
-        private OffsetDateTimeViewModel _offsetViewModel;
-
-        /// <summary>
-        /// The currently selected GPS coordinates from the input lists.
-        /// </summary>
-        [ObservableProperty]
-        private TimestampedGpsLocation? _currentGpsLocation;
-
-        /// <summary>
-        /// Gets or sets the node associated with the current context for reference generation.
-        /// </summary>
-        [ObservableProperty]
-        private BaseInputNode _referenceContextNode;
-
-        /// <summary>
-        /// Gets or sets a value indicating whether there is a warning related to the index.
-        /// </summary>
-        [ObservableProperty]
-        private bool _indexWarning;
-
-        /// <summary>
-        /// Set this rather than Subclip directly, so the focus flags on the nodes stay correct.
-        /// </summary>
-        [ObservableProperty]
-        private ISubclipNode? _focusedSubclip;
-
         /// <summary>
         /// Runs before the backing field changes, so FocusedSubclip still holds the old node here.
         /// The old node is told it lost focus before the new one is told it gained it, so only one
@@ -82,35 +50,6 @@ namespace INPUT.ViewModels.Tabs
             // Subclip.
             Subclip = value?.Subclip;
         }
-
-        /// <summary>
-        /// Derived from FocusedSubclip; assigning it alone leaves the node focus unchanged.
-        /// </summary>
-        [ObservableProperty]
-        private Subclip? _subclip;
-
-        /// <summary>
-        /// Playback position to resume from, or null when no mark is set.
-        /// </summary>
-        [ObservableProperty]
-        private TimeSpan? _resumeMark;
-
-        /// <summary>
-        /// Start of the selected time range; paired with RangeEnd.
-        /// </summary>
-        [ObservableProperty]
-        private double _rangeStart;
-
-        [ObservableProperty]
-        private double _rangeEnd;
-
-        /// <summary>
-        /// Timestamp text of the frame currently shown.
-        /// </summary>
-        [ObservableProperty]
-        private string _frameTimestamp;
-
-        #endregion
 
     }
 }

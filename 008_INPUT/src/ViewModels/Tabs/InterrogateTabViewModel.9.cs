@@ -91,52 +91,35 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     }
 
     /// <summary>
-    /// Toggles between Visible and Collapsed. Any other state, such as Hidden, becomes Visible.
-    /// </summary>
-    [RelayCommand] void ShowContent() { ContentVisibility = ContentVisibility is Visibility.Visible ? Visibility.Collapsed : Visibility.Visible; }
-    [RelayCommand] void OnMoreActions() { }
-    [RelayCommand] private async Task ExportReferences(IInputNode? node) { await ExportReferenceImageAsync(node); }
-    [RelayCommand] private async Task ExportReferencesMetadata() => await ExportReferencesMetadataAsync();
-    /// <summary>
     /// Concurrent executions are allowed, so a second tool can be started while another is still
     /// running.
     /// </summary>
-    [RelayCommand(AllowConcurrentExecutions = true)] private async Task RunProgram(InterrogateTool? tool) => await Run(tool);
-    [RelayCommand] private async Task CycleProgram() => await Cycle();
-    [RelayCommand] private async Task OpenOffsetDateTime() => await ChooseOffsetDateTime();
+    [RelayCommand(AllowConcurrentExecutions = true)] private async Task RunProgram(InterrogateTool? tool) => await RunProgramImplementation(tool ?? InterrogateTool.Unknown);
+    [RelayCommand] private async Task CycleProgram() => await CaptureNodeCurrentFrame(CurrentFileNode);
+    [RelayCommand] private async Task OpenOffsetDateTime() => await ShowOffsetAsync();
     [RelayCommand(CanExecute = nameof(CanExportCurrentFrame))] private async Task ExportCurrentFrame() => await ExportFrameAsync();
     /// <summary>
     /// Snapping to mark in runs the same routine as HandleMarkIn but is gated by its own
     /// CanExecute.
     /// </summary>
     [RelayCommand(CanExecute = nameof(CanSnapToMarkIn))] private async Task SnapToMarkIn() => await ExportMarkInAsync();
-    /// <summary>
-    /// Snapping to mark out runs the same routine as HandleMarkOut but is gated by its own
-    /// CanExecute.
-    /// </summary>
-    [RelayCommand(CanExecute = nameof(CanSnapToMarkOut))] private async Task SnapToMarkOut() => await ExportMarkOutAsync();
     [RelayCommand(CanExecute = nameof(CanLoopMarkSections))] private async Task HandleLoop() => await HandleLoopAsync();
-    [RelayCommand] private async Task OnPositionSelected(double position) => await UpdatePosition(position);
     [RelayCommand] private async Task GotoParent() => await GoParent();
-    [RelayCommand] private async Task Dock() => await DockPlayer();
-    [RelayCommand] private async Task DockUndock() => await DockUndockPlayer();
     [RelayCommand] private async Task HandleCycleVideo() => await CycleVideo();
     [RelayCommand] private async Task HandleCycleAudio() => await CycleAudio();
     /// <summary>
     /// A null inclusive flag counts as false. No cancel command is generated for this command.
     /// </summary>
     [RelayCommand(CanExecute = nameof(CanCreateSubclip), IncludeCancelCommand = false)] private async Task HandleNewSubclip(bool? inclusive) => await CreateSubclip(inclusive ?? false);
-    [RelayCommand(CanExecute = nameof(CanClearMarkedSection), IncludeCancelCommand = false)] private async Task HandleClearMarkedSection() => await ClearMarkedSectionAsync();
     [RelayCommand(CanExecute = nameof(CanJumpToNextMarker))] private async Task HandleNextMarker() => await JumpToNextMarkerAsync();
     [RelayCommand] private async Task HandleResumeMarker() => await ResumeReviewAsync();
     [RelayCommand(CanExecute = nameof(CanJumpToPreviousMarker))] private async Task HandlePreviousMarker() => await JumpToPreviousMarkerAsync();
-    [RelayCommand(CanExecute = nameof(CanMarkOut))] private async Task HandleMarkOut() => await ExportMarkOutAsync();
-    [RelayCommand(CanExecute = nameof(CanMarkIn))] private async Task HandleMarkIn() => await ExportMarkInAsync();
+    [RelayCommand(CanExecute = nameof(CanAddReference))] private async Task HandleMarkIn() => await _SetMarkIn();
     /// <summary>
     /// The nullable isSubclip flag is passed through unchanged, so null keeps its own meaning in
     /// AddMarkerAsync.
     /// </summary>
-    [RelayCommand(CanExecute = nameof(CanSetMarker), IncludeCancelCommand = false)] private async Task HandleAddMarker(bool? isSubclip) => await AddMarkerAsync(isSubclip);
+    [RelayCommand(CanExecute = nameof(CanAddReference), IncludeCancelCommand = false)] private async Task HandleAddMarker(bool? isSubclip) => await CreateMarker();
     [RelayCommand(CanExecute = nameof(CanCaptureMedia))] private async Task HandleCapture() => await Capture();
     [RelayCommand(IncludeCancelCommand = false)] private async Task HandleHotKeyFrameJump(Key key) => await ApplyHotKeyFrameJumpAsync(key);
 }
