@@ -81,7 +81,7 @@ public partial class InterrogateTabViewModel
     {
         if (CurrentFileHasVideoStreams)
         {
-            await NextMarker().ConfigureAwait(false);
+            await SeekNextMarker().ConfigureAwait(false);
         }
     }
 
@@ -89,7 +89,7 @@ public partial class InterrogateTabViewModel
     {
         if (CurrentFileHasVideoStreams)
         {
-            await PreviousMarker().ConfigureAwait(false);
+            await FocusMarker().ConfigureAwait(false);
         }
     }
 }

@@ -20,7 +20,7 @@ using Norderio.Investigate.Player.Common;
 using ControlzEx.Standard;
 using INPUT.Lib;
 using INPUT.Lib.Extensions;
-using IVideoPlayer = Norderio.Investigate.Player.IVideoPlayer;
+using IVideoPlayer = INPUT.ViewModels.Ffplay.IVideoPlayer;
 using System.Diagnostics.Contracts;
 
 namespace INPUT.ViewModels.Tabs;
@@ -44,7 +44,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 {
     [Pure]
     private static IEnumerable<Metadata> Metadata(BaseInputNode? node) =>
-        node?.NodeSettings.Metadata ?? [];
+        ItemsToCheck(node);
 
     [RelayCommand]
     private void ShowContent()
@@ -76,7 +76,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     {
         // Nothing is stopped when playback is idle, so shutdown costs no dispatcher round trip in
         // that case.
-        if (!_IsPlaying)
+        if (VideoPlayerViewModel.IsPaused)
         {
             return;
         }
@@ -88,7 +88,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             await _PlaySemaphore.WaitAsync();
             try
             {
-                await PlaybackHandlersMixin.StopAsync(this);
+                await VideoPlayerViewModel.StopAsync();
             }
             finally
             {
@@ -210,7 +210,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         lock (_ReferencesLock)
         {
             _References.Clear();
-            _References.AddRange(GetLinkedFileNodes(CurrentFileNode));
+            _References.AddRange(FindRelatedFiles(CurrentFileNode!));
         }
     }
 
@@ -222,4 +222,10 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         Metadata(previousNode).ForEach(x => x.Updated -= OnMetadataUpdated);
         Metadata(node).ForEach(x => x.Updated += OnMetadataUpdated);
     }
+
+    /// <summary>
+    /// Metadata of the file shown changed (date, place, names): bindings on the current node are refreshed.
+    /// </summary>
+    private void OnMetadataUpdated(object? sender, ReadOnlyMemory<string> keys) =>
+        Dispatcher.Invoke(() => OnPropertyChanged(nameof(CurrentFileNode)));
 }

@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.IO.Compression;
+using CommunityToolkit.Mvvm;
 using CommunityToolkit.Mvvm.Input;
+using System.Windows;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
 using INPUT.Lib.Extensions;
@@ -15,7 +17,6 @@ using INPUT.ViewModels.Transcripts;
 using Microsoft.Extensions.Configuration;
 using Microsoft.FeatureManagement;
 using Microsoft.Win32;
-using Timestamp = INPUT.Lib.Models.Framing.Timestamp;
 
 namespace INPUT.ViewModels.Tabs
 {
@@ -55,9 +56,6 @@ namespace INPUT.ViewModels.Tabs
             HandleAddMarkerCommand.DispatchCanExecuteChanged(Dispatcher);
             HandleCaptureCommand.DispatchCanExecuteChanged(Dispatcher);
             HandleNewSubclipCommand.DispatchCanExecuteChanged(Dispatcher);
-            OnPropertyChanged(nameof(PlaybackModeDescription));
-            OnPropertyChanged(nameof(ExportButtonTip));
-            OnPropertyChanged(nameof(SubclipTypeDescription));
 
             // A subclip focused in the previous file is unfocused so that it does not stay
             // highlighted or bound to the new file.
@@ -71,9 +69,6 @@ namespace INPUT.ViewModels.Tabs
             // new file.
             _Duration = null;
             OnPropertyChanged(nameof(Duration));
-            OnPropertyChanged(nameof(CurrentTime));
-            OnPropertyChanged(nameof(EstimatedDurationSeconds));
-            OnPropertyChanged(nameof(EstimatedDurationMs));
 
 
             BaseInputNode? node = CurrentFileNode;
@@ -128,8 +123,8 @@ namespace INPUT.ViewModels.Tabs
             // The focused subclip is cleared only when both ends are set and the frame falls
             // outside them; a frame on either boundary keeps it.
             if (value is not null && subclip is { StartingFrame: not null, EndingFrame: not null } &&
-                (value.CompareTo(subclip.StartingFrame) < 0 ||
-                 value.CompareTo(subclip.EndingFrame) > 0))
+                (Frame.Compare(value, subclip.StartingFrame) < 0 ||
+                 Frame.Compare(value, subclip.EndingFrame) > 0))
             {
                 FocusedSubclip = null;
             }

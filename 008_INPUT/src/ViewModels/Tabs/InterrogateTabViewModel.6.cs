@@ -168,7 +168,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                     case Key.M:
                         // Built fresh on each key press with no CanExecute check, unlike the
                         // generated commands returned by the other cases.
-                        return new AsyncRelayCommand(() => HandleHotKeyHelper(HotKeyTypes.BOOKMARK));
+                        return new AsyncRelayCommand(() => AddMarker());
 
                     case Key.V:
                         return HandleCycleVideoCommand;

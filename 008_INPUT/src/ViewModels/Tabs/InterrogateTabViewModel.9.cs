@@ -97,29 +97,29 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     [RelayCommand(AllowConcurrentExecutions = true)] private async Task RunProgram(InterrogateTool? tool) => await RunProgramImplementation(tool ?? InterrogateTool.Unknown);
     [RelayCommand] private async Task CycleProgram() => await CaptureNodeCurrentFrame(CurrentFileNode);
     [RelayCommand] private async Task OpenOffsetDateTime() => await ShowOffsetAsync();
-    [RelayCommand(CanExecute = nameof(CanExportCurrentFrame))] private async Task ExportCurrentFrame() => await ExportFrameAsync();
+    [RelayCommand(CanExecute = nameof(CanExportCurrentFrame))] private async Task ExportCurrentFrame() => await SaveMapImage();
     /// <summary>
     /// Snapping to mark in runs the same routine as HandleMarkIn but is gated by its own
     /// CanExecute.
     /// </summary>
-    [RelayCommand(CanExecute = nameof(CanSnapToMarkIn))] private async Task SnapToMarkIn() => await ExportMarkInAsync();
-    [RelayCommand(CanExecute = nameof(CanLoopMarkSections))] private async Task HandleLoop() => await HandleLoopAsync();
-    [RelayCommand] private async Task GotoParent() => await GoParent();
+    [RelayCommand(CanExecute = nameof(CanSnapToInMarkSections))] private async Task SnapToMarkIn() => await RunToCurrentMarkInFrame();
+    [RelayCommand(CanExecute = nameof(CanLoopMarkSections))] private async Task HandleLoop() => await PlayMarkInAsync();
+    [RelayCommand] private async Task GotoParent() => await FocusedOrHostFileInputNodeAsync(CurrentFileNode!);
     [RelayCommand] private async Task HandleCycleVideo() => await CycleVideo();
     [RelayCommand] private async Task HandleCycleAudio() => await CycleAudio();
     /// <summary>
     /// A null inclusive flag counts as false. No cancel command is generated for this command.
     /// </summary>
-    [RelayCommand(CanExecute = nameof(CanCreateSubclip), IncludeCancelCommand = false)] private async Task HandleNewSubclip(bool? inclusive) => await CreateSubclip(inclusive ?? false);
-    [RelayCommand(CanExecute = nameof(CanJumpToNextMarker))] private async Task HandleNextMarker() => await JumpToNextMarkerAsync();
-    [RelayCommand] private async Task HandleResumeMarker() => await ResumeReviewAsync();
-    [RelayCommand(CanExecute = nameof(CanJumpToPreviousMarker))] private async Task HandlePreviousMarker() => await JumpToPreviousMarkerAsync();
+    [RelayCommand(CanExecute = nameof(CanCreateSubclip))] private async Task HandleNewSubclip(bool? inclusive) => await CreateSubclip(inclusive ?? false);
+    [RelayCommand(CanExecute = nameof(CanSwitchToMarkers))] private async Task HandleNextMarker() => await SeekNextMarker();
+    [RelayCommand] private async Task HandleResumeMarker() => await ResumeMarkImplementation();
+    [RelayCommand(CanExecute = nameof(CanSwitchToMarkers))] private async Task HandlePreviousMarker() => await FocusMarker();
     [RelayCommand(CanExecute = nameof(CanAddReference))] private async Task HandleMarkIn() => await _SetMarkIn();
     /// <summary>
     /// The nullable isSubclip flag is passed through unchanged, so null keeps its own meaning in
     /// AddMarkerAsync.
     /// </summary>
-    [RelayCommand(CanExecute = nameof(CanAddReference), IncludeCancelCommand = false)] private async Task HandleAddMarker(bool? isSubclip) => await CreateMarker();
-    [RelayCommand(CanExecute = nameof(CanCaptureMedia))] private async Task HandleCapture() => await Capture();
-    [RelayCommand(IncludeCancelCommand = false)] private async Task HandleHotKeyFrameJump(Key key) => await ApplyHotKeyFrameJumpAsync(key);
+    [RelayCommand(CanExecute = nameof(CanAddReference))] private async Task HandleAddMarker(bool? isSubclip) => await CreateMarker();
+    [RelayCommand(CanExecute = nameof(CanCapture))] private async Task HandleCapture() => await Capture();
+    [RelayCommand] private async Task HandleHotKeyFrameJump(Key key) => await JumpToFirstOrLastFrame(key);
 }

@@ -75,7 +75,7 @@ public partial class InterrogateTabViewModel:
     /// </summary>
     [ObservableProperty] private FileListTab _ListContext;
 
-    private readonly IMetadataService _MetadataService;
+    private readonly INPUT.Execution.IMetadataService _MetadataService;
     private readonly ITaskRunner _TaskRunner;
     private readonly Func<CancellationManager, ExportMetadataJob> _ExportMetadataJobFactory;
     private readonly Func<CancellationManager, SaveFrameAnalysisJob> _SaveFrameAnalysisJobFactory;
@@ -131,6 +131,11 @@ public partial class InterrogateTabViewModel:
     [ObservableProperty] private double _RangeStart;
 
     [ObservableProperty] private double _RangeEnd;
+
+    /// <summary>
+    /// Label of the subclip button: "New" until the subclip has content, then "Edit".
+    /// </summary>
+    [ObservableProperty] private string _SubclipEditButtonText = "New";
 
     private Func<IFileListView> FileListViewFactory { get; }
 
@@ -218,7 +223,7 @@ public partial class InterrogateTabViewModel:
         IInterrogateTabToolExecutionService interrogateTabToolExecutionService,
         IIndexMemoryManager indexMemoryManager,
         IMetadataLoader metadataDataLoader,
-        IMetadataService metadataService,
+        INPUT.Execution.IMetadataService metadataService,
         ISnapToResolver snapToResolver,
         IServiceProvider serviceProvider,
         IDelayedActionFactory delayedActionFactory,
@@ -293,7 +298,7 @@ public partial class InterrogateTabViewModel:
         // label every time the subclip command's availability is re-evaluated.
         Dispatcher.Invoke(() => HandleNewSubclipCommand.CanExecuteChanged += SetButtonTextForSubclip);
 
-        VideoPlayerViewModel.PositionChanged += VideoPlayerPositionChanged;
+        VideoPlayerViewModel.PositionChanged += VideoPlayerViewModel_ProgressReported;
 
         VideoPlayerViewModel.PropertyChanged += VideoPlayerViewModelPropertyChanged;
 
@@ -322,7 +327,7 @@ public partial class InterrogateTabViewModel:
     {
         VideoPlayerViewModel.PropertyChanged -= VideoPlayerViewModelPropertyChanged;
 
-        VideoPlayerViewModel.PositionChanged -= VideoPlayerPositionChanged;
+        VideoPlayerViewModel.PositionChanged -= VideoPlayerViewModel_ProgressReported;
         
         HandleNewSubclipCommand.CanExecuteChanged -= SetButtonTextForSubclip;
 
