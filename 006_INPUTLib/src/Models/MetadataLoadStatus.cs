@@ -10,4 +10,7 @@ public enum MetadataLoadStatus
     SuccessDeferredLoad,
     Fail,
     MetadataOnly,
+    Pending,
+    NotRequired,
+    ProvidedViaNode,
 }

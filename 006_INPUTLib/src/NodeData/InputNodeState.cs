@@ -22,5 +22,11 @@ public enum InputNodeState
     /// <summary>
     /// Marks interrogation of auxiliary data.
     /// </summary>
-    AuxiliaryInterrogation
+    AuxiliaryInterrogation,
+
+    Minimal,
+
+    Disabled,
+
+    Edit
 }

@@ -61,7 +61,7 @@ public class MetadataService : IMetadataService
 
         // File info is fetched only when no streams exist, the node is inactive, and metadata is
         // absent or uses Javascript seeking.
-        if (node is FileInputNode fileNode && !fileNode.Streams.Any() && !fileNode.IsActive && (fileNode.Metadata == null || fileNode.Metadata.SeekMode == SeekMode.Javascript))
+        if (node is FileInputNode fileNode && !fileNode.Streams.Any() && !fileNode.IsActive && (fileNode.Metadata == null || fileNode.Metadata.SeekMode == SeekMode.Unknown))
         {
             fileNode.FileInfo = await _IndexService.GetFileInfo(fileNode.GetData(), null, token);
         }

@@ -54,7 +54,7 @@ public abstract class NodeOperationViewModelBase : ObservableRecipient
             await _FileLoader.LoadNodeData(new[] { inputData }, null, token).ConfigureAwait(false);
 
         // A failed node is reported through OnLoadFailed and its file is not resolved.
-        if (node is BaseInputNode { State: InputNodeState.Failed })
+        if (node is BaseInputNode { State: InputNodeState.FailedToLoad })
         {
             await OnLoadFailed(token).ConfigureAwait(false);
             return;

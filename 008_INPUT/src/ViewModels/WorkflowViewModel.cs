@@ -11,6 +11,7 @@ using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Collections.ObjectModel;
+using INPUT.Lib;
 
 namespace INPUT.ViewModels;
 

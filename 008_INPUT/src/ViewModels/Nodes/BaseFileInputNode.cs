@@ -13,6 +13,7 @@ using INPUT.Lib.Services;
 namespace INPUT.ViewModels.Nodes;
 
 using Properties;
+using IMetadataService = INPUT.Execution.IMetadataService;
 
 /// <summary>
 /// Base <see cref="INodeViewModel"/> for nodes that based on files.

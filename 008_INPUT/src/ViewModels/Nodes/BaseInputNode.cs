@@ -20,6 +20,7 @@ using INPUT.ViewModels.Workflows;
 using Norderio.Partner.Api.Client.Transcription.Model;
 using Newtonsoft.Json;
 using INPUT.Lib.Services;
+using IMetadataService = INPUT.Execution.IMetadataService;
 
 namespace INPUT.ViewModels.Nodes;
 

@@ -19,7 +19,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using FileStream = System.IO.FileStream;
-using H264Preset = INPUT.ViewModels.Nodes.H264Preset;
+using H264Preset = INPUT.Lib.NodeData.H264Preset;
 
 namespace INPUT.ViewModels.Nodes
 {

@@ -200,7 +200,7 @@ public class DecimateNode : BaseNode
 public class DeinterlaceNode : BaseNode
 {
     [JsonProperty(PropertyName = "Mode")]
-    public DeinterlaceOptions Mode { get; set; }
+    public DeinterlaceOption Mode { get; set; }
 
     /// <summary>
     /// No settings dialog is shown; Mode is only restored from saved JSON and passed on as it is.

@@ -112,8 +112,8 @@ namespace INPUT.ViewModels.Nodes
         IsLiteVersionNode = true;
         OutputCodec = OutputCodec.Mp4;
         PixelFormat = PixelFormat.SameAsInput;
-        TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.SameAsInput;
-        TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.SameAsInput;
+        TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.SameAsInput;
+        TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.SameAsInput;
         // Placed on the canvas below the other preset so the two do not overlap.
         DesiredLocation = new Point(0, 200);
       }   
@@ -133,9 +133,9 @@ namespace INPUT.ViewModels.Nodes
         IsLiteVersionNode = true;
         OutputCodec = OutputCodec.Mp4;
         PixelFormat = PixelFormat.Yuv420P;
-        TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.H264;
-        TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Acc;
-        H264Preset = INPUT.ViewModels.Nodes.H264Preset.Fast;
+        TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.H264;
+        TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Aac;
+        H264Preset = INPUT.Lib.NodeData.H264Preset.Fast;
         Compression = 18;
         DesiredLocation = new Point(0, 300);
       }   

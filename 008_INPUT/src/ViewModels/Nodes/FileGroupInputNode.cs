@@ -15,6 +15,7 @@ using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Dialogs.Settings;
 using Newtonsoft.Json;
 using INPUT.Lib.Services;
+using IMetadataService = INPUT.Execution.IMetadataService;
 
 namespace INPUT.ViewModels.Nodes;
 
@@ -126,7 +127,7 @@ public sealed partial class FileGroupInputNode : BaseInputNode, IHaveChildNodes,
             return desiredCodecs.Count switch
             {
                 0 => GroupInputCodec.Auto,
-                1 => desiredCodecs[0],
+                1 => (GroupInputCodec)desiredCodecs[0],
                 _ => GroupInputCodec.Multiple
             };
         }
@@ -136,7 +137,7 @@ public sealed partial class FileGroupInputNode : BaseInputNode, IHaveChildNodes,
             // the children unchanged.
             if (value != GroupInputCodec.Multiple)
             {
-                ForceInputCodec = value;
+                ForceInputCodec = (ForceInputCodec)value;
             }
         }
     }
@@ -177,13 +178,22 @@ public sealed partial class FileGroupInputNode : BaseInputNode, IHaveChildNodes,
     private FileGroupInputNode() : this((IPreProcessFileService?)null, (IMessenger?)null)
     { }
     
+    public FileGroupInputNode(IPreProcessFileService? preProcessFileService, IMessenger? messenger)
+        : base(messenger ?? WeakReferenceMessenger.Default)
+    {
+        _PreProcessFileService = preProcessFileService;
+        Children = [];
+        Children.CollectionChanged += ChildrenCollectionChanged;
+        Messenger.Register<GroupChildrenChangedMessage>(this);
+    }
+
     public FileGroupInputNode(string name, string? sortName = null) : this()
     {
         Name = name;
         SortName = sortName ?? string.Empty;
     }
     
-    private void ChildrenCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+    private void ChildrenCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {
         // Any change to the children clears the current selection, since selected nodes may no
         // longer be in the group.

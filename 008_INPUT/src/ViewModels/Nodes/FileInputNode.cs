@@ -23,6 +23,7 @@ using System.Globalization;
 using INPUT.Localization;
 using Stream = INPUT.Lib.Models.Stream;
 using INPUT.Lib.Services;
+using IMetadataService = INPUT.Execution.IMetadataService;
 
 #endregion
 
@@ -135,7 +136,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
                 FileInfo = null;
 
                 MetadataLoadStatus = MetadataLoadStatus.Pending;
-                State = InputNodeState.Pending;
+                State = InputNodeState.BeingInterrogated;
 
                 // Old stream nodes are cleared so that the next LoadStreams builds fresh ones
                 // rather than reusing nodes matched against the old metadata.
@@ -433,7 +434,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
     {
         if (IsRemoteNode)
         {
-            State = InputNodeState.Pending;
+            State = InputNodeState.BeingInterrogated;
             MetadataLoadStatus = MetadataLoadStatus.NotRequired;
             // A remote node gets remote data and skips metadata loading. EvidenceId is known to be
             // non-null here, because IsRemoteNode needs it whenever the file is missing and no
@@ -466,7 +467,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
 
     public void UpdateFileInfo(VideoFileInfo newInfo) => FileInfo = newInfo;
 
-    public override bool SupportsDiagram => MetadataLoadStatus != MetadataLoadStatus.Invalid;
+    public override bool SupportsDiagram => MetadataLoadStatus != MetadataLoadStatus.Fail;
 
     /// <inheritdoc cref="IUpdateSource{ContentType}.UpdateValue"/>
     void IUpdateSource<ContentType>.UpdateValue(ContentType value) =>

@@ -2,6 +2,7 @@ using INPUT.Interfaces;
 using INPUT.Properties;
 using INPUT.Services.Workflows;
 using Microsoft.Extensions.Options;
+using INPUT.Lib.NodeData;
 
 namespace INPUT.ViewModels.Nodes;
 

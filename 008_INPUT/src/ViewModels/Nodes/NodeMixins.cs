@@ -131,7 +131,7 @@ public static partial class NodeMixins
       foreach (INode previousNode in item.GetPreviousNodes())
       {
         // Inputs whose probe failed are left out, and so is everything upstream of them.
-        if (previousNode is not BaseFileInputNode { MetadataLoadStatus: MetadataLoadStatus.ProbeError, })
+        if (previousNode is not BaseFileInputNode { MetadataLoadStatus: MetadataLoadStatus.Fail, })
         {
           // Each node is expanded only once, but Connect runs for every edge, so multiple links
           // into an already seen node are all kept.
@@ -401,7 +401,7 @@ public static partial class NodeMixins
 
       foreach (BaseFileInputNode file in fileGroup.Files(true))
       {
-        if (file.MetadataLoadStatus == MetadataLoadStatus.ProbeError)
+        if (file.MetadataLoadStatus == MetadataLoadStatus.Fail)
         {
           continue;
         }
@@ -626,7 +626,7 @@ public static partial class NodeMixins
 
       if (fileInfo.Metadata is { Streams: not null, } ffmpegMetadata)
       {
-        if (ffmpegMetadata.SeekMode == SeekMode.None)
+        if (ffmpegMetadata.SeekMode == SeekMode.Unknown)
         {
           if (stream.Duration > 0)
           {
@@ -638,7 +638,7 @@ public static partial class NodeMixins
             timeSpan = TimeSpan.FromSeconds(format.Duration.GetValueOrDefault());
           }
         }
-        else if (ffmpegMetadata.SeekMode == SeekMode.Video)
+        else if (ffmpegMetadata.SeekMode == SeekMode.Bytes)
         {
           // Duration is frames divided by rate. For example, 750 frames at 25 fps gives 30
           // seconds. The loaded index is preferred over the probed frame count.

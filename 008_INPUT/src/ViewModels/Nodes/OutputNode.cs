@@ -271,7 +271,7 @@ public abstract partial class OutputNode : ObservableObject, IOutputNode
 		
 		// For H264 a missing compression value becomes 0 so the encoder always has a level; other
 		// codecs keep null to mean unset.
-		Compression = TranscodeVideo == INPUT.ViewModels.Nodes.TranscodeVideo.H264 ? vm.Compression ?? 0 : vm.Compression;
+		Compression = TranscodeVideo == INPUT.Lib.NodeData.TranscodeVideo.H264 ? vm.Compression ?? 0 : vm.Compression;
 		H264Preset = vm.H264Preset is null ? null : (H264Preset)vm.H264Preset;
 		H264ForceEvenSize = vm.H264ForceEvenSize;
 		GopInterval = vm.GopInterval;
@@ -301,68 +301,68 @@ public abstract partial class OutputNode : ObservableObject, IOutputNode
 		{
 			case OutputCodec.Avi:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.Uncompressed;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.Uncompressed;
 				PixelFormat = PixelFormat.Bgr24;
 				
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Uncompressed;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Uncompressed;
 				break;
 			}
 			case OutputCodec.Mov:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.Uncompressed;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.Uncompressed;
 				Compression = 0;
 				PixelFormat = PixelFormat.Bgr24;
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Uncompressed;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Uncompressed;
 				break;
 			}
 			case OutputCodec.Mp4:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.H264;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.H264;
 				Compression = 0;
-				H264Preset = INPUT.ViewModels.Nodes.H264Preset.Medium;
+				H264Preset = INPUT.Lib.NodeData.H264Preset.Medium;
 				PixelFormat = PixelFormat.Yuv420P;
 				
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Acc;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Aac;
 				break;
 			}
 			case OutputCodec.Flv:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.H264;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.H264;
 				PixelFormat = PixelFormat.Yuv422P;
 				
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Acc;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Aac;
 				break;
 			}
 			case OutputCodec.Mpg:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.Mpeg2;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.Mpeg2;
 				PixelFormat = PixelFormat.Yuv420P;
 				
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Mp3;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Mp3;
 				break;
 			}
 			case OutputCodec.Wmv:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.Wmv2;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.Wmv2;
 				PixelFormat = PixelFormat.Yuv420P;
 				
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Wmav2;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Wmav2;
 				break;
 			}
 			case OutputCodec.Mkv:
 			{
-				TranscodeVideo = INPUT.ViewModels.Nodes.TranscodeVideo.H264;
+				TranscodeVideo = INPUT.Lib.NodeData.TranscodeVideo.H264;
 				Compression = 0;
-				H264Preset = INPUT.ViewModels.Nodes.H264Preset.Medium;
+				H264Preset = INPUT.Lib.NodeData.H264Preset.Medium;
 				PixelFormat = PixelFormat.Yuv420P;
 				
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Uncompressed;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Uncompressed;
 				break;
 			}
 			// Wav has only audio, so video settings are left alone.
 			case OutputCodec.Wav:
 			{
-				TranscodeAudio = INPUT.ViewModels.Nodes.TranscodeAudio.Uncompressed;
+				TranscodeAudio = INPUT.Lib.NodeData.TranscodeAudio.Uncompressed;
 				break;
 			}
 			case OutputCodec.Jpeg:

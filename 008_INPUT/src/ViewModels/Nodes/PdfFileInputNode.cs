@@ -6,6 +6,7 @@ using INPUT.Services;
 namespace INPUT.ViewModels.Nodes;
 
 using System.Collections.Generic;
+using INPUT.Lib;
 
 /// <summary>
 /// File input for documents whose embedded attachments are loaded lazily and shown as child nodes.

@@ -3,6 +3,7 @@ using INPUT.Lib.Services.FileMetadata;
 using Newtonsoft.Json;
 using INPUT.Properties;
 using INPUT.Services;
+using INPUT.Lib;
 namespace INPUT.ViewModels.Nodes;
 
 /// <summary>

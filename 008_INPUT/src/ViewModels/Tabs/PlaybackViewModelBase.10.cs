@@ -10,12 +10,11 @@ using INPUT.Messages;
 using Norderio.Ffmpeg;
 using System.Windows.Media;
 using Esri.ArcGISRuntime.UI;
-using Point = Esri.ArcGISRuntime.Geometry.Point;
 using INPUT.Services.Media;
 using System.Timers;
 using System.Collections.Concurrent;
 using Microsoft.Extensions.Logging;
-using static INPUT.Configuration.ConfigurationConstants;
+using INPUT.Commands;
 
 namespace INPUT.ViewModels.Tabs;
 
@@ -129,11 +128,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
             CurrentSnapToRecord = message;
         }
 
-        await SnapTo(message, null, CancellationToken.None).ConfigureAwait(false);
+        await SnapToFrameAsync(message, CancellationToken.None, null).ConfigureAwait(false);
     }
 
-    public async Task Start()
-    {
-        await Task.Run(StartInBackground);
-    }
 }

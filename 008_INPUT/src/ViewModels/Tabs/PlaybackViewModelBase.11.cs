@@ -98,7 +98,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 
         // Through Throttle, so repeated presses do not start overlapping steps; this path runs the
         // backward step.
-        await Throttle(PreviousFrameImplementation).ConfigureAwait(false);
+        await ThrottleAsync(PreviousFrameImplementation).ConfigureAwait(false);
     }
 
     #region Frame Stepping
@@ -127,7 +127,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 
             FrameStepCancellationTokenSources.Add(cts);
 
-            var frameSourceWrapper = await FrameStepper.StepAsync(frame, FrameStep.Previous, cts.Token)
+            var frameSourceWrapper = await FrameStepper.StepAsync(frame, FrameStep.Backward, cts.Token)
                                                        .ConfigureAwait(false);
 
             if (frameSourceWrapper is null)

@@ -84,12 +84,12 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
             // Accurate mode uses the loaded index's exact frame count, for example 1500 frames at
             // 25 fps gives 60 seconds. If the index is not loaded yet, it falls through to the
             // stream's own frame count.
-            if (metadata.SeekMode == SeekMode.Accurate)
+            if (metadata.SeekMode == SeekMode.Bytes)
                 if (fileInfo.Index is IIndex index && index.IsLoaded)
                     return TimeSpan.FromSeconds(index.GetFrameCount(streamIndex) / FrameRate(metadata, streamIndex));            
             // In predictive mode the player's reported duration wins. When the player has none,
             // the stream frame count is used instead.
-            if (metadata.SeekMode == SeekMode.Predictive)
+            if (metadata.SeekMode == SeekMode.Time)
                 if (this.VideoPlayerViewModel.GetDuration() is double duration)
                     return TimeSpan.FromSeconds(duration);
             return TimeSpan.FromSeconds(metadata.Streams[streamIndex].NumberOfFrames / FrameRate(metadata, streamIndex));
@@ -113,7 +113,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
     }   
 
     public Task<bool> PlayAsync()
-        => VideoPlayerViewModel.PlayAsync();
+        => VideoPlayerViewModel.Play();
 
     public bool CurrentFileHasVideoStreams => CurrentMetadata?.Streams?.Any(s => s.IsVideo) is true;
 

@@ -37,7 +37,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         // The seek is made only when the frame has an adjusted time. A frame with only a raw time
         // position does not move the player.
         if (newFrame.AdjustedTimePosition != null)
-            VideoPlayerViewModel.Seek(TimeSpan.FromSeconds(newFrame.AdjustedTimePosition.GetValueOrDefault()));
+            _ = VideoPlayerViewModel.SeekToPosition(newFrame.AdjustedTimePosition.GetValueOrDefault());
     }
 
     protected virtual void FrameStepBeforeImageChanged(Frame newFrame)
@@ -70,28 +70,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
             return;
         }
 
-        Frame? playerTimestamp = await VideoPlayerViewModel.QueryFrame();
-
-        // The label shows which step is busy while the current frame is queried and the dialog is
-        // open. It is cleared once the dialog closes.
-        VideoPlayerViewModel.VideoStepRunning = "Go To";
-
-        GoTo goTo = new()
-        {
-            Media = CurrentFileNode.Media,
-            Timestamp = playerTimestamp
-        };
-
-        bool? result = await ViewModelWindowFactory.ShowAsDialog(goTo);
-
-        VideoPlayerViewModel.VideoStepRunning = null;
-
-        // The seek happens only when the dialog was confirmed and a frame was chosen. A null
-        // result counts as not confirmed.
-        if (result.GetValueOrDefault() && goTo.Frame is not null)
-        {
-            await VideoPlayerViewModel.Seek(goTo.Frame.TimeSpan);
-        }
+        await ShowGoToDialogAsync();
     }
 
     protected virtual void TrackTelemetryPageView(string pageName) { }
@@ -104,22 +83,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         if (CurrentFileNode is null)
             return;
 
-        VideoPlayerViewModel.VideoStepRunning = "Snap To";
-
-        NodeDataTypes outputType = CurrentFileNode.OutputTypes;
-
-        // Video is checked first, so a node that has both video and audio flags uses the video
-        // go-to.
-        if (outputType.HasFlag(NodeDataTypes.Video))
-        {
-            await OpenVideoGoTo();
-        }
-        else if (outputType.HasFlag(NodeDataTypes.Audio))
-        {
-            await OpenAudioGoTo();
-        }
-
-        VideoPlayerViewModel.VideoStepRunning = null;
+        await StepForwardAsync();
     }
 
     [RelayCommand]
@@ -153,32 +117,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         if (CurrentFileNode is null || VideoPlayerViewModel is null)
             return;
 
-        VideoPlayerViewModel.VideoStepRunning = "Interval";
-
-        NodeDataTypes outputType = CurrentFileNode.OutputTypes;
-
-        if (outputType.HasFlag(NodeDataTypes.Video))
-        {
-            await ResumeInterval(async (_, updatedFrame) =>
-            {
-                await NextFrame(updatedFrame);
-                // The callback returns true when the frame has left the interval, which
-                // ResumeInterval is given as its signal to stop stepping.
-                return !IsFrameInInterval(updatedFrame.GetValueOrDefault());
-            });            
-        }
-        else if (outputType.HasFlag(NodeDataTypes.Audio))
-        {
-            await ResumeInterval(async (_, updatedFrame) =>
-            {
-                await Service.Player.NextFrame(Service.AppState, logGoTo: false);
-                // Audio files step through the player service with logGoTo false, so each repeated
-                // step inside the interval is not logged as a go-to.
-                return !IsFrameInInterval(updatedFrame.GetValueOrDefault());
-            });
-        }
-
-        VideoPlayerViewModel.VideoStepRunning = null;
+        await StepIntervalAsync();
     }
 
     [RelayCommand(CanExecute = nameof(CanOpenIntervalStep))]
@@ -189,84 +128,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         if (CurrentFileNode is null)
             return;
 
-        // With no saved interval, the dialog defaults to the whole file, from zero to the player's
-        // duration.
-        TimeSpan startTime = TimeSpan.Zero;
-        TimeSpan endTime = Service.Player.Duration;
-
-        if (CurrentIntervalSnapToRecord is not null)
-        {
-            startTime = CurrentIntervalSnapToRecord.TargetPlaybackStartTime;
-            endTime = CurrentIntervalSnapToRecord.TargetPlaybackEndTime;
-        }
-
-        VideoPlayerViewModel.VideoStepRunning = "Interval Step";
-
-        // GetFrame waits for the player's reported frame, so the dialog opens at the current
-        // position and not at the start of the file.
-        Frame playerTimestamp = await VideoPlayerViewModel.QueryFrame().GetFrame();
-
-        StepInterval stepTimeInterval = new StepInterval(CurrentFileNode.Media)
-        {
-            Timestamp = playerTimestamp,
-            StepBy = StepBy.Forward,
-            StartTime = startTime,
-            EndTime = endTime
-        };
-
-        // The busy label is cleared before the dialog is shown, so it does not stay on screen
-        // while the user is choosing the interval.
-        VideoPlayerViewModel.VideoStepRunning = null;
-
-        bool? result = await ViewModelWindowFactory.ShowAsDialog(stepTimeInterval);
-
-        // Cancelling the dialog gives false or null, and either missing bound is enough to skip
-        // creating a record or stepping.
-        if (result.GetValueOrDefault() && 
-            stepTimeInterval.StartTime is not null && 
-            stepTimeInterval.EndTime is not null)
-        {
-            SnapToMessage createMessage = new SnapToMessage()
-            {
-                UuId = Guid.NewGuid(),
-                AutoSkip = false,
-                ImageBrush = null,
-                Title = "",
-                Notes = "",
-                Snap = SnapTypes.Forward,
-                RunTime = TimeSpan.Zero,
-                SourceStartTime = Service.Player.CurrentTime,
-                TargetPlaybackStartTime = stepTimeInterval.StartTime.Value,
-                TargetPlaybackEndTime = stepTimeInterval.EndTime.Value,
-                VideoPath = CurrentFileNode.MediaPath,
-                PlaybackFrameRate = CurrentFileNode.PlaybackFrameRate,
-                SourceSpeed = CurrentFileNode.VideoFrameRate,
-                Amount = SnapTo.Frame,
-                Interval = true,
-                Caption=string.Empty,
-                Source = new CodedSegment(CurrentFileNode.Media)
-                {
-                    PreferredStartTime = Service.Player.CurrentTime
-                },
-                CodedSegment = new CodedSegment(CurrentFileNode.Media)
-                {
-                    PreferredStartTime = stepTimeInterval.StartTime.Value,
-                    PreferredEndTime = stepTimeInterval.EndTime.Value
-                }
-            };
-
-            SnapToMessage message = createMessage;
-
-            // The record is stored before stepping starts, so the next time the dialog opens it is
-            // prefilled with this start and end instead of zero and the full duration.
-            CurrentIntervalSnapToRecord = message;
-
-            await ResumeInterval(async (_, updatedFrame) =>
-            {
-                await NextFrame(updatedFrame);
-                return !IsFrameInInterval(updatedFrame.GetValueOrDefault());
-            });
-        }
+        await ShowStepIntervalDialogAsync();
     }
 
     protected bool CanOpenIntervalStep
@@ -285,73 +147,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         if (CurrentFileNode is null)
             return;
 
-        TimeSpan startTime = TimeSpan.Zero;
-        TimeSpan endTime = Service.Player.Duration;
-
-        if (CurrentIntervalSnapToRecord is not null)
-        {
-            startTime = CurrentIntervalSnapToRecord.TargetPlaybackStartTime;
-            endTime = CurrentIntervalSnapToRecord.TargetPlaybackEndTime;
-        }
-
-        VideoPlayerViewModel.VideoStepRunning = "Interval Step";
-
-        Frame playerTimestamp = await VideoPlayerViewModel.QueryFrame().GetFrame();
-
-        StepInterval stepTimeInterval = new StepInterval(CurrentFileNode.Media)
-        {
-            Timestamp = playerTimestamp,
-            StepBy = StepBy.Backward,
-            StartTime = startTime,
-            EndTime = endTime
-        };
-
-        VideoPlayerViewModel.VideoStepRunning = null;
-
-        bool? result = await ViewModelWindowFactory.ShowAsDialog(stepTimeInterval);
-
-        if (result.GetValueOrDefault() && 
-            stepTimeInterval.StartTime is not null && 
-            stepTimeInterval.EndTime is not null)
-        {
-            SnapToMessage createMessage = new SnapToMessage()
-            {
-                UuId = Guid.NewGuid(),
-                AutoSkip = false,
-                ImageBrush = null,
-                Title = "",
-                Notes = "",
-                Snap = SnapTypes.Backward,
-                RunTime = TimeSpan.Zero,
-                SourceStartTime = Service.Player.CurrentTime,
-                TargetPlaybackStartTime = stepTimeInterval.StartTime.Value,
-                TargetPlaybackEndTime = stepTimeInterval.EndTime.Value,
-                VideoPath = CurrentFileNode.MediaPath,
-                PlaybackFrameRate = CurrentFileNode.PlaybackFrameRate,
-                SourceSpeed = CurrentFileNode.VideoFrameRate,
-                Amount = SnapTo.Frame,
-                Interval = true,
-                Source = new CodedSegment(CurrentFileNode.Media)
-                {
-                    PreferredStartTime = Service.Player.CurrentTime
-                },
-                CodedSegment = new CodedSegment(CurrentFileNode.Media)
-                {
-                    PreferredStartTime = stepTimeInterval.StartTime.Value,
-                    PreferredEndTime = stepTimeInterval.EndTime.Value
-                }
-            };
-
-            SnapToMessage message = createMessage;
-
-            CurrentIntervalSnapToRecord = message;
-
-            await ResumeInterval(async (_, updatedFrame) =>
-            {
-                await PreviousFrame(updatedFrame);
-                return !IsFrameInInterval(updatedFrame.GetValueOrDefault());
-            });
-        }
+        await ShowStepIntervalDialogAsync();
     }
 
     [RelayCommand(CanExecute = nameof(CanStepFrame))] 
@@ -359,25 +155,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
     {
         CancelFrameStep();
 
-        // Each step registers its own token source, so the next CancelFrameStep call can cancel
-        // it.
-        CancellationTokenSource source = new CancellationTokenSource();
-        FrameStepCancellationTokenSources.Add(source);
-
-        await ThrottleCancellationManager.RunCancelableTaskAsync(async (token) =>
-        {
-            VideoPlayerViewModel.VideoStepRunning = "Frame";
-            if (!CurrentFileHasVideoStreams)
-            {
-                await VideoPlayerViewModel.NextVideoFrame(Service.AppState).ConfigureAwait(true);
-            }
-            else if (!(CurrentFrame.Index <= 0))
-            {
-                await PreviousFrameImplementation(token).ConfigureAwait(true);
-            }
-
-            VideoPlayerViewModel.VideoStepRunning = null;
-        });
+        await StepFrame(true, fromHotKey);
     }
     protected bool CanStepPrevious()
     {
@@ -387,33 +165,6 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         // passes.
         return !(audioOrVideo.HasValue && audioOrVideo.GetValueOrDefault() == NodeDataTypes.Audio)
             && CurrentFrame.Index > 0 && CurrentFileHasVideoStreams;
-    }
-
-    private async Task PreviousFrameImplementation(CancellationToken token)
-    {
-        using PlayingValueScope scope = new(VideoPlayerViewModel.IsPlaying, value => VideoPlayerViewModel.IsPlaying = value);
-
-        // The continuation runs after PreviousFrame finishes, reads the new player position, loads
-        // the frame before it and seeks to its adjusted time. If there is no adjusted time it uses
-        // the raw time, and zero if neither is known.
-        await PreviousFrame().ContinueWith(async _ =>
-        {
-            VideoPlayerViewModel.VideoStepRunning = "Frame";
-            if (CurrentFileNode is not null)
-            {
-                Frame? playerTimestamp = await VideoPlayerViewModel.QueryFrame();
-                Frame? previous = await LoadFrame(playerTimestamp, CurrentFileNode, token, previousFrame: true);
-
-                if (previous is not null)
-                {
-                    // For example, a frame with no AdjustedTimePosition and a TimePosition of
-                    // 12.04 seeks to 12.04 seconds.
-                    await VideoPlayerViewModel.Seek(TimeSpan.FromSeconds(previous.AdjustedTimePosition ?? previous.TimePosition ?? 0));
-                }
-            }
-
-            VideoPlayerViewModel.VideoStepRunning = null;
-        });
     }
 
     private bool CanTogglePause()
@@ -453,23 +204,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         if (CurrentFileNode is null)
             return;
 
-        AppMessage appMessage = new()
-        {
-            EventRaised = DateTime.Now,
-            AppAction = "Rewind",
-            FilePath = CurrentFileNode.MediaPath,
-        };
-
-        Messenger.Send(appMessage);
-
-        using LoopingValueScope scope = new(VideoPlayerViewModel.IsLooping, value => VideoPlayerViewModel.IsLooping = value);
-
-        VideoPlayerViewModel.VideoStepRunning = "Back";
-        // The separate audio player is stopped before the main player rewinds, so audio does not
-        // keep playing from the old position.
-        Service.AudioPlayer.Stop();
-        await Service.Player.Rewind().ConfigureAwait(true);
-        VideoPlayerViewModel.VideoStepRunning = null;
+        await ToggleFastRewind();
     }
 
     private bool CanFastForward()
@@ -483,21 +218,41 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
     {
         CancelFrameStep();
         
-        using PlayingValueScope scope = new(VideoPlayerViewModel.IsPlaying, value => VideoPlayerViewModel.IsPlaying = value);
-
-        VideoPlayerViewModel.VideoStepRunning = "Forward";
-        await VideoPlayerViewModel.FastForward();
-        VideoPlayerViewModel.VideoStepRunning = null;
-
-        // The fast-forward action is reported only after FastForward completes, using the player's
-        // path rather than the file node.
-        AppMessage appMessage = new()
-        {
-            EventRaised = DateTime.Now,
-            AppAction = "FastForwardButton",
-            FilePath = VideoPlayerViewModel.Path,
-        };
-
-        Messenger.Send(appMessage);
+        await StepDataAsync();
     }
+    [RelayCommand(CanExecute = nameof(CanSnapIntervalStep))]
+    private async Task SnapToInterval()
+    {
+        CancelFrameStep();
+
+        await SnapToCurrentIntervalAsync();
+    }
+
+    [RelayCommand(CanExecute = nameof(CanSnapIntervalStep))]
+    private async Task SnapToBackwardInterval()
+    {
+        CancelFrameStep();
+
+        // The remembered interval is sent with its sign turned, so its step direction is reversed.
+        if (CurrentIntervalSnapToRecord is { } record)
+            await OnSnapToMessage(record with { Value = record.Value.StartsWith('-') ? record.Value[1..] : $"-{record.Value}" });
+    }
+
+    private Task OpenStepInterval() => ShowStepIntervalDialogAsync();
+
+    [RelayCommand(CanExecute = nameof(CanStepPrevious))]
+    private async Task PreviousFrame(bool? fromHotKey)
+    {
+        CancelFrameStep();
+
+        await StepFrame(false, fromHotKey);
+    }
+
+    private Task StepBackward() => StepFrame(false);
+
+    private Task StepForward() => StepFrame(true);
+
+    [RelayCommand(CanExecute = nameof(CanTogglePause))]
+    private Task TogglePause(bool? resume = null)
+        => TogglePlaybackAsync(CurrentFrame, pause: resume is not true && !VideoPlayerViewModel.IsPaused);
 }

@@ -138,72 +138,11 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
     }
 
     protected virtual async Task OnPositionSelected(double seekPosition) {
-        VideoPlayerViewModel.Loader.SeekI(seekPosition);
-        await VideoPlayerViewModel.CurrentSegment.ShowOnScreenAndLog();
-        AfterSeekToPosition(seekPosition);
+        await QueueMapSeek(seekPosition);
     }
 
     protected virtual void AfterSeekToPosition(double seekPosition) {
         // Do nothing by default
-    }
-
-    /// <summary>
-    /// Each call cancels the token handed to the previous call and then waits its turn on the
-    /// semaphore, so calls run one at a time and an earlier action still running sees cancellation
-    /// once a newer one arrives.
-    /// </summary>
-    private async Task Throttle(Func<CancellationToken, Task> action) {
-        // Cancel previous task
-        _throttlingSlimCts?.Cancel();
-        _throttlingSlimCts = new System.Threading.CancellationTokenSource();
-        // Attempt to acquire lock
-        await _throttlingSlimSemaphore.WaitAsync();
-
-        try {
-            await action(_throttlingSlimCts.Token);
-        }
-        catch (OperationCanceledException) {
-            // Authorized to silence this exception
-        }
-        catch (NullReferenceException) {
-            // Authorized to silence this exception
-        }
-        finally {
-            _throttlingSlimSemaphore.Release();
-        }
-    }
-
-    private protected async Task SimulateBackwardsPlayback() {
-        await _throttlingSlimSemaphore.WaitAsync();
-        await VideoPlayerViewModel.Loader.SimulateBackwardsPlaybackAsync();
-    }
-
-    protected async Task LoadIndexAsync(VideoFileInfo currentFile, IIndex? index, FfmpegMetadataViewModel? metadataViewModel) {
-        // Compared by reference before waiting on the semaphore, so an equal but separate
-        // VideoFileInfo instance still counts as a different file and gets its components
-        // reloaded.
-        var isSame = ReferenceEquals(currentFile, VideoPlayerViewModel.Loader.VideoFileInfo);
-
-        await _throttlingSlimSemaphore.WaitAsync();
-        // Sent after the semaphore is acquired, carrying the file loaded at that moment, which is
-        // the previous file when isSame is false.
-        MessageBroadcastHelper.Send(new IndexPendingMessage(VideoPlayerViewModel.Loader.VideoFileInfo, isSame));
-        try {
-            if (isSame is false) {
-                await VideoPlayerViewModel.Loader.LoadComponentsAsync(currentFile, isStreaming: IsCurrentVideoFileStreaming);
-            }
-
-            // A metadata view model passed in is reused; otherwise one is created for the file on
-            // every call.
-            var mmvm = metadataViewModel ?? await FfmpegMetadataViewModel.CreateAsync(currentFile);
-            VideoPlayerViewModel.Loader.AssignFileContext(currentFile, mmvm, index);
-
-            mmvm.StartAnalysis();
-        }
-        finally {
-            _throttlingSlimSemaphore.Release();
-            MessageBroadcastHelper.Send(new IndexFinishedMessage(VideoPlayerViewModel.Loader.VideoFileInfo, isSame));
-        }
     }
 
     /// <summary>
@@ -215,12 +154,12 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
             case Key.PageUp:
             case Key.OemComma:
             case Key.Left:
-                await FrameStep(-1);
+                await StepFrame(false);
                 break;
             case Key.PageDown:
             case Key.OemPeriod:
             case Key.Right:
-                await FrameStep(1);
+                await StepFrame(true);
                 break;
         }
     }

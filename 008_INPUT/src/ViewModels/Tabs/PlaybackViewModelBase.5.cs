@@ -45,27 +45,4 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
             _ => null
         };
     }
-
-    /// <summary>
-    /// Changing the file also raises change notifications for the derived stream and streaming
-    /// flags, which read from it.
-    /// </summary>
-    [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(CurrentFileNodeHasVideoStreams))]
-    [NotifyPropertyChangedFor(nameof(IsCurrentVideoFileStreaming))]
-    public partial VideoFileInfo? CurrentFile { get; set; }
-    [ObservableProperty] public partial SnapToMessage? CurrentIntervalSnapToRecord { get; set; }
-    [ObservableProperty] public partial SnapToMessage? CurrentSnapToRecord { get; set; }
-    [ObservableProperty] public partial bool FastRewind { get; set; }
-    /// <summary>
-    /// The node drives the video, subtitle and streaming flags, so each dependent property is
-    /// listed here to refresh bindings.
-    /// </summary>
-    [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(CurrentFileNodeHasVideoStreams))]
-    [NotifyPropertyChangedFor(nameof(CurrentFileNodeHasSubtitleStreams))]
-    [NotifyPropertyChangedFor(nameof(IsCurrentVideoFileStreaming))]
-    public partial BaseInputNode? CurrentFileNode { get; set; }
-    [ObservableProperty] public partial StreamInputNode? CurrentStreamNode { get; set; }
-    [ObservableProperty] public partial bool ShowContentWarning { get; set; }
 }

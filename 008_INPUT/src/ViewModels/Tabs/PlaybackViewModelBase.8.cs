@@ -77,7 +77,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
                     int idx = videoStreamIndex.GetValueOrDefault();
                     StreamInputNode? videoStreamNode1 = n1.Streams.FirstOrDefault(x => x.Stream.Index == idx);
                     if (videoStreamNode1 is not null) {
-                        videoStreamNode1.State = InputNodeState.Playing;
+                        videoStreamNode1.State = InputNodeState.BeingInterrogated;
                     }
                 }
             }
@@ -91,7 +91,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         }
     }
 
-    protected async Task LoadFromMetadata(
+    private protected virtual async Task LoadFromMetadata(
         VideoFileInfo fileInfo,
         int? streamIndex,
         double? inputFrameRate,

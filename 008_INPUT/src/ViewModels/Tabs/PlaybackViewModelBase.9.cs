@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
+using System.IO;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib.Indexing;
@@ -56,7 +57,7 @@ public abstract partial class PlaybackViewModelBase :
             {
                 // A marker is resolved to its stream node so the underlying file is played; the
                 // marker itself is kept when no stream node is found.
-                node = FileList.GetStreamInputNodeFromMarkerInputNode(marker) ?? marker;
+                node = FileList.GetStreamInputNodeFromMarkerInputNode(marker) ?? (BaseInputNode)marker;
             }
 
             CurrentFileNode = node;
@@ -195,7 +196,7 @@ public abstract partial class PlaybackViewModelBase :
             // Playback is paused first so the step lands on a still frame.
             await VideoPlayerViewModel.Pause().ConfigureAwait(false);
 
-            await Throttle(StepFrameImplementation).ConfigureAwait(false);
+            await ThrottleAsync(forward ? FrameStepAsync : PreviousFrameImplementation).ConfigureAwait(false);
         }
     }
 }

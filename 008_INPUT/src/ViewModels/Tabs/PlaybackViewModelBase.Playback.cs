@@ -6,6 +6,11 @@ using Frame = INPUT.Lib.Models.Framing.Frame;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Messages;
 using Microsoft.Extensions.Logging;
+using INPUT.Lib.Ffmpeg;
+using INPUT.Lib.Indexing;
+using INPUT.Lib.Models;
+using INPUT.ViewModels.Ffplay;
+using INPUT.ViewModels.Nodes;
 
 namespace INPUT.ViewModels.Tabs;
 
@@ -37,7 +42,7 @@ public partial class PlaybackViewModelBase
                 if (!await OnBeforeResume())
                     return;
 
-                if (!await VideoPlayerViewModel.PlayAsync().ConfigureAwait(false))
+                if (!await VideoPlayerViewModel.Play().ConfigureAwait(false))
                     Logger.LogDebug("PlayAsync() returned before player realized.");
                 return;
             }
@@ -66,5 +71,92 @@ public partial class PlaybackViewModelBase
                 Logger.LogWarning(e, "Could not pause video player at end of playback segment: {Message}", e.Message);
             }
         }
+    }
+    partial void OnCurrentFileChanged(VideoFileInfo? value)
+    {
+        OnCurrentFileChangedCore(value);
+        DispatchPlaybackCanExecuteChangedCommands();
+    }
+
+    partial void OnCurrentFileNodeChanging(BaseInputNode? value)
+        => OnCurrentFileNodeChangingCore(value!, CurrentFileNode!);
+
+    partial void OnCurrentFileNodeChanged(BaseInputNode? value)
+    {
+        OnCurrentFileNodeChangedCore(value!, CurrentFileNode!);
+        DispatchPlaybackCanExecuteChangedCommands();
+    }
+
+    /// <summary>
+    /// Takes the frame the player reports, looked up in the index of the current file, as the current frame.
+    /// </summary>
+    private async void CurrentFrameChanged(object? sender, FrameEventArgs e)
+    {
+        if (CurrentFile?.Index is not IIndex index)
+            return;
+
+        var frame = await GetFrameFromIndex(index, e.FrameData);
+        if (frame is null || !await OnCurrentFrameChanging(CurrentFrame, frame))
+            return;
+
+        CurrentFrame = frame;
+    }
+
+    /// <summary>
+    /// Shows the decoded frame in the player and takes it as the current frame.
+    /// </summary>
+    private async Task DisplayFrameImageAsync(AvFrameWrapper wrapper, Frame frame, CancellationToken token)
+    {
+        var image = await BitmapService.GetFrameImage(wrapper, VideoPlayerViewModel.FrameImage, Dpi.Current, token).ConfigureAwait(false);
+        token.ThrowIfCancellationRequested();
+        await Dispatcher.InvokeAsync(() => { VideoPlayerViewModel.FrameImage = image; });
+        CurrentFrame = frame;
+    }
+
+    /// <summary>
+    /// Remembers the snap-to request and moves to the frame it names.
+    /// </summary>
+    protected Task OnSnapToMessage(SnapToMessage message) => SnapTo(message);
+
+    /// <summary>
+    /// Loads the node's file into the player.
+    /// </summary>
+    protected virtual Task InitializePlayer(BaseInputNode node, VideoFileInfo currentFile, CancellationToken token = default)
+        => PlayVideoAsync(currentFile, node, token);
+
+    /// <summary>
+    /// Cancels pending loads and steps, stops the player and forgets the current file.
+    /// </summary>
+    protected virtual async Task ClearPlayerAsync()
+    {
+        Interlocked.Exchange(ref _IsClearingPlayer, 1);
+        try
+        {
+            LoadCancelManager.Cancel();
+            IndexCancellationManager.Cancel();
+            BackwardsPlaybackCancellationManager.Cancel();
+            CancelFrameStep();
+            await VideoPlayerViewModel.StopAsync().ConfigureAwait(false);
+            CurrentFile = null;
+            CurrentFileNode = null;
+            MetadataViewModel = null;
+            CurrentFrame = Frame.Empty;
+        }
+        finally
+        {
+            Interlocked.Exchange(ref _IsClearingPlayer, 0);
+        }
+    }
+
+    /// <summary>
+    /// Releases what this view model owns.
+    /// </summary>
+    protected virtual void DisposeOwnedResources()
+    {
+        CancelFrameStep();
+        LoadCancelManager.Cancel();
+        IndexCancellationManager.Cancel();
+        BackwardsPlaybackCancellationManager.Cancel();
+        _FrameStepping.Dispose();
     }
 }

@@ -8,6 +8,7 @@ using INPUT.Lib.FileList;
 using INPUT.Lib.Indexing;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
+using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
 using INPUT.Messages;
 using INPUT.Models;
@@ -417,7 +418,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 		// each other's messages.
 		Messenger.Register<PlaybackViewModelBase, SnapToMessage, Guid>(this, MessengerId, (x, m) =>
 		{
-			x.ReceiveSnapToMessage(m);
+			x.OnSnapToMessageReceived(m);
 		});
 		// ShowContentWarning is raised again whenever app settings change, so bindings read it
 		// afresh. The stored field itself is not changed here.
@@ -432,7 +433,17 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 	/// <summary>
 	/// Gets the current frame index.
 	/// </summary>
-	public Frame CurrentFrame => _CurrentFrame ?? Frame.Empty;
+	public Frame CurrentFrame
+	{
+		get => _CurrentFrame ?? Frame.Empty;
+		private set
+		{
+			if (SetProperty(ref _CurrentFrame, value))
+			{
+				OnCurrentFrameChanged(value);
+			}
+		}
+	}
 
 	/// <summary>
 	/// Called on when the frame changed event is raised.
@@ -481,7 +492,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 	/// <summary>
 	/// Gets whether the current file has video streams or not.
 	/// </summary>
-	public bool CurrentFileNodeHasVideoStreams => CurrentFileNode is not null && (CurrentFileNode.OutputTypes & NodeOutputTypes.Video) == NodeOutputTypes.Video;
+	public bool CurrentFileNodeHasVideoStreams => CurrentFileNode is not null && (CurrentFileNode.OutputTypes & NodeDataTypes.Video) == NodeDataTypes.Video;
 
 	/// <summary>
 	/// <para>
@@ -499,7 +510,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 				// Subtitles are present when the node outputs a subtitle stream, or when the
 				// player already has an outside subtitle source, even if the file has none
 				// embedded.
-				return (node.OutputTypes & NodeOutputTypes.Subtitles) == NodeOutputTypes.Subtitles
+				return (node.OutputTypes & NodeDataTypes.Subtitle) == NodeDataTypes.Subtitle
 					|| VideoPlayerViewModel.SubtitlesSource != null;
 			}
 			else

@@ -11,6 +11,7 @@ using INPUT.Messages;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Workflows;
 using INPUT.Views.Diagram;
+using INPUT.Lib.NodeData;
 
 namespace INPUT.ViewModels.Tabs;
 

@@ -9,6 +9,7 @@ using INPUT.Licensing;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Workflows;
 using Microsoft.Extensions.DependencyInjection;
+using INPUT.Lib.NodeData;
 
 namespace INPUT.ViewModels.Tabs
 {

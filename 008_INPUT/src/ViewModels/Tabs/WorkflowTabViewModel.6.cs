@@ -9,6 +9,7 @@ using INPUT.ViewModels.Workflows;
 using INPUT.Views.Diagram;
 using Microsoft.Extensions.DependencyInjection;
 using System.ComponentModel;
+using INPUT.Lib.NodeData;
 
 namespace INPUT.ViewModels.Tabs
 {

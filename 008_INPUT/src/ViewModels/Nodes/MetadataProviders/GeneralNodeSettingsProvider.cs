@@ -90,7 +90,7 @@ public class GeneralNodeSettingsProvider
             : value is IPdfAttachment
                 ? typeof(IPdfAttachment).GetLocalizedDisplayName(_StringLocalizer)
                 : value is BaseFileInputNode baseFileNode
-                    ? baseFileNode.MetadataLoadStatus == MetadataLoadStatus.Loaded
+                    ? baseFileNode.MetadataLoadStatus == MetadataLoadStatus.Success
                         ? baseFileNode.OriginalFilePath
                         : baseFileNode.FilePath
                     : null;
