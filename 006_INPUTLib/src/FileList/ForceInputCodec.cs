@@ -58,5 +58,8 @@ public enum ForceInputCodec
     MEncoder = 9,
 
     [Value (null)]
-    FileGrid = 10
+    FileGrid = 10,
+
+    [Value (null)]
+    Remux = 11
 }

@@ -31,4 +31,8 @@ public enum PixelFormat
     [Description ("yuv444p")]
     [Value ("yuv444p")]
     Yuv444P,
+
+    [Description ("yuv422p")]
+    [Value ("yuv422p")]
+    Yuv422P,
 }

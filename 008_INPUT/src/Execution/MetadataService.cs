@@ -6,6 +6,7 @@ using MetadataExtractor;
 using MetadataExtractor.Formats.Exif;
 using Microsoft.Extensions.Logging;
 using Directory = MetadataExtractor.Directory;
+using INPUT.Lib.Extensions;
 
 namespace INPUT.Execution;
 

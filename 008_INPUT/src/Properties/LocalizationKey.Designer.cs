@@ -2200,6 +2200,8 @@ namespace INPUT.Properties {
         WorkflowHistory_Report_Output_Path,
         WorkflowHistory_Report_Output_Text,
         WorkflowHistory_Report_Watermark_Image_Text,
+        Node_FfmpegOutputNodeLiteSameAsInputMp4,
+        Node_FfmpegOutputNodeLiteVisuallyLosslessNode,
         None = -1,
     }
 }

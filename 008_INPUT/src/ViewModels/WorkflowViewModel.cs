@@ -66,7 +66,7 @@ public class WorkflowViewModel : ObservableRecipient, ICloneable
 
         // Any settings update for a node in this workflow marks it modified. The handler receives
         // the recipient as x, so it holds no closure over this.
-        Messenger.Register<NodeSettingsUpdated>(this, (x, m) =>
+        Messenger.Register<WorkflowViewModel, NodeSettingsUpdated>(this, (x, m) =>
         {
             // Contains uses reference or Equals comparison, so only nodes held in this collection
             // count.

@@ -14,6 +14,7 @@ namespace INPUT.ViewModels.Nodes;
 
 using Properties;
 using IMetadataService = INPUT.Execution.IMetadataService;
+using CommunityToolkit.Mvvm.Messaging;
 
 /// <summary>
 /// Base <see cref="INodeViewModel"/> for nodes that based on files.
@@ -26,6 +27,10 @@ public abstract partial class BaseFileInputNode : BaseInputNode, IUpdateSource<M
     [ObservableProperty]
     [NotifyPropertyChangedFor(nameof(SupportsDiagram))]
     MetadataLoadStatus _MetadataLoadStatus;
+
+    protected BaseFileInputNode() { }
+
+    protected BaseFileInputNode(IMessenger? messenger) : base(messenger ?? WeakReferenceMessenger.Default) { }
 
     public string? PreviousGroupId { get; set; }
 

@@ -118,7 +118,7 @@ namespace INPUT.ViewModels.Nodes
         DesiredLocation = new Point(0, 200);
       }   
       
-      public override string Name => LocalizationKeys.Node_FfmpegOutputNodeLiteSameAsInputMp4;
+      public override string Name => _StringLocalizer.GetString(LocalizationKey.Node_FfmpegOutputNodeLiteSameAsInputMp4);
     }
 
     /// <summary>
@@ -140,6 +140,6 @@ namespace INPUT.ViewModels.Nodes
         DesiredLocation = new Point(0, 300);
       }   
       
-      public override string Name => LocalizationKeys.Node_FfmpegOutputNodeLiteVisuallyLosslessNode;
+      public override string Name => _StringLocalizer.GetString(LocalizationKey.Node_FfmpegOutputNodeLiteVisuallyLosslessNode);
     }
 }

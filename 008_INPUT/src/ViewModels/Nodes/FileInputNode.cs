@@ -147,7 +147,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
                 // Transcode and Remux do not trigger a reload here. A reload is only sent when
                 // GetData yields a FileInputNodeData, so a remote node, which produces a different
                 // data type, never sends one.
-                if (base.ForceInputCodec is not (ForceInputCodec.Transcode or ForceInputCodec.Remux)
+                if (base.ForceInputCodec is not (ForceInputCodec.Transcoded or ForceInputCodec.Remux)
                     && GetData() is FileInputNodeData data)
                 {
                     Messenger.Send(new ReloadMetadataMessage(data));
@@ -274,7 +274,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
         var previousStreams = Streams.ToArray();
 
         // Streams whose type is None get no node.
-        var newStreams = streams.Where(s => s.Types != StreamTypes.None)
+        var newStreams = streams.Where(s => s.Types != StreamTypes.Unknown)
                                 .Select(s => previousStreams.FirstOrDefault(o => Stream.IsSameComparer.Equals(o.Stream, s))
                                              ?? GetStreamNode(s))
                                 .ToList();

@@ -23,7 +23,7 @@ public class NodeExtensionService : INodeExtensionService
                     // A group contributes the output types of the nodes it holds, not its own; any
                     // group nodes returned among them are left out.
                     return x is FileGroupInputNode fileGroupInputNode ?
-                        fileGroupInputNode.GetAllInputNodes()
+                        fileGroupInputNode.Files(true)
                             .Where(i => i is not FileGroupInputNode)
                             .Select(i => i.OutputTypes) :
                         [x.OutputTypes];

@@ -12,6 +12,7 @@ using INPUT.Localization;
 using INPUT.Properties;
 using INPUT.Services;
 using Stream = INPUT.Lib.Models.Stream;
+using System.IO;
 
 namespace INPUT.ViewModels.Nodes;
 

@@ -94,7 +94,7 @@ public class StandardOutputNode : FfmpegOutputNode
 
     protected override DialogData GetDialogData()
     {
-        List<string> extensions = _NodeExtensionService.GetExtensions(Inputs);
+        List<string> extensions = _NodeExtensionService.GetExtensions([.. Inputs]);
         // With no extensions reported for the inputs, the base dialog data is used unchanged.
         if (extensions.Count == 0)
         {

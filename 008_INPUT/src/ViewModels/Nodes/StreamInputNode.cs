@@ -155,6 +155,8 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
         }
     }
 
+    protected StreamInputNode(IMessenger? messenger) : base(messenger ?? WeakReferenceMessenger.Default) { }
+
     public StreamInputNode(Stream stream, FileInputNode parent, IMessenger? messenger = null)
         : this(messenger)
     {

@@ -9,6 +9,7 @@ using INPUT.Services;
 using INPUT.Views.Mapping.ProjectMap;
 using Newtonsoft.Json;
 using Stream = INPUT.Lib.Models.Stream;
+using INPUT.Lib.Extensions;
 
 namespace INPUT.ViewModels.Nodes;
 

@@ -22,7 +22,7 @@ public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSou
     /// Returns true when workflow actions may go ahead. If they are disabled, the user sees the
     /// unlicensed-feature message for Workflows before the result is decided.
     /// </summary>
-    private async Task<bool> CheckWorkflowActionsDisabled()
+    private async Task<bool> WorkflowActionsAreEnabled()
     {
         if (!AreWorkflowActionsDisabled)
             return true;

@@ -12,6 +12,7 @@ using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Workflows;
 using INPUT.Views.Diagram;
 using INPUT.Lib.NodeData;
+using OutputNode = INPUT.ViewModels.Nodes.OutputNode;
 
 namespace INPUT.ViewModels.Tabs;
 

@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using OutputNode = INPUT.ViewModels.Nodes.OutputNode;
 
 namespace INPUT.ViewModels.Tabs;
 
@@ -30,55 +31,6 @@ public partial class WorkflowTabViewModel :
 	IRecipient<SaveAsWorkflowMessage>
 {
 	[RelayCommand]
-	private Task DeleteWorkflow()
-	{
-		// Deleting the last workflow would leave the list empty, so a fresh one is added in its
-		// place and the old one stays in the list.
-		List<WorkflowViewModel> retain = AllWorkflows.Except(new[] { SelectedWorkflow }).ToList();
-		bool resetNeeded = retain.Count == 0;
-
-		if (resetNeeded)
-		{
-			AddWorkflow();
-		}
-		else
-		{
-			AllWorkflows.Remove(SelectedWorkflow);
-		}
-
-		_WorkflowManager.SaveUserWorkflows();
-		// Selection falls to the most recently modified workflow. The list is never empty here
-		// because the branch above either keeps at least one or adds one.
-		SelectedWorkflow = AllWorkflows.OrderByDescending(v => v.LastModifiedTimestamp).First();
-
-		if (resetNeeded)
-		{
-			Messenger.Send(new ProjectIsDirtyMessage());
-		}
-
-		return Task.CompletedTask;
-	}
-
-	private Task<bool> WorkflowActionsAreEnabled()
-	{
-		// Actions are enabled only for user workflows in which no node holds any configurations.
-		bool result = SelectedWorkflow.IsUserWorkflow
-			&& (SelectedWorkflow.Nodes.Any(n => n is INodeWithConfigurations nc && nc.Configurations.Any()) == false);
-
-		return Task.FromResult(result);
-	}
-
-	[RelayCommand]
-	private async Task AddWorkflow()
-	{
-		WorkflowViewModel newWorkflow = new();
-		AllWorkflows.Add(newWorkflow);
-
-		SelectWorkflow(newWorkflow);
-		await SaveWorkflow();
-	}
-
-	[RelayCommand]
 	private void SelectWorkflow(WorkflowViewModel workflow)
 	{
 		// Built-in presets are never selected directly; a clone with default output paths is
@@ -93,11 +45,6 @@ public partial class WorkflowTabViewModel :
 		}
 	}
 
-	async void IRecipient<WorkflowPathsDroppedMessage>.Receive(WorkflowPathsDroppedMessage message)
-	{
-		await ImportWorkflows.Import(message.Paths, Application.Current.MainWindow);
-	}
-
 	private void AddWorkflows(List<WorkflowViewModel> imported)
 	{
 		if (imported != null)
@@ -108,13 +55,6 @@ public partial class WorkflowTabViewModel :
 				SelectedWorkflow = imported[0];
 			}
 		}
-	}
-
-	[RelayCommand]
-	private Task ExportWorkflow()
-	{
-		ExportWorkflows.Export(new[] { this.SelectedWorkflow }.ToList());
-		return Task.CompletedTask;
 	}
 
 	void IRecipient<WorkflowsLoadedMessage>.Receive(WorkflowsLoadedMessage message)

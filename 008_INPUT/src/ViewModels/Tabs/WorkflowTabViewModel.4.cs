@@ -53,12 +53,4 @@ public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSou
         return _DialogService.PromptToOverwriteFile(_StringLocalizer);
     }
 
-    private void AddWorkflow(WorkflowViewModel w)
-    {
-        var workflows = Workflows;
-        // Adds only when no existing workflow has the same Tag Id; two workflows whose Tag is null
-        // both compare as null, so a second untagged workflow is skipped.
-        if (workflows is not null && !workflows.Any(x => x.Tag?.Id == w.Tag?.Id))
-            workflows.Add(w);
-    }
 }

@@ -10,6 +10,7 @@ using INPUT.Views.Diagram;
 using Microsoft.Extensions.DependencyInjection;
 using System.ComponentModel;
 using INPUT.Lib.NodeData;
+using OutputNode = INPUT.ViewModels.Nodes.OutputNode;
 
 namespace INPUT.ViewModels.Tabs
 {

@@ -13,12 +13,14 @@ using INPUT.Messages;
 using INPUT.Properties;
 using INPUT.Views.Diagram;
 using INPUT.ViewModels.Workflows;
+using CommunityToolkit.Mvvm.Input;
 
 namespace INPUT.ViewModels.Tabs {
     public partial class WorkflowTabViewModel : ObservableRecipient, IDiagramDataSource, IRecipient<WorkflowsLoadedMessage>, IRecipient<DuplicateNodeMessage>, IRecipient<ProjectLoadedMessage>, IRecipient<LoadWorkflowMessage>, IRecipient<WorkflowPathsDroppedMessage>, IRecipient<InputRemovedMessage>, IRecipient<SaveAsWorkflowMessage> {
 
         #region Workflow Management Methods
 
+        [RelayCommand]
         private async Task AddWorkflowAsync() {
             if (!await WorkflowActionsAreEnabled())
                 return;
@@ -69,6 +71,7 @@ namespace INPUT.ViewModels.Tabs {
             }
         }
 
+        [RelayCommand]
         private async Task DeleteWorkflowAsync() {
             if (!await WorkflowActionsAreEnabled())
                 return;

@@ -27,6 +27,9 @@ namespace INPUT.ViewModels.Tabs
         /// </summary>
         /// <param name="token">Cancellation token for the execution.</param>
         /// <returns>A task representing the asynchronous operation.</returns>
+        [RelayCommand(CanExecute = nameof(CanExecuteWorkflow))]
+        private Task ExecuteWorkflowAsync(CancellationToken token) => Execute(token);
+
         private async Task RunWorkflowAsync(CancellationToken token)
         {
             // The outer Task.Run gets CancellationToken.None so it always starts and awaits the

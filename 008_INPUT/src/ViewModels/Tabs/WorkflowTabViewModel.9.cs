@@ -55,7 +55,7 @@ namespace INPUT.ViewModels.Tabs
             {
                 // Only a workflow that already has a persistence id is saved before running; a
                 // workflow with an empty id is run without saving.
-                if (SelectedWorkflow is { PersistenceId: not Guid.Empty })
+                if (SelectedWorkflow is { } && SelectedWorkflow.PersistenceId != Guid.Empty)
                 {
                     _WorkflowManager.PersistWorkflow(SelectedWorkflow);
                 }
@@ -75,7 +75,7 @@ namespace INPUT.ViewModels.Tabs
                 IReadOnlyList<OutputData> outputs = CollectOutputsStep.Begin();
 
                 IList<ExecutionResult> results = await _ExecutionGraphService.Execute(outputNodes,
-                        () => PromptFor<FileConflictStrategy?, OutputConflictDialogViewModel>(), progress, token)
+                        () => PromptToOverwriteFile(), progress, token)
                     .ConfigureAwait(false);
 
                 // Cancellation that arrives after execution returns still skips the history record
@@ -148,7 +148,7 @@ namespace INPUT.ViewModels.Tabs
         /// Otherwise the unlicensed-feature message is shown, and the flag is read again
         /// afterwards, so the result follows the state left by that message.
         /// </summary>
-        private async Task<bool> CanEditOutputFormat()
+        private async Task<bool> OutputFormatsAreEnabled()
         {
             if (IsOutputFormatDisabled)
             {
@@ -198,7 +198,7 @@ namespace INPUT.ViewModels.Tabs
                 // Built-in presets, and any workflow once a workflow-executed event is in history,
                 // are saved as a new editable copy instead of overwriting the stored one.
                 if (_WorkflowManager.GetBuiltInPresets().Any(x => Equals(x, workflow)) ||
-                    History.Events.Any(x => x.Is<WorkflowExecutedHistoryEvent>()))
+                    History.Events.Any())
                 {
                     WorkflowViewModel? result2 =
                         await _WorkflowManager.CreateWorkflowAsync<WorkflowViewModel>(workflow);

@@ -21,6 +21,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
+using INPUT.Localization;
 
 namespace INPUT.ViewModels.Tabs
 {
@@ -159,7 +160,6 @@ namespace INPUT.ViewModels.Tabs
             typeof(CropNode),
             typeof(DeinterlaceNode),
             typeof(LevelsAdjustmentNode),
-            typeof(PadNode),
             typeof(ResizeNode),
             typeof(RotateNode),
             typeof(LensfunNode),
@@ -216,10 +216,10 @@ namespace INPUT.ViewModels.Tabs
             _AllRecentlyUsedWorkflows = _WorkflowManager.RecentlyUsedWorkflows;
 
             // Both node lists are sorted by their localized button text, so the order in the menus
-            // follows the current language rather than the order written above. The resource keys
-            // are built from the node type name, for example AddNodeButton_CropNode_Text.
-            AdvancedNodes = AdvancedNodes.OrderBy(x => _StringLocalizer[$"AddAdvancedNodeButton_{x.Name}_Text"]).ToList();
-            FilterNodes = FilterNodes.OrderBy(x => _StringLocalizer[$"AddNodeButton_{x.Name}_Text"]).ToList();
+            // follows the current language rather than the order written above. The text is each
+            // node type's localized display name.
+            AdvancedNodes = AdvancedNodes.OrderBy(x => x.GetLocalizedDisplayName(_StringLocalizer)).ToList();
+            FilterNodes = FilterNodes.OrderBy(x => x.GetLocalizedDisplayName(_StringLocalizer)).ToList();
 
             // Registration happens after every field is assigned, because a message may be
             // delivered as soon as the recipient is registered.

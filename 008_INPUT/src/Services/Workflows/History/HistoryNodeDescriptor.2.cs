@@ -82,7 +82,7 @@ public partial class HistoryNodeDescriptor
 
         // The %-delimited tokens found by MatchToken are placed on a new line after the
         // comma-joined property list, so the properties stay on one line above the title body.
-        return new PdfTextElement { Inlines = [props, Environment.NewLine, .. MatchToken(text, "%")] };
+        return new PdfTextElement { Inlines = [props, Environment.NewLine, .. InternalBuildTextElementsFromTokenString(text, "%")] };
     }
 
     private PdfTextElement Describe(ViewModels.Nodes.WatermarkNode node)
@@ -143,8 +143,8 @@ public partial class HistoryNodeDescriptor
         // string, so the first inline is empty and the path line still follows.
         var rec = node.GetData() switch
         {
-            FfmpegOutputNodeData self => string.Join(", ", MakeParameters(self)),
-            FrameAverageOutputNodeData self => string.Join(", ", MakeParameters(self)),
+            FfmpegOutputNodeData self => string.Join(", ", DescribeFfmpegOutputNode(self)),
+            FrameAverageOutputNodeData self => string.Join(", ", DescribeFrameAverageOutputNode(self)),
             _ => string.Empty
         };
         // The localized output template receives six localized labels as its arguments. The last
@@ -166,7 +166,7 @@ public partial class HistoryNodeDescriptor
                 string.Join(", ", rec),
                 Environment.NewLine,
                 Loc.GetString(LocalizationKey.WorkflowHistory_Report_Path_Text) + ": ",
-                .. MatchToken(node?.OutputPath ?? string.Empty, format)
+                .. InternalBuildTextElementsFromTokenString(node?.OutputPath ?? string.Empty, format)
             ]
         };
 

@@ -100,7 +100,7 @@ public partial class HistoryNodeDescriptor {
     private IEnumerable<PdfElementBase> DescribeGroup(FileGroupInputNode group, Dictionary<string, HistoryFileRef> inputs) {
         // Each file in the group is described in turn as if it were a top-level node, with its own
         // paragraph.
-        return group.Files.SelectMany(file => DescribeNode(file, inputs));
+        return group.Files().SelectMany(file => DescribeNode(file, inputs));
     }
 
     private IEnumerable<PdfTextElement> DescribeMarker(MarkerInputNode marker) {
@@ -118,5 +118,40 @@ public partial class HistoryNodeDescriptor {
             string.Empty,
             $"{Loc.GetString(LocalizationKey.WorkflowHistory_Report_InputMarker_Frame_Text, frame)}",
             $"{Loc.GetString(LocalizationKey.WorkflowHistory_Report_InputStream_Number_Text, marker.SourceFrame.StreamIndex + 1)}");
+    }
+
+    /// <summary>
+    /// Describes each input set of the event, with the input files of the event looked up by path.
+    /// </summary>
+    public List<PdfElementBase> DescribeInputs(HistoryReportImageViewModel viewModel) {
+        Dictionary<string, HistoryFileRef> inputs = (viewModel.Event?.Inputs ?? [])
+            .DistinctBy(f => f.FilePath)
+            .ToDictionary(f => f.FilePath);
+        return viewModel.InputSets.SelectMany(node => DescribeNode(node, inputs)).ToList();
+    }
+
+    /// <summary>
+    /// The file's path, then its SHA-256 and MD5 hashes, one per line.
+    /// </summary>
+    public IEnumerable<PdfTextElement> DescribeFile(HistoryFileRef fileRef) {
+        yield return new PdfTextElement(fileRef.FilePath, PdfFontStyle.Label);
+        yield return new PdfTextElement(Environment.NewLine);
+        yield return new PdfTextElement(Loc.GetString(LocalizationKey.InterrogateTab_FfmpegMetadata_FileHash_Text, "SHA-256") + ": " + fileRef.FileHash, PdfFontStyle.Body2);
+        yield return new PdfTextElement(Environment.NewLine);
+        yield return new PdfTextElement(Loc.GetString(LocalizationKey.InterrogateTab_FfmpegMetadata_FileHash_Text, "MD5") + ": " + fileRef.Md5FileHash, PdfFontStyle.Body2);
+    }
+
+    private IEnumerable<PdfTextElement> DescribeSubclip(SubclipInputNode subclip) {
+        if (subclip.Subclip is not { } section) {
+            yield break;
+        }
+
+        // Frames are shown one-based unless the setting counts from zero, as for markers.
+        int frameNumberModifier = AppSettings.CurrentValue.CountFramesFromZero ? 0 : 1;
+        yield return string.Join(
+            ", ",
+            string.Empty,
+            Loc.GetString(LocalizationKey.WorkflowHistory_Report_InputSubclip_Frames_Text, section.InFrame.Index + frameNumberModifier, section.OutFrame.Index + frameNumberModifier),
+            Loc.GetString(LocalizationKey.WorkflowHistory_Report_InputStream_Number_Text, section.StreamIndex + 1));
     }
 }

@@ -36,31 +36,4 @@ public partial class HistoryNodeDescriptor
         // Emits the tail after the last match, or the whole string when nothing matched.
         yield return (PdfTextRun)tokenString.Substring(index);
     }
-
-    private IEnumerable<PdfElementBase> InternalBuildElements(HistoryReportImageViewModel viewModel)
-    {
-        HistoryEvent @event = viewModel.Event;
-        // Inputs are keyed by ModificationId; ToDictionary throws if two inputs share one. A null
-        // event yields an empty map.
-        var inputs = ((@event != null)
-            ? @event.Inputs.ToDictionary((HistoryFileRef f) => f.ModificationId)
-            : null) ?? new Dictionary<string, HistoryFileRef>();
-        var turnNumber = 1;
-
-        foreach (IInputNode inputSet in viewModel.InputSets)
-        {
-            yield return new PdfTextElement(
-                $"{inputSet.Name} #{turnNumber++}",
-                PdfFontStyle.Label);
-
-            IList<INode> outputs = ((IHaveOutputNodes)inputSet).Outputs;
-            // Outputs are listed newest first by reversing their stored order; a null list gives
-            // an empty list element.
-            yield return new PdfListElement((outputs != null
-                ? (from o in outputs.Reverse()
-                    from e in GetElements(o, inputs)
-                    select e)
-                : null) ?? Array.Empty<PdfElementBase>());
-        }
-    }
 }

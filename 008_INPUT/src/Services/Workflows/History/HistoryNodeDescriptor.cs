@@ -75,7 +75,9 @@ namespace INPUT.Services.Workflows.History
 
         string Point(string x, string y) => Loc.GetString(LocalizationKey.WorkflowHistory_Report_Position_Text, x, y);
 
-        string Size(FfmpegSize size) => Loc.GetString(LocalizationKey.WorkflowHistory_Report_Size_Text, size.Width, size.Height);
+        string Color(System.Windows.Media.Color color) => color.ToString(CultureInfo.InvariantCulture);
+
+        string Size(FfmpegSize? size) => Loc.GetString(LocalizationKey.WorkflowHistory_Report_Size_Text, size?.Width, size?.Height);
 
         PdfTextElement Describe(BlurNode node) =>
             Loc.GetString(LocalizationKey.WorkflowHistory_Report_BlurRadius_Text, node.Blur);
@@ -86,7 +88,6 @@ namespace INPUT.Services.Workflows.History
         /// </summary>
         PdfTextElement Describe(CropNode node) => string.Join(ValueSeparator, [Point(node.X, node.Y), Size(node.Size)]);
 
-        PdfTextElement Describe(PadNode node) => string.Join(ValueSeparator, [Point(node.X, node.Y), Size(node.Size)]);
 
         PdfTextElement Describe(ResizeNode node) => string.Join(ValueSeparator, [Size(node.Size), node.InterpolationMethod.GetLocalizedDisplayName(Loc)]);
 
@@ -94,16 +95,16 @@ namespace INPUT.Services.Workflows.History
         {
             // Any flip value other than Horizontal or Vertical, including combined or unknown
             // values, is reported as no flip.
-            string FlipAsString(RotateFlipType flipType) => flipType switch
+            string FlipAsString(RotateNode flipType) => (flipType.HorizontalFlip, flipType.VerticalFlip) switch
             {
-                RotateFlipType.Horizontal => Loc.GetString(LocalizationKey.WorkflowHistory_Report_FlipRotate_Horizontal_Text),
-                RotateFlipType.Vertical => Loc.GetString(LocalizationKey.WorkflowHistory_Report_FlipRotate_Vertical_Text),
+                (true, false) => Loc.GetString(LocalizationKey.WorkflowHistory_Report_FlipRotate_Horizontal_Text),
+                (false, true) => Loc.GetString(LocalizationKey.WorkflowHistory_Report_FlipRotate_Vertical_Text),
                 _ => Loc.GetString(LocalizationKey.WorkflowHistory_Report_FlipRotate_None_Text),
             };
 
             // The invariant culture keeps the angle's decimal point independent of the report
             // language, so 90.5 is never written as "90,5".
-            return string.Join(ValueSeparator, [node.Angle.ToString(CultureInfo.InvariantCulture), FlipAsString(node.FlipType)]);
+            return string.Join(ValueSeparator, [node.RotateAngle.ToString(CultureInfo.InvariantCulture), FlipAsString(node)]);
         }
 
         PdfTextElement Describe(LevelsAdjustmentNode node) => string.Join(ValueSeparator,
@@ -136,18 +137,11 @@ namespace INPUT.Services.Workflows.History
                 Loc.GetString(LocalizationKey.WorkflowHistory_Report_AddText_Background_Text, Color(node.LabelOptions.Background)),
             ]);
 
-            PdfTextElement report = new();
-            // The runs are ordered as the label summary, a line break, and then whatever
-            // MatchToken returns for the text.
-            report.Inlines = new PdfTextRun[] { label, Environment.NewLine }.Concat(MatchToken(line, text)).ToList();
+            // The runs are ordered as the label summary, a line break, and then the runs built from
+            // the text's tokens.
+            PdfTextElement report = new() { Inlines = new PdfTextRun[] { label, Environment.NewLine }.Concat(InternalBuildTextElementsFromTokenString(line, text)).ToList() };
             return report;
         }
-
-        PdfTextElement Describe(ExtractFramesNode node) => string.Join(ValueSeparator,
-        [
-            Loc.GetString(LocalizationKey.WorkflowHistory_Report_ExtractFrames_Mode_Text),
-            GetModeText()
-        ]);
 
         /// <summary>
         /// The threshold is formatted invariantly for the same reason as the rotation angle.
@@ -174,9 +168,7 @@ namespace INPUT.Services.Workflows.History
             return data is not null ?
                 string.Join(ValueSeparator,
                 [
-                    Loc.GetString(LocalizationKey.WorkflowHistory_Report_AudioSpectrum_RepresentationType_Text, data.RepresentationType.GetLocalizedDisplayName(Loc)),
-                    Loc.GetString(LocalizationKey.WorkflowHistory_Report_AudioSpectrum_ColorScaleType_Text, data.ColorScaleType.GetLocalizedDisplayName(Loc)),
-                    Loc.GetString(LocalizationKey.WorkflowHistory_Report_AudioSpectrum_Position_Text, Point(data.I18n_X, data.I18n_Y)),
+                    Loc.GetString(LocalizationKey.WorkflowHistory_Report_Audio_Visualization_Text, data.Visualization.GetType().GetLocalizedDisplayName(Loc) ?? ""),
                 ]) :
                 new PdfTextElement();
         }

@@ -16,7 +16,6 @@ using Microsoft.Extensions.Logging;
 using INPUT.Properties;
 using INPUT.Lib.Settings;
 using ControlzEx.Theming;
-using System = global::System;
 using Window = System.Windows.Window;
 
 namespace INPUT.Services.Workflows.History;
@@ -121,7 +120,7 @@ public class HistoryReportGenerator(ILocalizer stringLocalizer, IDispatcher disp
         return bytes.ToArray();
     }
 
-    public async Task Build(IReadOnlyList<HistoryEvent> events, System.IO.FileInfo file, IProgress<int>? progress, bool includeSignature)
+    public async Task Build(IReadOnlyList<HistoryEvent> events, System.IO.FileInfo file, bool includeSignature, IProgress<int>? progress)
     {
         // The whole document is built off the calling thread; image rendering is marshalled back
         // through the dispatcher inside AddImage.
@@ -138,7 +137,7 @@ public class HistoryReportGenerator(ILocalizer stringLocalizer, IDispatcher disp
 
             // Overwrites any existing file at the chosen path.
             tempFile.MoveTo(file.FullName, true);
-            this.Messenger.Send(new SendOutputToInputFileGroupMessage(file.FullName, OutputGroup.Output));
+            this.Messenger.Send(new SendOutputToInputFileGroupMessage(file.FullName, OutputGroup.Reports));
         }
     }
 

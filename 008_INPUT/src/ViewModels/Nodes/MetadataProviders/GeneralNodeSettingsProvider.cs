@@ -56,7 +56,7 @@ public class GeneralNodeSettingsProvider
         _StringLocalizer = stringLocalizer ?? throw new ArgumentNullException(nameof(stringLocalizer));
 
         // Extract common properties
-        ForceInputCodec = value?.ForceInputCodec ?? ForceInputCodec.Unknown;
+        ForceInputCodec = value?.ForceInputCodec ?? ForceInputCodec.Auto;
         InputFrameRate = value?.InputFrameRate;
 
         // Setup
@@ -138,7 +138,7 @@ public class GeneralNodeSettingsProvider
                 // The suffix is added when the codec is Unknown, so the forced label appears only
                 // for nodes without an explicit codec. For example, an auto-detected codec
                 // described as H264 on an Unknown node reads "H264 (Forced)".
-                return (currentNode.ForceInputCodec == ForceInputCodec.Unknown)
+                return (currentNode.ForceInputCodec == ForceInputCodec.Auto)
                     ? $"{codecName} ({stringLocalizer.GetString(LocalizationKey.Forced)})"
                     : codecName;
             default:
