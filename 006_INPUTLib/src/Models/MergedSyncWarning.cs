@@ -7,5 +7,7 @@ public enum MergedSyncWarning
 {
     None,
     TimingSynced,
-    TimingNotSynced
+    TimingNotSynced,
+    AutoSyncDoubleCheck,
+    MissingFileStartTimes
 }

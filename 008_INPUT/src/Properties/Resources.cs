@@ -26,4 +26,12 @@ public partial class Resources
         get => resourceCulture;
         set => resourceCulture = value;
     }
+
+    public static string LevelsRangeValidationAttribute_IsValid_Range_object_cannot_be_null => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_IsValid_Range_object_cannot_be_null), resourceCulture)!;
+
+    public static string LevelsRangeValidationAttribute_Range_object_must_be_within_the_values__0____1_ => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_Range_object_must_be_within_the_values__0____1_), resourceCulture)!;
+
+    public static string LevelsRangeValidationAttribute_Difference_between_Max_and_Min_should_be_at_least_1 => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_Difference_between_Max_and_Min_should_be_at_least_1), resourceCulture)!;
+
+    public static string LevelsRangeValidationAttribute_Minimum_cannot_be_larger_than_Maximum => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_Minimum_cannot_be_larger_than_Maximum), resourceCulture)!;
 }

@@ -18,7 +18,6 @@ using INPUT.Messages;
 using INPUT.Services;
 using Norderio.Ffmpeg.Models;
 using Newtonsoft.Json;
-using static INPUT.Lib.Extensions.MetadataMixins;
 
 namespace INPUT.ViewModels.Nodes;
 
@@ -29,8 +28,8 @@ public partial class MarkerInputNode : BaseFileInputNode, IHaveTimelineIndicator
     [JsonProperty("description")]
     public string Description
     {
-        get => GetNarrativeReportText(NodeMetadata) ?? "";
-        set => SetNarrativeReportText(NodeMetadata, value);
+        get => MetadataMixins.GetNarrativeReportText(NodeMetadata) ?? "";
+        set => MetadataMixins.SetNarrativeReportText(NodeMetadata, value);
     }
     
     [JsonIgnore] public override ForceInputCodec ForceInputCodec { get; set; }

@@ -1,6 +1,7 @@
 using INPUT.Lib;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
+using INPUT.Interfaces;
 
 namespace INPUT.ViewModels.Nodes;
 
@@ -23,7 +24,7 @@ public class NodeExtensionService : INodeExtensionService
                     // A group contributes the output types of the nodes it holds, not its own; any
                     // group nodes returned among them are left out.
                     return x is FileGroupInputNode fileGroupInputNode ?
-                        fileGroupInputNode.Files(true)
+                        fileGroupInputNode.GetAllInputNodes()
                             .Where(i => i is not FileGroupInputNode)
                             .Select(i => i.OutputTypes) :
                         [x.OutputTypes];

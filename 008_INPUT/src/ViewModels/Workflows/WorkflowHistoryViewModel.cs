@@ -24,6 +24,7 @@ using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using static INPUT.ViewModels.Dialogs.PdfOutputViewModel;
+using System.IO;
 
 namespace INPUT.ViewModels.Workflows;
 

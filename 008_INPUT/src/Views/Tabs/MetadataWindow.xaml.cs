@@ -40,8 +40,8 @@ namespace INPUT.Views.Tabs
                 return;
             Messenger.Send(
                 new MetadataWindowIsClosingMessage(
-                    IsRedockButtonClicked: _IsRedockButtonClicked,
-                    ActiveTab: MetadataWindowTabControl.SelectedIndex == 1 ? OpenedFlyout.VideoRedaction : OpenedFlyout.VideoInterrogation));
+                    IsRedocking: _IsRedockButtonClicked,
+                    SelectedFlyout: MetadataWindowTabControl.SelectedIndex == 1 ? OpenedFlyout.VideoRedaction : OpenedFlyout.VideoInterrogation));
         }
     }
 }

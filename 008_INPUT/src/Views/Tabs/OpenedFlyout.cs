@@ -14,4 +14,6 @@ public enum OpenedFlyout
     Window,
     Transcript,
     Presenter,
+    VideoInterrogation,
+    VideoRedaction,
 }

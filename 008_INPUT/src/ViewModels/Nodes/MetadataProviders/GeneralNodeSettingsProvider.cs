@@ -8,6 +8,7 @@ using INPUT.Localization;
 using INPUT.Properties;
 using INPUT.Utilities;
 using ILocalizer = INPUT.Properties.ILocalizer;
+using LocalizationKey = INPUT.Properties.LocalizationKey;
 
 namespace INPUT.ViewModels.Nodes.MetadataProviders;
 

@@ -183,7 +183,7 @@ public partial class MetadataLoader(
 		// shows the header.
 		if (string.IsNullOrWhiteSpace(filePath))
 		{
-			return new FfmpegMetadataControlData(LocalizationKey.InterrogateTab_FfmpegGeneral_FileInformation_Text.GetLocalization(), metadataList);
+			return new FfmpegMetadataControlData(_StringLocalizer.GetString(LocalizationKey.InterrogateTab_FfmpegGeneral_FileInformation_Text), metadataList);
 		}
 
 		// Every row is added even when its value is null, so the rows keep a fixed order.
@@ -218,7 +218,7 @@ public partial class MetadataLoader(
 		};
 		metadataList.Add(fileOffsetItem);
 
-		return new FfmpegMetadataControlData(LocalizationKey.InterrogateTab_FfmpegGeneral_FileInformation_Text.GetLocalization(), metadataList);
+		return new FfmpegMetadataControlData(_StringLocalizer.GetString(LocalizationKey.InterrogateTab_FfmpegGeneral_FileInformation_Text), metadataList);
 	}
 
 	private FfmpegMetadataControlData GetLocationMetadata(BaseInputNode node, string? filePath)
@@ -227,7 +227,7 @@ public partial class MetadataLoader(
 		if (string.IsNullOrWhiteSpace(filePath))
 		{
 			// file path is needed to locate our file to analysis with FFmpeg
-			return new FfmpegMetadataControlData(LocalizationKey.InterrogateTab_FfmpegGeneral_FileInformation_Text.GetLocalization(), metadataList);
+			return new FfmpegMetadataControlData(_StringLocalizer.GetString(LocalizationKey.InterrogateTab_FfmpegGeneral_FileInformation_Text), metadataList);
 		}
 
 		// LocationSettingsProvider contains logic to process a File's ffmpeg metadata to extract location data
@@ -265,7 +265,7 @@ public partial class MetadataLoader(
 
 		metadataList.Add(longitudeItem);
 
-		return new FfmpegMetadataControlData(LocalizationKey.InterrogateTab_FfmpegLocation_FileInformation_Key.GetLocalization(), metadataList);
+		return new FfmpegMetadataControlData(_StringLocalizer.GetString(LocalizationKey.InterrogateTab_FfmpegLocation_FileInformation_Key), metadataList);
 	}
 
 	private async Task<(
@@ -343,7 +343,7 @@ public partial class MetadataLoader(
 			{
 				// Each file in the loop hashes and writes into the same metadata object, so with
 				// several files the last write to Md5Hash and Sha256Hash wins.
-				var hashTask = fileInfo.CalculateHashes();
+				var hashTask = fileInfo.CalculateHashes(default);
 
 				if (waitForFileHashes)
 				{

@@ -131,6 +131,16 @@ namespace INPUT.Views.Diagram.DiagramDesigner
             dc.DrawRectangle(Brushes.Transparent, null, new Rect(RenderSize));
         }
 
+        /// <summary>
+        /// The line from the first source connector to the mouse position.
+        /// </summary>
+        private PathGeometry GetPathGeometry(Point position)
+        {
+            PathGeometry geometry = new();
+            geometry.Figures.Add(PathFinder.GetPath(_SourceConnectors[0].GetInfo().Position, position));
+            return geometry;
+        }
+
         private void HitTesting(Point hitPoint)
         {
             bool perforPhysicalHitTest = false;
