@@ -1,6 +1,7 @@
 using INPUT.Lib;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
+using INPUT.Interfaces;
 
 namespace INPUT.ViewModels.Nodes;
 

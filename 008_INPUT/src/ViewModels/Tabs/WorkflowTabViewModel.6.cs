@@ -9,6 +9,8 @@ using INPUT.ViewModels.Workflows;
 using INPUT.Views.Diagram;
 using Microsoft.Extensions.DependencyInjection;
 using System.ComponentModel;
+using INPUT.Lib.NodeData;
+using OutputNode = INPUT.ViewModels.Nodes.OutputNode;
 
 namespace INPUT.ViewModels.Tabs
 {

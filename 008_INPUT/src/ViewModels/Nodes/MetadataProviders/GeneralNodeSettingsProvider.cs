@@ -8,6 +8,7 @@ using INPUT.Localization;
 using INPUT.Properties;
 using INPUT.Utilities;
 using ILocalizer = INPUT.Properties.ILocalizer;
+using LocalizationKey = INPUT.Properties.LocalizationKey;
 
 namespace INPUT.ViewModels.Nodes.MetadataProviders;
 
@@ -56,7 +57,7 @@ public class GeneralNodeSettingsProvider
         _StringLocalizer = stringLocalizer ?? throw new ArgumentNullException(nameof(stringLocalizer));
 
         // Extract common properties
-        ForceInputCodec = value?.ForceInputCodec ?? ForceInputCodec.Unknown;
+        ForceInputCodec = value?.ForceInputCodec ?? ForceInputCodec.Auto;
         InputFrameRate = value?.InputFrameRate;
 
         // Setup
@@ -90,7 +91,7 @@ public class GeneralNodeSettingsProvider
             : value is IPdfAttachment
                 ? typeof(IPdfAttachment).GetLocalizedDisplayName(_StringLocalizer)
                 : value is BaseFileInputNode baseFileNode
-                    ? baseFileNode.MetadataLoadStatus == MetadataLoadStatus.Loaded
+                    ? baseFileNode.MetadataLoadStatus == MetadataLoadStatus.Success
                         ? baseFileNode.OriginalFilePath
                         : baseFileNode.FilePath
                     : null;
@@ -138,7 +139,7 @@ public class GeneralNodeSettingsProvider
                 // The suffix is added when the codec is Unknown, so the forced label appears only
                 // for nodes without an explicit codec. For example, an auto-detected codec
                 // described as H264 on an Unknown node reads "H264 (Forced)".
-                return (currentNode.ForceInputCodec == ForceInputCodec.Unknown)
+                return (currentNode.ForceInputCodec == ForceInputCodec.Auto)
                     ? $"{codecName} ({stringLocalizer.GetString(LocalizationKey.Forced)})"
                     : codecName;
             default:
