@@ -45,6 +45,20 @@ namespace Telerik.Windows.Documents.Layout
 
         public bool IsParagraphEnd { get; }
     }
+
+    public class FontFamilyInfo : FontFamily
+    {
+        public FontFamilyInfo(FontFamily fontFamily, string? displayName = null) : base(fontFamily.Source) =>
+            DisplayName = displayName ?? fontFamily.Source;
+
+        public string DisplayName { get; }
+    }
+
+    public class FontFamiliesProvider
+    {
+        public IEnumerable<FontFamilyInfo> RegisteredFonts =>
+            Fonts.SystemFontFamilies.OrderBy(f => f.Source).Select(f => new FontFamilyInfo(f));
+    }
 }
 
 namespace Telerik.Windows.Documents.Model

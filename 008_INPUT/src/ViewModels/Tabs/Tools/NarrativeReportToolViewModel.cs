@@ -36,9 +36,6 @@ public partial class NarrativeReportToolViewModel
     public Task<bool> CanRequestNewDocument() =>
         Task.FromResult(true);
 
-    [RelayCommand]
-    private Task DeletePage() => DocumentManager.DeletePage(DocumentManager.CurrentPage);
-
     public RadContextMenu ImageContextMenu => _ImageContextMenuService.ImageContextMenu;
 
     public List<Gallery> DiagramToolboxItems => _ToolboxService.DiagramToolboxItems;

@@ -220,6 +220,23 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
     private double _DefaultShapeFontSize = 14.67;
 
     [ObservableProperty]
+    private FontFamily _ShapeFontFamily;
+
+    [ObservableProperty]
+    private FontFamily _FontFamily;
+
+    [ObservableProperty]
+    private FontFamily _DefaultShapeFontFamily;
+
+    [ObservableProperty]
+    private FontSize _SelectedFontSize;
+
+    [ObservableProperty]
+    private double _FontSize;
+
+    private ObservableCollection<FontSize>? _FontSizes;
+
+    [ObservableProperty]
     private SolidColorBrush _ShapeBackground = new(Colors.White);
 
     [ObservableProperty]
