@@ -116,7 +116,9 @@ namespace Telerik.Windows.Documents.Model
 
         public DocumentElement? Parent { get; internal set; }
 
-        public object? Tag { get; set; }
+        public string? Tag { get; set; }
+
+        internal object? FieldData { get; set; }
 
         public virtual IEnumerable<DocumentElement> Children => Array.Empty<DocumentElement>();
 
@@ -536,12 +538,12 @@ namespace Telerik.Windows.Documents.Model
 
         public void InsertField(PageField field)
         {
-            CurrentParagraph.Inlines.Add(new Span("1") { Tag = field });
+            CurrentParagraph.Inlines.Add(new Span("1") { FieldData = field });
         }
 
         public void UpdateAllFields()
         {
-            foreach (var span in Document.EnumerateChildrenOfType<Span>().Where(s => s.Tag is PageField).ToList())
+            foreach (var span in Document.EnumerateChildrenOfType<Span>().Where(s => s.FieldData is PageField).ToList())
             {
                 span.Text = ((Document.Sections.IndexOf(span.Parent?.Parent as Section ?? Document.Sections.First!) ) + 1).ToString();
             }

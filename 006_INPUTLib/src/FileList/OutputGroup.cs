@@ -12,4 +12,10 @@ public enum OutputGroup
 
     [Description ("Reports")]
     Reports,
+
+    [Description ("NarrativeReport")]
+    NarrativeReport,
+
+    [Description ("Other")]
+    Other,
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using Windows.Data.Pdf;
 using Windows.Storage.Streams;
 

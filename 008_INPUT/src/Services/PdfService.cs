@@ -95,13 +95,13 @@ namespace INPUT.Services
                 // Iterate through the link annotations to replace their javascript actions
                 for (var page = 1; page <= reader.NumberOfPages; page++)
                 {
-                    var annots = reader.GetPageN(page).GetAsArray(PdfName.ANNOTS);
+                    var annots = reader.GetPageN(page).GetAsArray(PdfName.Annots);
                     for (var i = 0; annots is not null && i < annots.Size; i++)
                     {
                         var dict = annots.GetAsDict(i);
 
-                        var subType = (PdfName)dict.Get(PdfName.SUBTYPE);
-                        if (PdfName.LINK.Equals(subType))
+                        var subType = (PdfName)dict.Get(PdfName.Subtype);
+                        if (PdfName.Link.Equals(subType))
                         {
                             var action = dict.Get(PdfName.A);
                             if (action is not null)
@@ -109,9 +109,9 @@ namespace INPUT.Services
                                 // An action entry may be an indirect reference, so it is resolved
                                 // to its dictionary before its type is read.
                                 var linkAction = (PdfDictionary)(action.IsIndirect() ? PdfReader.GetPdfObject(action) : action);
-                                if (linkAction.Get(PdfName.S).Equals(PdfName.JAVASCRIPT))
+                                if (linkAction.Get(PdfName.S).Equals(PdfName.Javascript))
                                 {
-                                    var actionStr = linkAction.GetAsString(PdfName.JS).ToString();
+                                    var actionStr = linkAction.GetAsString(PdfName.Js).ToString();
                                     var newUriString = TransformPdfJsAction(actionStr);
                                     if (!string.IsNullOrEmpty(newUriString))
                                     {
@@ -119,9 +119,9 @@ namespace INPUT.Services
                                         // the script link into a plain link that viewers open
                                         // without running scripts.
                                         linkAction.Remove(PdfName.S);
-                                        linkAction.Put(PdfName.S, PdfName.URI);
+                                        linkAction.Put(PdfName.S, PdfName.Uri);
 
-                                        linkAction.Put(PdfName.URI, new PdfString(newUriString));
+                                        linkAction.Put(PdfName.Uri, new PdfString(newUriString));
                                         addLinks = true;
                                     }
                                 }
@@ -247,7 +247,7 @@ namespace INPUT.Services
                     stamper.AddFileAttachment(item.NodeId.ToString(), fs);
                 }
 
-                var annotation = PdfAnnotation.CreateLink(stamper.Writer, targetRegion, PdfAnnotation.HIGHLIGHT_NONE,
+                var annotation = PdfAnnotation.CreateLink(stamper.Writer, targetRegion, PdfAnnotation.HighlightNone,
                     PdfAction.JavaScript($"console.println(\"file://{item.NodeId}\");", stamper.Writer)
                 );
                 annotation.Border = new PdfBorderArray(0.0f, 0.0f, 0.0f);
@@ -272,13 +272,13 @@ namespace INPUT.Services
                 var catalog = pdfReader.Catalog;
                 // Embedded files are listed in the catalog's Names tree under EmbeddedFiles. Each
                 // missing level yields null rather than an error.
-                var dict = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.NAMES));
+                var dict = (PdfDictionary)PdfReader.GetPdfObject(catalog.Get(PdfName.Names));
                 if (dict is not null)
                 {
-                    var embeddedFiles = (PdfDictionary)PdfReader.GetPdfObject(dict.Get(PdfName.EMBEDDEDFILES));
+                    var embeddedFiles = (PdfDictionary)PdfReader.GetPdfObject(dict.Get(PdfName.Embeddedfiles));
                     if (embeddedFiles is not null)
                     {
-                        return embeddedFiles.GetAsArray(PdfName.NAMES);
+                        return embeddedFiles.GetAsArray(PdfName.Names);
                     }
                 }
             }
@@ -327,7 +327,7 @@ namespace INPUT.Services
                                 continue;
                             }
 
-                            var st = (PRStream)PdfReader.GetPdfObject(ef.GetAsIndirectObject(key));
+                            var st = (PrStream)PdfReader.GetPdfObject(ef.GetAsIndirectObject(key));
                             var bytes = PdfReader.GetStreamBytes(st);
 
                             var outputPath = new DirectoryInfo(tempDirectory).NewRandomFile().FullName;
@@ -390,7 +390,7 @@ namespace INPUT.Services
                     // later copies are ignored.
                     if (string.Equals(MetadataFileName, attachedFileName, StringComparison.OrdinalIgnoreCase))
                     {
-                        var st = (PRStream)PdfReader.GetPdfObject(ef.GetAsIndirectObject(key));
+                        var st = (PrStream)PdfReader.GetPdfObject(ef.GetAsIndirectObject(key));
                         var bytes = PdfReader.GetStreamBytes(st);
                         var decodedMessage = Encoding.UTF8.GetString(bytes);
                         // A null deserialization result is treated as an empty list.
@@ -432,7 +432,7 @@ namespace INPUT.Services
                 if (signature.Height > pdfExportResult.MaxSignatureHeight)
                 {
                     var signatureImage =
-                        await PdfHelper.GetBitmapImageAsync(pdfDocument, 0, imageWidth, null).ConfigureAwait(false);
+                        await PdfHelper.PdfBytesToBitmapAsync(pdfDocument, 0, imageWidth, null).ConfigureAwait(false);
 
                     // Put the signature on a new page
                     var newPage = document.AddPage();
@@ -451,7 +451,7 @@ namespace INPUT.Services
                 else
                 {
                     var signatureImage =
-                        await PdfHelper.GetBitmapImageAsync(pdfDocument, 0, imageWidth, null).ConfigureAwait(false);
+                        await PdfHelper.PdfBytesToBitmapAsync(pdfDocument, 0, imageWidth, null).ConfigureAwait(false);
                     var croppingRect = new System.Windows.Int32Rect(0, 0, (int)signatureImage.Width,
                         Math.Min(signatureImage.PixelHeight, (int)signature.Height));
                     new System.Windows.Media.Imaging.CroppedBitmap(signatureImage, croppingRect).Save(signatureFile);
@@ -554,7 +554,7 @@ namespace INPUT.Services
             return null;
         }
 
-        public static void SetPageBackgroundColor(PdfContentByte contentByte, iTextSharp.text.Color color, Rectangle pageSize)
+        public static void SetPageBackgroundColor(PdfContentByte contentByte, iTextSharp.text.BaseColor color, Rectangle pageSize)
         {
             contentByte.SaveState();
             contentByte.SetColorFill(color);
@@ -562,6 +562,9 @@ namespace INPUT.Services
             contentByte.Fill();
             contentByte.RestoreState();
         }
+
+        public Task<INPUT.Execution.ExecutionError?> StampPdfImagesAndEmbeddedLinks(string tempFileDirectory, string inputFilePath, string outputFilePath, IEnumerable<LinkedItem> linkedItems, int pageCount, System.Windows.Media.Color pageBackgroundColor, float documentWidth, float documentHeight, bool embedData) =>
+            CreatePdfFromImages(inputFilePath, outputFilePath, pageBackgroundColor, tempFileDirectory, pageCount, linkedItems, embedData, documentWidth, documentHeight);
 
         public async Task<INPUT.Execution.ExecutionError?> CreatePdfFromImages(string inputFilePath,
             string outputFilePath,
@@ -588,7 +591,7 @@ namespace INPUT.Services
                         // image is drawn over it, so the colour shows wherever the image is
                         // transparent.
                         var existingPageContent = stamper.GetUnderContent(i + 1);
-                        var background = new iTextSharp.text.Color(pageBackgroundColor.R, pageBackgroundColor.G, pageBackgroundColor.B);
+                        var background = new iTextSharp.text.BaseColor(pageBackgroundColor.R, pageBackgroundColor.G, pageBackgroundColor.B);
                         SetPageBackgroundColor(existingPageContent, background, reader.GetPageSize(i + 1));
 
                         // Select the content Byte from the original Doc.
@@ -682,7 +685,7 @@ namespace INPUT.Services
             stamper.AddFileAttachment(MetadataFileName, fs);
         }
 
-        public async Task<IReadOnlyList<IPdfAttachment>> CreateInputAttachments(PdfFileInputNode node)
+        public async Task<IReadOnlyList<IPdfAttachment>> LoadEmbeddedAttachments(PdfFileInputNode node)
         {
             var attachments = new List<IPdfAttachment>();
             var extractedAttachments = ExtractAttachments(node);

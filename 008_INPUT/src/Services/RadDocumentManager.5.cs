@@ -138,6 +138,11 @@ namespace INPUT.Services
             return (int)SectionDefaultPageSizeHeight + (int)Diagram.Margin.Top - pageOffset;
         }
 
+        private EventHandler? ltz;
+        private EventHandler? lua;
+        private System.Windows.Controls.SelectionChangedEventHandler? lub;
+        private EventHandler? lty;
+
         public event EventHandler? RefreshThumbnails
         {
             add => ltz += value;

@@ -17,7 +17,7 @@ public class ImageReportGenerator : IImageReportGenerator
         ReportFactory = reportFactory ?? throw new ArgumentNullException(nameof(reportFactory));
     }
 
-    public async Task GenerateAsync(ImageReportRequest request, IProgress<int> progress)
+    public async Task GenerateReport(ImageReportRequest request, IProgress<int> progress)
     {
         Guard.IsNotNull(request);
 

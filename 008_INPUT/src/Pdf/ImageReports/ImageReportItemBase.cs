@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using INPUT.Lib.NodeData;
+using Metadata = INPUT.Lib.NodeData.Metadata;
 
 namespace INPUT.Pdf.ImageReports;
 

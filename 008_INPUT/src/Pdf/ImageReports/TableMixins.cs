@@ -4,6 +4,7 @@ using CommunityToolkit.Diagnostics;
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
 using INPUT.Models;
+using Unit = MigraDoc.DocumentObjectModel.Unit;
 
 /// <summary>
 ///     Provides table styling and layout helpers for MigraDoc tables.

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 
 using CommunityToolkit.Diagnostics;
 using CommunityToolkit.Mvvm.Messaging;
