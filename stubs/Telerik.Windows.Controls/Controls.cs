@@ -363,3 +363,13 @@ namespace Telerik.Windows
         }
     }
 }
+
+namespace Telerik.Windows.Input
+{
+    using System.Windows.Input;
+
+    public static class KeyboardModifiers
+    {
+        public static bool IsControlDown => (Keyboard.Modifiers & ModifierKeys.Control) != 0;
+    }
+}

@@ -359,7 +359,7 @@ namespace Telerik.Windows.Documents.Model
     }
 
     /// <summary>A position in the document: the current inline, and a location in document coordinates.</summary>
-    public class DocumentPosition
+    public class DocumentPosition : IDisposable
     {
         public DocumentPosition(RadDocument document) => Document = document;
 
@@ -380,6 +380,12 @@ namespace Telerik.Windows.Documents.Model
         public void MoveToFirstPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().FirstOrDefault();
 
         public void MoveToLastPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().LastOrDefault();
+
+        public void MoveToDocumentEnd() => MoveToLastPositionInDocument();
+
+        public void Dispose()
+        {
+        }
 
         public void MoveToCurrentLineStart() => CurrentInline = (CurrentInline?.Parent as Paragraph)?.Inlines.First ?? CurrentInline;
 
@@ -457,7 +463,7 @@ namespace Telerik.Windows.Documents.Model
         public Thickness SectionDefaultPageMargin { get; set; } = new(96);
         public DocumentSelection Selection { get; } = new();
         public bool IsEmpty => !EnumerateChildrenOfType<Inline>().Any();
-        public Size DesiredSize { get; set; }
+        public SizeF DesiredSize { get; set; }
         public bool IsLayoutValid { get; private set; }
 
         public int PageCount => Sections.Count;
@@ -474,7 +480,7 @@ namespace Telerik.Windows.Documents.Model
             }
         }
 
-        public void Measure(Size size) => DesiredSize = size;
+        public void Measure(Size size) => DesiredSize = new SizeF((float)size.Width, (float)size.Height);
 
         public void Arrange(Rect rect) => IsLayoutValid = true;
 

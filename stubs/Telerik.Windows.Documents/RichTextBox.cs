@@ -46,6 +46,18 @@ namespace Telerik.Windows.Documents.RichTextBoxCommands
         public object? CommandParameter { get; }
         public bool Cancel { get; set; }
     }
+
+    public class ChangeFontSizeCommand
+    {
+        private readonly RadRichTextBox _Editor;
+
+        public ChangeFontSizeCommand(RadRichTextBox editor) => _Editor = editor;
+
+        public void Execute(object? parameter)
+        {
+            if (parameter is double fontSize) _Editor.FontSize = fontSize;
+        }
+    }
 }
 
 namespace Telerik.Windows.Documents.UI
@@ -160,6 +172,14 @@ namespace Telerik.Windows.Controls.RichTextBoxUI
 {
     public class RadRichTextBoxRibbonUI : Control
     {
+        public static readonly DependencyProperty IsBackstageOpenProperty = DependencyProperty.Register(
+            nameof(IsBackstageOpen), typeof(bool), typeof(RadRichTextBoxRibbonUI), new PropertyMetadata(false));
+
+        public bool IsBackstageOpen
+        {
+            get => (bool)GetValue(IsBackstageOpenProperty);
+            set => SetValue(IsBackstageOpenProperty, value);
+        }
     }
 }
 

@@ -106,11 +106,11 @@ public interface IRadDocumentManager
     /// </summary>
     LinkedItem InsertLinkedItem(FileInputNode fin, int pageDroppedOn);
 
-    (double ScaleTo, IShape img) AttachImageToDocument(NarrativeReportToolViewModelDropImage image, RadContextMenu imageContextMenu, DroppedImageShapeSettings settings);
+    (double Bottom, IShape Shape) AttachImageToDocument(NarrativeReportToolViewModelDropImage image, RadContextMenu imageContextMenu, DroppedImageShapeSettings settings);
 
-    (double newValue, bool wasChanged) ChangeShapeFontSize(double value);
+    (double FontSize, bool AllFontsEqual) ChangeShapeFontSize(double value);
 
-    (FontFamily newValue, bool wasChanged) ChangeShapeFontFamily(FontFamilyInfo fontFamilyInfo);
+    (FontFamily FontFamily, bool AllFontsEqual) ChangeShapeFontFamily(FontFamilyInfo fontFamilyInfo);
 
     /// <summary>
     /// With several shapes selected, the font controls can show a value only if this returns true.
@@ -119,7 +119,7 @@ public interface IRadDocumentManager
 
     bool GroupFontsAreEqual(IGroup group, FontComparisonType comparison);
 
-    (List<IShape> shapesAndConnections, Dictionary<string, RectangleF> shapeInfo) GenerateShapesAndBounds();
+    (List<IShape> Shapes, Dictionary<string, RectangleF> Bounds) GenerateShapesAndBounds();
 
     event EventHandler RefreshThumbnails;
     event EventHandler EditorDocumentContentChanged;

@@ -9,6 +9,7 @@ using Telerik.Windows.Controls.Diagrams;
 using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
+using Telerik.Windows.Input;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Interfaces;
 using INPUT.ViewModels.Nodes;

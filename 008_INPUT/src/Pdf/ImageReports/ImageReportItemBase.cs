@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using INPUT.Lib.NodeData;
-using Metadata = INPUT.Lib.NodeData.Metadata;
 
 namespace INPUT.Pdf.ImageReports;
+
+using Metadata = INPUT.Lib.NodeData.Metadata;
 
 public abstract class ImageReportItemBase
 {

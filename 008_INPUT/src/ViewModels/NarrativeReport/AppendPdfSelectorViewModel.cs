@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using System.ComponentModel.DataAnnotations;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -58,7 +59,7 @@ public partial class AppendPdfSelectorViewModel : DialogViewModel
             .GetAllInputNodes()
             .OfType<FileInputNode>()
             .ToAsyncEnumerable()
-            .Where(x => x.MetadataLoadStatus == MetadataLoadStatus.Loaded &&
+            .Where(x => x.MetadataLoadStatus == MetadataLoadStatus.Success &&
                         x.FilePath != null)
             .Where(x => new FileInfo(x.FilePath!) is { Exists: true } fileInfo &&
                         fileInfo.IsPdfFile())

@@ -176,7 +176,7 @@ public partial class TemplateManager : ObservableObject
 		await SaveTemplate(report, file, thumbnail).ConfigureAwait(false);
 	}
 
-	private static async Task<NarrativeReportNode> ReadTemplate(FileInfo file)
+	internal static async Task<NarrativeReportNode> ReadTemplate(FileInfo file)
 	{
 		var report = new NarrativeReportNode();
 		// A null or non-zip file gives an empty report with no document or diagram.

@@ -16,6 +16,7 @@ using INPUT.Converters;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib;
+using INPUT.Lib.Models;
 using INPUT.Localization;
 using INPUT.Messages;
 using INPUT.Models;
@@ -27,8 +28,6 @@ using INPUT.ViewModels.Nodes;
 using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using OpenaiClient = Norderio.Partner.Api.Client.Transcription.Api.OpenaiClient;
-using User32 = INPUT.Interop.User32.User32;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Documents.Common.Model;
 using Telerik.Windows.Documents.Fixed.FormatProviders.Pdf;
@@ -154,7 +153,7 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
             
             // Only file nodes whose metadata has finished loading become linked items. Other nodes
             // are skipped without notice.
-            List<FileInputNode> linkedItems = [.. nodes.OfType<FileInputNode>().Where(x => x.MetadataLoadStatus == MetadataLoadStatus.Completed)];
+            List<FileInputNode> linkedItems = [.. nodes.OfType<FileInputNode>().Where(x => x.MetadataLoadStatus == MetadataLoadStatus.Success)];
             foreach (FileInputNode fileInputNode in linkedItems)
             {
                 // Every linked item in one drop is inserted at the same caret position.

@@ -13,31 +13,6 @@ namespace INPUT.Views.Tabs.Tools
         IRecipient<IsShowingDialogMessage>,
         IRecipient<NarrativeReportPushUndoMessage>
     {
-        private async void OnLoaded(object sender, RoutedEventArgs e)
-        {
-            // Saving.Wait(0) never blocks: if a save holds the semaphore, the load is skipped
-            // rather than queued, so loading never overlaps a save.
-            if (ViewModel is null || !Saving.Wait(0))
-            {
-                return;
-            }
-
-            try
-            {
-                // The counter, not a flag, lets overlapping loads nest; it stays above zero until
-                // every load has finished.
-                Interlocked.Increment(ref _IsDiagramLoading);
-                SetLoadedDiagramData(diagram, Document?.DiagramData);
-                await ViewModel.InitializeShapes().ConfigureAwait(true);
-            }
-            finally
-            {
-                Interlocked.Decrement(ref _IsDiagramLoading);
-                // Released only after the shapes are initialized, so a save waits for the whole
-                // load.
-                Saving.Release();
-            }
-        }
         private async void OnShowRibbonBackstageChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // Yielding defers the change until after the current property-change notification has
@@ -45,13 +20,6 @@ namespace INPUT.Views.Tabs.Tools
             await Task.Yield();
 
             RibbonUI.IsBackstageOpen = e.NewValue is bool visible && visible && ViewModel?.Report is null;
-        }
-        private async void OnUnloaded(object sender, RoutedEventArgs e)
-        {
-            if (ViewModel is not null && ViewModel.ShouldRefreshThumbnails)
-            {
-                await ViewModel.RefreshThumbnailsCommand.ExecuteAsync(null).ConfigureAwait(false);
-            }
         }
         public async void Receive(SaveReportMessage message)
         {
@@ -66,7 +34,7 @@ namespace INPUT.Views.Tabs.Tools
         }
         public void Receive(IsShowingDialogMessage message)
         {
-            _Dispatcher?.Invoke(() =>
+            Dispatcher?.Invoke(() =>
             {
                 // Clamped at zero so an unmatched hide message cannot make the count negative.
                 _DialogCount = Math.Max(0, _DialogCount + (message.IsShowing ? 1 : -1));

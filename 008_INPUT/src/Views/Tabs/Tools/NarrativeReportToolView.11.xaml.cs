@@ -119,17 +119,7 @@ namespace INPUT.Views.Tabs.Tools
             }
         }
 
-        public void Receive(SaveReportMessage message)
-        {
-            _ = SaveReport();
-        }
-
         public async Task SaveReport()
-        {
-            await UpdateBytes().ConfigureAwait(false);
-        }
-
-        public async void Receive(IsShowingDialogMessage message)
         {
             await UpdateBytes().ConfigureAwait(false);
         }

@@ -163,13 +163,6 @@ namespace INPUT.Views.Tabs.Tools
             e.CanExecute = this.UndoRedoManager.CanRedo();
         }
 
-        void IRecipient<IsShowingDialogMessage>.Receive(IsShowingDialogMessage message)
-        {
-            // The message is answered on the UI thread because the view model is read from a
-            // dependency-backed view property.
-            Dispatcher.Invoke(() => message.ViewModel = ViewModel);
-        }
-
         private void NarrativeReportToolView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue is not NarrativeReportToolViewModel vm)

@@ -159,18 +159,6 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
 
     private async void UpdateBytes(object? sender, EventArgs e) => await UpdateBytes();
 
-    private async Task UpdateBytes()
-    {
-        // Stopping the timer first keeps a single pause from saving more than once.
-        UpdateTimer.Stop();
-        if (DataContext is NarrativeReportNode node)
-        {
-            node.DiagramSerializationData = diagram.GetBytes();
-        }
-
-        await Task.Delay(6000);
-    }
-
     bool DoRedo(PreviewEditorKeyEventArgs e)
     {
         if (e.Key == Key.Y && (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl)))

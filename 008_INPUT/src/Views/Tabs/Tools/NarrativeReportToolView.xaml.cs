@@ -42,7 +42,7 @@ namespace INPUT.Views.Tabs.Tools
 
             Loaded += OnLoaded;
             Unloaded += OnUnloaded;
-            IsVisibleChanged += OnIsVisibleChanged;
+            IsVisibleChanged += OnShowRibbonBackstageChanged;
 
 			Mouse.OverrideCursor = Cursors.Wait;
 
@@ -170,16 +170,6 @@ namespace INPUT.Views.Tabs.Tools
 		private bool _IsTextTool;
 
 		#region Event Handlers
-
-		/// <summary>
-		/// This re-registers with the current Document rather than the new DataContext. It relies
-		/// on Document being bound before or alongside the DataContext change.
-		/// </summary>
-		private void NarrativeReportToolView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
-		{
-			// The messenger is null in design mode, so the node receives null there.
-			Document?.RegisterMessenger(Messenger);
-		}
 
 		private void OnLoaded(object sender, RoutedEventArgs e)
 		{
