@@ -14,6 +14,7 @@ using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.UI;
+using Unit = Telerik.Windows.Documents.Model.Unit;
 
 namespace INPUT.Services
 {

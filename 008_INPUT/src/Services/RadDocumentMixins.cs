@@ -1,3 +1,4 @@
+using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.UI;
@@ -6,6 +7,12 @@ namespace INPUT.Services;
 
 public static class RadDocumentMixins
 {
+    /// <summary>
+    /// The shapes of the diagram followed by its connections.
+    /// </summary>
+    public static IEnumerable<IDiagramItem> DiagramItems(this IGraph diagram) =>
+        diagram.Shapes.Cast<IDiagramItem>().Concat(diagram.Connections);
+
     /// <summary>
     /// Returns the lowest bottom edge among the last element and every paragraph's inline and
     /// floating images; the document must already be laid out, since Last() throws on an element

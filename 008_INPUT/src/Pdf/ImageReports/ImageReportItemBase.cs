@@ -6,14 +6,12 @@ using INPUT.Lib.NodeData;
 
 namespace INPUT.Pdf.ImageReports;
 
-using Metadata = INPUT.Lib.NodeData.Metadata;
-
 public abstract class ImageReportItemBase
 {
     /// <summary>
     /// May be null, since the constructor stores it unchecked.
     /// </summary>
-    public Metadata Metadata { get; }
+    public INPUT.Lib.NodeData.Metadata Metadata { get; }
 
     public abstract string EmbeddedFileName { get; }
 
@@ -21,7 +19,7 @@ public abstract class ImageReportItemBase
 
     public abstract Task<ReadOnlyMemory<byte>> GetImageDataAsync();
 
-    protected ImageReportItemBase(Metadata metadata)
+    protected ImageReportItemBase(INPUT.Lib.NodeData.Metadata metadata)
     {
         Metadata = metadata;
     }

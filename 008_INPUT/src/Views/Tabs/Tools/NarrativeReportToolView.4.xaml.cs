@@ -19,7 +19,7 @@ using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Model;
 using Telerik.Windows.Documents.Model.Styles;
 using ArgumentException = System.ArgumentException;
-using RadRichTextBox = Telerik.Windows.Controls.RichTextBoxUI.RadRichTextBox;
+using RadRichTextBox = Telerik.Windows.Controls.RadRichTextBox;
 
 namespace INPUT.Views.Tabs.Tools;
 

@@ -86,6 +86,14 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
             thumbnailsListView.ScrollIntoView(selectedThumbnail);
     }
 
+    private async void ThumbnailsExpander_Expanded(object sender, RoutedEventArgs e)
+    {
+        if (ViewModel is { ShouldRefreshThumbnails: true } viewModel)
+        {
+            await viewModel.RefreshThumbnailsCommand.ExecuteAsync(null);
+        }
+    }
+
     private void SynchronizeScroll()
     {
         if (editor.VerticalOffset != diagramScrollViewer.VerticalOffset)
@@ -134,7 +142,7 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
 
                     // Re-arms the skip flag after each blocked request, so later automatic scrolls
                     // are stopped too until ResetAutomaticScroll is called from an image click.
-                    ViewModel.PreventNextScroll();
+                    ViewModel.PreventNextScroll(ViewModel.TargetObject);
                 }
             }
         }

@@ -24,6 +24,7 @@ using Telerik.Windows.Documents.FormatProviders.Txt;
 using Telerik.Windows.DragDrop;
 using Point = System.Windows.Point;
 using Binding = System.Windows.Data.Binding;
+using BindingMode = System.Windows.Data.BindingMode;
 using Cursors = System.Windows.Input.Cursors;
 using DataFormats = System.Windows.DataFormats;
 using UserControl = System.Windows.Controls.UserControl;
@@ -114,14 +115,14 @@ namespace INPUT.Views.Tabs.Tools
 			set => SetValue(DiagramDataProperty, value);
 		}
 
-		public static readonly DependencyProperty DocumentProperty = DependencyProperty.Register(nameof(Document), typeof(NarrativeReportNode), typeof(NarrativeReportToolView));
+		public static readonly DependencyProperty DocumentProperty = DependencyProperty.Register(nameof(Document), typeof(NarrativeReportNode), typeof(NarrativeReportToolView), new PropertyMetadata(null, (d, _) => ((NarrativeReportToolView)d).OnDocumentChanged()));
 		public static readonly DependencyProperty DiagramDataProperty = DependencyProperty.Register(nameof(DiagramData), typeof(string), typeof(NarrativeReportToolView));
 
-		public static readonly DependencyProperty ShapeFontSizeProperty;
-		public static readonly DependencyProperty ShapeFontFamilyProperty;
-		public static readonly DependencyProperty TextForegroundProperty;
-		public static readonly DependencyProperty FontShapeSizeForGroupIsValidProperty;
-		public static readonly DependencyProperty FontShapeFamilyForGroupIsValidProperty;
+		public static readonly DependencyProperty ShapeFontSizeProperty = DependencyProperty.Register(nameof(ShapeFontSize), typeof(double), typeof(NarrativeReportToolView), new PropertyMetadata(0d, (d, _) => ((NarrativeReportToolView)d).OnShapeFontSizeChanged()));
+		public static readonly DependencyProperty ShapeFontFamilyProperty = DependencyProperty.Register(nameof(ShapeFontFamily), typeof(System.Windows.Media.FontFamily), typeof(NarrativeReportToolView), new PropertyMetadata(null, (d, _) => ((NarrativeReportToolView)d).OnShapeFontFamilyChanged()));
+		public static readonly DependencyProperty TextForegroundProperty = DependencyProperty.Register(nameof(TextForeground), typeof(System.Windows.Media.SolidColorBrush), typeof(NarrativeReportToolView), new PropertyMetadata(null, (d, _) => ((NarrativeReportToolView)d).OnTextForegroundChanged()));
+		public static readonly DependencyProperty FontShapeSizeForGroupIsValidProperty = DependencyProperty.Register(nameof(FontShapeSizeForGroupIsValid), typeof(bool), typeof(NarrativeReportToolView), new PropertyMetadata(false, (d, _) => ((NarrativeReportToolView)d).OnFontShapeSizeForGroupIsValidChanged()));
+		public static readonly DependencyProperty FontShapeFamilyForGroupIsValidProperty = DependencyProperty.Register(nameof(FontShapeFamilyForGroupIsValid), typeof(bool), typeof(NarrativeReportToolView), new PropertyMetadata(false, (d, _) => ((NarrativeReportToolView)d).OnFontShapeFamilyForGroupIsValidChanged()));
 
 		public static RoutedCommand UndoCommand;
 		public static RoutedCommand RedoCommand;
@@ -156,6 +157,11 @@ namespace INPUT.Views.Tabs.Tools
 		/// loading in progress.
 		/// </summary>
 		private long _IsDiagramLoading;
+		private CancellationTokenSource Cts { get; } = new();
+		private CancellationToken Ct => Cts.Token;
+		private bool IsDiagramLoaded { get; set; }
+		private bool _syncDiagram;
+		private bool IsSnackbarSuspended { get; set; }
 		private int _DialogCount;
 
 		private bool _IsLine;
