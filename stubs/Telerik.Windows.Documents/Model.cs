@@ -45,6 +45,20 @@ namespace Telerik.Windows.Documents.Layout
 
         public bool IsParagraphEnd { get; }
     }
+
+    public class FontFamilyInfo : FontFamily
+    {
+        public FontFamilyInfo(FontFamily fontFamily, string? displayName = null) : base(fontFamily.Source) =>
+            DisplayName = displayName ?? fontFamily.Source;
+
+        public string DisplayName { get; }
+    }
+
+    public class FontFamiliesProvider
+    {
+        public IEnumerable<FontFamilyInfo> RegisteredFonts =>
+            Fonts.SystemFontFamilies.OrderBy(f => f.Source).Select(f => new FontFamilyInfo(f));
+    }
 }
 
 namespace Telerik.Windows.Documents.Model
@@ -102,7 +116,9 @@ namespace Telerik.Windows.Documents.Model
 
         public DocumentElement? Parent { get; internal set; }
 
-        public object? Tag { get; set; }
+        public string? Tag { get; set; }
+
+        internal object? FieldData { get; set; }
 
         public virtual IEnumerable<DocumentElement> Children => Array.Empty<DocumentElement>();
 
@@ -343,7 +359,7 @@ namespace Telerik.Windows.Documents.Model
     }
 
     /// <summary>A position in the document: the current inline, and a location in document coordinates.</summary>
-    public class DocumentPosition
+    public class DocumentPosition : IDisposable
     {
         public DocumentPosition(RadDocument document) => Document = document;
 
@@ -364,6 +380,12 @@ namespace Telerik.Windows.Documents.Model
         public void MoveToFirstPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().FirstOrDefault();
 
         public void MoveToLastPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().LastOrDefault();
+
+        public void MoveToDocumentEnd() => MoveToLastPositionInDocument();
+
+        public void Dispose()
+        {
+        }
 
         public void MoveToCurrentLineStart() => CurrentInline = (CurrentInline?.Parent as Paragraph)?.Inlines.First ?? CurrentInline;
 
@@ -441,7 +463,7 @@ namespace Telerik.Windows.Documents.Model
         public Thickness SectionDefaultPageMargin { get; set; } = new(96);
         public DocumentSelection Selection { get; } = new();
         public bool IsEmpty => !EnumerateChildrenOfType<Inline>().Any();
-        public Size DesiredSize { get; set; }
+        public SizeF DesiredSize { get; set; }
         public bool IsLayoutValid { get; private set; }
 
         public int PageCount => Sections.Count;
@@ -458,7 +480,7 @@ namespace Telerik.Windows.Documents.Model
             }
         }
 
-        public void Measure(Size size) => DesiredSize = size;
+        public void Measure(Size size) => DesiredSize = new SizeF((float)size.Width, (float)size.Height);
 
         public void Arrange(Rect rect) => IsLayoutValid = true;
 
@@ -522,12 +544,12 @@ namespace Telerik.Windows.Documents.Model
 
         public void InsertField(PageField field)
         {
-            CurrentParagraph.Inlines.Add(new Span("1") { Tag = field });
+            CurrentParagraph.Inlines.Add(new Span("1") { FieldData = field });
         }
 
         public void UpdateAllFields()
         {
-            foreach (var span in Document.EnumerateChildrenOfType<Span>().Where(s => s.Tag is PageField).ToList())
+            foreach (var span in Document.EnumerateChildrenOfType<Span>().Where(s => s.FieldData is PageField).ToList())
             {
                 span.Text = ((Document.Sections.IndexOf(span.Parent?.Parent as Section ?? Document.Sections.First!) ) + 1).ToString();
             }

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using Ink_Canvas;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Messages;
@@ -22,7 +21,6 @@ using INPUT.ViewModels.Nodes;
 using INPUT.Views.Mapping.ProjectMap;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Diagrams;
-using Telerik.Windows.Controls.RadTabControl;
 using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents;
 using TextSelectionChangedEventArgs = Telerik.Windows.Documents.TextSelectionChangedEventArgs;
@@ -158,18 +156,6 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
     }
 
     private async void UpdateBytes(object? sender, EventArgs e) => await UpdateBytes();
-
-    private async Task UpdateBytes()
-    {
-        // Stopping the timer first keeps a single pause from saving more than once.
-        UpdateTimer.Stop();
-        if (DataContext is NarrativeReportNode node)
-        {
-            node.DiagramSerializationData = diagram.GetBytes();
-        }
-
-        await Task.Delay(6000);
-    }
 
     bool DoRedo(PreviewEditorKeyEventArgs e)
     {
