@@ -90,8 +90,19 @@ public class TypedJumpTable<T, TArg, TResult> : JumpTableBase
 /// parameters by their runtime type, not by position.
 /// </summary>
 [DebuggerStepThrough]
-public class KeyedJumpTable<TKey, TResult> : JumpTableBase
+public class KeyedJumpTable<TKey, TResult> : JumpTableBase, System.Collections.IEnumerable
 {
+    /// <summary>
+    /// Lets a table be filled with a collection initializer.
+    /// </summary>
+    public void Add(TKey key, Delegate handler)
+    {
+        base.Set((object)key!, handler);
+    }
+
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() =>
+        throw new NotSupportedException("A jump table is filled, not enumerated.");
+
     public void Set<TParam>(TKey key, Func<TParam, TResult> handler)
     {
         base.Set((object)key!, handler);

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Markup;
+using INPUT.Lib;
 using INPUT.Properties;
 using Microsoft.Xaml.Behaviors;
 
@@ -23,7 +24,7 @@ public class TokenizeBehavior : Behavior<TextBlock>
     public static readonly DependencyProperty TokensProperty =
         DependencyProperty.Register(nameof(Tokens), typeof(IEnumerable<string>), typeof(TokenizeBehavior), new((o, e) => ((TokenizeBehavior)o).UpdateInlines()));
 
-    private static ILocalizer Localizer { get; } = INPUT.Properties.Localizer.Current;
+    private static ILocalizer Localizer { get; } = Locator.GetRequiredService<ILocalizer>();
 
 
     public string Text

@@ -15,6 +15,14 @@ namespace INPUT.Converters
         /// instance converts.
         /// </summary>
         private static ILocalizer Localizer { get; } = Locator.GetRequiredService<ILocalizer>();
+        /// <summary>
+        /// Shows a coordinate name (Latitude, Longitude) in the user's language; other values as they are.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is not null && Enum.TryParse<LocalizationKey>($"{value}_Title", out var key)
+                ? Localizer[key]
+                : value?.ToString() ?? string.Empty;
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
             throw new NotImplementedException();
     }

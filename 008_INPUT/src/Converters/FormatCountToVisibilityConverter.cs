@@ -9,5 +9,10 @@ namespace INPUT.Converters
     [ValueConversion(typeof(Visibility), typeof(int))]
     public partial class FormatCountToVisibilityConverter : MarkupValueConverter
     {
+        /// <summary>
+        /// Visible when there is more than one format.
+        /// </summary>
+        public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is int count && count > 1 ? Visibility.Visible : Visibility.Collapsed;
     }
 }

@@ -1,4 +1,11 @@
 using System.Globalization;
+using System.Windows.Data;
+using INPUT.Interfaces;
+using INPUT.Lib;
+using INPUT.Lib.Models;
+using INPUT.Lib.Models.Framing;
+using INPUT.Lib.Services;
+using INPUT.ViewModels.Nodes;
 namespace INPUT.Converters;
 
 public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, IFileDateTimeFinder
@@ -179,6 +186,18 @@ public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, I
 
         var stream = streams[frame.StreamIndex];
         return converter.GetTimeSpanFromPts(stream, pts);
+    }
+
+    /// <summary>
+    /// Milliseconds per frame: the node's forced input frame rate when set, else the rate of the
+    /// frame's stream; 0 when neither is known.
+    /// </summary>
+    private static double GetMillisecondsPerFrame(BaseInputNode inputNode, FfmpegMetadata metadata, Frame frame)
+    {
+        var framesPerSecond = inputNode.InputFrameRate
+            ?? (metadata.Streams is { } streams && frame.StreamIndex >= 0 && frame.StreamIndex < streams.Count ? streams[frame.StreamIndex].FramesPerSecond : null);
+
+        return framesPerSecond is > 0 ? 1000.0 / framesPerSecond.Value : 0;
     }
 
     internal static FileInputNode? GetFileNode(BaseInputNode bin) => bin is FileInputNode file ? file : bin is StreamInputNode streamNode ? streamNode.FileNode : null;

@@ -12,4 +12,16 @@ public class MapDrawingModeToBoolConverter : IValueConverter
     public MapDrawingModeToBoolConverter()
         : base()
     { }
+
+    /// <summary>
+    /// True when the drawing mode is the one named by the parameter.
+    /// </summary>
+    public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+        value is INPUT.Views.Mapping.ProjectMap.AddDrawingMode mode && parameter is not null
+            && string.Equals(mode.ToString(), parameter.ToString(), StringComparison.OrdinalIgnoreCase);
+
+    public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+        value is true && parameter is not null && Enum.TryParse<INPUT.Views.Mapping.ProjectMap.AddDrawingMode>(parameter.ToString(), true, out var mode)
+            ? mode
+            : INPUT.Views.Mapping.ProjectMap.AddDrawingMode.None;
 }

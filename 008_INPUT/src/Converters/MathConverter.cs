@@ -14,6 +14,26 @@ public class MathConverter : MarkupValueConverter
     private static readonly List<string> _Grouping;
     private static readonly List<string> _Operators;
 
+    /// <summary>
+    /// The parameter is the equation; "@VALUE" (or "x") in it stands for the bound value.
+    /// </summary>
+    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        var mathEquation = (parameter as string ?? "@VALUE").Replace(" ", "", StringComparison.Ordinal)
+            .Replace("@VALUE", System.Convert.ToString(System.Convert.ToDouble(value, culture), CultureInfo.InvariantCulture), StringComparison.Ordinal)
+            .Replace("x", System.Convert.ToString(System.Convert.ToDouble(value, culture), CultureInfo.InvariantCulture), StringComparison.Ordinal);
+
+        var numbers = new List<double>();
+        foreach (var token in mathEquation.Split(_AllOperators, StringSplitOptions.RemoveEmptyEntries))
+        {
+            numbers.Add(double.Parse(token, CultureInfo.InvariantCulture));
+        }
+
+        EvaluateMathString(ref mathEquation, ref numbers, 0);
+
+        return targetType == typeof(GridLength) ? new GridLength(numbers[0]) : numbers[0];
+    }
+
     static MathConverter()
     {
         _Grouping = ["(", ")"];

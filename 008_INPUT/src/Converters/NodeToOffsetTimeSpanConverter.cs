@@ -9,5 +9,9 @@ using System.Windows.Data;
 [ValueConversion(typeof(ISubclipNode), typeof(TimeSpan?))]
 public class NodeToOffsetTimeSpanConverter : MarkupValueConverter
 {
-
+    /// <summary>
+    /// The subclip's start (its in frame's time position) as a time span; null for anything else.
+    /// </summary>
+    public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+        value is ISubclipNode { Subclip.InFrame.AdjustedTimePosition: { } seconds } ? TimeSpan.FromSeconds(seconds) : null!;
 }

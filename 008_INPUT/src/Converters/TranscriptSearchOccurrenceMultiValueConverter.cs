@@ -16,11 +16,11 @@ public class TranscriptSearchOccurrenceMultiValueConverter : MarkupMultiValueCon
         {
             return "-";
         }
-        else if (values[0] is not NorderioElement element || element is null)
+        if (values[0] is not NorderioElement element || element is null)
         {
             return "-";
         }
-        else if (values[1] is not List<NorderioElement> listElements || listElements is null)
+        if (values[1] is not List<NorderioElement> listElements || listElements is null)
         {
             return "-";
         }

@@ -9,4 +9,9 @@ namespace INPUT.Converters;
 [ValueConversion(typeof(Visibility), typeof(int))]
 public class ZeroToVisibilityConverter : MarkupValueConverter
 {
+    /// <summary>
+    /// Visible when the count is zero.
+    /// </summary>
+    public override object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+        System.Convert.ToInt32(value ?? 0, culture) == 0 ? Visibility.Visible : Visibility.Collapsed;
 }

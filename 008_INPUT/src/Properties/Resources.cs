@@ -26,4 +26,6 @@ public partial class Resources
         get => resourceCulture;
         set => resourceCulture = value;
     }
+
+    public static string AssociatedObjectOnClosingImplFailed_ErrorMessage => ResourceManager.GetString("AssociatedObjectOnClosingImplFailed_ErrorMessage", resourceCulture)!;
 }

@@ -8,13 +8,13 @@ namespace INPUT.Services.FileList;
 
 public class ZipArchiveService : IZipArchiveService, IDisposable
 {
-    private IWritableArchive<ZipWriterOptions>? _ZipArchive;
+    private SharpCompress.Archives.Zip.ZipArchive? _ZipArchive;
 
     public IReadOnlyList<IArchiveEntry> ListEntries( string fileName )
     {
         // Keeps the opened archive in a field because the returned entries are read from it;
         // Dispose closes it, and each call replaces the previous one without closing it.
-        _ZipArchive = SharpCompress.Archives.Zip.ZipArchive.OpenArchive( fileName );
+        _ZipArchive = SharpCompress.Archives.Zip.ZipArchive.Open( fileName );
         return _ZipArchive.Entries.ToList();
     }
 
