@@ -142,6 +142,22 @@ namespace MahApps.Metro.Controls
             if (textBox != null) textBox.Text = GetValueForTextBox();
         }
 
+        /// <summary>The value when the drop-down last opened, so cancelling can restore it.</summary>
+        protected DateTime? originalSelectedDateTime;
+
+        protected override void OnCalendarOpened(RoutedEventArgs e)
+        {
+            originalSelectedDateTime = SelectedDateTime;
+            base.OnCalendarOpened(e);
+        }
+
+        protected void WriteValueToTextBox()
+        {
+            if (textBox != null) textBox.Text = GetValueForTextBox();
+        }
+
+        protected virtual TimeSpan? GetSelectedTimeFromGUI() => SelectedDateTime?.TimeOfDay;
+
         protected virtual void SetSelectedDateTime()
         {
             if (textBox != null && DateTime.TryParse(textBox.Text, SpecificCultureInfo, DateTimeStyles.None, out var value))

@@ -426,6 +426,24 @@ namespace Telerik.Windows.Documents.Model
         public string GetSelectedText() => string.Concat(_Selected.OfType<Span>().Select(s => s.Text));
     }
 
+    public enum PaperTypes
+    {
+        A4,
+        A5,
+        Letter
+    }
+
+    /// <summary>Paper sizes in device-independent pixels (96 per inch).</summary>
+    public static class PaperTypeConverter
+    {
+        public static Size ToSize(PaperTypes type) => type switch
+        {
+            PaperTypes.A4 => new Size(210 / 25.4 * 96, 297 / 25.4 * 96),
+            PaperTypes.A5 => new Size(148 / 25.4 * 96, 210 / 25.4 * 96),
+            _ => new Size(816, 1056)
+        };
+    }
+
     public class RadDocument : DocumentElement
     {
         public RadDocument()

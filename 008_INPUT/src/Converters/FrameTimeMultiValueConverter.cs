@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Windows.Data;
 using INPUT.Interfaces;
 using INPUT.Lib;
+using INPUT.Lib.Extensions;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 using INPUT.Lib.Services;
@@ -60,8 +61,8 @@ public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, I
             return TimeSpan.FromSeconds(time);
         }
 
-        // In slow seek mode the result is a fraction, not a time: 25 percent becomes 0.25.
-        if (GetFileNode(inputNode) is { } fileNode && fileNode.Metadata is { } metadata && metadata.SeekMode == SeekMode.Slow)
+        // In byte seek mode (no duration) the result is a fraction, not a time: 25 percent becomes 0.25.
+        if (GetFileNode(inputNode) is { } fileNode && fileNode.Metadata is { } metadata && metadata.SeekMode == SeekMode.Bytes)
         {
             return PercentageFramePositionConverter.GetPercentagePosition(frame, file) is { } percent ? percent / 100.0 : null;
         }

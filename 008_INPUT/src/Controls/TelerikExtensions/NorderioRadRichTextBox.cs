@@ -23,14 +23,6 @@ public class NorderioRadRichTextBox : RadRichTextBox, IRadRichTextBox
 
     #endregion
 
-    /// <summary>
-    /// Matches an interface setter declared as a method by assigning Document directly.
-    /// </summary>
-    void IRadRichTextBox.set_Document(RadDocument value)
-    {
-        this.Document = value;
-    }
-
     System.Windows.Threading.Dispatcher IRadRichTextBox.Dispatcher => this.Dispatcher;
 
     event EventHandler IRadRichTextBox.DocumentContentChanged

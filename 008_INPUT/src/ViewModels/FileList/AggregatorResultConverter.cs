@@ -267,14 +267,16 @@ public class AggregatorResultConverter(
 		var extracted = new HashSet<string>(zipArchiveService.ListExtracted(file, tempDirectory));
 
 		var aggregate = await aggregator.AggregateFiles([tempDirectory.FullName], extracted.Contains, cancellationToken).ConfigureAwait(false);
-		var dir	   = new DirectoryItem(tempDirectory, file.Name);
 		// When aggregation returns a single directory, its children are used directly so the
 		// archive does not add an extra folder level.
-		dir.Children = aggregate.Items switch
+		var dir	   = new DirectoryItem(tempDirectory, file.Name)
+		{
+			Children = aggregate.Items switch
 					   {
 						   [DirectoryItem { Children: var children }] => children,
 						   { } items => items
-					   };
+					   }
+		};
 
 		return dir;
 	}

@@ -1,3 +1,4 @@
+using INPUT.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,18 +67,18 @@ public class FileListExportStandardOutputService : FileListExportServiceBase, IF
         ExportContents export = new ExportContents
         {
             Nodes = nodes,
+            // Supplementals are gathered only from the deduplicated nodes, so each stream's generated
+            // children appear once.
+            SupplementalNodes =
+                new NoNotifyList<IInputNode>(nodes.SelectMany(Supplementals)),
         };
-        // Supplementals are gathered only from the deduplicated nodes, so each stream's generated
-        // children appear once.
-        export.SupplementalNodes =
-            new NoNotifyList<IInputNode>(nodes.SelectMany(Supplementals));
 
         return export;
     }
 
     protected override FfmpegOutputNode GetOutputNode()
     {
-        FileListOutputNode output = ServiceProvider.CreateInstance<FileListOutputNode>();
+        FileListOutputNode output = ActivatorUtilities.CreateInstance<FileListOutputNode>(ServiceProvider);
         // Quality is preferred over performance before the defaults are applied.
         output.IsBestPerformance = false;
         output.IsBestQuality = true;
@@ -141,7 +142,7 @@ public class FileListExportStandardOutputService : FileListExportServiceBase, IF
         }
 
         FileListExportSettingsViewModel settingsDialogViewModel =
-            ServiceProvider.CreateInstance<FileListExportSettingsViewModel>();
+            ActivatorUtilities.CreateInstance<FileListExportSettingsViewModel>(ServiceProvider);
         settingsDialogViewModel.Node = standardOutputNode;
 
         return await DialogService.ShowDialog(settingsDialogViewModel).ConfigureAwait(false);

@@ -52,7 +52,7 @@ public partial class InputPreviewConverter : MarkupValueConverter {
                 // Resolved before the image request so Receive can match file paths even when the
                 // image load throws.
                 _FileNode = fileList.ResolveFileNode(node);
-                Image = await bitmapService.GetPreviewImage(node);
+                Image = await bitmapService.GetPreviewImage(node, CancellationToken.None);
             }
             catch (Exception ex) {
                 // Load is not awaited by its callers, so failures are caught and logged here

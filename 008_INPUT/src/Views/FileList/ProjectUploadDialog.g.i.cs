@@ -108,6 +108,9 @@ namespace INPUT.Views.FileList.Converters {
     /// </summary>
     [System.Windows.Data.ValueConversionAttribute(typeof(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses), typeof(bool))]
     public class DownloadStatusFailedToBooleanConverter : INPUT.Converters.MarkupValueConverter {
+        
+        public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses status && status.HasFlag(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses.Complete) && !status.HasFlag(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses.Success);
     }
     
     /// <summary>
@@ -126,6 +129,9 @@ namespace INPUT.Views.FileList.Converters {
         public DownloadStatusToToolTipStringConverter(INPUT.Properties.ILocalizer localizer) {
             this.Localizer = localizer;
         }
+
+        public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses status ? Convert(status, this.Localizer) : string.Empty;
 
         internal static string Convert(INPUT.ViewModels.Nodes.RemoteNodeDownloadStatuses status, INPUT.Properties.ILocalizer localizer) {
             System.Text.StringBuilder errorText = new System.Text.StringBuilder();
@@ -152,6 +158,9 @@ namespace INPUT.Views.FileList.Converters {
     /// </summary>
     [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(System.Windows.Visibility))]
     public class EvidenceActiveToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
+        
+        public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.Active ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
     }
     
     /// <summary>
@@ -159,6 +168,9 @@ namespace INPUT.Views.FileList.Converters {
     /// </summary>
     [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(System.Windows.Visibility))]
     public class EvidenceArchivedToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
+        
+        public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.ArchivedSelfDeleted ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
     }
     
     /// <summary>
@@ -166,6 +178,9 @@ namespace INPUT.Views.FileList.Converters {
     /// </summary>
     [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(bool))]
     public class EvidencePendingToBooleanConverter : INPUT.Converters.MarkupValueConverter {
+        
+        public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.PendingTriage;
     }
     
     /// <summary>
@@ -173,5 +188,8 @@ namespace INPUT.Views.FileList.Converters {
     /// </summary>
     [System.Windows.Data.ValueConversionAttribute(typeof(Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus), typeof(System.Windows.Visibility))]
     public class InverseEvidenceActiveToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
+        
+        public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
+            value is Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.Active ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
     }
 }
