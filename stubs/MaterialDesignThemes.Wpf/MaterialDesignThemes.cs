@@ -1,5 +1,6 @@
 // Stand-in for the MaterialDesignThemes package (not served here): only the types and members the app uses.
 // TreeListView is a ListView whose items carry a tree level and an expanded state; Card is a plain content control.
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,6 +17,21 @@ namespace MaterialDesignThemes.Wpf
         protected override DependencyObject GetContainerForItemOverride() => new TreeListViewItem();
 
         protected override bool IsItemItsOwnContainerOverride(object item) => item is TreeListViewItem;
+
+        /// <summary>The item shown one level up before the given item, or null for a top-level item.</summary>
+        public object? GetParent(object? item)
+        {
+            if (item is null || ItemContainerGenerator.ContainerFromItem(item) is not TreeListViewItem container)
+                return null;
+
+            for (var index = ItemContainerGenerator.IndexFromContainer(container) - 1; index >= 0; index--)
+            {
+                if (ItemContainerGenerator.ContainerFromIndex(index) is TreeListViewItem x && x.Level == container.Level - 1)
+                    return ItemContainerGenerator.ItemFromContainer(x);
+            }
+
+            return null;
+        }
     }
 
     public class TreeListViewItem : ListViewItem
@@ -36,6 +52,24 @@ namespace MaterialDesignThemes.Wpf
         {
             get => (int)GetValue(LevelProperty);
             set => SetValue(LevelProperty, value);
+        }
+
+        /// <summary>The generated containers of the items directly below this one.</summary>
+        public IEnumerable<TreeListViewItem> GetChildren()
+        {
+            if (ItemsControl.ItemsControlFromItemContainer(this) is not TreeListView owner)
+                yield break;
+
+            var generator = owner.ItemContainerGenerator;
+            for (var index = generator.IndexFromContainer(this) + 1; index < owner.Items.Count; index++)
+            {
+                if (generator.ContainerFromIndex(index) is not TreeListViewItem x)
+                    continue;
+                if (x.Level <= Level)
+                    yield break;
+                if (x.Level == Level + 1)
+                    yield return x;
+            }
         }
     }
 }

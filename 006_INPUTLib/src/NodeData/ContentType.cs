@@ -8,4 +8,5 @@ public enum ContentType
     Unknown,
     Pdf,
     Spreadsheet,
+    PhotoMedia,
 }

@@ -58,6 +58,28 @@ public partial class FileListDragDropHandler : DefaultDropHandler, IDropTarget
         }
     }
 
+    private void DragOverImpl(IDropInfo dropInfo)
+    {
+        FileListDragHandler.Instance.SetDragOver(dropInfo.VisualTargetItem!);
+        // Reset first so a rejected drop shows the no-drop cursor rather than the last accepted
+        // effect. Paths from outside are copied in; nodes from the tree are moved.
+        dropInfo.Effects = DragDropEffects.None;
+
+        if (dropInfo.Data is IDataObject data)
+        {
+            if (data.GetDataPresent(DataFormats.FileDrop))
+            {
+                dropInfo.Effects = DragDropEffects.Copy;
+            }
+        }
+        else if (DetermineIsDragAccepted(dropInfo))
+        {
+            dropInfo.Effects = DragDropEffects.Move;
+        }
+
+        UpdateDragPreview(dropInfo);
+    }
+
     public override void Drop(IDropInfo dropInfo)
     {
         // External data, such as files from the shell, comes as an IDataObject; moves within the
@@ -309,6 +331,30 @@ public partial class FileListDragDropHandler : DefaultDropHandler, IDropTarget
             return null;
         }
 
+        // Takes the dragged node out of its group, or a top-level group out of the list. The parent
+        // is looked up when the action runs, since earlier actions may have changed the containers.
+        Action? DetermineMoveMethod(TreeListViewItem draggedItem, out BaseInputNode? movedNode)
+        {
+            movedNode = draggedItem.DataContext as BaseInputNode;
+            if (movedNode is FileGroupInputNode movedGroup && GetParent(treeListView, draggedItem) is null)
+            {
+                return () => _FileList.FileGroups.Remove(movedGroup);
+            }
+
+            if (movedNode is not { } node)
+            {
+                return null;
+            }
+
+            return () =>
+            {
+                if (GetParent(treeListView, draggedItem)?.DataContext is FileGroupInputNode parentGroup)
+                {
+                    parentGroup.Children.Remove(node);
+                }
+            };
+        }
+
         bool TryGetFileGroupMoveMethod(BaseInputNode movedNode, [NotNullWhen(true)] out Action? action)
         {
             action = null;
@@ -442,6 +488,10 @@ public partial class FileListDragDropHandler : DefaultDropHandler, IDropTarget
 
         preview.DropActionText = text;
     }
+
+    private static bool DetermineIsDragAccepted(IDropInfo dropInfo) =>
+        dropInfo.VisualTarget is TreeListView treeListView
+        && DetermineIsDragAccepted(dropInfo, treeListView, dropInfo.DragInfo?.VisualSourceItem as FrameworkElement, dropInfo.VisualTargetItem as FrameworkElement);
 
     /// <summary>
     /// Determines whether the dragged item can be dropped on the target item.

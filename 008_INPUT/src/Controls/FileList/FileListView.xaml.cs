@@ -92,8 +92,9 @@ namespace INPUT.Controls.FileList
             // null there; the null-conditional uses below depend on that.
             if (WpfMvvmExtensions.IsInDesignMode == false)
             {
-                Locator.GetRequiredServices<IFileList, IMessenger, ITelemetry, CaseListViewModel, IPlaylists>(
-                    out var vm, out var messenger, out var telemetry, out var caseList, out var playlists);
+                Locator.GetRequiredServices<IFileList, IMessenger, ITelemetry, CaseListViewModel>(
+                    out var vm, out var messenger, out var telemetry, out var caseList);
+                var playlists = Locator.GetRequiredService<IPlaylists>();
 
                 var fileListViewModel = (FileListViewModel)vm;
 
@@ -125,6 +126,43 @@ namespace INPUT.Controls.FileList
             // hook cannot be attached in the constructor.
             Loaded -= OnLoaded;
             FileTreeView.FindChild<ScrollViewer>()!.ScrollChanged += OnItemsChanged;
+        }
+
+        /// <summary>
+        /// Items being generated or the tree scrolling move the rows, so every connector drawn from
+        /// a row has to be placed again.
+        /// </summary>
+        private void OnItemsChanged(object? sender, EventArgs e)
+        {
+            ConnectorPositionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Shows a selection made in the view model in the tree. The same guard as in
+        /// FileTreeViewSelectionChanged keeps the tree from sending it back.
+        /// </summary>
+        private void OnViewModelSelectedNodesChanged(object? sender, IReadOnlyCollection<IInputNode> nodes)
+        {
+            if (Interlocked.CompareExchange(ref _IgnoreSelectionUpdates, 1, 0) is not 0)
+            {
+                return;
+            }
+
+            try
+            {
+                Dispatcher.Invoke(() =>
+                {
+                    FileTreeView.SelectedItems.Clear();
+                    foreach (var node in nodes.Where(FileTreeView.Items.Contains))
+                    {
+                        FileTreeView.SelectedItems.Add(node);
+                    }
+                });
+            }
+            finally
+            {
+                _ = Interlocked.Exchange(ref _IgnoreSelectionUpdates, 0);
+            }
         }
 
         void IRecipient<RequestInterrogateMessage>.Receive(RequestInterrogateMessage message)
@@ -226,7 +264,7 @@ namespace INPUT.Controls.FileList
                 {
                     _Messenger?.Send(new InterrogateListContextChanged(
                         TabControl.SelectedIndex > 1
-                            ? FileListTabKind.PlayList
+                            ? FileListTabKind.Playlists
                             : FileListTabKind.FileList));
                 }
 
@@ -259,7 +297,8 @@ namespace INPUT.Controls.FileList
                 if (FileTreeView.GetParent(item) is not IInputNode parent)
                     continue;
 
-                if (FileTreeView.ItemContainerGenerator.ContainerFromItem(parent) is not TreeListViewItem tvi)
+                var tvi = FileTreeView.ItemContainerGenerator.ContainerFromItem(parent) as TreeListViewItem;
+                if (tvi is null)
                 {
                     if (!treeViewEntries.TryGetValue(parent, out var entry))
                         treeViewEntries[parent] = entry = new TreeItem<IInputNode>(parent);

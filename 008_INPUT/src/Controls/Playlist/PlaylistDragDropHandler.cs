@@ -359,6 +359,9 @@ public partial class PlaylistDragDropHandler : DefaultDropHandler, IDropTarget
 		}
 	}
 
+	private static bool DetermineIsDragAccepted(IDropInfo dropInfo) =>
+		DetermineIsDragAccepted(dropInfo, dropInfo.VisualTarget as TreeListView, dropInfo.DragInfo?.VisualSourceItem as FrameworkElement, dropInfo.VisualTargetItem as FrameworkElement);
+
 	private static bool DetermineIsDragAccepted(IDropInfo dropInfo, TreeListView? treeListView, FrameworkElement? sourceItem, FrameworkElement? targetItem)
 	{
 		// A drop onto the dragged item itself, or onto any of its descendants, is rejected.

@@ -11,6 +11,12 @@ public sealed record TreeItem<T> : IEquatable<TreeItem<T>>
 
 	public required T Value { get; init; }
 
+	[System.Diagnostics.CodeAnalysis.SetsRequiredMembers]
+	public TreeItem(T value)
+	{
+		Value = value;
+	}
+
 	/// <summary>
 	/// The compiler-made `with` copy goes through this constructor. Parent and children are not
 	/// copied, so every copy starts detached with no children.
