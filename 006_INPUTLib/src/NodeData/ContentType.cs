@@ -9,4 +9,5 @@ public enum ContentType
     Pdf,
     Spreadsheet,
     QualityControl,
+    PhotoMedia,
 }

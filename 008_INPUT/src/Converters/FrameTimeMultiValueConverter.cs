@@ -1,4 +1,12 @@
 using System.Globalization;
+using System.Windows.Data;
+using INPUT.Interfaces;
+using INPUT.Lib;
+using INPUT.Lib.Extensions;
+using INPUT.Lib.Models;
+using INPUT.Lib.Models.Framing;
+using INPUT.Lib.Services;
+using INPUT.ViewModels.Nodes;
 namespace INPUT.Converters;
 
 public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, IFileDateTimeFinder
@@ -53,8 +61,8 @@ public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, I
             return TimeSpan.FromSeconds(time);
         }
 
-        // In slow seek mode the result is a fraction, not a time: 25 percent becomes 0.25.
-        if (GetFileNode(inputNode) is { } fileNode && fileNode.Metadata is { } metadata && metadata.SeekMode == SeekMode.Slow)
+        // In byte seek mode (no duration) the result is a fraction, not a time: 25 percent becomes 0.25.
+        if (GetFileNode(inputNode) is { } fileNode && fileNode.Metadata is { } metadata && metadata.SeekMode == SeekMode.Bytes)
         {
             return PercentageFramePositionConverter.GetPercentagePosition(frame, file) is { } percent ? percent / 100.0 : null;
         }
@@ -179,6 +187,18 @@ public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, I
 
         var stream = streams[frame.StreamIndex];
         return converter.GetTimeSpanFromPts(stream, pts);
+    }
+
+    /// <summary>
+    /// Milliseconds per frame: the node's forced input frame rate when set, else the rate of the
+    /// frame's stream; 0 when neither is known.
+    /// </summary>
+    private static double GetMillisecondsPerFrame(BaseInputNode inputNode, FfmpegMetadata metadata, Frame frame)
+    {
+        var framesPerSecond = inputNode.InputFrameRate
+            ?? (metadata.Streams is { } streams && frame.StreamIndex >= 0 && frame.StreamIndex < streams.Count ? streams[frame.StreamIndex].FramesPerSecond : null);
+
+        return framesPerSecond is > 0 ? 1000.0 / framesPerSecond.Value : 0;
     }
 
     internal static FileInputNode? GetFileNode(BaseInputNode bin) => bin is FileInputNode file ? file : bin is StreamInputNode streamNode ? streamNode.FileNode : null;

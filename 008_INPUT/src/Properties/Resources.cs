@@ -34,4 +34,5 @@ public partial class Resources
     public static string LevelsRangeValidationAttribute_Difference_between_Max_and_Min_should_be_at_least_1 => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_Difference_between_Max_and_Min_should_be_at_least_1), resourceCulture)!;
 
     public static string LevelsRangeValidationAttribute_Minimum_cannot_be_larger_than_Maximum => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_Minimum_cannot_be_larger_than_Maximum), resourceCulture)!;
+    public static string AssociatedObjectOnClosingImplFailed_ErrorMessage => ResourceManager.GetString("AssociatedObjectOnClosingImplFailed_ErrorMessage", resourceCulture)!;
 }
