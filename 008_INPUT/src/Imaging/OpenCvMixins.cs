@@ -110,15 +110,22 @@ internal static class OpenCvMixins
     public static void DrawPoints(
         this Mat image,
         IEnumerable<System.Windows.Point> points,
-        Scalar color)
+        Scalar color,
+        int pointSize = 20)
     {
         ArgumentNullException.ThrowIfNull(image, nameof(image));
         ArgumentNullException.ThrowIfNull(points, nameof(points));
 
-        // Coordinates are truncated toward zero. Each marker is a 20-pixel cross one pixel thick.
+        // Coordinates are truncated toward zero. Each marker is a pointSize-pixel cross one pixel thick.
         foreach (var point in points)
-            image.DrawMarker(new OpenCvSharp.Point((int)point.X, (int)point.Y), color, MarkerTypes.Cross, 20, 1, LineTypes.Link8);
+            image.DrawMarker(new OpenCvSharp.Point((int)point.X, (int)point.Y), color, MarkerTypes.Cross, pointSize, 1, LineTypes.Link8);
     }
+
+    /// <summary>
+    /// Draws a series of OpenCV points on top of an image, represented as markers.
+    /// </summary>
+    public static void DrawPoints(this Mat image, IEnumerable<Point2d> points, Scalar color, int pointSize = 20)
+        => image.DrawPoints(points.Select(p => new System.Windows.Point(p.X, p.Y)), color, pointSize);
 
     /// <summary>
     /// Draws a straight line between two points on top of an image.

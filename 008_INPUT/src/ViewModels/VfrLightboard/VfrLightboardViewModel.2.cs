@@ -25,8 +25,6 @@ namespace INPUT.ViewModels.VfrLightboard;
 
 public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotifyDataErrorInfo
 {
-    public LightboardVersion BoardVersion { get; set; }
-
     #region Constructor Methods
 
     private (int Min, int Max) GetMinMaxIndexForNode(INode inputNode)
@@ -63,8 +61,6 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
     #region Properties
 
-    private Rect _CropRegion;
-
     public Rect CropRegion
     {
         get => _CropRegion;
@@ -79,8 +75,6 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         }
     }
 
-    private VfrFrameCollection? _LightFrames;
-
     public VfrFrameCollection LightFrames
     {
         get
@@ -92,15 +86,11 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         private set => SetProperty(ref _LightFrames, value);
     }
 
-    private int _FrameIntervalMinimum;
-
     public int FrameIntervalMinimum
     {
         get => _FrameIntervalMinimum;
         set => SetProperty(ref _FrameIntervalMinimum, value);
     }
-
-    private int _FrameIntervalMaximum;
 
     public int FrameIntervalMaximum
     {
@@ -112,15 +102,11 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
     #region Validation
 
-    private readonly Dictionary<string, object> _ValidationErrors = [];
-
     public bool HasErrors => _ValidationErrors.Any();
 
     #endregion
 
     #region Loading
-
-    private int _IsLoadingCount;
 
     public bool IsLoading
     {
@@ -159,8 +145,6 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
     #endregion
 
     #region Loading Data
-
-    private Task? _UpdateLedsTask;
 
     private async Task UpdateDetectionImageAsync()
     {
