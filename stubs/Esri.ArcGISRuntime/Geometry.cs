@@ -411,8 +411,12 @@ namespace Esri.ArcGISRuntime.Tasks.Geocoding
     }
 
     /// <summary>A geocoding service reached through its REST endpoint (suggest and findAddressCandidates).</summary>
-    public class LocatorTask
+    public class LocatorTask : IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         private static readonly HttpClient _Http = new();
 
         public LocatorTask(Uri uri) => Uri = uri;

@@ -19,9 +19,9 @@ namespace Esri.ArcGISRuntime.UI
         {
         }
 
-        public SelectionProperties(Color color) => Color = color;
+        public SelectionProperties(System.Drawing.Color color) => Color = color;
 
-        public Color Color { get; set; } = Colors.Cyan;
+        public System.Drawing.Color Color { get; set; } = System.Drawing.Color.Cyan;
     }
 }
 

@@ -6,5 +6,5 @@ namespace INPUT.Mapping;
 /// </summary>
 public interface IMapLicensingService
 {
-    Task<string> GetApiKeyAsync(CancellationToken token);
+    Task<string> GetApiKeyAsync(CancellationToken token = default);
 }

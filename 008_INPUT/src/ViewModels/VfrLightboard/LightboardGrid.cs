@@ -16,6 +16,16 @@ public partial class LightboardGrid
 
     public LightboardGrid() : this([]) { }
 
+    /// <summary>
+    /// Builds the grid from detected points; later changes to the points recompute the lights.
+    /// </summary>
+    public LightboardGrid(IEnumerable<Point2f> points)
+    {
+        _Points = [];
+        _Points.CollectionChanged += OnPointsChanged;
+        LoadFrom(points);
+    }
+
     public bool IsValid { get; private set; }
 
     [JsonIgnore]
@@ -154,6 +164,14 @@ public partial class LightboardGrid
     public void Add(Point2f point)
     {
         _Points.Add(point);
+    }
+
+    /// <summary>
+    /// Removes a point from the grid.
+    /// </summary>
+    public void Remove(Point2f point)
+    {
+        _Points.Remove(point);
     }
 
     /// <summary>

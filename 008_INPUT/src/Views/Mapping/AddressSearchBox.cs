@@ -131,6 +131,36 @@ public partial class AddressSearchBox : ItemsControl
         }
     }
 
+    /// <summary>
+    /// Typing asks the geocoder for suggestions and shows them in the popup; empty text or no
+    /// geocoder closes it.
+    /// </summary>
+    private async void SearchBoxOnTextChanged(object sender, TextChangedEventArgs e)
+    {
+        var text = _SearchBox?.Text;
+        if (_Geocoder is null || string.IsNullOrWhiteSpace(text) || _SuggestionsList is null)
+        {
+            ClosePopup();
+            return;
+        }
+
+        try
+        {
+            var suggestions = await _Geocoder.SuggestAsync(text);
+            // A newer edit may have changed the text while waiting; only the latest text is shown.
+            if (_SearchBox?.Text != text)
+                return;
+
+            _SuggestionsList.ItemsSource = suggestions;
+            if (_Popup is not null)
+                _Popup.IsOpen = suggestions.Count > 0;
+        }
+        catch (Exception ex)
+        {
+            Logger.LogTrace(ex, "Failed to get address suggestions.");
+        }
+    }
+
     private void SearchBoxOnKeyDown(object sender, KeyEventArgs e)
     {
         switch (e.Key)

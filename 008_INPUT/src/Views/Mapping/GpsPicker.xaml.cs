@@ -696,6 +696,18 @@ public partial class GpsPicker : ContentControl
         return string.Concat(text.AsSpan(0, lineLength), hyphenate ? "~" : "", "\n", WrapText(text[lineLength..], lineLength));
     }
 
+    /// <summary>
+    /// Escape closes the edit flyout without saving, as the cancel button does.
+    /// </summary>
+    private void OnKeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.Key == Key.Escape)
+        {
+            VisualStateManager.GoToState(this, FlyoutHidden, true);
+            e.Handled = true;
+        }
+    }
+
     private void CancelButtonOnClick(object sender, RoutedEventArgs e)
     {
         VisualStateManager.GoToState(this, FlyoutHidden, true);

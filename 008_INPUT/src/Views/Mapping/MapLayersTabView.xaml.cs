@@ -15,6 +15,18 @@ public partial class MapLayersTabView : UserControl
     }
 
     /// <summary>
+    /// Escape leaves the drawing tool, as pressing the checked tool button again does.
+    /// </summary>
+    private void OnPreviewKeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.Key == Key.Escape && DataContext is ViewModels.Mapping.ProjectMap.ProjectMapViewModel vm)
+        {
+            vm.MapCanvasViewModel.Mode = ProjectMap.AddDrawingMode.None;
+            e.Handled = true;
+        }
+    }
+
+    /// <summary>
     /// Pressing an already checked tool button switches drawing off, and marking the event handled
     /// keeps the button checked instead of re-running the press.
     /// </summary>

@@ -38,6 +38,24 @@ public partial class LightTogglerControl :
         depObj.SetValue(PositionProperty, value);
     }
 
+    /// <summary>
+    /// Places the element on the lights canvas at its position; a null position leaves it where
+    /// the canvas puts unplaced children.
+    /// </summary>
+    private static void OnPositionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+        if (e.NewValue is Point position)
+        {
+            Canvas.SetLeft((UIElement)d, position.X);
+            Canvas.SetTop((UIElement)d, position.Y);
+        }
+        else
+        {
+            d.ClearValue(Canvas.LeftProperty);
+            d.ClearValue(Canvas.TopProperty);
+        }
+    }
+
     static LightTogglerControl()
     {
         DefaultStyleKeyProperty.OverrideMetadata(typeof(LightTogglerControl), new FrameworkPropertyMetadata(typeof(LightTogglerControl)));
@@ -124,6 +142,16 @@ public partial class LightTogglerControl :
             Size size = base.ArrangeOverride(arrangeSize);
             RenderBackground(size);
             return size;
+        }
+
+        /// <summary>
+        /// Fills the whole canvas with a transparent background, so presses between the lights
+        /// still reach the control.
+        /// </summary>
+        private void RenderBackground(Size size)
+        {
+            using DrawingContext context = _BackgroundDrawing.Open();
+            context.DrawRectangle(Brushes.Transparent, null, new Rect(size));
         }
 
         protected override void OnRender(DrawingContext drawingContext)

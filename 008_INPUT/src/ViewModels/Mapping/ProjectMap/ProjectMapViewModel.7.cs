@@ -12,7 +12,6 @@ using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Mapping.ProjectMap;
 using Microsoft.Extensions.Logging;
-using Windows.Foundation;
 
 namespace INPUT.ViewModels.Mapping.ProjectMap;
 

@@ -141,6 +141,22 @@ public partial class DropInsertionAdorner : DropTargetAdorner
         DrawAdorner(drawingContext, pen, adornerData);
     }
 
+    /// <summary>
+    /// Draws the insertion line with the shared circle at its start; without a pen nothing is drawn.
+    /// </summary>
+    private static void DrawAdorner(DrawingContext drawingContext, Pen? pen, AdornerData adornerData)
+    {
+        if (pen is null)
+        {
+            return;
+        }
+
+        drawingContext.DrawLine(pen, adornerData.LineStart, adornerData.LineEnd);
+        drawingContext.PushTransform(new TranslateTransform(adornerData.CircleCenter.X, adornerData.CircleCenter.Y));
+        drawingContext.DrawGeometry(pen.Brush, pen, _Circle.Value);
+        drawingContext.Pop();
+    }
+
     private Pen? GetPen(ItemsControl itemsControl)
     {
         // Without an AccentColorBrush resource in scope, the base adorner's pen is used and may be

@@ -92,7 +92,7 @@ public partial class MapAnnotationCanvas : UserControl, IRecipient<FocusAnnotati
             {
                 ForegroundColor = (Foreground as SolidColorBrush)?.Color,
                 Thickness = AnnotationThickness,
-                Points = new an<Point>(e.Stroke.StylusPoints.Select((StylusPoint sp) => new Point(sp.X, sp.Y)))
+                Points = new List<Point>(e.Stroke.StylusPoints.Select((StylusPoint sp) => new Point(sp.X, sp.Y)))
             });
         }
     }

@@ -488,6 +488,22 @@ public partial class ProjectMapTabView : Page
         ViewModel.RemoveSelectedCameras();
     }
 
+    /// <summary>
+    /// Fills the menu from the camera pins under the pointer: the actions of a single camera, or
+    /// the cameras to choose from when pins overlap.
+    /// </summary>
+    private async void ContextMenu_OnOpened(object sender, RoutedEventArgs e)
+    {
+        if (sender is not ContextMenu menu)
+            return;
+
+        var cameras = await GetCamerasAt(Mouse.GetPosition(MapView));
+        menu.Tag = cameras;
+        menu.ItemsSource = cameras.Count == 1
+            ? new object[] { new PlayCameraMenuItem(cameras[0]), new EditCameraMenuItem(cameras[0]), new DeleteCameraMenuItem(cameras[0]) }
+            : cameras;
+    }
+
     private void ContextMenu_OnClosed(object sender, RoutedEventArgs e)
     {
         if (sender is ContextMenu menu)

@@ -1,4 +1,3 @@
-using Windows.Foundation;
 using System.Windows;
 
 namespace INPUT.Views.Mapping.ProjectMap;
