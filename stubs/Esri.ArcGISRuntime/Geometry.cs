@@ -225,7 +225,17 @@ namespace Esri.ArcGISRuntime.Mapping
         public Viewpoint? InitialViewpoint { get; set; }
         public SpatialReference SpatialReference => SpatialReferences.WebMercator;
 
+        public LayerCollection OperationalLayers { get; } = new();
+
         public Map Clone() => new(BasemapStyle) { InitialViewpoint = InitialViewpoint };
+    }
+
+    public abstract class Layer
+    {
+    }
+
+    public class LayerCollection : System.Collections.ObjectModel.ObservableCollection<Layer>
+    {
     }
 }
 

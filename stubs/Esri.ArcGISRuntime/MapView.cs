@@ -60,7 +60,7 @@ namespace Esri.ArcGISRuntime.UI.Controls
             set => SetValue(MapProperty, value);
         }
 
-        public GraphicsOverlayCollection GraphicsOverlays { get; } = new();
+        public GraphicsOverlayCollection GraphicsOverlays { get; set; } = new();
 
         public SelectionProperties SelectionProperties { get; set; } = new();
 

@@ -12,4 +12,7 @@ public enum OutputGroup
 
     [Description ("Reports")]
     Reports,
+
+    [Description ("WorksheetOutputs")]
+    WorksheetOutputs,
 }

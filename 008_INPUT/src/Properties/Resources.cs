@@ -26,4 +26,9 @@ public partial class Resources
         get => resourceCulture;
         set => resourceCulture = value;
     }
+
+    /// <summary>
+    ///   Looks up a localized string: a date range whose end comes before its start.
+    /// </summary>
+    public static string Exception_Mapping_DateRangeArguments => ResourceManager.GetString("Exception_Mapping_DateRangeArguments", resourceCulture)!;
 }

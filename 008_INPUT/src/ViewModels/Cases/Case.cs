@@ -7,6 +7,12 @@ namespace INPUT.ViewModels.Cases;
 /// </summary>
 public class Case : ObservableObject
 {
+    public Case(Guid? id, string name)
+    {
+        Id = id;
+        Name = name;
+    }
+
     public Guid? Id { get; init; }
     public string Name { get; init; }
 }

@@ -23,7 +23,7 @@ public partial class CaseListViewModel : ObservableObject
 
             if (item is CaseFolderViewModel folder)
             {
-                foreach (var child in FlattenFolder(folder))
+                foreach (var child in FlattenCaseItems(folder))
                 {
                     yield return child;
                 }
@@ -53,7 +53,7 @@ public partial class CaseListViewModel : ObservableObject
         // Only top-level folders are handed over; nested folders travel inside their parent's
         // group.
         var downloadableCasesFolders = CaseItems.OfType<CaseFolderViewModel>()
-            .Select(CaseFolderToFileGroup)
+            .Select(ToFileGroupInputNode)
             .Where(x => x.Children.Count > 0)
             .ToList();
         Messenger.Send(new DownloadPartnerEvidenceMessage(downloadableCasesFolders));

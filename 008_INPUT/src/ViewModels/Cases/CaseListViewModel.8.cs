@@ -72,7 +72,7 @@ public partial class CaseListViewModel : ObservableObject
         // The workspace is cleared even when the fetch failed, so a refused case leaves it empty
         // instead of showing the previous case.
         ActiveCase = selectedCase;
-        AllCaseItems().ForEach(ResetCaseItem);
+        AllCaseItems().ForEach(UnsubscribeActiveCaseItem);
         CaseItems.Clear();
 
         if (caseAssets is null)

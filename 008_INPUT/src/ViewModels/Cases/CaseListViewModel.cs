@@ -274,18 +274,6 @@ public partial class CaseListViewModel : ObservableObject
     }
 
     /// <summary>
-    /// Retrieves the details for the selected case
-    /// </summary>
-    /// <param name="caseId">Identifier of the case to fetch</param>
-    /// <param name="agencyId">The agency id that owns the case (used for switch agency)</param>
-    private async Task<GetCase200ResponseData> RetrieveSelectedCase(Guid caseId, Guid agencyId)
-    {
-        var cases = PartnerClient.Cases;
-
-        return await cases.GetCaseAsync(caseId, agencyId: agencyId);
-    }
-
-    /// <summary>
     /// Handles the checked state change event for a case item view model
     /// </summary>
     private void OnCaseItemCheckedStateChanged(object? sender, PropertyChangedEventArgs e)
@@ -314,22 +302,6 @@ public partial class CaseListViewModel : ObservableObject
         }
 
         return Task.CompletedTask;
-    }
-
-    /// <summary>
-    /// Yields each root folder before its descendants. The enumeration is lazy and walks the tree
-    /// again on every call.
-    /// </summary>
-    private IEnumerable<CaseItemViewModel> AllCaseItems()
-    {
-        foreach (var caseItem in CaseItems)
-        {
-            yield return caseItem;
-            foreach (var child in caseItem.Descendents())
-            {
-                yield return child;
-            }
-        }
     }
 
     private bool CanImportEvidence()

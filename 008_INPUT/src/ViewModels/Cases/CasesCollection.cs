@@ -8,6 +8,7 @@ using Norderio.Partner.Api.Client;
 using Norderio.Partner.Api.Client.Cases.Model;
 using Norderio.Partner.Api.Client.Shared;
 using INPUT.Collections;
+using INPUT.Properties;
 using Microsoft.Extensions.Logging;
 
 namespace INPUT.ViewModels.Cases;
@@ -15,6 +16,15 @@ namespace INPUT.ViewModels.Cases;
 public class CasesCollection : AsyncCollection<Case>
 {
     private const int PageSize = 100;
+
+    public CasesCollection(Guid agencyId, bool allowNone, IPartnerClient partnerClient, ILocalizer localizer, ILogger<CasesCollection> logger)
+    {
+        AgencyId = agencyId;
+        AllowNone = allowNone;
+        PartnerClient = partnerClient;
+        Logger = logger;
+        None = new Case(default, localizer.GetString(LocalizationKey.ItemsSelected_None));
+    }
 
     private Guid AgencyId { get; }
     private IPartnerClient PartnerClient { get; }
@@ -47,10 +57,10 @@ public class CasesCollection : AsyncCollection<Case>
 
         try
         {
-            // Only the first page is fetched, so at most 100 cases are listed, sorted by title on
-            // the service side.
-            ListCases200Response response = await PartnerClient.Cases.Discover.ListCasesAsync(AgencyId, SearchText, sort: "attributes.title", size: PageSize, cancellationToken: token).ConfigureAwait(false);
-            cases = [.. response.Data.Select(d => new Case(d.Id, d.Attributes.Title))];
+            // Only the first page is fetched, so at most 100 cases are listed, sorted by title (the
+            // list endpoint takes no sort field).
+            ListCases200Response response = await PartnerClient.Cases.Discover.ListCasesAsync(AgencyId, SearchText, limit: PageSize, cancellationToken: token).ConfigureAwait(false);
+            cases = [.. response.Data.OrderBy(d => d.Attributes.Title).Select(d => new Case(d.Id, d.Attributes.Title))];
         }
         catch (ApiException e)
         {

@@ -8,6 +8,12 @@ namespace INPUT.ViewModels.Cases;
 /// </summary>
 public class Folder : ObservableObject
 {
+    public Folder(Guid? id, string? name)
+    {
+        Id = id;
+        Name = name;
+    }
+
     public Guid? Id { get; init; }
 
     public string? Name { get; init; }

@@ -194,7 +194,7 @@ public partial class MapViewModel : ObservableObject
         }
     }
 
-	public MapViewModel(FileManager fileManager, IFeatureManager featureManager, ITimeZoneProvider timeZoneProvider)
+	public MapViewModel(IFeatureManager featureManager, ITimeZoneProvider timeZoneProvider)
 	{
 		this.featureManager = featureManager;
 		this.timeZoneProvider = timeZoneProvider;

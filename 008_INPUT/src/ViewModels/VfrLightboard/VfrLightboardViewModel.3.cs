@@ -16,7 +16,7 @@ namespace INPUT.ViewModels.VfrLightboard
         {
             // Runs without a cancellation token, so a started PDF save cannot be cancelled from
             // here.
-            _TaskRunner.Run(() => SavePdfToFileAsync(), CancellationToken.None);
+            _TaskRunner.Run(() => OnSelectOutputPdfFileCommand(), CancellationToken.None);
         }
 
         private static NLog.Logger Logger { get; } = LogManager.GetCurrentClassLogger();
@@ -62,7 +62,7 @@ namespace INPUT.ViewModels.VfrLightboard
 
         private async void OnLoadReportInfo()
         {
-            await OnLoadFile();
+            await CreateOrLoadSingleDocumentToCollection();
         }
 
         private async void OnStepFrame(FrameStep step)
@@ -78,7 +78,7 @@ namespace INPUT.ViewModels.VfrLightboard
 
         private async void OnSave()
         {
-            await SaveAsync();
+            await SaveProject();
         }
 
     }

@@ -21,12 +21,12 @@ namespace INPUT.ViewModels.VfrLightboard
         /// </summary>
         private async void LoadInBackground()
         {
-            await LoadAsync();
+            await CreateOrLoadSingleDocumentToCollection();
         }
 
         private async void LoadNodeInBackground(IInputNode n)
         {
-            await OnLoadNodeCommand(n);
+            await CreateNewProject(n);
         }
 
         #region Commands
@@ -37,7 +37,7 @@ namespace INPUT.ViewModels.VfrLightboard
         [RelayCommand(CanExecute = nameof(CalculationsExist))]
         private async void OnNewProjectCommand()
         {
-            var dr = await CreateNewProject();
+            var dr = await ShowNewProjectWarning();
         }
 
         /// <summary>
@@ -68,11 +68,11 @@ namespace INPUT.ViewModels.VfrLightboard
                     {
                         Logger.Info(bvb.pvx(38762));
 
-                        var fileInfo = await GetVfrFileInfo(node);
+                        var fileInfo = await BuildLightboardFileInfo(node);
 
                         // The report is built from Calculations, so they are recalculated first;
                         // if that yields none, nothing is exported, recorded or announced.
-                        await CalculateLightboardData();
+                        await CalculateScenarios();
 
                         if (Calculations.Any() is true)
                         {

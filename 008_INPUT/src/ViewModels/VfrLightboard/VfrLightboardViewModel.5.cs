@@ -5,6 +5,9 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using MahApps.Metro.Controls.Dialogs;
 using INPUT.Lightboard;
+using INPUT.Messages;
+using System.Windows;
+using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Properties;
 
 namespace INPUT.ViewModels.VfrLightboard
@@ -43,6 +46,30 @@ namespace INPUT.ViewModels.VfrLightboard
 
             return messageDialogResult;
         }
+
+        /// <summary>
+        /// Returns the tool to its empty state: no node, crop, frames, previews or calculations,
+        /// and the wizard back on its first page.
+        /// </summary>
+        private void ResetVfrTool()
+        {
+            InputNode = null;
+            _LoadResult = null;
+            Calculations.Clear();
+            LedPreview = null;
+            FramePreview = null;
+            // The fields are set directly, so no LED update starts for the cleared crop.
+            _CropRegion = Rect.Empty;
+            OnPropertyChanged(nameof(CropRegion));
+            _LightFrames = new VfrFrameCollection(BoardVersion);
+            OnPropertyChanged(nameof(LightFrames));
+            Messenger.Send(new ResetVfrLightboardMessage());
+        }
+
+        /// <summary>
+        /// A new project is offered once the current one has calculations.
+        /// </summary>
+        private bool CalculationsExist() => Calculations.Count > 0;
 
         public IEnumerable GetErrors(string propertyName)
         {

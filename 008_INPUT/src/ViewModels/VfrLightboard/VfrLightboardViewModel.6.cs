@@ -75,7 +75,7 @@ namespace INPUT.ViewModels.VfrLightboard
 
                     // The saved crop, lights and frames are applied only after OnLoadFile has run
                     // for the final node, whether that is the file node or the subclip node.
-                    await OnLoadFile(node);
+                    await LoadFromNode(node);
 
                     Logger.Info("Use saved Lightboard configuration.");
                     CropRegion = result.CropRegion;
@@ -87,11 +87,7 @@ namespace INPUT.ViewModels.VfrLightboard
                     result.IntervalLights
                         .Where(loadLight => loadLight.IsOn)
                         .ForEach(
-                            light =>
-                            {
-                                var frameLight = new VfrLight(light.Index, light.InIndex, light.OutIndex);
-                                LightFrames.TryEnable(frameLight);
-                            }
+                            light => ShowCurrentVfrLight(light)
                         );
 
                     Logger.Info("Loading saved Lightboard frames.");
@@ -177,7 +173,7 @@ namespace INPUT.ViewModels.VfrLightboard
                 if (node is null) throw new ArgumentNullException(nameof(node));
                 InputNode = node;
 
-                await LoadInputNodeAsync(node, token).ConfigureAwait(false);
+                await LoadFromNode(node, token).ConfigureAwait(false);
 
                 _TaskRunner.Run(() => UpdateDetectionImageAsync(), token);
                 await UpdateDetectionImageAsync().ConfigureAwait(false);

@@ -55,14 +55,14 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
     /// </summary>
     private async Task<VideoFileInfo?> LoadFromNode(IInputNodeData nodeData, CancellationToken token)
     {
-        var videoFileInfo = await GetVideoFileInfo(nodeData, token).ConfigureAwait(false);
+        var videoFileInfo = await LoadNodeData(nodeData, token).ConfigureAwait(false);
         if (videoFileInfo is null)
         {
             return null;
         }
 
         // 重新加载第一帧预览图
-        var loadResult = await LoadFirstFrame(videoFileInfo, token).ConfigureAwait(false);
+        var loadResult = await SetInitialCropAndFrame(videoFileInfo, token).ConfigureAwait(false);
         if (!loadResult)
         {
             // A failed preview is reported, but the video info is still returned.
@@ -106,7 +106,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         // current one.
         if (InputNode != null)
         {
-            var dialogResult = await CreateNewProject().ConfigureAwait(false);
+            var dialogResult = await ShowNewProjectWarning().ConfigureAwait(false);
             if (dialogResult != MessageDialogResult.Affirmative)
             {
                 return;

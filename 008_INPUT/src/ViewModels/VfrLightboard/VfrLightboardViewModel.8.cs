@@ -70,7 +70,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
             using (var tempFs = File.Create(tempFile))
             {
                 // Calculations are refreshed before either writer reads them.
-                await CalculateLightboardData();
+                await CalculateScenarios();
 
                 bool success = false;
                 var writer = new FinalWorksheetWriter(null);
@@ -78,7 +78,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
                 // through to the Excel writer.
                 if (Path.GetExtension(filename).Equals(".csv", StringComparison.OrdinalIgnoreCase))
                 {
-                    success = await writer.WriteCsvOutputReport(Calculations, tempFs).ConfigureAwait(false);
+                    success = await writer.ConvertExcelToCSV(Calculations, tempFs).ConfigureAwait(false);
                 }
                 else
                 {

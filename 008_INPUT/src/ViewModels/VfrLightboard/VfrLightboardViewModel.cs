@@ -158,10 +158,10 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
                 return;
             }
 
-            SavePdfAsync(InputNode);
+            SaveFileToPdf();
         });
 
-        StepFrameCommand = new RelayCommand<FrameStep>(StepFrame, CanStepFrame);
+        StepFrameCommand = new RelayCommand<FrameStep>(OnStepFrame, CanStepFrame);
 
         SaveExcelCommand = new RelayCommand(() =>
         {
@@ -170,16 +170,16 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
                 return;
             }
 
-            SaveExcelAsync(InputNode);
+            OnSaveFileToExcel();
         });
 
-        NewProjectCommand = new RelayCommand(New);
-        SaveDataCommand = new RelayCommand(async () => await SaveDataAsync());
-        LoadFileCommand = new RelayCommand(async () => await LoadFile());
+        NewProjectCommand = new RelayCommand(OnNewProjectCommand);
+        SaveDataCommand = new RelayCommand(async () => await SaveProject());
+        LoadFileCommand = new RelayCommand(async () => await CreateOrLoadSingleDocumentToCollection());
         // The parameter is passed on as non-null; a null node from the binding reaches LoadNode
         // unchanged.
-        LoadNodeCommand = new RelayCommand<IInputNode>(async (node) => await LoadNode(node!));
-        LoadDataCommand = new RelayCommand(async () => await LoadDataAsync());
+        LoadNodeCommand = new RelayCommand<IInputNode>(async (node) => await CreateNewProject(node!));
+        LoadDataCommand = new RelayCommand(async () => await LoadLightboardAsync());
 
         // Later changes to the settings update the frame interval while the view model lives; the
         // value set at construction is not applied here.

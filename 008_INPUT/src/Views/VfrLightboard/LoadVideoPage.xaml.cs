@@ -14,7 +14,7 @@ public partial class LoadVideoPage : INavigationItem
         InitializeComponent();
         // Binds to FirstFrame on the inherited DataContext, so the preview and the forward gate
         // follow the view model's first frame.
-        SetBinding(PreviewImageProperty, nameof(VfrLightboardViewModel.FirstFrame));
+        SetBinding(PreviewImageProperty, nameof(VfrLightboardViewModel.FramePreview));
     }
 
     public static readonly DependencyProperty PreviewImageProperty =

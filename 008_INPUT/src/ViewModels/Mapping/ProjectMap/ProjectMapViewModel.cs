@@ -30,6 +30,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Media;
+using IMetadataService = INPUT.Execution.IMetadataService;
 
 namespace INPUT.ViewModels.Mapping.ProjectMap;
 

@@ -31,6 +31,13 @@ public abstract partial class DynamicAnnotation : MapAnnotationViewModel
     /// <summary>
     /// Returns a copy, so callers cannot change the keyframe list.
     /// </summary>
+    /// <summary>
+    /// Picks the nearest keyframe at or below the frame index; null when both neighbours lie
+    /// after it.
+    /// </summary>
+    private static AnnotationKeyFrame Floor(int index, AnnotationKeyFrame previous, AnnotationKeyFrame next)
+        => next.Frame.Index <= index ? next : previous.Frame.Index <= index ? previous : null!;
+
     public IReadOnlyList<AnnotationKeyFrame> GetCurrentKeyFrames() => [.. KeyFrames];
 
     public void SetKeyFrames(IEnumerable<AnnotationKeyFrame> frames)
