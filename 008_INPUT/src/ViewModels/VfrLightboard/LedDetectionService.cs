@@ -60,7 +60,7 @@ public partial class LedDetectionService : ILedDetectionService
                     modifiers.Add(new OutputArgument(tempDir.FullName + @"\%05d.bmp")
                     {
                         ModifierArguments = 
-                            { new VideoSyncArgument(VideoSyncOption.StrictCfr), new ForceOutputCodecArgument("image2"), new LimitVideoFramesArgument(200) },
+                            { new VideoSyncArgument(VideoSyncOption.Cfr), new ForceOutputCodecArgument("image2"), new LimitVideoFramesArgument(200) },
                     });
                 })
             ],
@@ -187,6 +187,25 @@ public partial class LedDetectionService : ILedDetectionService
                 _Logger.LogError(ex, nameof(DetectLedStates));
             }
         });
+    }
+
+    /// <summary>
+    /// Finds the lit blobs of a mask and returns one centre per group of nearby blobs.
+    /// </summary>
+    private static IEnumerable<Point2f> Cluster(Mat mask, CancellationToken token)
+    {
+        Cv2.FindContours(mask, out Point[][] contours, out _, RetrievalModes.External, ContourApproximationModes.ApproxSimple);
+        var centers = new List<Point2f>();
+        foreach (var contour in contours)
+        {
+            token.ThrowIfCancellationRequested();
+            var moments = Cv2.Moments(contour);
+            // A blob without area has no centre.
+            if (moments.M00 <= 0) continue;
+            centers.Add(new Point2f((float)(moments.M10 / moments.M00), (float)(moments.M01 / moments.M00)));
+        }
+
+        return centers.Cluster(mask.Width).Select(c => c.Average).ToList();
     }
 
     private void DetectLedStatesImpl(LedStateDetectionRequest request)
@@ -381,8 +400,8 @@ public partial class LedDetectionService : ILedDetectionService
     static void LessSaturated(Mat left, Mat right, Mat destination)
     {
         // In 8-bit Lab, 128 is neutral on a and b, so the distance from 128 measures saturation.
-        using var leftDistance = (left - 128d).Abs();
-        using var rightDistance = (right - 128d).Abs();
+        using var leftDistance = (left - new Scalar(128)).Abs();
+        using var rightDistance = (right - new Scalar(128)).Abs();
         using var mask = new Mat();
 
         Cv2.Compare(leftDistance, rightDistance, mask, CmpTypes.LE);
@@ -393,8 +412,8 @@ public partial class LedDetectionService : ILedDetectionService
 
     static void MoreSaturated(Mat left, Mat right, Mat destination)
     {
-        using var leftDistance = (left - 128d).Abs();
-        using var rightDistance = (right - 128d).Abs();
+        using var leftDistance = (left - new Scalar(128)).Abs();
+        using var rightDistance = (right - new Scalar(128)).Abs();
         using var mask = new Mat();
 
         Cv2.Compare(leftDistance, rightDistance, mask, CmpTypes.GE);

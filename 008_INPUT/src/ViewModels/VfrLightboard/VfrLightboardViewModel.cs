@@ -257,6 +257,17 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
     public VfrLoadingProgress LoadingProgress { get; } = new VfrLoadingProgress();
 
+    private int _FrameInterval;
+
+    /// <summary>
+    /// Gets or sets how many frames the app settings ask to be considered per step.
+    /// </summary>
+    public int FrameInterval
+    {
+        get => _FrameInterval;
+        set => SetProperty(ref _FrameInterval, value);
+    }
+
     private string _ProgressBarText = "";
 
     public string ProgressBarText

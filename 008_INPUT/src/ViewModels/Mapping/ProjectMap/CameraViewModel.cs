@@ -83,6 +83,11 @@ public partial class CameraViewModel : ObservableObject, IRecipient<MapPlayerTim
 
     public Rect? Viewport { get; set; }
 
+    /// <summary>
+    /// The camera's state as stored in a project.
+    /// </summary>
+    public CameraSaveData GetCameraSaveData() => new(this);
+
     public bool ClipIsSet => ClipStartFrame is not null && ClipEndFrame is not null;
 
     public string StreamNames => string.Join(", ", InputNodes.Select(x => x.Name));
@@ -247,6 +252,16 @@ public partial class CameraViewModel : ObservableObject, IRecipient<MapPlayerTim
             ClipEndFrame = f;
 
         await Task.Yield();
+    }
+
+    /// <summary>
+    /// Adding or removing a stream changes the camera's combined date range and its stream names.
+    /// </summary>
+    private void InputNodesCollectionChanged(object? sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+    {
+        EvaluateDateRange();
+        OnPropertyChanged(nameof(StreamNames));
+        OnPropertyChanged(nameof(FirstStream));
     }
 
     /// <summary>

@@ -203,7 +203,7 @@ public partial class ProjectMapViewModel
     {
         if (SelectedCamera is not null)
         {
-            await SelectedCamera.SetMarkIn().ConfigureAwait(false);
+            await SelectedCamera.SetClipInCommand.ExecuteAsync(null).ConfigureAwait(false);
             // The timeline is refreshed only after the camera has stored the new mark, so it shows
             // the updated value.
             UpdateMarksOnTimeLine();
@@ -214,7 +214,7 @@ public partial class ProjectMapViewModel
     {
         if (SelectedCamera is not null)
         {
-            await SelectedCamera.SetMarkOut().ConfigureAwait(false);
+            await SelectedCamera.SetClipOutCommand.ExecuteAsync(null).ConfigureAwait(false);
             UpdateMarksOnTimeLine();
         }
     }

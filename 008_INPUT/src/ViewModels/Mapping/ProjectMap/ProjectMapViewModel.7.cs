@@ -5,6 +5,7 @@ using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Commands;
 using INPUT.Lib.Extensions;
+using INPUT.Lib.Models;
 using INPUT.Lib.Utilities;
 using INPUT.Messages;
 using INPUT.Properties;
@@ -12,6 +13,7 @@ using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Mapping.ProjectMap;
 using Microsoft.Extensions.Logging;
+using Size = System.Windows.Size;
 
 namespace INPUT.ViewModels.Mapping.ProjectMap;
 
@@ -76,7 +78,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
             var clipEndTimestamp = endTimestamp.Value;
 
             //  クリップの開始時刻で緯度経度を計算する（取得できない場合はファイルの最初の時刻を利用する）
-            var location = stream.FileNode.GpsIndex?
+            GpsLocation? location = stream.FileNode.GpsIndex?
                 .GetGpsLocationByTimestamp(clipStartTimestamp, stream.Stream.Index, TimeZoneProvider.Current);
             // Falls back to the file's own location when the GPS index is absent or has no entry
             // for the clip start.
@@ -164,7 +166,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
             Messenger.Send(message);
             // Errors raised in the handler can arrive wrapped, so the AggregateException branch
             // logs each flattened inner exception.
-            await message.WaitAsync(cancellationToken: cancellationToken).ConfigureAwait(false);
+            await message.WaitAsync(token: cancellationToken).ConfigureAwait(false);
         }
         catch (OperationCanceledException)
         {

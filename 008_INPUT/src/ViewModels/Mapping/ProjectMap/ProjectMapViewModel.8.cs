@@ -27,7 +27,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
         if (camera == PlayingCamera && camera.IsPlaying)
             return;
 
-        // ToList takes a snapshot so awaiting OnStop cannot trip over changes to Cameras. Others
+        // ToList takes a snapshot so awaiting Stop cannot trip over changes to Cameras. Others
         // stop before the new camera starts, so only one camera plays at a time.
         foreach (var item in Cameras.Where(x => x != camera).ToList())
         {
@@ -36,7 +36,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
             if (item == PlayingCamera && !MapCanvasViewModel.Viewport.IsEmpty)
                 item.Viewport = MapCanvasViewModel.Viewport;
 
-            await item.OnStop().ConfigureAwait(false);
+            await item.StopCommand.ExecuteAsync(null).ConfigureAwait(false);
         }
 
         // PlayingCamera is set before OnPlay, so it names the new camera even while playback is

@@ -229,9 +229,9 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
 
     private void SelectedCameraOnPropertyChanged(Object? sender, PropertyChangedEventArgs e)
     {
-        // Only a change to IsCameraPlayingOnMap re-evaluates whether HandleNewClipCommand can run;
+        // Only a change to IsPlaying re-evaluates whether HandleNewClipCommand can run;
         // other property changes on the camera are ignored here.
-        if (e.PropertyName == nameof(CameraViewModel.IsCameraPlayingOnMap))
+        if (e.PropertyName == nameof(CameraViewModel.IsPlaying))
         {
             HandleNewClipCommand.NotifyCanExecuteChanged();
         }
@@ -311,5 +311,29 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
         {
             camera.IsEditing = false;
         }
+    }
+
+    /// <summary>
+    /// Replaces the cameras and map scale with the saved ones.
+    /// </summary>
+    public void SetProjectMapSaveData(ProjectMapSaveData saveData)
+    {
+        ClearCameras();
+        MapScale = saveData.MapScale;
+        foreach (var camera in saveData.Cameras)
+        {
+            LoadCameraFromSaveData(camera);
+        }
+    }
+
+    /// <summary>
+    /// Returns the map to an empty project: no cameras, selection, playback or date range.
+    /// </summary>
+    public void Reset()
+    {
+        ClearCameras();
+        SelectedCamera = null;
+        PlayingCamera = null;
+        DateRange = null;
     }
 }

@@ -29,6 +29,8 @@ using INPUT.ViewModels;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Mapping;
 using INPUT.ViewModels.Mapping.ProjectMap;
+using INPUT.ViewModels.Nodes;
+using INPUT.Lib.Models.Framing;
 using Microsoft.Extensions.Logging;
 using Microsoft.FeatureManagement;
 using Point = System.Windows.Point;
@@ -165,7 +167,7 @@ public partial class ProjectMapTabView : Page
         // The deferral is held until the snapshot is stored, so the sender waits for the buffer.
         using var deferral = message.GetDeferral();
 
-        var snapshot = await CaptureImageAsync();
+        var snapshot = await CaptureMapSnapshotAsync();
 
         message.SnapshotBuffer = new BitmapSnapshotBuffer(snapshot);
     }
@@ -220,6 +222,15 @@ public partial class ProjectMapTabView : Page
         {
             GoToDialog.DataContext = message;
             GoToDialog.IsOpen = true;
+        });
+    }
+
+    private void ReceiveStepIntervalMessage(StepIntervalViewModel message)
+    {
+        Dispatcher.Invoke(() =>
+        {
+            StepIntervalDialog.DataContext = message;
+            StepIntervalDialog.IsOpen = true;
         });
     }
 
@@ -383,6 +394,21 @@ public partial class ProjectMapTabView : Page
     private List<CameraViewModel> GetCamerasFromElements(IEnumerable<GeoElement> elements)
     {
         return elements.Aggregate(new List<CameraViewModel>(), AddCameraForElement);
+    }
+
+    /// <summary>
+    ///     Adds the camera whose pin is the given map element; elements that are not camera pins are
+    ///     skipped.
+    /// </summary>
+    private List<CameraViewModel> AddCameraForElement(List<CameraViewModel> cameras, GeoElement element)
+    {
+        if (element.Attributes.TryGetValue(CameraPinManager.IdFieldName, out var id)
+            && ViewModel.Cameras.FirstOrDefault(c => Equals(c.Id, id)) is { } camera)
+        {
+            cameras.Add(camera);
+        }
+
+        return cameras;
     }
 
     private void EditCameraAtPoint(object sender, ExecutedRoutedEventArgs executedRoutedEventArgs)
@@ -696,6 +722,71 @@ public partial class ProjectMapTabView : Page
     private async void OnSelectFrame(object sender, SelectProjectMapFrameMessage message)
     {
         await SelectFrame(message.Frame).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    ///     Moves the player to the frame chosen on the map.
+    /// </summary>
+    private Task SelectFrame(Frame frame)
+        => Dispatcher.Invoke(() => VideoPlayer.Seek(TimeSpan.FromSeconds(frame.AdjustedTimePosition ?? 0), true));
+
+    /// <summary>
+    ///     Shows the camera's saved zoom on the player.
+    /// </summary>
+    private void OnApplyCameraViewport(object recipient, ApplyCameraViewportMessage message)
+        => Dispatcher.Invoke(() => VideoPlayer.ZoomTo(message.Viewport));
+
+    /// <summary>
+    ///     Saves the annotation canvas, at its on-screen size, as a PNG image at the requested path.
+    /// </summary>
+    private async void CaptureMapAnnotations(object recipient, CaptureMapAnnotationsMessage message)
+    {
+        using var deferral = message.GetDeferral();
+
+        await Dispatcher.InvokeAsync(() =>
+        {
+            var bitmap = new RenderTargetBitmap((int)MapAnnotationCanvas.ActualWidth,
+                (int)MapAnnotationCanvas.ActualHeight,
+                96d,
+                96d,
+                PixelFormats.Pbgra32);
+            bitmap.Render(MapAnnotationCanvas);
+
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(bitmap));
+            using var stream = System.IO.File.Create(message.FilePath);
+            encoder.Save(stream);
+        });
+    }
+
+    /// <summary>
+    ///     A stream dropped on the map becomes a camera; without a location of its own it is placed
+    ///     where it was dropped.
+    /// </summary>
+    private void FileDroppedOnMap(object recipient, FileDroppedOnMapMessage message)
+    {
+        if (message.InputNode is not StreamInputNode stream)
+            return;
+
+        Dispatcher.Invoke(() =>
+        {
+            var camera = ViewModel.AddNewCamera(stream);
+            if (camera.GpsData is null
+                && MapView.ScreenToLocation(message.DropPosition) is { } location
+                && GeometryEngine.Project(location, SpatialReferences.Wgs84) is MapPoint point)
+            {
+                camera.GpsData = new MapGps(point.Y, point.X, Math.Min(double.IsNaN(MapView.MapScale) ? 2000 : MapView.MapScale, 2000));
+            }
+        });
+    }
+
+    /// <summary>
+    ///     Exports the map as it is drawn now.
+    /// </summary>
+    private async Task<ImageSource> ExportMapImageAsync()
+    {
+        var image = await MapView.ExportImageAsync().ConfigureAwait(true);
+        return await image.ToImageSourceAsync().ConfigureAwait(true);
     }
 
     private void VideoPlayer_OnSizeChanged(object sender, SizeChangedEventArgs e)
