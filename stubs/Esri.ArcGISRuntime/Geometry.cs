@@ -225,7 +225,17 @@ namespace Esri.ArcGISRuntime.Mapping
         public Viewpoint? InitialViewpoint { get; set; }
         public SpatialReference SpatialReference => SpatialReferences.WebMercator;
 
+        public LayerCollection OperationalLayers { get; } = new();
+
         public Map Clone() => new(BasemapStyle) { InitialViewpoint = InitialViewpoint };
+    }
+
+    public abstract class Layer
+    {
+    }
+
+    public class LayerCollection : System.Collections.ObjectModel.ObservableCollection<Layer>
+    {
     }
 }
 
@@ -411,8 +421,12 @@ namespace Esri.ArcGISRuntime.Tasks.Geocoding
     }
 
     /// <summary>A geocoding service reached through its REST endpoint (suggest and findAddressCandidates).</summary>
-    public class LocatorTask
+    public class LocatorTask : IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         private static readonly HttpClient _Http = new();
 
         public LocatorTask(Uri uri) => Uri = uri;

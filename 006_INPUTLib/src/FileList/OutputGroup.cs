@@ -18,4 +18,6 @@ public enum OutputGroup
 
     [Description ("Other")]
     Other,
+    [Description ("WorksheetOutputs")]
+    WorksheetOutputs,
 }

@@ -35,4 +35,8 @@ public partial class Resources
 
     public static string LevelsRangeValidationAttribute_Minimum_cannot_be_larger_than_Maximum => ResourceManager.GetString(nameof(LevelsRangeValidationAttribute_Minimum_cannot_be_larger_than_Maximum), resourceCulture)!;
     public static string AssociatedObjectOnClosingImplFailed_ErrorMessage => ResourceManager.GetString("AssociatedObjectOnClosingImplFailed_ErrorMessage", resourceCulture)!;
+    /// <summary>
+    ///   Looks up a localized string: a date range whose end comes before its start.
+    /// </summary>
+    public static string Exception_Mapping_DateRangeArguments => ResourceManager.GetString("Exception_Mapping_DateRangeArguments", resourceCulture)!;
 }
