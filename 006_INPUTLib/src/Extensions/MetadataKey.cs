@@ -68,4 +68,8 @@ public static class MetadataKey
     public const string Addr = "A85B2DA7-DBC1-4828-BBD3-40B3F86B8EB4";
     public const string CueID = "ec408499-23e6-489c-864c-5ae89878bb12";
     public const string LaooWorkingDirectory = "CCB27298-0B34-4A8D-8321-E3DAE506604A";
+    public const string Comments = "82D85E13-A0A9-48C7-A08B-98571AB12509";
+    public const string Location = "F7C63640-67D9-4CA0-9896-1AB4C3E3F387";
+    public const string Date = "8EA6B225-D4C7-4891-B589-294BDA38CD9F";
+    public const string Time = "E3CF9B80-8EA7-405E-91F3-297BDF3BD69A";
 }

@@ -26,4 +26,19 @@ public partial class Resources
         get => resourceCulture;
         set => resourceCulture = value;
     }
+    public static string Validation_DateTime => ResourceManager.GetString("Validation_DateTime", resourceCulture)!;
+
+    public static string Validation_Double => ResourceManager.GetString("Validation_Double", resourceCulture)!;
+
+    public static string Validation_Integer => ResourceManager.GetString("Validation_Integer", resourceCulture)!;
+
+    public static string Validation_Numeric => ResourceManager.GetString("Validation_Numeric", resourceCulture)!;
+
+    public static string Validation_NonPositiveNumber => ResourceManager.GetString("Validation_NonPositiveNumber", resourceCulture)!;
+
+    public static string Validation_TimeSpan => ResourceManager.GetString("Validation_TimeSpan", resourceCulture)!;
+
+    public static string OutputSelectionDialog_FileName_Default => ResourceManager.GetString("OutputSelectionDialog_FileName_Default", resourceCulture)!;
+
+    public static string NodePlugin_MacroblockOutput_Analyzer => ResourceManager.GetString("NodePlugin_MacroblockOutput_Analyzer", resourceCulture)!;
 }

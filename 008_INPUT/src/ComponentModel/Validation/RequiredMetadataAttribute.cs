@@ -33,7 +33,7 @@ namespace INPUT.ComponentModel.Validation
         /// </summary>
         protected override ValidationResult? IsValid(object? value, ValidationContext validationContext)
         {
-            var metadata = value as NodeData.Metadata;
+            var metadata = value as Lib.NodeData.Metadata;
 
             if (metadata is null)
             {

@@ -5,6 +5,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.ComponentModel.Validation;
 using INPUT.Interfaces;
 using INPUT.Lib;
+using INPUT.Lib.Extensions;
 using INPUT.Lib.NodeData;
 using INPUT.Models;
 
@@ -34,7 +35,7 @@ public class CreateProjectMapClipDialogViewModel : DialogViewModel
             {
                 IsIncluded = true,
                 CanDelete = c.CanDelete,
-                AllowEditing = c.MetadataKey is not MetadataIds.EvidenceId
+                AllowEditing = c.MetadataKey is not MetadataKey.EvidenceId
                                              and not "1a76b8ee-a642-4bbb-bd71-0d9506fec6c2",
                 Editor = c.Editor
             })];

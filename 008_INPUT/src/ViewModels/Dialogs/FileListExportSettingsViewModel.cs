@@ -180,7 +180,7 @@ public partial class FileListExportSettingsViewModel : FileOutputViewModel
     int count = extensions.Count;
     if (count == 0)
     {
-      var description = OutputCodec.Standard.GetDescription();
+      var description = Lib.NodeData.OutputCodec.Standard.GetDescription();
 
       if (description is not null && !string.IsNullOrWhiteSpace(description))
       {
@@ -223,7 +223,7 @@ public partial class FileListExportSettingsViewModel : FileOutputViewModel
   protected override Task<FileConflictStrategy?> CheckConflicts()
   {
     // Conflicts are never asked about here; existing files are always replaced.
-    return Task.FromResult<FileConflictStrategy?>(FileConflictStrategy.Replace);
+    return Task.FromResult<FileConflictStrategy?>(FileConflictStrategy.Overwrite);
   }
 
   #endregion

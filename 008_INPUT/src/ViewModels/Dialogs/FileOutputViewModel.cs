@@ -116,7 +116,7 @@ public partial class FileOutputViewModel : DialogViewModel
 
             // ConflictStrategy is null until the user confirms, so the unique name is chosen only
             // after a Rename answer, when OutputPath is read again.
-            if (ConflictStrategy == FileConflictStrategy.Rename)
+            if (ConflictStrategy == FileConflictStrategy.MakeUnique)
             {
                 if (File.Exists(path))
                 {

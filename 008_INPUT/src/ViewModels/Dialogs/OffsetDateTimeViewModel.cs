@@ -85,6 +85,18 @@ public sealed partial class OffsetDateTimeViewModel : ResultDialog<string>
         };
     }
 
+    /// <summary>
+    /// The date and time shown for the current frame: a plain DateTime or a FrameTimestamp's
+    /// timestamp; null for anything else.
+    /// </summary>
+    private DateTime? GetCurrentDisplayedDateTime() =>
+        DateTimeFinder.GetFrameTime(CurrentFrame, FileNode, CurrentFile) switch
+        {
+            DateTime dateTime => dateTime,
+            FrameTimestamp timestamp => timestamp.Timestamp,
+            _ => null
+        };
+
     private bool CanSubmitFrameTime() => EditFrameTimeViewModel.StartTime.HasValue;
 
     [RelayCommand(CanExecute = nameof(CanSubmitFrameTime))]

@@ -15,4 +15,19 @@ public partial class OrderNumberValidatorAttribute : ValidationAttribute
     {
         return IsValidImpl(value, validationContext);
     }
+
+    /// <summary>
+    /// A blank order number is invalid; the context is null when called through IsValid(object).
+    /// </summary>
+    private ValidationResult? IsValidImpl(object? value, ValidationContext? validationContext)
+    {
+        if (value is string orderNumber && !string.IsNullOrWhiteSpace(orderNumber))
+        {
+            return ValidationResult.Success;
+        }
+
+        return validationContext is null
+            ? new ValidationResult(ErrorMessage)
+            : new ValidationResult(FormatErrorMessage(validationContext.DisplayName), [validationContext.MemberName!]);
+    }
 }

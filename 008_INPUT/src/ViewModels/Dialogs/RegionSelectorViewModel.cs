@@ -8,6 +8,7 @@ using Norderio.Partner.Api.Client.ExtendedAccess;
 using INPUT.Collections;
 using INPUT.Properties;
 using static INPUT.Services.TermsAndConditionsService;
+using Options = INPUT.Services.TermsAndConditionsService.Options;
 using INPUT.Services.ApplicationInsights;
 using Microsoft.Extensions.Options;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -56,7 +56,7 @@ public class NodeMetadataSetting
         // source.
         var entry = value.Clone();
 
-        DateTime? time = entry.Get<DateTime?>("DateTime", null);
+        DateTime? time = entry.Get<DateTime?>("DateTime");
         if (time is null)
         {
             return entry;
@@ -70,7 +70,7 @@ public class NodeMetadataSetting
             return entry;
         }
 
-        time = entry.Get<DateTime?>("UtcOffset", null);
+        time = entry.Get<DateTime?>("UtcOffset");
         if (time is null)
         {
             return entry;

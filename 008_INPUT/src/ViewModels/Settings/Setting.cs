@@ -193,7 +193,7 @@ public abstract class Setting
             {
                 // If conversion fails, the property type's default is written instead, for example
                 // 0 for int or null for a nullable type.
-                value = TypeMixins.GetDefaultValue(_Property.PropertyType);
+                value = INPUT.Lib.Extensions.TypeMixins.GetDefaultValue(_Property.PropertyType);
             }
         }
 

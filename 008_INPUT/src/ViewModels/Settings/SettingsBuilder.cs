@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
+using INPUT.Lib.Settings;
+using INPUT.Properties;
 using INPUT.ViewModels.Nodes;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace INPUT.ViewModels.Settings;
 
@@ -42,5 +45,37 @@ public static partial class SettingsBuilder
             })
             .Where(a => a.setting != null)
             .Select(a => a.setting!);
+    }
+
+    /// <summary>
+    ///     Makes the setting that edits one property, chosen by the property's type and attributes; null for a
+    ///     property that carries no display name (localization or display attribute), which is no setting.
+    /// </summary>
+    private static Setting? GetSetting(object source, PropertyInfo propInfo, IServiceProvider provider)
+    {
+        if (propInfo.GetCustomAttribute<INPUT.Localization.LocalizationAttribute>() is null
+            && propInfo.GetCustomAttribute<INPUT.Lib.Localization.LocalizationAttribute>() is null
+            && propInfo.GetCustomAttribute<DisplayAttribute>() is null)
+        {
+            return null;
+        }
+
+        var localizer = provider.GetRequiredService<ILocalizer>();
+        var type = propInfo.PropertyType;
+
+        if (type == typeof(FfmpegSize))
+            return new SizeSetting(propInfo, source, localizer);
+        if (type == typeof(INPUT.Lib.Settings.Range))
+            return new SlidingRangeSetting(propInfo, source, localizer);
+        if (type == typeof(Lib.NodeData.Metadata))
+            return new NodeMetadataSetting(propInfo, source, localizer, provider.GetRequiredService<Lib.FileList.ITimeZoneProvider>());
+        if (propInfo.GetCustomAttribute<ReorderableListAttribute>() is not null)
+            return new ReorderableListSetting(propInfo, source, localizer);
+        if (propInfo.GetCustomAttribute<RangeAttribute>() is not null)
+            return new RangeSetting(propInfo, source, localizer);
+        if (type == typeof(bool?))
+            return new NullableBooleanSetting(propInfo, source, localizer);
+
+        return new TextSetting(propInfo, source, localizer);
     }
 }

@@ -30,10 +30,10 @@ namespace INPUT.ViewModels.Settings
             // unset-triggered validation run during construction.
             _Height = value.Height;
             _Width = value.Width;
-            // A side counts as unset when its stored text equals FfmpegSize.Original; this keeps
+            // A side counts as unset when its stored text equals FfmpegSize.UnsetValue; this keeps
             // the checkboxes in step with the loaded value.
-            _HeightUnset = Height == FfmpegSize.Original;
-            _WidthUnset = Width == FfmpegSize.Original;
+            _HeightUnset = Height == FfmpegSize.UnsetValue;
+            _WidthUnset = Width == FfmpegSize.UnsetValue;
             // The flag comes only from the attribute being present on the property, not from any
             // of its values.
             AllowUnset = allowUnsetAttribute != null;
@@ -189,6 +189,16 @@ namespace INPUT.ViewModels.Settings
             }
         }
 
+        /// <summary>
+        /// True when both sides parse to exactly the original size times the factor.
+        /// </summary>
+        private bool IsExactMultiple(int factor)
+        {
+            return HasHeightAndWidth
+                && int.TryParse(Height, out int height) && height == GetHeightMultiple(factor)
+                && int.TryParse(Width, out int width) && width == GetWidthMultiple(factor);
+        }
+
         private int GetHeightMultiple(int factor)
         {
             // A failed parse leaves 0, so an empty or non-numeric source size yields 0 for every
@@ -219,10 +229,10 @@ namespace INPUT.ViewModels.Settings
         public bool NoPresetSizes { get; set; }
 
         /// <summary>
-        /// When a side is unset, its typed text is discarded and FfmpegSize.Original is committed
+        /// When a side is unset, its typed text is discarded and FfmpegSize.UnsetValue is committed
         /// in its place.
         /// </summary>
-        protected override object GetValueToCommit() => new FfmpegSize(WidthUnset ? FfmpegSize.Original : Width, HeightUnset ? FfmpegSize.Original : Height);
+        protected override object GetValueToCommit() => new FfmpegSize(WidthUnset ? FfmpegSize.UnsetValue : Width, HeightUnset ? FfmpegSize.UnsetValue : Height);
 
         /// <summary>
         /// A value is required only while the side is not unset, so an empty box is accepted once

@@ -151,6 +151,17 @@ public partial class MessageDialog : BaseMetroDialog
         }
     }
 
+    /// <summary>
+    /// Escape ends the wait as a cancellation does.
+    /// </summary>
+    private void MessageDialog_KeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.Key == Key.Escape)
+        {
+            Result.TrySetResult(ButtonStyle is MessageDialogStyle.Affirmative ? MessageDialogResult.Affirmative : default);
+        }
+    }
+
     private Action DialogButtonActionInner(string name, MessageDialogResult result) =>
         GetTemplateChild("PART_" + name + "Button") is ButtonBase button ? DialogButtonActionInner(button, result) : () => { };
 

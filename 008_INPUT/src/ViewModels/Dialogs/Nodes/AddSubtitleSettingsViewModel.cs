@@ -32,7 +32,7 @@ public partial class AddSubtitleSettingsViewModel : DialogViewModel, INodeDialog
             .OfType<StreamInputNode>()
             .Where(x => x.OutputTypes == NodeDataTypes.Subtitle));
 
-        SubtitleStreamNodes = new AsyncObservableCollection<StreamInputNode>(subtitleStreamNodes);
+        SubtitleStreamNodes = new INPUT.Collections.ConcurrentCollection<StreamInputNode>(subtitleStreamNodes);
 
         // The node's stored stream is preselected only if it is still among the offered streams;
         // otherwise the selection stays null.

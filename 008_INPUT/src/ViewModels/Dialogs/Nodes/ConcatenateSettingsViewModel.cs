@@ -50,7 +50,7 @@ namespace INPUT.ViewModels.Dialogs.Nodes
             // Only inputs that have no streams yet and are either unloaded or still loading are
             // requested. Inputs whose load has already finished are never fetched again.
             var metadataTasks = fileInputs.Where(x => 
-                x != null && x.Streams != null && x.Streams.Count == 0 && (x.MetadataLoadStatus == MetadataLoadStatus.None || x.MetadataLoadStatus == MetadataLoadStatus.Loading))
+                x != null && x.Streams != null && x.Streams.Count == 0 && (x.MetadataLoadStatus == MetadataLoadStatus.None || x.MetadataLoadStatus == MetadataLoadStatus.SuccessDeferredLoad))
                 .Select(LoadFileMetadata);
             // ConfigureAwait(false) means AreGapsValid may be set off the UI thread.
             await Task.WhenAll(metadataTasks).ConfigureAwait(false);

@@ -42,7 +42,7 @@ public class MacroblockOutputViewModel : OutputSelectionViewModel
         {
             Filters =
             [
-                FilterData.AsfFiles
+                ("ASF", "asf")
             ]
         };
     }

@@ -42,7 +42,7 @@ public partial class VideoTitleSettingsViewModel : DialogViewModel {
 
    [ObservableProperty]
    [NotifyPropertyChangedFor(nameof(Preview))]
-   private SubtitleAlignment _Position = SubtitleAlignment.NumPad8;
+   private SubtitleAlignment _Position = SubtitleAlignment.TopCenter;
 
    [ObservableProperty]
    private TimeSpan _Duration;

@@ -38,7 +38,7 @@ public partial class WatermarkSettingsViewModel : DialogViewModel, INodeDialogVi
     private double _alpha = 0.25;
 
     [ObservableProperty]
-    private SubtitleAlignment _alignment = SubtitleAlignment.CenterCenter;
+    private SubtitleAlignment _alignment = SubtitleAlignment.MiddleCenter;
 
     [RelayCommand]
     private void Browse()

@@ -16,8 +16,6 @@ using INPUT.ViewModels.Nodes;
 
 using Telerik.Windows.Controls;
 
-using LocalizationKey = INPUT.Lib.Properties.LocalizationKey;
-
 namespace INPUT.ViewModels.Dialogs.Settings {
     public class FileFormatSelector : IFileFormatSelector {
 
@@ -37,10 +35,8 @@ namespace INPUT.ViewModels.Dialogs.Settings {
                 return [];
             }
 
-            // SocialMediaArchive is never offered here. Every other codec starts with its
-            // localized display name, keyed by the codec.
+            // Every codec starts with its localized display name, keyed by the codec.
             var codecs = Enum.GetValues<ForceInputCodec>()
-                .Where(x => x != ForceInputCodec.SocialMediaArchive)
                 .ToDictionary(x => x, x => x.GetLocalizedDisplayName(this.StringLocalizer));
 
             if (node is FileInputNode fin) {
@@ -52,7 +48,7 @@ namespace INPUT.ViewModels.Dialogs.Settings {
             // value order, which is never negative for a valid value.
             return codecs.OrderBy(x => {
                     switch (x.Key) {
-                        case ForceInputCodec.Automatic:
+                        case ForceInputCodec.Auto:
                             return -2;
                         case ForceInputCodec.Mpeg2:
                             return -1;
@@ -66,7 +62,7 @@ namespace INPUT.ViewModels.Dialogs.Settings {
         private void AddAutoDetectedCodec(FileInputNode fin, Dictionary<ForceInputCodec, string> codecs) {
             // A file detected as Transcode gets its Transcode entry from AddTranscodeCodecs, so it
             // has no named format to put on Automatic.
-            if (fin.AutoDetectedCodec == ForceInputCodec.Transcode) {
+            if (fin.AutoDetectedCodec == ForceInputCodec.Transcoded) {
                 return;
             }
 
@@ -85,7 +81,7 @@ namespace INPUT.ViewModels.Dialogs.Settings {
             }
 
             var autoDetectedText = this.StringLocalizer.GetString(LocalizationKey.ControlsDialogsSettingsFileFormatSelectorAutoDetected8G2hslukqh);
-            codecs[ForceInputCodec.Automatic] = $"{autoDetectCodec} ({autoDetectedText})";
+            codecs[ForceInputCodec.Auto] = $"{autoDetectCodec} ({autoDetectedText})";
 
             // SingleOrDefault throws if two display names match the detected name ignoring case,
             // so localized names must stay distinct. Removing the match keeps the format from
@@ -97,7 +93,7 @@ namespace INPUT.ViewModels.Dialogs.Settings {
         }
 
         private void AddTranscodeCodecs(FileInputNode fin, Dictionary<ForceInputCodec, string> codecs) {
-            if (fin.AutoDetectedCodec != ForceInputCodec.Transcode) {
+            if (fin.AutoDetectedCodec != ForceInputCodec.Transcoded) {
                 return;
             }
 
@@ -109,8 +105,8 @@ namespace INPUT.ViewModels.Dialogs.Settings {
             }
             // The format's type gives the localization key. The region based text is used when the
             // type has no key.
-            var formatName = this.StringLocalizer.GetString(format.GetType().GetLocalization() ?? LocalizationKey.ControlsDialogsSettingsFileFormatSelectorRegionBasedOG10Vpipsswhp);
-            codecs[ForceInputCodec.Transcode] = string.Format(System.Globalization.CultureInfo.InvariantCulture, this.StringLocalizer.GetString(LocalizationKey.ControlsDialogsSettingsFileFormatSelectorTranscodedY6ybT1F79Z), formatName);
+            var formatName = this.StringLocalizer.GetString(INPUT.Localization.TypeMixins.GetLocalization(format.GetType()) ?? LocalizationKey.ControlsDialogsSettingsFileFormatSelectorRegionBasedOG10Vpipsswhp);
+            codecs[ForceInputCodec.Transcoded] = string.Format(System.Globalization.CultureInfo.InvariantCulture, this.StringLocalizer.GetString(LocalizationKey.ControlsDialogsSettingsFileFormatSelectorTranscodedY6ybT1F79Z), formatName);
         }
     }
 }

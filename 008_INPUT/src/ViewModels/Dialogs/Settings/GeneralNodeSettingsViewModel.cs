@@ -19,6 +19,7 @@ using INPUT.Properties;
 using INPUT.Services;
 using INPUT.Utilities;
 using INPUT.ViewModels.Nodes;
+using INPUT.ViewModels.Nodes.MetadataProviders;
 using INPUT.Views.Dialogs;
 
 namespace INPUT.ViewModels.Dialogs.Settings;
@@ -154,6 +155,33 @@ public partial class GeneralNodeSettingsViewModel : ObservableValidator
     /// CustomMetadata changes outside this view model, so DisplayName has to be raised by hand to
     /// refresh bindings.
     /// </summary>
+    /// <summary>
+    /// Fills the tab from the node (the reverse of ApplyToNode); the custom metadata is the one the
+    /// custom tab edits, so DisplayName reads and writes it.
+    /// </summary>
+    public void LoadFromNode(BaseInputNode node, bool isLiteMode, Lib.NodeData.Metadata customMetadata)
+    {
+        var settings = new GeneralNodeSettingsProvider(node, this.TimeZoneProvider, this.StringLocalizer);
+        this.Node = node;
+        this.IsLiteMode = isLiteMode;
+        this.CustomMetadata = customMetadata;
+        this.OriginalDateTime = settings.OriginalDateTime;
+        this.HasPlaybackSettings = settings.HasPlaybackSettings;
+        this.HasFormatDateTime = settings.HasFormatDateTime;
+        this.HasFrameRate = settings.HasFrameRate;
+        this.HasContentWarning = settings.HasContentWarning;
+        this.ShowTimeZoneAlert = settings.ShowTimeZoneAlert;
+        this.FilePath = settings.FilePath;
+        this.FilePathReadOnly = node is not FileInputNode;
+        this.ForceInputCodecs.Clear();
+        this.ForceInputCodecs.AddRange(this.FormatSelector.GetFormats(node));
+        this.ForceInputCodec = settings.ForceInputCodec;
+        this.InputFrameRate = settings.InputFrameRate?.ToString(CultureInfo.InvariantCulture);
+        this.FileDateTime = settings.FileDateTime;
+        this.OffsetString = settings.OffsetString;
+        OnPropertyChanged(nameof(DisplayName));
+    }
+
     internal void CustomMetadataUpdated()
     {
         OnPropertyChanged(nameof(DisplayName));

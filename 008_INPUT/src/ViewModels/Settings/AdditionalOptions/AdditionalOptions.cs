@@ -51,7 +51,7 @@ internal static class AdditionalOptions
 
 			// A fresh option is resolved per match and loaded from the node before being yielded;
 			// resolution happens lazily during enumeration.
-			var option = (IAdditionalOption)Locator.GetRequiredService(pair.Value);
+			var option = (IAdditionalOption)Locator.GetService(pair.Value);
 
 			option.Load(node);
 
