@@ -83,18 +83,16 @@ internal partial class CanvasEditorSettingsDialog : UserControl
         MainCanvas.SetCurrentValue(HeightProperty, Math.Round(Math.Max(MainCanvas.MinHeight, MainCanvas.ActualHeight + verticalChange)));
     }
 
-    internal class CanvasNodePreviewConverter : MarkupMultiValueConverter
+    internal partial class CanvasNodePreviewConverter : MarkupMultiValueConverter
     {
         private Preview? _Cached;
 
         public override object Convert(object[] values, Type targetType, object parameter,
             System.Globalization.CultureInfo culture)
         {
+            // The binding must supply exactly these ten values in this order. Any
+            // mismatch, or canExecute being false, leaves the target unset.
             if (values is not
-                {
-                    // The binding must supply exactly these ten values in this order. Any
-                    // mismatch, or canExecute being false, leaves the target unset.
-                    Length: 10,
                     [CanvasEditorNode node,
                         bool alignInputs,
                         string padding,
@@ -106,7 +104,6 @@ internal partial class CanvasEditorSettingsDialog : UserControl
                         bool scaleInputs,
                         bool canExecute
                     ]
-                }
                 || !canExecute)
             {
                 return DependencyProperty.UnsetValue;
@@ -131,7 +128,7 @@ internal partial class CanvasEditorSettingsDialog : UserControl
                 node.CanvasText, Color.Black, node.CanvasTextFontSize, node.CanvasTextPosition
                     is { } pos
                     ? new Point(pos.X, pos.Y)
-                    : null)
+                    : null, node.OutputTypes, (canvas as OrderedConsumingNodeData)?.FileList ?? [])
             {
                 CanvasPadding = padding, InputData = inputs
                     .Select(x => new CanvasEditorInputData(x)

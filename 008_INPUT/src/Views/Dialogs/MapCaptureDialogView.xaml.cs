@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Nodes;
-using NodeValidationError = INPUT.ViewModels.Nodes.ValidationError;
 
 namespace INPUT.Views.Dialogs;
 

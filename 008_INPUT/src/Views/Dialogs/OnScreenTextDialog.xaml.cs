@@ -182,9 +182,21 @@ public partial class OnScreenTextDialog
 
     private void BindCommonProperty(RadDiagramTextShape textShape)
     {
-        Bind(textShape, RadDiagramItem.PositionProperty, "LabelPosition");
+        Bind(textShape, RadDiagramItem.PositionProperty, "Position");
         // Width passes through RoundDoubleConverter both ways because the binding is TwoWay.
-        Bind(textShape, FrameworkElement.WidthProperty, "LabelWidth", new RoundDoubleConverter());
+        Bind(textShape, FrameworkElement.WidthProperty, "Width", new RoundDoubleConverter());
+    }
+
+    /// <summary>
+    /// The text shape follows the label's font, size and colours.
+    /// </summary>
+    private void BindFontProperties(RadDiagramTextShape textShape)
+    {
+        Bind(textShape, Control.FontFamilyProperty, "FontName");
+        Bind(textShape, Control.FontSizeProperty, "FontSize");
+        Bind(textShape, Control.ForegroundProperty, "Foreground", new SolidColorBrushConverter());
+        Bind(textShape, Control.BackgroundProperty, "Background", new SolidColorBrushConverter());
+        Bind(textShape, UIElement.OpacityProperty, "ShapeOpacity");
     }
 
     private void Bind(RadDiagramTextShape textShape, DependencyProperty property, string labelOption, IValueConverter convert = null)
@@ -217,6 +229,11 @@ public partial class OnScreenTextDialog
         private readonly RadDiagram _Diagram;
         public Rect DragAllowedArea { get; set; }
         private Point _LastPoint;
+
+        public OnScreenDragging(RadDiagram diagram) : base(diagram)
+        {
+            _Diagram = diagram;
+        }
 
         public override void InitializeDrag(Point point)
         {

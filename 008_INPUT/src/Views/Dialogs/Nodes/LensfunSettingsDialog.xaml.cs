@@ -36,6 +36,15 @@ public partial class LensfunSettingsDialog : UserControl
         ZoomDropDown.Target = Zoombox;
     }
 
+    /// <summary>
+    /// The complete-line button's parameter is bound once the preview image exists.
+    /// </summary>
+    private void LensCorrectionSettingsDialog_Loaded(object sender, RoutedEventArgs e)
+    {
+        Loaded -= LensCorrectionSettingsDialog_Loaded;
+        BindCompleteLineParameter();
+    }
+
     private void BindCompleteLineParameter()
     {
         CompleteLineButton.SetBinding(ButtonBase.CommandParameterProperty, new MultiBinding

@@ -5,6 +5,7 @@ using System.Windows.Input;
 
 using INPUT.Controls;
 using INPUT.Lib.NodeData;
+using ParameterlessCommand = CommunityToolkit.Mvvm.Input.RelayCommand<INPUT.Controls.TokenizedSuggestionTextBox>;
 
 namespace INPUT.Views.Dialogs.OnScreenText;
 

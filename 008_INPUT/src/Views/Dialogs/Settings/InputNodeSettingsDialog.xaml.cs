@@ -1,6 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Globalization;
+using System.Windows.Data;
 using System.Windows.Input;
+using INPUT.ViewModels.Nodes;
 
 using INPUT.Converters;
 using INPUT.ViewModels.Dialogs.Settings;
@@ -32,4 +35,15 @@ public partial class InputNodeSettingsDialog : UserControl
 
 public class InputNodeSelectedTabConverter : MarkupValueConverter
 {
+    /// <summary>
+    /// True when the view model's selected tab is the tab named by the parameter.
+    /// </summary>
+    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        => value is NodeSettingsTab selected && Enum.TryParse(parameter?.ToString(), out NodeSettingsTab tab) && selected == tab;
+
+    /// <summary>
+    /// Selecting a tab makes it the view model's selected tab; deselecting leaves it unchanged.
+    /// </summary>
+    public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        => value is true && Enum.TryParse(parameter?.ToString(), out NodeSettingsTab tab) ? tab : Binding.DoNothing;
 }
