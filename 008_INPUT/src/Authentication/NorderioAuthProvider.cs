@@ -45,6 +45,8 @@ public class NorderioAuthProvider : IAuthenticationProvider, IAuthenticationHand
 
     private AuthResult? AuthResult { get; set; }
 
+    public AuthResult? SelectedAgency => AuthResult;
+
     public async Task<AuthResult> GetAuthResult(CancellationToken cancellationToken)
     {
         // A result is cached only after a successful dialog or a login whose session carries at

@@ -28,6 +28,11 @@ public partial class CreateSubclipViewModel : DialogViewModel
     [ObservableProperty]
     private Color? _SubclipColor;
 
+    /// <summary>
+    /// Whether the subclip also gets an export group (set by the caller before the dialog opens).
+    /// </summary>
+    public bool CreateExportGroup { get; set; }
+
     [DisplayNameValid]
     public Metadata Metadata { get; }
 

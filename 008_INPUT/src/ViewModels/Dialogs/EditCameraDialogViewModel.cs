@@ -25,6 +25,22 @@ public partial class EditCameraDialogViewModel(IMessenger messenger, IDispatcher
     [ObservableProperty] private double? _Longitude;
 
     private CameraViewModel? _Camera;
+
+    /// <summary>
+    /// The camera being edited; setting one loads its values into the dialog.
+    /// </summary>
+    public CameraViewModel? Camera
+    {
+        get => _Camera;
+        set
+        {
+            if (value is null)
+                _Camera = null;
+            else
+                LoadCameraData(value);
+        }
+    }
+
     public void LoadCameraData(CameraViewModel camera)
     {
         this._Camera = camera;

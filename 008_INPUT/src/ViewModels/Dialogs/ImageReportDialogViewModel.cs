@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
+using INPUT.Lib.Extensions;
 using INPUT.Models;
 using INPUT.Properties;
 using System.Collections.Generic;
@@ -48,6 +49,17 @@ namespace INPUT.ViewModels.Dialogs
         /// First throws InvalidOperationException when no category has this key, so callers may
         /// only pass keys present in the provider's current set.
         /// </summary>
+        /// <summary>
+        /// The categories the report's table of contents lists: the template's fixed ones, or the
+        /// user's own selection when no template is chosen.
+        /// </summary>
+        public IEnumerable<MetadataCategory> TableOfContentsCategories => SelectedTemplate switch
+        {
+            ImageReportTemplate.Basic => [FindCategory(MetadataKey.Title), FindCategory(MetadataKey.ExhibitReference), FindCategory(MetadataKey.ExhibitDescription)],
+            ImageReportTemplate.ProjectMap => [FindCategory(MetadataKey.Title), FindCategory(MetadataKey.LocationName), FindCategory(MetadataKey.LocationLatLong)],
+            _ => CustomSelectedCategories?.OfType<MetadataCategory>() ?? []
+        };
+
         private MetadataCategory FindCategory(string key) => AllMetadataCategories.First(x => x.MetadataKey == key);
     }
 }
