@@ -39,6 +39,4 @@ public partial class Resources
     public static string Validation_TimeSpan => ResourceManager.GetString("Validation_TimeSpan", resourceCulture)!;
 
     public static string OutputSelectionDialog_FileName_Default => ResourceManager.GetString("OutputSelectionDialog_FileName_Default", resourceCulture)!;
-
-    public static string NodePlugin_MacroblockOutput_Analyzer => ResourceManager.GetString("NodePlugin_MacroblockOutput_Analyzer", resourceCulture)!;
 }

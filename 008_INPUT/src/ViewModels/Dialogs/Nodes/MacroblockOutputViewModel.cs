@@ -19,7 +19,7 @@ public class MacroblockOutputViewModel : OutputSelectionViewModel
     {
         // With nothing chosen yet, the first analyzer in the list is the default.
         get => _Analyzer ?? _Analyzers[0];
-        set => SetProperty(_Analyzer, value, SetAnalyzer, nameof(Resources.NodePlugin_MacroblockOutput_Analyzer));
+        set => SetProperty(_Analyzer, value, SetAnalyzer);
     }
 
     private readonly ObservableCollection<MacroblockAnalysisNode> _Analyzers =
