@@ -39,4 +39,11 @@ public partial class Resources
     ///   Looks up a localized string: a date range whose end comes before its start.
     /// </summary>
     public static string Exception_Mapping_DateRangeArguments => ResourceManager.GetString("Exception_Mapping_DateRangeArguments", resourceCulture)!;
+    public static string Validation_DateTime => ResourceManager.GetString("Validation_DateTime", resourceCulture)!;
+    public static string Validation_Double => ResourceManager.GetString("Validation_Double", resourceCulture)!;
+    public static string Validation_Integer => ResourceManager.GetString("Validation_Integer", resourceCulture)!;
+    public static string Validation_Numeric => ResourceManager.GetString("Validation_Numeric", resourceCulture)!;
+    public static string Validation_NonPositiveNumber => ResourceManager.GetString("Validation_NonPositiveNumber", resourceCulture)!;
+    public static string Validation_TimeSpan => ResourceManager.GetString("Validation_TimeSpan", resourceCulture)!;
+    public static string OutputSelectionDialog_FileName_Default => ResourceManager.GetString("OutputSelectionDialog_FileName_Default", resourceCulture)!;
 }
