@@ -20,6 +20,7 @@ using INPUT.Controls.FileList;
 using INPUT.Converters;
 using INPUT.Diagnostics;
 using INPUT.Excel.FrameReporting;
+using INPUT.Extensions.DependencyInjection;
 using INPUT.Execution;
 using INPUT.Imaging;
 using INPUT.Imaging.LensCorrection;
@@ -231,7 +232,7 @@ namespace INPUT
                 .AddScoped<IExecutionGraphService, ExecutionGraphService>()
                 .AddScoped<IFileListStandardOutputExecutionService, FileListExportStandardOutputService>()
                 .AddScoped<IFileListExportImageSequenceService, FileListExportImageSequenceService>()
-                .AddScoped<IMetadataService, MetadataService>()
+                .AddScoped<INPUT.Execution.IMetadataService, MetadataService>()
                 .AddScoped<IEmailService, EmailService>()
                 .AddScoped<IMapLicensingService, EsriLicensingService>()
                 .AddScoped<IDelayedActionFactory, DelayedActionFactory>()

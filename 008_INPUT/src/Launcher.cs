@@ -41,7 +41,7 @@ internal static class Launcher
             host.Start();
             // The logging factory is only set once the host has started, so nothing may log
             // through it before this point.
-            Logging.Factory = host.Services.GetRequiredService<ILoggerFactory>();
+            Norderio.Ffmpeg.Logging.Factory = host.Services.GetRequiredService<ILoggerFactory>();
 
             // Imports are before UI startup, because Open With opens new import errors separately.
             var importer = host.Services.GetService<IFileImporter>();

@@ -68,4 +68,7 @@ public static class MetadataKey
     public const string Addr = "A85B2DA7-DBC1-4828-BBD3-40B3F86B8EB4";
     public const string CueID = "ec408499-23e6-489c-864c-5ae89878bb12";
     public const string LaooWorkingDirectory = "CCB27298-0B34-4A8D-8321-E3DAE506604A";
+    public const string DateTime = "F37AB1A6-40E2-40BA-966D-37CCEDB3BCD6";
+    public const string DateValue = "9442B27C-F0CC-4699-B99B-210E50106711";
+    public const string NorderioId = "E3714F5A-738C-467E-A0E1-20F19C64823B";
 }

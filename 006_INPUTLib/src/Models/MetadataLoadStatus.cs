@@ -10,4 +10,5 @@ public enum MetadataLoadStatus
     SuccessDeferredLoad,
     Fail,
     MetadataOnly,
+    Stale,
 }

@@ -8,4 +8,6 @@ public enum ContentType
     Unknown,
     Pdf,
     Spreadsheet,
+    Audio,
+    Video,
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections;
 using System.Windows;
 using System.Windows.Input;

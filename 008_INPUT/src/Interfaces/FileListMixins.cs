@@ -387,4 +387,31 @@ public static class FileListMixins {
         // result could be group, file, stream.
         return path.ToList();
     }
+
+    /// <summary>
+    /// The media file a node reads from: a file is its own, a stream or marker reads its file's, a node made
+    /// from another node reads its source's. Null when there is none.
+    /// </summary>
+    public static FileInputNode? ResolveFileNode(this IFileList fileList, IInputNode? node) {
+        return node switch {
+            FileInputNode file => file,
+            StreamInputNode { FileNode: { } streamFile } => streamFile,
+            MarkerInputNode { FileNode: { } markerFile } => markerFile,
+            IHaveSourceNode { SourceId: var sourceId } when sourceId != Guid.Empty && fileList.GetNodeById(sourceId) is { } source && !ReferenceEquals(source, node)
+                => fileList.ResolveFileNode(source),
+            _ => null
+        };
+    }
+
+    /// <summary>
+    /// The markers the file list holds on frames of one stream of the given file.
+    /// </summary>
+    public static IEnumerable<MarkerInputNode> GetMarkersForFile(this IFileList fileList, VideoFileInfo fileInfo, int streamIndex) {
+        return fileList
+            .GetAllInputNodes()
+            .OfType<MarkerInputNode>()
+            .Where(x => x.SourceFrame?.StreamIndex == streamIndex
+                        && (ReferenceEquals(x.FileNode?.FileInfo, fileInfo)
+                            || string.Equals(x.FileNode?.FileInfo?.OriginalFilePath, fileInfo.OriginalFilePath, StringComparison.OrdinalIgnoreCase)));
+    }
 }

@@ -295,14 +295,14 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         var sourceNode = project.FileGroups?.SelectMany(x => x.GetSubNodes())
             .FirstOrDefault(x => x.Id == subclipNode.SourceId);
         if (sourceNode is INode node && node.GetData() is PartnerEvidenceRemoteNodeData) {
-            subclipNode.State = InputNodeState.Loaded;
-            subclipNode.MetadataLoadStatus = MetadataLoadStatus.MetadataLoadFailed;
+            subclipNode.State = InputNodeState.None;
+            subclipNode.MetadataLoadStatus = MetadataLoadStatus.Fail;
             return [];
         }
 
         subclipNode.FilePath ??= GetFilePath(subclipNode, project);
         if (subclipNode is not null && (subclipNode.FilePath is null || subclipNode.Subclip is { SourceFilePath: null })) {
-            subclipNode.State = InputNodeState.Error;
+            subclipNode.State = InputNodeState.FailedToLoad;
             return [new Message(bvb.pvx(67634) + subclipNode.Name, MessageSeverity.Error)];
         }
         subclipNode!.FilePath = ResolvePath(subclipNode.FilePath!, subclipNode, "FileRelativePath", project);
@@ -317,7 +317,7 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         subclipNode.Subclip = subclip;
 
         if (!PathHelper.Exists(subclipNode.FilePath)) {
-            subclipNode.State = InputNodeState.Error;
+            subclipNode.State = InputNodeState.FailedToLoad;
             return [Message.FileNotFound];
         }
 
@@ -337,7 +337,7 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
             : !File.Exists(fileNode.FilePath);
         if (missing) {
             results.Add(Message.FileNotFound);
-            fileNode.State = InputNodeState.Error;
+            fileNode.State = InputNodeState.FailedToLoad;
         }
 
         if (fileNode.GetData() is PartnerEvidenceRemoteNodeData) {
@@ -351,8 +351,8 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         var sourceNode = project.FileGroups?.SelectMany(x => x.GetSubNodes())
             .FirstOrDefault(x => x.Id == markerNode.SourceId);
         if (sourceNode is INode node && node.GetData() is PartnerEvidenceRemoteNodeData) {
-            markerNode.State = InputNodeState.Loaded;
-            markerNode.MetadataLoadStatus = MetadataLoadStatus.MetadataLoadFailed;
+            markerNode.State = InputNodeState.None;
+            markerNode.MetadataLoadStatus = MetadataLoadStatus.Fail;
             return [];
         }
 
@@ -372,7 +372,7 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         }
 
         if (!PathHelper.Exists(overridePath)) {
-            markerNode.State = InputNodeState.Error;
+            markerNode.State = InputNodeState.FailedToLoad;
             results.Add(Message.FileNotFound);
         }
 

@@ -26,4 +26,12 @@ public partial class Resources
         get => resourceCulture;
         set => resourceCulture = value;
     }
+
+    public static string Bytes_ => ResourceManager.GetString(nameof(Bytes_), resourceCulture);
+
+    public static string Byte_ => ResourceManager.GetString(nameof(Byte_), resourceCulture);
+
+    public static string en_AU => ResourceManager.GetString(nameof(en_AU), resourceCulture);
+
+    public static string Warning_DisplayName_Invalid => ResourceManager.GetString(nameof(Warning_DisplayName_Invalid), resourceCulture);
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Services.Ffmpeg;
 

@@ -1,3 +1,4 @@
+using System.IO;
 using INPUT.Interfaces;
 using INPUT.Messages;
 using INPUT.Properties;

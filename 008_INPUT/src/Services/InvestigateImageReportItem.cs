@@ -1,3 +1,4 @@
+using System.IO;
 using INPUT.Lib.NodeData;
 using INPUT.ViewModels.Nodes;
 using INPUT.Interfaces;

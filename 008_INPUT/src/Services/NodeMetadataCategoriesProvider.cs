@@ -1,3 +1,4 @@
+using INPUT.Lib.Extensions;
 using INPUT.Interfaces;
 using INPUT.Models;
 using INPUT.Properties;
@@ -73,7 +74,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
             .GetAllInputNodes()
             .OfType<BaseInputNode>()
             .SelectMany(x => x.NodeMetadata)
-            .Distinct(new MetadataKeyEqualityComparer())
+            .Distinct(new INPUT.Lib.NodeData.Metadata.MetadataKeyEqualityComparer())
             .Select(x => new MetadataCategory(x.Key));
     }
 
@@ -87,7 +88,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
         // to keep; the rest can be removed.
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_Title_Text),
-            MetadataKeys.Title)
+            MetadataKey.Title)
         {
             IsIncluded = true,
             CanDelete = false
@@ -95,7 +96,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_ExternalId_Text),
-            MetadataKeys.ExternalId)
+            MetadataKey.ExternalId)
         {
             IsIncluded = true,
             CanDelete = false,
@@ -104,7 +105,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_NarrativeReportText_Text),
-            MetadataKeys.NarrativeReportText)
+            MetadataKey.NarrativeReportText)
         {
             Editor = EditorType.TextField,
             IsIncluded = true,
@@ -113,15 +114,15 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_LocationName_Text),
-            MetadataKeys.LocationName);
+            MetadataKey.LocationName);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_LocationAddress_Text),
-            MetadataKeys.LocationAddress);
+            MetadataKey.LocationAddress);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_LocationLatLong_Text),
-            MetadataKeys.LocationLatLong)
+            MetadataKey.LocationLatLong)
         {
             Editor = EditorType.LocationDecimal
         };
@@ -129,7 +130,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
         // DateTime is shown but can be neither edited nor selected.
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_DateTime_Text),
-            MetadataKeys.DateTime)
+            MetadataKey.DateTime)
         {
             Editor = EditorType.DateTime,
             AllowEditing = false,
@@ -140,14 +141,14 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
         // differ only by key and filter flag.
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_DateTime_Text),
-            MetadataKeys.DateValue)
+            MetadataKey.DateValue)
         {
             IsFilterable = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_ExhibitReference_Text),
-            MetadataKeys.ExhibitReference)
+            MetadataKey.ExhibitReference)
         {
             IsIncluded = true,
             CanDelete = false
@@ -155,7 +156,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_ExhibitDescription_Text),
-            MetadataKeys.ExhibitDescription)
+            MetadataKey.ExhibitDescription)
         {
             IsIncluded = true,
             CanDelete = false
@@ -163,120 +164,120 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_PersonName_Text),
-            MetadataKeys.PersonName);
+            MetadataKey.PersonName);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_PersonDescription_Text),
-            MetadataKeys.PersonDescription);
+            MetadataKey.PersonDescription);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_PersonAge_Text),
-            MetadataKeys.PersonAge);
+            MetadataKey.PersonAge);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_PersonHeight_Text),
-            MetadataKeys.PersonHeight);
+            MetadataKey.PersonHeight);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_PersonGender_Text),
-            MetadataKeys.PersonGender);
+            MetadataKey.PersonGender);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_Activity_Text),
-            MetadataKeys.Activity);
+            MetadataKey.Activity);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_Object_Text),
-            MetadataKeys.Object);
+            MetadataKey.Object);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_Type_Text),
-            MetadataKeys.Type);
+            MetadataKey.Type);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_ParentFile_Text),
-            MetadataKeys.ParentFile)
+            MetadataKey.ParentFile)
         {
             AllowEditing = false,
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_AgencyId_Text),
-            MetadataKeys.AgencyId)
+            MetadataKey.AgencyId)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_CaseId_Text),
-            MetadataKeys.CaseId)
+            MetadataKey.CaseId)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_EvidenceId_Text),
-            MetadataKeys.EvidenceId)
+            MetadataKey.EvidenceId)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_EvidenceFileId_Text),
-            MetadataKeys.EvidenceFileId)
+            MetadataKey.EvidenceFileId)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_DownloadedToInvestigateDate_Text),
-            MetadataKeys.DownloadedToInvestigateDate)
+            MetadataKey.DownloadedToInvestigateDate)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_UploadedOnDate_Text),
-            MetadataKeys.UploadedOnDate)
+            MetadataKey.UploadedOnDate)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_RecordedOnDate_Text),
-            MetadataKeys.RecordedOnDate);
+            MetadataKey.RecordedOnDate);
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_SourceLocation_Text),
-            MetadataKeys.SourceLocation)
+            MetadataKey.SourceLocation)
         {
             AllowEditing = false
         };
 
         yield return new(
              _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_HasContentWarning_Text),
-             MetadataKeys.HasContentWarning)
+             MetadataKey.HasContentWarning)
         {
             CanDelete = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_OriginalDateTime),
-            MetadataKeys.OriginalDateTime)
+            MetadataKey.OriginalDateTime)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_HasUniqueTimestamps),
-            MetadataKeys.HasUniqueTimestamps)
+            MetadataKey.HasUniqueTimestamps)
         {
             AllowEditing = false
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_DefaultDisplayKey),
-            MetadataKeys.DefaultDisplayKey)
+            MetadataKey.DefaultDisplayKey)
         {
             AllowEditing = false
         };
@@ -284,7 +285,7 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
         // AllowEditing is set explicitly here, matching the later clip-time entries.
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_MapCenter),
-            MetadataKeys.MapCenter)
+            MetadataKey.MapCenter)
         {
             AllowEditing = true,
             Editor = EditorType.LocationDecimal
@@ -292,21 +293,21 @@ public class NodeMetadataCategoriesProvider : INodeMetadataCategoriesProvider
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_MarkerTimestamp),
-            MetadataKeys.MarkerTimestamp)
+            MetadataKey.MarkerTimestamp)
         {
             AllowEditing = true,
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_SubclipEndTime),
-            MetadataKeys.SubclipEndTime)
+            MetadataKey.SubclipEndTime)
         {
             AllowEditing = true,
         };
 
         yield return new(
             _StringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_SubclipStartTime),
-            MetadataKeys.SubclipStartTime)
+            MetadataKey.SubclipStartTime)
         {
             AllowEditing = true,
         };

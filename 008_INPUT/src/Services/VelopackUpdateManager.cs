@@ -1,7 +1,7 @@
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using INPUT.Properties;
-using NuGet.Versioning;
+using Velopack.NuGet;
 using Velopack;
 
 namespace INPUT.Services;

@@ -14,6 +14,7 @@ using INPUT.Services;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Dialogs.Preprocessing;
 using INPUT.ViewModels.Nodes;
+using INPUT.Lib.Extensions;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace INPUT.Utilities;

@@ -50,8 +50,10 @@ public static class MetadataMixins
     public static string GetLocalizedConstantName(string value, ILocalizer? stringLocalizer = null)
     {
         stringLocalizer ??= Lib.Locator.GetRequiredService<ILocalizer>();
+        // The key whose resource text is the stored metadata key; none found leaves the value as is.
+        var key = Enum.GetValues<LocalizationKey>().FirstOrDefault(k => k.ToString().StartsWith("NodeMetadataKey_", StringComparison.Ordinal) && stringLocalizer.GetString(k) == value, (LocalizationKey)(-1));
 
-        return value switch
+        return key switch
         {
             LocalizationKey.NodeMetadataKey_Title => stringLocalizer.GetString(LocalizationKey.NodeMetadata_Category_Title_Text),
 

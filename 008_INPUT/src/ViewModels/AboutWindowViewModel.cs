@@ -219,7 +219,7 @@ public sealed partial class AboutWindowViewModel(IOptions<ReleaseChannelOptions>
         {
             // Only reached with a path that exists; File.Exists is false for null, so cancelled,
             // failed or skipped exports send no message.
-            _Messenger.Send(new SendOutputToInputFileGroupMessage(filePath, INPUT.Lib.FileList.OutputGroup.Export));
+            _Messenger.Send(new SendOutputToInputFileGroupMessage(filePath, INPUT.Lib.FileList.OutputGroup.Reports));
         }
     }
     #endregion

@@ -58,7 +58,7 @@ public record SearchFilter
 			var norderioId = Id?.Trim();
 			if (norderioId is { Length: > 0 })
 			{
-				isMatch &= ContainsIgnoreCase(md.Get<string>(MetadataKeys.NorderioId), norderioId);
+				isMatch &= ContainsIgnoreCase(md.Get<string>(MetadataKey.NorderioId), norderioId);
 			}
 
 			if (StartDate is not null || EndDate is not null)

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.Concurrent;
 using ClosedXML.Excel;
 using CommunityToolkit.Mvvm.Messaging;
@@ -118,7 +119,7 @@ public class FrameReportBuilder(
         {
             SubclipInputNodeData => [],
             FileInputNodeData { ContentType: ContentType.Audio } => [],
-            FileInputNodeData { MetadataLoadStatus: MetadataLoadStatus.Failed } => [],
+            FileInputNodeData { MetadataLoadStatus: MetadataLoadStatus.Fail } => [],
             FileInputNodeData file => [file],
             FileGroupInputNodeData group => Supported(group.Files),
             _ => [],
@@ -192,7 +193,7 @@ public class FrameReportBuilder(
     }
 
     /// <inheritdoc />
-    public async Task Build(IReadOnlyList<IInputNodeData> nodes, CancellationToken token)
+    public async Task ExportAnalysis(IReadOnlyList<IInputNodeData> nodes, CancellationToken token)
     {
         // Filtering happens before the empty check, so a selection with only audio or subclips
         // returns without showing any dialog.
@@ -259,7 +260,7 @@ public class FrameReportBuilder(
                         // before the path is announced to the outputs.
                         file?.MoveTo(outputPath, true);
                         outputBag.Add(outputPath);
-                        Messenger.Send(new SendOutputToInputFileGroupMessage(outputPath, OutputGroup.Exports));
+                        Messenger.Send(new SendOutputToInputFileGroupMessage(outputPath, OutputGroup.Reports));
                     }).ConfigureAwait(false);
                 }, Logger)
                 .ConfigureAwait(false);
@@ -291,7 +292,7 @@ public class FrameReportBuilder(
     {
         // Metadata is reloaded only when it is missing or stale, so already loaded nodes are not
         // read again.
-        if (nodeData is BaseFileInputNodeData { MetadataLoadStatus: MetadataLoadStatus.NotLoaded or MetadataLoadStatus.Stale })
+        if (nodeData is BaseFileInputNodeData { MetadataLoadStatus: MetadataLoadStatus.None or MetadataLoadStatus.Stale })
         {
             await FileLoader.LoadNodeData([nodeData], null, token).ConfigureAwait(false);
         }

@@ -19,7 +19,7 @@ namespace INPUT.Excel.FrameReporting;
 /// <summary>
 /// Helpers for the frame report; file scope keeps them out of reach of other files.
 /// </summary>
-file static class Extensions
+internal static class Extensions
 {
     private const int Indent = 1;
     
@@ -67,6 +67,20 @@ file static class Extensions
     /// <summary>
     /// Writes a right-aligned label across merged columns A and B, with the value in column C.
     /// </summary>
+    /// <summary>
+    /// Writes one label/value row per entry at the top of the sheet and returns the cell, below a blank
+    /// row, where the sheet's table starts.
+    /// </summary>
+    public static IXLCell WriteHeader(this IXLWorksheet worksheet, params (string label, string? value)[] rows)
+    {
+        for (var i = 0; i < rows.Length; i++)
+        {
+            AddRow(i + 1, rows[i].label, rows[i].value ?? string.Empty, worksheet);
+        }
+
+        return worksheet.Cell(rows.Length + 2, 1);
+    }
+
     private static void AddRow(int row, string label, string value, IXLWorksheet worksheet)
     {
         var labelRange = worksheet.Range($"A{row}:B{row}").Merge();
@@ -84,46 +98,46 @@ file static class Extensions
 /// <summary>
 /// One frame's row in the summary table; Hash has no localization attribute.
 /// </summary>
-public readonly record struct SummaryRow
+public record struct SummaryRow
 {
     [Localization(Properties.LocalizationKey.FrameAnalysis_CameraName)]
-    public string CameraName { get; init; }
+    public string CameraName { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_Stream)]
-    public int Stream { get; init; }
+    public int Stream { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_FrameNumber)]
-    public int FrameNumber { get; init; } 
+    public int FrameNumber { get; set; } 
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_FrameType)]
-    public string FrameType { get; init; }
+    public string FrameType { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_RunningTime)]
-    public string RunningTime { get; init; }
+    public string RunningTime { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_Duration)]
-    public double? Duration { get; init; }
+    public double? Duration { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_DateTime)]
-    public DateTime? DateTime { get; init; }
+    public DateTime? DateTime { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_AdjustedDateTime)]
-    public DateTime? AdjustedDateTime { get; init; }
+    public DateTime? AdjustedDateTime { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_Position)]
-    public long? Position { get; init; }
+    public long? Position { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_Size)]
-    public long? Size { get; init; }
+    public long? Size { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_Gps)]
-    public string CalculatedGps { get; init; }
+    public string CalculatedGps { get; set; }
     
-    public string Hash { get; init; }
+    public string Hash { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_MarkedImageName)]
-    public string MarkedImageName { get; init; }
+    public string MarkedImageName { get; set; }
     
     [Localization(Properties.LocalizationKey.FrameAnalysis_MarkedImageNote)]
-    public string MarkedImageNote { get; init; }
+    public string MarkedImageNote { get; set; }
 }

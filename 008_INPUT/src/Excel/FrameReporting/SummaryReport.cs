@@ -45,6 +45,9 @@ public class SummaryReport : IFrameReport
         return path != null && new FileInfo(path)?.Exists == true ? await Sha256Mixins.ComputeSha256HashAsync(new FileInfo(path), token).ConfigureAwait(continueOnCapturedContext: false) : null;
     }
 
+    public Task Write(IXLWorkbook workbook, IInputNodeData nodeData, IReadOnlyList<ProbeDataRow> probeData, CancellationToken token)
+        => GenerateReport(nodeData, workbook, true, probeData, token);
+
     public async Task GenerateReport(IInputNodeData nodeData, IXLWorkbook workbook, bool isFileDetailsWorksheetRequired, IReadOnlyList<ProbeDataRow> probeData, CancellationToken token)
     {
         VideoFileInfo fileInfo = await indexService.GetFileInfo(nodeData, null, token).ConfigureAwait(continueOnCapturedContext: false);

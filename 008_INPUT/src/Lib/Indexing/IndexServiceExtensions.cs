@@ -29,7 +29,7 @@ internal static class IndexServiceExtensions
 
         // Metadata is loaded on demand only when it has not been loaded yet, so the index lookup
         // sees the file's data.
-        if (node2 is BaseFileInputNode { MetadataLoadStatus: Lib.Models.MetadataLoadStatus.NotLoaded })
+        if (node2 is BaseFileInputNode { MetadataLoadStatus: Lib.Models.MetadataLoadStatus.None })
         {
             await fileLoader.LoadNodeData([node2.GetData()], null, token).ConfigureAwait(false);
         }

@@ -10,7 +10,7 @@ using Microsoft.ApplicationInsights.Extensibility;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
-using NickStrupat;
+using Microsoft.VisualBasic.Devices;
 using CommonTelemetry = INPUT.Common.Telemetry;
 
 namespace INPUT.Services.ApplicationInsights;

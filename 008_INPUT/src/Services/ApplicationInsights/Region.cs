@@ -8,6 +8,11 @@ namespace INPUT.Services.ApplicationInsights;
 public class Region
 {
     /// <summary>
+    /// The region used when neither a saved choice nor the organisation's region code gives one.
+    /// </summary>
+    public const string DefaultRegionId = RegionID.EastUS;
+
+    /// <summary>
     /// Gets the region identifiers.
     /// </summary>
     public IReadOnlyList<string> Ids { get; }

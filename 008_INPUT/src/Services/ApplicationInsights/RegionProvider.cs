@@ -82,7 +82,7 @@ public class RegionProvider : IRegionProvider
         }
     }
 
-    public async Task<IReadOnlyList<Region>> GetRegionsAsync()
+    public async Task<IReadOnlyList<Region>> GetDefaultRegionsAsync()
     {
         // Capacity 8 matches the production list. The optional development entry grows the list
         // once.

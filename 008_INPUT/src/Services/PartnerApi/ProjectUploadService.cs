@@ -1,3 +1,4 @@
+using System.IO;
 using Norderio.Partner.Api.Client;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Authentication;

@@ -1,0 +1,18 @@
+using Velopack;
+using Velopack.Locators;
+
+namespace INPUT.Properties;
+
+/// <summary>
+/// Where the running copy was installed from: a Velopack install keeps its settings under its channel's name.
+/// </summary>
+internal static class FileManager
+{
+	public static bool IsVelopackApp() => VelopackLocator.GetCurrentOrCreateDefault().CurrentlyInstalledVersion is not null;
+
+	extension(VelopackApp)
+	{
+		/// <summary>The release channel the installed copy updates from.</summary>
+		public static string ChannelName => VelopackLocator.GetCurrentOrCreateDefault().Channel ?? string.Empty;
+	}
+}
