@@ -30,5 +30,7 @@ public enum StreamTypes
 
     Main = 16,
 
-    Auxiliary = 32
+    Auxiliary = 32,
+
+    Transcription = 64
 }

@@ -407,7 +407,7 @@ public partial class CommandHandlers
 	{
 		// Only these three commands are refreshed here. ExportImageSequence shares CanExport but
 		// is not notified.
-		_HasSelection = message.Value.Any();
+		_HasSelection = message.HasSelection;
 
 		ExportSelectionCommand.NotifyCanExecuteChanged();
 		ExportImageSelectionCommand.NotifyCanExecuteChanged();

@@ -7,6 +7,16 @@ namespace INPUT.Diagnostics;
 public class LicenseInformationDiagnostics : BaseDiagnostic {
 	public override string Name { get; } = nameof(LicenseInformationDiagnostics);
 
+	/// <summary>
+	/// Lists every licence file found, each followed by what it holds.
+	/// </summary>
+	public override async Task Run(IndentedStringBuilder logMessage) {
+		foreach (var licenseFile in GetLicenseFiles()) {
+			logMessage.AppendLine($"LICENSE FILE: {licenseFile.FullName}");
+			await ReadLicense(logMessage, licenseFile).ConfigureAwait(false);
+		}
+	}
+
 	private static async Task ReadLicense(IndentedStringBuilder logMessage, FileInfo licenseFile) {
 		try {
 			await using var stream = licenseFile.OpenRead();

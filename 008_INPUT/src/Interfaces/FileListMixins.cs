@@ -396,7 +396,7 @@ public static class FileListMixins {
         return node switch {
             FileInputNode file => file,
             StreamInputNode { FileNode: { } streamFile } => streamFile,
-            MarkerInputNode { FileNode: { } markerFile } => markerFile,
+            MarkerInputNode marker => fileList.GetFileInputNodeFromMarkerInputNode(marker),
             IHaveSourceNode { SourceId: var sourceId } when sourceId != Guid.Empty && fileList.GetNodeById(sourceId) is { } source && !ReferenceEquals(source, node)
                 => fileList.ResolveFileNode(source),
             _ => null
@@ -411,7 +411,7 @@ public static class FileListMixins {
             .GetAllInputNodes()
             .OfType<MarkerInputNode>()
             .Where(x => x.SourceFrame?.StreamIndex == streamIndex
-                        && (ReferenceEquals(x.FileNode?.FileInfo, fileInfo)
-                            || string.Equals(x.FileNode?.FileInfo?.OriginalFilePath, fileInfo.OriginalFilePath, StringComparison.OrdinalIgnoreCase)));
+                        && (ReferenceEquals(x.SourceFile, fileInfo)
+                            || string.Equals(x.SourceFile?.OriginalFilePath, fileInfo.OriginalFilePath, StringComparison.OrdinalIgnoreCase)));
     }
 }

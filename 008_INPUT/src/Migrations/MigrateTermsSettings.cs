@@ -1,6 +1,6 @@
 using System.Xml.Linq;
 using INPUT.Properties;
-using INPUT.Services.TermsAndConditionsService;
+using static INPUT.Services.TermsAndConditionsService;
 
 namespace INPUT.Migrations;
 

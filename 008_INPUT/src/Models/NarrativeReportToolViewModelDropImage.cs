@@ -102,7 +102,7 @@ public class NarrativeReportToolViewModelDropImage
 
         imageSource.EndInit();
 
-        Image = new Image { Source = imageSource };
+        Image = new System.Windows.Controls.Image { Source = imageSource };
         ImageWidth = imageSource.PixelWidth;
         ImageHeight = imageSource.PixelHeight;
 
@@ -137,7 +137,7 @@ public class NarrativeReportToolViewModelDropImage
     public string? Id { get; set; }
     public double ImageWidth { get; private set; }
     public double ImageHeight { get; private set; }
-    public Image? Image { get; set; }
+    public System.Windows.Controls.Image? Image { get; set; }
 
     private string GetCaption()
     {

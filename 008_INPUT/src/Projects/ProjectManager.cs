@@ -180,7 +180,7 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         await using var stream = file.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
         using var archive = new ZipArchive(stream, ZipArchiveMode.Update);
 
-        var rootEntry = archive.GetEntry(MetadataEntry);
+        var rootEntry = archive.GetEntry(ProjectExtension);
         Guard.IsNotNull(rootEntry);
 
         var project = await LoadProjectViewModelAsync(rootEntry, _Serializer).ConfigureAwait(false);
@@ -309,7 +309,7 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         subclipNode.Subclip.SourceFilePath = ResolvePath(subclipNode.Subclip.SourceFilePath, subclipNode, "FileRelativePath", project);
 
         var subclip = subclipNode.Subclip;
-        foreach (var time in new Frame[] { subclip.InFrame, subclip.OutFrame, subclip.StartingFrame, subclip.EndingFrame, subclip.StartingKeyFrame }) {
+        foreach (var time in new INPUT.Lib.Models.Framing.Frame[] { subclip.InFrame, subclip.OutFrame, subclip.StartingFrame, subclip.EndingFrame, subclip.StartingKeyFrame }) {
             if (time.Pts == Norderio.Ffmpeg.Constants.NoPtsValue) {
                 time.Pts = null;
             }
@@ -393,13 +393,85 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
         return true;
     }
 
+    /// <summary>
+    /// The project itself goes under its own entry; the archive's metadata entry holds the format version.
+    /// </summary>
+    private async Task SaveProjectMetadataAsync(ProjectViewModel project, ZipArchive archive)
+    {
+        await INPUT.Serialization.Metadata.SetMetadataAsync(archive, new() {
+            [INPUT.Serialization.Metadata.VersionKey] = CurrentProjectVersion.ToString(System.Globalization.CultureInfo.InvariantCulture)
+        }, _Serializer).ConfigureAwait(false);
+        project.Version = CurrentProjectVersion;
+        await SaveProjectViewModelAsync(archive.CreateEntry(ProjectExtension), project, _Serializer).ConfigureAwait(false);
+    }
+
+    private async Task SaveWorkflowHistoryAsync(ZipArchive archive)
+    {
+        var history = new History(_WorkflowHistory.Value.Events ?? []);
+        await WriteEncryptedAsync(archive, WorkflowHistoryEntry, _Serializer.Serialize(history)).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// The narrative report node of the file list is written back as the document and diagram entries it is loaded from.
+    /// </summary>
+    private async Task SaveNarrativeReportAsync(ZipArchive archive)
+    {
+        var report = _FileList.GetAllInputNodes().OfType<NarrativeReportNode>().FirstOrDefault();
+        if (report?.DocxData is not { Count: > 0 } docxData) {
+            return;
+        }
+
+        await using (var stream = archive.CreateEntry(NarrativeReportDocxEntry).Open()) {
+            await stream.WriteAsync(docxData.ToArray()).ConfigureAwait(false);
+        }
+
+        if (report.DiagramData is { } diagramData) {
+            await using var writer = new StreamWriter(archive.CreateEntry(NarrativeReportDiagramEntry).Open());
+            await writer.WriteAsync(diagramData).ConfigureAwait(false);
+        }
+    }
+
+    private Task SavePlaylistsAsync(ZipArchive archive)
+        => WriteEncryptedAsync(archive, PlaylistsPathKey, new BasicJsonSerializer().Serialize(_Playlists.GetSaveData()));
+
+    private Task SaveProjectMapDataAsync(ZipArchive archive)
+        => WriteEncryptedAsync(archive, ProjectMapDataKey, new BasicJsonSerializer().Serialize(_ProjectMapSaveData.GetProjectMapSaveData()));
+
+    private static async Task WriteEncryptedAsync(ZipArchive archive, string entryName, string json)
+    {
+        await using var writer = new StreamWriter(archive.CreateEntry(entryName).Open(), Encoding.UTF8);
+        await writer.WriteAsync(EncryptHelper.Encrypt(json)).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Points the loaded nodes at their files again (through the relative paths saved with the project) and gathers
+    /// what could not be found.
+    /// </summary>
+    private Task<IEnumerable<Message>> AfterLoadAsync(ProjectViewModel project)
+    {
+        if (project is null) {
+            return Task.FromResult(Enumerable.Empty<Message>());
+        }
+
+        var messages = (project.FileGroups ?? [])
+            .SelectMany(x => x.GetSubNodes())
+            .SelectMany(node => node switch {
+                SubclipInputNode subclipNode => Resolve(subclipNode, project),
+                MarkerInputNode markerNode => Resolve(markerNode, project),
+                FileInputNode fileNode => Resolve(fileNode, project),
+                _ => Array.Empty<Message>(),
+            })
+            .ToList();
+        return Task.FromResult<IEnumerable<Message>>(messages);
+    }
+
     private async Task<ProjectViewModel?> LoadAsync(string path, IList<Message> outputMessages)
     {
         try {
             int version;
             await using (var stream = File.OpenRead(path)) {
                 using var archive = new ZipArchive(stream, ZipArchiveMode.Read);
-                version = await Metadata.GetVersionAsync(archive, _Serializer).ConfigureAwait(false);
+                version = await INPUT.Serialization.Metadata.GetVersionAsync(archive, _Serializer).ConfigureAwait(false);
             }
 
             if (version < CurrentProjectVersion && version == 2) {
@@ -410,8 +482,8 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
                 using var archive = new ZipArchive(stream, ZipArchiveMode.Read);
 
                 ProjectViewModel? project;
-                using (var reader = new StreamReader(archive.GetEntry(MetadataEntry)?.Open()!, Encoding.UTF8)) {
-                    version = await Metadata.GetVersionAsync(archive, _Serializer).ConfigureAwait(false);
+                using (var reader = new StreamReader(archive.GetEntry(ProjectExtension)?.Open()!, Encoding.UTF8)) {
+                    version = await INPUT.Serialization.Metadata.GetVersionAsync(archive, _Serializer).ConfigureAwait(false);
                     if (version > CurrentProjectVersion) {
                         outputMessages.Add(new Message(bvb.pvx(68158) + path + bvb.pvx(68152) + AssemblyEx.GetAssemblyTitle(), MessageSeverity.Error));
                         return null;

@@ -8,11 +8,11 @@ namespace INPUT.Properties;
 /// </summary>
 internal static class FileManager
 {
-	public static bool IsVelopackApp() => VelopackLocator.GetCurrentOrCreateDefault().CurrentlyInstalledVersion is not null;
+	public static bool IsVelopackApp() => VelopackLocator.Current.CurrentlyInstalledVersion is not null;
 
 	extension(VelopackApp)
 	{
 		/// <summary>The release channel the installed copy updates from.</summary>
-		public static string ChannelName => VelopackLocator.GetCurrentOrCreateDefault().Channel ?? string.Empty;
+		public static string ChannelName => VelopackLocator.Current.Channel ?? string.Empty;
 	}
 }

@@ -22,4 +22,9 @@ public interface ILocalizer : INPUT.Lib.Properties.ILocalizer
     // The indexer forwards to GetString, so implementers only supply GetString.
     get => GetString(key);
   }
+
+  /// <summary>
+  ///   The name project metadata about a video file is listed under.
+  /// </summary>
+  string VideoFileInformation => GetString(LocalizationKey.VideoFileInformation);
 }

@@ -2200,6 +2200,7 @@ namespace INPUT.Properties {
         WorkflowHistory_Report_Output_Path,
         WorkflowHistory_Report_Output_Text,
         WorkflowHistory_Report_Watermark_Image_Text,
+        VideoFileInformation,
         None = -1,
     }
 }

@@ -56,5 +56,29 @@ namespace INPUT.Properties {
 				this["Stub"] = value;
 			}
 		}
+
+		/// <summary>
+		/// Legacy ArcGIS API key; only read from earlier versions' files by the legacy configuration source.
+		/// </summary>
+		[global::System.Configuration.ApplicationScopedSettingAttribute()]
+		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		[global::System.Configuration.DefaultSettingValueAttribute("")]
+		public string ArcGIS {
+			get {
+				return ((string)(this["ArcGIS"]));
+			}
+		}
+
+		/// <summary>
+		/// Legacy location-service API key; only read from earlier versions' files by the legacy configuration source.
+		/// </summary>
+		[global::System.Configuration.ApplicationScopedSettingAttribute()]
+		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		[global::System.Configuration.DefaultSettingValueAttribute("")]
+		public string Location {
+			get {
+				return ((string)(this["Location"]));
+			}
+		}
 	}
 }

@@ -69,9 +69,9 @@ public class FormatDialogPreprocessor : FormatPreprocessor, IPreProcessFileServi
 	    ForceInputCodec codec,
 	    CancellationToken cancellationToken)
 	{
-        // Only the X264 and H264 options trigger conversion; any other codec leaves the node
+        // Only the H264 option triggers conversion; any other codec leaves the node
         // unchanged without asking for a folder.
-        if (codec is not (ForceInputCodec.X264 or ForceInputCodec.H264))
+        if (codec is not ForceInputCodec.H264)
             return;
 
         // A null result means the user cancelled the folder dialog, so nothing is converted.

@@ -64,7 +64,7 @@ public abstract partial class ProgressItem(IMessenger messenger, CancellationMan
         // Cancelled. Returning to None and leaving again sends it a second time.
         switch (oldValue)
         {
-            case ProgressState.None:
+            case ProgressState.Unknown:
                 Messenger.Send(new BeginProgressMessage(this));
                 break;
         }

@@ -38,15 +38,20 @@ public readonly struct SortableStream : IComparable<SortableStream>, IComparable
     }
 
     /// <summary>
+    /// Anything that is not a stream key sorts after every stream key.
+    /// </summary>
+    public int CompareTo(object? obj) => obj is SortableStream other ? CompareTo(other) : -1;
+
+    /// <summary>
     /// Unmatched kinds, including null, rank 3 and sort last.
     /// </summary>
     internal static int GetIndexOf(string codecType)
     {
         int result = codecType switch
         {
-            Norderio.Ffmpeg.CodecType.Video => 0,
-            Norderio.Ffmpeg.CodecType.Audio => 1,
-            Norderio.Ffmpeg.CodecType.Subtitle => 2,
+            INPUT.Lib.Models.Stream.VideoCodecType => 0,
+            INPUT.Lib.Models.Stream.AudioCodecType => 1,
+            INPUT.Lib.Models.Stream.SubtitleCodecType => 2,
             _ => 3
         };
 

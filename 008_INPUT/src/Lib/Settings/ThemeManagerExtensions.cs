@@ -8,6 +8,14 @@ namespace INPUT.Lib.Settings;
 internal static partial class ThemeManagerExtensions
 {
     /// <summary>
+    /// The ControlzEx theme names of the app's custom accent (Themes/MahApps.Metro.Custom.xaml) in its dark and light
+    /// base schemes.
+    /// </summary>
+    private const string UiDarkTheme = "Dark.Custom";
+
+    private const string UiLightTheme = "Light.Custom";
+
+    /// <summary>
     /// Applies the ControlzEx theme to the whole application, then aligns the Telerik Windows11
     /// palette and icon set with it.
     /// </summary>

@@ -76,7 +76,7 @@ internal static class ProjectV2Loader
                                 fileGroup.InputFrameRate = container.Item3.FrameRate;
                             fileGroup.IsItemExpanded = container.Item3.IsExpanded;
 
-                            if (Enum.TryParse<ForceInputCodec>(container.Item3.ForceInputVideoCodec, out var forceInputCodec))
+                            if (Enum.TryParse<Lib.FileList.ForceInputCodec>(container.Item3.ForceInputVideoCodec, out var forceInputCodec))
                                 fileGroup.ForceInputCodec = forceInputCodec;
                         }
 
@@ -112,7 +112,7 @@ internal static class ProjectV2Loader
                                     if (fileTuple.Item4.FrameRate > 0)
                                         file.InputFrameRate = fileTuple.Item4.FrameRate;
 
-                                    if (Enum.TryParse<ForceInputCodec>(fileTuple.Item4.ForceInputVideoCodec, out var forceInputCodec))
+                                    if (Enum.TryParse<Lib.FileList.ForceInputCodec>(fileTuple.Item4.ForceInputVideoCodec, out var forceInputCodec))
                                         file.ForceInputCodec = forceInputCodec;
                                 }
 
@@ -139,7 +139,7 @@ internal static class ProjectV2Loader
                                 var fileMetadata = subclip.Metadata;
                                 fileMetadata.Format.FileName = nestedFileTuple.Item1.Item2.Last();
 
-                                var subclipNode = new SubclipInputNode(subclip, new VideoFileInfo(fileMetadata), localizer, messenger);
+                                var subclipNode = new SubclipInputNode(subclip, new VideoFileInfo(fileMetadata, null), localizer, messenger);
 
                                 if (nestedFileTuple.Item1.Item2.Count == 2)
                                 {
@@ -159,7 +159,7 @@ internal static class ProjectV2Loader
                                     {
                                         MarkIn = subclip.StartingFrame is null || subclip.StartingKeyFrame is null
                                             ? null
-                                            : new MarkInFrame(subclip.StartingKeyFrame, subclip.StartingFrame, subclip.DistanceToStartingFrame),
+                                            : new Lib.Models.MarkInFrame(subclip.StartingKeyFrame, subclip.StartingFrame, subclip.DistanceToStartingFrame),
                                         MarkOut = subclip.EndingFrame
                                     };
                                     subclipNode.MarkedSections.Add(markedSection);
@@ -172,7 +172,7 @@ internal static class ProjectV2Loader
 
                                     subclipNode.IsItemExpanded = nestedFileTuple.Item1.Item4.IsExpanded;
 
-                                    if (Enum.TryParse<ForceInputCodec>(nestedFileTuple.Item1.Item4.ForceInputVideoCodec, out var forceInputCodec))
+                                    if (Enum.TryParse<Lib.FileList.ForceInputCodec>(nestedFileTuple.Item1.Item4.ForceInputVideoCodec, out var forceInputCodec))
                                         subclipNode.ForceInputCodec = forceInputCodec;
                                 }
 
@@ -193,7 +193,7 @@ internal static class ProjectV2Loader
 
                                     imageFile.IsItemExpanded = settings.IsExpanded;
 
-                                    if (Enum.TryParse<ForceInputCodec>(settings.ForceInputVideoCodec, out var forceInputCodec))
+                                    if (Enum.TryParse<Lib.FileList.ForceInputCodec>(settings.ForceInputVideoCodec, out var forceInputCodec))
                                         imageFile.ForceInputCodec = forceInputCodec;
                                 }
 
@@ -252,7 +252,7 @@ internal static class ProjectV2Loader
                 FileName = data.VideoFilePath,
                 FormatName = data.Format
             }
-        }), data.Frame);
+        }, null), data.Frame);
 
         node.Name = name;
         node.Description = description;

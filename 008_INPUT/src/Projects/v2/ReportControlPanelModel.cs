@@ -1,7 +1,6 @@
 using System.IO;
 using Newtonsoft.Json;
 using INPUT.Projects.v2;
-using static INPUT.Common.Helpers.Helpers;
 namespace INPUT.Projects.v2;
 
 /// <summary>
@@ -66,7 +65,7 @@ public class FfmpegMetadata
         var outputModel = new Lib.Models.FfmpegMetadata
         {
             Format = metadata.Format,
-            LoadedWithCodec = metadata.LoadedWithCodec
+            LoadedWithCodec = (Lib.FileList.ForceInputCodec)metadata.LoadedWithCodec
         };
 
         // A null Streams list stays null on the output model instead of becoming an empty list;

@@ -56,8 +56,8 @@ public class Subclip
             // Only a known duration selects Prefetch; format present but duration missing falls
             // back to Timecode.
             seekMode = subclip.Metadata?.Format?.Duration is not null
-                ? SeekMode.Prefetch
-                : SeekMode.Timecode;
+                ? SeekMode.Bytes
+                : SeekMode.Time;
         }
         
         return new Lib.Models.Subclip(

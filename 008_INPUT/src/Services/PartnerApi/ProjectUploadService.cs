@@ -97,7 +97,7 @@ public class ProjectUploadService : IProjectUploadService
             // the temp file always has a name.
             var projectName = dialog.Name ?? project.Name ?? _stringLocalizer[LocalizationKey.Project_DefaultName_Text];
             var projectPath = Path.Combine(directory.FullName, projectName);
-            var projectFile = new FileInfo(PathHelper.EnsureExtension(projectPath, Constants.INPUT_PROJECT_EXTENSION));
+            var projectFile = new FileInfo(PathHelper.EnsureExtension(projectPath, ProjectViewModel.PrimaryExtension));
 
             try
             {
@@ -144,7 +144,7 @@ public class ProjectUploadService : IProjectUploadService
             // e.g. "Scene" becomes "Scene" plus the project extension.
             var fileNode = new FileInputNode(projectFile.FullName, default!, default, default!, default!)
             {
-                Name = PathHelper.EnsureExtension(projectName, Constants.INPUT_PROJECT_EXTENSION)
+                Name = PathHelper.EnsureExtension(projectName, ProjectViewModel.PrimaryExtension)
             };
 
             var uploadItem = new UploadItem(fileNode)
