@@ -34,4 +34,16 @@ public partial class Resources
     public static string en_AU => ResourceManager.GetString(nameof(en_AU), resourceCulture);
 
     public static string Warning_DisplayName_Invalid => ResourceManager.GetString(nameof(Warning_DisplayName_Invalid), resourceCulture);
+
+    public static string ProjectFile_MissingEntry => ResourceManager.GetString(nameof(ProjectFile_MissingEntry), resourceCulture);
+
+    public static string Log_CompositeFileService_LoadAsync_NullFile => ResourceManager.GetString(nameof(Log_CompositeFileService_LoadAsync_NullFile), resourceCulture);
+
+    public static string Log_CompositeFileService_LoadAsync_VersionMismatch => ResourceManager.GetString(nameof(Log_CompositeFileService_LoadAsync_VersionMismatch), resourceCulture);
+
+    public static string Log_GeneralFormat1 => ResourceManager.GetString(nameof(Log_GeneralFormat1), resourceCulture);
+
+    public static string Log_CompositeFileService_LoadAsync_UnrecognizedEntry => ResourceManager.GetString(nameof(Log_CompositeFileService_LoadAsync_UnrecognizedEntry), resourceCulture);
+
+    public static string Log_CompositeFileService_LoadAsync_FileFormat => ResourceManager.GetString(nameof(Log_CompositeFileService_LoadAsync_FileFormat), resourceCulture);
 }

@@ -54,7 +54,7 @@ internal static class Metadata
     /// <param name="archive">Archive metadata is held within.</param>
     /// <param name="serializer">An instance of a serializer for deserializing the metadata.</param>
     /// <returns>The metadata, or a dictionary holding only the default version if the archive has no metadata entry.</returns>
-    private static async Task<Dictionary<string, string>?> GetMetadataAsync(ZipArchive archive, ISerializer serializer)
+    public static async Task<Dictionary<string, string>?> GetMetadataAsync(ZipArchive archive, ISerializer serializer)
     {
         // Archives written without a metadata entry are treated as the oldest format, so their
         // version comes back as the default.

@@ -158,6 +158,15 @@ namespace INPUT.Services
         /// The failure is logged and shutdown is dispatched to the UI thread before the exception
         /// is reported to telemetry.
         /// </summary>
+        /// <summary>
+        /// The exit is recorded with its code, as the start is.
+        /// </summary>
+        public void OnExit(int applicationExitCode)
+        {
+            Logger.LogTrace("Exiting with code {ExitCode}", applicationExitCode);
+            _Telemetry.TrackEvent("Exit", null, "ExitCode:" + applicationExitCode);
+        }
+
         private void HandleException(Exception ex, IApp app)
         {
             Logger.LogError(ex, "Failed to successfully launch application.");

@@ -11,7 +11,7 @@ public class BitmapSourceConverter(IDispatcher dispatcher) : IBitmapSourceConver
 {
     private readonly IDispatcher _Dispatcher = dispatcher ?? throw new ArgumentNullException(bvb.pvx(57780));
 
-    public async ValueTask<BitmapSource> ConvertAsync(Frame frame)
+    public async ValueTask<BitmapSource> ToBitmapSource(Frame frame)
     {
         // The bitmap is built on the UI thread so it belongs to that thread's dispatcher and can
         // be shown there.

@@ -5,6 +5,7 @@ using System.IO.Pipelines;
 using System.Text.Json;
 
 using INPUT.Lib.Utilities;
+using INPUT.Properties;
 using INPUT.Projects;
 using INPUT.Serialization;
 
@@ -189,16 +190,16 @@ namespace INPUT.Services
             return loadResult;
         }
 
-        public async Task SaveAsync(
-            ZipArchive archive,
+        public async Task<bool> SaveAsync(
             object data,
-            IEnumerable<KeyValuePair<string, string>>? additionalMetadata)
+            ZipArchive archive,
+            IEnumerable<KeyValuePair<string, string>>? additionalMetadata = null)
         {
             // The version key is set first so the stamp is always present. Additional metadata is
             // applied after it and can overwrite any key, the version key included.
             var metaData = new Dictionary<string, string>
             {
-                { Serialization.Metadata._VERSION_KEY, CurrentVersion.ToString(CultureInfo.InvariantCulture) }
+                { Serialization.Metadata.VersionKey, CurrentVersion.ToString(CultureInfo.InvariantCulture) }
             };
 
             if (
@@ -226,6 +227,8 @@ namespace INPUT.Services
                         this._Serializer)
                     .ConfigureAwait(false);
             }
+
+            return true;
         }
 
         public async Task<bool> SaveVideoFileAsync(

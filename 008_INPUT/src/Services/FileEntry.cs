@@ -26,6 +26,25 @@ public abstract class FileEntry : IFileEntry
         return Save(entry, data, serializer);
     }
 
+    /// <summary>
+    /// A missing entry gives null; when the entry is required, an error is added to the result as well.
+    /// </summary>
+    public async Task<object?> Load(ZipArchive archive, ISerializer serializer, LoadResult result)
+    {
+        var entry = archive.GetEntry(Name);
+        if (entry is null)
+        {
+            if (IsRequired)
+            {
+                result.AddMessage(new Message(string.Format(System.Globalization.CultureInfo.CurrentCulture, text.ProjectFile_MissingEntry, Name), MessageSeverity.Error));
+            }
+
+            return null;
+        }
+
+        return await Load(entry, serializer).ConfigureAwait(false);
+    }
+
     protected abstract Task<object> Load(ZipArchiveEntry entry, ISerializer serializer);
 
     protected abstract Task Save(ZipArchiveEntry entry, object data, ISerializer serializer);

@@ -59,6 +59,18 @@ public partial class ImageContextMenuService : IImageContextMenuService
         }
     }
 
+    /// <summary>
+    /// One entry, which opens the image editor on the clicked image.
+    /// </summary>
+    private RadContextMenu CreateImageContextMenu()
+    {
+        var menu = new RadContextMenu();
+        var imagePropertiesMenuItem = new RadMenuItem { Header = _StringLocalizer.GetString(LocalizationKey.NarrativeReport_EditImage_Text) };
+        imagePropertiesMenuItem.Click += ImagePropertiesMenuItem_OnClick;
+        menu.Items.Add(imagePropertiesMenuItem);
+        return menu;
+    }
+
     private async void ImagePropertiesMenuItem_OnClick(object sender, RoutedEventArgs e)
     {
         var rdShape = ImageContextMenu.GetClickedElement<RadDiagramShape>();

@@ -23,7 +23,7 @@ public class InterrogateTabToolExecutionService : IInterrogateTabToolExecutionSe
 		// A blank save path means nothing is exported, with no error raised.
 		if (!string.IsNullOrWhiteSpace(savePath))
 		{
-			await _MetadataExporter.ExportMetadata(node.GetData(), savePath, originalFilePath, token).ConfigureAwait(false);
+			await _MetadataExporter.ExportMetadata((Lib.NodeData.BaseInputNodeData)node.GetData(), savePath, originalFilePath, token).ConfigureAwait(false);
 		}
 	}
 

@@ -78,7 +78,7 @@ public class InvestigateImageReportItem : ImageReportItemBase
 	/// Otherwise the node is processed into an embedded document once, and the path
 	/// of that document is kept for later calls.
 	/// </summary>
-	private async Task<string> LoadSourceItemEmbeddedDocPath()
+	public override async Task<string> GetEmbeddedItemPathAsync()
 	{
 		// Image files are attached as themselves, so no document is generated and the cached path
 		// stays unset.
@@ -102,7 +102,7 @@ public class InvestigateImageReportItem : ImageReportItemBase
 	/// Provide the bytes of the item's preview image to the report writer,
 	/// if the image is generated here, delete it after reading it.
 	/// </summary>
-	public override async Task<ReadOnlyMemory<byte>> GetBytes()
+	public override async Task<ReadOnlyMemory<byte>> GetImageDataAsync()
 	{
 		// The path may be a temporary file made just for this call, or the node's own source file.
 		var location = await _Node.GetNodePreviewImagePath(_BitmapService, false, _FileList, _TempFileManager, _Loader).ConfigureAwait(false);

@@ -61,7 +61,7 @@ public sealed class LibraryManagerService : ILibraryManagerService
         return result.IsSuccessful ? workflow : null;
     }
     /// <inheritdoc />
-    public async Task<(bool IsSuccessful, Guid Id)> SaveWorkflowAsync(WorkflowViewModel workflow, string? path = null)
+    public async Task<(bool IsNewWorkflow, Guid ExistingWorkflowId)> SaveWorkflowAsync(WorkflowViewModel workflow, string? path = null)
     {
         if (workflow is null)
         {
@@ -136,7 +136,7 @@ public sealed class LibraryManagerService : ILibraryManagerService
         return string.IsNullOrEmpty(path) ? null : await this.LoadWorkflow(path).ConfigureAwait(false);
     }
     /// <inheritdoc />
-    public async Task<IEnumerable<WorkflowViewModel>> LoadWorkflowsAsync()
+    public async Task<IEnumerable<WorkflowViewModel>> LoadLibraryWorkflows()
     {
         List<WorkflowViewModel> result = [];
         try
@@ -232,7 +232,7 @@ public sealed class LibraryManagerService : ILibraryManagerService
                 ? null
                 : Path.Combine(PathManager.WorkflowsDirectoryPath, $"{name}_{id}.{WorkflowExtension}");
     }
-    private async Task<WorkflowViewModel?> LoadWorkflow(string path)
+    public async Task<WorkflowViewModel?> LoadWorkflow(string path)
     {
         try
         {

@@ -82,12 +82,12 @@ public class PdfAttachmentOutputProcessor : IPdfAttachmentOutputProcessor
             // what the caller gets back once execution succeeds.
             var leafNode = new NarrativeReportOutputNodeData(
                 null,
-                default(TranscodeVideo),
+                default(INPUT.Lib.NodeData.TranscodeVideo),
                 outputFile.FullName,
                 outputFile.Name,
-                OutputCodec.EmbedFile,
+                INPUT.Lib.NodeData.OutputCodec.EmbedFile,
                 null,
-                PixelFormat.rgb24,
+                INPUT.Lib.NodeData.PixelFormat.rgb24,
                 null,
                 null,
                 null,
@@ -139,9 +139,9 @@ public class PdfAttachmentOutputProcessor : IPdfAttachmentOutputProcessor
 
         // Pre-load all input files
         foreach(var x in rootNodes.OfType<IInputNodeData>())
-            await this.indexService.GetFileInfo(x, cancellationToken: token).ConfigureAwait(false);
+            await this.indexService.GetFileInfo(x, null, token).ConfigureAwait(false);
 
-        await fileLoader.LoadNodeData(rootNodes, cancellationToken: token).ConfigureAwait(false);
+        await fileLoader.LoadNodeData(rootNodes, token: token).ConfigureAwait(false);
 
         var leafNode = graph.GetLeafItems().Single();
         // Only a narrative report leaf can be handed to the item processor; any other leaf type is
@@ -205,18 +205,18 @@ public class PdfAttachmentOutputProcessor : IPdfAttachmentOutputProcessor
         // file get distinct ids only if their text forms differ.
         var id = $"{fileInputNode.Name}{stream}";
         return new StreamInputNodeData(
-            filePath: null,
-            id: id,
+            source: null,
+            name: id,
             forceInputCodec: fileInputNode.ForceInputCodec,
             inputFrameRate: fileInputNode.InputFrameRate,
-            type: stream.IsAudio
+            outputTypes: stream.IsAudio
                       ? NodeDataTypes.Audio
                       : NodeDataTypes.Video,
-            metadata: fileInputNode.NodeMetadata.Clone(),
-            fileInputNode: fileInputNode,
+            nodeMetadata: fileInputNode.NodeMetadata.Clone(),
+            fileNodeData: fileInputNode,
             stream: stream,
-            state: InputNodeState.SubclipAvailable,
-            errors: string.Empty);
+            state: InputNodeState.None,
+            previewImage: string.Empty);
     }
 
     /// <summary>

@@ -303,6 +303,44 @@ public class WorkflowManager : ObservableRecipient, IWorkflowManager
         return null;
     }
 
+    /// <summary>
+    /// Saves the given workflow to the library under the given name, asking for one when none is given or the
+    /// caller lets the user edit it; the same names are refused as when a new workflow is created.
+    /// </summary>
+    public async Task<T?> CreateWorkflowAsync<T>(T workflowViewModel, string? name = null, bool editName = false) where T : WorkflowViewModel
+    {
+        var workflowName = name;
+        if (editName || string.IsNullOrWhiteSpace(workflowName))
+        {
+            workflowName = await _DialogService.GetStringInputAsync(
+                _StringLocalizer.GetString(LocalizationKey.Workflow_Dialog_CreateWorkflow_Title_Text),
+                    _StringLocalizer.GetString(LocalizationKey.Workflow_Dialog_CreateWorkflow_Body_Text))
+                .ConfigureAwait(false);
+        }
+
+        if (string.IsNullOrWhiteSpace(workflowName)
+            || string.Equals(_StringLocalizer.GetString(LocalizationKey.Workflow_DefaultWorkflowName_Text), workflowName, StringComparison.OrdinalIgnoreCase))
+        {
+            return null;
+        }
+
+        workflowViewModel.Name = workflowName;
+        var result = await _LibraryManagerService.SaveWorkflowAsync(workflowViewModel, null).ConfigureAwait(false);
+        if (result.IsNewWorkflow)
+        {
+            Workflows.Add(workflowViewModel);
+            return workflowViewModel;
+        }
+
+        return null;
+    }
+
+    public async Task<bool> SaveWorkflowAsync(WorkflowViewModel workflowViewModel)
+        => await CreateWorkflowAsync(workflowViewModel, workflowViewModel.Name, editName: true).ConfigureAwait(false) is not null;
+
+    public async Task<bool> ImportWorkflowsAsync()
+        => (await ImportWorkflowAsync().ConfigureAwait(false))?.Count > 0;
+
     public void PersistWorkflow(WorkflowViewModel workflow)
     {
         _WorkflowPersister.PersistRecentlyUsedWorkflow(workflow.PersistenceId);

@@ -57,6 +57,19 @@ public static class ImageSourceMixins
         }
     }
 
+    /// <summary>
+    /// Reads the image from the stream while it is being initialised (between BeginInit and EndInit), so the stream
+    /// may be closed afterwards. The extension names the stream's format and is left as it is.
+    /// </summary>
+    public static void SetSourceEx(this BitmapImage bitmapImage, System.IO.Stream imageStream, ref string extension)
+    {
+        ArgumentNullException.ThrowIfNull(bitmapImage);
+        ArgumentNullException.ThrowIfNull(imageStream);
+
+        bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+        bitmapImage.StreamSource = imageStream;
+    }
+
     public static void Save(this BitmapSource bitmapSource, FileInfo outputFile)
     {
         ArgumentNullException.ThrowIfNull(bitmapSource);

@@ -186,6 +186,9 @@ public class SingleFileArchivePackager(ITempFileManager tempFileManager, IProjec
         return new FileInfo(destinationFilePath);
     }
 
+    public async Task<FileSystemInfo> GenerateProjectPackageAsync(ProjectViewModel project, string destinationFilePath, CountProjectSelection selectType, CountProjectType extractType, CancellationToken token)
+        => await CreateCourtProject(project, destinationFilePath, extractType, selectType, token).ConfigureAwait(false);
+
     public async Task<FileSystemInfo?> CreateCourtProject(ProjectViewModel project, string destinationFilePath, CountProjectType extractType, CountProjectSelection selectType, CancellationToken token)
     {
         var (tempSourceFolder,filesInCourtProject) =  await BuildCourtProjectStructure(project, selectType, token).ConfigureAwait(false);

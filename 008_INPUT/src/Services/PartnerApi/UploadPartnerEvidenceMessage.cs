@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -59,7 +60,7 @@ public partial class UploadItem(TaskCompletionSource<bool> Completion) : Observa
     }
 }
 
-class UploadProgress : ProgressItem
+class ProcessEvidenceJob(IMessenger messenger, ILocalizer localizer) : ProgressItem(messenger)
 {
     private readonly IReadOnlyList<UploadItem> _Items;
 
@@ -76,7 +77,7 @@ class UploadProgress : ProgressItem
         }
     }
 
-    private ILocalizer Localizer = null!;
+    private ILocalizer Localizer = localizer;
 
     private void ItemProgressChanged(object sender, PropertyChangedEventArgs e)
     {

@@ -132,7 +132,7 @@ public class FeedbackDataProvider : IFeedbackDataProvider
         entry.Delete();
     }
 
-    private async Task AddScreenshot(ZipArchive archive)
+    public async Task AddScreenshot(ZipArchive archive)
     {
         ArgumentNullException.ThrowIfNull(archive);
         using var imageStream = new MemoryStream();

@@ -1,4 +1,4 @@
-namespace INPUT;
+namespace INPUT.Diagnostics;
 
 /// <summary>
 /// Fixed names the app looks for on disk.
