@@ -72,4 +72,7 @@ public static class MetadataKey
     public const string Location = "F7C63640-67D9-4CA0-9896-1AB4C3E3F387";
     public const string Date = "8EA6B225-D4C7-4891-B589-294BDA38CD9F";
     public const string Time = "E3CF9B80-8EA7-405E-91F3-297BDF3BD69A";
+    public const string DateTime = "F37AB1A6-40E2-40BA-966D-37CCEDB3BCD6";
+    public const string DateValue = "9442B27C-F0CC-4699-B99B-210E50106711";
+    public const string NorderioId = "E3714F5A-738C-467E-A0E1-20F19C64823B";
 }

@@ -13,4 +13,5 @@ public enum MetadataLoadStatus
     Pending,
     NotRequired,
     ProvidedViaNode,
+    Stale,
 }

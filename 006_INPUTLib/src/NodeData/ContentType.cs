@@ -10,4 +10,6 @@ public enum ContentType
     Spreadsheet,
     QualityControl,
     PhotoMedia,
+    Audio,
+    Video,
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Xml.Linq;
 using System.Xml.XPath;
 
@@ -5,6 +6,16 @@ namespace INPUT.Diagnostics;
 
 public class LicenseInformationDiagnostics : BaseDiagnostic {
 	public override string Name { get; } = nameof(LicenseInformationDiagnostics);
+
+	/// <summary>
+	/// Lists every licence file found, each followed by what it holds.
+	/// </summary>
+	public override async Task Run(IndentedStringBuilder logMessage) {
+		foreach (var licenseFile in GetLicenseFiles()) {
+			logMessage.AppendLine($"LICENSE FILE: {licenseFile.FullName}");
+			await ReadLicense(logMessage, licenseFile).ConfigureAwait(false);
+		}
+	}
 
 	private static async Task ReadLicense(IndentedStringBuilder logMessage, FileInfo licenseFile) {
 		try {

@@ -2202,6 +2202,7 @@ namespace INPUT.Properties {
         WorkflowHistory_Report_Watermark_Image_Text,
         Node_FfmpegOutputNodeLiteSameAsInputMp4,
         Node_FfmpegOutputNodeLiteVisuallyLosslessNode,
+        VideoFileInformation,
         None = -1,
     }
 }
