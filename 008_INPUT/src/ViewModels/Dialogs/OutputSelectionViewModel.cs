@@ -183,10 +183,10 @@ public partial class OutputSelectionViewModel : DialogViewModel
     private bool _SendOutputToFileListPane;
 
     [ObservableProperty]
-    private INPUT.ViewModels.Nodes.TranscodeAudio? _TranscodeAudio;
+    private INPUT.Lib.NodeData.TranscodeAudio? _TranscodeAudio;
 
     [ObservableProperty]
-    private INPUT.ViewModels.Nodes.TranscodeVideo? _TranscodeVideo;
+    private INPUT.Lib.NodeData.TranscodeVideo? _TranscodeVideo;
 
     #region Event Methods
 

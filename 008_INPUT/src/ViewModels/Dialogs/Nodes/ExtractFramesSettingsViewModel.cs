@@ -3,6 +3,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.ComponentModel.Validation;
 using INPUT.Interfaces;
 using INPUT.Properties;
+using INPUT.Lib.NodeData;
 using INPUT.ViewModels.Nodes;
 using System.ComponentModel.DataAnnotations;
 

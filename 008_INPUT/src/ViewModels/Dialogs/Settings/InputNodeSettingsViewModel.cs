@@ -84,7 +84,7 @@ public partial class InputNodeSettingsViewModel : NodeDialogSettingsViewModel<Ba
                 await IndexService.GetFileInfo(value, FileList, FileLoader, token).ConfigureAwait(false);
             // Audio or video whose metadata has not loaded or has failed gets a first pass here;
             // when file info exists, the request below replaces this view model.
-            if (value is FileInputNode { ContentType: ContentType.Unknown, MetadataLoadStatus: MetadataLoadStatus.None or MetadataLoadStatus.Fail })
+            if (value is FileInputNode { ContentType: ContentType.Audio or ContentType.Video, MetadataLoadStatus: MetadataLoadStatus.None or MetadataLoadStatus.Fail })
             {
                 MetadataViewModel = await MetadataLoader.LoadUnknownFileMetaData(value as FileInputNode)
                     .ConfigureAwait(false);
