@@ -22,4 +22,7 @@ public enum AggregateMediaType
     OMC,
     Motorola,
     Panasonic,
+    Video,
+    Image,
+    Data,
 }

@@ -22,5 +22,12 @@ public enum InputNodeState
     /// <summary>
     /// Marks interrogation of auxiliary data.
     /// </summary>
-    AuxiliaryInterrogation
+    AuxiliaryInterrogation,
+
+    Deactivated,
+    Synced,
+    SyncedParent,
+    SyncedSibling,
+    Complete,
+    Failed
 }

@@ -15,6 +15,7 @@ using INPUT.Collections;
 using INPUT.Converters;
 using INPUT.Interfaces;
 using INPUT.Lib;
+using INPUT.Lib.CalreroParser;
 using INPUT.Lib.Extensions;
 using INPUT.Lib.Messages;
 using INPUT.Lib.Services.FileMetadata;
@@ -36,7 +37,6 @@ using Microsoft.FeatureManagement;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 
-using static INPUT.ExtensionMethods.TreeViewExtensions;
 
 using FileGroupInputNode = INPUT.ViewModels.Nodes.FileGroupInputNode;
 using FileInputNode = INPUT.ViewModels.Nodes.FileInputNode;
@@ -80,7 +80,7 @@ public partial class FileListViewModel : IFileList, IRecipient<ItemsReorderedMes
 	/// </summary>
 	public async void Receive(AddFileMessage message)
 	{
-		ParseResult? parseResult = null;
+		CalreroParseResult? parseResult = null;
 
 		var fileNode = new FileInputNode(message.File.FullName, _StringLocalizer, Messenger) { OriginalFilePath = message.OriginalFileName };
 		await AddFilesToFileGroup([fileNode], message.GroupName);

@@ -71,7 +71,7 @@ public partial class FileListViewModel : ObservableRecipient,
                 // copies of both lists lets a match be replaced while the loop keeps going.
                 if (child == message.RemoteNode)
                 {
-                    var nodes = await ConvertRemoteNodeToLocalNodes(message, _FileAggregator, _AggregatorConverter);
+                    var nodes = await GetNodesAsync(message, _FileAggregator, _AggregatorConverter);
                     if (nodes?.Count is > 0)
                     {
                         var localFileNodes = nodes;

@@ -84,45 +84,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList, IRecipi
     }
 
     void IRecipient<RemoveSelectedItemsMessage>.Receive(RemoveSelectedItemsMessage message) {
-        RemoveSelectedItems();
-    }
-
-    [RelayCommand]
-    private async Task RemoveSelectedItems() {
-        // Stream nodes are never removed from here. They are filtered out of the selection first.
-        var selections = SelectedNodes.Where(CanRemoveNode).ToList();
-        // Only remote nodes with a RemoteFileIndex are counted. Their count is the length of the
-        // block cut from AllRemoteCaseFiles below.
-        var selectedRemoteNodes = selections.OfType<IRemoteCaseNode>().Select(x => x.RemoteFileIndex).Filter(x => x is not null).ToArray();
-        if (selections.Count != 0) {
-            string[] hashes = selections.Select(x => x.Id.ToString()).ToArray();
-            // The selection is cleared before the nodes are removed, so no node being removed
-            // stays selected while the removal runs.
-            Messenger.Send(new ClearSelectionMessage());
-            await DoQueryActionAsync(async () => {
-                await RemoveSelectedInputNodes(selections);
-                App.Current.ProjectFileWatcher.QueueWatchers(hashes);
-            });
-            if (selectedRemoteNodes.Length != 0) {
-                var index = selectedRemoteNodes.First().Index;
-                // Keeps the remote files outside one contiguous block that starts at the first
-                // selected remote index. For example, with index 2 and three selected remote
-                // nodes, positions 2, 3 and 4 are dropped and 0, 1, 5 and beyond remain.
-                // Selections that are not contiguous are still cut as one block of that length.
-                IReadOnlyList<IRemoteFile> remaining = AllRemoteCaseFiles.Where((_, i) => i < index || i >= index + selectedRemoteNodes.Length).ToArray();
-                Messenger.Send(new RemoteCasefileSelectionChangedMessage([]));
-                // With filters active, the user may first be asked about resetting them. The
-                // replacement is sent only when CheckForFilterResetAsync returns false.
-                if (!HasFilters) {
-                    Messenger.Send(new QueueRemoteCaseReplacementMessage(remaining));
-                } else {
-                    if (await CheckForFilterResetAsync()) {
-                        return;
-                    }
-                    Messenger.Send(new QueueRemoteCaseReplacementMessage(remaining));
-                }
-            }
-        }
+        _ = RemoveSelectedItemsAsync();
     }
 
     private static bool CanRemoveNode(IInputNode node) {
@@ -130,38 +92,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList, IRecipi
     }
 
     void IRecipient<UploadSelectedItemsMessage>.Receive(UploadSelectedItemsMessage message) {
-        UploadSelectedItems();
-    }
-
-    [RelayCommand]
-    private async Task UploadSelectedItems() {
-        await DoQueryActionAsync(async () => {
-            if (CasefileRemoteServices is { } remote) {
-                // Only files inside a group and not already directly under a case node are
-                // uploaded, and only in a case session.
-                var toUpload = SelectedNodes.OfType<FileInputNode>().Where(x => x.Parent is { } && x.Parent is not ICaseNode)
-                    .Filter(_ => Session.Current is { IsCaseSession: true}).ToArray();
-                // Uploads run one at a time. A failure marks only that node and the loop
-                // continues.
-                foreach (var node in toUpload) {
-                    try {
-                        var result = await remote.UploadNodeAsync(node);
-                        // A null result is treated like a cancellation, so it is logged as
-                        // canceled and not marked failed.
-                        if (result is null) {
-                            throw new TaskCanceledException();
-                        }
-                        Session.Current.Project.UploadedCaseNodes[node.Id] = result;
-                        DispatcherHelper.RunOnMainThread(() => node.ReportState = ReportState.Uploaded);
-                    } catch (TaskCanceledException) {
-                        App.Current.Logger.LogInformation("Upload canceled by user");
-                    } catch (Exception e) {
-                        App.Current.Logger.LogError(e, "Failed to upload node {Name}", node.Name);
-                        DispatcherHelper.RunOnMainThread(() => node.ReportState = ReportState.UploadFailed);
-                    }
-                }
-            }
-        });
+        _ = UploadSelectedItemsAsync();
     }
 
     [RelayCommand(CanExecute = nameof(CanToggleExpanded))]
@@ -259,46 +190,5 @@ public partial class FileListViewModel : ObservableRecipient, IFileList, IRecipi
         // The toggle command is enabled only while FileGroups is non-empty, so it is re-evaluated
         // on every change to the collection.
         ToggleExpandedCommand.DispatchCanExecuteChanged(_Dispatcher);
-    }
-
-    [RelayCommand]
-    private async Task AddInputFiles() {
-        var ofd = new OpenFileDialog {
-            Multiselect = true,
-            Filter = App.Current.Services.GetService<IInputFileTypes>().CommonDialogFilterString,
-        };
-        // Files load only when the dialog returns true; closing or cancelling it does nothing.
-        await DoQueryActionAsync(() => ofd.ShowDialog() == true ? LoadFilesAsync(ofd.FileNames) : Task.CompletedTask);
-    }
-
-    /// <summary>
-    /// Returns true only when the caller should stop before queueing the remote replacement.
-    /// "discard" and an unrecognised setting return false. So does a positive answer to the first
-    /// prompt. After a negative answer the filters are reset; then "discard" returns true and
-    /// "go_back" returns false. Any other setting asks again, and a negative second answer returns
-    /// true.
-    /// </summary>
-    private async Task<bool> CheckForFilterResetAsync() {
-        var settings = App.Current.Services.GetRequiredService<InputSettings>();
-        switch (settings.ItemFilterImpactBehavior) {
-            case "discard":
-                return false;
-            case "ask":
-                var result = await this.Dispatcher.ShowDialogAsync(MessageDialogType.YesNo,
-                    LocalizationProvider.GetLocalizedString("FilterImpactQuestion"),
-                    LocalizationProvider.GetLocalizedString("FilterImpactQuestionText"));
-                if (result == MessageDialogResult.Negative) {
-                    await this.DispatchAsync(Reset);
-                    if (settings.ActionsAfterFilterReset is "discard" or "go_back") {
-                        return settings.ActionsAfterFilterReset != "go_back";
-                    }
-                    var newResult = await this.Dispatcher.ShowDialogAsync(MessageDialogType.YesNo,
-                        LocalizationProvider.GetLocalizedString("ActionsAfterFilterResetTitle"),
-                        LocalizationProvider.GetLocalizedString("ActionsAfterFilterResetDescription"));
-                    return newResult == MessageDialogResult.Negative;
-                }
-                break;
-        }
-        return false;
     }
 }

@@ -19,7 +19,6 @@ using INPUT.ViewModels.Workflows;
 using INPUT.Views;
 using INPUT.Views.Mapping;
 using Microsoft.FeatureManagement;
-using Sequence = INPUT.Lib.Sequence;
 using System.Windows;
 using INPUT.ViewModels.Nodes;
 using INPUT.Lib;
@@ -120,13 +119,6 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
         return true;
     }
 
-    private async Task AddFilesToFileGroup(IEnumerable<BaseFileInputNode> inputNodes, string groupName)
-    {
-        var group = new FileGroupInputNode(groupName);
-        FileGroups.Add(group);
-        await AddFilesToFileGroup(inputNodes, group);
-    }
-
     private void AddGeneratedChildToStream(IHaveSourceNode dependent)
     {
         // The node list is copied with ToList before it is searched, and the generated child is
@@ -148,15 +140,6 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
         }
     }
 
-    public async Task AddFilesToFileGroup(IEnumerable<BaseFileInputNode> inputNodes,
-        FileGroupInputNode fileGroup)
-    {
-        foreach (var inputNode in inputNodes)
-        {
-            await AddInputNode(inputNode, fileGroup, needStartLoading: false);
-        }
-    }
-
     void IRecipient<Messages.ItemsReorderedMessage>.Receive(Messages.ItemsReorderedMessage obj)
     {
         OnListStateChange(true);
@@ -175,25 +158,6 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
 
         var allOutputFiles = FfmpegImageFilePatternExtractor.GetFilesMatchingPattern(message.OutputPath);
         this.AddInputFiles(allOutputFiles, groupName, message.Timestamp, message.Notes);
-    }
-
-    /// <summary>
-    /// An async void message handler has no caller that can observe its exceptions, so any failure
-    /// in loading the children is caught and sent on as an ExceptionMessage.
-    /// </summary>
-    async void CommunityToolkit.Mvvm.Messaging.IRecipient<NodeExpandedMessage>.Receive(NodeExpandedMessage message)
-    {
-        try
-        {
-            if (message.Value is BaseInputNode inputNode)
-            {
-                await AddNodeChildren(inputNode);
-            }
-        }
-        catch (Exception ex)
-        {
-            Messenger.Send(new ExceptionMessage(ex));
-        }
     }
 
     private void RemoveInputNode(IInputNode toRemove)

@@ -62,7 +62,7 @@ namespace INPUT.ViewModels.FileList
         {
 
 			// If the user declines to reset the active filter, nothing is added.
-			if (!(await this.CheckForFilterResetAsync().ConfigureAwait(false))) {
+			if (await this.IsLiveCleared().ConfigureAwait(false)) {
 				return;
 			}
 
@@ -108,7 +108,7 @@ namespace INPUT.ViewModels.FileList
             await this.AddFilesToFileGroup(inputNodes, fileGroup).ConfigureAwait(false);
         }
 
-        private async Task AddFilesToFileGroup(IEnumerable<BaseFileInputNode> inputNodes, FileGroupInputNode fileGroup)
+        public async Task AddFilesToFileGroup(IEnumerable<BaseFileInputNode> inputNodes, FileGroupInputNode fileGroup)
         {
 
             // The group may be new, or already in the list, as when found by name in the overload

@@ -68,7 +68,7 @@ namespace INPUT.ViewModels.FileList
         private readonly ILocalizer _StringLocalizer;
         private readonly IFileListStandardOutputExecutionService _StandardOutputExecutionService;
         private readonly IFileListExportImageSequenceService _ImageSequenceExecutionService;
-        private readonly IMetadataService _MetadataService;
+        private readonly Execution.IMetadataService _MetadataService;
         private readonly ITaskRunner _TaskRunner;
         private readonly IFileAggregator _FileAggregator;
         private readonly IZipDetector _ZipDetector;
@@ -148,7 +148,7 @@ namespace INPUT.ViewModels.FileList
                                  ITaskRunner taskRunner,
                                  IFeatureToggle featureToggle,
                                  ILocalizer stringLocalizer,
-                                 IMetadataService metadataService,
+                                 Execution.IMetadataService metadataService,
                                  IFileAggregator fileAggregator,
                                  IDispatcher dispatcher,
                                  Services.PartnerApi.IProjectUploadService projectUploadService,
@@ -197,15 +197,6 @@ namespace INPUT.ViewModels.FileList
         private void FilteredGroupsCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
         {
             Messenger.Send(new FilteredGroupsChanged());
-        }
-
-        /// <summary>
-        /// Messenger handlers return void, so this has to be async void. An exception thrown by the
-        /// export after the first await is not returned to the sender.
-        /// </summary>
-        async void IRecipient<ExportImageSequenceMessage>.Receive(ExportImageSequenceMessage message)
-        {
-            await ExportInputNode(message);
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 namespace INPUT.ViewModels.FileList;
 
 /// <summary>
-/// User settings for the files the file list leaves out when paths are added. The defaults ignore
-/// nothing.
+/// User settings for the files the file list leaves out when paths are added. The defaults list no
+/// extensions and no size.
 /// </summary>
 public class IgnoreFilesSettings
 {
@@ -17,7 +17,7 @@ public class IgnoreFilesSettings
     public bool EmptyFiles { get; set; }
 
     /// <summary>
-    /// Files up to this many kilobytes are left out; 0 leaves none out.
+    /// Files up to this many kilobytes (of 1000 bytes) are left out.
     /// </summary>
     public int SmallerFiles { get; set; }
 
