@@ -151,7 +151,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
         // before the output files are added.
         var groupName = message.OutputGroup switch
         {
-            OutputGroup.Generated => _StringLocalizer.GetString(LocalizationKey.FileList_GeneratedGroupName_Text),
+            OutputGroup.GeneratedByInvestigate => _StringLocalizer.GetString(LocalizationKey.FileList_GeneratedGroupName_Text),
             OutputGroup.Reports => _StringLocalizer.GetString(LocalizationKey.FileList_Reports_Text),
             _ => throw new ArgumentOutOfRangeException(nameof(message))
         };

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
@@ -172,6 +173,47 @@ public partial class FileListViewModel : ObservableRecipient,
         // Nodes come back as groups and are flattened through all descendants, so only file nodes
         // at any depth are kept and group nodes are dropped.
         return (await converter.ToGroups(result).ToListAsync().ConfigureAwait(false)).GetAllDescendants().OfType<FileInputNode>().ToList();
+    }
+
+    /// <summary>
+    /// A loaded project's groups take the place of the list, unless the message asks to keep it.
+    /// </summary>
+    void IRecipient<ProjectLoadedMessage>.Receive(ProjectLoadedMessage message)
+    {
+        if (message.ClearFileList)
+        {
+            SelectedNodes = [];
+            FilterFileGroups.Clear();
+            IsFiltered = false;
+            FileGroups.Clear();
+        }
+
+        AddGroups(message.Project.FileGroups);
+    }
+
+    /// <summary>
+    /// Paths dropped on the list are added to the group they were dropped on, at the drop position.
+    /// </summary>
+    void IRecipient<FileListPathsDropped>.Receive(FileListPathsDropped message)
+    {
+        _ = AddFilePaths(message.Group, message.Index, message.Paths);
+    }
+
+    /// <summary>
+    /// Adds output files to the named group, with the time and notes the output was made with.
+    /// </summary>
+    private Task AddInputFiles(IEnumerable<FileInfo> files, string groupName, DateTime? timestamp, string? notes)
+    {
+        List<BaseFileInputNode> nodes = [.. files.Select(file => new FileInputNode(file.FullName, _StringLocalizer, Messenger) { Description = notes })];
+        if (timestamp is not null)
+        {
+            foreach (var node in nodes.OfType<IHaveDateMetadata>())
+            {
+                node.OriginalDateTime = timestamp;
+            }
+        }
+
+        return AddFilesToFileGroup(nodes, groupName);
     }
 
     /// <summary>
