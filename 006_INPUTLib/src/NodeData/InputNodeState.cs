@@ -29,4 +29,11 @@ public enum InputNodeState
     Disabled,
 
     Edit
+
+    Deactivated,
+    Synced,
+    SyncedParent,
+    SyncedSibling,
+    Complete,
+    Failed
 }
