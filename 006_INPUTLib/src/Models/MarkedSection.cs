@@ -25,6 +25,11 @@ public class MarkedSection : IEquatable<MarkedSection>
     public int StreamIndex { get; }
 
     /// <summary>
+    /// Whether this section marks the given stream.
+    /// </summary>
+    public bool Includes(int streamIndex) => StreamIndex == streamIndex;
+
+    /// <summary>
     /// A null mark equals only another null mark.
     /// </summary>
     public bool Equals(MarkedSection other)

@@ -90,6 +90,12 @@ public sealed record Subclip
         init => endingFrame = value;
     }
 
+    /// <summary>
+    /// Whether the subclip covers frames yet: both its starting and ending frame are set.
+    /// </summary>
+    [JsonIgnore]
+    public bool HasContent => StartingFrame is not null && EndingFrame is not null;
+
     [JsonProperty("SourceFilePath")]
     public string SourceFilePath
     {

@@ -26,7 +26,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
     /// Switches to the next audio track of the open file. Does nothing when no audio track is
     /// selected, since there is no index to cycle from.
     /// </summary>
-    private async Task PivotAudioStream()
+    public async Task CycleAudio()
     {
         var audioStream = AudioStream;
         if (audioStream is null)

@@ -15,7 +15,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
     /// frames seek from the nearest earlier keyframe. Returns false when no index, keyframe or
     /// valid distance is available.
     /// </summary>
-    private async Task<bool> LoadAsync(Frame frame, CancellationToken token, bool isPaused)
+    public async Task<bool> PlayFromFrameAsync(Frame frame, bool isPaused = false, CancellationToken token = default)
     {
         ArgumentNullException.ThrowIfNull(frame);
 
@@ -65,7 +65,7 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         return await player.Play();
     }
 
-    private async Task SeekAsync(TimeSpan timeSpan, double? inputFrameRate)
+    public async Task Seek(TimeSpan timeSpan, double? inputFrameRate)
     {
         var file = File;
 

@@ -25,7 +25,7 @@ public partial class InterrogateTabViewModel
     [RelayCommand]
     private async Task FocusReference(BaseInputNode? reference, CancellationToken token)
     {
-        await OnItemClickedAsync(reference).ConfigureAwait(false);
+        await Focus(reference, token).ConfigureAwait(false);
     }
 
     [RelayCommand(CanExecute = nameof(IsFullApp))]

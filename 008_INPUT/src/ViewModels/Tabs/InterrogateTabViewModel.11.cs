@@ -80,7 +80,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                fin.OriginalFilePath == currentFile.OriginalFilePath;
     }
 
-    private async Task CollectExportableMetadataAsync(List<BaseFileInputNode> files, List<PdfExportableMetadata> inputData, ExportMetadataJob progressItem, int currentFileIndex, CancellationToken token)
+    private async Task CollectExportableMetadataAsync(List<BaseFileInputNode> files, List<PdfExportableMetadata> inputData, INPUT.ViewModels.FileList.ExportMetadataJob progressItem, int currentFileIndex, CancellationToken token)
     {
         foreach (var fileNode in files)
         {

@@ -52,7 +52,7 @@ public partial class InterrogateTabViewModel :
     {
         try
         {
-            await StopPlaybackAsync().ConfigureAwait(false);
+            await VideoPlayerViewModel.StopAsync().ConfigureAwait(false);
 
             // The counter stays raised while the fields are reset, so code that reads
             // _IsClearingPlayer can tell a clear is under way. It is decremented in finally, so it
@@ -117,7 +117,7 @@ public partial class InterrogateTabViewModel :
 
         try
         {
-            await LoadFromNode(fileNode).ConfigureAwait(false);
+            await LoadNodeFile(fileNode).ConfigureAwait(false);
         }
         catch (OperationCanceledException)
         {

@@ -40,7 +40,7 @@ namespace INPUT.ViewModels.Tabs
         /// </summary>
         public async void Receive(RequestTabChangeMessage message)
         {
-            await OnRequestTabChangeMessage(message).ConfigureAwait(false);
+            await HandleTabChangeAsync(message).ConfigureAwait(false);
         }
 
         public async void Receive(NodeSettingsUpdated message)
@@ -66,9 +66,9 @@ namespace INPUT.ViewModels.Tabs
                         is true
                     )
                     {
-                        OnPropertyChanged(nameof(IsArchived));
-                        OnPropertyChanged(nameof(CanRestoreArchivedNode));
-                        OnPropertyChanged(nameof(CanArchiveNode));
+                        OnPropertyChanged("IsArchived");
+                        OnPropertyChanged("CanRestoreArchivedNode");
+                        OnPropertyChanged("CanArchiveNode");
                     }
                 }
 
@@ -84,7 +84,7 @@ namespace INPUT.ViewModels.Tabs
             }
         }
 
-        public async void Receive(SeekToPositionMessage message)
+        async void IRecipient<SeekToPositionMessage>.Receive(SeekToPositionMessage message)
         {
             // A message without an offset is ignored.
             if (message.Offset is not TimeSpan offset)
@@ -96,7 +96,7 @@ namespace INPUT.ViewModels.Tabs
             // state; playback resumes only if it was running beforehand.
             bool wasPaused = VideoPlayerViewModel.IsPaused;
 
-            await OnSnapToMessage(new SnapToMessage(offset.ToString(), SnapToMessageType.TimeSpan))
+            await SnapTo(new SnapToMessage(offset.ToString(), SnapToMessageType.TimeSpan))
                 .ConfigureAwait(false);
 
             if (wasPaused is true)

@@ -21,7 +21,6 @@ using INPUT.ViewModels.Nodes;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
-using NodeExtensions = INPUT.ViewModels.Nodes.NodeExtensions;
 
 namespace INPUT.ViewModels.Tabs;
 
@@ -49,8 +48,8 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         await VideoPlayerViewModel.CycleProgram().ConfigureAwait(false);
 
         _Duration = null;
-        OnPropertyChanged(nameof(PositionSeconds));
-        OnPropertyChanged(nameof(DurationSeconds));
+        OnPropertyChanged("PositionSeconds");
+        OnPropertyChanged("DurationSeconds");
     }
 
     private async Task DeleteInput(BaseInputNode? inputNode)

@@ -95,7 +95,7 @@ namespace INPUT.ViewModels.Tabs
 
             // Without a snapshots directory there is nowhere to save the video, so the capture is
             // dropped.
-            if (fgj() is not { } snapshotsDirectory)
+            if (GetCaptureDirectory() is not { } snapshotsDirectory)
             {
                 return;
             }
@@ -122,7 +122,7 @@ namespace INPUT.ViewModels.Tabs
                 return;
             }
 
-            await OnCycleAudio().ConfigureAwait(false);
+            await VideoPlayerViewModel.CycleAudio().ConfigureAwait(false);
         }
 
         private async Task CycleVideo()
@@ -155,7 +155,7 @@ namespace INPUT.ViewModels.Tabs
                 return;
             }
 
-            await OnCycleVideo().ConfigureAwait(false);
+            await VideoPlayerViewModel.CycleVideo().ConfigureAwait(false);
         }
     }
 }

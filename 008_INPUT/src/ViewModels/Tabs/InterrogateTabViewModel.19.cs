@@ -59,12 +59,12 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         double? inputFrameRate,
         CancellationToken token = default)
     {
-        await InterrogateFileInfoAsync(fileInfo, streamIndex, inputFrameRate, token);
+        await LoadFromMetadata(fileInfo, streamIndex, inputFrameRate, token);
         // The cached duration is cleared so it is worked out again for the newly interrogated
         // file.
         _Duration = null;
-        OnPropertyChanged(nameof(IsBrowserVisible));
-        OnPropertyChanged(nameof(IsVideoViewerVisible));
+        OnPropertyChanged("IsBrowserVisible");
+        OnPropertyChanged("IsVideoViewerVisible");
         ReloadReferences();
     }
 
@@ -95,8 +95,8 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                 }
             }
 
-            await InterrogateNodeAsync(node,
-            currentFile,
+            await PlayVideoAsync(currentFile,
+            node,
             token);
 
             // Update handlers are registered only after interrogation has finished with the node.

@@ -161,8 +161,8 @@ namespace INPUT.ViewModels.Tabs
             // WaveformProperties are raised.
             this._Duration = null;
 
-            this.OnPropertyChanged(nameof(State));
-            this.OnPropertyChanged(nameof(WaveformProperties));
+            this.OnPropertyChanged("State");
+            this.OnPropertyChanged("WaveformProperties");
 
             this.OnStateChanged();
         }

@@ -64,7 +64,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
         // A manual seek turns off in/out looping so playback does not jump back into the loop
         // range.
         LoopInOutMarks = false;
-        await SeekToTimeAsync(seekPosition);
+        await VideoPlayerViewModel.SeekToPosition(seekPosition);
     }
 
     private async Task StartPlaybackAsync(Subclip? subclip, bool isPaused,
@@ -100,7 +100,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                 }
                 else
                 {
-                    await VideoPlayerViewModel.PlayAsync().ConfigureAwait(false);
+                    await VideoPlayerViewModel.Play().ConfigureAwait(false);
                 }
             }
             else
@@ -112,7 +112,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                 }
                 else if (autoPlay)
                 {
-                    await VideoPlayerViewModel.PlayAsync().ConfigureAwait(false);
+                    await VideoPlayerViewModel.Play().ConfigureAwait(false);
                 }
             }
         }
@@ -122,7 +122,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
             // source.
             if (VideoPlayerViewModel is { StreamingStream: not null })
             {
-                await VideoPlayerViewModel.PlayAsync().ConfigureAwait(false);
+                await VideoPlayerViewModel.Play().ConfigureAwait(false);
             }
             else
             {

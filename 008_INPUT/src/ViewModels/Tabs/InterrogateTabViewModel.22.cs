@@ -76,7 +76,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                     resumeFileDateTime = _FileDateTimeFinder.GetFrameTime(resumeNode, resumeFrame, resumeMetadata);
                 }
 
-                var loaded = await LoadFromNode(playedNode, resumeFileDateTime.HasValue, cancellationToken)
+                var loaded = await LoadNodeFile(playedNode, cancellationToken, resumeFileDateTime.HasValue)
                     .ConfigureAwait(false);
 
                 // A failed metadata load on the requested node stops here, after loading but
@@ -88,7 +88,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                     return;
                 }
 
-                await InitializePlayer(node, CurrentFile, cancellationToken).ConfigureAwait(false);
+                await PlayVideoAsync(CurrentFile, node, cancellationToken).ConfigureAwait(false);
 
                 // Falls back from video to audio stream index, then to 0, when matching a stream
                 // of a plain file node.

@@ -20,6 +20,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Key = System.Windows.Input.Key;
 
+using Frame = INPUT.Lib.Models.Framing.Frame;
+
 namespace INPUT.ViewModels.Tabs;
 
 public partial class InterrogateTabViewModel : PlaybackViewModelBase,
@@ -97,7 +99,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 
 		// Focus runs through the task runner, and the node is returned only after focusing
 		// finishes.
-		await _TaskRunner.RunAsync(() => Focus(node)).ConfigureAwait(false);
+		await _TaskRunner.RunAsync(() => Focus(node, CancellationToken.None)).ConfigureAwait(false);
 
 		return node;
 	}

@@ -44,12 +44,12 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             }
 
             currentMarkedFrames.MarkIn = await GetMarkInFrame(frame).ConfigureAwait(false);
-            OnPropertyChanged(nameof(MarkIn));
+            OnPropertyChanged("MarkIn");
             // An out mark at or before the new in mark would leave an empty or reversed section,
             // so it is dropped.
             if (currentMarkedFrames.MarkOut is not null && Frame.Compare(currentMarkedFrames.MarkOut, frame) <= 0) {
                 currentMarkedFrames.MarkOut = null; //if markOut is at or before the new in frame, remove it
-                OnPropertyChanged(nameof(MarkOut));
+                OnPropertyChanged("MarkOut");
             }
 
             SetMarks(frame, currentMarkedFrames);
@@ -62,7 +62,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             var f = FocusedSubclip?.Subclip?.InFrame ?? NodeInFrame();
 
             if (f is not null) {
-                await JumpTo(f).ConfigureAwait(false);
+                await JumpTo(f, CancellationToken.None).ConfigureAwait(false);
             }
         }
     }
@@ -73,10 +73,16 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             var f = FocusedSubclip?.Subclip?.OutFrame ?? NodeOutFrame();
 
             if (f is not null) {
-                await JumpTo(f).ConfigureAwait(false);
+                await JumpTo(f, CancellationToken.None).ConfigureAwait(false);
             }
         }
     }
+
+    /// <summary>The in frame of the current node's marked section, if any.</summary>
+    private Frame? NodeInFrame() => GetCurrentMarkedSection()?.MarkIn?.MarkedFrame;
+
+    /// <summary>The out frame of the current node's marked section, if any.</summary>
+    private Frame? NodeOutFrame() => GetCurrentMarkedSection()?.MarkOut;
 
     public async Task ClearMarks(Frame? _ = null) {
         // Looping is turned off before the marks go, so playback never keeps looping over a

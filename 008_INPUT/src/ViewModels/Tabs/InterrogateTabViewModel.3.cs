@@ -161,13 +161,9 @@ namespace INPUT.ViewModels.Tabs
 
         private async Task JumpTo(Frame frame, CancellationToken token)
         {
-            // Focus is awaited on the UI thread through InvokeAsync, so the inner task must be
-            // awaited too; a false result means the position could not be restored and playback is
-            // disabled around the frame instead.
-            if (!await await Application.Current.Dispatcher.InvokeAsync(() => Focus(frame, token)))
-            {
-                await TemporarilyDisablePlayback(frame);
-            }
+            // The frame is shown on the UI thread through InvokeAsync, so the inner task must be
+            // awaited too.
+            await await Application.Current.Dispatcher.InvokeAsync(() => VisualizeFrame(frame, token));
         }
     }
 }

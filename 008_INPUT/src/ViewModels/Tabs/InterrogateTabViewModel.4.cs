@@ -75,7 +75,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 
         if (fileNode is null)
         {
-            await ShowMessageDialogAsync("Cannot interrogate file because the corresponding information is not found.", "Error", MessageDialog.ButtonSet.Ok);
+            await DialogService.ShowErrorAsync("Error", "Cannot interrogate file because the corresponding information is not found.");
             return null;
         }
         return fileNode;

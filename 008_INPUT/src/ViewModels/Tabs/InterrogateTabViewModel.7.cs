@@ -30,6 +30,8 @@ using Microsoft.Win32;
 using Telerik.Windows.Controls.Docking.CommandButtons;
 using ICommand = System.Windows.Input.ICommand;
 
+using Frame = INPUT.Lib.Models.Framing.Frame;
+
 namespace INPUT.ViewModels.Tabs;
 
 public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposable, IRecipient<RequestInterrogateMessage>, IRecipient<HotKeyClickedMessage>, IRecipient<InterrogatedFileRemovedMessage>, IRecipient<NodeSettingsUpdated>, IRecipient<ReloadMetadataMessage>, IRecipient<ApplicationShutDownMessage>, IRecipient<InputRemovedMessage>, IRecipient<ExportMetadataMessage>, IRecipient<RequestTabChangeMessage>, IRecipient<ProjectSettingsChangedMessage>, IRecipient<SeekToPositionMessage>, IRecipient<InterrogateListContextChanged>, IRecipient<ProjectLoadedMessage>, IWaveformPlayer
@@ -55,7 +57,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
 
     void IRecipient<ProjectSettingsChangedMessage>.Receive(ProjectSettingsChangedMessage message)
     {
-        OnPropertyChanged(nameof(ShowMachineGeneratedTags));
+        OnPropertyChanged("ShowMachineGeneratedTags");
     }
 
 
@@ -82,7 +84,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
         // Only a load that clears the file list stops playback and drops the current file.
         if (message.ClearFileList)
         {
-            VideoPlayerViewModel.Stop();
+            _ = VideoPlayerViewModel.StopAsync();
 
             IsLoading = false;
 

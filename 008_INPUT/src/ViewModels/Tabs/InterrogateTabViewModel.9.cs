@@ -26,6 +26,8 @@ using Telerik.Windows.Controls;
 using System.Text.RegularExpressions;
 #pragma warning disable CS1591
 
+using Frame = INPUT.Lib.Models.Framing.Frame;
+
 namespace INPUT.ViewModels.Tabs;
 
 /// <summary>

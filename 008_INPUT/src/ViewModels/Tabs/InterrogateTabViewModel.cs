@@ -180,6 +180,9 @@ public partial class InterrogateTabViewModel:
 
         // The transcript follows the current node, including null when no file is selected.
         TranscriptViewModel.CurrentNode = value;
+
+        OnPropertyChanged(nameof(SelectedEvidence));
+        OnPropertyChanged(nameof(SelectedEvidenceTitle));
     }
     
     /// <summary>
@@ -205,6 +208,16 @@ public partial class InterrogateTabViewModel:
     private readonly CancellationManager _PlayCancellation = new ();
 
     public ICommand NavigationButtonCommand { get; }
+
+    /// <summary>
+    /// The evidence item (file node) shown in the tab.
+    /// </summary>
+    public BaseInputNode? SelectedEvidence => CurrentFileNode;
+
+    /// <summary>
+    /// Name of the evidence item shown, used in the metadata window title.
+    /// </summary>
+    public string? SelectedEvidenceTitle => CurrentFileNode?.Name;
 
     public InterrogateTabViewModel(
         IDialogService dialogService,
