@@ -137,6 +137,14 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
         }
     }
 
+    /// <summary>
+    /// The file being interrogated was removed from the list, so the player lets go of it.
+    /// </summary>
+    async void IRecipient<InterrogatedFileRemovedMessage>.Receive(InterrogatedFileRemovedMessage message)
+    {
+        await ClearPlayerAsync().ConfigureAwait(false);
+    }
+
     private Action<WorkflowOptions> CreateLastMarkerFolderUpdate(string groupName)
     {
         return x => x.LastMarkerFolder = groupName;

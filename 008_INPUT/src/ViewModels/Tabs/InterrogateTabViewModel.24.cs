@@ -43,7 +43,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                 return;
             }
 
-            currentMarkedFrames.MarkIn = await GetMarkInFrame(frame).ConfigureAwait(false);
+            currentMarkedFrames.MarkIn = await CalculateDistance(frame).ConfigureAwait(false);
             OnPropertyChanged("MarkIn");
             // An out mark at or before the new in mark would leave an empty or reversed section,
             // so it is dropped.

@@ -85,6 +85,11 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     /// Returns null when there is no current file node, or when no section covers the stream and
     /// createIfNotExists is false.
     /// </summary>
+    /// <summary>
+    /// The marked section of the stream shown, if any.
+    /// </summary>
+    public MarkedSection? CurrentMarkedSection => GetCurrentMarkedSection();
+
     [return: MaybeNull]
     private MarkedSection? GetCurrentMarkedSection(bool createIfNotExists = false, Subclip? preferClip = null)
     {

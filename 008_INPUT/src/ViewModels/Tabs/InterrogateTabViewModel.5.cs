@@ -32,76 +32,6 @@ namespace INPUT.ViewModels.Tabs
         IRecipient<SeekToPositionMessage>, IRecipient<InterrogateListContextChanged>,
         IRecipient<ProjectLoadedMessage>, IWaveformPlayer
     {
-        private async Task<MarkInFrame> GetMarkInFrame(Frame frame = null)
-        {
-            if (frame == null) frame = CurrentFrame;
-
-            return await Task.Run(async () =>
-            {
-                var index = GetIndexForCurrentFile();
-
-                // Without an index for the current file, the mark-in comes from stored metadata:
-                // first the file's own MarkIn, then the mark-in saved in its extended playback
-                // data.
-                if (index == null)
-                {
-                    var video = CurrentFile;
-
-                    MarkInFrame frameFromMetadata;
-                    if (CurrentFile?.MarkIn is MarkFrame mark)
-                    {
-                        frameFromMetadata = new MarkInFrame(this.InterrogationProject)
-                        {
-                            MarkedFrame = mark
-                        };
-                    }
-                    else
-                    {
-                        if (video is VideoFileInfo info &&
-                            info.ExtendedPlaybackData is ExtendedPlaybackDataBase playbackData &&
-                            playbackData.MarkInData is MarkFrame frame1)
-                        {
-                            frameFromMetadata = new MarkInFrame(this.InterrogationProject)
-                            {
-                                MarkedFrame = frame1
-                            };
-                        }
-                        else
-                        {
-                            frameFromMetadata = null;
-
-                            // Neither source holds a mark-in, so the user is told it was not
-                            // captured and the result stays null; callers must handle a null mark.
-                            var result = await INPUT.Common.Extensions.DialogExtensions.ShowAsync<ConfirmDialog>(
-                                ["OK"],
-                                title: Strings.OperationCanceled,
-                                content: Strings.MarkInNotCaptured);
-                        }
-                    }
-
-                    if (frameFromMetadata != null)
-                    {
-                        // The found mark is written back into extended playback data, created here
-                        // if absent, so later lookups find it there.
-                        video.ExtendedPlaybackData ??= new ExtendedPlaybackDataBase();
-
-                        video.ExtendedPlaybackData.MarkInData = frameFromMetadata.MarkedFrame;
-
-                        return frameFromMetadata;
-                    }
-                    else
-                    {
-                        return null;
-                    }
-                }
-
-                // With an index, the mark is resolved from the index for the requested frame,
-                // which defaults to the current frame when none is passed.
-                var dataFromIndex = FindDataInIndex(index, frame);
-
-                return dataFromIndex;
-            });
-        }
 
         private async Task SetMarkIn(Frame frame = null)
         {
@@ -115,13 +45,13 @@ namespace INPUT.ViewModels.Tabs
                 return;
             }
 
-            var markInFrame = await GetMarkInFrame(frame);
+            var markInFrame = await CalculateDistance(frame);
 
             if (markInFrame is not null)
             {
                 // Any mark-in that does not belong to the current subclip detaches that subclip,
                 // so the new mark starts a fresh section instead of editing the existing clip.
-                if (markInFrame.MarkId.Value != Subclip?.Id)
+                if (!Equals(markInFrame, Subclip?.GetMarkInFrame()))
                 {
                     Subclip = null;
                 }
@@ -176,7 +106,7 @@ namespace INPUT.ViewModels.Tabs
 
         private void DeleteInAndOutMarks()
         {
-            var currentMarkSection = GetCurrentMarkedSection(createIfMissing: false);
+            var currentMarkSection = GetCurrentMarkedSection(createIfNotExists: false);
 
             if (currentMarkSection is null) return;
 
@@ -193,7 +123,7 @@ namespace INPUT.ViewModels.Tabs
                 currentFileNode.MarkedSections.Remove(currentMarkSection);
 
                 this.OnPropertyChanged(nameof(CurrentMarkedSection));
-                this.OnPropertyChanged(nameof(MarkedSections));
+                this.OnPropertyChanged("MarkedSections");
             }
 
             // Raised even when nothing was removed, so the new-subclip command's enabled state
@@ -218,19 +148,17 @@ namespace INPUT.ViewModels.Tabs
         {
             if (FocusedSubclip is null) return;
 
-            await PauseAsync();
-
-            var endFrame = FocusedSubclip.MarkOut.MarkedFrame;
+            await VideoPlayerViewModel.Pause();
 
             // Navigation uses the focused subclip's mark-out position; nothing happens when no
             // subclip has focus.
-            await VideoPlayerViewModel.NavigateEndOfClip(endFrame.FrameInfo.FramePosition);
+            await RunToCurrentMarkOutFrame();
         }
 
         public async Task OnAudioPositionSelected(double progressPercent)
         {
             // progressPercent is a fraction of the duration: 0.25 on a 200 s video seeks to 50 s.
-            await OnPositionSelected(VideoPlayerViewModel.Duration.TotalSeconds * progressPercent);
+            await OnPositionSelected(Duration * progressPercent);
         }
 
         [RelayCommand]
@@ -301,7 +229,7 @@ namespace INPUT.ViewModels.Tabs
 
             if (CurrentFile is not null)
             {
-                var markedSectionWithFrame = GetCurrentMarkedSection(createIfMissing: false);
+                var markedSectionWithFrame = GetCurrentMarkedSection(createIfNotExists: false);
 
                 // Picks the reference, not a narrative report, that lists the current file
                 // earliest in its own file list; with none, the context stays null.
