@@ -7,5 +7,6 @@ public enum SeekMode
 {
     Unknown,
     Time,
-    Bytes
+    Bytes,
+    Manual,
 }

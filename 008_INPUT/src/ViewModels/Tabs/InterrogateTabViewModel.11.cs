@@ -40,7 +40,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
         // Candidates are the current section's mark-in plus every subclip start; missing values
         // are dropped by OfType<Frame>.
         var candidates = new[] { GetCurrentMarkedSection(false, null)?.MarkIn?.MarkedFrame }
-            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.StartingFrame))
+            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.Subclip?.StartingFrame))
             .OfType<Frame>()
             .Select(f => (Frame: f, Distance: Frame.Compare(f, current)))
             .OrderByDescending(pair => pair.Distance)
@@ -57,7 +57,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
     {
         // Mirrors the mark-in search, using the section's mark-out and subclip ends.
         var candidates = new[] { GetCurrentMarkedSection(false, null)?.MarkOut }
-            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.EndingFrame))
+            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.Subclip?.EndingFrame))
             .OfType<Frame>()
             .Select(f => (Frame: f, Distance: Frame.Compare(f, current)))
             .OrderBy(pair => pair.Distance)
@@ -103,14 +103,8 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                     .Where(x => x.IsCalculable && x.Type == FfmpegMetadataItemType.StreamHash),
                 async (item, _) =>
                 {
-                    // With no selected file there is no stream list or extension to choose a
-                    // handler from, so the item stays uncomputed.
-                    if (SelectedFile is null)
-                        return;
-                    IHashComputer handler = SelectedFile.Streams.FirstOrDefault(stream => stream.IndexM == item.Index) is VideoStreamViewModel
-                        ? _hashHandlerSelector.SelectVideoHashComputer(SelectedFile.Extension)
-                        : _hashHandlerSelector.SelectAudioHashComputer();
-                    await item.Compute(handler);
+                    // Each hash item carries its own calculator.
+                    await item.CalculateCommand.ExecuteAsync(null);
                 }
                 ).ConfigureAwait(false);
 

@@ -42,7 +42,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         // Files without video streams have no marker to resume, so they return at once.
         if (!CurrentFileHasVideoStreams) return;
 
-        await ResumeMarker().ConfigureAwait(false);
+        await ResumeMarkImplementation().ConfigureAwait(false);
     }
 
     /// <summary>

@@ -133,7 +133,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                     return;
                 }
 
-                IExecutionError executionError = new ExecutionError(
+                IExecutionError executionError = new INPUT.Execution.ExecutionError(
                     StringLocalizer.GetString(LocalizationKey.NotImplementedException),
                     StringLocalizer.GetString(LocalizationKey.Interrogate),
                     new string[1] { StringLocalizer.GetString(LocalizationKey.WaveFormNotFoundMessage) });

@@ -158,12 +158,12 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                     return;
                 }
 
-                await OnPlay(
+                await StartPlaybackAsync(
+                        Subclip,
                         isPaused,
                         CurrentMetadata,
-                        Subclip,
-                        autoPlay,
-                        cancellationToken)
+                        cancellationToken,
+                        autoPlay)
                     .ConfigureAwait(false);
             }
             finally

@@ -84,6 +84,14 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     /// <summary>The out frame of the current node's marked section, if any.</summary>
     private Frame? NodeOutFrame() => GetCurrentMarkedSection()?.MarkOut;
 
+    /// <summary>
+    /// The player loops only while in/out looping is on and a marked section is given.
+    /// </summary>
+    private Task UpdateLoopPlaybackAsync(MarkedSection? section) {
+        VideoPlayerViewModel.LoopPlayback = LoopInOutMarks && section is not null;
+        return Task.CompletedTask;
+    }
+
     public async Task ClearMarks(Frame? _ = null) {
         // Looping is turned off before the marks go, so playback never keeps looping over a
         // section that no longer exists.

@@ -131,16 +131,6 @@ namespace INPUT.ViewModels.Tabs
             HandleNewSubclipCommand.DispatchCanExecuteChanged(Dispatcher);
         }
 
-        private async Task ResumeMarker()
-        {
-            // Seeks to the start first so the frame counter reset below matches where the player
-            // now stands.
-            await Seek(0);
-
-            _currentFile.CurrentFrame = Frame.Zero(_currentFile.Rate);
-            _currentFile.TotalFrames = await _currentFile.GetTotalFramesInFile();
-        }
-
         protected bool CanExportCurrentFrame => !IsCurrentVideoFileStreaming;
 
         [RelayCommand(CanExecute = nameof(CanSnapToOutMarkSections))]
