@@ -40,7 +40,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
         // Candidates are the current section's mark-in plus every subclip start; missing values
         // are dropped by OfType<Frame>.
         var candidates = new[] { GetCurrentMarkedSection(false, null)?.MarkIn?.MarkedFrame }
-            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.StartingFrame))
+            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.Subclip?.StartingFrame))
             .OfType<Frame>()
             .Select(f => (Frame: f, Distance: Frame.Compare(f, current)))
             .OrderByDescending(pair => pair.Distance)
@@ -57,7 +57,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
     {
         // Mirrors the mark-in search, using the section's mark-out and subclip ends.
         var candidates = new[] { GetCurrentMarkedSection(false, null)?.MarkOut }
-            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.EndingFrame))
+            .Concat(this.References.OfType<ISubclipNode>().Select(sc => sc.Subclip?.EndingFrame))
             .OfType<Frame>()
             .Select(f => (Frame: f, Distance: Frame.Compare(f, current)))
             .OrderBy(pair => pair.Distance)
@@ -80,7 +80,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                fin.OriginalFilePath == currentFile.OriginalFilePath;
     }
 
-    private async Task CollectExportableMetadataAsync(List<BaseFileInputNode> files, List<PdfExportableMetadata> inputData, ExportMetadataJob progressItem, int currentFileIndex, CancellationToken token)
+    private async Task CollectExportableMetadataAsync(List<BaseFileInputNode> files, List<PdfExportableMetadata> inputData, INPUT.ViewModels.FileList.ExportMetadataJob progressItem, int currentFileIndex, CancellationToken token)
     {
         foreach (var fileNode in files)
         {
@@ -103,14 +103,8 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                     .Where(x => x.IsCalculable && x.Type == FfmpegMetadataItemType.StreamHash),
                 async (item, _) =>
                 {
-                    // With no selected file there is no stream list or extension to choose a
-                    // handler from, so the item stays uncomputed.
-                    if (SelectedFile is null)
-                        return;
-                    IHashComputer handler = SelectedFile.Streams.FirstOrDefault(stream => stream.IndexM == item.Index) is VideoStreamViewModel
-                        ? _hashHandlerSelector.SelectVideoHashComputer(SelectedFile.Extension)
-                        : _hashHandlerSelector.SelectAudioHashComputer();
-                    await item.Compute(handler);
+                    // Each hash item carries its own calculator.
+                    await item.CalculateCommand.ExecuteAsync(null);
                 }
                 ).ConfigureAwait(false);
 
@@ -135,6 +129,14 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
             progressItem.Progress = currentFileIndex * 100 / (files.Count * 2);
             currentFileIndex++;
         }
+    }
+
+    /// <summary>
+    /// The file being interrogated was removed from the list, so the player lets go of it.
+    /// </summary>
+    async void IRecipient<InterrogatedFileRemovedMessage>.Receive(InterrogatedFileRemovedMessage message)
+    {
+        await ClearPlayerAsync().ConfigureAwait(false);
     }
 
     private Action<WorkflowOptions> CreateLastMarkerFolderUpdate(string groupName)

@@ -43,13 +43,13 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                 return;
             }
 
-            currentMarkedFrames.MarkIn = await GetMarkInFrame(frame).ConfigureAwait(false);
-            OnPropertyChanged(nameof(MarkIn));
+            currentMarkedFrames.MarkIn = await CalculateDistance(frame).ConfigureAwait(false);
+            OnPropertyChanged("MarkIn");
             // An out mark at or before the new in mark would leave an empty or reversed section,
             // so it is dropped.
             if (currentMarkedFrames.MarkOut is not null && Frame.Compare(currentMarkedFrames.MarkOut, frame) <= 0) {
                 currentMarkedFrames.MarkOut = null; //if markOut is at or before the new in frame, remove it
-                OnPropertyChanged(nameof(MarkOut));
+                OnPropertyChanged("MarkOut");
             }
 
             SetMarks(frame, currentMarkedFrames);
@@ -62,7 +62,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             var f = FocusedSubclip?.Subclip?.InFrame ?? NodeInFrame();
 
             if (f is not null) {
-                await JumpTo(f).ConfigureAwait(false);
+                await JumpTo(f, CancellationToken.None).ConfigureAwait(false);
             }
         }
     }
@@ -73,9 +73,23 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             var f = FocusedSubclip?.Subclip?.OutFrame ?? NodeOutFrame();
 
             if (f is not null) {
-                await JumpTo(f).ConfigureAwait(false);
+                await JumpTo(f, CancellationToken.None).ConfigureAwait(false);
             }
         }
+    }
+
+    /// <summary>The in frame of the current node's marked section, if any.</summary>
+    private Frame? NodeInFrame() => GetCurrentMarkedSection()?.MarkIn?.MarkedFrame;
+
+    /// <summary>The out frame of the current node's marked section, if any.</summary>
+    private Frame? NodeOutFrame() => GetCurrentMarkedSection()?.MarkOut;
+
+    /// <summary>
+    /// The player loops only while in/out looping is on and a marked section is given.
+    /// </summary>
+    private Task UpdateLoopPlaybackAsync(MarkedSection? section) {
+        VideoPlayerViewModel.LoopPlayback = LoopInOutMarks && section is not null;
+        return Task.CompletedTask;
     }
 
     public async Task ClearMarks(Frame? _ = null) {
