@@ -61,10 +61,10 @@ public class MetadataService : IMetadataService
         }
 
         // File info is fetched only when no streams exist, the node is inactive, and metadata is
-        // absent or uses Javascript seeking.
+        // absent or has no known seek mode.
         if (node is FileInputNode fileNode && !fileNode.Streams.Any() && !fileNode.IsActive && (fileNode.Metadata == null || fileNode.Metadata.SeekMode == SeekMode.Unknown))
         {
-            fileNode.FileInfo = await _IndexService.GetFileInfo(fileNode.GetData(), null, token);
+            fileNode.FileInfo = await _IndexService.GetFileInfo((Lib.Arguments.Interfaces.IInputNodeData)fileNode.GetData(), null, token);
         }
 
         if (node is MarkerInputNode markerNode)

@@ -112,7 +112,7 @@ public class CanvasEditorNode(
             canvasTextFontSize: CanvasTextFontSize,
             canvasTextPosition: CanvasTextPosition.ConvertSystemPointToLibPoint(),
             outputTypes: OutputTypes,
-            inputData: OrderedInputs(nodeDataContext)
+            files: OrderedInputs(nodeDataContext)
         )
         {
             ScaleInputs = ScaleInputs,
@@ -241,8 +241,8 @@ public class CanvasEditorNode(
                     NodePathIndex = x.NodePathIndex,
                     Location = new System.Windows.Point(x.X, x.Y),
                     Size = new(
-                        width: x.Width,
-                        height: x.Height
+                        Width: x.Width,
+                        Height: x.Height
                     )
                 })
                 .ToList();

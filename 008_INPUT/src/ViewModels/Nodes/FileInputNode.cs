@@ -264,7 +264,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
             LoadStreams(streams);
         }
 
-        OnPropertyChanged(nameof(PlayerSource));
+        OnPropertyChanged("PlayerSource");
     }
 
     protected void LoadStreams(IEnumerable<Stream> streams)
@@ -457,7 +457,7 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
         // parent.
         fileNodeData.Streams.AddRange(((IHaveStreamData)this).Streams(fileNodeData).ToList());
 
-        OnPropertyChanged(nameof(NodeData));
+        OnPropertyChanged("NodeData");
 
         return fileNodeData;
     }

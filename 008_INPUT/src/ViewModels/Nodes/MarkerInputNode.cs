@@ -125,7 +125,7 @@ public partial class MarkerInputNode : BaseFileInputNode, IHaveTimelineIndicator
     }
 
     [ExcludeFromCodeCoverage]
-    private async Task GenerateImageFile(CancellationToken token, ITempFileManager? tempFileManager = null, IBitmapService? bitmapService = null, FileInputNode? fileInputNode = null)
+    internal async Task GenerateImageFile(CancellationToken token, ITempFileManager? tempFileManager = null, IBitmapService? bitmapService = null, FileInputNode? fileInputNode = null)
     {
         tempFileManager ??= Locator.GetRequiredService<ITempFileManager>();
         bitmapService ??= Locator.GetRequiredService<IBitmapService>();

@@ -90,6 +90,6 @@ public partial class NarrativeReportNode : BaseInputNode, IRecipient<InputRemove
 	{
 		// Only references that point at the removed node are dropped. The placeholder, other PDFs
 		// and references with no node stay.
-		this.AppendedPdfs.RemoveAll( x => x is PdfNodeReference { Node: not null } reference && reference.Node == message.Node );
+		this.AppendedPdfs.Where( x => x is PdfNodeReference { Node: not null } reference && reference.Node == message.Node ).ToList().ForEach( x => this.AppendedPdfs.Remove( x ) );
 	}
 }

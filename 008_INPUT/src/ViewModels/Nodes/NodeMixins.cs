@@ -461,6 +461,17 @@ public static partial class NodeMixins
     return true;
   }
 
+  /// <summary>
+  /// Wires the node to each of the successors it stands in for.
+  /// </summary>
+  internal static void SetUsableMarkerNodes(Graph<INode> graph, INode node, List<INode> connectedNodes)
+  {
+    foreach (INode connected in connectedNodes)
+    {
+      graph.Connect(node, connected);
+    }
+  }
+
   internal static void SetUsableMarkerNodes(Graph<INode> graph, INode node, StreamInputNode? stream)
   {
     if (stream == null)

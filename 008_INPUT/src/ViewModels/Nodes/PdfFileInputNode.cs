@@ -55,7 +55,7 @@ public class PdfFileInputNode : FileInputNode
         : base(filePath, stringLocalizer, messenger, preProcessFileService, fileMetadataService)
     {
         PdfService = pdfService ?? throw new ArgumentNullException(nameof(pdfService));
-        ContentType = Lib.NodeData.ContentType.Document;
+        ContentType = Lib.NodeData.ContentType.Pdf;
     }
 
     public async ValueTask LoadAttachments()

@@ -52,17 +52,17 @@ namespace INPUT.ViewModels.Nodes
             // FileNode is snapshotted through its own GetData, so the data holds the parent file's
             // state at this moment.
             return new SubclipStreamInputNodeData(
-                State: State,
-                Name: Name,
-                ForceInputCodec: ForceInputCodec,
-                InputFrameRate: InputFrameRate,
-                OutputTypes: OutputTypes,
-                NodeMetadata: NodeMetadata,
-                FileNode: (FileInputNodeData)FileNode.GetData(),
-                Stream: Stream,
-                Subclip: Subclip,
-                RenderState: State,
-                PreviewImagePath: PreviewImage);
+                this,
+                Name,
+                ForceInputCodec,
+                InputFrameRate,
+                OutputTypes,
+                NodeMetadata,
+                (FileInputNodeData)FileNode.GetData(),
+                Stream,
+                Subclip,
+                State,
+                PreviewImage);
         }
     }
 }

@@ -148,6 +148,8 @@ namespace INPUT.Services.Workflows.History
         /// </summary>
         PdfTextElement Describe(DecimateNode node) => Loc.GetString(LocalizationKey.WorkflowHistory_Report_Decimate_Threshold_Text, node.Threshold.ToString(CultureInfo.InvariantCulture));
 
+        string GetTypeText() => typeof(CanvasEditorNode).GetLocalizedDisplayName(Loc);
+
         PdfTextElement Describe(CanvasEditorNode node) => string.Join(ValueSeparator,
         [
             Loc.GetString(LocalizationKey.WorkflowHistory_Report_CanvasEditorNode_Type_Text),
