@@ -11,6 +11,14 @@ namespace INPUT.Lib.NodeData
     /// </summary>
     public class PartnerEvidenceRemoteNodeData : IInputNodeData, INodeData, IEquatable<INodeData>, IHaveOutputType
     {
+        public PartnerEvidenceRemoteNodeData(string name, Guid? partnerId, Guid evidenceId, object source)
+        {
+            Name = name;
+            PartnerId = partnerId;
+            EvidenceId = evidenceId;
+            Source = source;
+        }
+
         /// <summary>
         /// Converts to an evidence reference that carries the same four ids, so the reference
         /// matches what Equals compares.

@@ -18,6 +18,7 @@ using INPUT.Models;
 using INPUT.Properties;
 using INPUT.Utilities;
 using Microsoft.Extensions.Logging;
+using Stream = INPUT.Lib.Models.Stream;
 
 namespace INPUT.ViewModels.Nodes.MetadataProviders;
 
@@ -417,6 +418,55 @@ public partial class MetadataLoader(
 				_StringLocalizer.GetString(LocalizationKey.InterrogateTab_FfmpegMetadata_FileHash_Loading_Text),
 				hash,
 				StringComparison.OrdinalIgnoreCase);
+	}
+
+	/// <summary>
+	/// One section per video and per audio stream of the file; a stream node shows only its own
+	/// stream. Rows without a value are left out.
+	/// </summary>
+	private void BuildVideoAudioMetadata(
+		BaseInputNode node,
+		VideoFileInfo? currentFile,
+		FfmpegMetadata metadata,
+		out List<FfmpegMetadataControlData> videoStreams,
+		out List<FfmpegMetadataControlData> audioStreams)
+	{
+		videoStreams = [];
+		audioStreams = [];
+
+		IEnumerable<Stream> streams = metadata.Streams ?? [];
+		if (node is StreamInputNode streamNode)
+		{
+			streams = streams.Where(x => x.Index == streamNode.Stream.Index);
+		}
+
+		foreach (Stream stream in streams)
+		{
+			string title = string.IsNullOrWhiteSpace(stream.ChannelName) ? $"{stream.CodecType} {stream.Index}" : stream.ChannelName;
+			if (stream.IsVideo)
+			{
+				videoStreams.Add(new FfmpegMetadataControlData(title, Items(
+					(FfmpegMetadataItemType.VideoCodec, stream.CodecName),
+					(FfmpegMetadataItemType.PixelFormat, stream.PixelFormat),
+					(FfmpegMetadataItemType.PixelDimension, stream.Width > 0 ? $"{stream.Width} x {stream.Height}" : null),
+					(FfmpegMetadataItemType.VideoStreamFrameRate, FormatFrameRate(stream.RFrameRate)),
+					(FfmpegMetadataItemType.VideoStreamAverageFrameRate, FormatFrameRate(stream.AverageFrameRate)),
+					(FfmpegMetadataItemType.FrameCount, stream.NumberOfFrames > 0 ? stream.NumberOfFrames.ToString(CultureInfo.CurrentCulture) : null),
+					(FfmpegMetadataItemType.Duration, stream.Duration > 0 ? TimeSpan.FromSeconds(stream.Duration).ToString() : null))));
+			}
+			else if (stream.IsAudio)
+			{
+				audioStreams.Add(new FfmpegMetadataControlData(title, Items(
+					(FfmpegMetadataItemType.AudioCodec, stream.CodecName),
+					(FfmpegMetadataItemType.NumChannels, stream.Channels > 0 ? stream.Channels.ToString(CultureInfo.CurrentCulture) : null),
+					(FfmpegMetadataItemType.BitRate, stream.BitRate > 0 ? stream.BitRate.ToString(CultureInfo.CurrentCulture) : null),
+					(FfmpegMetadataItemType.BitsPerSample, stream.BitsPerSample > 0 ? stream.BitsPerSample.ToString(CultureInfo.CurrentCulture) : null),
+					(FfmpegMetadataItemType.SampleFormat, stream.SampleFormat))));
+			}
+		}
+
+		static IList<FfmpegMetadataItem> Items(params (FfmpegMetadataItemType Type, string? Value)[] rows)
+			=> rows.Where(x => !string.IsNullOrWhiteSpace(x.Value)).Select(x => new FfmpegMetadataItem { Type = x.Type, Value = x.Value }).ToList();
 	}
 
 	private string FormatFrameRate(string? frameRateRaw)
