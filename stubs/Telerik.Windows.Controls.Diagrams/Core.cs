@@ -76,13 +76,14 @@ namespace Telerik.Windows.Diagrams.Core
         CapType SourceCapType { get; set; }
         CapType TargetCapType { get; set; }
         IList<Point> ConnectionPoints { get; }
+        string? SourceConnectorPosition { get; set; }
     }
 
     public interface IGroup : IDiagramItem
     {
         string Name { get; set; }
         IList<IGroupable> Items { get; }
-        void AddToGroup(IGroupable item);
+        void AddToGroup(params IGroupable[] items);
         void RemoveFromGroup(IGroupable item);
     }
 

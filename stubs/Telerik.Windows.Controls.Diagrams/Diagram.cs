@@ -278,6 +278,11 @@ namespace Telerik.Windows.Controls
         public UndoRedoService UndoRedoService { get; } = new();
 
         public bool IsDraggingEnabled { get; set; } = true;
+        public bool IsSnapToItemsEnabled { get; set; } = true;
+
+        public void Paste()
+        {
+        }
         public bool IsResizingEnabled { get; set; } = true;
         public bool IsRotationEnabled { get; set; } = true;
 
@@ -367,7 +372,7 @@ namespace Telerik.Windows.Controls
 
         public IGroup Group(string? groupName, params IGroupable[] items)
         {
-            var group = new DiagramGroup { Name = groupName ?? string.Empty };
+            var group = new Group { Name = groupName ?? string.Empty };
             foreach (var item in items) group.AddToGroup(item);
             return group;
         }
@@ -469,10 +474,10 @@ namespace Telerik.Windows.Controls
     }
 }
 
-namespace Telerik.Windows.Controls.Diagrams
+namespace Telerik.Windows.Diagrams.Core
 {
     /// <summary>A named group of diagram items (RadDiagram.Group).</summary>
-    internal sealed class DiagramGroup : IGroup
+    public class Group : IGroup
     {
         public string Name { get; set; } = string.Empty;
         public IList<IGroupable> Items { get; } = new List<IGroupable>();
@@ -497,10 +502,13 @@ namespace Telerik.Windows.Controls.Diagrams
         public bool IsInEditMode { get; set; }
         public event EventHandler<PropertyEventArgs>? PropertyChanged;
 
-        public void AddToGroup(IGroupable item)
+        public void AddToGroup(params IGroupable[] items)
         {
-            Items.Add(item);
-            item.ParentGroup = this;
+            foreach (var item in items)
+            {
+                Items.Add(item);
+                item.ParentGroup = this;
+            }
         }
 
         public void RemoveFromGroup(IGroupable item)
@@ -508,7 +516,10 @@ namespace Telerik.Windows.Controls.Diagrams
             if (Items.Remove(item)) item.ParentGroup = null;
         }
     }
+}
 
+namespace Telerik.Windows.Controls.Diagrams
+{
     /// <summary>The canvas a diagram lays its items out on.</summary>
     public class DiagramSurface : Canvas
     {

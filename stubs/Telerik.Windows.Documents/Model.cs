@@ -46,6 +46,13 @@ namespace Telerik.Windows.Documents.Layout
         public bool IsParagraphEnd { get; }
     }
 
+    public class ParagraphLayoutBox : LayoutBox
+    {
+        public ParagraphLayoutBox(Model.Paragraph paragraph) : base(paragraph) => AssociatedParagraph = paragraph;
+
+        public Model.Paragraph AssociatedParagraph { get; }
+    }
+
     public class FontFamilyInfo : FontFamily
     {
         public FontFamilyInfo(FontFamily fontFamily, string? displayName = null) : base(fontFamily.Source) =>
@@ -246,6 +253,8 @@ namespace Telerik.Windows.Documents.Model
 
         public DocumentElementCollection<Inline> Inlines { get; }
 
+        public Styles.StyleDefinition Style { get; } = new();
+
         public override IEnumerable<DocumentElement> Children => Inlines;
     }
 
@@ -359,6 +368,15 @@ namespace Telerik.Windows.Documents.Model
     }
 
     /// <summary>A position in the document: the current inline, and a location in document coordinates.</summary>
+    public class DocumentFragment
+    {
+        private readonly RadDocument _Document;
+
+        public DocumentFragment(RadDocument document) => _Document = document;
+
+        public RadDocument ToDocument() => _Document;
+    }
+
     public class DocumentPosition : IDisposable
     {
         public DocumentPosition(RadDocument document) => Document = document;
@@ -375,13 +393,22 @@ namespace Telerik.Windows.Documents.Model
             Location = position.Location;
         }
 
-        public void SetPosition(PointF location) => Location = location;
+        public void SetPosition(PointF location)
+        {
+            Location = location;
+            LocationChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         public void MoveToFirstPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().FirstOrDefault();
 
         public void MoveToLastPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().LastOrDefault();
 
         public void MoveToDocumentEnd() => MoveToLastPositionInDocument();
+
+        public event EventHandler? LocationChanged;
+
+        public ParagraphLayoutBox? GetCurrentParagraphBox() =>
+            CurrentInline?.Parent is Paragraph paragraph ? new ParagraphLayoutBox(paragraph) : null;
 
         public void Dispose()
         {

@@ -36,15 +36,51 @@ namespace Telerik.Windows.Documents.RichTextBoxCommands
 {
     public class CommandExecutingEventArgs : EventArgs
     {
-        public CommandExecutingEventArgs(string command, object? parameter)
+        public CommandExecutingEventArgs(object command, object? parameter)
         {
             Command = command;
             CommandParameter = parameter;
         }
 
-        public string Command { get; }
+        public object Command { get; }
         public object? CommandParameter { get; }
         public bool Cancel { get; set; }
+    }
+
+    public abstract class RichTextBoxCommandBase
+    {
+        protected RichTextBoxCommandBase(RadRichTextBox editor) => AssociatedRichTextBox = editor;
+
+        public RadRichTextBox AssociatedRichTextBox { get; }
+
+        public void Execute() => Execute(null);
+
+        public virtual void Execute(object? parameter)
+        {
+        }
+    }
+
+    public class PasteCommand : RichTextBoxCommandBase
+    {
+        public PasteCommand(RadRichTextBox editor) : base(editor)
+        {
+        }
+    }
+
+    public class SaveCommand : RichTextBoxCommandBase
+    {
+        public SaveCommand(RadRichTextBox editor) : base(editor)
+        {
+        }
+    }
+
+    public class NewDocumentCommand : RichTextBoxCommandBase
+    {
+        public NewDocumentCommand(RadRichTextBox editor) : base(editor)
+        {
+        }
+
+        public override void Execute(object? parameter) => AssociatedRichTextBox.Document = new RadDocument();
     }
 
     public class ChangeFontSizeCommand
@@ -450,6 +486,36 @@ namespace Telerik.Windows.Documents.Common
 
             paragraphs.Add(current.ToString());
             return paragraphs;
+        }
+    }
+}
+
+namespace Telerik.Windows.Documents.Base
+{
+    public class ClipboardHandler
+    {
+        public string ClipboardDataFormat { get; set; } = DataFormats.Text;
+        public IDocumentFormatProvider? DocumentFormatProvider { get; set; }
+    }
+
+    /// <summary>Reads the system clipboard through the registered handlers (text-based providers only).</summary>
+    public static class ClipboardEx
+    {
+        public static List<ClipboardHandler> ClipboardHandlers { get; } = new();
+
+        public static DocumentFragment? GetDocument()
+        {
+            foreach (var handler in ClipboardHandlers)
+            {
+                if (handler.DocumentFormatProvider is TextBasedFormatProvider provider
+                    && Clipboard.ContainsData(handler.ClipboardDataFormat)
+                    && Clipboard.GetData(handler.ClipboardDataFormat) is string text)
+                {
+                    return new DocumentFragment(provider.Import(text));
+                }
+            }
+
+            return null;
         }
     }
 }

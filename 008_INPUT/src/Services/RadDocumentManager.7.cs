@@ -165,7 +165,7 @@ namespace INPUT.Services
 
             var pageOfChangedSpan = FindPageForPoint(new Point(0, spanLocationChangedEventArgs.NewTop));
 
-            foreach (var shape in ((IGraph)Diagram)?.Shapes.Where(s => AllShapeInfos.Any(x => ReferenceEquals(x.Shape, s) && x.ParentSpanTag == span.Tag)) ?? Array.Empty<IShape>())
+            foreach (var shape in ((IGraph)Diagram)?.Shapes.Where(s => AllShapeInfos.Any(x => ReferenceEquals(x.Shape, s) && x.RelatedSpanId == span.Tag)) ?? Array.Empty<IShape>())
             {
                 if (AllShapeInfos.SingleOrDefault(x => ReferenceEquals(x.Shape, shape)) is not { } shapeInfo)
                     continue;
@@ -213,7 +213,7 @@ namespace INPUT.Services
             var groupsToMove = new List<IGroup>();
             // Collects each parent group of the span's shapes once. Several shapes of the span can
             // share one group.
-            groupsToMove.AddRange(AllShapeInfos.Where(x => ReferenceEquals(x.ParentSpanTag, movedSpan.Tag)).Select(x => x.Shape).Select(x => x.GetParentGroup()).Distinct());
+            groupsToMove.AddRange(AllShapeInfos.Where(x => ReferenceEquals(x.RelatedSpanId, movedSpan.Tag)).Select(x => x.Shape).Select(x => x.GetParentGroup()).Distinct());
             foreach (var groupToMove in groupsToMove)
             {
                 var bound = groupToMove.GetBounds();

@@ -197,57 +197,7 @@ public partial class NarrativeReportToolViewModel :
     /// <param name="info"></param>
     /// <returns></returns>
     [RelayCommand]
-    private async Task GeneratePdf(object info)
-    {
-        ClearOverlayHelpText();
-        // await using disposes the subscription on every exit, including the early returns and the
-        // catches.
-        await using var generatingSubscription= GeneratingSubscription.Create(OverlayHelpTextManager);
-        
-        // A signature is only included when the argument is a PrintReportWindow with
-        // IncludeSignature set. Any other argument gives no signature.
-        var includeSignature = info is PrintReportWindow printReportWindow && printReportWindow.IncludeSignature;
-        
-        try
-        {
-            if (Report == null)
-            {
-                return;
-            }
-
-            // Validate runs first so error is filled. A missing InputBase is also reported through
-            // the same error.
-            if (!Report.Validate(out var error) || Report.InputBase == null)
-            {
-                ErrorDialog(error);
-                return;
-            }
-
-            var saveFileDialog = App.GetService<System.Windows.Forms.SaveFileDialog>();
-            saveFileDialog.Filter = LocalizationHelper.Get("NarrativeReportPreview_PDFFileFilter");
-            // Report.Date is dereferenced with "!". If it is null this throws, and the general
-            // catch below shows the error.
-            saveFileDialog.FileName = $"{Report.InputBase.Name}_Narrative_Report_{Report.Date!.Value.ToString(ReportDate.DockDateFormatRegex)}";
-            
-            // Cancelling the dialog returns without writing anything.
-            if (saveFileDialog.ShowDialog() is not System.Windows.Forms.DialogResult.OK)
-            {
-                return;
-            }
-            await GeneratePdfFinal(saveFileDialog.FileName, _TempFileManager, includeSignature);
-        }
-        catch (PdfGenerationOperationCanceledException e)
-        {
-            // Cancelled generation is shown as a notification, not logged as an error.
-            Messenger.Send(new NotificationDialogMessage(e.Message));
-        }
-        catch (Exception e)
-        {
-            e.HandleException("GeneratePdf failed");
-            ErrorDialog(e);
-        }
-    }
-    
+    private Task GeneratePdf(object info) => GeneratePdfCommand_ExecuteAsync(info);
 
     /// <summary>
     /// Append an external PDF to the appended PDFs collection. This collection is used to display the PDFs in a

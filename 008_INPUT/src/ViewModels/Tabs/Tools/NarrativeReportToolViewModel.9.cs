@@ -105,6 +105,8 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
         await RefreshThumbnails().ConfigureAwait(false);
     }
 
+    private static bool IsValidFileType(IInputNode node) => node is FileInputNode { MetadataLoadStatus: MetadataLoadStatus.Success };
+
     [RelayCommand]
     private async Task OnEditorDrop(DragEventArgs e)
     {
@@ -169,7 +171,7 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
 
             // Images come only from nodes that fail IsValidFileType, so a node is never both a
             // linked item and a dropped image.
-            List<NarrativeReportToolViewModelDropImage> imagesToDrop = await GetImagesToDrop(nodes.Where(node => !IsValidFileType(node)).ToList());
+            List<NarrativeReportToolViewModelDropImage> imagesToDrop = await GetImagesFromDroppedNodesAsync(nodes.Where(node => !IsValidFileType(node)).ToList());
             if (imagesToDrop.Count == 0)
             {
                 return;

@@ -363,5 +363,10 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
         // after the menu is restored.
         _Dispatcher.Invoke(() => RestoreToMainMenu());
     }
+
+    /// <summary>
+    /// With no report open the view shows its start menu (the ribbon backstage).
+    /// </summary>
+    private void RestoreToMainMenu() => Report = null;
     #endregion
 }

@@ -222,7 +222,7 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
                         else // attach to the position the connection was the same
                         {
                             diagramConnection.Attach(connectionShape.Connectors.FirstOrDefault(x =>
-                                x.Position == diagramConnection.SourceConnectorPosition));
+                                x.Name == diagramConnection.SourceConnectorPosition));
                         }
                     }
 
@@ -233,7 +233,7 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
                         var item = connector;
                         connectionShape!.Connectors.Add(item);
                         if (_ConnectionConnectorMap
-                            .Where(conn => conn.Value == item.Id)
+                            .Where(conn => conn.Value == item.Name)
                             .ToList() is { } connections)
                         {
                             foreach (var conn in connections)

@@ -54,7 +54,7 @@ internal partial class NarrativeReportToolView :
 	}
 
 	private void Diagram_OnDrop( object sender, DragEventArgs e ) {
-		ViewModel.FilesDroppedCommand.Execute( e );
+		ViewModel.EditorDropCommand.Execute( e );
 		_ActiveShape = null;
 		base.Cursor = System.Windows.Input.Cursors.Arrow;
 		// Flag records that this gesture ended in a drop.
@@ -83,6 +83,9 @@ internal partial class NarrativeReportToolView :
 			}
 		}
 	}
+
+	// True when the item lies wholly inside the drawn rectangle.
+	private static bool ShapeBounds( Rect itemBounds, Rect drawnBounds ) => drawnBounds.Contains( itemBounds );
 
 	private void SetShapeProperties( RadDiagramShape shape ) {
 		if( _ActiveShape is not null ) {

@@ -17,7 +17,7 @@ using Telerik.Windows.Controls.Diagrams.Extensions;
 using Telerik.Windows.Controls.RichTextBoxUI;
 using Telerik.Windows.Controls.RichTextBoxUI.Menus;
 using Control = System.Windows.Controls.Control;
-using ContextMenuEventArgs = Telerik.Windows.Controls.RichTextBoxUI.ContextMenuEventArgs;
+using ContextMenuEventArgs = Telerik.Windows.Controls.RichTextBoxUI.Menus.ContextMenuEventArgs;
 using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using Point = System.Windows.Point;
 using UserControl = System.Windows.Controls.UserControl;
