@@ -210,6 +210,12 @@ namespace INPUT.ViewModels.Tabs.Tools
 
     private bool CanPreviousStep() => ProcessingProgress is null && CurrentStepIndex > 0;
 
+    [RelayCommand(CanExecute = nameof(CanPreviousStep))]
+    private void PreviousStep() => CurrentStepIndex--;
+
+    [RelayCommand(CanExecute = nameof(CanNextStep))]
+    private Task NextStep() => SaveData();
+
     private bool IsOverlayImageLargerThanBase()
     {
       if (OverlayImage is not { } overlayImage || BaseImage is not { } baseImage)

@@ -187,11 +187,11 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 
             // Cancels in-flight work and prepares new tokens, so results from work started before
             // the reset are meant to be discarded.
-            await _CalculateDistortionCancellationManager.CancelAndCreateMergedTokenAsync();
-            await _UpdateCombinedCancellationManager.CancelAndCreateMergedTokenAsync();
-            await _UpdateDistortionCancellationManager.CancelAndCreateMergedTokenAsync();
-            await _ProcessCancellationManager.CancelAndCreateMergedTokenAsync();
-            await _MarginOfErrorCancellationManager.CancelAndCreateMergedTokenAsync();
+            _CalculateDistortionCancellationManager.GetNextToken();
+            _UpdateCombinedCancellationManager.GetNextToken();
+            _UpdateDistortionCancellationManager.GetNextToken();
+            _ProcessCancellationManager.GetNextToken();
+            _MarginOfErrorCancellationManager.GetNextToken();
         }
         catch (Exception e)
         {

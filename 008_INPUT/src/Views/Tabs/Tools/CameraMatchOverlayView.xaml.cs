@@ -45,7 +45,7 @@ public partial class CameraMatchOverlayView
 
         // The base image is only accepted while the wizard is on the Base step; drops at other
         // steps are ignored after the type check.
-        if (vm.CurrentStepIndex != CameraMatchOverlayViewModel.Steps.Base)
+        if (vm.CurrentStepIndex != CameraMatchStep.LoadData)
             return;
 
         await vm.LoadBaseImageFromNode(node)
@@ -65,7 +65,7 @@ public partial class CameraMatchOverlayView
             return;
 
         // Unlike the base drop, no image-extension check runs here before loading.
-        if (vm.CurrentStepIndex != CameraMatchOverlayViewModel.Steps.Warped)
+        if (vm.CurrentStepIndex != CameraMatchStep.LoadData)
             return;
 
         await vm.LoadOverlayImageFromNode(node);
