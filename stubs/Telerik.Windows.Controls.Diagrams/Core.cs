@@ -99,7 +99,7 @@ namespace Telerik.Windows.Diagrams.Core
 
         public static void MoveToPosition(this IDiagramItem item, Point position) => item.Position = position;
 
-        public static Rect GetActualBounds(this IShape shape) => shape.Bounds;
+        public static Rect GetActualBounds(this IShape shape, bool considerRotation = false) => shape.Bounds;
     }
 
     public class ShapeCollection : ReadOnlyCollection<IShape>

@@ -106,6 +106,8 @@ namespace Telerik.Windows.Documents.Model
             Height = height;
         }
 
+        public static explicit operator RectangleF(Rect rect) => new((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height);
+
         public float X { get; set; }
         public float Y { get; set; }
         public float Width { get; set; }
@@ -573,6 +575,8 @@ namespace Telerik.Windows.Documents.Model
         {
             CurrentParagraph.Inlines.Add(new Span("1") { FieldData = field });
         }
+
+        public void UpdateAllFields(FieldDisplayMode displayMode) => UpdateAllFields();
 
         public void UpdateAllFields()
         {

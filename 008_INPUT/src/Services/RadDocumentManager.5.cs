@@ -89,10 +89,10 @@ namespace INPUT.Services
         {
             var linkRangeStart =
                 Editor?.Document.GetAnnotationMarkersOfType<HyperlinkRangeStart>()
-                      .FirstOrDefault(x => x.Id == item.Id);
+                      .FirstOrDefault(x => x.Tag == item.HyperlinkId?.ToString());
             var linkRangeEnd =
                 Editor?.Document.GetAnnotationMarkersOfType<HyperlinkRangeEnd>()
-                      .FirstOrDefault(x => x.Id == item.Id);
+                      .FirstOrDefault(x => x.Tag == item.HyperlinkId?.ToString());
             // Coordinates stay unchanged unless both the start and end markers for this Id are
             // found.
             if (linkRangeStart != null && linkRangeEnd != null) item.Coordinates = GetHyperLinkBoundingBox(linkRangeStart, linkRangeEnd);

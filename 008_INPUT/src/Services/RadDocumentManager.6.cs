@@ -179,7 +179,7 @@ public partial class RadDocumentManager : IRadDocumentManager
                 // A group led by a connection reuses the span recorded for its first connection;
                 // otherwise that connection itself picks the nearest span, and the whole group is
                 // pinned to it.
-                var connectionToAnchorInfo = AllConnectionInfos.SingleOrDefault(x => x.RelatedShapeId == connection.GetId());
+                var connectionToAnchorInfo = AllConnectionInfos.SingleOrDefault(x => x.RelatedShapeId == connection.Id);
                 anchorSpan = connectionToAnchorInfo is null ? AnchorConnection(group.First() as IConnection) : AllParagraphs.SingleOrDefault(x => x.Tag == connectionToAnchorInfo.RelatedSpanId);
                 // Skip(1) avoids recording the first connection twice, since it was anchored when
                 // the span was chosen.
@@ -190,7 +190,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             {
                 // A group led by a shape takes its span the same way, from the first shape's
                 // record or from the shape nearest the text.
-                var shapeToAnchorInfo = AllShapeInfos.SingleOrDefault(x => x.RelatedShapeId == group.First().GetId());
+                var shapeToAnchorInfo = AllShapeInfos.SingleOrDefault(x => x.RelatedShapeId == group.First().Id);
                 anchorSpan = shapeToAnchorInfo is null ? AnchorShape(group.First() as IShape) : AllParagraphs.SingleOrDefault(x => x.Tag == shapeToAnchorInfo.RelatedSpanId);
                 group.Where(x => x is IShape).Skip(1).ForEach(x => AnchorShape(x as IShape, anchorSpan));
                 group.Where(x => x is IConnection).ForEach(x => AnchorConnection(x as IConnection, anchorSpan));

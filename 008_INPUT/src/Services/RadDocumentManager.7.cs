@@ -41,6 +41,13 @@ namespace INPUT.Services
         /// Compares the page-relative bottom of each span's parent layout box with y. This returns
         /// false when there is no editor.
         /// </summary>
+        /// <summary>
+        /// The shape's top when its anchor span starts at <paramref name="spanTop"/>: the span top plus the
+        /// shape's recorded vertical offset.
+        /// </summary>
+        private double GetShapeVerticalPosition(IShape shape, double spanTop) =>
+            spanTop + (AllShapeInfos.SingleOrDefault(x => ReferenceEquals(x.Shape, shape))?.YOffset ?? 0);
+
         private bool ExistsSpanWithBottomLowerOnPageThan(float y)
         {
             if (Editor == null) return false;
@@ -213,7 +220,7 @@ namespace INPUT.Services
             var groupsToMove = new List<IGroup>();
             // Collects each parent group of the span's shapes once. Several shapes of the span can
             // share one group.
-            groupsToMove.AddRange(AllShapeInfos.Where(x => ReferenceEquals(x.RelatedSpanId, movedSpan.Tag)).Select(x => x.Shape).Select(x => x.GetParentGroup()).Distinct());
+            groupsToMove.AddRange(AllShapeInfos.Where(x => ReferenceEquals(x.RelatedSpanId, movedSpan.Tag)).Select(x => x.Shape).Select(x => x.ParentGroup).Distinct());
             foreach (var groupToMove in groupsToMove)
             {
                 var bound = groupToMove.GetBounds();

@@ -29,7 +29,7 @@ public partial class RadDocumentManager : IRadDocumentManager
         ConnectionAnchorInformation? connectionAnchorInformation;
         
         foreach (var connection in ((IGraph?) Diagram)?.Connections.Where(x =>
-            AllConnectionInfos.Any(y => y.ConnectionId == x.Id && y.RelatedSpanId == span.Tag)) ??
+            AllConnectionInfos.Any(y => y.Connection.Id == x.Id && y.RelatedSpanId == span.Tag)) ??
             Array.Empty<IConnection>())
         {
             connectionBounds = connection.Bounds;
@@ -38,7 +38,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             distanceFromEdgeOfPage = GetDistanceToEndOfPage(new Point(0,spanLocationChangedEventArgs.NewTop));
             
             // Connections without anchor information are skipped and left where they are.
-            connectionAnchorInformation = AllConnectionInfos.SingleOrDefault(x=>x.ConnectionId == connection.Id);
+            connectionAnchorInformation = AllConnectionInfos.SingleOrDefault(x=>x.Connection.Id == connection.Id);
             
             // Using the bigger distance between start and end, to check if the corresponding entire connection, can still pe placed on the page
             // in case the start is at the top and the end is at the bottom. 
@@ -72,7 +72,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             startPoint.Y += connectionAnchorInformation.StartDifference + offsetStart;
             endPoint.Y += connectionAnchorInformation.EndDifference + offsetEnd;
             
-            ShapeUtility.MoveToPosition(connection, startPoint, endPoint);
+            connection.MoveToPosition(startPoint, endPoint);
         }
     }
     
@@ -174,6 +174,8 @@ public partial class RadDocumentManager : IRadDocumentManager
         
         DiagramChanged?.Invoke(this, EventArgs.Empty);
     }
+
+    public event EventHandler? DiagramChanged;
 
     private void Shape_PreviewEndEdit(object sender, RadRoutedEditEventArgs e)
     {

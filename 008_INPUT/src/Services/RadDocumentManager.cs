@@ -349,6 +349,21 @@ namespace INPUT.Services
         }
 
         /// <summary>
+        /// Removes the shapes and connections whose top lies on the zero-based page.
+        /// </summary>
+        private void DeleteShapes(IRadDiagram? diagram, int pageIndex) {
+            if (diagram is null) {
+                return;
+            }
+
+            var top = pageIndex * SectionDefaultPageSizeHeight;
+            var bottom = top + SectionDefaultPageSizeHeight;
+            foreach (var item in diagram.DiagramItems().Where(x => x.Bounds.Top >= top && x.Bounds.Top < bottom).ToList()) {
+                diagram.Items.Remove(item);
+            }
+        }
+
+        /// <summary>
         /// Clears all shapes and connections from both diagrams.
         /// </summary>
         public void ClearDiagramItems() {

@@ -1,3 +1,5 @@
+using System.Windows;
+using INPUT.Models;
 using Telerik.Windows.Diagrams.Core;
 using Telerik.Windows.Documents.Layout;
 using Telerik.Windows.Documents.Model;
@@ -12,6 +14,29 @@ public static class RadDocumentMixins
     /// </summary>
     public static IEnumerable<IDiagramItem> DiagramItems(this IGraph diagram) =>
         diagram.Shapes.Cast<IDiagramItem>().Concat(diagram.Connections);
+
+    public static PointF ToPointF(this Point point) => new((float)point.X, (float)point.Y);
+
+    public static void MoveToPosition(this IConnection connection, Point startPoint, Point endPoint)
+    {
+        connection.StartPoint = startPoint;
+        connection.EndPoint = endPoint;
+    }
+
+    /// <summary>
+    /// The smallest recorded vertical offset among the group's anchored shapes and connections, or 0
+    /// when none of them is anchored.
+    /// </summary>
+    internal static double GetMinVerticalOffset(this IGroup group,
+        IEnumerable<ShapeAnchorInformation> shapeInfos,
+        IEnumerable<ConnectionAnchorInformation> connectionInfos)
+    {
+        var offsets = shapeInfos.Where(x => group.Items.Contains(x.Shape)).Select(x => x.YOffset)
+            .Concat(connectionInfos.Where(x => group.Items.Contains(x.Connection))
+                .Select(x => Math.Min(x.StartDifference, x.EndDifference)))
+            .ToList();
+        return offsets.Count == 0 ? 0 : offsets.Min();
+    }
 
     /// <summary>
     /// Returns the lowest bottom edge among the last element and every paragraph's inline and

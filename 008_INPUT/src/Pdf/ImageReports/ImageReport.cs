@@ -65,6 +65,20 @@ public class ImageReport
         tocLogo.Width = logoWidth;
         tocLogo.Height = logoHeight;
     }
+    public async Task AddTableOfContents(ImageReportOptions options, int numberOfItems)
+    {
+        var section = Document.AddSection();
+        PageSetup(section);
+        await AddLogo(section, options.LogoBytes).ConfigureAwait(false);
+        var usableWidth = section.PageSetup.PageWidth - section.PageSetup.LeftMargin - section.PageSetup.RightMargin;
+        if (options.IncludeReportHeader && options.CaseInfo is { } caseInfo)
+        {
+            section.AddInfoHeader(caseInfo, usableWidth, numberOfItems);
+        }
+
+        TableOfContentsTable = section.AddTable();
+        TableOfContentsTable.AddTableRowHeader(usableWidth, options);
+    }
     public async Task AddImagePage(ImageReportItemBase reportItem, ImageReportOptions options, int pageNumber)
     {
         var imageData = await reportItem.GetImageDataAsync().ConfigureAwait(false);

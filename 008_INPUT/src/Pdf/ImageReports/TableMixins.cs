@@ -93,6 +93,24 @@ public static class TableMixins
             // up which category each column holds.
             tableOfContents.RegisterCategories(metadataCategories);
         }
+
+        /// <summary>
+        ///     Adds one row for a report page: the item's value for each registered category, then the page number.
+        /// </summary>
+        public void AddPageToTableOfContents(ImageReportItemBase reportItem, int pageNumber)
+        {
+            Guard.IsNotNull(tableOfContents);
+            Guard.IsNotNull(reportItem);
+
+            var categories = tableOfContents.GetCategories() ?? [];
+            Row row = tableOfContents.AddRow();
+            foreach (var (index, category) in categories)
+            {
+                row.Cells[index].AddParagraph(reportItem.Metadata.Get<object>(category.MetadataKey)?.ToString() ?? string.Empty);
+            }
+
+            row.Cells[categories.Count].AddParagraph(pageNumber.ToString(System.Globalization.CultureInfo.CurrentCulture));
+        }
     }
 
     extension(Table table)
