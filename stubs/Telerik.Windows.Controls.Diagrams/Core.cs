@@ -76,13 +76,14 @@ namespace Telerik.Windows.Diagrams.Core
         CapType SourceCapType { get; set; }
         CapType TargetCapType { get; set; }
         IList<Point> ConnectionPoints { get; }
+        string? SourceConnectorPosition { get; set; }
     }
 
     public interface IGroup : IDiagramItem
     {
         string Name { get; set; }
         IList<IGroupable> Items { get; }
-        void AddToGroup(IGroupable item);
+        void AddToGroup(params IGroupable[] items);
         void RemoveFromGroup(IGroupable item);
     }
 
@@ -98,7 +99,7 @@ namespace Telerik.Windows.Diagrams.Core
 
         public static void MoveToPosition(this IDiagramItem item, Point position) => item.Position = position;
 
-        public static Rect GetActualBounds(this IShape shape) => shape.Bounds;
+        public static Rect GetActualBounds(this IShape shape, bool considerRotation = false) => shape.Bounds;
     }
 
     public class ShapeCollection : ReadOnlyCollection<IShape>

@@ -46,6 +46,13 @@ namespace Telerik.Windows.Documents.Layout
         public bool IsParagraphEnd { get; }
     }
 
+    public class ParagraphLayoutBox : LayoutBox
+    {
+        public ParagraphLayoutBox(Model.Paragraph paragraph) : base(paragraph) => AssociatedParagraph = paragraph;
+
+        public Model.Paragraph AssociatedParagraph { get; }
+    }
+
     public class FontFamilyInfo : FontFamily
     {
         public FontFamilyInfo(FontFamily fontFamily, string? displayName = null) : base(fontFamily.Source) =>
@@ -98,6 +105,8 @@ namespace Telerik.Windows.Documents.Model
             Width = width;
             Height = height;
         }
+
+        public static explicit operator RectangleF(Rect rect) => new((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height);
 
         public float X { get; set; }
         public float Y { get; set; }
@@ -246,6 +255,8 @@ namespace Telerik.Windows.Documents.Model
 
         public DocumentElementCollection<Inline> Inlines { get; }
 
+        public Styles.StyleDefinition Style { get; } = new();
+
         public override IEnumerable<DocumentElement> Children => Inlines;
     }
 
@@ -359,6 +370,15 @@ namespace Telerik.Windows.Documents.Model
     }
 
     /// <summary>A position in the document: the current inline, and a location in document coordinates.</summary>
+    public class DocumentFragment
+    {
+        private readonly RadDocument _Document;
+
+        public DocumentFragment(RadDocument document) => _Document = document;
+
+        public RadDocument ToDocument() => _Document;
+    }
+
     public class DocumentPosition : IDisposable
     {
         public DocumentPosition(RadDocument document) => Document = document;
@@ -375,13 +395,22 @@ namespace Telerik.Windows.Documents.Model
             Location = position.Location;
         }
 
-        public void SetPosition(PointF location) => Location = location;
+        public void SetPosition(PointF location)
+        {
+            Location = location;
+            LocationChanged?.Invoke(this, EventArgs.Empty);
+        }
 
         public void MoveToFirstPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().FirstOrDefault();
 
         public void MoveToLastPositionInDocument() => CurrentInline = Document.EnumerateChildrenOfType<Inline>().LastOrDefault();
 
         public void MoveToDocumentEnd() => MoveToLastPositionInDocument();
+
+        public event EventHandler? LocationChanged;
+
+        public ParagraphLayoutBox? GetCurrentParagraphBox() =>
+            CurrentInline?.Parent is Paragraph paragraph ? new ParagraphLayoutBox(paragraph) : null;
 
         public void Dispose()
         {
@@ -564,6 +593,8 @@ namespace Telerik.Windows.Documents.Model
         {
             CurrentParagraph.Inlines.Add(new Span("1") { FieldData = field });
         }
+
+        public void UpdateAllFields(FieldDisplayMode displayMode) => UpdateAllFields();
 
         public void UpdateAllFields()
         {
