@@ -31,7 +31,7 @@ public partial class CaseListViewModel : ObservableObject
 
     private async Task ImportEvidencesAsync(CancellationToken ct = default) {
         // Only checked evidence in the Ready state is loaded; the rest is left untouched.
-        await Parallel.ForEachAsync(MediaEvidences.Where(x => x.IsChecked is true && x.EvidenceStatus == EvidenceStatus.Ready),
+        await Parallel.ForEachAsync(AllCaseItems().OfType<CaseEvidenceViewModel>().Where(x => x.IsChecked is true && x.EvidenceStatus == EvidenceStatus.Ready),
                                     async (vm, _) => await vm.FetchStreamingInfo());
     }
 
@@ -45,7 +45,7 @@ public partial class CaseListViewModel : ObservableObject
             // the items already returned; the only filter set is the case id.
             var response = await PartnerClient.Evidence.Discover.ListEvidenceAsync(agencyId,
                                                                                    null, null, null, null, null, null, null,
-                                                                                   null, null, null, null, null, null, null,
+                                                                                   null, null, null, null, null, null,
                                                                                    userCase.Id.ToString(),
                                                                                    null, null, null, null, null, null, null,
                                                                                    null,

@@ -15,10 +15,10 @@ namespace INPUT.ViewModels.Cases;
 
 public partial class CaseListViewModel : ObservableObject
 {
-	public async Task LoadCasesAsync(int page, CancellationToken cancellationToken = default)
+	public async Task LoadCasesAsync(int page = 1, CancellationToken cancellationToken = default)
 	{
 		IsLoading = true;
-		var token = CancellationManager.GetNextToken(cancellationToken: cancellationToken);
+		var token = CancellationManager.GetNextToken(linkedToken: cancellationToken);
 
 		// get current auth ctx
 		AuthResult? authResult = await AuthenticationProvider.GetAuthResult(token)
@@ -39,8 +39,7 @@ public partial class CaseListViewModel : ObservableObject
 
 				ListCases200Response? casesResponse = await PartnerClient.Cases.Discover
 					.ListCasesAsync(authResult.AgencyId.Value,
-						searchPhrase: SearchText,
-						enableTotalCountAnalytics: "false",
+						caseTitle: SearchText,
 						limit: PageSize,
 						offset: offset,
 						cancellationToken: token)
@@ -74,7 +73,7 @@ public partial class CaseListViewModel : ObservableObject
 						var item = new CaseListItemViewModel(caseData.Id, caseData.Attributes);
 						Cases.Add(item);
 					}
-					LoadOwners(authResult.AgencyId.Value, casesResponse, token);
+					LoadOwnerExternalNamesAsync(authResult.AgencyId.Value, token, casesResponse);
 				}
 			}
 			catch (Exception ex)
@@ -90,65 +89,11 @@ public partial class CaseListViewModel : ObservableObject
 		IsLoading = false;
 	}
 
-	private async Task LoadOwners(Guid agencyId, ListCases200Response casesResponse, CancellationToken cancellationToken)
-	{
-		// Get the list of users for the agency
-		var usersResponse =
-			await PartnerClient.Users.InternalUsers.ListUsersAsync(agencyId, cancellationToken: cancellationToken)
-				.ConfigureAwait(false);
-
-		// Map users dictionary by user ID
-		var usersDict = usersResponse.Data
-			.ToDictionary(u => u.Id, u => u.Attributes);
-
-		var externalUsersResponse =
-			await PartnerClient.Users.ExternalUsers.UsersExternalAsync(tenantId: agencyId,
-					cancellationToken: cancellationToken)
-				.ConfigureAwait(false);
-		// The key pairs organization id with user id. Every external user's Userid must parse as a
-		// Guid and exist in usersDict with an OrganizationId, or this lookup throws.
-		var externalUsersDict = externalUsersResponse.Data
-			.ToDictionary(
-				u => (usersDict[Guid.Parse(u.Attributes.Userid)].OrganizationId!.Value,
-					Guid.Parse(u.Attributes.Userid)),
-				u => u.Attributes.Username);
-
-		foreach (var caseItem in casesResponse.Data)
-		{
-			// only load owner if the case is not in Draft state
-			if (caseItem.Attributes.State == CaseState.Draft ||
-			    caseItem.Attributes.State == CaseState.DraftMerged)
-			{
-				continue;
-			}
-
-			// Match case owner with user by ID+OrgID
-			var owner = Cases.SingleOrDefault(c => c.Id == caseItem.Id);
-			if (owner is null)
-			{
-				continue;
-			}
-
-			// An owner with no internal or external user match is shown with an empty name.
-			var preferredUserExternalName = string.Empty;
-			var userInternal = usersDict.GetValueOrDefault(caseItem.Attributes.CurrentOwnerId);
-			if (userInternal is not null)
-			{
-				preferredUserExternalName = externalUsersDict.GetValueOrDefault(
-					(userInternal.OrganizationId!.Value, caseItem.Attributes.CurrentOwnerId)) ??
-				                            string.Empty;
-			}
-
-			owner.UserEmail = preferredUserExternalName;
-		}
-	}
-
 	public async Task LoadCaseEvidenceAsync(GetCase200ResponseData userCase, Guid agencyId)
 	{
 		try
 		{
-			Dictionary<Guid, ListEvidence200ResponseDataInner> loadedEvidence = await (await PartnerClient
-					.Evidence.Public.ListEvidenceAsync(agencyId, filterCaseId: userCase.Id))
+			Dictionary<string, ListEvidence200ResponseDataInner> loadedEvidence = await GetCaseEvidenceAsync(agencyId, userCase)
 				.ToDictionaryAsync(evidence => evidence.Id, evidence => evidence);
 
 			// render evidence items

@@ -107,7 +107,7 @@ public partial class CaseListViewModel : ObservableObject
                         continue;
                     }
 
-                    var ownerDisplayName = FormatOwnerDisplayName(attrs);
+                    var ownerDisplayName = GetUserDisplayName(attrs);
                     // A null display name keeps the placeholder rather than overwriting it.
                     if (ownerDisplayName != null)
                     {
@@ -140,7 +140,7 @@ public partial class CaseListViewModel : ObservableObject
             if (agencyUserAttributesById.TryGetValue(ownerId, out var userAttrs))
             {
                 // Found it in the client-side cache of agency users, so we can use that data to format the display name and skip the external lookup.
-                ownerDisplayName = FormatOwnerDisplayName(userAttrs);
+                ownerDisplayName = GetUserDisplayName(userAttrs);
             }
             else
             {

@@ -196,7 +196,7 @@ public partial class CaseListViewModel : ObservableObject
         // AllCasesLoaded lets lazy loading continue afterwards.
         Cases.Clear();
         AllCasesLoaded = false;
-        return LoadCases();
+        return LoadCasesAsync();
     }
 
     /// <summary>
@@ -209,7 +209,7 @@ public partial class CaseListViewModel : ObservableObject
         // page 4, and on page 4 of 4 it does nothing.
         if (_CurrentPage is int currentPage && currentPage < _TotalPages)
         {
-            return LoadCases(currentPage + 1);
+            return LoadCasesAsync(currentPage + 1);
         }
         return Task.CompletedTask;
     }
@@ -298,7 +298,7 @@ public partial class CaseListViewModel : ObservableObject
         // kept and nothing is fetched.
         if (_CurrentPage is null)
         {
-            return LoadCases(page: 1, cancellationToken);
+            return LoadCasesAsync(page: 1, cancellationToken);
         }
 
         return Task.CompletedTask;

@@ -14,6 +14,7 @@ using Microsoft.Extensions.Hosting;
 using Polly;
 using Polly.Retry;
 using System.Diagnostics.CodeAnalysis;
+using System.Net.Http;
 
 namespace INPUT.ViewModels.Cases
 {

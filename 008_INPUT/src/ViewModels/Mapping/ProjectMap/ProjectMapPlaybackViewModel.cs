@@ -181,7 +181,7 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
         // preferred, falling back to the audio stream for audio-only inputs.
         var message = new SnapToMessage(
             timestamp.ToString("o"),
-            SnapToMessageType.TimeStampNearest,
+            SnapToMessageType.DateTime,
             false,
             VideoPlayerViewModel.VideoStream?.Index ?? VideoPlayerViewModel.AudioStream?.Index);
 
@@ -193,7 +193,7 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
             CurrentFrame = CurrentFrame
         };
 
-        return await SnapToResolver.FindFrameAsync(findFrameReq).ConfigureAwait(false);
+        return await SnapToResolver.FindFrameAsync(findFrameReq, CancellationToken.None).ConfigureAwait(false);
     }
 
     /// <summary>

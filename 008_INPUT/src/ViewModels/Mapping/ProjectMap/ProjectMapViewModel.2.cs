@@ -43,7 +43,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
 		cameraViewModel.DateRange = cameraSaveData.DateRange;
 		cameraViewModel.Color = cameraSaveData.Color;
 		cameraViewModel.Viewport = cameraSaveData.Viewport;
-		cameraViewModel.Annotations.AddRange(cameraSaveData.Annotations.Select(MapAnnotationViewModel.Create));
+		cameraViewModel.Annotations.AddRange(cameraSaveData.Annotations.Select(x => x.Load()));
 		// The overall range must be recomputed after each loaded camera because its DateRange is
 		// assigned after AddNewCamera.
 		UpdateDateRange();

@@ -30,7 +30,6 @@ using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Mapping;
 using INPUT.ViewModels.Mapping.ProjectMap;
 using INPUT.ViewModels.Nodes;
-using INPUT.Lib.Models.Framing;
 using Microsoft.Extensions.Logging;
 using Microsoft.FeatureManagement;
 using Point = System.Windows.Point;
@@ -727,7 +726,7 @@ public partial class ProjectMapTabView : Page
     /// <summary>
     ///     Moves the player to the frame chosen on the map.
     /// </summary>
-    private Task SelectFrame(Frame frame)
+    private Task SelectFrame(INPUT.Lib.Models.Framing.Frame frame)
         => Dispatcher.Invoke(() => VideoPlayer.Seek(TimeSpan.FromSeconds(frame.AdjustedTimePosition ?? 0), true));
 
     /// <summary>
