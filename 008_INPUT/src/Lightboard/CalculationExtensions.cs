@@ -89,6 +89,22 @@ public static class CalculationExtensions
         }
     }
 
+    /// <summary>
+    /// Works out one frame's row from its lit LEDs and rev lights and the rows already worked out
+    /// before it: the end LEDs and revs, the gaps to the previous frame, and for an invalid frame
+    /// the -1 markers.
+    /// </summary>
+    public static void Calculate(this LightboardCalculation lightboardCalculation, VfrFrame frame,
+        RollingShutterBehavior shutterBehavior, IReadOnlyList<LightboardCalculation> previousParsedRows,
+        double timeSettingInMs)
+    {
+        lightboardCalculation.CalculateRevLights(frame, shutterBehavior);
+        lightboardCalculation.CalculateFrameToFrameDiffs(previousParsedRows, timeSettingInMs);
+
+        if (!lightboardCalculation.IsValid)
+            lightboardCalculation.CalculateInvalidRowData(previousParsedRows);
+    }
+
     public static bool CalculateFirstAndLastLeds(this LightboardCalculation lightboardCalculation)
     {
         var (first, last) = FindGap(lightboardCalculation.LedsOn, lightboardCalculation.RevLightsOn.Count > 1, out var lapped);

@@ -47,7 +47,7 @@ public partial class CaseListViewModel : ObservableObject
         // call and the folder message is never sent.
         await Parallel.ForEachAsync(evidences, async (e, ct) =>
         {
-            await e.DownloadCommand.ExecuteAsync(null).ConfigureAwait(false);
+            await e.FetchStreamingInfo().ConfigureAwait(false);
         }).ConfigureAwait(false);
 
         // Only top-level folders are handed over; nested folders travel inside their parent's

@@ -225,53 +225,7 @@ public partial class CaseListViewModel : ObservableObject
     /// Selects the current case
     /// </summary>
     [RelayCommand(CanExecute = nameof(CanSelectCase))]
-    private async Task SelectCase()
-    {
-        // Blocks re-entry while a selection is still in flight. The flag is cleared only in the
-        // finally block below.
-        if (SelectingCase) return;
-        if (SelectedCase is null)
-        {
-            return;
-        }
-
-        try
-        {
-            SelectingCase = true;
-
-            // With no selected agency this throws. The catch below turns it into ErrorMessage
-            // rather than letting it escape the command.
-            var agencyId = AuthenticationProvider.SelectedAgency?.AgencyId ?? throw new AgencyNotFoundException();
-            var caseResponse = await RetrieveSelectedCase(SelectedCase.Id, agencyId);
-
-            // The folder is built only after the case fetch succeeds. If the fetch fails, the
-            // previously shown items are left in place.
-            var caseFolder = FolderFactory();
-            caseFolder.InitializeCase(caseResponse.Case, SelectedCase.HasResults);
-
-            // CaseItems always holds exactly one root folder after a successful selection.
-            CaseItems.Clear();
-            CaseItems.Add(caseFolder);
-
-            // ActiveCase changes only once the new folder is in place. OnLoadAsync relies on it to
-            // tell whether case results already exist.
-            ActiveCase = SelectedCase;
-            AllCasesLoaded = false;
-            // Navigation happens only on success; a failure stays on the current view with
-            // ErrorMessage set.
-            Messenger.Send(new NavigateHomeMessage());
-        }
-        catch (Exception ex)
-        {
-            ErrorMessage = ex.GetExceptionMessage();
-            Logger.LogError(ex, $"Exception occured during selecting of a case [{SelectedCase.Id}]");
-        }
-        finally
-        {
-            // Runs on both success and failure so a later selection is not blocked forever.
-            SelectingCase = false;
-        }
-    }
+    private Task SelectCase() => LoadSelectedCaseAsync();
 
     /// <summary>
     /// Handles the checked state change event for a case item view model
@@ -318,35 +272,9 @@ public partial class CaseListViewModel : ObservableObject
     [RelayCommand(CanExecute = nameof(CanImportEvidence))]
     public async Task ImportSelectedEvidence()
     {
-        // Evidence is processed one item at a time and each send is awaited, so download requests
-        // are queued in tree order.
-        foreach (var caseEvidence in AllCaseItems().OfType<CaseEvidenceViewModel>())
-        {
-            if (caseEvidence.IsChecked == true && caseEvidence.EvidenceStatus == EvidenceStatus.ReadyForDownload)
-            {
-                // Associated and recommended evidence is never queued here, even when checked and
-                // ready.
-                if(caseEvidence.Type is EvidenceType.Associated or EvidenceType.Recommended)
-                    continue;
-                var node = await CreateEvidenceNode(caseEvidence);
-                // Each node gets its own cancellation handle from the manager so a single download
-                // can be cancelled alone.
-                await Messenger.SendAsync(new DownloadEvidenceMessage(node, CancellationManager.Initialize(node)));
-            }
-        }
-        // Sent once after the loop, even when no evidence qualified.
+        await DownloadCaseFilesAsync();
+        // Sent once after the downloads, even when no evidence qualified.
         Messenger.Send(new ImportedCaseEvidenceMessage());
-    }
-
-    /// <summary>
-    /// Creates our evidence nodes used for downloading the rest of our data
-    /// </summary>
-    private async Task<EvidenceNode> CreateEvidenceNode(CaseEvidenceViewModel caseEvidence)
-    {
-        // The view model is first turned into an evidence model, which the node factory needs to
-        // build the download node.
-        EvidenceModel evidenceModel = await EvidenceFactory.CreateAsync(caseEvidence);
-        return await EvidenceNodeFactory.CreateAsync(evidenceModel);
     }
 
     /// <summary>
@@ -356,8 +284,6 @@ public partial class CaseListViewModel : ObservableObject
     [RelayCommand]
     private Task RestoreEvidence(CaseEvidenceViewModel caseEvidence)
     {
-        // The item restores itself using its own instance as the argument.
-        caseEvidence.Restore(caseEvidence);
-        return Task.CompletedTask;
+        return RestoreEvidenceAsync(caseEvidence);
     }
 }

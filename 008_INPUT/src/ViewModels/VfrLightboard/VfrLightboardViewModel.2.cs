@@ -324,7 +324,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
             // After loading, move to the current frame so the view and stepping state match the
             // new lights.
-            await JumpFrameAsync(frame.Index);
+            await LightboardStep(frame.Index);
         }
     }
 
@@ -434,86 +434,9 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         }
     }
 
-    private async Task JumpFrameAsync(int toIndex)
-    {
-        switch (ActiveMediaClip?.File?.Index, toIndex)
-        {
-            case ({ } index, var currentIndex):
-            {
-                if (await ActiveMediaClip.UseAdvanced.ConfigureAwait(true))
-                {
-                    await StepFrameAsync(FrameStep.Forward).ConfigureAwait(true);
-                }
-                else
-                {
-                    // An index with two or fewer entries for this stream needs an explicit
-                    // interval. A cancelled dialog or an interval of zero or less stops the jump.
-                    if (index[LightFrames.StreamIndex].Length <= 2)
-                    {
-                        if (FrameStepIntervalDialog.ShowDialog() is not { } interval || interval <= 0)
-                        {
-                            return;
-                        }
-                    }
-                    else
-                    {
-                        // When the feature flag is on, default stepping is used and the config
-                        // dialog is skipped.
-                        var useDefaultBehavior = await AppContextHelper.Context.GetRequiredService<IConfiguration>().IsFeatureEnabledAsync(FeatureFlags.UseIntervalSteppingBehavior);
-
-                        if (!useDefaultBehavior)
-                        {
-                            var dialog = await MapHelper.CreateStepConfigDialog();
-
-                            // A dialog closed with false or with no result cancels the step.
-                            if (!dialog.ShowDialog() ?? true)
-                                return;
-                        }
-                    }
-
-                    await StepFrameAsync(FrameStep.Forward).ConfigureAwait(true);
-                }
-
-                break;
-            }
-        }
-    }
-
-    private async Task SaveFileToExcel()
-    {
-        switch (await MapControlView.OpenFileAsync(FilterHelper.ExcelFile()))
-        {
-            case { FullName: { } filename }:
-            {
-                switch (CurrentFile)
-                {
-                    case { }:
-                    {
-                        // 29.976 is the line rate used when the file reports none.
-                        switch (new LightProjectMapIntervalTable() { Frames = LightFrames, LineRate = ActiveMediaClip?.File?.Video?.InitialLineRate ?? 29.976f })
-                        {
-                            // The dialog is shown only when the export reports success, and it
-                            // shows the full path written. The ".xlsx" extension is always
-                            // appended to the chosen name.
-                            case var intervals when await intervals.ToExcelAsync($"{filename}.xlsx", true):
-                            {
-                                await ShowErrorDialog(new FileInfo($"{filename}.xlsx").FullName);
-                                return;
-                            }
-                        }
-
-                        break;
-                    }
-                }
-
-                break;
-            }
-        }
-    }
-
     private Task ShowErrorDialog(string message)
     {
-        return Task.CompletedTask;
+        return _DialogService.ShowMessageAsync(_StringLocalizer.GetString(INPUT.Properties.LocalizationKey.Dialog_ErrorTitle_Text), message);
     }
 
     #endregion

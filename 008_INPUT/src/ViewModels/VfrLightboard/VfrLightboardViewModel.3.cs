@@ -73,7 +73,7 @@ namespace INPUT.ViewModels.VfrLightboard
 
         private async void OnSaveFileToExcel()
         {
-            await SaveFileToExcel();
+            await WriteExpertWorkbook();
         }
 
         private async void OnSave()

@@ -372,7 +372,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
             {
                 // The jump runs in the background and the setter returns immediately; its result
                 // and any exception are not awaited here.
-                _ = JumpFrameAsync(value);
+                _ = LightboardStep(value);
             }
         }
     }

@@ -1,0 +1,9 @@
+namespace INPUT.Services;
+
+/// <summary>
+/// Names of the telemetry events the app tracks.
+/// </summary>
+public static class TelemetryEvents
+{
+    public const string CaseListDownload = "CaseListDownload";
+}
