@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Newtonsoft.Json;
 
@@ -45,5 +47,32 @@ public record AggregateMediaInfo(AggregateMediaType MediaType, IReadOnlyList<Rel
 
                     return current[..matchPos];
                 });
+    }
+
+    /// <summary>
+    /// Packs every related file into one zip named <paramref name="name"/> in the output folder, each under its
+    /// path below the common root. Null when there are no related files.
+    /// </summary>
+    public async Task<FileInfo?> CompressIntoZipAsync(DirectoryInfo outputDirectory, string name, CancellationToken token)
+    {
+        if (RelatedFiles.Count == 0) {
+            return null;
+        }
+
+        var root = GetCommonRootPath();
+        var zipFile = new FileInfo(System.IO.Path.Combine(outputDirectory.FullName, name + ".zip"));
+        await using (var stream = zipFile.Create())
+        using (var archive = new ZipArchive(stream, ZipArchiveMode.Create)) {
+            foreach (var related in RelatedFiles) {
+                token.ThrowIfCancellationRequested();
+                var entryName = related.Path.Length > root.Length ? related.Path[root.Length..] : System.IO.Path.GetFileName(related.Path);
+                await using var entryStream = archive.CreateEntry(entryName.Replace('\\', '/')).Open();
+                await using var source = File.OpenRead(related.Path);
+                await source.CopyToAsync(entryStream, token).ConfigureAwait(false);
+            }
+        }
+
+        zipFile.Refresh();
+        return zipFile;
     }
 }

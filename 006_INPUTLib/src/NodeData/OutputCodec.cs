@@ -103,4 +103,9 @@ public enum OutputCodec
     Cur,
 
     Unknown,
+
+    /// <summary>
+    /// The input file is attached as it is (into a report) rather than encoded.
+    /// </summary>
+    EmbedFile,
 }

@@ -24,6 +24,45 @@ internal static class ClosedXmlExtensions
     /// </summary>
     public static IXLRange ContentRange(this IXLRangeColumn column) =>
         column.AsRange().Range(column.FirstCell().CellBelow(), column.LastCell());
+    /// <summary>
+    /// Indents the cells of the columns whose header the selector picks.
+    /// </summary>
+    public static IXLTable Indent(this IXLTable table, Func<string, bool> columnSelector, int level)
+    {
+        foreach (var column in table.Columns(x => columnSelector(x.FirstCell().GetValue<string>())))
+        {
+            column.Style.Alignment.Indent = level;
+        }
+
+        return table;
+    }
+
+    /// <summary>
+    /// Neighbouring header cells that read the same are merged into one.
+    /// </summary>
+    public static IXLTable MergeHeaderValues(this IXLTable table)
+    {
+        var cells = table.HeadersRow().Cells().ToList();
+        for (var start = 0; start < cells.Count;)
+        {
+            var end = start;
+            var text = cells[start].GetValue<string>();
+            while (end + 1 < cells.Count && cells[end + 1].GetValue<string>() == text)
+            {
+                end++;
+            }
+
+            if (end > start)
+            {
+                table.Worksheet.Range(cells[start], cells[end]).Merge();
+            }
+
+            start = end + 1;
+        }
+
+        return table;
+    }
+
     public static IXLTable TrimEmpty(this IXLTable table)
     {
         // Columns are listed once and deleted from the last back, so removing one never shifts the

@@ -72,7 +72,7 @@ public class BitmapService(
                 return null;
             }
 
-            return await indexService.GetFileInfo(data, cancellationToken: token).ConfigureAwait(false);
+            return await indexService.GetFileInfo(data, null, token).ConfigureAwait(false);
         }
 
         // A file without an index gets its info reloaded through the index service, which only
@@ -132,7 +132,7 @@ public class BitmapService(
         }
         
         var result = await frameProvider.SeekToTargetFrame(ffmpegContext, seek, frame, token)
-            .WithPixelFormat(PixelFormat.BGR24)
+            .WithPixelFormat(Norderio.Ffmpeg.Util.PixelFormat.BGR24)
             .ToAsyncEnumerable()
             .SelectAwait(bitmapSourceConverter.ToBitmapSource, token)
             .FirstOrDefaultAsync(token)
@@ -156,7 +156,7 @@ public class BitmapService(
             // With several output images, whichever file the enumeration happens to list first is
             // used.
             return outputDir.EnumerateFiles().FirstOrDefault()?.FullName;
-        }, Logger, deleteTempDirectory: true).ConfigureAwait(false);
+        }, Logger, preserveDirectory: false).ConfigureAwait(false);
     }
 
     public async Task<BitmapSource?> GetPreviewForExecutionGraph(ExecutionGraph graph)
@@ -168,7 +168,7 @@ public class BitmapService(
         {
             await GeneratePreviewImages(graph, tempDir).ConfigureAwait(false);
             return GetImageSourceFromFile(tempDir.EnumerateFiles().FirstOrDefault());
-        }, Logger, deleteTempDirectory: false).ConfigureAwait(false);
+        }, Logger, preserveDirectory: true).ConfigureAwait(false);
     }
 
     public async Task<BitmapSource?> GetFrameImageAsync(Frame frame, VideoFileInfo file, IFrameStepper frameStepper, CancellationToken cancellationToken,
@@ -333,7 +333,7 @@ public class BitmapService(
         // packets that would never be used.
         ffmpeg.Streams
             .Where(ms => ms.Index != streamResolver.StreamIndex.Value)
-            .ForEach(ms => ms.Discard = Discard.All);
+            .ToList().ForEach(ms => ms.Discard = Discard.All);
         
         // Frames decoded before the seek target are dropped so the preview starts at the requested
         // timestamp or byte position rather than at the earlier key frame the demuxer landed on.
@@ -341,7 +341,7 @@ public class BitmapService(
             .SkipWhile(frame => streamResolver.Seek is not null && IsWithinSeekTarget(frame, streamResolver.Seek));
 
         var frameResult = frameSource.Filter(ffmpeg.Streams[streamResolver.StreamIndex.Value].CodecParameters, filters)
-            .WithPixelFormat(PixelFormat.RGB32);
+            .WithPixelFormat(Norderio.Ffmpeg.Util.PixelFormat.RGB32);
 
         foreach (var frame in frameResult)
         {
@@ -378,9 +378,9 @@ public class BitmapService(
     {
         bool isWithinTarget = operation.SeekType switch
         {
-            SeekType.Frame => false,
-            SeekType.Timestamp => frame.Pts < operation.GetPts(),
-            SeekType.Position => frame.Position < operation.GetBytePosition(),
+            SeekType.Start => false,
+            SeekType.Pts => frame.Pts < operation.GetPts(),
+            SeekType.BytePosition => frame.Position < operation.GetBytePosition(),
             _ => false,
         };
 
@@ -435,6 +435,60 @@ public class BitmapService(
         }).ConfigureAwait(false);
 
         return existingBitmap;
+    }
+
+    /// <summary>
+    /// The first decoded frame of the given stream, or of the first video stream when none is given; null when the
+    /// file has no such stream.
+    /// </summary>
+    public async Task<BitmapSource> GetFrameFromVideoAsync(VideoFileInfo videoFileInfo, int? streamIndex, CancellationToken token)
+    {
+        using var ffmpeg = managedFfmpegService.LoadFile(videoFileInfo);
+        var index = streamIndex ?? ffmpeg?.Streams.FirstOrDefault(s => s.IsVideo)?.Index;
+        if (ffmpeg is null || index is null)
+        {
+            return null!;
+        }
+
+        token.ThrowIfCancellationRequested();
+        var frame = ffmpeg.Decode(index.Value, Logger)
+            .WithPixelFormat(Norderio.Ffmpeg.Util.PixelFormat.BGR24)
+            .FirstOrDefault();
+        return frame is null ? null! : await bitmapSourceConverter.ToBitmapSource(frame).ConfigureAwait(false);
+    }
+
+    public async Task<BitmapSource?> GetFrameImage(AvFrameWrapper wrapper, BitmapSource? imageToUpdate, Dpi withDpi, CancellationToken token)
+        => await GetBitmap(wrapper, withDpi, imageToUpdate as WriteableBitmap, token).ConfigureAwait(false);
+
+    /// <summary>
+    /// Input nodes have a preview frame; other nodes have none here.
+    /// </summary>
+    public Task<BitmapSource?> GetPreviewForNode(INode node)
+        => node is IInputNode inputNode ? GetPreviewImage(inputNode, CancellationToken.None) : Task.FromResult<BitmapSource?>(null);
+
+    /// <summary>
+    /// The node's preview written to a new temporary PNG; null when the node has no preview.
+    /// </summary>
+    public async Task<string> GetPreviewPathForNode(INode node)
+    {
+        var preview = await GetPreviewForNode(node).ConfigureAwait(false);
+        if (preview is null)
+        {
+            return null!;
+        }
+
+        var file = new FileInfo(Path.ChangeExtension(new DirectoryInfo(profileManager.GetTempDirectory()).NewRandomFile().FullName, ".png"));
+        await dispatcher.InvokeAsync(() => preview.Save(file)).ConfigureAwait(false);
+        return file.FullName;
+    }
+
+    /// <summary>
+    /// The frame is saved as the user sees it: with the licence watermark where the licence asks for one.
+    /// </summary>
+    public async Task SaveImageAsync(VideoFileInfo file, Frame frame, FileInfo outputFile, FileInputNode fileInputNode, CancellationToken token)
+    {
+        var bitmap = await GetImageAsync(file, frame, fileInputNode, token).ConfigureAwait(false);
+        await bitmapWatermarkService.SaveAsync(bitmap!, outputFile).ConfigureAwait(false);
     }
 
     private sealed class StreamResolver(IFileLoader fileLoader)

@@ -149,7 +149,7 @@ public class DongleService : IDongleService
             }
             catch (Exception e)
             {
-                Log.SkipUsbDevice(Logger, e, dongleInfo.Id);
+                INPUT.Licensing.Log.SkipUsbDevice(Logger, e, dongleInfo.Id);
             }
         }
 
@@ -230,13 +230,13 @@ public class DongleService : IDongleService
                     // always has a value to test.
                     if (license is null)
                     {
-                        license = LicenseData.CreateFailure(LicenseResult.NoLicenseFile);
+                        license = LicenseData.CreateFailure(LicenseResult.NoLicenseFile, null, null, null, null);
                     }
                 }
                 catch (Exception e)
                 {
-                    Log.ErrorGettingDongleLicenseWhenDriveChanged(Logger, e);
-                    license = LicenseData.CreateFailure(LicenseResult.Unknown);
+                    INPUT.Licensing.Log.ErrorGettingDongleLicenseWhenDriveChanged(Logger, e);
+                    license = LicenseData.CreateFailure(LicenseResult.Unknown, null, null, null, null);
                 }
 
                 if (license.Success)

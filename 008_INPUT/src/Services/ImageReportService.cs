@@ -175,7 +175,7 @@ public class ImageReportService : IImageReportService
                     {
                         Name = _StringLocalizer.GetString(LocalizationKey.ImageReport_HistoryMessageName),
                         Description = _StringLocalizer.GetString(LocalizationKey.ImageReport_HistoryMessageDescription),
-                        Outputs = new() {path}
+                        Outputs = [path]
                     });
 
                     // The size check reads the file written at path, so it must run after

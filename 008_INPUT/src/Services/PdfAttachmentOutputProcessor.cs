@@ -87,7 +87,7 @@ public class PdfAttachmentOutputProcessor : IPdfAttachmentOutputProcessor
                 outputFile.Name,
                 INPUT.Lib.NodeData.OutputCodec.EmbedFile,
                 null,
-                INPUT.Lib.NodeData.PixelFormat.rgb24,
+                INPUT.Lib.NodeData.PixelFormat.Rgb24,
                 null,
                 null,
                 null,

@@ -107,6 +107,17 @@ public sealed partial class MainWindowViewModel : ObservableRecipient,
         actionsWindow.Show();
     }
 
+    /// <summary>
+    /// The actions window stays above the main window only until the user activates it.
+    /// </summary>
+    private void OnActionsWindowActivated(object? sender, EventArgs e)
+    {
+        if (sender is Window window)
+        {
+            window.Topmost = false;
+        }
+    }
+
     void IRecipient<RequestReportMessage>.Receive(RequestReportMessage message)
     {
         // The deferral is held until the report is opened, so the sender can wait for this handler

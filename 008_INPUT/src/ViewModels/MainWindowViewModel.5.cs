@@ -12,7 +12,7 @@ namespace INPUT.ViewModels;
 
 public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestClose, IRecipient<LoadProjectMessage>, IRecipient<OpenMoreActionsMessage>, IRecipient<NewProjectMessage>, IRecipient<SaveProjectMessage>, IRecipient<InvalidOutputNodeMessage>, IRecipient<InvalidInputNodeForOutput>, IRecipient<LicenseUpdatedMessage>, IRecipient<RequestTabChangeMessage>, IRecipient<ProjectItemChangedMessage>, IRecipient<RequestReportMessage>, IRecipient<PreviewReportMessage>, IRecipient<InterrogatedFileRemovedMessage>, IRecipient<RequestInterrogateMessage>, IRecipient<DiskFullMessage>
 {
-    private async Task<MessageDialogResult> AskNewCourtAndSave(bool FromCreateCourt = false)
+    private async Task<MessageDialogResult> AskSaveProject(bool FromCreateCourt = false)
     {
         RedockPanes();
 

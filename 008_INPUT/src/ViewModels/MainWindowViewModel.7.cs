@@ -10,13 +10,12 @@ using Microsoft.Extensions.Configuration;
 using INPUT.Messages;
 using INPUT.Models;
 using INPUT.Services.CourtPackage;
-using INPUT.Services.Dialog;
 using INPUT.ViewModels.CourtProject;
 using INPUT.ViewModels.Tabs;
 using INPUT.Lib.Messages;
 using INPUT.Views;
 using Microsoft.Extensions.FileProviders;
-using StringLocalizer = INPUT.Services.StringLocalizer;
+using StringLocalizer = INPUT.Properties.StringLocalizer;
 using INPUT.ViewModels.NarrativeReport;
 using System.Linq;
 using System.Runtime.InteropServices.JavaScript;
@@ -89,7 +88,7 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
 
             // A court export writes a single package file, so a save path with the package filter
             // is asked for; any other type writes into a folder chosen by the user.
-            string? path = viewModel.ExtractType == ExportType.Court
+            string? path = viewModel.ExtractType == CountProjectType.Zip
                 ? await _DialogService.GetFileSavePath(new DialogData([FileExtensions.PackageFileTypeFilter]))
                 : _DialogService.GetDirectoryFromUser()?.FullName;
 

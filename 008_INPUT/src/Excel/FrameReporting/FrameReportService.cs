@@ -68,45 +68,6 @@ internal static class Extensions
     /// Writes a right-aligned label across merged columns A and B, with the value in column C.
     /// </summary>
     /// <summary>
-    /// Indents the cells of the columns whose header the selector picks.
-    /// </summary>
-    public static IXLTable Indent(this IXLTable table, Func<string, bool> columnSelector, int level)
-    {
-        foreach (var column in table.Columns(x => columnSelector(x.FirstCell().GetValue<string>())))
-        {
-            column.Style.Alignment.Indent = level;
-        }
-
-        return table;
-    }
-
-    /// <summary>
-    /// Neighbouring header cells that read the same are merged into one.
-    /// </summary>
-    public static IXLTable MergeHeaderValues(this IXLTable table)
-    {
-        var cells = table.HeadersRow().Cells().ToList();
-        for (var start = 0; start < cells.Count;)
-        {
-            var end = start;
-            var text = cells[start].GetValue<string>();
-            while (end + 1 < cells.Count && cells[end + 1].GetValue<string>() == text)
-            {
-                end++;
-            }
-
-            if (end > start)
-            {
-                table.Worksheet.Range(cells[start], cells[end]).Merge();
-            }
-
-            start = end + 1;
-        }
-
-        return table;
-    }
-
-    /// <summary>
     /// Writes one label/value row per entry at the top of the sheet and returns the cell, below a blank
     /// row, where the sheet's table starts.
     /// </summary>

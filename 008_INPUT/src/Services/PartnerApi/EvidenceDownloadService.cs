@@ -404,12 +404,11 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 
 			var form = new NorderioEform(eform.CompletedFormId, eform.TemplateId, eform.TemplateName)
 			{
-				Fields = eform.Fields?.Count > 0 ? eform.Fields : null
+				Fields = eform.Fields?.Count > 0 ? eform.Fields : null,
+				ContentType = picture?.ContentType,
+				ContentPath = filePath,
+				FormType = formType,
 			};
-
-			form.ContentType = picture?.ContentType;
-			form.ContentPath = filePath;
-			form.FormType = formType;
 
 			// No picture means a fields-only form. A content type containing "pdf" means PDF. Any
 			// other picture is treated as an image.
@@ -489,7 +488,7 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 	{
 		using var _ = message.GetDeferral();
 
-		var authResult = await _authProvider.GetAuthResult().ConfigureAwait(false);
+		var authResult = await _authProvider.GetAuthResult(CancellationToken.None).ConfigureAwait(false);
 		// Requeueing needs an authenticated result with an agency id; otherwise it does nothing.
 		if (authResult is null || authResult.AgencyId is null)
 			return;

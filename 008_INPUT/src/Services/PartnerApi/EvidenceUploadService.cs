@@ -180,18 +180,18 @@ public class EvidenceUploadService : BackgroundService, IRecipient<UploadPartner
                         // the date is missing, the upload time is used.
                         var vidDate = node.NodeMetadata.GetFileDateTime(this._timeZoneProvider.Current) ?? DateTime.UtcNow;
 
-                        var metadata = new UploadEvidenceMetadata(node.Name, userId, vidDate.ToUniversalTime());
-
-                        metadata.Categories = item.Categories is { } evidenceCategories
-                                                  ? [..evidenceCategories]
-                                                  : null;
-
                         string? notes = item.FileNode.NodeMetadata.GetNarrativeReportText();
-                        // Whitespace-only narrative text counts as no notes, so no empty note is
-                        // sent.
-                        metadata.Notes = notes is not null && !string.IsNullOrWhiteSpace(notes)
+                        var metadata = new UploadEvidenceMetadata(node.Name, userId, vidDate.ToUniversalTime())
+                        {
+                            Categories = item.Categories is { } evidenceCategories
+                                                  ? [..evidenceCategories]
+                                                  : null,
+                            // Whitespace-only narrative text counts as no notes, so no empty note is
+                            // sent.
+                            Notes = notes is not null && !string.IsNullOrWhiteSpace(notes)
                                              ? [new NotesInner(new NotesInnerTextNote(notes, null))]
-                                             : null;
+                                             : null,
+                        };
 
                         string mime = MimeHelper.GetFromFileExtension(file.Extension);
                         // The size is set before the upload starts, presumably so progress

@@ -73,7 +73,7 @@ public class ProjectUploadService : IProjectUploadService
         if (!upload)
             return;
 
-        var auth = await _authProvider.GetAuthResult();
+        var auth = await _authProvider.GetAuthResult(CancellationToken.None);
         if (auth is null || auth.AgencyId is not { } agencyId)
             return;
 
@@ -147,16 +147,15 @@ public class ProjectUploadService : IProjectUploadService
                 Name = PathHelper.EnsureExtension(projectName, ProjectViewModel.PrimaryExtension)
             };
 
-            var uploadItem = new UploadItem(fileNode)
-            {
-                CaseId = caseId,
-                Categories = [.. (dialog.SelectedCategories?.OfType<Category>().Select(cat => cat.Name) ?? Enumerable.Empty<string>())]
-            };
-
             // The project file goes into a folder named by the localized auto-folder text, found
             // or created within the selected case.
             var folderId = await _partnerClient.Cases.GetOrCreateFolder(agencyId, caseId, _stringLocalizer[LocalizationKey.ProjectUpload_AutoFolderName]).ConfigureAwait(false);
-            uploadItem.FolderId = folderId;
+            var uploadItem = new UploadItem(fileNode)
+            {
+                CaseId = caseId,
+                Categories = [.. (dialog.SelectedCategories?.OfType<Category>().Select(cat => cat.Name) ?? Enumerable.Empty<string>())],
+                FolderId = folderId,
+            };
             // The earlier list is swapped for the single project item, so the second message
             // carries only the project file.
             uploadItems = [uploadItem];
@@ -192,7 +191,7 @@ public class ProjectUploadService : IProjectUploadService
         if (items.Count == 0)
             return;
 
-        var auth = await _authProvider.GetAuthResult().ConfigureAwait(false);
+        var auth = await _authProvider.GetAuthResult(CancellationToken.None).ConfigureAwait(false);
         if (auth is null || auth.AgencyId is not { } agencyId)
             return;
 

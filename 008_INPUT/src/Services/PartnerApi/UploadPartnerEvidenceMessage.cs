@@ -23,16 +23,16 @@ public record UploadPartnerEvidenceMessage(IReadOnlyList<UploadItem> UploadItems
 
 public record UploadEvidenceCompletedMessage();
 
-public partial class UploadItem(TaskCompletionSource<bool> Completion) : ObservableObject, IProgress<long>
+public partial class UploadItem(BaseFileInputNode FileNode) : ObservableObject, IProgress<long>
 {
     [ObservableProperty]
     private double _Progress;
 
     private long _Uploaded;
 
-    private TaskCompletionSource<bool> Completion { get; } = Completion;
+    private TaskCompletionSource<bool> Completion { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
 
-    public BaseFileInputNode FileNode { get; init; }
+    public BaseFileInputNode FileNode { get; init; } = FileNode;
     public Guid? CaseId { get; init; }
     public Guid? FolderId { get; init; }
     public IReadOnlyList<string> Categories { get; init; }
