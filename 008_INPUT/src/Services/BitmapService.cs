@@ -444,7 +444,7 @@ public class BitmapService(
     public async Task<BitmapSource> GetFrameFromVideoAsync(VideoFileInfo videoFileInfo, int? streamIndex, CancellationToken token)
     {
         using var ffmpeg = managedFfmpegService.LoadFile(videoFileInfo);
-        var index = streamIndex ?? ffmpeg?.Streams.FirstOrDefault(s => s.IsVideo)?.Index;
+        var index = streamIndex ?? ffmpeg?.Streams.Where(s => s.IsVideo).Select(s => (int?)s.Index).FirstOrDefault();
         if (ffmpeg is null || index is null)
         {
             return null!;
@@ -453,8 +453,9 @@ public class BitmapService(
         token.ThrowIfCancellationRequested();
         var frame = ffmpeg.Decode(index.Value, Logger)
             .WithPixelFormat(Norderio.Ffmpeg.Util.PixelFormat.BGR24)
+            .Select(f => (Norderio.Ffmpeg.Util.Frame?)f)
             .FirstOrDefault();
-        return frame is null ? null! : await bitmapSourceConverter.ToBitmapSource(frame).ConfigureAwait(false);
+        return frame is null ? null! : await bitmapSourceConverter.ToBitmapSource(frame.Value).ConfigureAwait(false);
     }
 
     public async Task<BitmapSource?> GetFrameImage(AvFrameWrapper wrapper, BitmapSource? imageToUpdate, Dpi withDpi, CancellationToken token)

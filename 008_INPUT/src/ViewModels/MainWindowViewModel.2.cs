@@ -10,17 +10,17 @@ using INPUT.Lib.Messages;
 using INPUT.Licensing;
 using INPUT.Messages;
 using INPUT.Models;
+using INPUT.Projects;
+using Microsoft.Extensions.DependencyInjection;
 using INPUT.Services;
 using INPUT.ViewModels.Dialogs;
 using INPUT.ViewModels.Interrogate;
 using INPUT.ViewModels.Nodes;
 using INPUT.ViewModels.Tabs;
 using INPUT.ViewModels.Tabs.Tools;
-using INPUT.ViewModels.Tabs.Video;
 using INPUT.ViewModels.VfrLightboard;
 using INPUT.Views;
 using INPUT.Views.Interrogate;
-using INPUT.Views.Tabs.Video;
 using INPUT.Views.VfrLightboard;
 using System;
 using System.Collections.Concurrent;
@@ -96,13 +96,12 @@ namespace INPUT.ViewModels
         /// </summary>
         private async void AutoSaveTimerTick(object? sender, EventArgs e)
         {
-            if (AccessProjectMixins.HasProject(_Settings.Project) &&
-                    _Settings.Project!.IsModified)
+            if (AccessProjectMixins.HasProject(CurrentProject) &&
+                    CurrentProject.IsModified)
             {
                 var message = "Saving project progress...";
-                var appConfig = Locator.GetRequiredService<AppConfig>();
                 bool isCanceled = false;
-                while (!_Dispatcher.IsInvokeRequired)
+                while (_Dispatcher.CheckAccess())
                 {
                     await Task.Delay(100).ConfigureAwait(false);
                 }
@@ -111,7 +110,7 @@ namespace INPUT.ViewModels
 
                 // The toast text is built by appending to the progress message, giving "Saving
                 // project progress...Done."
-                await Task.Run(() => Mediator.Send(new SaveProjectCommand(message)))
+                await Task.Run(() => SaveProjectCommand.ExecuteAsync(null))
                     .ConfigureAwait(false);
 
                 if (!isCanceled)
@@ -133,17 +132,17 @@ namespace INPUT.ViewModels
         /// </summary>
         void IRecipient<InvalidOutputNodeMessage>.Receive(InvalidOutputNodeMessage message)
         {
-            if (AccessProjectMixins.HasProject(_Settings.Project))
+            if (AccessProjectMixins.HasProject(CurrentProject))
             {
                 _ = MessageBoxEx.Show(
-                    $"'{message.Value.Title}' is no longer valid and has been removed" +
-                    $" from project '{_Settings.Project!.Title}'.",
+                    $"'{message.NodeDescription}' is no longer valid and has been removed" +
+                    $" from project '{CurrentProject.Name}'.",
                     "Remove Invalid Output");
             }
             else
             {
                 _ = MessageBoxEx.Show(
-                    $"'{message.Value.Title}' is no longer valid.",
+                    $"'{message.NodeDescription}' is no longer valid.",
                     "Remove Invalid Output");
             }
         }
@@ -160,9 +159,9 @@ namespace INPUT.ViewModels
         {
             // The dialog opens only when a project is loaded; telemetry is recorded only when the
             // dialog returns true.
-            if (AccessProjectMixins.HasProject(_Settings.Project))
+            if (AccessProjectMixins.HasProject(CurrentProject))
             {
-                if (await _DialogService.ShowDialogAsync<CaseDetailsViewModel>())
+                if (await _DialogService.ShowDialog<ProjectSettingsManagerViewModel>())
                 {
                     _Telemetry.TrackEvent("Project settings updated.");
                 }
@@ -197,7 +196,7 @@ namespace INPUT.ViewModels
         private void CheckForUpdate()
         {
             Locator.GetRequiredService<IApplicationUpdateService>()
-                .CheckForUpdate();
+                .CheckForUpdate(silent: false);
         }
 
         [RelayCommand]
@@ -222,7 +221,7 @@ namespace INPUT.ViewModels
                     "https://help.example/docs/" +
                     "user-guide.pdf");
 
-                _ = this._ProcessManager.StartProcess(uri.AbsoluteUri);
+                this._ProcessManager.StartProcess(uri.AbsoluteUri);
             }
             catch
             {
@@ -296,12 +295,12 @@ namespace INPUT.ViewModels
             var projectIsNotModified = true;
             var projectMessage = "Save Project";
 
-            if (AccessProjectMixins.HasProject(_Settings.Project) == false
-                || AccessProjectMixins.IsIncomplete(_Settings.Project))
+            if (AccessProjectMixins.HasProject(CurrentProject) == false
+                || AccessProjectMixins.IsIncomplete(CurrentProject))
             {
                 // This continues off the calling thread, so the message boxes and the save that
                 // follow may run off the UI thread.
-                await ProjectMixins.ResetAsync(_Settings, false, true)
+                await ResetProjectAsync()
                     .ConfigureAwait(false);
 
                 _ = MessageBoxEx.Show($"The project has been reset.", projectMessage);
@@ -309,10 +308,10 @@ namespace INPUT.ViewModels
 
             bool canClose = true;
 
-            if (AccessProjectMixins.IsSet(_Settings.Project)
-                || AccessProjectMixins.HasItems(_Settings.Project))
+            if (AccessProjectMixins.IsSet(CurrentProject)
+                || AccessProjectMixins.HasItems(CurrentProject))
             {
-                if (projectIsNotModified == false && AccessProjectMixins.IsModified(_Settings.Project))
+                if (projectIsNotModified == false && AccessProjectMixins.IsModified(CurrentProject))
                 {
                     var result = MessageBoxEx.Show(
                         "Would you like to save project progress " +
@@ -325,7 +324,7 @@ namespace INPUT.ViewModels
                         // The save result is discarded, so closing goes ahead even if the save
                         // does not succeed.
                         case MessageBoxResult.Yes:
-                            _ = await this.Mediator.Send(new SaveProjectCommand())
+                            await this.SaveProjectCommand.ExecuteAsync(null)
                                 .ConfigureAwait(false);
                             break;
 
@@ -343,8 +342,8 @@ namespace INPUT.ViewModels
                 else if (projectIsNotModified == false)
                 {
                     _ = MessageBoxEx.Show(
-                        $"'{_Settings.Project!.Title}' is no longer valid and has been removed" +
-                        " from project '{_Settings.Project!.Title}'.",
+                        $"'{CurrentProject.Name}' is no longer valid and has been removed" +
+                        " from project '{CurrentProject.Name}'.",
                         projectMessage);
                 }
             }
@@ -357,6 +356,33 @@ namespace INPUT.ViewModels
         /// does not match. If no active tab matches, CurrentView stays unchanged, even though
         /// TrySelectTab still returns true.
         /// </summary>
+        /// <summary>
+        /// Replaces the open project with an empty one, without saving, and clears the lists that showed it.
+        /// </summary>
+        private Task ResetProjectAsync() => _Dispatcher.InvokeAsync(() =>
+        {
+            CurrentProject = new ProjectViewModel { Name = _StringLocalizer.GetString(Properties.LocalizationKey.Project_DefaultName_Text) };
+            Messenger.Send(new ProjectLoadedMessage(CurrentProject) { ClearFileList = true });
+        });
+
+        /// <summary>
+        /// The tabs the main frame can show that the licence enables, each created on first use and then kept.
+        /// </summary>
+        private ObservableObject[] GetActiveTabs() =>
+        [
+            .. new[]
+            {
+                typeof(InterrogateTabViewModel), typeof(PdfViewerViewModel), typeof(SpreadsheetViewModel),
+                typeof(INPUT.ViewModels.Mapping.ProjectMap.ProjectMapViewModel), typeof(WorkflowTabViewModel),
+                typeof(INPUT.ViewModels.NarrativeReport.DocumentSetViewModel), typeof(AutomateToolViewModel),
+                typeof(DuplicateFileDetectionToolViewModel), typeof(CameraMatchOverlayViewModel), typeof(VfrLightboardViewModel),
+            }
+            .Where(_FeatureToggle.IsTabEnabled)
+            .Select(type => _Views.TryGetValue(type, out var view)
+                ? view
+                : _Views[type] = (ObservableObject)_ServiceProvider.GetRequiredService(type))
+        ];
+
         private void SelectTab(Type viewType)
         {
             if (this.GetActiveTabs() is ObservableObject[] tabs

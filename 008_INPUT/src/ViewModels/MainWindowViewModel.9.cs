@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Input;
 using System;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -36,6 +37,7 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
         await _ProjectSaveService.SaveProject(CurrentProject, string.Empty, false).ConfigureAwait(false);
     }
 
+    [RelayCommand]
     private async Task SaveProjectAsync()
     {
         await _ProjectSaveService.SaveProject(CurrentProject, CurrentProject.ProjectFilePath, false).ConfigureAwait(false);
@@ -144,6 +146,7 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
         } while (!accepted);
     }
 
+    [RelayCommand]
     private async Task UploadProjectAsync()
     {
         await _ProjectUploadService.UploadProject().ConfigureAwait(false);

@@ -26,7 +26,6 @@ using INPUT.ViewModels.Workflows;
 using INPUT.Views;
 using INPUT.Views.Dialogs;
 using INPUT.Views.Evidence;
-using INPUT.Views.Logging;
 using INPUT.Views.Mapping;
 using INPUT.Lib;
 using INPUT.Lib.Messages;
@@ -93,82 +92,66 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
 
     private readonly Dictionary<Type, ObservableObject> _Views;
 
-    [RelayCommand]
-    public async Task LoadProjectAsync(FileInfo projectFile)
+    /// <summary>
+    /// Tabs are created when first shown and kept in <see cref="Views"/>. The project is saved in the background
+    /// every <see cref="GeneralAppSettings.ProjectBackupInterval"/> minutes while it has unsaved changes.
+    /// </summary>
+    public MainWindowViewModel(
+        IServiceProvider serviceProvider,
+        IMessenger messenger,
+        IDialogService dialogService,
+        IFeatureToggle featureToggle,
+        IProjectManager projectManager,
+        IProjectUploadService projectUploadService,
+        ILocalizer stringLocalizer,
+        IWorkflowManager workflowManager,
+        IWorkflowHistory workflowHistory,
+        IDispatcher dispatcher,
+        ITelemetry telemetry,
+        IFileList fileList,
+        IProcessManager processManager,
+        IOptionsMonitor<GeneralAppSettings> appSettings,
+        IProjectSaveService projectSaveService,
+        Func<CancellationManager, ExportCourtJob> exportCourtJobFactory,
+        Func<PreviewPdfJob> previewPdfJobFactory,
+        ITermsAndConditions termsAndConditions,
+        Func<Guid, IEnumerable<BaseFileInputNode>, FileListUploadViewModel> uploadFactory,
+        IApp app,
+        Func<Projects.ProjectViewModel, SaveItemsViewModel> saveDialogFactory,
+        Func<ProjectLoadJob> jobFactory,
+        JobProgressViewModel jobProgressViewModel)
+        : base(messenger)
     {
-        // RunOnceAsync wraps the whole load, so a second load request goes through the workflow
-        // manager rather than starting its own job alongside this one.
-        await _WorkflowManager.RunOnceAsync(async () =>
-        {
-            // A fresh load job is created for every call, and the field is overwritten each time.
-            _ProjectLoadJob = JobFactory();
+        _ServiceProvider = serviceProvider ?? throw new ArgumentNullException(nameof(serviceProvider));
+        _DialogService = dialogService ?? throw new ArgumentNullException(nameof(dialogService));
+        _FeatureToggle = featureToggle ?? throw new ArgumentNullException(nameof(featureToggle));
+        _ProjectManager = projectManager ?? throw new ArgumentNullException(nameof(projectManager));
+        _ProjectUploadService = projectUploadService ?? throw new ArgumentNullException(nameof(projectUploadService));
+        _StringLocalizer = stringLocalizer ?? throw new ArgumentNullException(nameof(stringLocalizer));
+        _WorkflowManager = workflowManager ?? throw new ArgumentNullException(nameof(workflowManager));
+        _WorkflowHistory = workflowHistory ?? throw new ArgumentNullException(nameof(workflowHistory));
+        _Dispatcher = dispatcher ?? throw new ArgumentNullException(nameof(dispatcher));
+        _Telemetry = telemetry ?? throw new ArgumentNullException(nameof(telemetry));
+        _FileList = fileList ?? throw new ArgumentNullException(nameof(fileList));
+        _ProcessManager = processManager ?? throw new ArgumentNullException(nameof(processManager));
+        _AppSettings = appSettings ?? throw new ArgumentNullException(nameof(appSettings));
+        _ProjectSaveService = projectSaveService ?? throw new ArgumentNullException(nameof(projectSaveService));
+        _ExportCourtJobFactory = exportCourtJobFactory ?? throw new ArgumentNullException(nameof(exportCourtJobFactory));
+        _PreviewPdfJobFactory = previewPdfJobFactory ?? throw new ArgumentNullException(nameof(previewPdfJobFactory));
+        _TermsAndConditions = termsAndConditions ?? throw new ArgumentNullException(nameof(termsAndConditions));
+        _UploadFactory = uploadFactory ?? throw new ArgumentNullException(nameof(uploadFactory));
+        _App = app ?? throw new ArgumentNullException(nameof(app));
+        SaveDialogFactory = saveDialogFactory ?? throw new ArgumentNullException(nameof(saveDialogFactory));
+        JobFactory = jobFactory ?? throw new ArgumentNullException(nameof(jobFactory));
+        _JobProgressViewModel = jobProgressViewModel;
+        _Views = new();
+        _CurrentProject = new Projects.ProjectViewModel { Name = _StringLocalizer.GetString(LocalizationKey.Project_DefaultName_Text) };
 
-            try
-            {
-                IsProjectLoading = true;
-                var log = await _ProjectLoadJob.LoadProjectAsync(projectFile);
+        _AutoSaveTimer = new DispatcherTimer { Interval = TimeSpan.FromMinutes(Math.Max(1, _AppSettings.CurrentValue.ProjectBackupInterval)) };
+        _AutoSaveTimer.Tick += AutoSaveTimerTick;
+        _AutoSaveTimer.Start();
 
-                // Only the first error is written to the log and shown to the user; any further
-                // errors in the load log are dropped.
-                if (log.Errors.Any())
-                {
-                    FileLogWriter.Write(log.Errors.First());
-                    Logger.LogError(log.Errors.First().Exception, "Project load failed for {ProjectFile}",
-                        projectFile.FullName);
-                    _DialogService.ShowOkay(log.Errors.First().Title, log.Errors.First().Message);
-                    // The finally block also clears the loading flag, so this line and that one
-                    // both run on the error path.
-                    IsProjectLoading = false;
-                    return;
-                }
-
-                // Set the current proejct and clear the loaded flag so The tabs will uodate.
-                CurrentProject = await log.Project;
-
-                // Now that the current project is set and the tabs have been updated, 
-                // republish the errors. 
-                foreach (var message in _ProjectLoadJob.Messages)
-                {
-                    // Messages are replayed only after CurrentProject is set, so receivers that
-                    // read the current project see the newly loaded one.
-                    Messenger.Send(message);
-                    FileLogWriter.Write(
-                        new ProcessErrorException(string.Format(CultureInfo.InvariantCulture, message.Message),
-                            string.Format(CultureInfo.InvariantCulture, message.Title)));
-                }
-
-                // The job is disposed only on the success path; if an earlier step throws, the
-                // catch block runs and the job is never disposed here.
-                _ProjectLoadJob.Dispose();
-
-                // The follow-up work is fire-and-forget on the thread pool, so the load command
-                // finishes before the status is initialised; a failure here is not caught by the
-                // surrounding try block.
-                _ = Task.Run(async () =>
-                {
-                    await CurrentProject.Status.InitializeAsync();
-                    CurrentProject.NarrativeReport.EssentialData.GenerateAdministrativeHeaderDefaults();
-                }, CancellationToken.None).ConfigureAwait(false);
-
-                // This runs on the calling thread, straight after the background task has been
-                // queued, so it may run before status initialisation has finished.
-                CourtReportingExportManager.CreateExecutableWithProject(CurrentProject,
-                    CurrentProject.HasCaseDirectoryPath);
-
-                await WeakReferenceMessenger.Default.Send(new LoadProjectAdvancedProcessingRequestMessage())
-                    .Response.TryClosePlayer(async () =>
-                        await CurrentProject.AdvancedProcessing.StopClip());
-            }
-            catch (Exception e)
-            {
-                Logger.LogError(e, "Opening project failed");
-                _DialogService.ReportExceptionAndContinue(e);
-            }
-            finally
-            {
-                IsProjectLoading = false;
-            }
-        });
+        IsActive = true;
     }
 
     /// <summary>
@@ -182,64 +165,6 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
         OpenActionsWindowCommand.Execute(null);
     }
 
-    [RelayCommand]
-    private async Task SaveProject()
-    {
-        // Saving runs on the thread pool to keep the UI responsive; a null CurrentProject throws
-        // before the task starts.
-        await Task.Run(CurrentProject.SaveProject);
-    }
-
-    [RelayCommand]
-    private async Task CreateCourtExecutable()
-    {
-        LoggerUtility.LogExportStarted(CurrentProject.ProjectFile.FullName);
-
-        // The export stops silently when the licence is not confirmed, after the start has already
-        // been logged.
-        bool licensed = await _TermsAndConditions.VerifyCourtReportLicenseAsync();
-        if (licensed is false)
-        {
-            return;
-        }
-
-        CancellationManager cancellationManager = new();
-
-        ExportCourtJob exportJob = _ExportCourtJobFactory(cancellationManager);
-        // RunOnceAsync is awaited before the side panel is built, so the progress tab is shown
-        // only once the start call returns.
-        await _WorkflowManager.RunOnceAsync(exportJob.Start);
-        CurrentView = BuildSidePanelTab(exportJob);
-        IsRunning = false;
-
-        // Output settings are marked unmodified after every export that passes the licence check,
-        // whatever the job's outcome.
-        CurrentProject.ClearOutputSettingsModified();
-        IsProgressPopupOpen = true;
-    }
-
-    [RelayCommand]
-    private async Task UploadProject()
-    {
-        // The upload dialog is shown only after the partner licence is confirmed.
-        bool licensed = await _TermsAndConditions.VerifyPartnerLicenseAsync();
-        if (licensed is false)
-        {
-            return;
-        }
-
-        // Panes are closed and the view reset only when the dialog returns true; a cancelled
-        // dialog leaves the layout as it is.
-        if (DialogService.Show(new UploadProjectDialogContext(CurrentProject.Id,
-            CurrentProject.GetSupportedVideoFilesForDropDown(), CurrentProject.Name)))
-        {
-            Messenger.Send(
-                new ClosePanesMessage([PaneId.AnalysisSummary, PaneId.AssociatedProjects, PaneId.ArchivedProjects,
-                    PaneId.ConfigureWorkflows, PaneId.FileUploads, PaneId.UploadsSummary]));
-            CurrentView = HomeViewModel;
-        }
-    }
-
     public IReadOnlyDictionary<Type, ObservableObject> Views => _Views;
     public Func<Projects.ProjectViewModel, SaveItemsViewModel> SaveDialogFactory { get; }
 
@@ -250,14 +175,6 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
         // Both flags are set so that a manual save and the auto-save timer each see the change.
         CurrentProject.IsModified = true;
         CurrentProject.IsAutoSaveModified = true;
-    }
-
-    /// <summary>
-    /// This is async void, so an exception thrown by SaveProject is not returned to the sender.
-    /// </summary>
-    async void IRecipient<SaveProjectMessage>.Receive(SaveProjectMessage message)
-    {
-        await CurrentProject.SaveProject().ConfigureAwait(false);
     }
 
     public string LogoImagePath => $"{EncodedStrings.Get(25653)}{(_FeatureToggle.IsLiteVersion() ? EncodedStrings.Get(25604) : EncodedStrings.Get(25619))}";

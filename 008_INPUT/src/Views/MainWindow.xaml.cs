@@ -92,9 +92,22 @@ internal partial class MainWindow : MahApps.Metro.Controls.MetroWindow,
         // One registration is added per content type, so requests sent with any ContentTypeToken
         // reach this window as well as untokened ones.
         foreach (var contentType in Enum.GetValues<NodeContentType>())
-            _Messenger.Register<MainWindow, RequestInterrogateMessage, NodeData.ContentTypeToken>(
-                this, new NodeData.ContentTypeToken(contentType),
+            _Messenger.Register<MainWindow, RequestInterrogateMessage, Lib.NodeData.ContentTypeToken>(
+                this, new Lib.NodeData.ContentTypeToken(contentType),
                 static (r, m) => r.ShowInterrogateTabForNode(r.MainContent, m.Node));
+    }
+
+    /// <summary>
+    /// PDF and spreadsheet nodes get their own pages from the view model; any other node is played in the
+    /// interrogate tab, which the frame then shows.
+    /// </summary>
+    private void ShowInterrogateTabForNode(Frame mainContent, BaseInputNode node)
+    {
+        if (node is PdfFileInputNode or SpreadsheetFileInputNode)
+            return;
+
+        if (DataContext is ViewModels.MainWindowViewModel viewModel)
+            viewModel.TrySelectTab<InterrogateTabViewModel>();
     }
 
     protected override void OnClosed(EventArgs e)
