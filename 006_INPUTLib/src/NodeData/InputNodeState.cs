@@ -28,7 +28,7 @@ public enum InputNodeState
 
     Disabled,
 
-    Edit
+    Edit,
 
     Deactivated,
     Synced,
