@@ -194,6 +194,11 @@ public class Stream : IEquatable<Stream>, INamedStream
     [IgnoreDataMember]
     public double? EstimatedFramesPerSecond { get; set; }
 
+    /// <summary>
+    /// Whether the container marks this stream as the default of its kind.
+    /// </summary>
+    public Disposition Disposition { get; set; }
+
 
 
     /// <summary>

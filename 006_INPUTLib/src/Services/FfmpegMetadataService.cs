@@ -184,7 +184,9 @@ public partial class FfmpegMetadataService(IProcessManager processManager, IExte
                             DurationTs = s.DurationTs,
                             HasBFrames = codecParams.VideoDelay != 0,
                             Level = codecParams.Level,
-                            Channels = (short)codecParams.Layout.Channels
+                            Channels = (short)codecParams.Layout.Channels,
+                            // AV_DISPOSITION_DEFAULT is bit 0 of the stream's disposition flags.
+                            Disposition = (s.Native->disposition & 1) != 0 ? Disposition.Default : Disposition.None
                         };
 
                         stream.ChannelLayout = s.CodecType == MediaType.Audio && codecParams.Layout.Order != ChannelOrder.Unspecified

@@ -83,7 +83,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
             // The matching node may be absent; null is then passed on to the save call.
             var inputNode = FileList.GetAllInputNodes()
                                     .OfType<FileInputNode>()
-                                    .FirstOrDefault(x => x.FileInfo.FullName == currentFile.FileInfo.FullName);
+                                    .FirstOrDefault(x => x.FileInfo.SourceFilePath == currentFile.SourceFilePath);
 
             var saveFileName = await DialogService.GetFileSavePath(new DialogData("Png Image|png"));
 
