@@ -8,6 +8,7 @@ using CommunityToolkit.Mvvm.Input;
 
 using INPUT.Lib.Execution;
 using INPUT.Lib.Models;
+using INPUT.ViewModels.Nodes;
 using INPUT.Lib.Utilities;
 using INPUT.Utilities;
 
