@@ -110,7 +110,7 @@ public partial class InterrogateTabViewModel :
     {
         // Only nodes that have already been interrogated are reloaded. Any other node that is not
         // a file node is ignored.
-        if (message.FileNodeData.State != InputNodeState.Interrogated) return;
+        if (message.FileNodeData.State != InputNodeState.BeingInterrogated) return;
 
         var fileNode = message.FileNodeData.GetNode() as BaseFileInputNode;
         if (fileNode == null) return;

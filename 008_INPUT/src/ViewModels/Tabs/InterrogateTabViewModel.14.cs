@@ -62,7 +62,7 @@ namespace INPUT.ViewModels.Tabs
                 {
                     // refresh the archive state
                     if (
-                        message.ChangedProperties.Any(x => x.PropertyName == nameof(BaseInputNode.IsArchived))
+                        message.ChangedProperties.Any(x => x.PropertyName == "IsArchived")
                         is true
                     )
                     {

@@ -64,7 +64,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 
         // A file node whose metadata is already loaded, or having no open file, ends here with
         // false before any seek or change to the focused subclip.
-        if (node is BaseFileInputNode { MetadataLoadStatus: MetadataLoadStatus.Loaded } ||
+        if (node is BaseFileInputNode { MetadataLoadStatus: MetadataLoadStatus.Success } ||
             this.CurrentFile is not { } currentFile)
         {
             return false;

@@ -39,7 +39,7 @@ namespace INPUT.ViewModels.Tabs
             RangeEnd = 100.0;
 
             List<BaseInputNode> interrogatingNodes = FileList.GetAllInputNodes().OfType<BaseInputNode>()
-                .Where(x => x.State == InputNodeState.Interrogating)
+                .Where(x => x.State == InputNodeState.BeingInterrogated)
                 .ToList();
             // Only one file may be in the Interrogating state at a time, so any node left in
             // progress is reset before the current one is marked.
@@ -49,7 +49,7 @@ namespace INPUT.ViewModels.Tabs
             // not previously in progress stay selected.
             FileList.SetSelectedNodes(FileList.GetSelectedNodes().Except(interrogatingNodes).ToArray());
 
-            CurrentFileNode.State = InputNodeState.Interrogating;
+            CurrentFileNode.State = InputNodeState.BeingInterrogated;
 
             ISubclipNode? focusedSubclip = FocusedSubclip;
             if (focusedSubclip?.Subclip?.InFrame is { } inFrame)

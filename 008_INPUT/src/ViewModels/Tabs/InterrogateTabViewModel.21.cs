@@ -92,10 +92,10 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                     // locale when it is parsed back for the snap.
                     SnapToMessage snapToMessage = new(ResumeMark.Value.ToString(null, CultureInfo.InvariantCulture),
                         SnapToMessageType.TimeSpan,
-                        useTimeCode: false, VideoPlayerViewModel.GetCurrentStreamIndex());
+                        IsInterval: false, VideoPlayerViewModel.GetCurrentStreamIndex());
 
                     await SnapTo(snapToMessage,
-                        frm => frm.TimeSpan == subclip.StartingFrame.TimeSpan,
+                        frm => frm.AdjustedTimePosition == subclip.StartingFrame.AdjustedTimePosition,
                         LoadCancelManager.GetNextToken()).ConfigureAwait(false);
                 }
                 else

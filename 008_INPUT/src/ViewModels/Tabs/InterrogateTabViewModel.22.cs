@@ -83,7 +83,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                 // before the player is initialised.
                 if (cancellationToken.IsCancellationRequested ||
                     !loaded ||
-                    node is BaseFileInputNode { MetadataLoadStatus: MetadataLoadStatus.Failed })
+                    node is BaseFileInputNode { MetadataLoadStatus: MetadataLoadStatus.Fail })
                 {
                     return;
                 }
@@ -114,11 +114,11 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 
                 if (CurrentStreamNode is SubclipStreamInputNode subclipStreamInputNode)
                 {
-                    // Subclip streams take their start time from the source file found by RefId in
+                    // Subclip streams take their start time from the source file found by its id in
                     // FileList, since the subclip node's own metadata is not used here.
                     fileDateTime = FileList.GetAllDescendants()
                         .OfType<BaseInputNode>()
-                        .FirstOrDefault(n => n.RefId == subclipStreamInputNode.FileId)?.NodeMetadata
+                        .FirstOrDefault(n => n.Id == (subclipStreamInputNode.FileNode as SubclipInputNode)?.SourceId)?.NodeMetadata
                         .GetFileDateTime(_TimeZoneProvider.Current);
                 }
                 else if (CurrentStreamNode is not null)

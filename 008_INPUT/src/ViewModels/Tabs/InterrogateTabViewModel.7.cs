@@ -39,7 +39,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
 
     private bool CanCapture => !IsImage && VideoPlayerViewModel.IsPaused;
 
-    private bool IsImage => CurrentFileNode is { OutputTypes: NodeDataTypes.IMAGE };
+    private bool IsImage => CurrentFileNode is { OutputTypes: NodeDataTypes.Image };
 
     private bool CanAddReference => IsFullApp && !IsImage && !IsCurrentVideoFileStreaming;
 

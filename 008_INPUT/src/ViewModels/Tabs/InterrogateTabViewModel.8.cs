@@ -44,8 +44,8 @@ namespace INPUT.ViewModels.Tabs
         /// node reports being focused at a time.
         /// </summary>
         partial void OnFocusedSubclipChanging(ISubclipNode? value) {
-            FocusedSubclip?.NotifyIsFocusedSubclip(false);
-            value?.NotifyIsFocusedSubclip(true);
+            FocusNode(FocusedSubclip, false);
+            FocusNode(value, true);
             // Keeps Subclip in step with the focused node; clearing the focus (null) also clears
             // Subclip.
             Subclip = value?.Subclip;
