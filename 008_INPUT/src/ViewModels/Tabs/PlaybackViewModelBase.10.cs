@@ -128,7 +128,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
             CurrentSnapToRecord = message;
         }
 
-        await SnapToFrameAsync(message, CancellationToken.None, null).ConfigureAwait(false);
+        await SnapTo(message, null, CancellationToken.None).ConfigureAwait(false);
     }
 
 }

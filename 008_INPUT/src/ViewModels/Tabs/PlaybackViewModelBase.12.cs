@@ -110,7 +110,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
     /// <summary>
     /// Resolves the frame requested by a snap-to message and displays it, if accepted.
     /// </summary>
-    private async Task SnapToFrameAsync(SnapToMessage message, CancellationToken token, Predicate<Frame>? accept)
+    private protected async Task SnapTo(SnapToMessage message, Predicate<Frame>? accept, CancellationToken token)
     {
         if (CurrentFile == null)
         {

@@ -147,7 +147,7 @@ public abstract partial class PlaybackViewModelBase :
         return true;
     }
 
-    private async Task LoadIndexAsync(VideoFileInfo currentFile, IIndex index, FfmpegMetadataViewModel metadataViewModel)
+    private protected async Task LoadIndexAsync(VideoFileInfo currentFile, IIndex index, FfmpegMetadataViewModel metadataViewModel)
     {
         try
         {

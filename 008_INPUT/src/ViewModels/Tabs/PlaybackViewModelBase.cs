@@ -436,7 +436,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
 	public Frame CurrentFrame
 	{
 		get => _CurrentFrame ?? Frame.Empty;
-		private set
+		protected set
 		{
 			if (SetProperty(ref _CurrentFrame, value))
 			{
