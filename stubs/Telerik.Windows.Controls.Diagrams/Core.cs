@@ -77,6 +77,7 @@ namespace Telerik.Windows.Diagrams.Core
         CapType TargetCapType { get; set; }
         IList<Point> ConnectionPoints { get; }
         string? SourceConnectorPosition { get; set; }
+        void Attach(IConnector? source, IConnector? target = null);
     }
 
     public interface IGroup : IDiagramItem

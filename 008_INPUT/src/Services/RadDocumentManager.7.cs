@@ -31,7 +31,6 @@ using Norderio.Partner.Api.Client.Transcription.Api;
 using INPUT.Controls.TelerikExtensions;
 using INPUT.Utilities;
 using PageSettings = Telerik.Windows.Documents.Model.PageSettings;
-using TabVisibility = INPUT.Models.TabVisibility;
 
 namespace INPUT.Services
 {

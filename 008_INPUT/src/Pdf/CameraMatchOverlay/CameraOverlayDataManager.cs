@@ -140,7 +140,7 @@ public class CameraOverlayDataManager : ICameraOverlayDataManager
         string filePath,
         Mat? overlayImage,
         PhysicalSize scannerAccuracy,
-        IList<MeasuredLine> measuredLines,
+        IList<CameraMatchOverlayViewModel.MeasuredLine> measuredLines,
         bool includeSignature)
     {
         // Report building runs off the calling thread; lengths are passed in meters, e.g. a 2.5 m
@@ -198,7 +198,7 @@ public class CameraOverlayDataManager : ICameraOverlayDataManager
         ArgumentNullException.ThrowIfNull(image);
         ArgumentNullException.ThrowIfNull(stream);
         // Images are always stored as PNG, whatever format they came from.
-        var buffer = image.ImEncode(".png", null);
+        var buffer = image.ImEncode(".png", (int[]?)null);
         // Disposing the writer also closes the entry stream, which the archive needs before the
         // next entry is created.
         using (var writer = new BinaryWriter(stream))

@@ -24,6 +24,7 @@ using OpenCvSharp.Extensions;
 using Telerik.Windows.Diagrams.Core;
 
 using Window = System.Windows.Window;
+using Rect = System.Windows.Rect;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 

@@ -94,7 +94,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
             case CameraMatchStep.PickPoints:
                 // The undistorted image is computed once and reused on later visits to this step.
                 if (_OriginalUndistortedImage == null)
-                    await UpdateDistortionImage();
+                    await UpdateUndistortedImageAsync();
 
                 UpdateOverlayImage(newStep);
                 break;
@@ -104,7 +104,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
                 Start();
 
                 if (_OriginalUndistortedImage == null)
-                    await UpdateDistortionImage();
+                    await UpdateUndistortedImageAsync();
 
                 await UpdateAlignedImage();
                 UpdateOverlayImage(newStep);

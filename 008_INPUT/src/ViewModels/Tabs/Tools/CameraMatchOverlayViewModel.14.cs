@@ -1,4 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
+using INPUT.Models;
+using MahApps.Metro.Controls.Dialogs;
 using static INPUT.Properties.LocalizationKey;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Views.Diagram;

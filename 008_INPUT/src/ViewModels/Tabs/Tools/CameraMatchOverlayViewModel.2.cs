@@ -42,7 +42,7 @@ namespace INPUT.ViewModels.Tabs.Tools
     {
       // The points are copied into the new line before the working collection is cleared. The
       // colour index follows the line count, so each line gets the next colour.
-      DistortionLines.Add(new(new(CurrentOverlayImagePoints), GetLineColor(DistortionLines.Count)));
+      DistortionLines.Add(new(CurrentOverlayImagePoints.ToList(), GetLineColor(DistortionLines.Count)));
       CurrentOverlayImagePoints.Clear();
     }
 

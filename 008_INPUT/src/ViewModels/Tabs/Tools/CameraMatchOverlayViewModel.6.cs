@@ -38,19 +38,19 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
     /// </summary>
     partial void OnUserK1ValueChanged(
         double? value) =>
-        UpdateDistortionImage();
+        UpdateUndistortedImageAsync();
 
     partial void OnUserK2ValueChanged(
         double? value) =>
-        UpdateDistortionImage();
+        UpdateUndistortedImageAsync();
 
     partial void OnUserCenterXChanged(
         double? value) =>
-        UpdateDistortionImage();
+        UpdateUndistortedImageAsync();
 
     partial void OnUserCenterYChanged(
         double? value) =>
-        UpdateDistortionImage();
+        UpdateUndistortedImageAsync();
 
 
     private static Scalar CurrentLineColor { get; } =
@@ -119,7 +119,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
     /// </summary>
     partial void OnCropRegionChanged(
         Rect value) =>
-        UpdateCroppedImageAsync();
+        UpdateCroppedImage();
 
 
     partial void OnGlobalPixelsMaxErrorChanged(

@@ -215,7 +215,7 @@ public class DuplicateFileDetectionToolViewModel : ObservableRecipient
             // Each task creates and disposes its own MD5 instance, so no hash instance is shared
             // between concurrent tasks.
             using var hashAlg = MD5.Create();
-            var hashString = await hashAlg.ComputeHashStringAsync(stream);
+            var hashString = await hashAlg.ComputeHashStringAsync(stream, CancellationToken.None);
             return new FileHash(new FileInfo(file), hashString);
         });
 

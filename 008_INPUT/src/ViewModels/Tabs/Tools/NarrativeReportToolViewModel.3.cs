@@ -23,6 +23,7 @@ using INPUT.Services;
 using INPUT.Views.Tabs.Tools;
 using INPUT.ViewModels.NarrativeReport;
 using INPUT.ViewModels.Nodes;
+using Microsoft.Extensions.Logging;
 using Polly;
 using Polly.Retry;
 using Telerik.Windows.Controls;
@@ -222,7 +223,7 @@ public partial class NarrativeReportToolViewModel :
 
         if (dialog.ShowDialog() != DialogResult.OK)
         {
-            Logger.Info("User cancelled the PDF file selection dialog.");
+            Logger.LogInformation("User cancelled the PDF file selection dialog.");
             return;
         }
 
@@ -230,7 +231,7 @@ public partial class NarrativeReportToolViewModel :
         // selected files.
         var count = await Report.AppendedPdfs.AddPdfsToCollection(dialog.FileNames);
         
-        Logger.Info($"AddExternalPdf: - ({string.Join(", ", dialog.FileNames)}) added {count} PDF files | Total: {Report.AppendedPdfs.Count}");
+        Logger.LogInformation($"AddExternalPdf: - ({string.Join(", ", dialog.FileNames)}) added {count} PDF files | Total: {Report.AppendedPdfs.Count}");
         
         // We need to register the RemoveAppendPdfItemMessage
         if (!Messenger.IsRegistered<RemoveAppendPdfItemMessage>(this))
