@@ -24,13 +24,6 @@ namespace INPUT.ViewModels.Mapping.ProjectMap;
 
 public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData, IHandleKeyPress
 {
-    /// <summary>
-    /// Show error message.
-    /// </summary>
-    private async Task ShowErrorMessage()
-    {
-        await MessageWindow.Show("Cannot create video clip", "Failed to create video clip.", "OK", hideCancelButton: true);
-    }
 
     /// <summary>
     /// Determine if a new Clip can be created based on the currently

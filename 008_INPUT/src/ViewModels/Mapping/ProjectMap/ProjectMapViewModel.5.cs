@@ -49,6 +49,13 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
     /// Captures the current map with its annotations to a temp video, asks the user for its
     /// details, then copies it into the project's map images folder and adds it to the file list.
     /// </summary>
+    /// <summary>
+    /// The user is asked for the output directory only once; the choice is kept in
+    /// CaptureDirectory after that.
+    /// </summary>
+    private DirectoryInfo GetProjectMapImageDirectory() =>
+        CaptureDirectory ??= DialogService.GetDirectoryFromUser();
+
     private async Task ProcessAndSaveCapturedVideoAsync()
     {
         MapCaptureDialogViewModel logic = MapCaptureViewModelFactory();

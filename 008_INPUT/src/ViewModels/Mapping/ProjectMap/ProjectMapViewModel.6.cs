@@ -33,7 +33,6 @@ using INPUT.Views.Mapping.ProjectMap;
 using INPUT.Utilities;
 using INPUT.ViewModels.Dialogs;
 using Telerik.Windows.Controls.RichTextBox.Commands;
-using ScaleHelper = INPUT.Models.Mapping.ProjectMap.ScaleHelper;
 using Microsoft.Web.WebView2.Core;
 using Size = OpenCvSharp.Size;
 using System.Runtime.CompilerServices;
@@ -45,8 +44,6 @@ using INPUT.Lib.Indexing;
 using System.Numerics;
 using System.Text.Json;
 using INPUT.Lib.Serialization;
-using Navigator = INPUT.Services.Navigation.Navigator;
-using ProjectMapModel = INPUT.Models.Mapping.ProjectMap.ProjectMapModel;
 
 namespace INPUT.ViewModels.Mapping.ProjectMap;
 
@@ -56,7 +53,7 @@ public partial class ProjectMapViewModel
     /// <summary>
     /// Nothing happens and no progress state is set when no camera is selected.
     /// </summary>
-    private async Task CaptureMapVideo(CaptureMapVideoMessage message, Mat staticAnnotationOverlay)
+    public async Task CombineAndRenderOutputVideoAsync(CaptureMapVideoMessage message, Mat staticAnnotationOverlay)
     {
         try
         {
@@ -115,11 +112,11 @@ public partial class ProjectMapViewModel
                     // already been requested.
                     await Task.Factory.StartNew(() =>
                     {
-                        RenderCapturedMapFrames(
+                        ProjectMapClipService.CombineSubclipAndMapVideo(
                             message,
+                            staticAnnotationOverlay,
                             frameEnumerator,
-                            annotations,
-                            staticAnnotationOverlay);
+                            annotations);
                     }, message.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default)
                         .ConfigureAwait(false);
 
@@ -168,14 +165,14 @@ public partial class ProjectMapViewModel
             foreach (var ex in agg.Flatten().InnerExceptions)
                 Logger.LogError(ex, "Failed to capture left view video");
 
-            await ShowErrorMessage();
+            await ShowExportClipErrorMessage();
         }
         catch (Exception ex)
         {
             message.Progress.State = ProgressState.Failure;
             Logger.LogError(ex, "Failed to capture left view video");
 
-            await ShowErrorMessage();
+            await ShowExportClipErrorMessage();
         }
     }
 

@@ -97,9 +97,9 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
             // ConfigureAwait(false) means the code after this point may run off the UI thread.
             var dialogResult = await DialogService.ShowDialog(clipViewModel).ConfigureAwait(false);
 
-            // GetDestinationFolderPath is only asked for when the dialog is confirmed, so a
+            // The destination folder is only asked for when the dialog is confirmed, so a
             // dismissed dialog never opens the folder prompt.
-            var folderPath = dialogResult ? GetDestinationFolderPath() : null;
+            var folderPath = dialogResult ? GetProjectMapImageDirectory() : null;
 
             if (folderPath is null)
             {
@@ -111,7 +111,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
             var destinationFileName = Path.Combine(folderPath.FullName,
                 $"{clipViewModel.Metadata.GetTitle()}.jpg");
             // A unique name keeps an earlier export with the same title from being overwritten.
-            var file = new FileInfo(destinationFileName.GetUniqueFileName());
+            var file = new FileInfo(PathHelper.GetUniqueFileName(destinationFileName));
 
             //  動画出力
             var renderedFile = await ProjectMapClipService.RenderOutStreamClipAsync(sizeAndViewport.Size,
@@ -181,13 +181,13 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
                 Logger.LogError(ex, "{CommandName} でエラーが発生しました。");
             }
 
-            await ShowErrorMessage();
+            await ShowExportClipErrorMessage();
         }
         catch (Exception ex)
         {
             progressItem.State = ProgressState.Failure;
             Logger.LogError(ex, "{CommandName} でエラーが発生しました。");
-            await ShowErrorMessage();
+            await ShowExportClipErrorMessage();
         }
     }
 
