@@ -331,7 +331,13 @@ public class Metadata : ICollection<KeyValuePair<string, object>>,IEquatable<Met
         internal record MetadataDebuggerDisplayRow(string Name, string Key, object Value);
     }
 
-    public record MetadataUpdated(Metadata Sender, ReadOnlyMemory<string> Keys);
+    public record MetadataUpdated(Metadata Sender, ReadOnlyMemory<string> Keys)
+    {
+        /// <summary>
+        /// Key reported when the metadata is attached to a node.
+        /// </summary>
+        public const string NodeAttached = "NodeAttached";
+    }
 
     private class ChangeBatch(Metadata sender) : Disposable
     {

@@ -29,4 +29,9 @@ public class GeneralAppSettings
   /// By default the first frame is numbered 0.
   /// </summary>
   public bool CountFramesFromZero { get; set; } = true;
+
+  /// <summary>
+  /// How many frames the lightboard considers per step.
+  /// </summary>
+  public int ArcMapFramesToConsider { get; set; }
 }

@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using INPUT.Localization;
 using INPUT.Properties;
 using INPUT.Services;
 

@@ -119,7 +119,7 @@ public class OpenWithImporter : Disposable, IOpenWithImporter
             if (results.Count == 0)
                 return;
 
-            var newGroup = new FileGroupInputNode { Name = fileList.Value.NextGroupName() };
+            var newGroup = new FileGroupInputNode(fileList.Value.NextGroupName());
             // Streaming details must be loaded before filtering, because the filter below needs
             // StreamingFileId.
             await Parallel.ForEachAsync(results, async delegate (CaseEvidenceViewModel vm, CancellationToken _)

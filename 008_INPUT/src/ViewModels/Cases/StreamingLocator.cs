@@ -106,7 +106,7 @@ public class StreamingLocator(
 
          var options = PartnerClientOptions();
          var uri = MediaApi.GetStreamingUri(partnerId, evidenceId, fileId, media.StreamingSessionToken,
-            deviceMediaPublicKey: true, deviceAccessPublicKey: true);
+            true, true);
 
          // GetStreamingUri builds the path and query only; the host always comes from the current
          // partner client options, so a changed base address applies to every new stream.
