@@ -368,32 +368,6 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         }
     }
 
-    private async Task StepFrameAsync(FrameStep direction)
-    {
-        switch (LightFrames.Frame!)
-        {
-            case { } frame:
-            {
-                if (ActiveMediaClip?.File?.Index is not { } index)
-                {
-                    return;
-                }
-
-                // Stepping backward resumes from the first unprocessed frame, and stepping forward
-                // from the last processed one. Either falls back to the current frame when the
-                // collection has none.
-                ActiveMediaClip.Metadata = new VfrLightMetadata(LightFrames.Version, index, (IFrame)(direction switch
-                {
-                    FrameStep.Backward => LightFrames.FirstUnprocessedFrame ?? frame,
-                    FrameStep.Forward => LightFrames.LastProcessedFrame ?? frame,
-                    _ => throw new ArgumentOutOfRangeException(nameof(direction), direction, null)
-                }), direction);
-
-                break;
-            }
-        }
-    }
-
     private bool CanStepFrame(FrameStep direction)
     {
         switch (LightFrames.Frame)

@@ -68,7 +68,7 @@ namespace INPUT.ViewModels.VfrLightboard
         private async void OnStepFrame(FrameStep step)
         {
             // ConfigureAwait(false) means anything after this await may run off the UI thread.
-            await StepFrameAsync(step).ConfigureAwait(false);
+            await LightboardStep((LightFrames.Frame?.Index ?? 0) + (int)step).ConfigureAwait(false);
         }
 
         private async void OnSaveFileToExcel()

@@ -199,9 +199,8 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
         ArgumentNullException.ThrowIfNull(dispatcher);
         Dispatcher = dispatcher;
 
-        // Registers an empty handler for CameraPlayMessage, so this instance receives the message
-        // but takes no action on it.
-        Messenger.Register<CameraPlayMessage>(this, static (_, message) => { });
+        // A camera asking to play is played on the map.
+        Messenger.Register<CameraPlayMessage>(this, (src, message) => _ = ((ProjectMapViewModel)src).HandleCameraPlay(message));
         // Follows the player's current time, so CurrentTimestamp tracks playback while the map is
         // open.
         Messenger.Register<MapPlayerTimestampChanged>(this, (_, message) =>
