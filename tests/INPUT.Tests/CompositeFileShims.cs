@@ -1,5 +1,9 @@
-// Compile-only: the linked ICompositeFileService names the WPF dialog library's namespace, which the net10.0
-// tests can't reference; nothing in it is used.
+// Compile-only: linked app files name namespaces whose files the net10.0 tests can't build (the WPF dialog
+// library, the app's models); nothing in them is used.
 namespace MaterialDesignThemes.Wpf
+{
+}
+
+namespace INPUT.Models
 {
 }
