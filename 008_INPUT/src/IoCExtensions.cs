@@ -254,6 +254,7 @@ namespace INPUT
                 .AddTransient<IZipArchiveService, ZipArchiveService>()
                 .AddScoped<Func<IZipArchiveService>>(sp => () => sp.GetRequiredService<IZipArchiveService>())
                 .AddScoped<IApp>(_ => (App)Application.Current)
+                .AddSingleton<FileManager>()
                 .AddLazy<IApp>()
                 .AddScoped<IDongleService, DongleService>()
                 .AddScoped<IUsbLicensingService, UsbLicensingService>()

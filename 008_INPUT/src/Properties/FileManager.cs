@@ -6,10 +6,13 @@ namespace INPUT.Properties;
 /// <summary>
 /// Where the running copy was installed from: a Velopack install keeps its settings under its channel's name.
 /// </summary>
-internal static class FileManager
+public class FileManager
 {
 	public static bool IsVelopackApp() => VelopackLocator.Current.CurrentlyInstalledVersion is not null;
+}
 
+internal static class VelopackAppExtensions
+{
 	extension(VelopackApp)
 	{
 		/// <summary>The release channel the installed copy updates from.</summary>

@@ -1,6 +1,6 @@
 using System.Security.Principal;
 
-namespace INPUT;
+namespace INPUT.Migrations;
 
 /// <summary>
 /// Well-known identities used when files are shared between the machine's users.
