@@ -441,13 +441,11 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 
 		try
 		{
-			var response = await _partnerClient.Evidence.Discover.GetEvidenceTranscriptionAsync(
-					agencyId, evidenceId, MediaCategory.Unknown, AudioSource.Unknown, token)
+			var response = await _partnerClient.Transcription.Discover.GetTranscriptionAsync(
+					evidenceId, agencyId, token)
 				.ConfigureAwait(false);
 
-			node.Transcript = response.Transcription.Sentences
-				.Select(x => new VideoTranscriptSentence(x.StartTime, x.StartOffset, x.Text, x.Confidence))
-				.ToList();
+			node.Transcript = response.Data;
 		}
 		catch (Exception ex)
 		{
