@@ -319,7 +319,7 @@ namespace INPUT
             // The concrete converter and its interface are registered separately, so they resolve
             // to different transient instances.
             services
-                .AddSingleton<ExtractZip>(AggregatorResultConverter.ExtractZip)
+                .AddSingleton<ExtractZip>(t => (file, token) => AggregatorResultConverter.ExtractZip(file, t.GetRequiredService<IFileAggregator>(), t.GetRequiredService<IZipArchiveService>(), token)!)
                 .AddTransient<AggregatorResultConverter>()
                 .AddTransient<IAggregatorResultConverter, AggregatorResultConverter>()
                 .AddTransient<IFileListExclusionFilter, FileListExclusionHandler>()

@@ -11,6 +11,7 @@ using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Lib.Extensions;
+using INPUT.Lib.NodeData;
 using INPUT.Lib.Utilities;
 using INPUT.Localization;
 using INPUT.Messages;

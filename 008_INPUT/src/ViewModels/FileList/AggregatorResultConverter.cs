@@ -257,7 +257,7 @@ public class AggregatorResultConverter(
 		}
 	}
 
-	private static async Task<AggregatorItemBase?> ExtractZip(FileInfo file, IFileAggregator aggregator, IZipArchiveService zipArchiveService, CancellationToken cancellationToken)
+	internal static async Task<AggregatorItemBase?> ExtractZip(FileInfo file, IFileAggregator aggregator, IZipArchiveService zipArchiveService, CancellationToken cancellationToken)
 	{
 		var tempDirectory = await TryExtractZip(file, cancellationToken);
 

@@ -63,11 +63,6 @@ public class FrameAverageOutputNode : OutputNode, IConsumeAllInputs, ICanAlignIm
                                                                                                                               Locator.GetRequiredService<ILogger<FrameAverageExecutionProcessor>>());
 
     /// <summary>
-    /// Frame averaging decodes inputs with the hardware video decoding option.
-    /// </summary>
-    protected override DialogData GetDialogData() => new(DecodingOptions.HardwareVideo);
-
-    /// <summary>
     /// This node has no video or audio settings pages.
     /// </summary>
     public override bool HasVideoSettings() => false;

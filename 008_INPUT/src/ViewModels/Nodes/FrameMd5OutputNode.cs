@@ -34,7 +34,6 @@ public class FrameMd5OutputNode : OutputNode, INeedBaseInputNode
     public override string Name { get; }
 
 
-    protected override DialogData GetDialogData() => new(DecodingOptions.HardwareVideo);
 
     /// <summary>
     /// The cast relies on CreateData producing FrameMd5OutputNodeData. The services are resolved
