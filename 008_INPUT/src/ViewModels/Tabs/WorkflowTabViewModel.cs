@@ -160,6 +160,7 @@ namespace INPUT.ViewModels.Tabs
             typeof(CropNode),
             typeof(DeinterlaceNode),
             typeof(LevelsAdjustmentNode),
+            typeof(PadNode),
             typeof(ResizeNode),
             typeof(RotateNode),
             typeof(LensfunNode),

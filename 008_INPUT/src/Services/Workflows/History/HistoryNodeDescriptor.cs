@@ -88,6 +88,8 @@ namespace INPUT.Services.Workflows.History
         /// </summary>
         PdfTextElement Describe(CropNode node) => string.Join(ValueSeparator, [Point(node.X, node.Y), Size(node.Size)]);
 
+        PdfTextElement Describe(PadNode node) => string.Join(ValueSeparator, [Point(node.X, node.Y), Size(node.Size)]);
+
 
         PdfTextElement Describe(ResizeNode node) => string.Join(ValueSeparator, [Size(node.Size), node.InterpolationMethod.GetLocalizedDisplayName(Loc)]);
 
