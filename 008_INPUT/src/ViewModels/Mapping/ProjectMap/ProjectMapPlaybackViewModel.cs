@@ -140,7 +140,7 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
         if (success)
         {
             success = await VideoPlayerViewModel
-                .InitAsync(fileInfo, frameRate: frameRate);
+                .InitAsync(fileInfo, null, frameRate, CancellationToken.None);
         }
         
         if (!success)
@@ -200,6 +200,11 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
     /// Seek to a specific position in the video
     /// </summary>
     public Task Seek(double position) => OnPositionSelected(position);
+
+    /// <summary>
+    /// Fits the player's zoom to the whole video.
+    /// </summary>
+    public Task ZoomboxFitContent() => VideoPlayerViewModel.FitContentCommand.ExecuteAsync(null);
 
     /// <summary>
     /// Stop playback

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using INPUT.Lib;
-using INPUT.Lib.Extensions;
 using INPUT.Lib.Messages;
 using INPUT.Models;
 using INPUT.Services;
@@ -16,11 +15,6 @@ namespace INPUT.ViewModels.Mapping.ProjectMap;
 /// </summary>
 public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData, IHandleKeyPress
 {
-    /// <summary>
-    /// A node has a GPS position when its metadata holds a location.
-    /// </summary>
-    private static bool HasGpsLocation(BaseInputNode node) => node.NodeMetadata.GetLocationLatLong() is not null;
-
     /// <summary>
     /// Loads the node, then asks for a start date only where a GPS position exists. Returns false
     /// when the dialog is cancelled or the node is neither a stream nor a file node, and true

@@ -298,7 +298,7 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
     {
         // The dialog view model is created per edit and gets the camera passed to the command.
         EditCameraDialogViewModel editCameraViewModel = EditCameraDialogViewModelFactory();
-        editCameraViewModel.Camera = camera;
+        editCameraViewModel.LoadCameraData(camera);
         camera.IsEditing = true;
     }
 
