@@ -1,0 +1,65 @@
+using INPUT.Models;
+using INPUT.Pdf.ImageReports;
+using INPUT.Pdf.ImageReports.Metadata;
+using Microsoft.Extensions.Logging.Abstractions;
+using PdfSharp.Fonts;
+using PdfSharp.Pdf.IO;
+using SkiaSharp;
+
+namespace INPUT.Tests;
+
+/// <summary>The PDF image report: a contents page, one page per image, and each item's chosen metadata kept in the PDF.</summary>
+public class ImageReportJobTests
+{
+    private sealed class Item(string name, string camera) : ImageReportItemBase(Meta(camera))
+    {
+        private static Lib.NodeData.Metadata Meta(string camera)
+        {
+            var metadata = new Lib.NodeData.Metadata();
+            metadata.Set("Camera", camera);
+            metadata.Set("Other", "x");
+            return metadata;
+        }
+
+        public override string EmbeddedFileName => name;
+        public override Task<string> GetEmbeddedItemPathAsync() => Task.FromResult<string>(null!);
+        public override Task<ReadOnlyMemory<byte>> GetImageDataAsync()
+        {
+            using var bitmap = new SKBitmap(64, 32);
+            bitmap.Erase(SKColors.Red);
+            return Task.FromResult<ReadOnlyMemory<byte>>(bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+        }
+    }
+
+    // The app runs on Windows, where PDFsharp finds Arial; here every family is drawn with the machine's DejaVu Sans.
+    private sealed class Fonts : IFontResolver
+    {
+        public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic) => new("DejaVuSans");
+        public byte[] GetFont(string faceName) => File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf");
+    }
+
+    [Fact]
+    public async Task ReportHasContentsAndImagePagesWithMetadata()
+    {
+        GlobalFontSettings.FontResolver ??= new Fonts();
+        var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+        var generator = new ImageReportGenerator(NullLogger<ImageReportGenerator>.Instance, () => new ImageReport(NullLogger<ImageReport>.Instance));
+        var options = new ImageReportOptions { IncludeTableOfContents = true, PageNumberHeader = "Page", MetadataCategories = [new MetadataCategory("Camera")] };
+        var progress = new List<int>();
+
+        await generator.GenerateReport(new ImageReportRequest([new Item("a.png", "A"), new Item("b.png", "B")], options, file), new SyncProgress(progress));
+
+        using var pdf = PdfReader.Open(file, PdfDocumentOpenMode.Import);
+        Assert.Equal(3, pdf.PageCount);
+        var metadata = new ImageReportPdfMetadata(pdf);
+        Assert.Equal("B", metadata.GetMetadataForEmbeddedFile("b.png")!.Get<object>("Camera")?.ToString());
+        Assert.False(metadata.GetMetadataForEmbeddedFile("a.png")!.ContainsKey("Other"));
+        Assert.Equal([50, 100], progress);
+        File.Delete(file);
+    }
+
+    private sealed class SyncProgress(List<int> values) : IProgress<int>
+    {
+        public void Report(int value) => values.Add(value);
+    }
+}
