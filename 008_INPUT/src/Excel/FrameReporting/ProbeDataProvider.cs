@@ -23,7 +23,7 @@ public class ProbeDataProvider : IProbeDataProvider
 
         try
         {
-            using var ctx = new FormatContext(format, fileInfo);
+            using var ctx = new FormatContext((InputFormat)format, fileInfo);
             // TakeWhile stops pulling rows once cancellation is requested, so a partial list may
             // reach FixupDurations.
             var rows = ProbeExec.Probe(ctx, Logger, progress, token)

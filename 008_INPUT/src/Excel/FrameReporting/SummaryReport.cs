@@ -69,7 +69,7 @@ public class SummaryReport : IFrameReport
         DateTimeFormatInfo dateTimeFormat = CultureInfo.CurrentCulture.DateTimeFormat;
         // The running-time pattern is built from the current culture's time and decimal
         // separators, so 3723.5 seconds shows as 1:02:03.500 in an en-US culture.
-        string runningTimeFormat = $"h{dateTimeFormat.TimeSeparator}mm{dateTimeFormat.TimeSeparator}ss{CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator}fff";
+        string runningTimeFormat = $"h'{dateTimeFormat.TimeSeparator}'mm'{dateTimeFormat.TimeSeparator}'ss'{CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator}'fff";
         IGpsIndex? gpsIndex = fileInfo.GpsIndex;
         ILookup<(int stream, int frame), MarkerInputNodeData> markers = streams.SelectMany((KeyValuePair<int, StreamInputNodeData> x) => fileList.GetMarkers(fileInfo, x.Key)).ToLookup((MarkerInputNodeData x) => (x.SourceFrame.StreamIndex, x.SourceFrame.Index));
         // One Frame instance is reused as the lookup key for every probe row, so GetFrameAsync
@@ -155,8 +155,6 @@ public class SummaryReport : IFrameReport
         {
             return null;
         }
-        // TimeSpan custom formats reject unquoted separators other than ':' and '.'; a culture
-        // using any other separator would make this call throw a FormatException.
         return TimeSpan.FromSeconds(seconds.Value).ToString(format, CultureInfo.CurrentCulture);
     }
 }
