@@ -31,11 +31,11 @@ public class ImageReportJobTests
         }
     }
 
-    // The app runs on Windows, where PDFsharp finds Arial; here every family is drawn with the machine's DejaVu Sans.
+    // The app runs on Windows, where PDFsharp finds Arial; here every family is drawn with a TrueType font of the machine.
     private sealed class Fonts : IFontResolver
     {
-        public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic) => new("DejaVuSans");
-        public byte[] GetFont(string faceName) => File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf");
+        public FontResolverInfo ResolveTypeface(string familyName, bool bold, bool italic) => new("any");
+        public byte[] GetFont(string faceName) => File.ReadAllBytes(Directory.EnumerateFiles("/usr/share/fonts", "*.ttf", SearchOption.AllDirectories).Order().First());
     }
 
     [Fact]
