@@ -17,6 +17,11 @@ public record SnapToMessage(
 	bool IgnoreFlags = false)
 {
 	/// <summary>
+	/// The prefix PlaybackViewModelBase.Interval puts before a remembered interval target (a hidden string).
+	/// </summary>
+	public static string DefaultDatetimeMessage => Localization.LocalizationExtension.Local("2E271DFB-A908-48C5-9C91-D0962D904861");
+
+	/// <summary>
 	/// Gets the <see cref="FrameStep"/> corresponding to this request.
 	/// </summary>
 	public FrameStep StepDirection

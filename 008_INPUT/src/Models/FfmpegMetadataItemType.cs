@@ -108,4 +108,9 @@ public enum FfmpegMetadataItemType
     /// A file metadata entry; its warning is shown as the tooltip.
     /// </summary>
     FileMetaData,
+
+    /// <summary>
+    /// A GoPro GPMF telemetry entry; hidden until the index is loaded.
+    /// </summary>
+    GPMF,
 }

@@ -75,6 +75,15 @@ namespace INPUT.ViewModels
          }
       }
 
+      /// <summary>
+      /// A category already chosen by a row can't be chosen by another.
+      /// </summary>
+      public void EnableDisableSelectedCategories(ObservableCollection<MetadataRow> rows, ObservableCollection<MetadataCategory> categories)
+      {
+         foreach (var category in categories)
+            category.IsSelectable = !rows.Any(r => string.Equals(r.MetadataKey, category.MetadataKey, StringComparison.Ordinal));
+      }
+
       private void RemoveRows(Metadata metadata, ObservableCollection<MetadataRow> rows)
       {
          var rowKeys = rows.Select(m => m.MetadataKey).ToList();

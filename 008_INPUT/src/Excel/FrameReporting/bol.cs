@@ -89,12 +89,12 @@ static class ProbeExec
             packet.RescaleTS(stream.TimeBase, codec.TimeBase);
 
             int error = codec.SendPacket(ref packet);
-            if (error == Constants.AVERROR_INVALIDDATA)
+            if (error == global::Norderio.Ffmpeg.Constants.AVERROR_INVALIDDATA)
             {
                 yield break;
             }
             // EAGAIN means we need to feed more packets, doesn't mean there's no more frame
-            bool resend = error == Constants.AVERROR(-11);
+            bool resend = error == global::Norderio.Ffmpeg.Constants.AVERROR(-11);
             while (true)
             {
                 using Frame frame = codec.ReceiveFrame(out error);

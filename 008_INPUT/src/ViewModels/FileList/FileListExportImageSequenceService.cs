@@ -82,7 +82,7 @@ public class FileListExportImageSequenceService : FileListExportServiceBase, IFi
 		var output = ActivatorUtilities.CreateInstance<FfmpegOutputNode>(ServiceProvider);
 		// The codec is set before SetDefaultValues, so the defaults are applied with Bmp already
 		// chosen.
-		output.OutputCodec = Nodes.OutputCodec.Bmp;
+		output.OutputCodec = Lib.NodeData.OutputCodec.Bmp;
 		output.SetDefaultValues();
 		return output;
 	}

@@ -134,6 +134,70 @@ public partial class FileListViewModel : IFileList, IRecipient<ItemsReorderedMes
 		}
 	}
 
+	/// <summary>
+	/// A frame that stood in before the index was loaded (a TempFrame) is swapped for the index's
+	/// nearest frame when it has one; any other frame is kept.
+	/// </summary>
+	private static Lib.Models.Framing.Frame? FixupFrame(Lib.Indexing.IIndex index, Lib.Models.Framing.Frame? frame)
+		=> frame is Lib.Indexing.TempFrame tempFrame ? index.GetNearestFrame(tempFrame) ?? frame : frame;
+
+	/// <summary>
+	/// The markers taken from the file get their source frame from the loaded index.
+	/// </summary>
+	private Task FixupMarkers(FileInputNode fileNode, CancellationToken token)
+	{
+		if (fileNode.Index is not { } index)
+			return Task.CompletedTask;
+
+		foreach (var marker in FileListMixins.GetAllInputNodes(this).OfType<MarkerInputNode>().ToList())
+			if (ReferenceEquals(this.GetFileInputNodeFromMarkerInputNode(marker), fileNode))
+				marker.SourceFrame = FixupFrame(index, marker.SourceFrame)!;
+
+		return Task.CompletedTask;
+	}
+
+	/// <summary>
+	/// The file's mark-in and mark-out frames are taken from the loaded index.
+	/// </summary>
+	private Task FixupMarkedSections(FileInputNode fileNode, CancellationToken token)
+	{
+		if (fileNode.Index is not { } index)
+			return Task.CompletedTask;
+
+		foreach (var section in fileNode.MarkedSections)
+		{
+			if (section.MarkIn is { } markIn)
+			{
+				markIn.KeyFrame = FixupFrame(index, markIn.KeyFrame)!;
+				markIn.MarkedFrame = FixupFrame(index, markIn.MarkedFrame)!;
+			}
+
+			section.MarkOut = FixupFrame(index, section.MarkOut)!;
+		}
+
+		return Task.CompletedTask;
+	}
+
+	/// <summary>
+	/// The subclips cut from the file take their frames from the loaded index.
+	/// </summary>
+	private Task FixupSubclips(FileInputNode fileNode, CancellationToken token)
+	{
+		if (fileNode.Index is not { } index)
+			return Task.CompletedTask;
+
+		foreach (var subclipNode in FileListMixins.GetAllInputNodes(this).OfType<SubclipInputNode>().ToList())
+			if (subclipNode.Subclip is { } subclip && ReferenceEquals(this.GetFileInputNodeFromSubclip(subclipNode), fileNode))
+				subclipNode.Subclip = subclip with
+				{
+					StartingKeyFrame = FixupFrame(index, subclip.StartingKeyFrame)!,
+					StartingFrame = FixupFrame(index, subclip.StartingFrame)!,
+					EndingFrame = FixupFrame(index, subclip.EndingFrame)!
+				};
+
+		return Task.CompletedTask;
+	}
+
 	public async void Receive(AddNodeMessage message)
 	{
 		// A source-derived node with no group name goes under its source stream instead of a file

@@ -122,45 +122,11 @@ public partial class FileListViewModel : ObservableRecipient,
         try
         {
             using var deferral = message.GetDeferral();
-
-            // The progress message is sent first, and a receiver may cancel it during the send.
-            // The token is checked right after, before any dialog opens.
-            var progress = new ProgressMessage(0, 0, "Exporting Video Frames", true);
-            WeakReferenceMessenger.Default.Send(progress);
-            if (progress.CancellationSource.Token.IsCancellationRequested)
-                return;
-
-            var allSelected = GetSelectedNodes();
-
-            var frameNodes = allSelected.OfType<FileInputNode>()
-                .Where(x => x.AggregateInfo.MediaType is AggregateMediaType.Video or AggregateMediaType.Image)
-                .Where(x => x.StepIntervals.Count > 0)
-                .ToList();
-
-            IReadOnlyList<BaseInputNode> eligibleNodes;
-            // Nodes that have step intervals take priority. Bookmarked video or image nodes are
-            // used only when none of the selected nodes have intervals.
-            if (frameNodes.Count > 0)
-            {
-                eligibleNodes = frameNodes;
-            }
-            else
-            {
-                eligibleNodes = allSelected.OfType<FileInputNode>()
-                    .Where(x => x.AggregateInfo.MediaType is AggregateMediaType.Video or AggregateMediaType.Image)
-                    .Where(x => x.Markings.Any(y => y.MarkingType == MarkingType.Bookmark))
-                    .ToList();
-            }
-
-            var settings = await _DialogService.ShowVideoFrameExportDialogAsync(null, eligibleNodes.Count);
-            if (settings == null)
-                return;
-
-            // Subscribers can fill in the output file pattern on the settings before the export
-            // starts.
-            GenerateVideoOutputFilePattern?.Invoke(this, settings);
-
-            await _VideoFrameExportService.ExportFramesAsync(settings, eligibleNodes, CancellationToken.None);
+            // Nodes named in the message take priority. If it has none, the current selection is
+            // exported.
+            IReadOnlyList<IInputNode> nodes = message.Nodes ?? [.. GetSelectedNodes()];
+            await _StandardOutputExecutionService.Execute(nodes, CancellationToken.None)
+                .ConfigureAwait(false);
         }
         catch (Exception ex)
         {

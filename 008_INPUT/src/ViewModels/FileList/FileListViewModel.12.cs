@@ -46,7 +46,7 @@ public partial class FileListViewModel
     /// <summary>
     /// Gets the list of flattened input nodes.
     /// </summary>
-    public IEnumerable<IInputNode> FlattenedNodes => ActiveFileGroups.SelectMany(n => n.GetFlattenedNodes());
+    public IEnumerable<IInputNode> FlattenedNodes => ActiveFileGroups.SelectMany(n => n.GetAllInputNodes());
 
     /// <summary>
     /// Removes the selected nodes from the file list, asking for confirmation when the warning is enabled.

@@ -59,7 +59,7 @@ public abstract partial class BaseFileInputNode : BaseInputNode, IUpdateSource<M
                 // A file name is given only when the node has no name, so a user-set name is kept.
                 if (string.IsNullOrWhiteSpace(Name) && !string.IsNullOrWhiteSpace(value))
                 {
-                    Name = Path.GetFileName(value!);
+                    Name = System.IO.Path.GetFileName(value!);
                 }
                 // Once a path is set, a Minimal node moves to Disabled.
                 if (State is InputNodeState.Minimal)
@@ -70,6 +70,8 @@ public abstract partial class BaseFileInputNode : BaseInputNode, IUpdateSource<M
         }
     }
     private string? _FilePath;
+
+    public override string? Path => FilePath;
 
     /// <summary>
     /// Last known original date and time for a file.

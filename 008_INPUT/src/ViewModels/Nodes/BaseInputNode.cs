@@ -120,6 +120,11 @@ public abstract partial class BaseInputNode : ObservableObject,
         set => NodeMetadata.SetDefaultDisplay(value);
     }
 
+    /// <summary>
+    /// Where the node stands, by which the file list orders it: its name; a file node's file path.
+    /// </summary>
+    public virtual string? Path => Name;
+
     public IList<INode> Outputs { get; set; }
 
     public virtual bool IsActive

@@ -77,6 +77,11 @@ public sealed partial class FileGroupInputNode : BaseInputNode, IHaveChildNodes,
     /// </summary>
     /// <param name="recurse">Recurse into child groups?</param>
     /// <returns>Recursive list of FileInputNode(s).</returns>
+    /// <summary>
+    /// Where the group's files came from; a remote group replaces the local group with the same details.
+    /// </summary>
+    public SourceFileDetails SourceFileDetails { get; init; } = new();
+
     public IEnumerable<BaseFileInputNode> Files(bool recurse = false)
     {
         // Seeded with the children reversed so the first child is popped first; files come out in

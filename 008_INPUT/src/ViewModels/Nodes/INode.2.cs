@@ -104,6 +104,9 @@ public interface IHaveSourceNode
 {
     [JsonProperty("SourceId")]
     Guid SourceId { get; init; }
+
+    /// <summary>The path of the media file the node was made from.</summary>
+    string? SourceFilePath { get; }
 }
 
 /// <summary>

@@ -48,6 +48,8 @@ public partial class MarkerInputNode : BaseFileInputNode, IHaveTimelineIndicator
     [JsonProperty(nameof(SourceId))] 
     public Guid SourceId { get; init; }
 
+    public string? SourceFilePath => SourceFile?.SourceFilePath;
+
     [Obsolete("Use SourceFile & SourceFrame instead.")]
     [JsonProperty(PropertyName = "BitmapGenerationData")]
     public BitmapGenerationData? BitmapGenerationData { get; set; }
@@ -148,7 +150,7 @@ public partial class MarkerInputNode : BaseFileInputNode, IHaveTimelineIndicator
             // With no name the file is called "MapMarker.png"; a name without an image extension
             // gets ".png" appended, so "Scene 1" becomes "Scene 1.png".
             var newFilename = string.IsNullOrWhiteSpace(Name) ? "MapMarker.png" : Name;
-            var ext = Path.GetExtension(newFilename);
+            var ext = System.IO.Path.GetExtension(newFilename);
             if (string.IsNullOrWhiteSpace(ext) || ext.IsImageExtension() is false)
             {
                 newFilename += ".png";
@@ -157,14 +159,14 @@ public partial class MarkerInputNode : BaseFileInputNode, IHaveTimelineIndicator
             // Strips every invalid file-name character rather than replacing it, so "a/b:c.png"
             // becomes "abc.png"; the later slice keeps at most 160 characters, which can cut off
             // the extension added above.
-            newFilename = string.Join("", newFilename.Split(Path.GetInvalidFileNameChars()));
+            newFilename = string.Join("", newFilename.Split(System.IO.Path.GetInvalidFileNameChars()));
             newFilename = newFilename[..Math.Min(newFilename.Length, 160)];
-            var tempDir = Path.Combine(tempFileManager.GetTempDirectory(), "MapMarkers");
+            var tempDir = System.IO.Path.Combine(tempFileManager.GetTempDirectory(), "MapMarkers");
             Directory.CreateDirectory(tempDir);
             // The name is made unique inside the MapMarkers folder, so the existence check below
             // normally passes and a fresh image is written on each call.
             newFilename = PathHelper.GetNextAvailableFilename(tempDir, newFilename);
-            var newFilePath = Path.Combine(tempDir, newFilename);
+            var newFilePath = System.IO.Path.Combine(tempDir, newFilename);
             if (!File.Exists(newFilePath))
             {
                 await bitmapService.SaveImageAsync(SourceFile, SourceFrame, new FileInfo(newFilePath), fileInputNode, token).ConfigureAwait(false);

@@ -7,6 +7,8 @@ using INPUT.Common.Utilities;
 using INPUT.Converters;
 using INPUT.Lib;
 using INPUT.Lib.NodeData;
+using INPUT.Lib.CalreroParser;
+using INPUT.Lib.Gps;
 using INPUT.Properties;
 using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json;
@@ -84,6 +86,17 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
 
     [JsonProperty(PropertyName = "FileNode")]
     public FileInputNode FileNode { get; init; }
+
+    /// <summary>
+    /// The path of the media file the stream is read from.
+    /// </summary>
+    public string? SourceFilePath => FileNode.FileInfo?.SourceFilePath ?? FileNode.FilePath;
+
+    /// <summary>
+    /// The GPS index of the stream; the file's is copied in once its frames are loaded.
+    /// </summary>
+    [JsonIgnore]
+    public IGpsIndex? GpsIndex { get; set; }
 
     [JsonIgnore]
     public override double? InputFrameRate
@@ -176,6 +189,21 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
     protected StreamInputNode()
         : this(null)
     {
+    }
+
+    /// <summary>
+    /// Takes the GPS of the parse result the file was converted with: the stream's GPS index and,
+    /// when its GPS segment has one, its start location.
+    /// </summary>
+    public ValueTask ApplySm01ParseResult(CalreroParseResult parseResult)
+    {
+        var gpsIndex = new CalreroParseResultGpsIndex(parseResult, FileNode.Metadata?.Streams ?? [Stream]);
+        GpsIndex = gpsIndex;
+
+        if (gpsIndex.GetStartLocation(Stream) is { } startLocation)
+            StartLocation = startLocation;
+
+        return ValueTask.CompletedTask;
     }
 
     protected override INodeData CreateData()

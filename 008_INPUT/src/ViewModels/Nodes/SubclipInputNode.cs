@@ -39,6 +39,8 @@ public partial class SubclipInputNode : FileInputNode, ISubclipNode, IHaveTimeli
         }
     }
 
+    public string? SourceFilePath => Subclip?.SourceFilePath;
+
     public override IList<StreamInputNode> Streams 
     { 
         get 

@@ -14,6 +14,7 @@ using INPUT.Views.Diagram;
 using Newtonsoft.Json;
 using NLog;
 using INPUT.Lib.Execution;
+using INPUT.ViewModels.Dialogs;
 
 namespace INPUT.ViewModels.Tabs;
 
