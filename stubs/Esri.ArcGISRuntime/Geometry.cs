@@ -257,6 +257,8 @@ namespace Esri.ArcGISRuntime.UI
         public double Height { get; }
 
         public Task<Stream> GetEncodedBufferAsync() => Task.FromResult<Stream>(new MemoryStream(_Buffer, false));
+
+        public Task<Stream> GetEncodedBufferAsync(System.Threading.CancellationToken cancellationToken) => GetEncodedBufferAsync();
     }
 
     public static class RuntimeImageExtensions

@@ -42,7 +42,7 @@ public abstract class AsyncCollection<T> : ConcurrentCollection<T>
 
     #endregion
     
-    private async Task LoadAsync()
+    public async Task Refresh()
     {
         // A cancelled load is swallowed so the superseded call finishes quietly and leaves the
         // current contents untouched.

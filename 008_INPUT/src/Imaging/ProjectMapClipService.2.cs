@@ -23,9 +23,9 @@ public partial class ProjectMapClipService
     /// <param name="mapView">The map view to capture (must be on UI thread).</param>
     /// <param name="message">Project map video message containing the time range and output settings.</param>
     /// <param name="cameraOnMap">The camera graphic to animate with GPS position.</param>
-    public async Task RenderMapVideoToFileAsync(
-        MapView mapView,
+    public async Task RenderProjectMapVideoAsync(
         CaptureMapVideoMessage message,
+        MapView mapView,
         Graphic cameraOnMap)
     {
         // The output frame size follows the map view's current size, and every screenshot is

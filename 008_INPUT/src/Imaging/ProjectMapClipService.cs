@@ -124,7 +124,7 @@ public partial class ProjectMapClipService : IProjectMapClipService
         using var resized = new Mat();
         await foreach (var frame in _ffmpegService.GetVideoFrames(format, seek)
                            .ValidVideoFrames()
-                           .WithPixelFormat(Norderio.Ffmpeg.Util.PixelFormat.Bgr24)
+                           .WithPixelFormat(Norderio.Ffmpeg.Util.PixelFormat.BGR24)
                            .ToAsyncEnumerable()
                            .WithCancellation(token))
         {
@@ -299,5 +299,22 @@ public partial class ProjectMapClipService : IProjectMapClipService
             return canvas.Resize(size, 0, 0, InterpolationFlags.Linear);
         }
         return mat;
+    }
+
+    /// <summary>
+    /// Copies the video stream and takes the audio from the source file, starting at the clip's
+    /// offset into it; the output ends with the shorter of the two.
+    /// </summary>
+    public async Task MuxAudioAsync(
+        FileInfo videoFile,
+        FileInfo outputFile,
+        string audioSourceFilePath,
+        TimeSpan audioStartOffset,
+        CancellationToken token)
+    {
+        var offset = audioStartOffset.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        var arguments = $"-y -i \"{videoFile.FullName}\" -ss {offset} -i \"{audioSourceFilePath}\" " +
+                        $"-map 0:v:0 -map 1:a:0? -c:v copy -c:a aac -shortest \"{outputFile.FullName}\"";
+        await _processManager.RunProcessAsync(_externalTools.FFmpeg, arguments, token).ConfigureAwait(false);
     }
 }

@@ -51,6 +51,11 @@ namespace INPUT.ViewModels
         /// </summary>
         public TimeSpan OffsetTimeSpan
         {
+            get
+            {
+                TimeSpan offset = new TimeSpan(Days, Hours, Minutes, Seconds, MilliSeconds);
+                return EarlierOrLater == EarlierOrLater.Earlier ? offset.Negate() : offset;
+            }
             set
             {
                 Days = value.Days;

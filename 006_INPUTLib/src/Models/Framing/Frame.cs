@@ -110,6 +110,15 @@ public class Frame: IEquatable<Frame>
         this.StreamIndex = streamIndex;
     }
 
+   /// <summary>
+   /// A frame as decoded from a stream: its index in the file is not known, so it is -1.
+   /// </summary>
+   public Frame(Norderio.Ffmpeg.Util.Frame frame, Norderio.Ffmpeg.Format.MediaStream stream)
+      : this(-1, frame.Position, frame.Position, frame.BestEffortTimestamp.ToTimeSpan(stream.TimeBase).TotalSeconds,
+         frame.Pts, frame.PictureType.GetDisplayString(), stream.Index)
+   {
+   }
+
    public override string ToString()
    {
       StringBuilder sb = new();

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using System.IO;
 using System.Windows.Media.Imaging;
 using Norderio.Partner.Api.Client.Eforms.Model;
 using INPUT.Extensions;
@@ -8,6 +9,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Extensions.Logging;
 using Norderio.Partner.Api.Client.Evidence;
 using INPUT.Lib.Models;
+using Stream = System.IO.Stream;
 
 namespace INPUT.ViewModels.Evidence;
 
@@ -31,7 +33,7 @@ public partial class EformViewModel : ObservableObject
             List<BitmapImage> sources = new();
             try
             {
-                if (eform.FormType == FormType.Image)
+                if (eform.FormType == Models.FormType.Image)
                 {
                     FileInfo fileInfo = new FileInfo(eform.ContentPath);
                     await using (Stream fileStream = fileInfo.OpenRead())
@@ -39,14 +41,14 @@ public partial class EformViewModel : ObservableObject
                         sources.Add(StreamToBitmapImage(fileStream));
                     }
                 }
-                else if (eform.FormType == FormType.Pdf)
+                else if (eform.FormType == Models.FormType.Pdf)
                 {
                     using FileStream fileStream = File.OpenRead(eform.ContentPath);
                     var doc = await Windows.Data.Pdf.PdfDocument.LoadFromStreamAsync(fileStream.AsRandomAccessStream());
                     for (uint i = 0; i < doc.PageCount; i++)
                     {
                         // Each page is rendered at 600 before being added, in page order.
-                        sources.Add(await doc.GetBitmapImageAsync(i, 600).ConfigureAwait(false));
+                        sources.Add(await PdfHelper.PdfBytesToBitmapAsync(doc, i, 600).ConfigureAwait(false));
                     }
                 }
                 // Images is replaced only after every page renders, so a failure part-way leaves

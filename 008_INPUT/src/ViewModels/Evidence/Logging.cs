@@ -10,7 +10,7 @@ namespace INPUT.ViewModels.Evidence;
 public static partial class Log
 {
     /// <summary>
-    /// Event ids 701 to 705 are fixed per failure kind. Renumbering or reusing one changes how
+    /// Event ids 701 to 706 are fixed per failure kind. Renumbering or reusing one changes how
     /// existing log filters and queries match these entries.
     /// </summary>
     [LoggerMessage(
@@ -59,4 +59,12 @@ public static partial class Log
         Message = "Node {nodeType} with {nodeId} cannot upload without a file path.")]
     public static partial void NodeMissingOriginalFilePath(this ILogger logger, 
         string nodeType, Guid nodeId);
+
+    [LoggerMessage(
+        EventId = 706, Level = LogLevel.Error,
+        Message = "Error while downloading transcript for evidence: {EvidenceId}, in agency: {AgencyId}")]
+    public static partial void ErrorDownloadingTranscript(
+        this ILogger logger,
+        Guid evidenceId, Guid agencyId,
+        Exception ex);
 }

@@ -2,13 +2,13 @@ using System.Windows;
 
 namespace INPUT.Views.Mapping.ProjectMap;
 
-public record WpfSizeAndViewport(Size Size, double ToolbarHeight, Rect Viewport)
+public record WpfSizeAndViewport(Windows.Foundation.Size Size, double ToolbarHeight, Windows.Foundation.Rect Viewport)
 {
     /// <summary>
     /// Empty sizes, a zero toolbar height and an empty viewport stand for a view that has not been
     /// measured yet.
     /// </summary>
-    public static WpfSizeAndViewport Empty => new(Size.Empty, 0, Rect.Empty);
+    public static WpfSizeAndViewport Empty => new(Windows.Foundation.Size.Empty, 0, Windows.Foundation.Rect.Empty);
 }
 
 public class WpfSizeConverter : INPUT.Converters.MarkupMultiValueConverter
