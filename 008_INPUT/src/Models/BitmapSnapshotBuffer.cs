@@ -185,6 +185,18 @@ namespace INPUT.Models
         }
 
         /// <summary>
+        ///     Copies the buffer into a <see cref="WriteableBitmap"/> of the same size.
+        /// </summary>
+        /// <param name="bitmap">The bitmap.</param>
+        public void CopyTo( WriteableBitmap bitmap )
+        {
+            lock ( Lock )
+            {
+                bitmap.WritePixels(new System.Windows.Int32Rect(0, 0, Width, Height), Buffer, Stride, 0);
+            }
+        }
+
+        /// <summary>
         ///     Resets the video snapshot buffer.
         /// </summary>
         public void Reset()

@@ -115,7 +115,7 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
     {
         // Loading the node must succeed before the player is touched; a failed load leaves the
         // player uninitialised.
-        var success = await LoadFromNode(node);
+        var success = await LoadNodeFile(node);
         if (!success)
         {
             return false;

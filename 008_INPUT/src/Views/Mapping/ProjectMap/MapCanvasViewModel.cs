@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
@@ -6,6 +7,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.ViewModels;
+using INPUT.ViewModels.Mapping;
 using INPUT.ViewModels.Mapping.ProjectMap;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
 
@@ -35,6 +37,11 @@ public partial class MapCanvasViewModel : ObservableObject, IRecipient<MainWindo
     private int _AnnotationThickness = 3;
 
     public ObservableCollection<MapAnnotationViewModel>? Annotations => Camera?.Annotations;
+
+    /// <summary>
+    /// The camera's GPS position as a pin list; empty while the camera has no location.
+    /// </summary>
+    public IList<MapGps> Pins => Camera?.GpsData is { } gps ? [gps] : [];
 
     [ObservableProperty]
     private Rect _Viewport = Rect.Empty;
