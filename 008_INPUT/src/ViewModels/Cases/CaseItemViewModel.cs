@@ -50,6 +50,11 @@ namespace INPUT.ViewModels.Cases
         [ObservableProperty]
         private bool? _IsDownloaded = false;
 
+        /// <summary>
+        /// The item's display state; items are made visible once their case has loaded.
+        /// </summary>
+        public CaseItemState State { get; } = new();
+
         protected IMessenger Messenger { get; }
         /// <summary>
         /// Every item needs a messenger because each change of IsChecked is broadcast through it.
@@ -59,6 +64,12 @@ namespace INPUT.ViewModels.Cases
             ArgumentNullException.ThrowIfNull(messenger);
             Messenger = messenger;
         }
+    }
+
+    public partial class CaseItemState : ObservableObject
+    {
+        [ObservableProperty]
+        private bool _IsVisible;
     }
 
     /// <summary>

@@ -117,6 +117,37 @@ public partial class CaseListViewModel : ObservableObject
 
 			IEnumerable<CaseFolderViewModel> folderVms = await GetRecursiveCaseFolders(folders.Data);
 			CaseItems.AddRange(folderVms);
+
+			// Each folder gets the case evidence listed under it, then its sub-folders, so evidence
+			// comes before child folders.
+			async Task<IEnumerable<CaseFolderViewModel>> GetRecursiveCaseFolders(List<ListFolders200ResponseDataInner> caseFolders)
+			{
+				var result = new List<CaseFolderViewModel>();
+				foreach (ListFolders200ResponseDataInner folder in caseFolders)
+				{
+					var folderVm = FolderFactory();
+					folderVm.Initialize(folder.Id, folder.Attributes.Name);
+
+					var evidenceResponse = await PartnerClient.Evidence.Discover
+						.ListEvidenceAsync(agencyId, caseId: userCase.Id.ToString(), folderId: folder.Id)
+						.ConfigureAwait(false);
+					foreach (var evidence in evidenceResponse.Data)
+					{
+						if (loadedEvidence.TryGetValue(evidence.Id, out var evidenceData))
+						{
+							folderVm.Children.Add(EvidenceFactory(userCase, agencyId, evidenceData));
+						}
+					}
+
+					var subFolders = await PartnerClient.Cases.Discover
+						.ListFoldersAsync(agencyId, userCase.Id, folder.Id)
+						.ConfigureAwait(false);
+					folderVm.Children.AddRange(await GetRecursiveCaseFolders(subFolders.Data).ConfigureAwait(false));
+					result.Add(folderVm);
+				}
+
+				return result;
+			}
 		}
 		catch (Exception ex)
 		{
