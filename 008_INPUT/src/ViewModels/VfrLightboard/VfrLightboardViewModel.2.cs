@@ -20,6 +20,8 @@ using INPUT.Lib.Models;
 using INPUT.Views.Mapping;
 using Microsoft.Extensions.DependencyInjection;
 using System.Runtime.InteropServices;
+using INPUT.Ffmpeg;
+using OpenCvSharp.WpfExtensions;
 
 namespace INPUT.ViewModels.VfrLightboard;
 
@@ -128,13 +130,6 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
     {
         var info = await base.LoadNodeData(nodeData, token);
 
-        // The board version comes from the node's stored model when one is present; otherwise the
-        // current value is kept.
-        if (await nodeData.GetModel(ProjectedLightNode.Version) is { } soValue)
-        {
-            BoardVersion = soValue.Version;
-        }
-
         return info;
     }
 
@@ -148,184 +143,57 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
     private async Task UpdateDetectionImageAsync()
     {
-        switch (await ActiveMediaClip?.GetCurrentFrameAsync())
+        // The detection image is the minimum and maximum over the node's frames; the LEDs are
+        // found in it, so a new image is followed by a new LED search.
+        if (InputNode is not { } node)
         {
-            case { } wrapper:
-            {
-                var cropRegion = CropRegion.CopyCoordinates<Int32Rect>();
-
-                // A crop that rounds to zero area has nothing to read, so detection is skipped.
-                if (!cropRegion.HasArea)
-                {
-                    return;
-                }
-
-                var frameVfrLights = DetectVfrLightsFromFrame(BoardVersion, wrapper, cropRegion);
-
-                // A failed or empty detection leaves the current frame's lights as they were,
-                // rather than clearing them.
-                if (frameVfrLights is null || !frameVfrLights.Any())
-                {
-                    return;
-                }
-
-                await Application.Current.Dispatcher.InvokeAsync(() =>
-                {
-                    LightFrames.Frame?.Lights.Clear();
-                    LightFrames.Frame?.Lights.AddRange(frameVfrLights);
-                });
-                break;
-            }
+            return;
         }
+
+        var token = _DetectionPreviewCancellation.GetNextToken();
+        var progress = new Progress<double>(value => LoadingProgress.Value = value);
+        LedPreview = await _LedDetection.GenerateDetectionPreview(
+            new LedPreviewRequest(node) { AlignImages = AlignImages }, progress, token).ConfigureAwait(false);
+
+        _UpdateLedsTask = UpdateLedsAsync();
+        await _UpdateLedsTask.ConfigureAwait(false);
     }
 
     private async Task UpdateLedsAsync()
     {
-        var regionVfrLights = new List<VfrLight>()
+        var token = _LedUpdateCancellation.GetNextToken();
+
+        // Without a detection image or with a crop of no area, no LEDs are searched and the
+        // interval collapses to zero.
+        if (LedPreview is not { } preview || CropRegion.IsEmpty || CropRegion.Width <= 0 || CropRegion.Height <= 0)
         {
-        };
-
-        CancellationTokenSource source = new();
-        var track = ActiveMediaClip;
-
-        var indexStart = 0;
-        ActiveMediaClip?.CalculateLength();
-        // When there is no active clip, the end index falls back to 0.
-        var indexEnd = (int?) ActiveMediaClip?.Length ?? 0;
-        await UpdateDetectionImageAsync();
-
-        LightFrames.Clear();
-
-        switch (track)
-        {
-            case { } t:
-            {
-                // A crop with no area removes any crop from the view and collapses the interval to
-                // zero, so no frames are read.
-                if (!CropRegion.HasArea)
-                {
-                    if (t is FrameSequenceClipControl frameClip)
-                    {
-                        await frameClip.SetCropAsync(null);
-                    }
-                    else if (t.Element is VideoView view)
-                    {
-                        view.Viewbox = null;
-                    }
-
-                    indexEnd = 0;
-                    FrameIntervalMinimum = 0;
-                }
-                else
-                {
-                    source.Token.ThrowIfCancellationRequested();
-
-                    if (t is FrameSequenceClipControl frameClip)
-                    {
-                        await frameClip.SetCropAsync(CropRegion);
-                    }
-                    else if (t.Element is VideoView view)
-                    {
-                        view.Viewbox = CropRegion.CopyCoordinates<Rectangle>();
-                    }
-
-                    IsLoading = true;
-
-                    await using var stream = new MemoryStream();
-                    var progress = new Progress<AvProgress>(progress =>
-                    {
-                        // The same stream is shared with the ffmpeg write, so each progress report
-                        // rewinds it and parses the partial output from the start.
-                        stream.Position = 0;
-                        progress.Update(stream);
-
-                        var ffmpegSource = new FfmpegSharedMemorySource(stream);
-
-                        // LightFrames is shown by the view, so it is replaced on the UI thread.
-                        // Reports that arrive after cancellation are dropped.
-                        Application.Current.Dispatcher.Invoke(() =>
-                        {
-                            if (source.IsCancellationRequested)
-                            {
-                                return;
-                            }
-
-                            LightFrames.Clear();
-                            LightFrames.Add(ffmpegSource.AvFrames);
-                        });
-                    });
-
-                    try
-                    {
-                        await Task.Run(async () =>
-                            await t.Node.GetFileAsync(stream, StreamTypeExtensionMethods.VideoStream, SampleMethod.Timecode, progress), source.Token);
-                        // Rewind after the write finishes, so the final parse reads the whole
-                        // output and not from the end.
-                        stream.Position = 0;
-
-                        var ffmpegSource = new FfmpegSharedMemorySource(stream);
-                        ffmpegSource.LoadAvFrameMetadata();
-
-                        // Only frames whose data can be parsed become lights. The rest are
-                        // skipped, not reported.
-                        regionVfrLights = ffmpegSource.AvFrames!.Where(x => x.CanParseData).Select(x => x.ToVfrLight(BoardVersion)).ToList();
-                    }
-                    catch (Exception e)
-                    {
-                        await ShowErrorDialog(e.Message);
-
-                        AppContextHelper.Context.GetRequiredService<ILogger<VfrLightboardViewModel>>()
-                            .LogWarning(source.IsCancellationRequested
-                                ? "Cancelled task of type {Type}"
-                                : "Caught unexpected exception loading metadata for {Type}", GetType().Name);
-                    }
-                    finally
-                    {
-                        IsLoading = false;
-                    }
-
-                    // If nothing readable came back, return here. The interval bounds and boundary
-                    // frames stay unchanged, and LightFrames stays cleared or holds only the
-                    // progress output.
-                    if (!regionVfrLights.Any())
-                    {
-                        return;
-                    }
-
-                    (indexStart, indexEnd) = GetMinMaxIndexForNode(InputNode);
-                }
-
-                break;
-            }
+            FrameIntervalMinimum = 0;
+            FrameIntervalMaximum = 0;
+            return;
         }
 
-        FrameIntervalMinimum = indexStart;
-        FrameIntervalMaximum = indexEnd;
-
-        if (LightFrames.Frame is { } frame && ActiveMediaClip?.File?.Index is { } index)
+        IsLoading = true;
+        try
         {
-            frame.Lights.AddRange(regionVfrLights);
-            frame.LightsLoaded = true;
-
-            var firstFrame = index.GetFrame(frame.Stream, indexStart)!;
-            var lastFrame = index.GetFrame(frame.Stream, indexEnd)!;
-
-            // Frames at the start and end of the interval are added as already loaded, so the
-            // range edges are present in the list.
-            LightFrames.AddRange([new VfrFrame(BoardVersion)
-            {
-                Frame = firstFrame,
-                LightsLoaded = true
-            }, new VfrFrame(BoardVersion)
-            {
-                Frame = lastFrame,
-                LightsLoaded = true
-            }]);
-
-            // After loading, move to the current frame so the view and stepping state match the
-            // new lights.
-            await LightboardStep(frame.Index);
+            var grid = await _LedDetection.DetectLeds(new LedDetectionRequest(preview, CropRegion), token).ConfigureAwait(false);
+            await _Dispatcher.InvokeAsync(() => LightFrames.Lightboard = grid).ConfigureAwait(false);
         }
+        catch (OperationCanceledException)
+        {
+            return;
+        }
+        catch (Exception e)
+        {
+            Logger.Warn(e, "Caught unexpected exception detecting LEDs");
+            await ShowErrorDialog(e.Message).ConfigureAwait(false);
+            return;
+        }
+        finally
+        {
+            IsLoading = false;
+        }
+
+        (FrameIntervalMinimum, FrameIntervalMaximum) = GetMinMaxIndexForNode(InputNode);
     }
 
     #endregion
@@ -334,37 +202,35 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
     private async Task SetFrame(AvFrameWrapper wrapper, CancellationToken token)
     {
-        switch (ActiveMediaClip)
+        if (wrapper is null)
         {
-            case { } track:
+            return;
+        }
+
+        using var scaler = new Norderio.Ffmpeg.Swscale.SwsContextCache();
+        var image = scaler.ToMat(wrapper.Frame);
+        // With alignment on, the frame is matched to the detection image before lights are read.
+        if (AlignImages && LedPreview is { } alignTo)
+        {
+            var aligned = await _LedDetection.Align(image, alignTo).ConfigureAwait(false);
+            image.Dispose();
+            image = aligned;
+        }
+
+        using (image)
+        {
+            token.ThrowIfCancellationRequested();
+            LightFrames.Frame = wrapper.GetFrame();
+
+            if (LedPreview is { } preview && !CropRegion.IsEmpty)
             {
-                var element = track.Element;
-
-                if (element is not SimpleMediaViewElement)
-                {
-                    switch (await ActiveMediaClip?.GetCurrentFrameAsync())
-                    {
-                        case { } frame:
-                        {
-                            element.Source = new BitmapImage(frame.ToUri());
-                            ActiveMediaClip!.Mask ??= new VideoMask();
-                            ActiveMediaClip.Position = wrapper;
-
-                            // The track is widened only when the element is measured (not NaN or
-                            // zero) and is more than 5 units wider. This avoids resizing on small
-                            // layout differences.
-                            if (!element.ActualWidth.IsNaN() && Math.Abs(element.ActualWidth) > 0 && (element.ActualWidth - track.Width) > 5)
-                            {
-                                 track.Width = element.ActualWidth;
-                            }
-
-                            break;
-                        }
-                    }
-                }
-
-                break;
+                await _LedDetection.DetectLedStates(new LedStateDetectionRequest(
+                    LightFrames.Lightboard, image, preview, CropRegion, LightFrames.Lights)).ConfigureAwait(false);
             }
+
+            var framePreview = image.ToBitmapSource();
+            framePreview.Freeze();
+            FramePreview = framePreview;
         }
     }
 

@@ -22,14 +22,6 @@ namespace INPUT.ViewModels.VfrLightboard
         private static NLog.Logger Logger { get; } = LogManager.GetCurrentClassLogger();
         private static readonly TimeSpan _FrameStepTimeout = TimeSpan.FromSeconds(15);
 
-        private void HandleSaveVfrFileSettingsUpdated(GeneralAppSettings appSettings)
-        {
-            // Both properties depend on the app settings, so the view rereads them after each
-            // settings update.
-            OnPropertyChanged(nameof(IsSaveImagesChecked));
-            OnPropertyChanged(nameof(SaveReportAsButton));
-        }
-        
         private bool Handle(FrameStep step)
         {
             return CanStepFrame(step);

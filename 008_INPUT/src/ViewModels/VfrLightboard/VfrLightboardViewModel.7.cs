@@ -85,9 +85,6 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
             await LoadFromNode(selectedNode).ConfigureAwait(false);
 
             Logger.Info(message: $"~VfrVm~XX");
-            // Restore runs in the background without being awaited, so its exceptions do not reach
-            // this caller.
-            _ = Task.Run(() => RestoreFromNode(selectedNode));
             return;
         }
 
