@@ -39,6 +39,11 @@ public partial class FileInputNode : BaseFileInputNode, ISupportPreProcessing, I
     protected IPreProcessFileService PreProcessFileService { get; }
     private readonly IFileMetadataService _FileMetadataService;
 
+    /// <summary>
+    /// Where the clip came from, when the node was built from a remote source.
+    /// </summary>
+    public ClipSourceType? Source => NodeMetadata.Get<ClipSourceType?>(nameof(Source));
+
     #region Protected Fields
 
     [JsonProperty(PropertyName = nameof(Streams))]
