@@ -77,6 +77,8 @@ namespace Telerik.Windows.Diagrams.Core
         CapType TargetCapType { get; set; }
         IList<Point> ConnectionPoints { get; }
         string? SourceConnectorPosition { get; set; }
+        /// <summary>The area the connection's geometry covers; the stand-in takes its bounds.</summary>
+        Rect DrawingArea => Bounds;
         void Attach(IConnector? source, IConnector? target = null);
     }
 

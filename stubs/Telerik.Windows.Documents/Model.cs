@@ -39,6 +39,18 @@ namespace Telerik.Windows.Documents.Layout
         public int PageNumber { get; }
     }
 
+    public class DocumentLayout
+    {
+        /// <summary>The rectangle from the element's first layout box to its last.</summary>
+        public RectangleF? GetLayoutRectangle(Model.DocumentElement? element)
+        {
+            if (element is null) return null;
+            var first = element.FirstLayoutBox.BoundingRectangle;
+            var last = element.LastLayoutBox.BoundingRectangle;
+            return new RectangleF(first.X, first.Y, Math.Max(first.Right, last.Right) - first.X, last.Bottom - first.Y);
+        }
+    }
+
     public class FormattingSymbolLayoutBox : LayoutBox
     {
         public FormattingSymbolLayoutBox(Model.DocumentElement element, bool isParagraphEnd) : base(element) => IsParagraphEnd = isParagraphEnd;
@@ -207,6 +219,9 @@ namespace Telerik.Windows.Documents.Model
         public Color ForeColor { get; set; } = Colors.Black;
 
         protected override LayoutBox CreateLayoutBox() => Parent is Paragraph p && p.Inlines.Last == this ? new FormattingSymbolLayoutBox(this, true) : base.CreateLayoutBox();
+
+        /// <summary>The bounds of the paragraph's first layout box, where its start symbol stands.</summary>
+        public RectangleF? GetLayoutBoxParagraphStartFormattingSymbolBounds() => (Parent ?? this).FirstLayoutBox.BoundingRectangle;
     }
 
     public class ImageInline : Inline
@@ -516,6 +531,8 @@ namespace Telerik.Windows.Documents.Model
         public int PageCount => Sections.Count;
 
         public override IEnumerable<DocumentElement> Children => Sections;
+
+        public DocumentLayout LayoutInternal => new();
 
         public LayoutBox DocumentLayoutBox
         {

@@ -21,6 +21,8 @@ internal class ConnectionAnchorInformation
 
     public IConnection Connection { get; set; }
 
+    public string RelatedShapeId => Connection.Id;
+
     public double StartDifference { get; set; }
 
     public double EndDifference { get; set; }

@@ -123,8 +123,8 @@ public partial class RadDocumentManager : IRadDocumentManager {
         _PreviousParagraphs.Clear();
         _PreviousParagraphs.AddRange(AllParagraphs);
 
-        if (AllShapeInfos.Any(x => x.AnchorParagraph != null) ||
-            AllConnectionInfos.Any(x => x.TargetAnchorParagraphSpan is not null)) ReAnchorShapesAndConnections();
+        if (AllShapeInfos.Any(x => x.RelatedSpanId != null) ||
+            AllConnectionInfos.Any(x => x.RelatedSpanId is not null)) ReAnchorShapesAndConnections();
     }
 
     public void GroupShapes() {

@@ -6,4 +6,6 @@ namespace INPUT.Services;
 public static class TelemetryEvents
 {
     public const string CaseListDownload = "CaseListDownload";
+    public const string GeneratePdfStart = "GeneratePdfStart";
+    public const string SaveCameraMatchButtonClicked = "SaveCameraMatchButtonClicked";
 }

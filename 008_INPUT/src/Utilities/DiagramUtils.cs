@@ -86,5 +86,30 @@ namespace INPUT.Utilities
             // point at X equal to Bounds.Right is outside.
             return p.X >= shape.Bounds.Left && p.Y >= shape.Bounds.Top && p.X < shape.Bounds.Right && p.Y <= shape.Bounds.Bottom;
         }
+        /// <summary>
+        /// Checks whether the given point lies on the connection's path (start point, connection points, end point),
+        /// within a few pixels of one of its segments
+        /// </summary>
+        /// <param name="connection"></param>
+        /// <param name="p"></param>
+        /// <returns>A boolean indicating if the given point is on the connection</returns>
+        public static bool IsPointInsideConnection(this IConnection connection, Point p)
+        {
+            const double tolerance = 5;
+            var points = new List<Point> { connection.StartPoint };
+            points.AddRange(connection.ConnectionPoints);
+            points.Add(connection.EndPoint);
+            for (int i = 1; i < points.Count; i++)
+            {
+                Vector segment = points[i] - points[i - 1];
+                double t = segment.LengthSquared == 0 ? 0 : Math.Clamp(Vector.Multiply(p - points[i - 1], segment) / segment.LengthSquared, 0, 1);
+                if ((p - (points[i - 1] + (t * segment))).Length <= tolerance)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
     }
 }

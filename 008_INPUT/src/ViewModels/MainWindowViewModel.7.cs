@@ -182,7 +182,7 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
                     Height = 800
                 };
                 
-                view.SetBinding(NarrativeReportToolView.DocumentProperty, nameof(NarrativeReportToolViewModel.CurrentDocument));
+                view.SetBinding(NarrativeReportToolView.DocumentProperty, nameof(NarrativeReportToolViewModel.Report));
 
                 // Placed at twice the farthest screen edge, minimized, hidden and kept out of the
                 // taskbar, so the report view gets laid out and rendered without ever showing to

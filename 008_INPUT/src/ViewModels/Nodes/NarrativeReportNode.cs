@@ -19,6 +19,8 @@ public partial class NarrativeReportNode : BaseInputNode, IRecipient<InputRemove
 {
 	public string? PdfPreviewPath { get; set; }
 
+	public bool IsEditorDirty { get; set; }
+
 	[ ObservableProperty ]
 	[ JsonProperty( "DocxData" ) ]
 	private IList<byte> _DocxData = Array.Empty<byte>();

@@ -64,7 +64,7 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient,
             var pdfGenerationInfo = info is PdfGenerationInfo generationInfo
                 ? generationInfo
                 : new() { EmbedData = true, AppendPdfs = true, AddToFileList = true };
-            _Telemetry.TrackEvent(Telemetry.Events.GeneratePdfStart);
+            _Telemetry.TrackEvent(INPUT.Services.TelemetryEvents.GeneratePdfStart);
             if (pdfGenerationInfo.EmbedData) PdfGenerationInProgress = true;
             DocumentManager?.ClearDiagramSelection();
 

@@ -100,26 +100,24 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient,
         catch (Exception ex)
         {
             Logger.LogError(message: "Failed to export the report document to PDF: {Message}", ex.Message);
-            // After logging, the exception is rethrown, so CreatePdfAsync is never reached when
+            // After logging, the exception is rethrown, so the PDF is never stamped when
             // the export fails.
             throw;
         }
 
         var (imageShapes, imageBoundsDictionary) = DocumentManager.GenerateShapesAndBounds();
 
-        // The token goes both to Task.Run and to CreatePdfAsync, so cancellation can stop the work
-        // before it starts or while it runs.
+        // The token goes to Task.Run, so cancellation can stop the work before it starts.
         ExecutionError exceptions = await Task.Run(
-                                                  async () => await DocumentManager.CreatePdfAsync(tempFileLocation: tempFileDirectory,
-                                                                                                   embedData: embedData,
-                                                                                                   addToFileList: AddToFileList,
-                                                                                                   token: token).ConfigureAwait(continueOnCapturedContext: true),
+                                                  async () => await _PdfService.StampPdfImagesAndEmbeddedLinks(tempFileDirectory, tempFilePath, filePath, LinkedItems, DocumentManager.PageCount, pageBackgroundColor,
+                                                                                                   (float)DocumentManager.Document.SectionDefaultPageSize.Width, (float)DocumentManager.Document.SectionDefaultPageSize.Height,
+                                                                                                   embedData).ConfigureAwait(continueOnCapturedContext: true),
                                                   cancellationToken: token);
 
         // A null result means no workflow errors, and then no dialog is shown.
         if (exceptions != null)
         {
-            await _DialogService.ShowDialog(viewModel: new WorkflowErrorsViewModel(error: exceptions,
+            await _DialogService.ShowDialog(dialog: new WorkflowErrorsViewModel(error: exceptions,
                                                                                     title: null,
                                                                                     exceptionMessage: null));
         }

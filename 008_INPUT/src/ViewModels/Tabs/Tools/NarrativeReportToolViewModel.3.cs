@@ -200,48 +200,6 @@ public partial class NarrativeReportToolViewModel :
     [RelayCommand]
     private Task GeneratePdf(object info) => GeneratePdfCommand_ExecuteAsync(info);
 
-    /// <summary>
-    /// Append an external PDF to the appended PDFs collection. This collection is used to display the PDFs in a
-    /// collection view and allow the user to remove them if needed.
-    /// </summary>
-    /// <returns></returns>
-
-    [RelayCommand]
-    private async Task AddExternalPdf()
-    {
-        if (Report == null)
-        {
-            HandleException(new InvalidOperationException(LocalizationHelper.Get("NarrativeReport_ReportIsNull")));
-            return;   
-        }
-        
-        using var dialog = new OpenFileDialog
-        {
-            Filter = LocalizationHelper.Get("General_PDFFileTypeFilter"),
-            Multiselect = true,
-        };
-
-        if (dialog.ShowDialog() != DialogResult.OK)
-        {
-            Logger.LogInformation("User cancelled the PDF file selection dialog.");
-            return;
-        }
-
-        // count is what the collection reports as added, which can differ from the number of
-        // selected files.
-        var count = await Report.AppendedPdfs.AddPdfsToCollection(dialog.FileNames);
-        
-        Logger.LogInformation($"AddExternalPdf: - ({string.Join(", ", dialog.FileNames)}) added {count} PDF files | Total: {Report.AppendedPdfs.Count}");
-        
-        // We need to register the RemoveAppendPdfItemMessage
-        if (!Messenger.IsRegistered<RemoveAppendPdfItemMessage>(this))
-        {
-            // Registered only once. The IsRegistered check prevents a second registration of the
-            // same recipient.
-            Messenger.Register<RemoveAppendPdfItemMessage>(this);
-        }
-    }
-
     [RelayCommand(CanExecute = nameof(CanClearExternalPdfList))]
     private void ClearExternalPdfList()
     {
@@ -297,43 +255,11 @@ public partial class NarrativeReportToolViewModel :
         bool includeSignature,
         CancellationToken token)
     {
-        var shapeAndLinkableInformation = new List<LinkedShapeImageModel>();
-
-        // Failures while collecting linked shapes are swallowed and only surfaced when
-        // App.IsDebug. The PDF write below still runs either way.
-        try
-        {
-            BriefingReportShapesParser shapeParserApp = new();
-            shapeParserApp.Load();
-            if (DocumentManager == null) return;
-
-            // if the app does not connect, call the document manager
-            if (!shapeParserApp.IsConnected)
-            {
-                // Linked shapes are only added through the document manager when the parser
-                // reports no connection.
-                await DocumentManager.AddLinkedShapesToExport();
-            }
-
-            if (DocumentManager.ExportedShapes != null)
-            {
-                shapeAndLinkableInformation = shapeParserApp.GetShapeAndLinkableInformation(DocumentManager.ExportedShapes);
-            }
-        }
-        catch (Exception ex)
-        {
-            if (App.IsDebug)
-            {
-                HandleException(ex);
-            }
-        }
-
         try
         {
             // Add a basic retry method, with the implementation of telerik in mind
             var pollyPolicy = RetryPolicy
                 .Handle<COMException>()
-                .Or<TelerikException>()
                 .Or<InvalidOperationException>()
                 .Or<Win32Exception>()
                 .Or<ExternalException>()
@@ -345,7 +271,7 @@ public partial class NarrativeReportToolViewModel :
                     {
                         // Runs before each wait. For these delays timeSpan.Seconds logs 2, 4 and
                         // 8.
-                        PrintLog($"Failed to write PDF file via Telerik Backend: {exception.Message} - retrying in {timeSpan.Seconds} seconds");
+                        Logger.LogWarning($"Failed to write PDF file via Telerik Backend: {exception.Message} - retrying in {timeSpan.Seconds} seconds");
                     });
 
             // Failure will cascade to the next pass
@@ -355,12 +281,12 @@ public partial class NarrativeReportToolViewModel :
                 // reads DocumentManager afresh.
                 if (DocumentManager == null) return;
                 
-                await DocumentManager.WriteToPdfAsync(filePath, includeSignature, embedData, pageBackgroundColor, progress, token);
+                await RefreshMediaAndGeneratePdfAsync(filePath, tempFileDirectory, embedData, includeSignature, pageBackgroundColor, progress, token);
             });
         }
         catch (Exception ex)
         {
-            HandleException(ex);
+            Logger.LogError(ex, "Failed to write the PDF file");
         }
     }
     

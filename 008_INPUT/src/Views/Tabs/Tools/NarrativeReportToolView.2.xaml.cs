@@ -220,7 +220,7 @@ namespace INPUT.Views.Tabs.Tools
                         // By the time this runs the view may be unloaded, the document's diagram
                         // cleared, or the dispatcher shutting down, so the loaded flag is left
                         // false in those cases.
-                        if (!IsLoaded || Document?.BindableDiagram is null || Dispatcher.HasShutdownStarted)
+                        if (!IsLoaded || Document?.DiagramData is null || Dispatcher.HasShutdownStarted)
                         {
                             return;
                         }

@@ -64,9 +64,9 @@ namespace INPUT.Views.Tabs.Tools
 
 			DataContextChanged += NarrativeReportToolView_DataContextChanged;
 
-            // The path names GraphicalData, but the source is this view, not the Document. The
+            // The path names DiagramData, but the source is this view, not the Document. The
             // name is taken from the node type only to spell the path.
-            SetBinding(DiagramDataProperty, new Binding { Source = this, Path = new PropertyPath(nameof(Document.GraphicalData)), Mode = BindingMode.TwoWay });
+            SetBinding(DiagramDataProperty, new Binding { Source = this, Path = new PropertyPath(nameof(Document.DiagramData)), Mode = BindingMode.TwoWay });
 
 			this.editor.DocumentChanged += Editor_DocumentChanged;
 
