@@ -166,6 +166,32 @@ public sealed partial class LightboardDataPdfExporter : ILightboardDataPdfExport
         return tableContainer;
     }
 
+    /// <summary>
+    /// This method creates the table containing the unsampled duration of the lightboards.
+    /// The table contains the minimum, maximum and average duration of the lightboards.
+    /// </summary>
+    /// <param name="calculations"> <see cref="LightboardCalculation"/> containing the sampled duration and the unsampled duration of the lightboards.</param>
+    /// <returns>Returns a <see cref="PdfTable"/> containing the unsampled duration of the lightboards.</returns>
+    private PdfTable CreateUnsampledDurationTable(List<LightboardCalculation> calculations)
+    {
+        var tableContainer = new PdfTable(1);
+        tableContainer.Cells.Add(new PdfTableCell(new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_UnsampledDuration_Text), PdfFontStyle.Subtitle)));
+        tableContainer.Cells.Add(new PdfTableCell(new PdfTable(3)
+        {
+            BorderThickness = 1,
+            Cells =
+            {
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Minimum_Text), PdfFontStyle.Label),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Maximum_Text), PdfFontStyle.Label),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Average_Text), PdfFontStyle.Label),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Min(x => x.UnsampledDuration)), PdfFontStyle.Body),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Max(x => x.UnsampledDuration)), PdfFontStyle.Body),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Average(x => x.UnsampledDuration).ToString("F3", CultureInfo.InvariantCulture)), PdfFontStyle.Body),
+            },
+        }));
+        return tableContainer;
+    }
+
 	/// <summary>
 	/// This method adds the file information to the table.
 	/// The file information contains the file name, the file hash, the frame range and the created time.
