@@ -7,5 +7,4 @@ public static class TelemetryEvents
 {
     public const string CaseListDownload = "CaseListDownload";
     public const string GeneratePdfStart = "GeneratePdfStart";
-    public const string SaveCameraMatchButtonClicked = "SaveCameraMatchButtonClicked";
 }

@@ -171,7 +171,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 
 		if (await this._DialogService.GetFileSavePath(new(PackFilter.SaveCamerMatchFilters)) is { } fileName)
 		{
-			this._Telemetry.TrackEvent(INPUT.Services.TelemetryEvents.SaveCameraMatchButtonClicked);
+			this._Telemetry.TrackEvent(Telemetry.Events.SaveCameraMatchButtonClicked);
 			this.Start();
 
 			try

@@ -5,6 +5,6 @@ using INPUT.Messages;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 
-public partial class CameraMatchOverlayViewModel
+public partial class CameraMatchOverlayViewModel : ObservableRecipient
 {
 }

@@ -30,4 +30,5 @@ public enum CameraMatchStep
     ScannerAccuracy,
     PickMeasuredPoints,
     PickKnownLines,
+    None,
 }
