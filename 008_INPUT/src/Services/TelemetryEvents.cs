@@ -6,4 +6,5 @@ namespace INPUT.Services;
 public static class TelemetryEvents
 {
     public const string CaseListDownload = "CaseListDownload";
+    public const string GeneratePdfStart = "GeneratePdfStart";
 }
