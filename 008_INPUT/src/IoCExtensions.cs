@@ -42,7 +42,6 @@ using INPUT.Mapping;
 using INPUT.Migrations;
 using INPUT.Models;
 using INPUT.Pdf;
-using INPUT.Pdf.CameraMatchOverlay;
 using INPUT.Pdf.ImageReports;
 using INPUT.Pdf.Lightboard;
 using INPUT.Projects;
@@ -247,7 +246,6 @@ namespace INPUT
                 .AddSingleton<Func<Dispatcher>>(() => Application.Current.Dispatcher)
                 .AddScoped<IDispatcher, ApplicationDispatcher>()
                 .AddScoped<IImageOverlayService, ImageOverlayService>()
-                .AddScoped<ICameraOverlayDataManager, CameraOverlayDataManager>()
                 .AddScoped<INodeMetadataCategoriesProvider, NodeMetadataCategoriesProvider>()
                 .AddScoped<IOutputNodeValidator, OutputNodeValidator>()
                 .AddScoped<IPdfService, PdfService>()
