@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using INPUT.ViewModels.Nodes;
@@ -30,4 +31,15 @@ public interface IFileList
     /// </summary>
     void AddGroups(IReadOnlyList<FileGroupInputNode> groups);
     bool IsFiltered { get; }
+
+    /// <summary>
+    /// Removes the given nodes that <paramref name="fileList"/> holds (each through its own remove command) and
+    /// returns those removed.
+    /// </summary>
+    Task<IReadOnlyList<BaseInputNode>> Forget(IReadOnlyList<BaseInputNode> nodes, IFileList fileList)
+    {
+        List<BaseInputNode> forgotten = [.. nodes.Where(node => fileList.GetAllInputNodes().Contains(node))];
+        forgotten.ForEach(node => node.RemoveCommand.Execute(null));
+        return Task.FromResult<IReadOnlyList<BaseInputNode>>(forgotten);
+    }
 }

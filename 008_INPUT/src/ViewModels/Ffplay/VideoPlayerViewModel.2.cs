@@ -230,6 +230,18 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
         VideoSpeed = speeds[index];
     }
 
+    /// <summary>
+    /// A sped-up player goes back to normal speed; one at normal speed steps up.
+    /// </summary>
+    public Task ToggleSpeedAsync()
+    {
+        if (IsSpedUp)
+            VideoSpeed = PlaybackSpeed.Normal;
+        else
+            IncreasePlaybackSpeed();
+        return Task.CompletedTask;
+    }
+
     public async Task SeekToPosition(double position)
     {
         if (File is null)

@@ -125,6 +125,17 @@ public abstract partial class BaseInputNode : ObservableObject,
     /// </summary>
     public virtual string? Path => Name;
 
+    /// <summary>
+    /// The media files the node reads: a file's own, a stream's file's, a marker's source.
+    /// </summary>
+    public List<INPUT.Lib.Models.VideoFileInfo> Files => this switch
+    {
+        IHaveVideoFileInfo { FileInfo: { } info } => [info],
+        StreamInputNode { FileNode.FileInfo: { } streamInfo } => [streamInfo],
+        MarkerInputNode { SourceFile: { } source } => [source],
+        _ => [],
+    };
+
     public IList<INode> Outputs { get; set; }
 
     public virtual bool IsActive

@@ -163,44 +163,6 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 
     private bool LoopInOutMarks { get; set; }
 
-    [RelayCommand(AllowConcurrentExecutions = false)]
-    private Task ExportReferences(IInputNode inputNode)
-    {
-        // The reload runs only after the user confirms. Audio is unloaded and the video player
-        // cleared before the reload messages go out, so nothing keeps playing media whose metadata
-        // is being replaced.
-        base.Messenger.Send(new MessageBoxRequestMessage(UiStrings.RELOAD_METADATA_TITLE, UiStrings.RELOAD_METADATA_BODY, MessageBoxButton.OKCancel, dontAskAgainId: "interrogate-reload-metadata", dontAskAgainMessage: UiStrings.RELOAD_TAB_METADATA_ALWAYS_MESSAGE, Dispatcher: base.Dispatcher, Callback: async delegate(bool result, bool? dontAskAgain)
-        {
-            if (result)
-            {
-                await AudioPlayer.InvokeAllowingClosedAsync(() => AudioPlayer.UnloadInCurrentContextWindow());
-                ClearVideoPlayer();
-                base.Messenger.Send(new UpdateInterrogateInputsMessage());
-                base.Messenger.Send(new ReloadMetadataMessage(inputNode.GetInputNode<BaseInputNode>()));
-            }
-        }));
-        // The command completes as soon as the dialog request is sent; the reload itself happens
-        // in the callback.
-        return Task.CompletedTask;
-    }
-
-    [RelayCommand(AllowConcurrentExecutions = false)]
-    private Task ExportReferencesMetadata()
-    {
-        base.Messenger.Send(new MessageBoxRequestMessage(UiStrings.RELOAD_METADATA_TITLE, UiStrings.RELOAD_METADATA_BODY, MessageBoxButton.OKCancel, dontAskAgainId: "interrogate-reload-metadata", dontAskAgainMessage: UiStrings.RELOAD_TAB_METADATA_ALWAYS_MESSAGE, Dispatcher: base.Dispatcher, Callback: async delegate(bool result, bool? dontAskAgain)
-        {
-            if (result)
-            {
-                await AudioPlayer.InvokeAllowingClosedAsync(() => AudioPlayer.UnloadInCurrentContextWindow());
-                ClearVideoPlayer();
-                base.Messenger.Send(new UpdateInterrogateInputsMessage());
-                // Sent without a node, unlike the per-input export command.
-                base.Messenger.Send(new ReloadMetadataMessage());
-            }
-        }));
-        return Task.CompletedTask;
-    }
-
     public IReadOnlyList<BaseInputNode> References => _References;
 
     private void ReloadReferences()

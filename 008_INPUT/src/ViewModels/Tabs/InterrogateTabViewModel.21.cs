@@ -17,7 +17,7 @@ using INPUT.Execution;
 using INPUT.Interfaces;
 using INPUT.Lib.Execution;
 using INPUT.Lib.Models;
-using INPUT.Lib.Properties;
+using INPUT.Properties;
 using INPUT.Messages;
 using INPUT.ViewModels.Dialogs;
 

@@ -130,18 +130,6 @@ namespace INPUT.ViewModels.Tabs
             }
         }
 
-        protected override Task SkipToNextFile()
-        {
-            // The quick review list skips only unviewed files, while other lists use the base
-            // ordering.
-            return ListContext == FileListTab.QuickReviewFileList ? SkipToNextUnviewedFile() : base.SkipToNextFile();
-        }
-
-        protected override Task SkipToPreviousFile()
-        {
-            return ListContext == FileListTab.QuickReviewFileList ? SkipToPreviousUnviewedFile() : base.SkipToPreviousFile();
-        }
-
         protected override void OnPlayedNodeChanged(BaseInputNode? oldValue, BaseInputNode? newValue)
         {
             OnStateChanged();
