@@ -8,6 +8,7 @@ using INPUT.Messages;
 using INPUT.Services;
 using INPUT.ViewModels.Ffplay;
 using INPUT.ViewModels.Nodes;
+using INPUT.ViewModels.Dialogs;
 using Microsoft.Extensions.DependencyInjection;
 using INPUT.Views.Dialogs;
 using Microsoft.Extensions.Logging;
@@ -62,6 +63,79 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 		FileList.SetSelectedNodes([child]);
 
 		await Focus(child, CancellationToken.None).ConfigureAwait(false);
+	}
+
+	/// <summary>
+	/// The nearest marker after the current frame is selected and focused; with none, nothing changes.
+	/// </summary>
+	private async Task SeekNextMarker()
+	{
+		if (CurrentFrame is not { } frame || CurrentFile is null) return;
+
+		var child = References.OfType<MarkerInputNode>()
+			.Where(marker => Frame.Compare(marker.SourceFrame, frame) > 0)
+			.OrderBy(marker => Frame.Compare(marker.SourceFrame, frame))
+			.FirstOrDefault();
+
+		if (child is null) return;
+
+		FileList.SetSelectedNodes([child]);
+
+		await Focus(child, CancellationToken.None).ConfigureAwait(false);
+	}
+
+	/// <summary>
+	/// Marks the current frame: the mark dialog names the marker and its group, and the file list takes it.
+	/// </summary>
+	private async Task CreateMarker()
+	{
+		if (CurrentFrame is not { } frame || CurrentFile is not { } file || CurrentFileNode is not { } node) return;
+
+		// The marker points at the stream shown when the file has one, else at the node itself.
+		var sourceId = node is FileInputNode fileNode && fileNode.Streams.FirstOrDefault(x => x.Stream.Index == frame.StreamIndex) is { } stream
+			? stream.Id
+			: node.Id;
+		MarkerInputNode marker = new(file, frame, Messenger) { Index = file.Index, OriginalFilePath = file.OriginalFilePath, SourceId = sourceId };
+
+		var dialogVm = ActivatorUtilities.CreateInstance<MarkFrameViewModel>(_ServiceProvider, marker.NodeMetadata);
+		if (!await DialogService.ShowDialog(dialogVm).ConfigureAwait(false)) return;
+
+		marker.NodeMetadata.ReplaceWith(dialogVm.Metadata);
+		marker.TimelineIndicatorColor = dialogVm.MarkerColor;
+		_WorkflowOptions.Update(CreateLastMarkerFolderUpdate(dialogVm.Group));
+		Messenger.Send(new AddNodeMessage(marker, dialogVm.Group));
+
+		ReloadReferences();
+		SetMarks(frame);
+	}
+
+	/// <summary>
+	/// Makes a subclip of the current marked section: inclusive starts it at the mark-in's key frame, otherwise
+	/// at the marked frame. The subclip dialog names it and its group, and the file list takes it.
+	/// </summary>
+	private async Task CreateSubclip(bool inclusive)
+	{
+		if (CurrentFile is not { } file || CurrentFileNode is not { } node ||
+		    GetCurrentMarkedSection() is not { MarkIn: { } markIn, MarkOut: { } markOut } section) return;
+
+		INPUT.Lib.Models.Subclip subclip = new(CurrentMetadata?.SeekMode ?? default, markIn.KeyFrame, markIn.DistanceToTargetFrame,
+			inclusive ? markIn.KeyFrame : markIn.MarkedFrame, markOut, file.SourceFilePath, section.StreamIndex)
+		{
+			SourceInputNodeId = node.Id,
+		};
+		SubclipInputNode subclipNode = new(subclip, file, StringLocalizer, Messenger, node.InputFrameRate, parentMetadata: node.NodeMetadata);
+
+		var dialogVm = ActivatorUtilities.CreateInstance<CreateSubclipViewModel>(_ServiceProvider, subclip, subclipNode.NodeMetadata);
+		if (!await DialogService.ShowDialog(dialogVm).ConfigureAwait(false)) return;
+
+		subclip.Name = dialogVm.Name;
+		subclip.Description = dialogVm.Description;
+		subclipNode.NodeMetadata.ReplaceWith(dialogVm.Metadata);
+		subclipNode.TimelineIndicatorColor = dialogVm.SubclipColor;
+		_WorkflowOptions.Update(x => x.LastSubclipFolder = dialogVm.Group);
+		Messenger.Send(new AddNodeMessage(subclipNode, dialogVm.Group));
+
+		ReloadReferences();
 	}
 
 	/// <summary>
