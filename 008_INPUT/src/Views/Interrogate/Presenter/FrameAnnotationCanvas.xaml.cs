@@ -21,7 +21,7 @@ public partial class FrameAnnotationCanvas
     public static RoutedCommand SetModeCommand { get; } = new();
     public static RoutedCommand SetInkColorCommand { get; } = new();
     public static RoutedCommand EraseAllCommand { get; } = new();
-    public static RoutedCommand SetWeightCommand { get; } = new();
+    public static RoutedCommand SetAnnotationThicknessCommand { get; } = new();
 
     static FrameAnnotationCanvas()
     {
