@@ -178,6 +178,8 @@ class Dialog : CustomDialog
             string view = Regex.Replace(viewModel.FullName ?? "", "ViewModels", "Views");
 
             yield return Regex.Replace(view, "ViewModel$", string.Empty);
+            yield return Regex.Replace(view, "ViewModel$", "Dialog");
+            yield return Regex.Replace(view, "ViewModel$", "View");
             yield return Regex.Replace(view, "ViewModel$", "sel(\\+.*)?$");
             yield return Regex.Replace(view, "ViewModel$", "s(\\+.*)?$");
         }
