@@ -147,35 +147,18 @@ public sealed partial class LightboardDataPdfExporter : ILightboardDataPdfExport
     /// <param name="calculations"> <see cref="LightboardCalculation"/> containing the sampled duration and the unsampled duration of the lightboards.</param>
     /// <returns>Returns a <see cref="PdfTable"/> containing the sampled duration of the lightboards.</returns>
     private PdfTable CreateSampledDurationTable(List<LightboardCalculation> calculations)
-    {
-        var tableContainer = new PdfTable(1);
-        tableContainer.Cells.Add(new PdfTableCell(new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_SampledDuration_Text), PdfFontStyle.Subtitle)));
-        tableContainer.Cells.Add(new PdfTableCell(new PdfTable(3)
-        {
-            BorderThickness = 1,
-            Cells =
-            {
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Minimum_Text), PdfFontStyle.Label),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Maximum_Text), PdfFontStyle.Label),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Average_Text), PdfFontStyle.Label),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Min(x => x.SampledDuration)), PdfFontStyle.Body),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Max(x => x.SampledDuration)), PdfFontStyle.Body),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Average(x => x.SampledDuration).ToString("F3", CultureInfo.InvariantCulture)), PdfFontStyle.Body),
-            },
-        }));
-        return tableContainer;
-    }
+        => CreateDurationTable(LocalizationKey.VfrLightboard_TimingReport_SampledDuration_Text, calculations.Select(x => x.SampledDuration).ToList());
 
     /// <summary>
-    /// This method creates the table containing the unsampled duration of the lightboards.
-    /// The table contains the minimum, maximum and average duration of the lightboards.
+    /// The same table for the unsampled duration of the lightboards.
     /// </summary>
-    /// <param name="calculations"> <see cref="LightboardCalculation"/> containing the sampled duration and the unsampled duration of the lightboards.</param>
-    /// <returns>Returns a <see cref="PdfTable"/> containing the unsampled duration of the lightboards.</returns>
     private PdfTable CreateUnsampledDurationTable(List<LightboardCalculation> calculations)
+        => CreateDurationTable(LocalizationKey.VfrLightboard_TimingReport_UnsampledDuration_Text, calculations.Select(x => x.UnsampledDuration).ToList());
+
+    private PdfTable CreateDurationTable(LocalizationKey title, List<double> durations)
     {
         var tableContainer = new PdfTable(1);
-        tableContainer.Cells.Add(new PdfTableCell(new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_UnsampledDuration_Text), PdfFontStyle.Subtitle)));
+        tableContainer.Cells.Add(new PdfTableCell(new PdfTextElement(Loc.GetString(title), PdfFontStyle.Subtitle)));
         tableContainer.Cells.Add(new PdfTableCell(new PdfTable(3)
         {
             BorderThickness = 1,
@@ -184,9 +167,9 @@ public sealed partial class LightboardDataPdfExporter : ILightboardDataPdfExport
                 new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Minimum_Text), PdfFontStyle.Label),
                 new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Maximum_Text), PdfFontStyle.Label),
                 new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Average_Text), PdfFontStyle.Label),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Min(x => x.UnsampledDuration)), PdfFontStyle.Body),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Max(x => x.UnsampledDuration)), PdfFontStyle.Body),
-                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, calculations.Average(x => x.UnsampledDuration).ToString("F3", CultureInfo.InvariantCulture)), PdfFontStyle.Body),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, durations.Min()), PdfFontStyle.Body),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, durations.Max()), PdfFontStyle.Body),
+                new PdfTextElement(Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_Value_Text, durations.Average().ToString("F3", CultureInfo.InvariantCulture)), PdfFontStyle.Body),
             },
         }));
         return tableContainer;
