@@ -211,6 +211,7 @@ namespace INPUT
                 .AddTransient<IContractResolver, IoCContractResolver>()
                 .AddTransient<IVolumeInformation, VolumeInformation>()
                 .AddTransient<AudioImageService>()
+                .AddTransient<CancellationManager>()
                 .AddScoped<IMessenger>(_ => WeakReferenceMessenger.Default)
                 .AddScoped<ILibraryManagerService, LibraryManagerService>()
                 .AddScoped<IFileListView>(_ => FileListView.Instance)
