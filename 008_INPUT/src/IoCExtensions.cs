@@ -42,6 +42,7 @@ using INPUT.Mapping;
 using INPUT.Migrations;
 using INPUT.Models;
 using INPUT.Pdf;
+using INPUT.Pdf.CameraMatchOverlay;
 using INPUT.Pdf.ImageReports;
 using INPUT.Pdf.Lightboard;
 using INPUT.Projects;
@@ -247,6 +248,7 @@ namespace INPUT
                 .AddSingleton<Func<Dispatcher>>(() => Application.Current.Dispatcher)
                 .AddScoped<IDispatcher, ApplicationDispatcher>()
                 .AddScoped<IImageOverlayService, ImageOverlayService>()
+                .AddScoped<ICameraOverlayDataManager, CameraOverlayDataManager>()
                 .AddScoped<INodeMetadataCategoriesProvider, NodeMetadataCategoriesProvider>()
                 .AddScoped<IOutputNodeValidator, OutputNodeValidator>()
                 .AddScoped<IPdfService, PdfService>()

@@ -128,6 +128,46 @@ internal static class OpenCvMixins
         => image.DrawPoints(points.Select(p => new System.Windows.Point(p.X, p.Y)), color, pointSize);
 
     /// <summary>
+    /// Draws each point as a cross with its 1-based number beside it.
+    /// </summary>
+    public static void DrawNumberedPoints(this Mat image, IEnumerable<System.Windows.Point> points, Scalar color, int pointSize = 20)
+    {
+        ArgumentNullException.ThrowIfNull(image, nameof(image));
+        ArgumentNullException.ThrowIfNull(points, nameof(points));
+
+        var number = 1;
+        foreach (var point in points)
+        {
+            var position = new OpenCvSharp.Point((int)point.X, (int)point.Y);
+            image.DrawMarker(position, color, MarkerTypes.Cross, pointSize, 1, LineTypes.Link8);
+            image.PutText((number++).ToString(System.Globalization.CultureInfo.InvariantCulture),
+                new OpenCvSharp.Point(position.X + pointSize / 2, position.Y - pointSize / 2),
+                HersheyFonts.HersheySimplex, 1, color, 2);
+        }
+    }
+
+    /// <summary>
+    /// Warps the image in place by the homography that maps the source points onto the target points.
+    /// </summary>
+    public static void FindHomography(this Mat image, IEnumerable<Point2d> sourcePoints, IEnumerable<Point2d> targetPoints)
+    {
+        ArgumentNullException.ThrowIfNull(image, nameof(image));
+
+        using var homography = Cv2.FindHomography(sourcePoints, targetPoints);
+        Cv2.WarpPerspective(image, image, homography, image.Size());
+    }
+
+    /// <summary>
+    /// The image encoded as JPEG, in base64.
+    /// </summary>
+    public static string ToBase64Jpg(this Mat image)
+    {
+        ArgumentNullException.ThrowIfNull(image, nameof(image));
+
+        return Convert.ToBase64String(image.ImEncode(".jpg"));
+    }
+
+    /// <summary>
     /// Draws a straight line between two points on top of an image.
     /// </summary>
     /// <param name="image">The image on which to draw the line.</param>

@@ -31,4 +31,19 @@ public record ProcessedCameraOverlayData
         get => _ProcessedImages;
         init => _ProcessedImages = value;
     }
+
+    /// <summary>
+    /// The overlay image a margin of error report is drawn on.
+    /// </summary>
+    [JsonIgnore]
+    public OpenCvSharp.Mat? TempImage { get; init; }
+
+    /// <summary>
+    /// The measured lines of the report: end points, length in meters, text and line colours.
+    /// </summary>
+    [JsonIgnore]
+    public IReadOnlyList<(System.Windows.Point Start, System.Windows.Point End, double Meters, OpenCvSharp.Scalar TextColor, OpenCvSharp.Scalar LineColor)> OverlayLines { get; init; } = [];
+
+    [JsonIgnore]
+    public PhysicalSize? ScannerAccuracy { get; init; }
 }

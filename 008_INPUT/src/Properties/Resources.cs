@@ -56,4 +56,5 @@ public partial class Resources
     public static string Log_GeneralFormat1 => ResourceManager.GetString(nameof(Log_GeneralFormat1), resourceCulture);
     public static string Log_CompositeFileService_LoadAsync_UnrecognizedEntry => ResourceManager.GetString(nameof(Log_CompositeFileService_LoadAsync_UnrecognizedEntry), resourceCulture);
     public static string Log_CompositeFileService_LoadAsync_FileFormat => ResourceManager.GetString(nameof(Log_CompositeFileService_LoadAsync_FileFormat), resourceCulture);
+    public static string Error_MeasureAllLines => ResourceManager.GetString(nameof(Error_MeasureAllLines), resourceCulture)!;
 }

@@ -142,6 +142,7 @@ internal partial class MainWindow : MahApps.Metro.Controls.MetroWindow,
                         DocumentSetViewModel => "/src/Views/NarrativeReport/ReportPage.xaml",
                         AutomateToolViewModel => $"/src/Views/Tabs/Tools/{nameof(Tabs.Tools.AutomationToolView)}.xaml",
                         DuplicateFileDetectionToolViewModel => $"/src/Views/Tabs/Tools/{nameof(Tabs.Tools.DuplicateFileDetectionToolView)}.xaml",
+                        CameraMatchOverlayViewModel => $"/src/Views/Tabs/Tools/{nameof(Tabs.Tools.CameraMatchOverlayView)}.xaml",
                         VfrLightboardViewModel => $"/src/Views/VfrLightboard/{nameof(VfrLightboard.VfrLightboardView)}.xaml",
                         _ => null,
                     }

@@ -150,7 +150,7 @@ public class CameraOverlayDataManager : ICameraOverlayDataManager
             var processedData = new ProcessedCameraOverlayData
             {
                 TempImage = overlayImage,
-                OverlayLines = measuredLines.Select(x => (x.P1, x.P2, x.Length.Meters, x.TextColor, x.LineColor)).ToList(),
+                OverlayLines = measuredLines.Select(x => (x.Start, x.End, (double)x.Length!.GetValueAs(Unit.Meters), x.Color, x.Color)).ToList(),
                 ScannerAccuracy = scannerAccuracy
             };
 
@@ -226,7 +226,7 @@ public class CameraOverlayDataManager : ICameraOverlayDataManager
             this.Name = name;
         }
 
-        public async Task<object?> Load(ZipArchive archive, ISerializer serializer)
+        public async Task<object?> Load(ZipArchive archive, ISerializer serializer, LoadResult loadResult)
         {
             try
             {

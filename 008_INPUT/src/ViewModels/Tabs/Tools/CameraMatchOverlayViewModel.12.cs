@@ -81,7 +81,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 					{
 						case MessageDialogResult.Affirmative:
 							{
-								await this.OnSaveData().ConfigureAwait(false);
+								await this.SaveCameraMatchResults().ConfigureAwait(false);
 								break;
 							}
 						case MessageDialogResult.FirstAuxiliary:
@@ -157,8 +157,8 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 		this.CurrentStepIndex++;
 	}
 
-	[RelayCommand]
-	private async Task Import()
+	[RelayCommand(CanExecute = nameof(CanProcess))]
+	private async Task Process()
 	{
 		Mat? baseImage = this.BaseImage;
 
@@ -169,16 +169,16 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 			return;
 		}
 
-		if (await this._DialogService.GetFileSavePath(new(PackFilter.SaveCamerMatchFilters)) is { } fileName)
+		if (await this._DialogService.GetFileSavePath(new(OverlaySequenceFileExtension)) is { } fileName)
 		{
-			this._Telemetry.TrackEvent(Telemetry.Events.SaveCameraMatchButtonClicked);
+			this._Telemetry.TrackEvent(TelemetryEvents.SaveCameraMatchButtonClicked);
 			this.Start();
 
 			try
 			{
 				// The base image is captured before the await, so a change to BaseImage during the
 				// file dialog does not affect what is processed.
-				await this.ProcessInput(new(fileName), baseImage);
+				await this.ProcessCameraMatch(new(fileName), baseImage);
 			}
 			finally
 			{

@@ -22,9 +22,15 @@ namespace INPUT.ViewModels.Tabs.Tools;
 
 public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleKeyPress, IDiagramDataSource
 {
+    [ObservableProperty] private Mat? _UndistortedOverlay;
+    [ObservableProperty] private Mat? _AlignedOverlay;
+    [ObservableProperty] private Mat? _MatOverlay;
+    [ObservableProperty] private int _TotalFiles;
+    [ObservableProperty] private int _FilesDone;
+
     private async Task SaveCameraMatchResults()
     {
-        var outputFile = await _DialogService.GetFileSavePath(new(TelerikLocales.Data));
+        var outputFile = await _DialogService.GetFileSavePath(new(CameraMatchFileExtension));
 
         if (outputFile != null)
         {
@@ -153,14 +159,23 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
             {
                 // Alignment and undistortion run concurrently; both read the original overlay, not
                 // the undistorted one.
-                var alignedImageTask = Task.Run(() => _ImageService.AlignImages(pointPairs, baseImage, _OriginalOverlayImage, token), token);
+                GetPointLists(pointPairs, out var basePoints, out var overlayPoints);
+                var alignedImageTask = Task.Run(() =>
+                {
+                    using var alignment = _ImageService.AlignImages(baseImage, _OriginalOverlayImage, basePoints, overlayPoints, token);
+                    return alignment.Result;
+                }, token);
                 Task<Mat>? undistortionTask = null;
 
                 // With both coefficients zero the undistortion pass is skipped and
                 // UndistortedOverlay keeps its previous value.
                 if (k1 != 0 || k2 != 0)
                 {
-                    undistortionTask = Task.Run(() => _ImageService.RemoveDistortionFromImage(_OriginalOverlayImage, k1, k2, (float?)UserCenterX, (float?)UserCenterY), token);
+                    undistortionTask = Task.Run(() =>
+                    {
+                        using var correction = _ImageService.LensCorrection(_OriginalOverlayImage, _OriginalOverlayImage.Size(), k1, k2, UserCenterX ?? 0.5, UserCenterY ?? 0.5, token);
+                        return correction.Result!;
+                    }, token);
                 }
 
                 if (undistortionTask != null)
@@ -186,8 +201,10 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 
                 // Overlaying uses the aligned image from this run, or a previous one if the
                 // original overlay is absent.
-                var overlayedImage = _ImageService.OverlayImages(pointPairs, baseImage, AlignedOverlay);
-                MatOverlay = _ImageService.Crop(overlayedImage, cropRegion);
+                using var combined = _ImageService.CombineImages(baseImage, AlignedOverlay, new OpenCvSharp.Rect(
+                    (int)Math.Round(cropRegion.X), (int)Math.Round(cropRegion.Y),
+                    (int)Math.Round(cropRegion.Width), (int)Math.Round(cropRegion.Height)));
+                MatOverlay = combined.Result;
 
                 filesDone = 1;
                 FilesDone = filesDone;

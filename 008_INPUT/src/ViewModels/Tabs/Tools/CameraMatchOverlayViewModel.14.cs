@@ -5,6 +5,8 @@ using static INPUT.Properties.LocalizationKey;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Views.Diagram;
 using OpenCvSharp;
+using INPUT.Services.Media;
+using INPUT.Views;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 
@@ -77,7 +79,10 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 
         // The window view model gets this instance, so the overlay window works against the same
         // match state.
-        OverlayWindowViewModel newWindowViewModel = new(file, this);
+        OverlayWindowViewModel newWindowViewModel = new()
+        {
+            ImageCollection = MatCollection.FromFileList([file]),
+        };
         OverlayControlsWindow newWindow = new()
         {
             DataContext = newWindowViewModel
@@ -138,7 +143,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
             return;
         }
 
-        GetPointLists(PointPairs, out MatOfPoint2f basePoints, out MatOfPoint2f overlayPoints);
+        GetPointLists(PointPairs, out IList<Point2d> basePoints, out IList<Point2d> overlayPoints);
         // Asking for a new token lets a newer request cancel the one still running, so a stale
         // result is not assigned.
         CancellationToken token = _UpdateCombinedCancellationManager.GetNextToken();
@@ -151,18 +156,8 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
                 // before the task started.
                 token.ThrowIfCancellationRequested();
 
-                return ImageHelper.AlignImageToBase(CroppedImage,
-                                                    UndistortedImage,
-                                                    Model2D.AffineTransformation,
-                                                    basePoints,
-                                                    overlayPoints,
-                                                    new ImageHelper.AlignmentOptions
-                                                    {
-                                                        Flags = InterpolationFlags.Linear,
-                                                        UseRansacRefinement = false,
-                                                        ForegroundWeighted = false
-                                                    })
-                                  .result;
+                using var alignment = _ImageService.AlignImages(CroppedImage!, UndistortedImage!, basePoints, overlayPoints, token);
+                return alignment.Result!;
             },
                                              token);
             AlignedImage = destination;
@@ -215,5 +210,23 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
         {
             Complete();
         }
+    }
+
+    /// <summary>
+    /// Lens-corrects the overlay with the user's coefficients (else the measured ones) to the base
+    /// image size; null when no overlay is loaded.
+    /// </summary>
+    private Mat? UndistortOverlayForDisplay(Mat? overlayImage, out OpenCvSharp.Rect boundingRect)
+    {
+        boundingRect = default;
+        if (overlayImage is null)
+        {
+            return null;
+        }
+
+        using var correction = _ImageService.LensCorrection(overlayImage, BaseImage?.Size() ?? overlayImage.Size(),
+            UserK1Value ?? MeasuredK1Value ?? 0, UserK2Value ?? MeasuredK2Value ?? 0, UserCenterX ?? 0.5, UserCenterY ?? 0.5);
+        boundingRect = correction.BoundingRect;
+        return correction.Result;
     }
 }

@@ -264,6 +264,24 @@ namespace INPUT.ViewModels.Tabs.Tools
       CurrentStepIndex = CameraMatchStep.Crop;
     }
 
+    /// <summary>
+    /// Drops the computed pixel error; each measured line's margin of error is cleared with it.
+    /// </summary>
+    private void ClearMarginOfErrorData()
+    {
+      GlobalPixelsMaxError = null;
+    }
+
+    /// <summary>
+    /// Base points are picked in the two pairing steps; overlay points in every picking step.
+    /// </summary>
+    private void UpdateVisualState()
+    {
+      CanPickBasePoints = CurrentStepIndex is CameraMatchStep.PickPoints or CameraMatchStep.PickMeasuredPoints;
+      CanPickOverlayPoints = CurrentStepIndex is CameraMatchStep.PickLines or CameraMatchStep.PickPoints
+        or CameraMatchStep.PickMeasuredPoints or CameraMatchStep.PickKnownLines;
+    }
+
     private bool CanProcess()
     {
       return ProcessingProgress is null;

@@ -6,17 +6,21 @@ using System.Windows.Input;
 using Norderio.Investigate.Player;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 using GongSolutions.Wpf.DragDrop;
 using INPUT.Common;
 using INPUT.Common.Extensions;
 using INPUT.Common.Telemetry;
 using INPUT.Imaging;
+using INPUT.Messages;
+using INPUT.Services;
 using INPUT.ViewModels.Evidence;
 using INPUT.ViewModels.Nodes;
 using INPUT.Views.Diagram;
 using INPUT.Views.Mapping;
 using Microsoft.Win32;
 using OpenCvSharp;
+using OpenCvSharp.WpfExtensions;
 using DataObject = System.Windows.DataObject;
 using Point = System.Windows.Point;
 
@@ -34,10 +38,10 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
         switch(CurrentStepIndex)
         {
             case CameraMatchStep.PickPoints:
-                DrawBaseImagePoints(PointPairs);
+                ApplyLines(PointPairs);
                 break;
             case CameraMatchStep.PickMeasuredPoints:
-                DrawBaseImagePoints(MeasuredPointPairs);
+                ApplyLines(MeasuredPointPairs);
                 break;
             default:
                 BaseImage = _OriginalBaseImage?.Clone();
@@ -154,10 +158,10 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
 
         var eventName = previousStep switch
         {
-            CameraMatchStep.LoadData => TM.Tools.CameraMatch.LoadData,
-            CameraMatchStep.PickLines => TM.Tools.CameraMatch.PickLines,
-            CameraMatchStep.PickPoints => TM.Tools.CameraMatch.PickPoints,
-            CameraMatchStep.Crop => TM.Tools.CameraMatch.Crop,
+            CameraMatchStep.LoadData => TelemetryEvents.CameraMatchLoadData,
+            CameraMatchStep.PickLines => TelemetryEvents.CameraMatchPickLines,
+            CameraMatchStep.PickPoints => TelemetryEvents.CameraMatchPickPoints,
+            CameraMatchStep.Crop => TelemetryEvents.CameraMatchCrop,
             _ => null,
         };
 
@@ -209,7 +213,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
             var base64Image = projectedOverlayImage.ToBase64Jpg();
             try
             {
-                await Messenger.Send(new CameraOverlayAnalysisMessage(base64Image));
+                await Messenger.Send(new CameraOverlayAnalysisMessage(base64Image)).WaitAsync();
             }
             finally
             {
@@ -255,148 +259,6 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
         CalculateGlobalMarginOfError();
 
         OverlayImage = overlayImage;
-    }
-
-    [RelayCommand]
-    private async Task ShowOverlay()
-    {
-        try
-        {
-            await Messenger.Send(new NodeSelectedMessage(new OverlayMatchNode
-            {
-                BaseMedia = new CapturedImageFileMediaItem(BaseNode),
-                OverlayMedia = new CapturedImageFileMediaItem(OverlayNode),
-            }));
-            // The overlay tab is selected only after the node selection has been sent.
-            await Messenger.Send(new SelectTabMessage("EvidenceOverlayTab"));
-        }
-        catch(Exception e)
-        {
-            // The exception's own help link is preferred, and the support page is used only when
-            // it has none.
-            await Messenger.Send(new ErrorMessage(e.Message,
-                e.HelpLink ?? @"http://docs.example/support/frm_scanoverlay.htm#FixTheError"));
-        }
-    }
-
-    private async Task ProcessInput(FileInfo outputFile, Mat baseImage)
-    {
-        Start();
-
-        try
-        {
-            var homographyMatrix = Match.HomographyMat;
-            var method = HomographyMethods.RANSAC;
-            JsonElement.Mutable matchConfiguration;
-            // When a configuration was imported, a clone of it is used instead of rebuilding one
-            // from the current lines and fit values.
-            if(LastImportedMatchConfiguration is not null)
-            {
-                matchConfiguration = LastImportedMatchConfiguration.Value.Clone();
-            }
-            else
-            {
-                var distortionLinesArray = new JsonElement.Mutable[DistortionLines.Count];
-                for(var i = 0; i < DistortionLines.Count; i++)
-                {
-                    var line = DistortionLines[i];
-                    var pointsArray = new JsonElement.Mutable[line.Count];
-                    for(var index = 0; index < line.Count; index++)
-                    {
-                        var point = line[index];
-                        // Each slot is reset before EnsureMap, so every point starts as a fresh
-                        // map.
-                        pointsArray[index] = default;
-                        var pointObject = pointsArray[index].EnsureMap();
-                        pointObject.Set(nameof(Point.X), point.X);
-                        pointObject.Set("Y", point.Y);
-                    }
-
-                    var lineObject = distortionLinesArray[i].EnsureMap();
-                    lineObject.Set(nameof(CameraMatchLine.LineName), line.LineName);
-                    lineObject.Set(nameof(CameraMatchLine.Color), line.Color);
-                    lineObject.Set(nameof(CameraMatchLine.IsEnabled), line.IsEnabled);
-                    lineObject.SetArrayIfNotEmpty(nameof(CameraMatchLine.SelectedDistortion),
-                        line.SelectedDistortionValues.Select(value => value.Name));
-                    lineObject.SetArrayIfNotEmpty(nameof(CameraMatchLine.SelectedIsoceles),
-                        line.SelectedIsoceles.Select(value => value.ToString()));
-                    lineObject.SetArrayIfNotEmpty(nameof(CameraMatchLine.SelectedParallel),
-                        line.SelectedParallel.Select(value => value.ToString()));
-                    lineObject.SetArrayIfNotEmpty(nameof(CameraMatchLine.SelectedOrthographic),
-                        line.SelectedOrthographic.Select(value => value.ToString()));
-                    lineObject.SetArrayIfNotEmpty(nameof(CameraMatchLine.Points), pointsArray);
-                }
-
-                var matchFields = Match.AllFields
-                    .Select(i => Match.FieldDefinitions[i].JsonName)
-                    .Zip(MatchFitValues, (name, value) => new KeyValuePair<string, double>(name, value));
-                Span<KeyValuePair<string, double>> allFitValues =
-                [
-                    ..Match.FitValues.Zip(AutoHomographyMatchFitValues,
-                        (fitValue, value) => new KeyValuePair<string, double>(fitValue.Key, value)),
-                    ..Distort.FitValues,
-                    ..matchFields
-                ];
-                var distortionLineObject = distortionLinesArray.EnsureList();
-                matchConfiguration = default;
-                var matchObject = matchConfiguration.EnsureMap();
-                matchObject.Set(nameof(OpenCvSharp.HomographyMethods), method.ToString());
-                matchObject.Set(nameof(OpenCvSharp.RotateFlags), OpenCvSharp.RotateFlags.Rotate0);
-                // Each matrix row is written as a string with up to 13 decimal places per element.
-                matchObject.Set(nameof(Matrix3x3.Make),
-                    homographyMatrix.ToRows().Select(r => $"{r.P0:.#############}, {r.P1:.#############}, {r.P2:.#############}"));
-                matchObject.Set(nameof(RoiColor), RoiColor);
-                matchObject.Set(nameof(ManualHomographyMatrix), Match.ManualHomographyMat.ToArray());
-                matchObject.Set(nameof(AutoHomographyMatrix), Match.AutoHomographyMat.ToArray());
-                matchObject.Set(nameof(DistortionLines), distortionLineObject);
-                foreach(var fitValue in allFitValues)
-                {
-                    matchObject.Set(fitValue.Key, fitValue.Value);
-                }
-            }
-
-            var successMessage = new SuccessMessage("Successfully exported homography matrix",
-                [new MediaUiReference(outputFile, "Homography Matrix JSON", "file.matrix.png", 32)]);
-            await ProcessImages();
-            await Messenger.Send(successMessage);
-        }
-        catch(Exception e)
-        {
-            await Messenger.Send(new ErrorMessage(string.Format("Could not create homography matrix:\n\n{0}", e.Message),
-                @"http://docs.example/support/frm_scanoverlay.htm#FixTheError"));
-        }
-
-        // This runs after both the success path and the catch path, so every Start in this method
-        // is matched.
-        Complete();
-        return;
-
-        async Task ProcessImages()
-        {
-            var videoProperties = new VideoProperties(baseImage);
-
-            // The media file is created with leaveOpen, so the stream is closed only by this using
-            // declaration.
-            await using var stream = outputFile.Create();
-            var mediaFile = MediaFile.Create(stream, leaveOpen: true);
-
-            var metadata = mediaFile.NewStream(MediaType.Data);
-            metadata["SavedDate"] = DateTimeOffset.Now;
-            await metadata.WritePackedAsync(LastImportedMatchConfiguration.GetValueOrDefault(),
-                new WritePackedValueOptions(int.MaxValue));
-
-            var fileInfo = new FileInfo(FilteredUndistortedImage.Pointer.ToString());
-
-            var video = mediaFile.NewStream(Media.MediaType.Video);
-            video["ImageFile"] = fileInfo.FullName;
-            video["Profile"] = nameof(VideoStream.VideoProfile.Image);
-            video["Width"] = videoProperties.ResolutionX;
-            video["Height"] = videoProperties.ResolutionY;
-            // The frame count is stored as a long. The whole video stream is a single image.
-            video["NumFrames"] = (long)1;
-            video["vprofile"] = 2;
-            await video.WriteAsync((ReadOnlyMemory<byte>)fileInfo.GetContent());
-        }
     }
 
     public Task OnKeyPress(KeyEventArgs e)
@@ -456,7 +318,7 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
         // The displayed image is cleared first, so a failed or empty load does not leave the
         // previous image on screen.
         BaseImage = null!;
-        var newImage = await inputNode.GetImageData();
+        var newImage = (await _BitmapService.GetPreviewForNode(inputNode))?.ToMat();
         // A null image, or one with zero or one row, is rejected, and the previous original is
         // kept.
         if(newImage is null or { Rows: 0 or 1 })

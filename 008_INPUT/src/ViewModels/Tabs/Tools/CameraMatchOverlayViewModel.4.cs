@@ -4,6 +4,8 @@ using INPUT.ViewModels.Nodes;
 using INPUT.Views.Diagram;
 using Microsoft.Extensions.Logging;
 using OpenCvSharp;
+using OpenCvSharp.WpfExtensions;
+using INPUT.Lib.Graphs;
 
 namespace INPUT.ViewModels.Tabs.Tools;
 
@@ -25,10 +27,10 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IDiagram
 
         switch (inputNode)
         {
-            case VideoInputNode videoInputNode:
+            case FileInputNode videoInputNode:
                 mat = await LoadMatFromVideoNode(videoInputNode);
                 break;
-            case ImageInputNode imageInputNode:
+            case ImageSequenceInputNode imageInputNode:
                 mat = await LoadMatFromImageNode(imageInputNode);
                 break;
             // Any other input node type is ignored without changing the overlay or the step list.
@@ -45,9 +47,32 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IDiagram
 
         // The overlay is assigned before the step is recorded, so the step only ever follows a
         // successfully loaded frame.
-        OverlayImage = mat;
+        SetOverlayImage(mat);
 
         AddProcessingStep(inputNode, "Camera Match Overlay");
+    }
+
+    private async Task<Mat?> LoadMatFromVideoNode(FileInputNode node) =>
+        (await _BitmapService.GetPreviewForNode(node))?.ToMat();
+
+    private async Task<Mat?> LoadMatFromImageNode(ImageSequenceInputNode node) =>
+        (await _BitmapService.GetPreviewForNode(node))?.ToMat();
+
+    /// <summary>
+    /// Connects the loaded node to the camera match output node, so processing has an input.
+    /// </summary>
+    private void AddProcessingStep(INode node, string stepName)
+    {
+        if (!_OutputNode.Inputs.Contains(node))
+        {
+            _OutputNode.Inputs.Add(node);
+            _Logger.LogDebug("{Step}: {Node}", stepName, node);
+        }
+
+        if (!_Nodes.Contains(_OutputNode))
+        {
+            _Nodes.Add(_OutputNode);
+        }
     }
 
     #endregion

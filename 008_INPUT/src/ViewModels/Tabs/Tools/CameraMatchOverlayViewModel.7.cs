@@ -227,7 +227,7 @@ public partial class CameraMatchOverlayViewModel : CommunityToolkit.Mvvm.Compone
                     if (Length != null)
                     {
                         // Length per pixel, e.g. 50 mm over 200 px gives 0.25 mm per pixel.
-                        var lengthInPixels = Start.Distance(End);
+                        var lengthInPixels = (End - Start).Length;
                         // A zero-length line makes the pixel length zero, and the decimal division
                         // throws.
                         ResolutionAccuracy = Length / (decimal)lengthInPixels;
