@@ -682,7 +682,7 @@ public static partial class NodeMixins
         "bmp"
     };
 
-  private static async Task<string> GetImagePath(IInputNode node, IBitmapService bitmapService)
+  internal static async Task<string> GetImagePath(IInputNode node, IBitmapService bitmapService)
   {
     // Files whose probed format is in ImageFormats are their own preview. The list is matched
     // case-sensitively.

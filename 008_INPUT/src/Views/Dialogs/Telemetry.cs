@@ -1,6 +1,3 @@
-using INPUT.Common.Telemetry;
-using INPUT.Lib;
-
 namespace INPUT.Views.Dialogs;
 
 /// <summary>
@@ -13,7 +10,7 @@ internal static class Telemetry
     /// </summary>
     public static bool Exception(Exception exception)
     {
-        Locator.GetService<ITelemetry>()?.TrackException(exception);
+        Services.ExceptionUtilities.HandleException(exception);
         return true;
     }
 }
