@@ -1,6 +1,7 @@
 using System.IO;
 using System.Security.AccessControl;
 using INPUT.Lib.Services;
+using INPUT.Properties;
 using INPUT.Services;
 
 namespace INPUT.Migrations;
