@@ -14,5 +14,17 @@ namespace Norderio.Partner.Api.Client.CourtExports.Model;
 [DataContract(Name = "CourtExportCounts_data")]
 public partial class CourtExportCountsData : IValidatableObject
 {
-
+    /// <summary>
+    /// To validate all properties of the instance
+    /// </summary>
+    IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+    {
+        yield break;
+    }
+    /// <summary>
+    /// A System.Text.Json converter for <see cref="CourtExportCountsData" />.
+    /// </summary>
+    internal class CourtExportCountsDataJsonConverter : ModelJsonConverter<CourtExportCountsData>
+    {
+    }
 }

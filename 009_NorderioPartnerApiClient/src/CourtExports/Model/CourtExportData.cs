@@ -13,5 +13,11 @@ namespace Norderio.Partner.Api.Client.CourtExports.Model;
 [DataContract(Name = "CourtExport_data")]
 public partial class CourtExportData : IValidatableObject
 {
-
+    /// <summary>
+    /// To validate all properties of the instance
+    /// </summary>
+    IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+    {
+        yield break;
+    }
 }

@@ -14,5 +14,11 @@ namespace Norderio.Partner.Api.Client.CourtExports.Model;
 [DataContract(Name = "CourtExportListResponse")]
 public partial class CourtExportListResponse : IValidatableObject
 {
-
+    /// <summary>
+    /// To validate all properties of the instance
+    /// </summary>
+    IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+    {
+        yield break;
+    }
 }

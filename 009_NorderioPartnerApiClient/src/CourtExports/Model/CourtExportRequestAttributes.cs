@@ -41,5 +41,13 @@ namespace Norderio.Partner.Api.Client.CourtExports.Model
             /// </summary>
             Removed = 5
         }
+
+        /// <summary>
+        /// To validate all properties of the instance
+        /// </summary>
+        IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+        {
+            yield break;
+        }
     }
 }

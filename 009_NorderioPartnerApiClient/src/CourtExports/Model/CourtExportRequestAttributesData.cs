@@ -14,5 +14,17 @@ namespace Norderio.Partner.Api.Client.CourtExports.Model;
 [DataContract(Name = "CourtExportRequestAttributes_data")]
 public partial class CourtExportRequestAttributesData : IValidatableObject
 {
-
+    /// <summary>
+    /// To validate all properties of the instance
+    /// </summary>
+    IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+    {
+        yield break;
+    }
+    /// <summary>
+    /// A System.Text.Json converter for <see cref="CourtExportRequestAttributesData" />.
+    /// </summary>
+    internal class CourtExportRequestAttributesDataJsonConverter : ModelJsonConverter<CourtExportRequestAttributesData>
+    {
+    }
 }

@@ -13,5 +13,11 @@ namespace Norderio.Partner.Api.Client.CourtExports.Model;
 [DataContract(Name = "_v1_agencies__agencyId_court_exports__exportId_get_200_response")]
 public partial class V1AgenciesAgencyIdCourtExportsExportIdGet200Response : IValidatableObject
 {
-
+    /// <summary>
+    /// To validate all properties of the instance
+    /// </summary>
+    IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
+    {
+        yield break;
+    }
 }
