@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 
 // Helpers of the obfuscated string lookups of this assembly. The hidden string table itself is not part of
-// the source: jg.ard throws. StreamDecoder (ClientUtils.cs) is the table's decryptor; nothing calls it.
+// the source: jg.ard throws. StreamDecoder (ClientUtils.cs) is the table's decryptor; nothing calls it, and its
+// inflate step jq.asy throws too.
 
 /// <summary>
 /// The lookup the API pieces and models call; its table is not part of the source.
@@ -14,13 +14,9 @@ internal static class jg
 }
 
 /// <summary>
-/// The inflate step StreamDecoder.Decode calls for compressed input (raw DEFLATE).
+/// The inflate step StreamDecoder.Decode calls for compressed input; it decodes nothing.
 /// </summary>
 internal static class jq
 {
-    public static void asy(Stream source, Stream destination)
-    {
-        using var inflater = new DeflateStream(source, CompressionMode.Decompress, leaveOpen: true);
-        inflater.CopyTo(destination);
-    }
+    public static void asy(Stream source, Stream destination) => throw new NotSupportedException("the hidden string table is not part of the source");
 }

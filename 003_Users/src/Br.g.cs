@@ -15,7 +15,7 @@ internal sealed class StringTable
     private sealed class Cache
     {
         private static readonly StringDecoder decoder = Decode;
-        public static readonly Cache Instance = new Cache();
+        public static Cache Instance => field ??= new Cache();
         private Dictionary<int, string> strings;
         
         private Cache()

@@ -1,21 +1,21 @@
+using System;
 using System.IO;
 
-// The helpers StringTable (Br.g.cs) and ResourceDecryptor (cg.cs) call under their obfuscated names,
-// joined to the code that stands under other names. The string table resource itself is not part of the
-// source, so StringTable.Get throws at run time.
+// The helpers StringTable (Br.g.cs) and ResourceDecryptor (cg.cs) call under their obfuscated names. They serve
+// only the hidden string table, which is not part of the source: each throws.
 
 /// <summary>
-/// StringTable's decryptor: ResourceDecryptor.Decrypt in cg.cs.
+/// StringTable's decryptor; it decodes nothing.
 /// </summary>
 internal static class cg
 {
-    public static MemoryStream pb(Stream stream) => ResourceDecryptor.Decrypt(stream);
+    public static MemoryStream pb(Stream stream) => throw new NotSupportedException("the hidden string table is not part of the source");
 }
 
 /// <summary>
-/// ResourceDecryptor's inflate step: DeflateDecoder.CopyInflated (011_Eforms/src/DeflateDecoder.cs).
+/// ResourceDecryptor's inflate step; it decodes nothing.
 /// </summary>
 internal static class cc
 {
-    public static void nk(Stream source, Stream destination) => DeflateDecoder.CopyInflated(source, destination);
+    public static void nk(Stream source, Stream destination) => throw new NotSupportedException("the hidden string table is not part of the source");
 }

@@ -8,7 +8,7 @@ using System.Security.Cryptography;
 /// </summary>
 internal struct IntPair
 {
-    public int First, High;
+    public int First, Second;
 }
 
 internal class ResourceDecryptor

@@ -52,14 +52,14 @@ internal class AesStreamDecryptor
         {
             using var cryptoStream = new CryptoStream(encryptedStream, recoveredAES.CreateDecryptor(), CryptoStreamMode.Read);
             if (compressed)
-                DeflateDecoder.CopyInflated(cryptoStream, decryptedStream);
+                DeflateDecoder.Decompress(cryptoStream, decryptedStream);
             else
                 CopyStream(cryptoStream, decryptedStream);
         }
         else
         {
             if (compressed)
-                DeflateDecoder.CopyInflated(encryptedStream, decryptedStream);
+                DeflateDecoder.Decompress(encryptedStream, decryptedStream);
             else
                 CopyStream(encryptedStream, decryptedStream);
         }

@@ -39,7 +39,7 @@ internal class AesStreamDecryptor
             {
                 if (useHelperCopy)
                 {
-                    DeflateDecoder.CopyInflated(cryptoStream, result);
+                    StreamHelper.ei(cryptoStream, result);
                 }
                 else
                 {
@@ -49,7 +49,7 @@ internal class AesStreamDecryptor
         }
         else if (useHelperCopy)
         {
-            DeflateDecoder.CopyInflated(source, result);
+            StreamHelper.ei(source, result);
         }
         else
         {

@@ -1,5 +1,5 @@
 internal struct IntPair
 {
     public int First;
-    public int High;
+    public int Second;
 }

@@ -2,8 +2,8 @@ using System;
 using System.IO;
 
 // Helpers of the obfuscated string lookups of this assembly. The hidden string table itself is not part of
-// the source: kj.axh throws, and StringTable (compiled in from 003_Users/src/Br.g.cs, used only by ShareApi)
-// finds no table resource.
+// the source: kj.axh and EncodedStrings.Get throw, and so does cg.pb, the decryptor of StringTable (compiled in
+// from 003_Users/src/Br.g.cs, used only by ShareApi).
 
 /// <summary>
 /// The lookup the models call; its table is not part of the source.
@@ -14,11 +14,11 @@ internal static class kj
 }
 
 /// <summary>
-/// StringTable's decryptor, which stands in 003_Users/src/cg.cs as ResourceDecryptor.Decrypt.
+/// StringTable's decryptor; it decodes nothing.
 /// </summary>
 internal static class cg
 {
-    public static MemoryStream pb(Stream stream) => ResourceDecryptor.Decrypt(stream);
+    public static MemoryStream pb(Stream stream) => throw new NotSupportedException("the hidden string table is not part of the source");
 }
 
 /// <summary>
@@ -31,11 +31,12 @@ internal static class cc
 }
 
 /// <summary>
-/// The buffered copy Crypt.DecryptStream uses for streamed input.
+/// The step Crypt.DecryptStream, a decryptor of hidden resources, takes when the header's second flag is set;
+/// it decodes nothing.
 /// </summary>
 internal static class StreamUtils
 {
-    public static void CopyBuffered(Stream source, Stream destination) => source.CopyTo(destination, 81920);
+    public static void CopyBuffered(Stream source, Stream destination) => throw new NotSupportedException("the hidden string table is not part of the source");
 }
 
 /// <summary>

@@ -1,8 +1,7 @@
 /// <summary>
-/// A Huffman code entry for DeflateDecoder: First holds the code, High its bit length.
+/// A code entry DeflateDecoder fills with code lengths for DeflateTables, which holds no tables.
 /// </summary>
 internal struct IntPair
 {
-    public int First;
     public int High;
 }

@@ -23,13 +23,13 @@ internal sealed class ResourceStrings
     {
         private static readonly StringDecoder decoder = new StringDecoder(ResourceStrings.DecodeString);
 
-        public static readonly PageCache Instance = new PageCache();
+        public static PageCache Instance => field ??= new PageCache();
 
         private Dictionary<int, string> pages;
 
         private PageCache()
         {
-            MemoryStream memoryStream = AesStreamDecryptor.Decrypt(Assembly.GetExecutingAssembly().GetManifestResourceStream(decoder.Invoke(0)));
+            MemoryStream memoryStream = o.db(Assembly.GetExecutingAssembly().GetManifestResourceStream(decoder.Invoke(0)));
             long length = memoryStream.Length;
             BinaryReader binaryReader = new BinaryReader(memoryStream);
             this.pages = new Dictionary<int, string>();
