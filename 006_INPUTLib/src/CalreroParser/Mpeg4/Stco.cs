@@ -22,6 +22,7 @@ public record Stco(XElement? element = null) : AtomBase<Stco>(element), IReadOnl
 
 	protected override Stco Parse(BigEndianReader reader)
 	{
+		var result = this with { Version = reader.ReadByte(), Flags = reader.ReadBytes(3), };
 		var count = reader.ReadInt32();
 		var list = new List<long>();
 		for (int i = 0; i < count; i++)
@@ -29,7 +30,7 @@ public record Stco(XElement? element = null) : AtomBase<Stco>(element), IReadOnl
 			var value = reader.ReadUInt32();
 			list.Add(value);
 		}
-		return this with { Values = list };
+		return result with { Values = list };
 	}
 
 	private Stco Parse64(BigEndianReader reader)
