@@ -1,18 +1,40 @@
-using INPUT.Lib.NodeData;
-using INPUT.Lib.CalreroParser.Parsers.FormatBuilder;
+using INPUT.Lib.CalreroParser.Utilities;
 
 namespace INPUT.Lib.CalreroParser.Parsers.Av3;
 
 /// <summary>
-/// The AV3 video (Av3v) format that FormatDetector.StandardFormats registers. The source holds nothing of its
-/// layout, so it claims no file.
+/// AV3V format parser: the video sibling of <see cref="Av3aFormat"/>. It claims the AV3 bodies that the audio
+/// format, tried before it, leaves.
 /// </summary>
-public class Av3vFormat : IFileFormat
+public class Av3vFormat : Av3FileFormatBase
 {
-    public string Name => "AV3 video (Av3v)";
+	protected override CalreroParsedSegmentType SegmentType => CalreroParsedSegmentType.Video;
 
-    public bool Supports(Stream stream) => false;
+	protected override IEnumerable<CalreroParsedFrame> ParseFrames(FileInfo file, Stream stream)
+	{
+		// A second handle is opened so reading the container does not move the position of the
+		// output stream.
+		using var tmp = file.OpenRead();
+		var container = Av3Container.Parse(tmp);
 
-    public Task<CalreroParseResult> Parse(BaseFileInputNodeData nodeData, FormatCarvingOptions options)
-        => throw new NotSupportedException("The AV3 video (Av3v) layout is not part of the source.");
+		foreach (var (frame, psmh) in container.Tracks.SelectMany(t => t.Frames.Zip(t.Psmh)))
+		{
+			// Frames without an offset are read from where the previous copy ended.
+			if (frame.Offset.HasValue)
+			{
+				tmp.Position = frame.Offset.Value;
+			}
+			var calreroFrame = new CalreroParsedFrame
+			{
+				OriginalOffset = tmp.Position,
+				// Key frames are the track's sync samples.
+				FrameType = frame.IsKeyFrame ? CalreroParsedFrame.FrameTypes.Reference : CalreroParsedFrame.FrameTypes.NonReference,
+				Timestamp = psmh.Timestamp,
+				FrameLength = frame.Size,
+				BytePosition = stream.Position,
+			};
+			tmp.CopyTo(stream, tmp.Position, frame.Size);
+			yield return calreroFrame;
+		}
+	}
 }

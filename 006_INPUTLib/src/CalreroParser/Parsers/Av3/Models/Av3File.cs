@@ -28,6 +28,8 @@ public record Av3File
         {
             FName = element.Element("F-Name")?.Value,
             Ch = element.Attribute("ch")?.Value,
+            // The aggregate reads the channel under this name.
+            ChannelName = element.Attribute("ch")?.Value,
             StartTime = hasStartTime ? startTime : null,
             DataType = dataType,
             StreamType = element.Attribute("dtype")?.Value is { Length: > 0 } v
