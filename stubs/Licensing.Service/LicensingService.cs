@@ -4,7 +4,7 @@ namespace Licensing.Service;
 
 public static class LicensingService
 {
-    public static void Main(string[] args) => Start(args.FirstOrDefault() ?? "http://127.0.0.1:5081").WaitForShutdown();
+    public static void Main(string[] args) => Start(args.FirstOrDefault() ?? "http://127.0.0.1:5082").WaitForShutdown();
 
     /// <summary>Starts the service on the given address (port 0 takes a free port); <c>app.Urls</c> holds the bound address.</summary>
     public static WebApplication Start(string url = "http://127.0.0.1:0")

@@ -1,6 +1,7 @@
 // Stand-in for the partner evidence service's sign-in: OAuth 2.0 tokens for the client-credentials grant
-// (POST v1/oauth/token), and the universal-auth flow (issuer discovery, OpenID configuration, the browser's
-// authorize step with PKCE, the authorization-code and refresh-token grants). Not the real server.
+// (POST v1/oauth/token), and the universal-auth flow (issuer discovery of the store's agency, OpenID
+// configuration, the browser's authorize step with PKCE, the authorization-code and refresh-token grants).
+// Not the real server.
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Text;
@@ -23,10 +24,11 @@ public static partial class PartnerService
             return TokenResult(store.IssueToken(withRefreshToken: false));
         }).AllowAnonymous();
 
-        // The client asks "norderio.api-logins.{agency}.com/api/claim/basic" relative to its base address.
+        // The client asks "norderio.api-logins.{agency}.com/api/claim/basic" relative to its base address; an
+        // agency domain other than the store's is not found.
         app.MapGet("/{loginHost}/api/claim/basic", (HttpRequest request, string loginHost, string? resource, string? rel) =>
         {
-            if (resource is null || rel != "issuer" || loginHost != $"norderio.api-logins.{resource}.com")
+            if (resource != store.AgencyDomain || rel != "issuer" || loginHost != $"norderio.api-logins.{resource}.com")
                 return Results.NotFound();
             var issuer = $"{request.Scheme}://{request.Host}/.well-known/oauth-authorization-server";
             return Results.Json(new { subject = "acct:" + resource, links = new[] { new { rel = "issuer", href = issuer } } });

@@ -1,5 +1,5 @@
-// Stand-in for the partner evidence service's Cases API: cases of an agency, the evidence added to them, their
-// folders and their access lists, kept in memory. Not the real server.
+// Stand-in for the partner evidence service's Cases API: cases of an agency with the signed-in user who created
+// them as owner, the evidence added to them, their folders and their access lists, kept in memory. Not the real server.
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Http;
 
@@ -25,7 +25,7 @@ public static partial class PartnerService
             var title = (string?)(await ReadJsonAsync(request))?["title"];
             if (string.IsNullOrWhiteSpace(title))
                 return CasesError(400, "A case needs a title.");
-            var created = new StoredCase(Guid.NewGuid(), agencyId, title, DateTime.UtcNow);
+            var created = new StoredCase(Guid.NewGuid(), agencyId, title, DateTime.UtcNow, store.UserId);
             lock (store.Sync)
                 store.Cases[created.Id] = created;
             return Results.Json(new { data = CaseJson(created) }, statusCode: 201);
@@ -106,7 +106,14 @@ public static partial class PartnerService
     {
         id = c.Id,
         type = "case",
-        attributes = new { title = c.Title, status = "open", createdOn = c.CreatedOn, lastModified = c.CreatedOn }
+        attributes = new
+        {
+            title = c.Title,
+            status = "open",
+            createdOn = c.CreatedOn,
+            lastModified = c.CreatedOn,
+            owner = new { id = c.OwnerId, relationships = new { agency = new { data = new { id = c.AgencyId } } } },
+        }
     };
 
     static IResult AccessListJson(StoredCase c) =>
@@ -127,7 +134,7 @@ public static partial class PartnerService
         Results.Json(new { errors = new[] { new { status = status.ToString(), detail } } }, statusCode: status);
 }
 
-public sealed record StoredCase(Guid Id, Guid AgencyId, string Title, DateTime CreatedOn)
+public sealed record StoredCase(Guid Id, Guid AgencyId, string Title, DateTime CreatedOn, Guid OwnerId)
 {
     public HashSet<string> EvidenceIds { get; } = [];
     public Dictionary<string, StoredFolder> Folders { get; } = [];

@@ -1,6 +1,6 @@
 // Stand-in for the partner evidence service's Evidence API (not the real server): list and get evidence,
-// download its files, the upload steps (create, attach file, blocks, complete file, complete evidence) and
-// organizing (title, tags, categories), over an in-memory store.
+// download its files, the upload steps (create, attach file, blocks, complete file, complete evidence),
+// restoring archived evidence and organizing (title, tags, categories), over an in-memory store.
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -70,7 +70,10 @@ public static partial class PartnerService
             {
                 if (store.FindEvidence(agencyId, evidenceId) is not { Status: "uploading" } evidence)
                     return Results.NotFound();
-                var file = new EvidenceFileRecord(Guid.NewGuid(), (string)body["name"]!, (long)body["size"]!, mimeType);
+                var file = new EvidenceFileRecord(Guid.NewGuid(), (string)body["name"]!, (long)body["size"]!, mimeType)
+                {
+                    Duration = (decimal?)mediaType?["video"]?["duration"],
+                };
                 evidence.Files.Add(file);
                 return Results.Json(new { id = file.Id });
             }
@@ -122,6 +125,24 @@ public static partial class PartnerService
                     return Results.Json(new { code = "FILES_NOT_COMPLETE" }, statusCode: 400);
                 evidence.Status = "active";
                 return Results.Json(new { id = evidence.Id });
+            }
+        });
+
+        // Restore: the named evidence items of the agency come back from the archive, ready again.
+        app.MapPut("/v1/agencies/{agencyId:guid}/evidence-hydration", async (Guid agencyId, HttpRequest request) =>
+        {
+            var ids = ((await ReadJsonAsync(request))?["data"]?["attributes"]?["evidenceIds"] as JsonArray ?? [])
+                .Select(id => Guid.TryParse((string?)id, out var evidenceId) ? evidenceId : Guid.Empty).ToList();
+            if (ids.Count == 0)
+                return Results.BadRequest();
+            lock (store.Sync)
+            {
+                var items = ids.Select(id => store.FindEvidence(agencyId, id)).ToList();
+                if (items.Any(e => e is null))
+                    return Results.NotFound();
+                foreach (var evidence in items.Where(e => e!.Status == "archived_v2"))
+                    evidence!.Status = "active";
+                return Results.NoContent();
             }
         });
 
@@ -215,6 +236,8 @@ public sealed class EvidenceFileRecord(Guid id, string name, long size, string m
     public string Name { get; } = name;
     public long Size { get; } = size;
     public string MimeType { get; } = mimeType;
+    /// <summary>The play length in seconds that the upload gave for a video file.</summary>
+    public decimal? Duration { get; init; }
     public Dictionary<int, byte[]> Blocks { get; } = [];
     public byte[]? Content { get; set; }
 }

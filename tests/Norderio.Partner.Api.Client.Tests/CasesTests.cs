@@ -1,6 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
 using Norderio.Partner.Api.Client.Cases.Api;
 using Norderio.Partner.Api.Client.Cases.Model;
+using Norderio.Partner.Api.Client.Evidence.Model;
 using Norderio.Partner.Api.Client.Shared;
 using Norderio.Partner.Service;
 
@@ -9,24 +10,24 @@ namespace Norderio.Partner.Api.Client.Tests;
 /// <summary>
 /// The Cases API (Discover, Manage, Share, GetOrCreateFolder) through IPartnerClient as the app resolves it
 /// (AddNorderioPartnerClient, client-credentials sign-in), against the stand-in: cases, their evidence, folders and
-/// access lists, and the error path of a failed request.
+/// access lists, their owner, restoring their evidence, and the error path of a failed request.
 /// </summary>
 public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposable
 {
     private readonly ServiceProvider _Provider;
     private readonly IServiceScope _Scope;
+    private readonly IPartnerClient _Client;
     private readonly ICasesApi _Cases;
+    private readonly PartnerServiceFixture _Service;
     private readonly Guid _AgencyId = Guid.NewGuid();
 
     public CasesTests(PartnerServiceFixture service)
     {
-        var services = new ServiceCollection();
-        services.AddLogging();
-        services.AddNorderioPartnerClient(options => options.BaseAddress = service.BaseAddress);
-        services.AddNorderioAuthClient(Store.PartnerId, Store.ClientId, Store.ClientSecret);
-        _Provider = services.BuildServiceProvider();
+        _Service = service;
+        _Provider = service.ClientServices();
         _Scope = _Provider.CreateScope();
-        _Cases = _Scope.ServiceProvider.GetRequiredService<IPartnerClient>().Cases;
+        _Client = _Scope.ServiceProvider.GetRequiredService<IPartnerClient>();
+        _Cases = _Client.Cases;
     }
 
     public void Dispose()
@@ -49,6 +50,37 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
 
         Assert.Equal([(second, "Arson"), (first, "Burglary")], response.Data.Select(c => (c.Id, c.Attributes.Title)));
         Assert.Equal(2, response.Meta.Count);
+    }
+
+    [Fact]
+    public async Task ListCases_NamesTheSignedInCreatorAsOwner_WhomTheAgencysUsersResolve()
+    {
+        var owner = new UserRecord(_Service.Store.UserId, _AgencyId, "Ida", "Lund", "L-3", "ida@agency.test", "ida");
+        _Service.Store.Users[owner.Id] = owner;
+        await CreateCaseAsync("Vandalism");
+
+        // As CaseListViewModel.LoadOwnerExternalNamesAsync reads it: the owner's id among the agency's users.
+        var listed = Assert.Single((await _Cases.Discover.ListCasesAsync(_AgencyId)).Data).Attributes.Owner;
+        var users = await _Client.Users.Discover.ListUsersAsync(_AgencyId);
+
+        Assert.Equal(_AgencyId.ToString(), listed.Relationships.Agency.Data.Id);
+        Assert.Equal("Lund", Assert.Single(users.Data, u => u.Id.ToString() == listed.Id).Attributes.LastName);
+    }
+
+    [Fact]
+    public async Task RestoreEvidence_MakesTheArchivedItemActiveAgain()
+    {
+        var archived = new EvidenceRecord(Guid.NewGuid(), _AgencyId, "Archived clip") { Status = "archived_v2" };
+        lock (_Service.Store.Sync)
+            _Service.Store.EvidenceItems[archived.Id] = archived;
+        var discover = _Client.Evidence.Discover;
+        Assert.Equal(EvidenceStatus.ArchivedV2, (await discover.GetEvidenceAsync(_AgencyId, archived.Id)).Data.Attributes.Status);
+
+        // As CaseListViewModel.RestoreEvidenceAsync sends it: a "hydrate" action naming the one item.
+        await _Client.Evidence.Organize.HydrateEvidenceWithHttpInfoAsync(_AgencyId,
+            new HydrateEvidenceRequest(new HydrateEvidenceRequestData("hydrate", new HydrateEvidenceRequestDataAttributes([archived.Id]))));
+
+        Assert.Equal(EvidenceStatus.Active, (await discover.GetEvidenceAsync(_AgencyId, archived.Id)).Data.Attributes.Status);
     }
 
     [Fact]

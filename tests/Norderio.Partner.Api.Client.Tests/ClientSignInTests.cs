@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Authentication;
 using Microsoft.Extensions.DependencyInjection;
 using Norderio.Partner.Api.Client.Authentication;
 using Norderio.Partner.Api.Client.ExtendedAccess;
@@ -93,6 +94,21 @@ public sealed class ClientSignInTests(PartnerServiceFixture service) : IClassFix
         Assert.Equal(token.AccessToken, AccessToken(provider));
         Assert.NotNull(token.RefreshToken);
         await CallApiAsync(provider);
+    }
+
+    [Fact]
+    public async Task BrowserSignIn_ToAnUnknownAgency_FailsBeforeTheBrowserAndKeepsNoToken()
+    {
+        using var browser = new Browser();
+        using var provider = Services(s => s.AddNorderioAuthClient(Store.ClientId, browser.RedirectUri, LoginPage));
+        var handler = provider.GetRequiredService<IAgencyAuthenticationHandler>();
+        handler.AgencyDomain = "unknown.test";
+
+        var error = await Assert.ThrowsAsync<AuthenticationException>(() => handler.GetAuthTokenAsync(CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(30)));
+
+        Assert.Contains("unknown.test", error.Message);
+        Assert.Equal(0, browser.Opened);
+        Assert.Null(AccessToken(provider));
     }
 
     [Fact]

@@ -1,34 +1,43 @@
-using Norderio.Partner.Api.Client.Media.Api;
-using Norderio.Partner.Api.Client.Shared;
-using Norderio.Partner.Service;
+using Microsoft.Extensions.DependencyInjection;
+using Norderio.Partner.Api.Client.Evidence.Api;
+using Norderio.Partner.Api.Client.Extensions;
 
 namespace Norderio.Partner.Api.Client.Tests;
 
-/// <summary>The Media API class over an HttpClient against the partner service stand-in.</summary>
-public sealed class MediaApiTests(PartnerServiceFixture service) : IClassFixture<PartnerServiceFixture>, IDisposable
+/// <summary>Streaming evidence through IPartnerClient as the app resolves it (AddNorderioPartnerClient), against the stand-in.</summary>
+public sealed class MediaApiTests(PartnerServiceFixture service) : IClassFixture<PartnerServiceFixture>
 {
-    private readonly HttpClient _Http = new();
-
-    private Configuration Configuration => service.ClientConfiguration();
-
-    public void Dispose() => _Http.Dispose();
-
     [Fact]
-    public async Task StreamingUriServesTheFile()
+    public async Task UploadedEvidenceStreamsItsBytes()
     {
-        Guid partnerId = Guid.NewGuid(), evidenceId = Guid.NewGuid(), fileId = Guid.NewGuid();
-        byte[] content = [0, 0, 0, 24, 102, 116, 121, 112];
-        service.Store.MediaFiles[(evidenceId, fileId)] = new MediaFileRecord(content, "video/mp4", 12.5f);
-        var media = new MediaApi(_Http, Configuration);
+        var agencyId = Guid.NewGuid();
+        var content = new byte[300_000];
+        Random.Shared.NextBytes(content);
+        var file = new FileInfo(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mp4"));
+        await File.WriteAllBytesAsync(file.FullName, content);
+        using var provider = service.ClientServices();
+        using var scope = provider.CreateScope();
+        var client = scope.ServiceProvider.GetRequiredService<IPartnerClient>();
+        try
+        {
+            var uploaded = await client.Evidence.UploadStore.UploadEvidenceAsync(agencyId, new UploadEvidenceRequest(
+                new UploadEvidenceMetadata("Stream test", Guid.NewGuid(), DateTime.UtcNow), new UploadEvidenceFileData(file, "video/mp4", 12.5m)));
 
-        var start = await media.GetMediaStartInformationAsync(partnerId, evidenceId, fileId);
-        var uri = await media.GetStreamingUriAsync(partnerId, evidenceId, fileId, autoRotate: true, autoFixPts: false);
-        // The player reads the address with no bearer token; the app rebases it onto the client's base address.
-        using var player = new HttpClient();
-        var streamed = await player.GetByteArrayAsync(new Uri(service.BaseAddress, uri.PathAndQuery));
+            // The path of StreamingLocator: the evidence's streaming file, its start information, then the
+            // streaming address rebased onto the client's base address, which the player reads.
+            var evidence = await client.Evidence.Discover.GetEvidenceAsync(agencyId, uploaded.EvidenceId);
+            var fileId = evidence.GetStreamingFileId()!.Value;
+            var start = await client.Media.GetMediaStartInformationAsync(agencyId, uploaded.EvidenceId, fileId);
+            var uri = client.Media.GetStreamingUri(agencyId, uploaded.EvidenceId, fileId, start.StreamingSessionToken, true, true);
+            using var player = new HttpClient();
+            var streamed = await player.GetByteArrayAsync(new Uri(provider.GetRequiredService<PartnerApiClientOptions>().BaseAddress, uri.PathAndQuery));
 
-        Assert.Equal(12.5f, start.Media.Duration);
-        Assert.EndsWith("/true/false", uri.AbsolutePath);
-        Assert.Equal(content, streamed);
+            Assert.Equal(12.5f, start.Media.Duration);
+            Assert.Equal(content, streamed);
+        }
+        finally
+        {
+            file.Delete();
+        }
     }
 }

@@ -18,6 +18,19 @@ public sealed class PartnerServiceFixture : IDisposable
     /// <summary>The stand-in's data: its known client, tokens, session and site info.</summary>
     public Store Store => _App.Services.GetRequiredService<Store>();
 
+    /// <summary>
+    /// The partner client as the app registers it (AddNorderioPartnerClient), against the stand-in, signing in
+    /// with the stand-in's client credentials on the first refused call.
+    /// </summary>
+    public ServiceProvider ClientServices()
+    {
+        var services = new ServiceCollection();
+        services.AddLogging();
+        services.AddNorderioPartnerClient(options => options.BaseAddress = BaseAddress);
+        services.AddNorderioAuthClient(Store.PartnerId, Store.ClientId, Store.ClientSecret);
+        return services.BuildServiceProvider();
+    }
+
     /// <summary>A client configuration for the stand-in, with an access token it has just issued.</summary>
     public Configuration ClientConfiguration() => new() { BasePath = BaseAddress.ToString().TrimEnd('/'), AccessToken = Store.IssueToken(false).AccessToken };
 
