@@ -249,6 +249,19 @@ public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>, IDisposable
     }
 
     [Fact]
+    public async Task ExtractFrames_ExportsEveryNthFrame()
+    {
+        var output = Out("frame.png");
+        var node = FfmpegOut(output, OutputCodec.Png);
+        var graph = Chain(await Input(fx.ClipB), new ExtractFramesNodeData(new object(), SelectFrameType.AllFrames, 10, null, NodeDataTypes.Video), node);
+
+        var result = await Run(new FfmpegExecutionProcessor([graph], node, _Sp, _Sp.GetRequiredService<ILogger<FfmpegExecutionProcessor>>()));
+
+        Assert.True(result.IsSuccess, string.Join("; ", result.Errors.Select(x => x.Description)));
+        Assert.Equal(3, Directory.GetFiles(Path.GetDirectoryName(output)!, "*.png").Length);
+    }
+
+    [Fact]
     public async Task OutputFileName_TakesTokensFromTheInput()
     {
         var names = _Sp.GetRequiredService<IProcessFileNameHelper>();

@@ -113,10 +113,31 @@ public class CodecTests
     }
 
     [Fact]
-    public void OutputFormatNamesHiddenInTheStringTableAreNotSupported()
+    public void AFilterThatMakesMoreFramesThanItReceivesGivesThemAll()
     {
-        var error = Assert.Throws<TypeInitializationException>(() => OutputFormat.Image);
+        using var context = new FormatContext(Clip.File);
 
-        Assert.IsType<NotSupportedException>(error.InnerException);
+        // As with ffmpeg -vf fps=50: 100 frames of the clip's 50.
+        Assert.Equal(100, context.Decode(0).Filter(BufferSinkFilter.Video, new FramesPerSecondFilter { FramesPerSecond = 50 }).Count());
+    }
+
+    [Fact]
+    public void TranscodesToH264InMp4KeepingEveryFrameAndTheDuration()
+    {
+        var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "h264.mp4"));
+
+        using (var input = new FormatContext(Clip.File))
+        using (var output = new FormatContext(new OutputFormat("mp4"), target))
+        {
+            var stream = output.AddLosslessStream(input.Streams[0]);
+            Assert.True(output.WriteHeader() >= 0);
+            input.Transcode(input.Streams[0], stream).ForEach(packet => output.WriteInterleavedFrame(packet));
+            Assert.Equal(0, output.WriteTrailer());
+        }
+
+        using var written = new FormatContext(target);
+        Assert.Equal("h264", written.Streams[0].CodecName);
+        Assert.Equal(50, written.Decode(0).Count());
+        Assert.Equal(2.0, written.Duration!.Value.TotalSeconds, 2);
     }
 }

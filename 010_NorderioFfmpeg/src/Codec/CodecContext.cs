@@ -690,6 +690,9 @@ public sealed partial record CodecContext : IDisposable
 
 			//Some formats require this.
 			pointer->strict_std_compliance = FF_COMPLIANCE_UNOFFICIAL;
+			// The frames' durations are valid, so the encoder hands them on to its packets; without
+			// this it drops them and a muxer such as mp4 loses the last frame.
+			context.Flags |= CodecContextOptions.FrameDuration;
 
 			// Stream parameters are copied first, so the time base, defaults and header flag set
 			// after this override what the stream supplied.

@@ -93,25 +93,30 @@ public static class FrameEncoding
         foreach (Frame frame in frames.Concat(FrameEncoding.Flush))
         {
             filterGraph.SendFrame(frame, bufferSource);
-            // Each sent frame yields at most one filtered frame. A negative error means nothing is
-            // ready yet, and the item is skipped.
-            Frame item = filterGraph.GetFrame(out var error);
-            try
+            // A sent frame may yield none, one or several filtered frames: the sink is read until a
+            // negative error says nothing more is ready (again) or the end of stream.
+            int error;
+            do
             {
-                if (error >= 0)
+                Frame item = filterGraph.GetFrame(out error);
+                try
                 {
-                    // Output comes back in the graph's time base and is converted to the source's
-                    // time base, so timestamps stay in the caller's units.
-                    item.RescaleTS(filterGraph.TimeBase, bufferSource.TimeBase);
-                    yield return item;
+                    if (error >= 0)
+                    {
+                        // Output comes back in the graph's time base and is converted to the source's
+                        // time base, so timestamps stay in the caller's units.
+                        item.RescaleTS(filterGraph.TimeBase, bufferSource.TimeBase);
+                        yield return item;
+                    }
+                }
+                finally
+                {
+                    // The yielded frame is disposed once the consumer asks for the next one. Consumers
+                    // must finish with it, or copy it, before advancing.
+                    item.Dispose();
                 }
             }
-            finally
-            {
-                // The yielded frame is disposed once the consumer asks for the next one. Consumers
-                // must finish with it, or copy it, before advancing.
-                item.Dispose();
-            }
+            while (error >= 0);
         }
     }
 

@@ -22,8 +22,8 @@ public record SelectFilter : FilterSpecBase, IEquatable<SelectFilter> {
 	/// <inheritdoc />
 	protected override IEnumerable<string> Arguments() {
 		// The expression is wrapped in single quotes as written, with no escaping; a null
-		// Expression yields select=''.
-		yield return $"""select='{Expression}'""";
+		// Expression yields expr=''.
+		yield return $"""expr='{Expression}'""";
 	}
 	/// <inheritdoc />
 	protected override bool PrintMembers(StringBuilder builder) {
