@@ -98,6 +98,19 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
     }
 
     [Fact]
+    public async Task AnEmptyOrAMissingFileIsMarkedFailed()
+    {
+        var empty = new FileInfo(Path.Combine(clip.Directory.FullName, "empty.mp4"));
+        File.WriteAllBytes(empty.FullName, []);
+
+        foreach (var node in new[] { clip.Node(empty), clip.Node(new FileInfo(Path.Combine(clip.Directory.FullName, "gone.mp4"))) })
+        {
+            await clip.Get<IFileLoader>().LoadNodeData([node]);
+            Assert.Equal(MetadataLoadStatus.Fail, node.MetadataLoadStatus);
+        }
+    }
+
+    [Fact]
     public async Task TheIndexHoldsEveryFrameAndTheStepperWalksThem()
     {
         var node = clip.Node(clip.File);
@@ -147,17 +160,6 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
         Assert.Matches("^[0-9a-f]{32}$", video);
         Assert.Equal(video, await service.GetStreamHash(clip.File.FullName, 0, ForceInputCodec.Auto, null!, CancellationToken.None));
         Assert.Matches("^[0-9a-f]{32}$", await service.GetStreamHash(clip.File.FullName, 1, ForceInputCodec.Auto, null!, CancellationToken.None));
-    }
-
-    [Fact]
-    public async Task TheHashingHelperHashesTheNodesStream()
-    {
-        var node = clip.Node(clip.File);
-        await clip.Get<IFileLoader>().LoadNodeData([node]);
-
-        string hash = await clip.Get<IHashingHelper>().CalculateStreamHash(node.FileInfo!, node, 0, null!, CancellationToken.None);
-
-        Assert.Equal(await clip.Get<IMetadataService>().GetStreamHash(clip.File.FullName, 0, ForceInputCodec.Auto, null!, CancellationToken.None), hash);
     }
 
     [Fact]

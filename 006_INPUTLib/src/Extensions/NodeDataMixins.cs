@@ -64,10 +64,10 @@ public static class NodeDataMixins
         // can open and chunk separately.
 
         // 1. Get reference NAL
-        ReadOnlySpan<byte> refIo = GetH264ReferenceSpan(filePath);
+        ReadOnlySpan<byte> refIo = File.Exists(filePath) ? GetH264ReferenceSpan(filePath) : null;
 
-        // An empty span, which includes the null returned by GetH264ReferenceSpan, skips the scan
-        // and yields -1.
+        // An empty span, which includes the null returned by GetH264ReferenceSpan and a missing
+        // file, skips the scan and yields -1.
         if (refIo.Length > 0)
         {
             // 2. Process lookbehind from start frame.

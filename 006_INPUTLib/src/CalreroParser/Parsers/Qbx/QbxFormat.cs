@@ -39,11 +39,11 @@ namespace INPUT.Lib.CalreroParser.Parsers.Qbx
 			// Detection reads from the start regardless of where the caller left the stream.
 			stream.Position = 0;
 			using var reader = new BigEndianReader(stream, Encoding.ASCII, true);
-			var header = reader.ReadInt32();
 			// The first four bytes are the size of the first box, so a second "qbox" tag at size +
-			// 4 confirms a following box begins where the first one ends; both tags must match.
-			return CustomParserHelpers.MatchesPattern(stream, Indicator.Span) &&
-					CustomParserHelpers.MatchesPattern(stream, Indicator.Span, header + 4);
+			// 4 confirms a following box begins where the first one ends; both tags must match. The
+			// size is read only once the first tag is there, so a shorter stream is not claimed.
+			return CustomParserHelpers.MatchesPattern(stream, Indicator.Span, 4) &&
+					CustomParserHelpers.MatchesPattern(stream, Indicator.Span, reader.ReadInt32() + 4);
 		}
 
 		/// <inheritdoc/>
