@@ -12,12 +12,15 @@ public static partial class PartnerService
 {
     static partial void MapEvidence(WebApplication app, Store store)
     {
-        app.MapGet("/v1/agencies/{agencyId:guid}/evidence", (Guid agencyId, string? title, string? tag, int? offset, int? limit) =>
+        app.MapGet("/v1/agencies/{agencyId:guid}/evidence", (Guid agencyId, string? title, string? tag, Guid? caseId, int? offset, int? limit) =>
         {
             lock (store.Sync)
             {
+                // A case id keeps the evidence that case holds (none for an unknown case).
+                var inCase = caseId is { } id ? store.Cases.GetValueOrDefault(id)?.EvidenceIds ?? [] : null;
                 var found = store.EvidenceItems.Values
                     .Where(e => e.AgencyId == agencyId && (title is null || e.Title.Contains(title, StringComparison.OrdinalIgnoreCase)) && (tag is null || e.Tags.Contains(tag)))
+                    .Where(e => inCase is null || inCase.Contains(e.Id.ToString()))
                     .OrderBy(e => e.UploadedOn).ToList();
                 var page = found.Skip(offset ?? 0).Take(limit ?? 100).Select(EvidenceJson).ToArray();
                 return Results.Json(new { data = page, meta = new { count = found.Count } });

@@ -100,12 +100,18 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     public async Task AddEvidenceToCase_ListsTheEvidenceOnTheCase()
     {
         var caseId = await CreateCaseAsync("Robbery");
-        var evidenceId = Guid.NewGuid().ToString();
+        EvidenceRecord inCase = new(Guid.NewGuid(), _AgencyId, "In the case"), other = new(Guid.NewGuid(), _AgencyId, "Elsewhere");
+        lock (_Service.Store.Sync)
+            foreach (var record in new[] { inCase, other })
+                _Service.Store.EvidenceItems[record.Id] = record;
 
-        await _Cases.Manage.AddEvidenceToCaseAsync(_AgencyId, caseId, new AddEvidenceToCaseRequest([new($"id{evidenceId}", evidenceId)]));
+        // As EvidenceUploadService adds an upload to its case, and CaseListViewModel.GetCaseEvidenceAsync lists it.
+        await _Cases.Manage.AddEvidenceToCaseAsync(_AgencyId, caseId, new AddEvidenceToCaseRequest([new($"id{inCase.Id}", inCase.Id.ToString())]));
+        var listed = await _Client.Evidence.Discover.ListEvidenceAsync(_AgencyId, null, null, null, null, null, null, null, null, null, null, null, null, null,
+                                                                      caseId.ToString(), null, null, null, null, null, null, null, null, 0);
 
-        var evidence = await _Cases.Discover.ListCaseEvidenceAsync(_AgencyId, caseId);
-        Assert.Equal([evidenceId], evidence.Data.Select(e => e.Id));
+        Assert.Equal([inCase.Id.ToString()], listed.Data.Select(e => e.Id.ToString()));
+        Assert.Equal(1, listed.Meta.Count);
     }
 
     [Fact]
