@@ -9,8 +9,9 @@ internal static class Program
     public static void Main(string[] args)
     {
         var options = StartupCommands.ProcessCommandLine(args);
-        // A launch that only hands over links or files goes to the instance that already runs.
-        if (options.Imports.PreferExistingProcess && new ImportProcessManager().ExistingProcess is { } existingProcess)
+        // A launch that only hands over links or files goes to the instance that already runs,
+        // unless --new-instance asks for a process of its own.
+        if (options.Imports.PreferExistingProcess && !options.NewInstance && new ImportProcessManager().ExistingProcess is { } existingProcess)
         {
             FileImportServer.SendImports(existingProcess, options.Imports);
             return;

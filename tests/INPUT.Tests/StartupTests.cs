@@ -15,6 +15,7 @@ public class StartupTests
         Assert.Equal(file, Assert.Single(options.Imports.Files).FullName);
         Assert.Empty(options.Imports.Cases);
         Assert.True(options.Imports.PreferExistingProcess);
+        Assert.True(options.NewInstance);
         Assert.Equal(nameof(ToolOption.Workflow), options.Tool);
         Assert.True(options.EnableAutomation);
         Assert.False(StartupCommands.ProcessCommandLine().Imports.PreferExistingProcess);

@@ -18,6 +18,11 @@ public record StartupOptions
     public bool EnableAutomation { get; set; }
 
     /// <summary>
+    /// Indicates that this launch starts its own instance instead of handing its imports to a running one.
+    /// </summary>
+    public bool NewInstance { get; set; }
+
+    /// <summary>
     /// Indicates if the current process is a result of SquirrelAwareApp starting up after an update.
     /// </summary>
     public bool SquirrelUpdated { get; set; }
@@ -63,6 +68,11 @@ public record StartupOptions
         builder.Append(nameof(EnableAutomation));
         builder.Append(" = ");
         builder.Append(EnableAutomation);
+        builder.Append(", ");
+
+        builder.Append(nameof(NewInstance));
+        builder.Append(" = ");
+        builder.Append(NewInstance);
         builder.Append(", ");
 
         builder.Append(nameof(SquirrelUpdated));

@@ -84,6 +84,7 @@ public partial class CaseListViewModel : ObservableObject
         await LoadCaseEvidenceAsync(caseAssets, agencyId).ConfigureAwait(false);
         // Items become visible only after the evidence load finishes.
         AllCaseItems().ForEach(x => x.State.IsVisible = true);
+        AllCaseItems().ForEach(SubscribeActiveCaseItem);
 
         IsLoading = false;
     }

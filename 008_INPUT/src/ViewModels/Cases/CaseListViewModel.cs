@@ -99,9 +99,9 @@ public partial class CaseListViewModel : ObservableObject
     public ConcurrentCollection<CaseItemViewModel> CaseItems { get; }
 
     /// <summary>
-    /// Current page that the data is on
+    /// Current page that the data is on; null until a page has been loaded
     /// </summary>
-    private int? _CurrentPage = 1;
+    private int? _CurrentPage;
 
     /// <summary>
     /// Total possible amount of pages that the query may populate

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Interfaces;
 using INPUT.Lib.Messages;
@@ -58,6 +59,7 @@ namespace INPUT.ViewModels.FileList
             }
         }
 
+        [RelayCommand(CanExecute = nameof(CanAddGroup))]
         private async Task OnNewImageSequenceReceived()
         {
 
