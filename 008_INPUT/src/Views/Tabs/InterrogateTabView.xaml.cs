@@ -503,6 +503,11 @@ namespace INPUT.Views.Tabs
 
         private void TogglePresenter_Click(object sender, RoutedEventArgs e) => ToggleFlyoutVisualState(OpenedFlyout.Presenter);
 
+        /// <summary>
+        /// The references list hands its selection to the view model, which jumps to a single picked subclip or marker.
+        /// </summary>
+        private void ReferencesList_SelectionChanged(object sender, SelectionChangedEventArgs e) => ViewModel?.SelectReferencesCommand.Execute(ReferencesList.SelectedItems);
+
 
         private void SetModeCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {

@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using INPUT.ViewModels.Workflows;
 
 namespace INPUT.Views.Workflows;
 
@@ -11,4 +12,10 @@ public partial class HistoryList : UserControl
     {
         InitializeComponent();
     }
+
+    /// <summary>
+    /// The selected history events go to the view model, which loads a single picked run into the designer.
+    /// </summary>
+    private void EventsList_SelectionChanged(object sender, SelectionChangedEventArgs e) =>
+        (EventsList.DataContext as WorkflowHistoryViewModel)?.SelectEventsCommand.Execute(EventsList.SelectedItems);
 }

@@ -297,5 +297,40 @@ internal partial class NarrativeReportToolView : UserControl, IRecipient<SaveRep
         e.Handled = true;
     }
 
+    /// <summary>
+    ///     A colour picker of the format tabs runs the view model command bound to its Tag with the picked colour.
+    /// </summary>
+    private void ColorPicker_RunTagCommand(object? sender, EventArgs e)
+    {
+        if (sender is RadColorPicker { Tag: ICommand command } picker)
+        {
+            command.Execute(picker.SelectedColor);
+        }
+    }
+
+    /// <summary>
+    ///     A thickness picker runs the view model command bound to its Tag with the picked width, as the invariant text the
+    ///     command parses.
+    /// </summary>
+    private void ThicknessPicker_RunTagCommand(object? sender, INPUT.Utilities.EventArgs<double> e)
+    {
+        if (sender is INPUT.Controls.ThicknessPicker { Tag: ICommand command })
+        {
+            command.Execute(e.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    /// <summary>
+    ///     A combo of the ribbon runs the view model command bound to its Tag with the picked value: sizes as the invariant
+    ///     text the commands parse, fonts and cap names as they are.
+    /// </summary>
+    private void Selector_RunTagCommand(object sender, SelectionChangedEventArgs e)
+    {
+        if (sender is Selector { Tag: ICommand command, SelectedValue: { } value })
+        {
+            command.Execute(value is int size ? size.ToString(System.Globalization.CultureInfo.InvariantCulture) : value);
+        }
+    }
+
     #endregion Diagram Events
 }
