@@ -61,6 +61,12 @@ internal partial class MainWindow : MahApps.Metro.Controls.MetroWindow,
 
     private Microsoft.FeatureManagement.IFeatureManager FeatureManager { get; } = Locator.GetRequiredService<Microsoft.FeatureManagement.IFeatureManager>();
 
+    /// <summary>
+    /// The window's key bindings run this view model's commands. It is resolved before the XAML is
+    /// loaded, so the bindings find it.
+    /// </summary>
+    public HotkeyViewModel Hotkeys { get; } = Locator.GetRequiredService<HotkeyViewModel>();
+
     private FullScreenWindow? _MirrorWindow;
 
     public MainWindow()
