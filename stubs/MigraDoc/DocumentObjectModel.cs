@@ -13,11 +13,9 @@ namespace MigraDoc.DocumentObjectModel
 
         public bool IsEmpty => _Point is null;
         public double Point => _Point ?? 0;
-        public double Inch => Point / 72;
 
         public static Unit FromPoint(double value) => new(value);
         public static Unit FromInch(double value) => new(value * 72);
-        public static Unit FromCentimeter(double value) => new(value * 72 / 2.54);
 
         public static implicit operator Unit(double points) => new(points);
         public static implicit operator double(Unit unit) => unit.Point;

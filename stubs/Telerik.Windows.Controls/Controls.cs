@@ -35,9 +35,9 @@ namespace Telerik.Windows.Controls
 
     public static class IconSources
     {
-        public static IconsSet CurrentIconsSet { get; private set; }
-
-        public static void ChangeIconsSet(IconsSet iconsSet) => CurrentIconsSet = iconsSet;
+        public static void ChangeIconsSet(IconsSet iconsSet)
+        {
+        }
     }
 
     public class Windows11Palette
@@ -50,12 +50,9 @@ namespace Telerik.Windows.Controls
 
         public static Windows11Palette Palette { get; } = new();
 
-        public static ColorVariation CurrentVariation { get; private set; }
-
         /// <summary>Resets the palette to the given variation's default values.</summary>
         public static void LoadPreset(ColorVariation variation)
         {
-            CurrentVariation = variation;
             var p = Palette;
             p.FocusThickness = new Thickness(2);
             p.InputFocusThickness = new Thickness(0, 0, 0, 2);
@@ -112,8 +109,7 @@ namespace Telerik.Windows.Controls
     {
         public static readonly DependencyProperty SelectedColorProperty = DependencyProperty.Register(
             nameof(SelectedColor), typeof(Color), typeof(RadColorPicker),
-            new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
-                (d, e) => ((RadColorPicker)d).SelectedColorChanged?.Invoke(d, EventArgs.Empty)));
+            new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register(
             nameof(IsDropDownOpen), typeof(bool), typeof(RadColorPicker), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
@@ -132,8 +128,6 @@ namespace Telerik.Windows.Controls
             get => (bool)GetValue(IsDropDownOpenProperty);
             set => SetValue(IsDropDownOpenProperty, value);
         }
-
-        public event EventHandler? SelectedColorChanged;
 
         public event RoutedEventHandler Click
         {
@@ -162,16 +156,13 @@ namespace Telerik.Windows.Controls
             set => SetValue(TextProperty, value);
         }
 
-        public event EventHandler<string>? QuerySubmitted;
-
-        /// <summary>Submits a query, as when the user picks a suggestion or presses Enter.</summary>
-        public void SubmitQuery(string query, object? suggestion) => OnQuerySubmitted(query, suggestion!);
-
         protected virtual void OnTextChanged(AutoSuggestBox.TextChangeReason reason)
         {
         }
 
-        protected virtual void OnQuerySubmitted(string query, object suggestion) => QuerySubmitted?.Invoke(this, query);
+        protected virtual void OnQuerySubmitted(string query, object suggestion)
+        {
+        }
     }
 
     public class RadWrapPanel : WrapPanel
@@ -257,9 +248,6 @@ namespace Telerik.Windows.Controls.Docking
     {
         public bool IsLeftIndicatorVisible { get; set; } = true;
         public bool IsRightIndicatorVisible { get; set; } = true;
-        public bool IsTopIndicatorVisible { get; set; } = true;
-        public bool IsBottomIndicatorVisible { get; set; } = true;
-        public bool IsCenterIndicatorVisible { get; set; } = true;
     }
 
     public class PreviewShowCompassEventArgs : RoutedEventArgs
@@ -310,8 +298,6 @@ namespace Telerik.Windows.DragDrop
         }
 
         public object? Data { get; }
-
-        public DragDropEffects AllowedEffects => _Inner.AllowedEffects;
 
         public DragDropEffects Effects
         {

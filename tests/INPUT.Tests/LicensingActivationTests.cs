@@ -2,6 +2,7 @@ using System.Net;
 using INPUT.Common.Models;
 using INPUT.Common.Telemetry;
 using INPUT.Interfaces;
+using INPUT.Lib.Common.Licensing;
 using INPUT.Licensing;
 using INPUT.Properties;
 using INPUT.Services;
@@ -50,6 +51,11 @@ public sealed class LicensingActivationTests : IAsyncLifetime
 
         Assert.Equal(HttpStatusCode.Forbidden, licence.StatusCode);
         Assert.Equal(HttpStatusCode.Forbidden, dongle.StatusCode);
+        // Nothing was activated: no licence file was stored where the app looks for one, and every feature is still off.
+        var toggle = LicensingTests.Toggle();
+        Assert.Empty(FeatureToggle.GetFiles());
+        Assert.Equal(LicenseResult.NoLicenseFile, ((IFeatureToggle)toggle).GetCurrentInfo().Result);
+        Assert.All(new[] { LicenseFeature.Crop, LicenseFeature.Fps, LicenseFeature.EvidencePublish }, f => Assert.False(toggle.IsFeatureEnabled(f)));
     }
 
     [Fact]

@@ -9,12 +9,6 @@ public interface IValidationFailure
     string HowToResolve { get; set; }
 }
 
-public class GeneralValidationFailure : IValidationFailure
-{
-    public string Message { get; set; } = "";
-    public string HowToResolve { get; set; } = "";
-}
-
 public class LicenseExpiredValidationFailure : IValidationFailure
 {
     public string Message { get; set; } = "Licensing for this product has expired!";
