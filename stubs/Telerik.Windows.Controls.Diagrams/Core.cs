@@ -278,6 +278,13 @@ namespace Telerik.Windows.Diagrams.Core
         event EventHandler<Telerik.Windows.Controls.Diagrams.ResizingEventArgs>? CompleteResizing;
     }
 
+    /// <summary>The diagram's resizing service: the events that a resize of its items raises (the stand-in draws no resize handles).</summary>
+    public class ResizingService : IResizingService
+    {
+        public event EventHandler<CancelingManipulationEventArgs>? StartResizing;
+        public event EventHandler<Telerik.Windows.Controls.Diagrams.ResizingEventArgs>? CompleteResizing;
+    }
+
     /// <summary>Moves the selected items of a graph by the mouse delta.</summary>
     public class DraggingService : IDraggingService
     {

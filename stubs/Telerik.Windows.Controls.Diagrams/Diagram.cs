@@ -264,6 +264,7 @@ namespace Telerik.Windows.Controls
         {
             ServiceLocator = new ServiceLocator();
             ServiceLocator.Register<IDraggingService>(new DraggingService(this));
+            ServiceLocator.Register<IResizingService>(new ResizingService());
             ItemContainerGenerator.ItemsChanged += (_, _) => { };
         }
 

@@ -8,7 +8,7 @@ using SkiaSharp;
 
 namespace INPUT.Tests;
 
-/// <summary>The PDF image report: a contents page, one page per image, and each item's chosen metadata kept in the PDF.</summary>
+/// <summary>The PDF image report: a contents page under the header and logo, one page per image, and each item's chosen metadata kept in the PDF.</summary>
 public class ImageReportJobTests
 {
     private sealed class Item(string name, string camera) : ImageReportItemBase(Meta(camera))
@@ -44,13 +44,21 @@ public class ImageReportJobTests
         GlobalFontSettings.FontResolver ??= new Fonts();
         var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
         var generator = new ImageReportGenerator(NullLogger<ImageReportGenerator>.Instance, () => new ImageReport(NullLogger<ImageReport>.Instance));
-        var options = new ImageReportOptions { IncludeTableOfContents = true, PageNumberHeader = "Page", MetadataCategories = [new MetadataCategory("Camera")] };
+        // As ImageReportService asks for it: the report header with the case and the logo image, encoded as BMP.
+        using var logo = new MemoryStream();
+        Properties.Images.NorderioInvestigateLogo.Save(logo, System.Drawing.Imaging.ImageFormat.Bmp);
+        var options = new ImageReportOptions
+        {
+            IncludeTableOfContents = true, PageNumberHeader = "Page", MetadataCategories = [new MetadataCategory("Camera")],
+            IncludeReportHeader = true, CaseInfo = new CaseInfo { CaseName = "Case", CreatedBy = "Examiner" }, LogoBytes = logo.ToArray()
+        };
         var progress = new List<int>();
 
         await generator.GenerateReport(new ImageReportRequest([new Item("a.png", "A"), new Item("b.png", "B")], options, file), new SyncProgress(progress));
 
         using var pdf = PdfReader.Open(file, PdfDocumentOpenMode.Import);
         Assert.Equal(3, pdf.PageCount);
+        Assert.NotNull(pdf.Pages[0].Resources.Elements.GetDictionary("/XObject"));
         var metadata = new ImageReportPdfMetadata(pdf);
         Assert.Equal("B", metadata.GetMetadataForEmbeddedFile("b.png")!.Get<object>("Camera")?.ToString());
         Assert.False(metadata.GetMetadataForEmbeddedFile("a.png")!.ContainsKey("Other"));

@@ -1,8 +1,11 @@
-// Compile-only stand-ins for the WPF-bound app types that the linked licensing files name
-// (the dialog service and the tab view models used in typeof checks); no test reaches them.
+// Compile-only stand-ins for the WPF-bound app types that the linked licensing and About files name
+// (the dialog service, as far as they call it, and the tab view models used in typeof checks).
 namespace INPUT.Interfaces
 {
-    public interface IDialogService : INPUT.Lib.Services.ICoreDialogService { }
+    public interface IDialogService : INPUT.Lib.Services.ICoreDialogService
+    {
+        Task<string> GetFileSavePath(INPUT.Models.DialogData dialogData) => throw new NotSupportedException();
+    }
 }
 
 namespace INPUT.ViewModels.Tabs
