@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.CompilerServices;
-using System.Windows;
 using System.Windows.Data;
 
 namespace INPUT.Converters
@@ -10,19 +9,16 @@ namespace INPUT.Converters
     public partial class DateTimeOffsetCalculateMultiValueConverter : IMultiValueConverter
     {
         /// <summary>
-        /// values: a date and time and the offset to add to it.
+        /// values: the recorder's date and time, then the actual one. Gives how far the actual time
+        /// is from the recorder's (negative when it is earlier), or null while either is missing,
+        /// which leaves the calculator's offset as it was.
         /// </summary>
-        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        public object? Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            if (values is not { Length: >= 2 } || values[1] is not TimeSpan offset)
-                return DependencyProperty.UnsetValue;
+            if (values is { Length: >= 2 } && values[0] is DateTime dvr && values[1] is DateTime actual)
+                return actual - dvr;
 
-            return values[0] switch
-            {
-                DateTimeOffset dto => dto + offset,
-                DateTime dt => dt + offset,
-                _ => DependencyProperty.UnsetValue
-            };
+            return null;
         }
 
         /// <summary>

@@ -9,10 +9,10 @@ public static class TimeSpanMixins
 {
   /// <summary>
   /// Built once from the culture current at first use; a later culture change does not alter the
-  /// separator.
+  /// separator. The separator is escaped, as a custom TimeSpan format takes no bare literal.
   /// </summary>
   private static string OffsetFormat { get; }
-    = $@"d\.hh\:mm\:ss{NumberFormatInfo.CurrentInfo.NumberDecimalSeparator}ff";
+    = $@"d\.hh\:mm\:ss\{NumberFormatInfo.CurrentInfo.NumberDecimalSeparator}ff";
 
   public static string ToDayHourMonthSecondsMillisecondsString( this TimeSpan timeSpan )
   {

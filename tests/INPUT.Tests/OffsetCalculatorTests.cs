@@ -1,0 +1,53 @@
+using CommunityToolkit.Mvvm.Messaging;
+using INPUT.Interfaces;
+using INPUT.Properties;
+using INPUT.Utilities;
+using INPUT.ViewModels;
+using INPUT.ViewModels.Dialogs;
+
+namespace INPUT.Tests;
+
+/// <summary>The date/time offset calculator that the node settings open, as OffsetDateTimeDialog's Calculate button runs it.</summary>
+public class OffsetCalculatorTests
+{
+    private sealed class Localizer : ILocalizer
+    {
+        public string GetString(LocalizationKey key) => key.ToString();
+        public string GetString(INPUT.Lib.Properties.LocalizationKey key) => key.ToString();
+    }
+
+    private sealed class Dispatcher : IDispatcher
+    {
+        public bool CheckAccess() => true;
+        public void Invoke(Action action) => action();
+        public T Invoke<T>(Func<T> func) => func();
+        public Task InvokeAsync(Action action) { action(); return Task.CompletedTask; }
+        public Task InvokeAsync(Func<Task> func) => func();
+        public Task<T> InvokeAsync<T>(Func<T> func) => Task.FromResult(func());
+        public Task<T> InvokeAsync<T>(Func<Task<T>> func) => func();
+    }
+
+    [Fact]
+    public void CalculateTurnsTheTwoTimesIntoTheOffsetTheSettingsTakeBack()
+    {
+        var messenger = new StrongReferenceMessenger();
+        var calculator = new DateTimeOffsetCalculatorViewModel(new Localizer(), messenger, new Dispatcher());
+        var dialog = new DateTimeOffsetCalculatorDialogViewModel(calculator, messenger, new Dispatcher()) { Result = "" };
+        var dvr = new DateTime(2024, 3, 5, 14, 0, 0);
+        var actual = dvr - new TimeSpan(1, 2, 3, 0, 40);
+        calculator.DvrDateTime = dvr;
+
+        // The button's parameter: the actual time less the recorder's.
+        calculator.CalculateOffsetCommand.Execute(actual - dvr);
+
+        Assert.Equal(EarlierOrLater.Earlier, calculator.EarlierOrLater);
+        Assert.Equal((1, 2, 3, 0, 40), (calculator.Days, calculator.Hours, calculator.Minutes, calculator.Seconds, calculator.MilliSeconds));
+        Assert.Equal(actual, calculator.ActualDateTime);
+        Assert.True(dialog.Result.TryParseExactDayHourMonthSecondsMilliseconds(out var offset));
+        Assert.Equal(actual - dvr, offset);
+
+        // With a time missing the button passes nothing and the fields stay.
+        calculator.CalculateOffsetCommand.Execute(null);
+        Assert.Equal(actual, calculator.ActualDateTime);
+    }
+}
