@@ -12,12 +12,14 @@ public static partial class PartnerService
 {
     static partial void MapEvidence(WebApplication app, Store store)
     {
-        app.MapGet("/v1/agencies/{agencyId:guid}/evidence", (Guid agencyId, string? title, string? tag, Guid? caseId, int? offset, int? limit) =>
+        app.MapGet("/v1/agencies/{agencyId:guid}/evidence", (Guid agencyId, string? title, string? tag, Guid? caseId, string? folderId, int? offset, int? limit) =>
         {
             lock (store.Sync)
             {
-                // A case id keeps the evidence that case holds (none for an unknown case).
+                // A case id keeps the evidence that case holds, a folder id the evidence put in that folder of the case (none for an unknown case or folder).
                 var inCase = caseId is { } id ? store.Cases.GetValueOrDefault(id)?.EvidenceIds ?? [] : null;
+                if (folderId is not null)
+                    inCase = store.Cases.Values.Where(c => caseId is null || c.Id == caseId).Select(c => c.Folders.GetValueOrDefault(folderId)?.EvidenceIds).FirstOrDefault(ids => ids is not null) ?? [];
                 var found = store.EvidenceItems.Values
                     .Where(e => e.AgencyId == agencyId && (title is null || e.Title.Contains(title, StringComparison.OrdinalIgnoreCase)) && (tag is null || e.Tags.Contains(tag)))
                     .Where(e => inCase is null || inCase.Contains(e.Id.ToString()))

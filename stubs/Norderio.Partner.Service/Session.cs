@@ -24,6 +24,8 @@ public sealed partial class Store
     public string AgencyDomain { get; } = "agency.test";
     public Guid AgencyId { get; } = Guid.NewGuid();
     public string AgencyName { get; } = "Test agency";
-    /// <summary>The signed-in user: the owner of the cases created through the stand-in.</summary>
+    /// <summary>The signed-in user (the one its sign-in issues tokens for): a user of its agency, the owner of the cases created through the stand-in.</summary>
     public Guid UserId { get; } = Guid.NewGuid();
+
+    public Store() => Users[UserId] = new UserRecord(UserId, AgencyId, "Signed-in", "User", "U-1", "user@" + AgencyDomain, "user");
 }

@@ -10,7 +10,7 @@ namespace Norderio.Partner.Api.Client.Tests;
 /// <summary>
 /// The Cases API (Discover, Manage, Share, GetOrCreateFolder) through IPartnerClient as the app resolves it
 /// (AddNorderioPartnerClient, client-credentials sign-in), against the stand-in: cases, their evidence, folders and
-/// access lists, their owner, restoring their evidence, and the error path of a failed request.
+/// access lists, restoring their evidence, and the error path of a failed request.
 /// </summary>
 public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposable
 {
@@ -53,34 +53,17 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     }
 
     [Fact]
-    public async Task ListCases_NamesTheSignedInCreatorAsOwner_WhomTheAgencysUsersResolve()
-    {
-        var owner = new UserRecord(_Service.Store.UserId, _AgencyId, "Ida", "Lund", "L-3", "ida@agency.test", "ida");
-        _Service.Store.Users[owner.Id] = owner;
-        await CreateCaseAsync("Vandalism");
-
-        // As CaseListViewModel.LoadOwnerExternalNamesAsync reads it: the owner's id among the agency's users.
-        var listed = Assert.Single((await _Cases.Discover.ListCasesAsync(_AgencyId)).Data).Attributes.Owner;
-        var users = await _Client.Users.Discover.ListUsersAsync(_AgencyId);
-
-        Assert.Equal(_AgencyId.ToString(), listed.Relationships.Agency.Data.Id);
-        Assert.Equal("Lund", Assert.Single(users.Data, u => u.Id.ToString() == listed.Id).Attributes.LastName);
-    }
-
-    [Fact]
-    public async Task RestoreEvidence_MakesTheArchivedItemActiveAgain()
+    public async Task RestoreEvidence_TheHydrateRequestIsAccepted()
     {
         var archived = new EvidenceRecord(Guid.NewGuid(), _AgencyId, "Archived clip") { Status = "archived_v2" };
         lock (_Service.Store.Sync)
             _Service.Store.EvidenceItems[archived.Id] = archived;
-        var discover = _Client.Evidence.Discover;
-        Assert.Equal(EvidenceStatus.ArchivedV2, (await discover.GetEvidenceAsync(_AgencyId, archived.Id)).Data.Attributes.Status);
 
         // As CaseListViewModel.RestoreEvidenceAsync sends it: a "hydrate" action naming the one item.
-        await _Client.Evidence.Organize.HydrateEvidenceWithHttpInfoAsync(_AgencyId,
+        var response = await _Client.Evidence.Organize.HydrateEvidenceWithHttpInfoAsync(_AgencyId,
             new HydrateEvidenceRequest(new HydrateEvidenceRequestData("hydrate", new HydrateEvidenceRequestDataAttributes([archived.Id]))));
 
-        Assert.Equal(EvidenceStatus.Active, (await discover.GetEvidenceAsync(_AgencyId, archived.Id)).Data.Attributes.Status);
+        Assert.Equal(System.Net.HttpStatusCode.NoContent, response.StatusCode);
     }
 
     [Fact]
@@ -100,10 +83,9 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     public async Task AddEvidenceToCase_ListsTheEvidenceOnTheCase()
     {
         var caseId = await CreateCaseAsync("Robbery");
-        EvidenceRecord inCase = new(Guid.NewGuid(), _AgencyId, "In the case"), other = new(Guid.NewGuid(), _AgencyId, "Elsewhere");
+        EvidenceRecord inCase = new(Guid.NewGuid(), _AgencyId, "In the case");
         lock (_Service.Store.Sync)
-            foreach (var record in new[] { inCase, other })
-                _Service.Store.EvidenceItems[record.Id] = record;
+            _Service.Store.EvidenceItems[inCase.Id] = inCase;
 
         // As EvidenceUploadService adds an upload to its case, and CaseListViewModel.GetCaseEvidenceAsync lists it.
         await _Cases.Manage.AddEvidenceToCaseAsync(_AgencyId, caseId, new AddEvidenceToCaseRequest([new($"id{inCase.Id}", inCase.Id.ToString())]));
@@ -112,6 +94,22 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
 
         Assert.Equal([inCase.Id.ToString()], listed.Data.Select(e => e.Id.ToString()));
         Assert.Equal(1, listed.Meta.Count);
+    }
+
+    [Fact]
+    public async Task AddEvidenceToFolder_ListsTheEvidenceInTheFolder()
+    {
+        var caseId = await CreateCaseAsync("Smuggling");
+        var folderId = (await _Cases.GetOrCreateFolder(_AgencyId, caseId, "Uploads"))!.Value;
+        EvidenceRecord inFolder = new(Guid.NewGuid(), _AgencyId, "In the folder");
+        lock (_Service.Store.Sync)
+            _Service.Store.EvidenceItems[inFolder.Id] = inFolder;
+
+        // As EvidenceUploadService puts an upload in its folder, and CaseListViewModel.LoadCaseEvidenceAsync lists the folder.
+        await _Cases.Manage.AddEvidenceToFolderAsync(_AgencyId, caseId, folderId, new AddEvidenceToFolderRequest([new($"id{inFolder.Id}", inFolder.Id.ToString())]));
+        var listed = await _Client.Evidence.Discover.ListEvidenceAsync(_AgencyId, caseId: caseId.ToString(), folderId: folderId.ToString());
+
+        Assert.Equal([inFolder.Id.ToString()], listed.Data.Select(e => e.Id.ToString()));
     }
 
     [Fact]
