@@ -58,12 +58,12 @@ namespace INPUT.ViewModels.Cases
 
         protected override void SetChecked(bool? value)
         {
-            // Setting null from the UI changes nothing. Evidence that is not Available keeps its
+            // Setting null from the UI changes nothing. Evidence that is not Active keeps its
             // state, so a folder can stay mixed after being ticked.
             if (value != null)
                 Children.Where(c => c is CaseFolderViewModel
                     || (c is CaseEvidenceViewModel casevid
-                    && casevid.EvidenceStatus == Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.Available))
+                    && casevid.EvidenceStatus == Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.Active))
                     .ForEach(c => c.IsChecked = value);
         }
 

@@ -58,10 +58,10 @@ namespace INPUT.ViewModels.Cases
             foreach (var child in folder.Children)
             {
                 // IsChecked must be exactly true, so an unset (null) check state does not count.
-                // Only evidence with Imported status is exported.
+                // Only evidence with Active status is exported.
                 if (child is CaseEvidenceViewModel evidenceVM
                     && child.IsChecked == true
-                    && evidenceVM.EvidenceStatus == EvidenceStatus.Imported)
+                    && evidenceVM.EvidenceStatus == EvidenceStatus.Active)
                 {
                     // The node gets this folder's name, which may be null, not a name built from
                     // the full path.
@@ -71,7 +71,7 @@ namespace INPUT.ViewModels.Cases
                 else if (child is CaseFolderViewModel subFolder)
                 {
                     var subNode = ToFileGroupInputNode(subFolder);
-                    // Subfolders with no checked, imported evidence anywhere below them are left
+                    // Subfolders with no checked, active evidence anywhere below them are left
                     // out. The group returned for the starting folder is kept even when empty.
                     if (subNode.Children.Count > 0)
                         groupNode.Children.Add(subNode);

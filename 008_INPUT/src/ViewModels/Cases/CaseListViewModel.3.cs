@@ -30,8 +30,8 @@ public partial class CaseListViewModel : ObservableObject
     }
 
     private async Task ImportEvidencesAsync(CancellationToken ct = default) {
-        // Only checked evidence in the Ready state is loaded; the rest is left untouched.
-        await Parallel.ForEachAsync(AllCaseItems().OfType<CaseEvidenceViewModel>().Where(x => x.IsChecked is true && x.EvidenceStatus == EvidenceStatus.Ready),
+        // Only checked evidence in the Active state is loaded; the rest is left untouched.
+        await Parallel.ForEachAsync(AllCaseItems().OfType<CaseEvidenceViewModel>().Where(x => x.IsChecked is true && x.EvidenceStatus == EvidenceStatus.Active),
                                     async (vm, _) => await vm.FetchStreamingInfo());
     }
 

@@ -36,7 +36,7 @@ public partial class CaseListViewModel : ObservableObject
         // Materialized once so the telemetry count and the parallel downloads use the same
         // snapshot.
         var evidences = AllCaseItems().OfType<CaseEvidenceViewModel>()
-            .Where(x => x is { IsChecked: true, EvidenceStatus: EvidenceStatus.Ready })
+            .Where(x => x is { IsChecked: true, EvidenceStatus: EvidenceStatus.Active })
             .ToList();
         Telemetry.TrackEvent(TelemetryEvents.CaseListDownload, new Dictionary<string, string>
         {

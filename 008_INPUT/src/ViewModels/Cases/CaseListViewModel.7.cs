@@ -179,9 +179,9 @@ public partial class CaseListViewModel : ObservableObject
 
     public async Task RestoreEvidenceAsync(CaseEvidenceViewModel? caseEvidence)
     {
-        // Only self-deleted archived evidence with both ids present can be restored; any other
+        // Only archived evidence with both ids present can be restored; any other
         // input returns without a dialog.
-        if (caseEvidence is not null && caseEvidence.EvidenceStatus == Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.ArchivedSelfDeleted
+        if (caseEvidence is not null && caseEvidence.EvidenceStatus == Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.ArchivedV2
             && caseEvidence.EvidenceId != null && caseEvidence.AgencyId != null)
         {
             var evidenceId = caseEvidence.EvidenceId.GetValueOrDefault();
@@ -204,9 +204,9 @@ public partial class CaseListViewModel : ObservableObject
                             new Norderio.Partner.Api.Client.Evidence.Model.HydrateEvidenceRequestDataAttributes([evidenceId])));
 
                     await PartnerClient.Evidence.Organize.HydrateEvidenceWithHttpInfoAsync(agencyId, hydrateRequest);
-                    // The local status is set to Available only after the call returns without an
+                    // The local status is set to Active only after the call returns without an
                     // exception, so a failure leaves the item still marked as archived.
-                    caseEvidence.EvidenceStatus = Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.Available;
+                    caseEvidence.EvidenceStatus = Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.Active;
                 }
                 catch (Norderio.Partner.Api.Client.Shared.ApiException e)
                 {

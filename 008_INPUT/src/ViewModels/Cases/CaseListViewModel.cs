@@ -260,10 +260,10 @@ public partial class CaseListViewModel : ObservableObject
 
     private bool CanImportEvidence()
     {
-        // Import is enabled as soon as any item at any depth is checked and ready for download.
+        // Import is enabled as soon as any item at any depth is checked and Active.
         return AllCaseItems()
                 .OfType<CaseEvidenceViewModel>()
-                .Any(x => x?.IsChecked == true && x.EvidenceStatus == EvidenceStatus.ReadyForDownload);
+                .Any(x => x?.IsChecked == true && x.EvidenceStatus == EvidenceStatus.Active);
     }
 
     /// <summary>

@@ -4,73 +4,14 @@ namespace INPUT.Views.FileList {
     /// <summary>
     /// ProjectUploadDialog
     /// </summary>
-    public class ProjectUploadDialog : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
-        
-        #line 44 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
-        internal INPUT.Controls.DropDownListView CategoryList;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 149 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
-        internal System.Windows.Controls.Button YesButton;
-        
-        #line default
-        #line hidden
-        
-        
-        #line 160 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
-        internal System.Windows.Controls.Button NoButton;
-        
-        #line default
-        #line hidden
-        
-        private bool _contentLoaded;
+    public partial class ProjectUploadDialog : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
         
         public ProjectUploadDialog() {
             this.InitializeComponent();
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.10.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/$iNPUT;V4.5.0.0;component/views/filelist/projectuploaddialog.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\..\INPUT\Views\FileList\ProjectUploadDialog.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "10.0.10.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Design", "CA1033:InterfaceMethodsShouldBeCallableByChildTypes")]
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
-        [System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1800:DoNotCastUnnecessarily")]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            switch (connectionId)
-            {
-            case 1:
-            this.CategoryList = ((INPUT.Controls.DropDownListView)(target));
-            return;
-            case 2:
-            this.YesButton = ((System.Windows.Controls.Button)(target));
-            return;
-            case 3:
-            this.NoButton = ((System.Windows.Controls.Button)(target));
-            return;
-            }
-            this._contentLoaded = true;
+            // The chosen categories are the list's own live selection.
+            this.DataContextChanged += (_, e) => {
+                if (e.NewValue is INPUT.ViewModels.FileList.ProjectUploadViewModel viewModel) viewModel.SelectedCategories = this.CategoryList.SelectedItems;
+            };
         }
     }
     
@@ -170,7 +111,7 @@ namespace INPUT.Views.FileList.Converters {
     public class EvidenceArchivedToVisibilityConverter : INPUT.Converters.MarkupValueConverter {
         
         public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
-            value is Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.ArchivedSelfDeleted ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            value is Norderio.Partner.Api.Client.Evidence.Model.EvidenceStatus.ArchivedV2 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
     }
     
     /// <summary>

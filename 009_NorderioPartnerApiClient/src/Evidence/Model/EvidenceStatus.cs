@@ -94,12 +94,7 @@ public enum EvidenceStatus
     [System.Runtime.Serialization.EnumMember(Value = "hydrating_v2")]
     HydratingV2 = 14,
 
-    // The states below are the ones the app reads and sets; their wire names are not in the source.
-    Available = 15,
-    ArchivedSelfDeleted = 16,
-    Ready = 17,
-    ReadyForDownload = 18,
-    Imported = 19,
+    // The states below are the ones the app reads; their wire names are not in the source.
     Error = 20,
     Expired = 21,
     Reject = 22
