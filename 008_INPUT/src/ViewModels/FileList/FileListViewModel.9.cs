@@ -72,8 +72,8 @@ namespace INPUT.ViewModels.FileList
 
             var result = await this._DialogService.ShowDialog(dialog).ConfigureAwait(false);
 
-            // A cancelled dialog, or one with no project loaded, leaves the list unchanged.
-            if (!result || !dialog.IsProjectLoaded) {
+            // A cancelled dialog, or one that loaded a project, leaves the list unchanged.
+            if (!result || dialog.IsProjectLoaded) {
                 return;
             }
 
@@ -82,7 +82,9 @@ namespace INPUT.ViewModels.FileList
             if (dialog.Files is { Count: > 0 }) {
                 await this.AddFilePaths(null, 0, dialog.Files.Select(x => x.FullName).ToArray()).ConfigureAwait(false);
             } else if (dialog.Directory is not null) {
-                await this.AddFilePaths(null, 0, new[] { dialog.Directory.FullName }).ConfigureAwait(false);
+                // AddFilePaths skips folders; the aggregator reads the folder's files into groups.
+                var aggregated = await this._FileAggregator.AggregateFiles([dialog.Directory.FullName], CancellationToken.None).ConfigureAwait(false);
+                this.AddGroups(await this._AggregatorConverter.ToGroups(aggregated).ToListAsync().ConfigureAwait(false));
             } else if (!string.IsNullOrWhiteSpace(dialog.ImageSequencePattern)) {
                 var newFileGroup = this.CreateNewFileGroup(dialog.FileGroupName);
                 // 30 is only a starting frame rate. The settings dialog opened next lets the user
