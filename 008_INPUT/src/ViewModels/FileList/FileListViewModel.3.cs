@@ -70,6 +70,8 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
     
     private async Task AddFilePaths(FileGroupInputNode group, int index, ReadOnlyMemory<string> paths)
     {
+        // Paths given without a group go into one new group together.
+        group ??= this.CreateNewFileGroup();
         foreach (var path in NotFoldersEnumerable.From(paths))
         {
             try
