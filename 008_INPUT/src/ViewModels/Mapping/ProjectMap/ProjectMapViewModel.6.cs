@@ -177,7 +177,7 @@ public partial class ProjectMapViewModel
     }
 
 
-    private async Task AddCameraMap(CameraViewModel camera)
+    public async Task AddCameraMap(CameraViewModel camera)
     {
         if (camera == null)
             return;

@@ -413,7 +413,7 @@ public partial class ProjectMapTabView : Page
     private void EditCameraAtPoint(object sender, ExecutedRoutedEventArgs executedRoutedEventArgs)
     {
         if (executedRoutedEventArgs.Parameter is CameraViewModel c)
-            ViewModel.EditCamera(c);
+            ViewModel.AddCameraMap(c);
     }
 
     private void DeleteCameraAtPoint(object sender, ExecutedRoutedEventArgs executedRoutedEventArgs)
