@@ -20,8 +20,11 @@ public class MapDrawingModeToBoolConverter : IValueConverter
         value is INPUT.Views.Mapping.ProjectMap.AddDrawingMode mode && parameter is not null
             && string.Equals(mode.ToString(), parameter.ToString(), StringComparison.OrdinalIgnoreCase);
 
+    /// <summary>
+    /// The checked button sets its mode; the buttons that uncheck leave it (the tab view and Escape switch drawing off).
+    /// </summary>
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) =>
         value is true && parameter is not null && Enum.TryParse<INPUT.Views.Mapping.ProjectMap.AddDrawingMode>(parameter.ToString(), true, out var mode)
             ? mode
-            : INPUT.Views.Mapping.ProjectMap.AddDrawingMode.None;
+            : Binding.DoNothing;
 }

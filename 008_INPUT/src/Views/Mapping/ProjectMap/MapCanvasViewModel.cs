@@ -182,8 +182,9 @@ public partial class MapCanvasViewModel : ObservableObject, IRecipient<MainWindo
         }
         else if (annotation is ArrowAnnotation arrow)
         {
-            arrow.X1 = position.X;
-            arrow.Y1 = position.Y;
+            // Both ends start at the press, so a click without a drag leaves no line to the corner.
+            arrow.X1 = arrow.X2 = position.X;
+            arrow.Y1 = arrow.Y2 = position.Y;
         }
         else if (annotation is PolygonAnnotation polygon)
         {
