@@ -15,7 +15,7 @@ internal sealed class StringTable
     private sealed class Cache
     {
         private static readonly StringDecoder decoder = Decode;
-        public static Cache Instance => field ??= new Cache();
+        public static readonly Cache Instance = new Cache();
         private Dictionary<int, string> strings;
         
         private Cache()

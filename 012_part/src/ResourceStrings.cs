@@ -23,7 +23,7 @@ internal sealed class ResourceStrings
     {
         private static readonly StringDecoder decoder = new StringDecoder(ResourceStrings.DecodeString);
 
-        public static PageCache Instance => field ??= new PageCache();
+        public static readonly PageCache Instance = new PageCache();
 
         private Dictionary<int, string> pages;
 
