@@ -16,6 +16,76 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     public partial class ManageApi : IManageApi
     {
         /// <summary>
+        /// Link a case to a folder Link a case to a folder in Manage using the relationship identifier.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">ID of the agency to which this case belongs.</param>
+        /// <param name="v2AgenciesAgencyIdCasesPostRequest"></param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse (V2AgenciesAgencyIdCasesPost201Response)</returns>
+        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V2AgenciesAgencyIdCasesPost201Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostAsync(Guid agencyId, V2AgenciesAgencyIdCasesPostRequest v2AgenciesAgencyIdCasesPostRequest, System.Threading.CancellationToken cancellationToken = default)
+        {
+            // verify the required parameter 'v2AgenciesAgencyIdCasesPostRequest' is set
+            if (v2AgenciesAgencyIdCasesPostRequest == null)
+                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'v2AgenciesAgencyIdCasesPostRequest' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPost");
+
+            // A fresh options object is built for every call, so headers and parameters never
+            // carry over from one request to the next.
+            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            // The body is sent as the JSON:API media type rather than plain application/json.
+            string[] _contentTypes = new string[] {
+                "application/vnd.api+json"
+            };
+
+            // Only the JSON:API media type is accepted for the response.
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+            
+
+            var localVarContentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (localVarContentType != null)
+                requestOptions.HeaderParameters.Add("Content-Type", localVarContentType);
+
+            var localVarAccept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (localVarAccept != null)
+                requestOptions.HeaderParameters.Add("Accept", localVarAccept);
+
+            // The key must match the placeholder name in the path template exactly, since the
+            // template is filled from these keys.
+            requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            // The request object becomes the body, and the client serializes it when the call is
+            // made.
+            requestOptions.Data = v2AgenciesAgencyIdCasesPostRequest;
+
+            // authentication (Authorization) required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                // The bearer header is added only when a token is configured and no Authorization
+                // header is already present. An empty or null token means the request goes out
+                // without authentication.
+                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + Configuration.AccessToken);
+            }
+
+            var localVarResponse = await this.AsynchronousClient.PostAsync<V2AgenciesAgencyIdCasesPost201Response>("/v3/agencies/{agencyId}/cases/{caseId}/relationships/folders", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+
+            // Responses are checked only when a factory is set. A null result from the factory
+            // means the response is accepted and returned as is.
+            if (this.ExceptionFactory != null)
+            {
+                // The operation name passed here lets the factory tell which call produced the
+                // response.
+                Exception exception = this.ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPost", localVarResponse);
+                if (exception != null) throw exception;
+            }
+
+            // The full response is returned, including status and headers, for callers that need
+            // more than the body.
+            return localVarResponse;
+        }
+
+        /// <summary>
         /// Remove a folder from a case. Remove the folder from a case using the folderId (This corresponds to the entityId field in Evidence Manager.) Optionally additionally set the removeEvidenceFromCase=true to remove the folder from the case as well.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>

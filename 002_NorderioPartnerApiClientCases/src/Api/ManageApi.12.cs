@@ -17,6 +17,93 @@ namespace Norderio.Partner.Api.Client.Cases.Api
     public partial class ManageApi : IDisposable, IManageApi, IManageApiSync, Norderio.Partner.Api.Client.Shared.IApiAccessor, IManageApiAsync
     {
         /// <summary>
+        /// Moves the folder to a new parent. Can be used to move a subfolder to another subfolder or case and can move a case to a subfolder.
+        /// </summary>
+        /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
+        /// <param name="agencyId">The agency ID for the administering agency.</param>
+        /// <param name="v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest">Updates a folder by assigning it a new parent.</param>
+        /// <param name="caseId">The ID of the case the folder will be in.</param>
+        /// <param name="folderId">The ID of the folder.</param>
+        /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
+        /// <returns>Task of ApiResponse&lt;V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response&gt;</returns>
+        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchWithHttpInfoAsync(System.Guid agencyId, V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest, System.Guid caseId, System.Guid folderId, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
+        {
+            // A null body is rejected here, before any headers or request options are built, so no
+            // request is sent. The 400 code matches the service's usual status for a malformed
+            // request, which lets callers handle both the same way.
+            if (v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest == null)
+                throw new Norderio.Partner.Api.Client.Shared.ApiException(400, "Missing required parameter 'v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest' when calling ManageApi->V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch");
+
+            // Each call builds its own RequestOptions, so headers and path parameters never carry
+            // over from one request to the next.
+            Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions();
+
+            // The service speaks the JSON:API media type, so both the body and the expected reply
+            // are declared as application/vnd.api+json rather than plain JSON.
+            string[] _contentTypes = new string[] {
+                "application/vnd.api+json"
+            };
+
+            // to determine the Accept header
+            string[] _accepts = new string[] {
+                "application/vnd.api+json"
+            };
+
+
+            // The selected content type may be null. The header is only set when a value comes
+            // back, so Add is never passed a null.
+            var contentType = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderContentType(_contentTypes);
+            if (contentType != null)
+                requestOptions.HeaderParameters.Add("Content-Type", contentType);
+
+            // The same null check as for Content-Type applies to the Accept header.
+            var accept = Norderio.Partner.Api.Client.Shared.ClientUtils.SelectHeaderAccept(_accepts);
+            if (accept != null)
+                requestOptions.HeaderParameters.Add("Accept", accept);
+
+            // authentication (BearerAuth) required
+            // bearer authentication required
+            if (!String.IsNullOrEmpty(this.Configuration.AccessToken) && !requestOptions.HeaderParameters.ContainsKey("Authorization"))
+            {
+                // The token is added only when it is non-empty and no Authorization header is
+                // present yet. If the token is null or empty, the request goes out without
+                // credentials, and any rejection comes from the service, not from this method.
+                requestOptions.HeaderParameters.Add("Authorization", "Bearer " + this.Configuration.AccessToken);
+            }
+
+            // Each path parameter key matches a brace placeholder in the request path, and the
+            // Guid is turned into text here. A key whose name does not match its placeholder
+            // leaves that segment unfilled.
+            requestOptions.PathParameters.Add("agency_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            requestOptions.PathParameters.Add("case_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
+            requestOptions.PathParameters.Add("folder_id", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(folderId)); // path parameter
+            // This object becomes the PATCH body that names the folder's new parent. Serializing
+            // it is left to the client behind AsynchronousClient.
+            requestOptions.Data = v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatchRequest;
+
+
+            // make the HTTP request
+            var localVarResponse = await this.AsynchronousClient.PatchAsync<V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch200Response>("/v3/agencies/{agency_id}/cases/{case_id}/relationships/folders/{folder_id}", requestOptions, this.Configuration, cancellationToken).ConfigureAwait(false);
+
+            // When an ExceptionFactory is set, it decides whether this response becomes an
+            // exception, based on the operation name and the response. A null result means the
+            // response is returned to the caller unchanged. When no factory is set, a non-success
+            // response is also returned, not thrown.
+            if (ExceptionFactory != null)
+            {
+                // The operation name given here is the ExceptionFactory's only way to tell this
+                // call apart from the others. It has to stay in step with whatever names the
+                // factory checks.
+                Exception _exception = ExceptionFactory("V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersFolderIdPatch", localVarResponse);
+                if (_exception != null) throw _exception;
+            }
+
+            // The whole ApiResponse is returned, so callers can read the status code and headers
+            // as well as Data.
+            return localVarResponse;
+        }
+
+        /// <summary>
         /// Used to import evidence from a previous case into a different case or folder. This will create a sub case for managing the newly created files.
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>

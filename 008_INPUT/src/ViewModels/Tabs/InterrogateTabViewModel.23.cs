@@ -66,6 +66,22 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
 	}
 
 	/// <summary>
+	/// Any failure of the tool is logged and swallowed, so callers can fire this without handling
+	/// exceptions.
+	/// </summary>
+	protected async Task RunProgram(InterrogateTool tool)
+	{
+		try
+		{
+			await RunProgramImplementation(tool).ConfigureAwait(false);
+		}
+		catch (Exception ex)
+		{
+			Logger.LogError(ex, "Error running InterrogateTool: {tool}", tool);
+		}
+	}
+
+	/// <summary>
 	/// The nearest marker after the current frame is selected and focused; with none, nothing changes.
 	/// </summary>
 	private async Task SeekNextMarker()
