@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using CommunityToolkit.Mvvm.Messaging;
 using iTextSharp.text.pdf;
 using INPUT.Interfaces;
@@ -29,12 +30,6 @@ public sealed class AboutLicenceJobTests : IDisposable
         File.Delete(_File);
     }
 
-    private sealed class Localizer : ILocalizer
-    {
-        public string GetString(LocalizationKey key) => key == LocalizationKey.AboutDialog_PdfHeader_Text ? "About" : key.ToString();
-        public string GetString(INPUT.Lib.Properties.LocalizationKey key) => key.ToString();
-    }
-
     private sealed class SaveDialog(string path) : IDialogService
     {
         public Task ShowMessageAsync(string title, string message) => Task.CompletedTask;
@@ -44,18 +39,9 @@ public sealed class AboutLicenceJobTests : IDisposable
 
     private AboutWindowViewModel About()
     {
-        var localizer = new Localizer();
+        var localizer = new Localizer(key => key == LocalizationKey.AboutDialog_PdfHeader_Text ? "About" : null);
         return new(Options.Create(new ReleaseChannelOptions { AppName = "INPUT" }), new SaveDialog(_File), localizer, new TaskRunner(),
             _Messenger, cancellation => new ExportAboutJob(localizer, _Messenger, cancellation), new OpenSourceLicenseService());
-    }
-
-    [Fact]
-    public void TheDialogListsEachShippedComponentWithItsLicence()
-    {
-        var licences = About().OpenSourceLicenses;
-
-        Assert.NotEmpty(licences);
-        Assert.All(licences, l => Assert.False(string.IsNullOrWhiteSpace(l.Name) || string.IsNullOrWhiteSpace(l.License)));
     }
 
     [Fact]
@@ -69,11 +55,19 @@ public sealed class AboutLicenceJobTests : IDisposable
 
         Assert.Equal([_File], sent);
         var pdf = new PdfReader(_File);
-        Assert.True(pdf.NumberOfPages >= about.OpenSourceLicenses.Count);
-        // The first page's banner: the header text in the font loaded from Fonts/MyriadPro-Regular.otf.
+        // Every shipped licence is listed, and each after the first starts a page of its own with its name, in order.
+        Assert.Equal(typeof(AboutLicenceJobTests).Assembly.GetManifestResourceNames().Count(n => n.StartsWith("Licenses/")), about.OpenSourceLicenses.Count);
+        var names = about.OpenSourceLicenses.Select(l => l.Name.Replace("(", "\\(").Replace(")", "\\)")).ToList();
+        var pageStarts = Enumerable.Range(2, pdf.NumberOfPages - 1)
+            .Select(p => Regex.Match(Encoding.Latin1.GetString(pdf.GetPageContent(p)), @"\(((?:\\.|[^\\)])*)\)Tj").Groups[1].Value);
+        Assert.Equal(names.Skip(1), pageStarts.Select(s => names.FirstOrDefault(n => n == s) ?? names.FirstOrDefault(n => s.Length > 0 && n.StartsWith(s, StringComparison.Ordinal))).OfType<string>());
+        // The first page's banner: the header text, in the font the job loads from Fonts/MyriadPro-Regular.otf, embedded.
         Assert.Contains("(ABOUT)Tj", Encoding.Latin1.GetString(pdf.GetPageContent(1)));
+        var named = BaseFont.CreateFont(Path.Combine(AppContext.BaseDirectory, "Fonts", "MyriadPro-Regular.otf"), BaseFont.WINANSI, false).PostscriptFontName;
         var fonts = pdf.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Font);
-        Assert.Contains(fonts.Keys.Cast<PdfName>(), f => fonts.GetAsDict(f).GetAsName(PdfName.Basefont).ToString().Contains("DejaVuSans"));
+        var header = fonts.Keys.Cast<PdfName>().Select(fonts.GetAsDict).Single(f => f.GetAsName(PdfName.Basefont).ToString().EndsWith("+" + named));
+        var descriptor = header.GetAsDict(PdfName.Fontdescriptor);
+        Assert.True(descriptor.Contains(PdfName.Fontfile2) || descriptor.Contains(PdfName.Fontfile3));
         pdf.Close();
     }
 }

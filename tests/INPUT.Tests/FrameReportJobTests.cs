@@ -19,12 +19,6 @@ namespace INPUT.Tests;
 /// </summary>
 public class FrameReportJobTests
 {
-    private sealed class Localizer : ILocalizer
-    {
-        public string GetString(LocalizationKey key) => key.ToString();
-        public string GetString(INPUT.Lib.Properties.LocalizationKey key) => key.ToString();
-    }
-
     private sealed class NoMarkers : IFileListSearch
     {
         public IEnumerable<MarkerInputNodeData> GetMarkers(VideoFileInfo fileInfo, int streamIndex) => [];

@@ -11,12 +11,6 @@ namespace INPUT.Tests;
 /// </summary>
 public class FrameReportTableTests
 {
-    private sealed class Localizer : ILocalizer
-    {
-        public string GetString(LocalizationKey key) => "L:" + key;
-        public string GetString(INPUT.Lib.Properties.LocalizationKey key) => key.ToString();
-    }
-
     private static IXLTable Table(IXLWorkbook workbook, params SummaryRow[] rows)
         => workbook.AddWorksheet("Summary").Cell(1, 1).InsertTable(rows, "tblSummaryData", true);
 
@@ -35,7 +29,7 @@ public class FrameReportTableTests
         Assert.DoesNotContain(nameof(SummaryRow.Duration), Headers(table));
         Assert.Contains(nameof(SummaryRow.Size), Headers(table));
 
-        table.Localize<SummaryRow>(new Localizer());
+        table.Localize<SummaryRow>(new Localizer(key => "L:" + key));
 
         Assert.Contains("L:" + LocalizationKey.FrameAnalysis_FrameNumber, Headers(table));
         Assert.Contains(nameof(SummaryRow.Hash), Headers(table));

@@ -59,6 +59,10 @@ public class ImageReportJobTests
         using var pdf = PdfReader.Open(file, PdfDocumentOpenMode.Import);
         Assert.Equal(3, pdf.PageCount);
         Assert.NotNull(pdf.Pages[0].Resources.Elements.GetDictionary("/XObject"));
+        // The header it asks for: the case and its creator on the contents page.
+        var contents = System.Text.Encoding.Latin1.GetString(pdf.Pages[0].Contents.CreateSingleContent().Stream.UnfilteredValue);
+        Assert.Contains("(Case) Tj", contents);
+        Assert.Contains("(Examiner) Tj", contents);
         var metadata = new ImageReportPdfMetadata(pdf);
         Assert.Equal("B", metadata.GetMetadataForEmbeddedFile("b.png")!.Get<object>("Camera")?.ToString());
         Assert.False(metadata.GetMetadataForEmbeddedFile("a.png")!.ContainsKey("Other"));

@@ -8,7 +8,6 @@ using INPUT.Common.Utilities;
 using INPUT.Interfaces;
 using INPUT.Lib.Common.Licensing;
 using INPUT.Licensing;
-using INPUT.Properties;
 using Microsoft.Extensions.Logging.Abstractions;
 using Portable.Licensing;
 
@@ -51,12 +50,6 @@ public sealed class LicensingTests : IDisposable
         public bool DongleInserted => false;
         public string? EncryptedDongleInfo => null;
         public LicenseData? GetDongleLicense() => null;
-    }
-
-    private sealed class Localizer : ILocalizer
-    {
-        public string GetString(LocalizationKey key) => key.ToString();
-        public string GetString(INPUT.Lib.Properties.LocalizationKey key) => key.ToString();
     }
 
     private sealed class Dialogs : IDialogService

@@ -1,6 +1,7 @@
+using System.Globalization;
 using CommunityToolkit.Mvvm.Messaging;
+using INPUT.Converters;
 using INPUT.Interfaces;
-using INPUT.Properties;
 using INPUT.Utilities;
 using INPUT.ViewModels;
 using INPUT.ViewModels.Dialogs;
@@ -10,12 +11,6 @@ namespace INPUT.Tests;
 /// <summary>The date/time offset calculator that the node settings open, as OffsetDateTimeDialog's Calculate button runs it.</summary>
 public class OffsetCalculatorTests
 {
-    private sealed class Localizer : ILocalizer
-    {
-        public string GetString(LocalizationKey key) => key.ToString();
-        public string GetString(INPUT.Lib.Properties.LocalizationKey key) => key.ToString();
-    }
-
     private sealed class Dispatcher : IDispatcher
     {
         public bool CheckAccess() => true;
@@ -27,6 +22,9 @@ public class OffsetCalculatorTests
         public Task<T> InvokeAsync<T>(Func<Task<T>> func) => func();
     }
 
+    private static object? Parameter(DateTime dvr, DateTime? actual)
+        => new DateTimeOffsetCalculateMultiValueConverter().Convert([dvr, actual!], typeof(object), null!, CultureInfo.InvariantCulture);
+
     [Fact]
     public void CalculateTurnsTheTwoTimesIntoTheOffsetTheSettingsTakeBack()
     {
@@ -37,8 +35,8 @@ public class OffsetCalculatorTests
         var actual = dvr - new TimeSpan(1, 2, 3, 0, 40);
         calculator.DvrDateTime = dvr;
 
-        // The button's parameter: the actual time less the recorder's.
-        calculator.CalculateOffsetCommand.Execute(actual - dvr);
+        // The button's parameter, as its MultiBinding makes it from the two times.
+        calculator.CalculateOffsetCommand.Execute(Parameter(dvr, actual));
 
         Assert.Equal(EarlierOrLater.Earlier, calculator.EarlierOrLater);
         Assert.Equal((1, 2, 3, 0, 40), (calculator.Days, calculator.Hours, calculator.Minutes, calculator.Seconds, calculator.MilliSeconds));
@@ -47,7 +45,7 @@ public class OffsetCalculatorTests
         Assert.Equal(actual - dvr, offset);
 
         // With a time missing the button passes nothing and the fields stay.
-        calculator.CalculateOffsetCommand.Execute(null);
+        calculator.CalculateOffsetCommand.Execute(Parameter(dvr, null));
         Assert.Equal(actual, calculator.ActualDateTime);
     }
 }
