@@ -83,7 +83,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
                 }
                 // Nodes are added with loading deferred; a path for which the factory returns null
                 // is skipped.
-                await AddInputNode(inputNode, group, index: index, needStartLoading: false);
+                await AddInputNode(inputNode, group, index: index >= 0 ? index++ : index, needStartLoading: false);
             }
             catch (Exception ex)
             {
