@@ -221,6 +221,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         {
             token.ThrowIfCancellationRequested();
             LightFrames.Frame = wrapper.GetFrame();
+            await _Dispatcher.InvokeAsync(StepFrameCommand.NotifyCanExecuteChanged).ConfigureAwait(false);
 
             if (LedPreview is { } preview && !CropRegion.IsEmpty)
             {
