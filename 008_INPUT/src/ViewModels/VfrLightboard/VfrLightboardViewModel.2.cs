@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using CommunityToolkit.Mvvm;
 using CommunityToolkit.Mvvm.ComponentModel;
 using INPUT.Extensions;
 using INPUT.Lib.Arguments.Interfaces;
@@ -221,7 +222,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         {
             token.ThrowIfCancellationRequested();
             LightFrames.Frame = wrapper.GetFrame();
-            await _Dispatcher.InvokeAsync(StepFrameCommand.NotifyCanExecuteChanged).ConfigureAwait(false);
+            await StepFrameCommand.DispatchCanExecuteChangedAsync(_Dispatcher).ConfigureAwait(false);
 
             if (LedPreview is { } preview && !CropRegion.IsEmpty)
             {
