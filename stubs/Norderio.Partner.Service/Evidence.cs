@@ -16,10 +16,10 @@ public static partial class PartnerService
         {
             lock (store.Sync)
             {
-                // A case id keeps the evidence that case holds, a folder id the evidence put in that folder of the case (none for an unknown case or folder).
-                var inCase = caseId is { } id ? store.Cases.GetValueOrDefault(id)?.EvidenceIds ?? [] : null;
-                if (folderId is not null)
-                    inCase = store.Cases.Values.Where(c => caseId is null || c.Id == caseId).Select(c => c.Folders.GetValueOrDefault(folderId)?.EvidenceIds).FirstOrDefault(ids => ids is not null) ?? [];
+                // A folder id keeps the evidence put in that folder of the case, else a case id the evidence that case holds (none for an unknown case or folder).
+                var inCase = folderId is not null
+                    ? store.Cases.Values.Where(c => caseId is null || c.Id == caseId).Select(c => c.Folders.GetValueOrDefault(folderId)?.EvidenceIds).FirstOrDefault(ids => ids is not null) ?? []
+                    : caseId is { } id ? store.Cases.GetValueOrDefault(id)?.EvidenceIds ?? [] : null;
                 var found = store.EvidenceItems.Values
                     .Where(e => e.AgencyId == agencyId && (title is null || e.Title.Contains(title, StringComparison.OrdinalIgnoreCase)) && (tag is null || e.Tags.Contains(tag)))
                     .Where(e => inCase is null || inCase.Contains(e.Id.ToString()))
