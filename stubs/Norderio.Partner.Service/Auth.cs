@@ -41,19 +41,18 @@ public static partial class PartnerService
         }).AllowAnonymous();
 
         // The browser's step: the user is taken as signed in, a code is issued and the browser is sent back
-        // to the app's local listener ({redirect_uri}/oauth2/callback/).
+        // to the app's local listener at redirect_uri.
         app.MapGet("/oauth2/authorize", (HttpRequest request) =>
         {
             var q = request.Query;
             string? redirectUri = q["redirect_uri"], state = q["state"];
             if (string.IsNullOrEmpty(redirectUri) || !Uri.TryCreate(redirectUri, UriKind.Absolute, out _))
                 return Results.BadRequest();
-            var callback = redirectUri.TrimEnd('/') + "/oauth2/callback/";
             if (q["response_type"] != "code" || q["code_challenge_method"] != "S256" || string.IsNullOrEmpty(q["code_challenge"])
                 || string.IsNullOrEmpty(q["client_id"]) || string.IsNullOrEmpty(state))
-                return Results.Redirect(callback + "?error=invalid_request&state=" + Uri.EscapeDataString(state ?? ""));
+                return Results.Redirect(redirectUri + "?error=invalid_request&state=" + Uri.EscapeDataString(state ?? ""));
             var code = store.IssueCode(new PendingCode(q["client_id"]!, redirectUri, q["code_challenge"]!));
-            return Results.Redirect(callback + "?code=" + code + "&state=" + Uri.EscapeDataString(state));
+            return Results.Redirect(redirectUri + "?code=" + code + "&state=" + Uri.EscapeDataString(state));
         }).AllowAnonymous();
 
         app.MapPost("/oauth2/token", async (HttpRequest request) =>

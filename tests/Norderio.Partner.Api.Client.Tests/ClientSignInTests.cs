@@ -112,6 +112,16 @@ public sealed class ClientSignInTests(PartnerServiceFixture service) : IClassFix
     }
 
     [Fact]
+    public async Task OAuthConfiguration_IsLookedUpForEachAgencyDomain()
+    {
+        using var provider = Services(s => s.AddNorderioAuthClient(Store.ClientId, new Uri("http://127.0.0.1:1"), LoginPage));
+        var client = provider.GetRequiredService<OAuthClient>();
+
+        Assert.NotNull(await client.GetOAuthConfigurationAsync("agency.test"));
+        Assert.Null(await client.GetOAuthConfigurationAsync("unknown.test"));
+    }
+
+    [Fact]
     public async Task BrowserSignIn_RefusedTokenIsRefreshedWithoutTheBrowser()
     {
         using var browser = new Browser();

@@ -45,6 +45,7 @@ public class OAuthClient
     // function if multiple threads make a request for the
     // OAuth configuration at the same time.
     private OAuthConfiguration? OAuthConfigurationCached { get; set; } = null;
+    private string? OAuthConfigurationCachedDomain { get; set; } = null;
     /// <summary>
     /// Shared across every instance and keyed by callback host and port, so only one sign-in at a
     /// time can own a given local listener address.
@@ -147,17 +148,20 @@ public class OAuthClient
     {
         try
         {
-            // The cached value is per instance and is not keyed by agencyDomain, so once set it is
-            // returned for any domain. Concurrent first calls may each fetch it, and the last
+            // The cached value is per instance and is only reused for the agencyDomain it was
+            // fetched for. Concurrent first calls may each fetch it, and the last
             // write wins.
+            var cachedDomain = OAuthConfigurationCachedDomain;
             var cfg = OAuthConfigurationCached;
-            if (cfg is null)
+            if (cfg is null || cachedDomain != agencyDomain)
             {
                 var response = await GetOAuthConfigurationEndpointAsync(agencyDomain).ConfigureAwait(false);
 
                 var httpClient = Client;
                 var oauthConfig = await httpClient.GetFromJsonAsync<OAuthConfiguration>(response, cancellationToken)
                     .ConfigureAwait(false);
+                OAuthConfigurationCached = null;
+                OAuthConfigurationCachedDomain = agencyDomain;
                 OAuthConfigurationCached = cfg = oauthConfig;
             }
 
@@ -307,7 +311,7 @@ public class OAuthClient
                    .ConfigureAwait(false))
         {
             var baseUri = redirectUri.AbsoluteUri.TrimEnd('/');
-            var oAuthRedirectUri = $"{baseUri}/oauth2/callback/";
+            var oAuthRedirectUri = $"{baseUri}/";
 
             // NOTE: We use a new instance of the HttpListener each time because it has to do
             //       a bunch of COM stuff we can't dispose of properly, and thus loses its
