@@ -77,7 +77,7 @@ public class ListCases200ResponseDataInnerSharedToRecipients : IEquatable<ListCa
     }
 
     /// <summary>
-    /// The hash combines the list objects themselves, not their items. Null lists are skipped, so
+    /// The hash combines the items of each list in order, not the list objects. Null lists are skipped, so
     /// an instance with both lists null still hashes.
     /// </summary>
     public override int GetHashCode()
@@ -86,9 +86,11 @@ public class ListCases200ResponseDataInnerSharedToRecipients : IEquatable<ListCa
         {
             HashCode hashCode = new();
             if (DownloadLinks != null)
-                hashCode.Add(DownloadLinks);
+                foreach (string item in DownloadLinks)
+                    hashCode.Add(item);
             if (Subscribers != null)
-                hashCode.Add(Subscribers);
+                foreach (string item in Subscribers)
+                    hashCode.Add(item);
             return hashCode.ToHashCode();
         }
     }

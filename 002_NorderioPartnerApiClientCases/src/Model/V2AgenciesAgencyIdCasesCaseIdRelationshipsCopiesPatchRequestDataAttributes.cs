@@ -137,9 +137,10 @@ namespace Norderio.Partner.Api.Client.Cases.Model
         public override int GetHashCode()
         {
             HashCode hashCode = default;
-            // HashCode.Add uses the list's own hash, which is its reference, so two requests with
-            // equal lists in different list objects can be equal yet hash differently.
-            hashCode.Add(this.EvidenceIds);
+            // The list's items are added in order, not the list object, so equal lists in
+            // different list objects hash alike.
+            foreach (var item in this.EvidenceIds ?? [])
+                hashCode.Add(item);
             hashCode.Add(this.TargetPartnerId);
             hashCode.Add(this.SharerId);
             return hashCode.ToHashCode();

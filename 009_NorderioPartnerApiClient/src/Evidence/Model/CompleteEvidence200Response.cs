@@ -161,12 +161,14 @@ namespace Norderio.Partner.Api.Client.Evidence.Model {    /// <summary>
                     hashCode.Add(this.Ingestion);
                 if (this.Metadata != null)
                     hashCode.Add(this.Metadata);
-                // The lists are added as list objects, so their hash comes from the list instance,
-                // not from the items' own hashes.
+                // The lists' items are added in order, so their hash comes from the items' own
+                // hashes, not from the list instance.
                 if (this.Cases != null)
-                    hashCode.Add(this.Cases);
+                    foreach (var item in this.Cases)
+                        hashCode.Add(item);
                 if (this.Notes != null)
-                    hashCode.Add(this.Notes);
+                    foreach (var item in this.Notes)
+                        hashCode.Add(item);
                 return hashCode.ToHashCode();
             }
         }

@@ -124,7 +124,9 @@ namespace Norderio.Partner.Api.Client.Evidence.Model
             HashCode hashCode = new HashCode();
             // HashCode.Add accepts null, so an unset member needs no guard here.
             hashCode.Add(this.ViewScope);
-            hashCode.Add(this.ShowMetadata);
+            // The list's items are added in order, not the list object, matching Equals.
+            foreach (var item in this.ShowMetadata ?? [])
+                hashCode.Add(item);
             return hashCode.ToHashCode();
         }
 

@@ -125,13 +125,14 @@ namespace Norderio.Partner.Api.Client.Evidence.Model
             unchecked // Overflow is fine, just wrap
             {
                 HashCode hashCode = new();
-                // Adding a List adds its reference hash, not its contents, so two instances that
-                // Equals reports equal through SequenceEqual on separate lists will usually hash
-                // differently; dictionary and set lookups by value can then miss.
+                // The lists' items are added in order, not the list objects, so two instances that
+                // Equals reports equal through SequenceEqual on separate lists hash alike.
                 if (this.Members != null)
-                    hashCode.Add(this.Members);
+                    foreach (var item in this.Members)
+                        hashCode.Add(item);
                 if (this.CaseMembers != null)
-                    hashCode.Add(this.CaseMembers);
+                    foreach (var item in this.CaseMembers)
+                        hashCode.Add(item);
                 return hashCode.ToHashCode();
             }
         }

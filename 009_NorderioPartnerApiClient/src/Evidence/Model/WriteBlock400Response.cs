@@ -130,9 +130,10 @@ namespace Norderio.Partner.Api.Client.Evidence.Model
         {
             HashCode hashCode = default(HashCode);
             hashCode.Add(Code);
-            // The list is hashed by reference while Equals compares its items, so two equal
-            // responses holding different list objects can give different hash codes.
-            hashCode.Add(Reasons);
+            // The list's items are hashed in order, as Equals compares them, so two equal
+            // responses holding different list objects give the same hash code.
+            foreach (var reason in Reasons ?? [])
+                hashCode.Add(reason);
             hashCode.Add(Context);
             return hashCode.ToHashCode();
         }

@@ -103,10 +103,10 @@ namespace Norderio.Partner.Api.Client.Users.Model
         public override int GetHashCode()
         {
             HashCode hashCode = new HashCode();
-            // The hash uses the list reference, not its contents. Two requests holding different
-            // lists with the same GUIDs compare equal but may hash differently, which matters when
-            // they are used as dictionary keys.
-            hashCode.Add(this.UserIds);
+            // The hash uses the list's contents in order, not its reference, so two requests holding
+            // different lists with the same GUIDs hash alike when used as dictionary keys.
+            foreach (var userId in this.UserIds ?? [])
+                hashCode.Add(userId);
             return hashCode.ToHashCode();
         }
 

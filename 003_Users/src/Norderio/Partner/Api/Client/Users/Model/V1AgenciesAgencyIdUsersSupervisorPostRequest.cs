@@ -117,9 +117,10 @@ namespace Norderio.Partner.Api.Client.Users.Model
         public override int GetHashCode()
         {
             HashCode hashCode = new HashCode();
-            // The list reference is hashed, not its elements. Equal requests built from separate
-            // but identical lists can therefore produce different hash codes.
-            hashCode.Add(this.UserIds);
+            // The list's elements are hashed in order, not its reference, so equal requests built
+            // from separate but identical lists produce the same hash code.
+            foreach (var userId in this.UserIds ?? [])
+                hashCode.Add(userId);
             // Adding fields in a fixed order keeps the hash stable within a process. HashCode is
             // randomly seeded per process, so the value must not be persisted.
             hashCode.Add(this.SupervisorId);
