@@ -51,11 +51,9 @@ namespace Norderio.Partner.Api.Client.Cases.Model
 
             set
             {
-                // Assigning null stores the empty string, because ToString on an empty nullable
-                // gives "". The getter then fails to parse it and returns null again. The field is
-                // never null after this setter runs, which matters for serialization:
-                // EmitDefaultValue=false skips only null, so "status": "" is written out.
-                _Status = value.ToString();
+                // Assigning null stores null, so the getter returns null again and serialization
+                // omits the value, since EmitDefaultValue=false skips null.
+                _Status = value?.ToString();
             }
         }
 
@@ -76,9 +74,9 @@ namespace Norderio.Partner.Api.Client.Cases.Model
 
             set
             {
-                // A null value is stored as the empty string, not null. It reads back as null but
-                // is still serialized as "retentionType": "".
-                _RetentionType = value.ToString();
+                // A null value is stored as null. It reads back as null and is left out of the
+                // serialized output.
+                _RetentionType = value?.ToString();
             }
         }
 
@@ -113,8 +111,8 @@ namespace Norderio.Partner.Api.Client.Cases.Model
             // The assignment order has no effect, since each setter touches only its own storage.
             Title = title;
             Owner = owner;
-            // This goes through the enum setter, so an omitted retentionType ends up as "" in
-            // _RetentionType, not null.
+            // This goes through the enum setter, so an omitted retentionType ends up as null in
+            // _RetentionType.
             RetentionType = retentionType;
             CreatedOn = createdOn;
             this.LastModifiedByTid = lastModifiedByTid;
@@ -124,7 +122,7 @@ namespace Norderio.Partner.Api.Client.Cases.Model
             LastModified = lastModified;
             Tags = tags;
             LastSharedToDate = lastSharedToDate;
-            // As with RetentionType, an omitted status is stored as "" through the setter.
+            // As with RetentionType, an omitted status is stored as null through the setter.
             Status = status;
             // The default of 0 cannot be told apart from an explicit 0. Under DataContract
             // serialization EmitDefaultValue=false omits 0.
