@@ -58,7 +58,7 @@ namespace Norderio.Partner.Api.Client.Transcription.Model
         [JsonIgnore]
         public OriginalProviderEnum? OriginalProvider { 
             // Reads the stored string back case-insensitively, so both "rev" from the wire and
-            // "Rev" written by the setter map to OriginalProviderEnum.Rev.
+            // "Rev" map to OriginalProviderEnum.Rev.
             get {
                 OriginalProviderEnum tempOriginalProvider;
                 // TryParse matches member names, not the EnumMember values. Here they differ only
@@ -70,9 +70,9 @@ namespace Norderio.Partner.Api.Client.Transcription.Model
                 return null; 
                 }
             set {
-                // Stores the member name, e.g. "Azure", not the EnumMember value "azure". A null
-                // value stores an empty string, which the getter reads back as null.
-                _OriginalProvider = value.ToString();
+                // Stores the EnumMember value, e.g. "azure", which is the member name in lower
+                // case. A null value stores an empty string, which the getter reads back as null.
+                _OriginalProvider = value.ToString().ToLowerInvariant();
                 }
             }
 
@@ -108,7 +108,7 @@ namespace Norderio.Partner.Api.Client.Transcription.Model
                 // transcript.
                 this.NorderioMonologues = norderioMonologues;
             }
-            // Goes through the string-backed setter above, so the stored form is the member name.
+            // Goes through the string-backed setter above, so the stored form is the wire value.
             this.OriginalProvider = originalProvider;
             // to ensure "speakerIdMapping" is required (not null)
             if (speakerIdMapping == null)
