@@ -66,27 +66,24 @@ namespace INPUT.Lib.Arguments.ComplexFilterArguments
                     for (var j = 0; j < outputAudioStreams && iaud.MoveNext(); j++)
                         seg.Add(iaud.Current);
                 }
-                var known = new HashSet<int>();
-                foreach (var x in InputOrder)
-                    known.Add(x);
-
                 
 
                 List<IFilterComplexInput> newInputList = [];
 
 
                 // Segments listed in InputOrder come first, in that order, matched by any stream's
-                // file index; indexes with no segment add nothing.
-                newInputList.AddRange(
-                InputOrder.SelectMany(x => segments
-                        .FirstOrDefault(s => s.Any(f => f.InputFileIndex == x))?.AsEnumerable() ?? []));
+                // file index; indexes with no segment add nothing, and a segment is placed once.
+                var placed = InputOrder
+                    .Select(x => segments.FirstOrDefault(s => s.Any(f => f.InputFileIndex == x)))
+                    .Where(s => s is not null).Distinct().ToList();
+                newInputList.AddRange(placed.SelectMany(x => x));
 
 
 
-                // Remaining segments keep their original order, judged by their first stream's
-                // file index.
+                // Remaining segments keep their original order, skipping any segment already
+                // placed above.
                 newInputList.AddRange(segments
-                    .Where(x => x.Count > 0 && !known.Contains(x[0].InputFileIndex))
+                    .Where(x => x.Count > 0 && !placed.Contains(x))
                     .SelectMany(x => x));
 
                 inputsLi = newInputList;
