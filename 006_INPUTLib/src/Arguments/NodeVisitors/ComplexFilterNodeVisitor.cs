@@ -459,7 +459,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       });
 
       // Any audio with no known channel layout is forced to stereo before trimming.
-      if(node.Streams.Any(s => s.Stream.ChannelLayout is null or "unknown")) {
+      if(node.Streams.Any(s => s.Stream.IsAudio && s.Stream.ChannelLayout is null or "unknown")) {
          yield return new ComplexFilterArgument<AFormatFilter>(new AFormatFilter {
             ChannelLayouts = "stereo"
          });
