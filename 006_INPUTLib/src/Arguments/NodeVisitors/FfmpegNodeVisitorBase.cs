@@ -31,6 +31,7 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
     private readonly IProcessFileNameHelper ProcessFileNameHelper;
     private readonly IServiceProvider ServiceProvider;
     private TypedJumpTable<INodeData, Graph<INodeData>, IEnumerable<IOption>>? bra;
+    private volatile bool braFilled;
 
     protected FfmpegNodeVisitorBase(IServiceProvider serviceProvider)
     {
@@ -47,16 +48,16 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
     {
         get
         {
-            if (bra is not null)
-                return bra;
+            if (braFilled)
+                return bra!;
 
             using var _ = Lock.EnterScope();
 
             if (bra is not null)
                 return bra;
 
-            // The table is published to the field before it is filled, so a thread that reads the
-            // field without taking the lock can see a table that is still being filled.
+            // The table is published to the field before it is filled; the path without the lock
+            // reads the filled flag, which is set only once the table is complete.
             bra = new();
 
             bra.Set<ConcatenateNodeData>(Handle);
@@ -84,6 +85,7 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
             // registered later than the base one.
             RegisterNodeHandlers(bra);
 
+            braFilled = true;
             return bra;
         }
     }
@@ -172,10 +174,10 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
 
         var filterComplexOutputLabels = visitor.GetCurrentOutputLabels();
         // Labels are pruned only when the graph has exactly one output leaf and a non-zero output
-        // type can be resolved. SingleOrDefault throws if there are two or more output leaves.
+        // type can be resolved. With two or more output leaves, no labels are pruned.
         if (executionGraph.GetLeafItems()
                 .OfType<IOutputNodeData>()
-                .SingleOrDefault() is { } outputNode &&
+                .Take(2).ToList() is [{ } outputNode] &&
             GetOutputType(executionGraph, outputNode) is { } outputType and not 0)
         {
             // Walks backwards so that RemoveAt does not shift indexes that are still to be
@@ -212,7 +214,7 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
         while (true)
         {
             outputTypes = currentNodes.Aggregate(outputTypes,
-                (c, x) => c | (x as IHaveOutputType)?.OutputTypes ?? 0);
+                (c, x) => c | ((x as IHaveOutputType)?.OutputTypes ?? 0));
             if (outputTypes != 0)
                 return outputTypes;
 
