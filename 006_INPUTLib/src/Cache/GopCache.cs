@@ -86,7 +86,7 @@ internal class GopCache
 		{
 			// The newly added group is never evicted, so a cache size of zero or less still keeps
 			// that one group.
-			while (Gops.Count > _CacheSize)
+			while (Gops.Count > Math.Max(_CacheSize, 1))
 			{
 				// Example: with the last request at 5000 and keys at 1000, 4000 and 9000, the
 				// group at 1000 (4000 away) ties with 9000; the first one in list order is
