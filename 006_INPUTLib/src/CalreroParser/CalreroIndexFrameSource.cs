@@ -137,10 +137,10 @@ public class CalreroIndexFrameSource : IndexFrameSourceBase
         private void UpdateSegmentFramePts(AVRational segmentTimeBase, int index, List<Frame> framesList)
         {
             var segmentTimeBaseRatio = new Ratio(segmentTimeBase);
-            // Looks up the stream whose index equals the segment's position; Single throws if zero
-            // or several streams match. With no metadata or stream list the null result falls back
-            // to a 1/1 time base.
-            var streamTimeBase = Ratio.Parse(this.FfmpegMetadata?.Streams?.Single(x => x.Index == index).TimeBase) ?? new Ratio(1m, 1m);
+            // Looks up the stream whose index equals the segment's position; SingleOrDefault throws if
+            // several streams match. With no metadata, stream list or matching stream the null result
+            // falls back to a 1/1 time base.
+            var streamTimeBase = Ratio.Parse(this.FfmpegMetadata?.Streams?.SingleOrDefault(x => x.Index == index)?.TimeBase) ?? new Ratio(1m, 1m);
 
             // Rescaling is skipped when the bases already match, so frames keep their parsed pts
             // unchanged.
