@@ -350,14 +350,13 @@ namespace INPUT.Lib.CalreroParser
                     return startTime;
                 }
 
-                // With no audio segment the derived value is null, even when video segments have
-                // start times.
-                if (!ParsedSegments.Any(x => x.SegmentType == CalreroParsedSegmentType.Audio))
+                // With no segments the derived value is null.
+                if (!ParsedSegments.Any())
                 {
                     return null;
                 }
 
-                // With audio present, the earliest start time of any segment type is used.
+                // The earliest start time of any segment type is used.
                 var times = ParsedSegments
                     .Select(x => x.StartTime)
                     .Where(x => x is not null)
