@@ -159,9 +159,10 @@ public class DirectShowFileFormat : ITranscodeFormat
             var streamIndex = 0;
             
 
-            // If the file cannot be opened the loop runs on an empty stream set, so ffmpeg still
+            // If the file cannot be opened the loop is skipped, so ffmpeg still
             // runs with only the output arguments and its exit code decides the result.
-            foreach (var stream in format?.Streams ?? default)
+            if (format != null)
+            foreach (var stream in format.Streams)
             {
                 var mediaType = stream.CodecParameters.CodecType;
                 if (mediaType is MediaType.Audio or MediaType.Video)
