@@ -166,7 +166,7 @@ public class FormatDetector : IFormatDetector
                     stream = tmp;
                     return tmp;
                 }
-                catch (IOException e)
+                catch (Exception e) when (e is IOException or UnauthorizedAccessException)
                 {
                     logger.LogError(e, "Couldn't open file when detecting format.");
                     return null;
