@@ -45,6 +45,9 @@ public class MergeStreamsService : IMergeStreamsService
         // after that step finishes without being cancelled.
         var fi = await ptsInjectService.InjectPts(result, progress, cancellationToken).ConfigureAwait(false);
 
-        result.MergedFile = fi.FullName;
+        if (fi is not null)
+        {
+            result.MergedFile = fi.FullName;
+        }
     }
 }
