@@ -151,7 +151,7 @@ public sealed class ParserTests : IDisposable
         Assert.Equal("Norderio mp4", result.DetectedFormat);
         Assert.Equal(CalreroParsedSegmentType.Video, Assert.Single(result.ParsedSegments).SegmentType);
         var start = new CalreroParseResultGpsIndex(result, []).GetStartLocation()!;
-        Assert.Equal((51.5, -0.25, Start.AddMilliseconds(500)), (start.Latitude, start.Longitude, start.TimeStamp));
+        Assert.Equal((51.5, -0.25, Start.AddMilliseconds(10_500)), (start.Latitude, start.Longitude, start.TimeStamp));
         Assert.Equal(2, Assert.Single(result.ParsedGpsSegments).GpsFrames.Count);
     }
 

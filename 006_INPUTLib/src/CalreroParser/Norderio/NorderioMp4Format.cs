@@ -108,7 +108,7 @@ public class NorderioMp4Format : IFileFormat, IFormat
 		// pts lands 2,000 ms after its wall-clock time.
 		segment.GpsFrames.AddRange(locd.Data.Select(x => new TimestampedGpsLocation((double)x.Latitude, (double)x.Longitude)
 		{
-			TimeStamp = start.AddMilliseconds(x.PointMilliseconds - beacon.PtsMilliseconds)
+			TimeStamp = start.AddMilliseconds(x.PointMilliseconds)
 		}));
 		return segment;
 	}
