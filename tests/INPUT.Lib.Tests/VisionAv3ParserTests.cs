@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using INPUT.Lib.CalreroParser;
 using INPUT.Lib.CalreroParser.Parsers.Av3;
@@ -93,6 +94,28 @@ public sealed class VisionAv3ParserTests : IDisposable
         Assert.Equal([7, 7, 7, 7, 8, 8, 8, 8], File.ReadAllBytes(segments[1].FileLocation!)[^8..]);
         var fix = Assert.Single(Assert.Single((await format!.Parse(node, new FormatCarvingOptions(_Dir.CreateSubdirectory("out3")))).ParsedGpsSegments).GpsFrames);
         Assert.Equal((51.5, -0.25, Start.AddSeconds(1)), (fix.Latitude, fix.Longitude, fix.TimeStamp));
+    }
+
+    [Fact]
+    public async Task Av3_gps_reads_its_dot_decimals_under_a_comma_decimal_culture()
+    {
+        Save("v1.av3", Av3(false, (0, [1, 1, 1])));
+        var node = await Node(Save("rec_m.xml", Encoding.UTF8.GetBytes("""
+            <Meta><EventId>E1</EventId><File ch="1" dtype="v"><F-Name>v1.av3</F-Name></File>
+            <GPS><GPS_TS>2024-01-01T00:00:01Z</GPS_TS><Latitude>51.5-N</Latitude><Longitude>0.25-W</Longitude></GPS></Meta>
+            """)));
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
+        try
+        {
+            var result = await Detector.DetectFormat(node)!.Parse(node, new FormatCarvingOptions(_Dir.CreateSubdirectory("out")));
+            var fix = Assert.Single(Assert.Single(result.ParsedGpsSegments).GpsFrames);
+            Assert.Equal((51.5, -0.25), (fix.Latitude, fix.Longitude));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

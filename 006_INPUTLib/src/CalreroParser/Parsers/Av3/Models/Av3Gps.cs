@@ -37,7 +37,9 @@ internal record struct Av3Gps(double Latitude, double Longitude, DateTime Timest
 
         var parts = direction.Split('-');
         // Any extra hyphen, such as a signed "-51.5-N", makes more than two parts and gives null.
-        if (parts.Length != 2 || !double.TryParse(parts[0], out var value))
+        if (parts.Length != 2 || !double.TryParse(parts[0],
+                NumberStyles.Float | NumberStyles.AllowThousands,
+                CultureInfo.InvariantCulture, out var value))
         {
             return null;
         }
