@@ -33,12 +33,17 @@ public record SampleData(XElement? element = null) : AtomBase<SampleData>(elemen
     {
         get
         {
-            // The running total is captured by the lazy query, so each enumeration of the returned
-            // sequence keeps adding to the total left by the previous one.
-            var offset = 0L;
-            
-            return Payload?.Data7?.FrameTimes?.SelectMany(x => Enumerable.Repeat(x.Item2, x.Item1))
-                .Select(x => offset += x) ?? [];
+            // The running total is created inside the lazy query, so each enumeration of the
+            // returned sequence starts again from zero.
+            return Payload?.Data7?.FrameTimes is { } frameTimes
+                ? Enumerable.Repeat(frameTimes, 1).SelectMany(times =>
+                {
+                    var offset = 0L;
+
+                    return times.SelectMany(x => Enumerable.Repeat(x.Item2, x.Item1))
+                        .Select(x => offset += x);
+                })
+                : [];
         }
     }
     
@@ -222,6 +227,22 @@ public record SampleData(XElement? element = null) : AtomBase<SampleData>(elemen
                     if (PacketsPerChunk is null || PacketSizeData?.AsMemory() is not { } data8)
                         yield break;
 
+                    if (ArePacketSizesRaw)
+                    {
+                        var rawOffset = 0;
+
+                        foreach (var (rawCount, rawSize) in PacketsPerChunk)
+                        {
+                            for (var i = 0; i < rawCount; i++)
+                            {
+                                ConvertZigZag(data8.Slice(rawOffset, rawSize));
+                                rawOffset += rawSize;
+                            }
+                        }
+
+                        ArePacketSizesRaw = false;
+                    }
+
                     var offset = 0;
 
                     for (var d7 = 0; d7 < PacketsPerChunk.Length; d7++)
@@ -245,9 +266,8 @@ public record SampleData(XElement? element = null) : AtomBase<SampleData>(elemen
                 }
                 finally
                 {
-                    // Runs even when the caller stops early, so any slices not yet yielded stay as
-                    // deltas and are never converted. Only a complete first enumeration gives
-                    // fully decoded sizes.
+                    // Runs even when the caller stops early. All slices are converted before the
+                    // first one is yielded, so an early stop leaves no deltas behind.
                     ArePacketSizesRaw = false;
                 }
             }
