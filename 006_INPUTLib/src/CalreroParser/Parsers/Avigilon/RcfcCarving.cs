@@ -58,9 +58,9 @@ internal static class AveFrameCarver
             if (packet.Length == 0)
                 continue;
  
-            // Positions are taken before reading, so they mark where this frame starts in each
-            // stream.
-            var inputOffset = input.Position;
+            // The input position is the packet's recorded offset, and the output position is taken
+            // before writing, so they mark where this frame starts in each stream.
+            var inputOffset = packet.Offset;
             var outputOffset = output.Position;
  
             // Without a channel, the packet's raw bytes at its recorded offset are copied
