@@ -135,7 +135,7 @@ internal class BlkAudioHelper
         // fact subchunk
         WriteString("fact");
         bw.Write(header.FactSize);
-        bw.Write(header.DataSize);
+        bw.Write(header.FactSampleCount);
 
         // data subchunk
         WriteString("data");
