@@ -150,7 +150,7 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
                 result.ParsedSegments.AddRange(concatenatedAudioFiles);
 
                 // Find Offline Camera Locations
-                if (project.DeviceMappings.Count > 0)
+                if (project.DeviceMappings.Count > 0 || project.Cameras.Any() || project.Microphones.Any())
                 {
                     var pairings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                     foreach (var pair in project.DeviceMappings)
@@ -277,7 +277,8 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
             var rootAudioHeader = new Models.AudioHeaderInfo();
 
             // Order by the start time of the file
-            foreach (var segment in segments.OrderBy(x => x.StartTime))
+            var orderedSegments = segments.OrderBy(x => x.StartTime).ToList();
+            foreach (var segment in orderedSegments)
             {
                 // Checked once per segment. The copy below also observes the token.
                 cancellationToken.ThrowIfCancellationRequested();
@@ -308,20 +309,12 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
                     previousVideoSegment = segment;
 
                 // If audio, Reset the header, rebuild a header to write in front of the combined concatenated audio data.
-                if (segment.SegmentType == CalreroParsedSegmentType.Audio && segments.Count > 1 && ReferenceEquals(segment, firstSegment))
+                if (segment.SegmentType == CalreroParsedSegmentType.Audio && segments.Count > 1 && ReferenceEquals(segment, orderedSegments[0]))
                 {
                     // Rebuild audio header, we already munged it into the LibAV Args
                     rootAudioHeader = BlkAudioHelper.ConcatenateWAVHeader(segments);
                     if (rootAudioHeader.IsWavFormat)
                         BlkAudioHelper.WriteWavHeader(outputStream, rootAudioHeader);
-                }
-
-                foreach (var frame in segment.Frames.Skip(hasDuplicateVideoFrame ? 1 : 0))
-                {
-                    // Offsets are shifted by what is already written so they point into the joined
-                    // file. E.g. with 5,000 bytes written, a frame at 200 moves to 5,200.
-                    frame.BytePosition += outputStream.Position;
-                    concatenatedSegment.Frames.Add(frame);
                 }
 
                 using var inputStream = File.OpenRead(segmentFilePath);
@@ -332,6 +325,15 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
                 // If Audio, skip the header bytes as we wont use it
                 if (segment.SegmentType is CalreroParsedSegmentType.Audio && rootAudioHeader.IsWavFormat)
                     toSkip = rootAudioHeader.HeaderLength;
+
+                foreach (var frame in segment.Frames.Skip(hasDuplicateVideoFrame ? 1 : 0))
+                {
+                    // Offsets are shifted by what is already written, less the skipped bytes, so they
+                    // point into the joined file. E.g. with 5,000 bytes written and none skipped, a
+                    // frame at 200 moves to 5,200.
+                    frame.BytePosition += outputStream.Position - toSkip;
+                    concatenatedSegment.Frames.Add(frame);
+                }
 
                 inputStream.Seek(toSkip, SeekOrigin.Begin);
                 await inputStream.CopyToAsync(outputStream, cancellationToken).ConfigureAwait(false);
