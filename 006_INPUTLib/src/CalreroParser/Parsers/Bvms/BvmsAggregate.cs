@@ -217,18 +217,21 @@ public partial class BvmsAggregate : IAggregateFormat, IDirectoryFormat, IFormat
                     segment.Frames.Add(new CalreroParsedFrame()
                     {
                         Timestamp = frame.Timestamp,
-                        OriginalOffset = frame.Offset + headerLength,
+                        OriginalOffset = frame.Offset,
                         BytePosition = writer.BaseStream.Position,
-                        FrameLength = (uint)frame.Length - headerLength,
+                        FrameLength = (uint)frame.Length,
                         ChannelName = segment.ChannelName,
                     });
                     
                     if (!isStartCodeDelimited)
                         writer.Write(header);
                     
+                    var skip = (int)headerLength;
                     foreach (var section in read.ReadSlice(frame.Offset, frame.Length))
                     {
-                        writer.Write(section.Span);
+                        var take = Math.Min(skip, section.Span.Length);
+                        writer.Write(section.Span[take..]);
+                        skip -= take;
                     }
                 }
 
