@@ -58,7 +58,7 @@ public record BvmsIndex
         var index = new BvmsIndex();
         using var reader = new BinaryReader(stream, Encoding.ASCII, true);
         
-        stream.Position = 8;
+        stream.Position = Signature.Length;
         var start = reader.ReadUInt16();
         var entrySize = reader.ReadUInt16();
 
