@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.XPath;
@@ -121,7 +122,7 @@ public record Chunk(long? Offset) : CarbonAtomBase<Chunk>(Offset)
 
         // Only the text before the first colon is used, as Unix seconds with an optional fraction;
         // for example "1700000000.5:x" gives 1700000000500 ms.
-        if (!double.TryParse(selectedTime.Value.Split(':').FirstOrDefault(), out var time))
+        if (!double.TryParse(selectedTime.Value.Split(':').FirstOrDefault(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var time))
             return null;
 
         var timestamp = DateTimeOffset.FromUnixTimeMilliseconds((long)(time * 1000)).UtcDateTime;
