@@ -56,7 +56,7 @@ internal static class Extensions
             c.Position = frame.StartOfVideo.GetValueOrDefault();
             // Audio frames are a run of blocks, each with an 8-byte header whose last two bytes
             // give the length of the data that follows; a zero length ends the frame.
-            while (c.Position <= frame.StartOfVideo + frame.FrameLength)
+            while (c.Position < frame.StartOfVideo + frame.FrameLength)
             {
                 c.ReadExactly(bytes);
 
