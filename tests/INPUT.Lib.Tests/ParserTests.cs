@@ -73,6 +73,25 @@ public sealed class ParserTests : IDisposable
     }
 
     [Fact]
+    public async Task Cryptovision_folder_with_a_video_named_without_an_underscore_is_grouped()
+    {
+        // Videos carry "EVideoDataBlock" at 22 and "VideoDataBlock.MetadataChunk" at 347; the incident
+        // number follows the underscore, so "export.nve" has none.
+        byte[] video = new byte[400];
+        "EVideoDataBlock"u8.CopyTo(video.AsSpan(22));
+        "VideoDataBlock.MetadataChunk"u8.CopyTo(video.AsSpan(347));
+        var dir = _Dir.CreateSubdirectory("cryptovision").FullName;
+        var withIncident = Save(dir, "cam_17.nve", video);
+        Save(dir, "export.nve", video);
+
+        var items = (await Services.GetRequiredService<IFileAggregator>().AggregateFiles([dir], default)).Items;
+
+        var folder = Assert.IsType<AggregateItem>(Assert.Single(items, i => i.Name == dir));
+        Assert.Equal(AggregateMediaType.Cryptovision, folder.Type);
+        Assert.Equal([withIncident], folder.Files.Select(f => f.Path));
+    }
+
+    [Fact]
     public async Task Qbx_frames_become_an_annex_b_stream()
     {
         var segment = Assert.Single(await Parser.ParseSegments(await Node(Write("qbx")), _Dir.CreateSubdirectory("out"), null, default));

@@ -73,9 +73,8 @@ public class CryptovisionParser(IFileFormatCollection formatCollection, IFramePr
     private static AggregatedFileInfo Aggregate(FileSystemInfo source,
         IEnumerable<FileInfo> related)
     {
-        // Assumes the name has at least one underscore; a name without one throws
-        // IndexOutOfRangeException here.
-        string incidentNumber = Path.GetFileNameWithoutExtension(source.Name).Split('_')[1];
+        // A name without an underscore has no incident number, so no related file matches it.
+        string? incidentNumber = Path.GetFileNameWithoutExtension(source.Name).Split('_').ElementAtOrDefault(1);
 
         // Keeps only related files named exactly "prefix_incident", so extra underscores exclude a
         // file.
