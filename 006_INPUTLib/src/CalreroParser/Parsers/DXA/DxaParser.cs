@@ -98,12 +98,14 @@ namespace INPUT.Lib.CalreroParser.Parsers.DXA
 
 						if (iframeTimestamps is not null)
 						{
-							List<CalreroParsedFrame> keyframesOfSegment = frames.Where(f => f.FrameType == CalreroParsedFrame.FrameTypes.Reference).ToList();
+							// The index holds the key frames of all streams in file order.
+							List<CalreroParsedFrame> keyframes = parsedFrames.Where(f => f.FrameType == CalreroParsedFrame.FrameTypes.Reference).ToList();
 
-							for (int i = 0; i < keyframesOfSegment.Count; i++)
+							for (int i = 0; i < keyframes.Count; i++)
 							{
 								options.Cancellation.ThrowIfCancellationRequested();
-								keyframesOfSegment[i].Timestamp = iframeTimestamps[i];
+								if (keyframes[i].StreamIndex == group.Key.streamIndex)
+									keyframes[i].Timestamp = iframeTimestamps[i];
 							}
 						}
 					}
