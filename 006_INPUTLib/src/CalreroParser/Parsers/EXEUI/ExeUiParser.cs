@@ -275,7 +275,7 @@ public class ExeUiParser : IFileFormat
 
 	public static void SetChannelNames(List<string> channelNames, List<StreamHeader> headerData)
 	{
-		for (var i = 0; i < channelNames.Count - 1; i++)
+		for (var i = 0; i < channelNames.Count; i++)
 		{
 			headerData[i].ChannelName = channelNames[i];
 		}
