@@ -93,6 +93,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
             FileInfo exeNexFile = new(inputFile);
 
             using var stream = exeNexFile.OpenRead();
+            bool isExeNexFile = IsExeNexFile(stream);
             stream.Seek(0, SeekOrigin.Begin);
 
             long exeHeaderLength = 0;
@@ -100,7 +101,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
             // Plain data files are never checked for a header variant, so they always search for
             // the first variant's bytes from offset 0.
             ReadOnlyMemory<byte> nexHeaderBytes = NexHeaderBytesType1; // Default for TTT3
-            if (IsExeNexFormat(inputFile))
+            if (isExeNexFile)
             {
                 var nexHeaderBytesName = GetNexHeaderBytes(stream);
                 // Throws if no variant matched, because the empty-string key is absent; the catch
