@@ -28,7 +28,7 @@ public partial class Fl4Aggregate : IAggregateFormat
             {
                 IsOpaqueFormat = true,
                 AggregatedFilePaths = file.Directory!
-                    .Search($"{Path.GetFileNameWithoutExtension(file.Name)}*")
+                    .Search($"{Path.GetFileNameWithoutExtension(file.Name)}.*")
                     .Concat(file.Directory!.Search("CDCOPY.SL2"))
                     .Select(x => new RelatedPath(x.FullName)).ToList()
             };
