@@ -17,7 +17,7 @@ internal class Fl4Audio : Fl4InputStreamBase
 		// Sampling rate and bit depth come from the first frame alone; one mono channel is
 		// assumed.
 		var header = new WavHeader(WavFormat.Pcm, 1, frameList[0].WidthOrSamplingFreq, (short)frameList[0].HeightOtBitsPerSample);
-		using var output = outputFile.OpenWrite();
+		using var output = outputFile.Open(FileMode.Create, FileAccess.Write);
 		using var waveWriter = new WaveStreamWriter(output, header, false);
 		return Parse(frames, output);
 	}
