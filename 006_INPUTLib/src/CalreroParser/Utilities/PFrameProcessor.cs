@@ -12,7 +12,7 @@ namespace INPUT.Lib.CalreroParser.Utilities;
 public partial class PFrameProcessor : IPFrameProcessor {
 
     public CalreroParsedSegment Decode(IEnumerable<IPFrameProcessor.FrameInfo> frames, FileInfo outputFile){
-        using var output = outputFile.OpenWrite();
+        using var output = outputFile.Open(FileMode.Create, FileAccess.Write);
         FormatContext? context = null;
         CodecContext? encoder = null;
 

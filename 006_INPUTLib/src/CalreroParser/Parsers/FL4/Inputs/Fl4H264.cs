@@ -13,7 +13,7 @@ internal class Fl4H264 : Fl4InputStreamBase
 
 	public override CalreroParsedSegment Parse(IEnumerable<IVaultFrame> frames, FileInfo outputFile)
 	{
-		using var stream = outputFile.OpenWrite();
+		using var stream = outputFile.Open(FileMode.Create, FileAccess.Write);
 		return Parse(frames, stream);
 	}
 
