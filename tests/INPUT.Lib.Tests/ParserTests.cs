@@ -141,6 +141,19 @@ public sealed class ParserTests : IDisposable
     }
 
     [Fact]
+    public async Task Epoch_2000_dates_count_seconds_from_2000()
+    {
+        // The frame holds big-endian seconds since 2000-01-01: 2024-03-01, past the leap day.
+        var date = new DateTime(2024, 3, 1, 0, 0, 0, DateTimeKind.Utc);
+        SaveFormat("parsertest_epoch2000", "4550", "0000000165", 9, "DATE(EPOCHBE2000, [FrameIndicator] + 5, 4)");
+        var path = Save(_Dir.FullName, "epoch.bin", [.. "EP"u8, 0, 0, 0, 1, 0x65, .. Be32((uint)(date - new DateTime(2000, 1, 1)).TotalSeconds)]);
+
+        var segment = Assert.Single(await Parser.ParseSegments(await Node(path), _Dir.CreateSubdirectory("out")));
+
+        Assert.Equal(date, Assert.Single(segment.Frames).Timestamp);
+    }
+
+    [Fact]
     public async Task Legacy_dat_file_is_offered_for_transcoding()
     {
         SaveFormat("dat_m4data0202", "4D3444415441", "000001B6", 8);
@@ -175,12 +188,12 @@ public sealed class ParserTests : IDisposable
     }
 
     /// <summary>Writes an encrypted .aceformat into the user formats folder, as the format builder saves it.</summary>
-    private void SaveFormat(string name, string signature, string frameIndicator, int frameLength)
+    private void SaveFormat(string name, string signature, string frameIndicator, int frameLength, string? dateTime = null)
     {
         var json = JsonConvert.SerializeObject(new
         {
             FormatIdentifiers = new[] { new { IdentifierPosition = "0", ByteSequence = signature, Date = Start } },
-            Rules = new[] { new { _FrameIndicatorRule = frameIndicator, _FrameIfThenRule = "TRUE", _FrameTypeRule = "I", _FrameLengthRule = $"{frameLength}", _VideoEndRule = $"[FrameIndicator] + {frameLength}" } },
+            Rules = new[] { new { _FrameIndicatorRule = frameIndicator, _FrameIfThenRule = "TRUE", _FrameTypeRule = "I", _FrameLengthRule = $"{frameLength}", _VideoEndRule = $"[FrameIndicator] + {frameLength}", _DateTimeRule = dateTime } },
         });
         var file = new FileInfo(Path.Combine(PathManager.FormatBuilderDirectoryPath, name + ".aceformat"));
         file.Directory!.Create();

@@ -237,7 +237,7 @@ public static partial class Dates
             _ => throw new ArgumentException("EpochBe2000 requires 2 or 4 bytes", nameof(bytes))
         } switch
         {
-            var offset => offset.AddYears(ByteArrays.UNIX_YEAR_2000 - ByteArrays.UNIX_YEAR_1970).UtcDateTime
+            var offset => (new DateTimeOffset(ByteArrays.UNIX_YEAR_2000, 1, 1, 0, 0, 0, TimeSpan.Zero) + (offset - DateTimeOffset.UnixEpoch)).UtcDateTime
         };
 
     public static DateTime? EpochLe(ReadOnlySpan<byte> bytes)
@@ -292,7 +292,7 @@ public static partial class Dates
             _ => throw new ArgumentException("EpochLe2000 requires 2 or 4 bytes", nameof(bytes))
         } switch
         {
-            var offset => offset.AddYears(ByteArrays.UNIX_YEAR_2000 - ByteArrays.UNIX_YEAR_1970).UtcDateTime
+            var offset => (new DateTimeOffset(ByteArrays.UNIX_YEAR_2000, 1, 1, 0, 0, 0, TimeSpan.Zero) + (offset - DateTimeOffset.UnixEpoch)).UtcDateTime
         };
 
     public static DateTime? Nvf(ReadOnlySpan<byte> bytes)
