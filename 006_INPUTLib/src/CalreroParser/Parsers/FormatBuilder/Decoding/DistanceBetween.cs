@@ -154,7 +154,7 @@ public static class DistanceBetween
                         break;
                     }
                     long match = SearchBufferForPattern(searchBuffer[..searchBufferLength], search, offset);
-                    if (match >= 0 && (foundOffset < 0 || match < foundOffset))
+                    if (match >= 0 && match < maxLength && (foundOffset < 0 || match < foundOffset))
                     {
                         foundOffset = match;
                         // Later patterns are searched in a narrower slice, so they can only win by
