@@ -44,7 +44,7 @@ public record FrameIndicatorRuleProcessor(FormatBuilder FormatBuilder)
 
         // Longest marker; used to step back on a chunk refill so a marker split across two reads
         // is still found.
-        var maxLength = rules.Max(x => x.FrameIndicatorBytes?.Length ?? 0);
+        var maxLength = rules.Select(x => x.FrameIndicatorBytes?.Length ?? 0).DefaultIfEmpty(0).Max();
 
         while (stream.Position < stream.Length)
         {
@@ -156,7 +156,7 @@ public record FrameIndicatorRuleProcessor(FormatBuilder FormatBuilder)
                     stream.Position = seekPosition;
                 }
 
-                if (frame is { FrameType: CalreroParsedFrame.FrameTypes.Video, IsPartial: false } or { FrameType: not CalreroParsedFrame.FrameTypes.Unknown }) knownIFrameIndex = frame.IFrameIndex + 1;
+                if (frame is { FrameType: CalreroParsedFrame.FrameTypes.Video, IsPartial: false }) knownIFrameIndex = frame.IFrameIndex + 1;
                 if (frame.FrameType is not CalreroParsedFrame.FrameTypes.Unknown)
                 {
                     knownFrameIndex++;
