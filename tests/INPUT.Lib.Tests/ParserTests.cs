@@ -113,6 +113,21 @@ public sealed class ParserTests : IDisposable
             Convert.ToHexString(File.ReadAllBytes(segment.FileLocation)));
     }
 
+    [Fact]
+    public async Task G64_final_block_size_past_the_start_falls_back_to_the_frame_search()
+    {
+        var path = Write("g64");
+        using (var file = File.OpenWrite(path))
+        {
+            file.Seek(-4, SeekOrigin.End);
+            file.Write(Le32(100_000));
+        }
+
+        var segment = Assert.Single(await Parser.ParseSegments(await Node(path), _Dir.CreateSubdirectory("out"), null, default));
+
+        Assert.Equal(3, segment.Frames.Count);
+    }
+
     [Theory]
     [InlineData("g64", "G64")]
     [InlineData("dcr", "DCR")]

@@ -52,7 +52,7 @@ internal static class G64FrameExtensions
 
         var frameStart = stream.Position - (blockSize + 4);
 
-        stream.Position = frameStart;
+        if (frameStart >= 0) stream.Position = frameStart;
 
         if (frameStart < 0 || stream.Length <= frameStart || reader.ReadInt64() != -1L)
         {
