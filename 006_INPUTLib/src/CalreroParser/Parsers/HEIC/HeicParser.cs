@@ -230,9 +230,15 @@ public class HeicParser : IFileFormat
 
 internal class BitmapStreamWriter : BinaryWriter
 {
+    private readonly int _Width;
+    private readonly int _RowPadding;
+    private int _Column;
+
     public BitmapStreamWriter(Stream stream, int width, int height, bool leaveOpen = false)
         : base(stream, System.Text.Encoding.ASCII, leaveOpen)
     {
+        _Width = width;
+        _RowPadding = ((width * 3 + 3) & ~3) - (width * 3);
         // The header goes at offset 0 regardless of where the stream was, because Dispose later
         // patches the size at fixed offset 2.
         stream.Position = 0;
@@ -247,9 +253,9 @@ internal class BitmapStreamWriter : BinaryWriter
         Write((short)1); // always one in BMP
         Write((short)24); // BPP of 24
         Write(0); // BI_RGB which is no compression
-        // This size assumes no row padding; BMP rows are padded to 4 bytes, and the pixel writes
-        // here add no padding either.
-        Write(width * height * 3); // Size of the pixel data in bytes
+        // BMP rows are padded to 4 bytes; the size includes that padding, which PadRowEnd writes
+        // after the last pixel of each row.
+        Write((width * 3 + _RowPadding) * height); // Size of the pixel data in bytes
         Write(0);
         Write(0);
         Write(0);
@@ -257,6 +263,13 @@ internal class BitmapStreamWriter : BinaryWriter
     }
 
     private bool IsDisposed { get; set; }
+
+    internal void PadRowEnd()
+    {
+        if (++_Column < _Width) return;
+        _Column = 0;
+        for (var i = 0; i < _RowPadding; i++) Write((byte)0);
+    }
 
     protected override void Dispose(bool disposing)
     {
@@ -293,5 +306,6 @@ internal static class HeifExtensions
         writer.Write(pixel.B);
         writer.Write(pixel.G);
         writer.Write(pixel.R);
+        if (writer is BitmapStreamWriter bitmapWriter) bitmapWriter.PadRowEnd();
     }
 }
