@@ -128,6 +128,19 @@ public sealed class ParserTests : IDisposable
         Assert.Equal(3, segment.Frames.Count);
     }
 
+    [Fact]
+    public async Task Media_file_is_grouped_with_every_chunk_of_its_folder()
+    {
+        var dir = _Dir.CreateSubdirectory("media").FullName;
+        Save(dir, "a.media", [1]);
+        Save(dir, "b.media", [2]);
+        Save(dir, "x.info", "{\n\t\"version\":"u8.ToArray());
+
+        var node = await Node(Save(dir, "x.bin", [3]));
+
+        Assert.Equal(["a.media", "b.media", "x.bin"], node.AggregateInfo.RelatedFiles.Select(f => Path.GetFileName(f.Path)));
+    }
+
     [Theory]
     [InlineData("g64", "G64")]
     [InlineData("dcr", "DCR")]

@@ -83,9 +83,9 @@ public class MediaAggregate : IAggregateFormat, IDirectoryFormat
         {
             foreach (var match in matches)
             {
-                // Returns on the first .media match, so each aggregate holds one .media file plus
+                // Returns on the first .media match with every .media file of the folder plus
                 // the .bin file, with duplicates by full path removed.
-                return Aggregate(file, new[] { match, binPath }.Where(FileExists).DistinctBy(f => f.FullName));
+                return Aggregate(file, matches.Append(binPath).Where(FileExists).DistinctBy(f => f.FullName));
             }
         }
 
