@@ -62,8 +62,8 @@ public partial class PanasonicMp4Aggregate(IExternalTools externalTools, IProces
         var hasBaseXml = xmlFiles.Any(_ => BaseXmlFileRegex().IsMatch(_.Name));
 
         // A directory counts only when it holds at least one valid media file, at least one m.xml
-        // and at least one b.xml. The result carries no related files, so Supports returns false
-        // for it as it stands.
+        // and at least one b.xml. The result lists no related files, so AggregatedFileInfo fills
+        // it with every file below the directory.
         if (mp4Files.Count != 0 && metaXmlFiles.Count != 0 && hasBaseXml)
         {
             yield return new AggregatedFileInfo(directory.FullName, AggregateMediaType.Panasonic, []);
@@ -127,7 +127,7 @@ public partial class PanasonicMp4Aggregate(IExternalTools externalTools, IProces
             .Where(f => MetaXmlFileRegex().IsMatch(f.Name))
             .ToList();
 
-        // Collect video/audio media files, group them by channel and sort them by sequence order
+        // Collect video/audio media files, group them by channel and kind, sort them by sequence order
         var mediaByChannel = related
             .Select(r => new FileInfo(r.Path))
             .Where(f => MediaFileRegex().IsMatch(f.Name))
@@ -136,9 +136,9 @@ public partial class PanasonicMp4Aggregate(IExternalTools externalTools, IProces
                 var match = PanasonicMediaFileNameRegex().Match(f.Name);
                 return (File: f, Match: match);
             })
-            .GroupBy(x => x.Match.Success
+            .GroupBy(x => (StreamId: x.Match.Success
                 ? $"{x.Match.Groups["camera"].Value}_{x.Match.Groups["session"].Value}_{x.Match.Groups["channel"].Value}"
-                : x.File.Name)
+                : x.File.Name, IsVideo: VideoFileRegex().IsMatch(x.File.Name)))
             .ToDictionary(
                 g => g.Key,
                 g => g
@@ -147,7 +147,7 @@ public partial class PanasonicMp4Aggregate(IExternalTools externalTools, IProces
                     .ToList()
             );
 
-        foreach ((string streamId, List<FileInfo> mediaFiles) in mediaByChannel)
+        foreach (((string streamId, _), List<FileInfo> mediaFiles) in mediaByChannel)
         {
             options.Cancellation.ThrowIfCancellationRequested();
             if (mediaFiles.Count == 0)
