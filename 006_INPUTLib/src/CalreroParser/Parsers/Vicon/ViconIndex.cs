@@ -79,8 +79,13 @@ internal record ViconIndex
       return (channelNumber, null);
 
     using Stream namesStream = channelNamesFile.OpenRead();
-    long position = DistanceBetween.Find(namesStream, 0, namesStream.Length, searchPattern) + 40;
+    long found = DistanceBetween.Find(namesStream, 0, namesStream.Length, searchPattern);
+    if (found < 0)
+      return (channelNumber, null);
+    long position = found + 40;
     long length = DistanceBetween.Find(namesStream, position, namesStream.Length, NullBytes);
+    if (length < 0)
+      return (channelNumber, null);
 
     buffer = new byte[length];
     namesStream.Position = position;
