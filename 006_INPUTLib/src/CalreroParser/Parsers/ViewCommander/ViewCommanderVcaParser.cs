@@ -53,7 +53,13 @@ public class ViewCommanderVcaParser(IFileFormatCollection formatCollection, IFra
         }
 
         // Seek to index.
-        stream.Position = ViewCommanderVcaIndex.FindIndexStart(stream);
+        var indexStart = ViewCommanderVcaIndex.FindIndexStart(stream);
+        if (indexStart < 0 || indexStart > stream.Length - 5)
+        {
+            return false;
+        }
+
+        stream.Position = indexStart;
 
         Span<byte> buffer = stackalloc byte[5];
         stream.ReadExactly(buffer);
@@ -108,10 +114,12 @@ public class ViewCommanderVcaParser(IFileFormatCollection formatCollection, IFra
             // moved on 5 bytes and the index entry is used up.
             if (!vcaHeader.IsValid)
             {
+                var tagStart = stream.Position;
                 stream.ReadExactly(buffer);
                 if (buffer.SequenceEqual(Identifier2.Span)
                     || buffer.SequenceEqual(Identifier3.Span))
                 {
+                    stream.Position = tagStart;
                     break;
                 }
 
