@@ -129,12 +129,12 @@ public class PtsInjectionService : IPtsInjectService
                 token.ThrowIfCancellationRequested();
 
                 var (packet, segmentIndex) = x;
-                write_i = context.WriteInterleavedFrame(ref packet);
+                write_i = context.WriteInterleavedFrame(ref packet).ThrowExceptionIfError();
                 progress?.Report(progressReport);
                 ReadNext(enumerators, segmentIndex, queue, context);
             }
 
-            write_i = context.WriteTrailer();
+            write_i = context.WriteTrailer().ThrowExceptionIfError();
         }
         finally
         {
@@ -187,12 +187,13 @@ public class PtsInjectionService : IPtsInjectService
 
     private static IEnumerable<Packet> Packets(FormatContext input, CalreroParsedSegment segment, DateTime? start, string format, Func<int, MediaStream> outputStream, ILogger logger, CancellationToken token)
     {
-        var expectedPts = 0L;
+        var expectedPtsByStream = new Dictionary<int, long>();
         foreach (var packet in Packets(input, segment, start, logger, token))
         {
             token.ThrowIfCancellationRequested();
 
             var inputStream = input.Streams[packet.StreamIndex];
+            var expectedPts = expectedPtsByStream.GetValueOrDefault(packet.StreamIndex);
             var gap = packet.Pts - expectedPts;
 
             // Only a forward gap is filled; overlaps and exact continuity emit the packet
@@ -226,7 +227,7 @@ public class PtsInjectionService : IPtsInjectService
 
             // The next expected PTS is where this packet ends; a packet with no duration counts as
             // zero length.
-            expectedPts = packet.Pts + GetDuration(packet);
+            expectedPtsByStream[packet.StreamIndex] = packet.Pts + GetDuration(packet);
             yield return packet;
         }
     }

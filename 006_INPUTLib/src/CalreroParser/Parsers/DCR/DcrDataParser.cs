@@ -135,13 +135,13 @@ internal class DcrDataParser(Stream stream, DcrHeader header)
                     // Resets the source byte position so it is not carried into the output file.
                     packet.Position = -1;
                     packet.StreamIndex += streamOffset;
-                    output.WriteInterleavedFrame(ref packet);
+                    output.WriteInterleavedFrame(ref packet).ThrowExceptionIfError();
                 }, cancellationToken).ConfigureAwait(false);
                 
                 streamOffset += input.Streams.Count;
             }
 
-            output.WriteTrailer();
+            output.WriteTrailer().ThrowExceptionIfError();
         }
         finally
         {
