@@ -261,6 +261,8 @@ public class Sps
             // mb_adaptive_frame_field_flag is present only when field coding is possible; it is
             // skipped.
             reader.Next(1);
+            // The height was coded in map units, which cover two macroblock rows each here.
+            sps.Height *= 2;
         }
 
         sps.Direct8X8InferenceFlag = Convert.ToBoolean(reader.Next(1));
