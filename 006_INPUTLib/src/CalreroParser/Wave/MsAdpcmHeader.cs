@@ -46,10 +46,10 @@ public record MsImaAdpcmHeader : MsAdpcmHeaderBase
 	}
 
 	/// <summary>
-	/// Each block has a 4-byte header holding one sample, and every remaining byte holds two 4-bit
-	/// samples: 256 gives (252 * 2) + 1 = 505.
+	/// Each block has a 4-byte header per channel holding one sample, and the remaining bytes hold
+	/// BitsPerSample-bit samples shared across channels: mono, 256, 4 bits gives (252 * 8 / 4) + 1 = 505.
 	/// </summary>
-	public short SamplesPerBlock => (short) ((BlockAlign - 4) * 2 + 1);
+	public short SamplesPerBlock => (short) ((BlockAlign - 4 * ChannelCount) * 8 / (BitsPerSample * ChannelCount) + 1);
 
 	/// <summary>
 	/// Widened to long so SampleRate * BlockAlign cannot overflow; 8000 Hz with 256-byte blocks
