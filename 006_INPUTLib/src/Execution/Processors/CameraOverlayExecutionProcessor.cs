@@ -22,8 +22,10 @@ namespace INPUT.Lib.Execution.Processors
     {
         public CameraOverlayExecutionProcessor(IEnumerable<ExecutionGraph> graphs, DirectoryInfo outputDirectory, IServiceProvider serviceProvider, Microsoft.Extensions.Logging.ILogger<CameraOverlayExecutionProcessor> logger) : base(serviceProvider, logger)
         {
+            var graphIndex = 0;
             foreach (var item in ProcessNode(graphs))
             {
+                var index = graphIndex++;
                 // One ffmpeg step is added per processed graph, each building its arguments lazily
                 // when the step runs.
                 ExecutionSteps.Add(DI.Create<FfmpegExecutionStep>(serviceProvider, new Func<IDataProvider, ArgumentsContainer>(provider =>
@@ -45,8 +47,9 @@ namespace INPUT.Lib.Execution.Processors
                             options.Add(new OverwriteOutputArgument());
                         }
                         // The pattern numbers frames from five zero-padded digits, e.g. 00001.bmp,
-                        // and wider numbers grow past five digits.
-                        var output = new OutputArgument(Path.Combine(outputDirectory.FullName, "%05d.bmp"));
+                        // and wider numbers grow past five digits. Graphs after the first prefix
+                        // their graph index, e.g. 1_00001.bmp, so their frames stay apart.
+                        var output = new OutputArgument(Path.Combine(outputDirectory.FullName, (index == 0 ? string.Empty : $"{index}_") + "%05d.bmp"));
                         // Forcing the image2 muxer makes ffmpeg treat the path as a numbered image
                         // sequence.
                         output.ModifierArguments.Add(new ForceOutputCodecArgument("image2"));
