@@ -104,9 +104,9 @@ public class PreviewImageExecutionProcessor : ExecutionProcessor
             ExecutionSteps.Connect(executionStep, lastStep);
         }
 
-        // The chain's first step has no predecessor here, so it is not connected to the earlier
+        // The chain's first step depends on the earlier render step, so it runs only after that
         // render step.
-        ExecutionStep? previousStep = null;
+        ExecutionStep? previousStep = lastStep;
 
         foreach (ExecutionStep executionStep in BuildStepsForProcessedData(processedData))
         {
