@@ -236,6 +236,36 @@ public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>, IDisposable
     }
 
     [Fact]
+    public async Task CanvasGap_PadsOnlyTheInputsOfTheCanvas()
+    {
+        // The app's file node hands its streams over; their durations give the clip lengths.
+        async Task<FileInputNodeData> Clip(string path)
+        {
+            var node = await Input(path);
+            node.Streams.AddRange(node.Metadata.Streams.Select(s => new StreamInputNodeData(new object(), "", ForceInputCodec.Auto, null,
+                NodeDataTypes.SameAsSource, null, node, s, InputNodeState.None, null)));
+            return node;
+        }
+
+        var (a, b, other) = (await Clip(fx.ClipA), await Clip(fx.ClipB), await Clip(fx.ClipB));
+        var canvas = new CanvasEditorNodeData(new object(), new FfmpegSize(640, 240), null, "", null, 0, null, NodeDataTypes.Video, [a, b])
+        {
+            InputData = [new(a), new(b)]
+        };
+        var graph = Chain(a, canvas);
+        graph.Add(b);
+        graph.Connect(b, canvas);
+        graph.Add(other);
+
+        await ActivatorUtilities.CreateInstance<CanvasEditorGapStep>(_Sp, graph)
+            .Execute(new INPUT.Lib.Execution.ExecutionContext(new ExecutionSettings(FileConflictStrategy.Overwrite, true, CancellationToken.None), new()));
+
+        // The 1 s clip is padded to the 2 s clip's length; the input outside the canvas is left alone.
+        Assert.Equal(TimeSpan.FromSeconds(1), Assert.IsType<TimePadNodeData>(Assert.Single(graph.GetNextItems(b))).StopDuration);
+        Assert.Empty(graph.GetNextItems(other));
+    }
+
+    [Fact]
     public async Task ImageSequenceExport_WritesNumberedImages()
     {
         var output = Out("frame.png");

@@ -42,8 +42,8 @@ namespace INPUT.Lib.Execution.Steps
                         context.SetData(SetOutputPropertiesStep.OutputFileDates, DateTime.MinValue);
                     }
 
-                    // Every input node in the graph is padded, not only those feeding this canvas.
-                    var fileList = Graph.OfType<IInputNodeData>().ToList<INodeData>();
+                    // Only the input nodes feeding this canvas are padded.
+                    var fileList = Graph.GetAllPreviousItems(canvasNode).OfType<IInputNodeData>().Distinct().ToList<INodeData>();
 
                     // Byte-seek inputs need their frame index loaded before timing can be
                     // calculated from it.
