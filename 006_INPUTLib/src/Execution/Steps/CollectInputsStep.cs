@@ -15,6 +15,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using System.Collections.Concurrent;
 using System.Drawing;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 #pragma warning restore SYSLIB1045 // Convert to 'GeneratedRegexAttribute'.
@@ -169,7 +170,7 @@ public partial class CollectInputsStep : RunProcessExecutionStep
         // tbr is preferred over fps; each input stream line adds exactly one frame rate, falling
         // back to -1.
         if (tbrMatch    is { Success: true } &&
-            double.TryParse(tbrMatch.Value, out double tbr))
+            double.TryParse(tbrMatch.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double tbr))
         {
           inputsData.InputFrameRates.Add(tbr);
           return;
@@ -178,7 +179,7 @@ public partial class CollectInputsStep : RunProcessExecutionStep
         Match fpsMatch = FpsRegex().Match(line);
 
         if (fpsMatch    is { Success: true } &&
-            double.TryParse(fpsMatch.Value, out double fps))
+            double.TryParse(fpsMatch.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double fps))
         {
           inputsData.InputFrameRates.Add(fps);
           return;
