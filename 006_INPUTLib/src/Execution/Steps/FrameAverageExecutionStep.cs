@@ -121,7 +121,7 @@ namespace INPUT.Lib.Execution.Steps
             var referenceFrameName = quickAlign ? inputDirectory.EnumerateFiles("*.bmp").OrderBy(x => x.FullName, StringComparer.Ordinal).FirstOrDefault()?.FullName : "0";
             // The input directory is quoted using its ToString form, which can be the path as
             // given rather than the full path.
-            var arguments = $"\"{inputDirectory}\" {referenceFrameName} \"{outputDirectory.FullName}\" 100";
+            var arguments = $"\"{inputDirectory}\" \"{referenceFrameName}\" \"{outputDirectory.FullName}\" 100";
 
             await _processManager.RunProcessAsync(_tools.ImageAlignment, arguments, token).ConfigureAwait(false);
 
