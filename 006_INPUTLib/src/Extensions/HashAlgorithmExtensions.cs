@@ -35,7 +35,7 @@ public static class HashAlgorithmExtensions
 
     /// <summary>
     /// This is async void, so the caller cannot await it. Errors reach the reader only through
-    /// Complete(e), and exceptions other than cancellation or I/O are not passed to the pipe.
+    /// Complete(e), and every exception is passed to the pipe.
     /// </summary>
     internal static async void WriteAsync(
         Stream input,
@@ -44,10 +44,10 @@ public static class HashAlgorithmExtensions
         IProgress<ProcessingProgress>? progress,
         CancellationToken token)
     {
-        // For example, a limit of 1000 on a 600-byte stream hashes 600 bytes.
-        long length = Math.Min(byteLimit ?? input.Length, input.Length);
         try
         {
+            // For example, a limit of 1000 on a 600-byte stream hashes 600 bytes.
+            long length = Math.Min(byteLimit ?? input.Length, input.Length);
             ProcessingProgress progressUpdate = new ProcessingProgress(
                 new Dictionary<FileSystemInfo, double?>
                 {
@@ -77,7 +77,7 @@ public static class HashAlgorithmExtensions
         {
             writer.Complete(e);
         }
-        catch (IOException e)
+        catch (Exception e)
         {
             writer.Complete(e);
         }
