@@ -9,6 +9,7 @@ using INPUT.Lib.Execution;
 using INPUT.Lib.Execution.Processors;
 using INPUT.Lib.Execution.Steps;
 using INPUT.Lib.FileList;
+using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.Graphs;
 using INPUT.Lib.NodeData;
 using INPUT.Lib.Properties;
@@ -276,6 +277,19 @@ public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>, IDisposable
 
         Assert.True(result.IsSuccess, string.Join("; ", result.Errors.Select(x => x.Description)));
         Assert.Equal(25, Directory.GetFiles(Path.GetDirectoryName(output)!, "*.png").Length);
+    }
+
+    [Fact]
+    public void ImageSequencePattern_KeepsTheDigitCountAndMatchesWholeNames()
+    {
+        var dir = Directory.GetParent(Out("x"))!;
+        foreach (var name in new[] { "img0010.png", "img0011.png" })
+            File.WriteAllBytes(Path.Combine(dir.FullName, name), []);
+
+        var pattern = FfmpegImageFilePatternExtractor.GetPattern(dir);
+
+        Assert.Equal(Path.Combine(dir.FullName, "img%04d.png"), pattern);
+        Assert.Equal(["img0010.png"], FfmpegImageFilePatternExtractor.GetPathsMatchingPattern("img%04d.png", ["img0010.png", "img0010.png.bak", "oldimg0010.png"]));
     }
 
     [Fact]

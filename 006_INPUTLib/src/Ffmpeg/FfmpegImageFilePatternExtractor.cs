@@ -55,9 +55,8 @@ public static partial class FfmpegImageFilePatternExtractor
 			{
 				var leadingZeros = match.Value.TakeWhile(static c => c == '0').Count();
 				// Zero-padded runs keep their width: "007" has two leading zeros and becomes
-				// "%03d". A run starting with "0" that is all zeros, such as "00", gives "%03d"
-				// too.
-				var resultValue = leadingZeros == 0 ? match.Result("%d") : $"%0{leadingZeros + 1}d";
+				// "%03d". A run starting with "0" that is all zeros, such as "00", gives "%02d".
+				var resultValue = leadingZeros == 0 ? match.Result("%d") : $"%0{match.Value.Length}d";
 				// Each number in a name yields its own candidate, so "a1b2.png" gives "a%db2.png"
 				// and "a1b%d.png".
 				candidates.Add(inputName[..match.Index] + resultValue + inputName[(match.Index + match.Length)..]);
@@ -125,7 +124,7 @@ public static partial class FfmpegImageFilePatternExtractor
 		// Escape first, then undo the doubled percents, then turn each "%d" or "%0Nd" specifier
 		// into a FileNumber group.
 		return new Regex(
-			Regex
+			@"(?:^|[\\/])" + Regex
 				.Replace(
 					Regex
 						.Escape(pattern ?? "")
@@ -145,7 +144,7 @@ public static partial class FfmpegImageFilePatternExtractor
 							// "%0Nd" requires exactly N digits; "%03d" becomes \d{3}.
 							return $@"(?<FileNumber>\d{{{numDigits}}})";
 						}
-					}),
+					}) + "$",
 			RegexOptions.Compiled);
 	}
 
