@@ -28,7 +28,8 @@ public class Gop
     internal bool HasFrame(Models.Framing.Frame frame)
     {
         // Byte positions within 20 of each other count as the same frame.
-        return GopFrames.Any(x => Math.Abs(x.BytePosition - frame.BytePosition) < 20);
+        lock (GopFrames.SyncRoot)
+            return GopFrames.Any(x => Math.Abs(x.BytePosition - frame.BytePosition) < 20);
     }
 
     public override string ToString()
@@ -41,8 +42,11 @@ public class Gop
         get
         {
             // -1 marks an empty group for both bounds.
-            if (!GopFrames.Any()) return -1;
-            return GopFrames.Min(x => x.BytePosition);
+            lock (GopFrames.SyncRoot)
+            {
+                if (!GopFrames.Any()) return -1;
+                return GopFrames.Min(x => x.BytePosition);
+            }
         }
     }
 
@@ -50,8 +54,11 @@ public class Gop
     {
         get
         {
-            if (!GopFrames.Any()) return -1;
-            return GopFrames.Max(x => x.BytePosition);
+            lock (GopFrames.SyncRoot)
+            {
+                if (!GopFrames.Any()) return -1;
+                return GopFrames.Max(x => x.BytePosition);
+            }
         }
     }
 
@@ -60,19 +67,23 @@ public class Gop
 
     public void Add(AvFrameWrapper item)
     {
-        // Duplicates by Equals are dropped; the check and the add are two steps, not one atomic
-        // operation.
-        if (!GopFrames.Any(x => x.Equals(item)))
-            GopFrames.Add(item);
+        // Duplicates by Equals are dropped; the check and the add run under the collection's lock.
+        lock (GopFrames.SyncRoot)
+        {
+            if (!GopFrames.Any(x => x.Equals(item)))
+                GopFrames.Add(item);
+        }
     }
 
     internal AvFrameWrapper GetFirstKeyFrame()
     {
-        return GopFrames.FirstOrDefault(x => x.IsKeyFrame);
+        lock (GopFrames.SyncRoot)
+            return GopFrames.FirstOrDefault(x => x.IsKeyFrame);
     }
 
     internal AvFrameWrapper GetLastKeyFrame()
     {
-        return GopFrames.LastOrDefault(x => x.IsKeyFrame);
+        lock (GopFrames.SyncRoot)
+            return GopFrames.LastOrDefault(x => x.IsKeyFrame);
     }
 }
