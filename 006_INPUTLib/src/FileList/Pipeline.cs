@@ -61,7 +61,7 @@ public class Pipeline {
 
         // One batch context is shared by all items, so steps must go through UseBatchContext to
         // serialise access.
-        using var batchContext = Context.CreateBatchContext();
+        var batchContext = Context.CreateBatchContext();
 
         setup?.ForAll(batchContext);
 
@@ -204,11 +204,10 @@ public class Pipeline {
             }
 
             /// <summary>
-            /// Releases the held lock before disposing, so it assumes the lock is currently taken.
+            /// Releases the held lock, so it assumes the lock is currently taken.
             /// </summary>
             public void Dispose() {
                 _Lock.Release();
-                _Lock.Dispose();
             }
 
             public Task Acquire() {
