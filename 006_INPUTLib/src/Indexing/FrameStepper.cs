@@ -335,7 +335,10 @@ public class FrameStepper : Disposable, IFrameStepper {
 
     public void Reset() {
         // Removes queued requests without running them, then cancels the decode in flight.
-        while (_CacheRequests.TryTake(out _)) { }
+        while (_CacheRequests.TryTake(out var discarded)) {
+            discarded.TrySetResult(null);
+            discarded.SetCompletionResult();
+        }
 
         _GetFramesCancellationManager.Cancel();
         _GopCache.Reset();
