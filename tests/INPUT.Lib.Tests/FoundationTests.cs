@@ -132,6 +132,22 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
     }
 
     [Fact]
+    public async Task BeforeTheIndexLoadsASeeksFramesGiveTheKeyFrameBeforeAPosition()
+    {
+        var index = new Indexing.Index(new NoFrames(), clip.Get<ITempFileManager>(), Microsoft.Extensions.Logging.Abstractions.NullLogger<Indexing.Index>.Instance);
+        await index.AddTransientFrames([.. new[] { "I", "P", "P", "I", "P" }.Select((type, i) => new Indexing.Remote.IndexFrame { PacketPosition = 100 * (i + 1), Pts = i, FrameType = type })], 0, SeekMode.Bytes);
+
+        Assert.Equal(400, (await index.GetPreviousKeyFrameByBytePosition(0, 480))!.BytePosition);
+        Assert.Equal(100, (await index.GetPreviousKeyFrameByBytePosition(0, 350))!.BytePosition);
+    }
+
+    private sealed class NoFrames : IIndexFrameSource
+    {
+        public IEnumerable<IndexMetadata> Metadata => [];
+        public IAsyncEnumerable<IndexFrameSet> LoadFrames(CancellationToken token) => AsyncEnumerable.Empty<IndexFrameSet>();
+    }
+
+    [Fact]
     public async Task TimeAndPtsConvertBothWays()
     {
         var metadata = await clip.Get<IMetadataService>().GetMetadataAsync(new FileInputFormat(clip.File));

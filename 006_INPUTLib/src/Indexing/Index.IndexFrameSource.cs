@@ -506,6 +506,13 @@ partial class Index
 					return Frames.OrderByDescending(_BytePositionIndexKey, frame).FirstOrDefault(x => x.IsKeyFrame);
 				}
 
+				public Frame PreviousKeyFrameBeforeBytePosition(long position)
+				{
+					// The position need not be a frame's own, so the walk starts at the frame before it.
+					var before = Frames.GetNearest(position, _BytePositionIndexKey, static (long _, Frame previous, Frame _) => previous);
+					return before is null ? null : Frames.OrderByDescending(_BytePositionIndexKey, before).FirstOrDefault(x => x.IsKeyFrame && x.BytePosition < position);
+				}
+
 				public Frame NextKeyFrameByBytePosition(Frame frame)
 				{
 					return Frames.OrderBy(_BytePositionIndexKey, frame).FirstOrDefault(x => x.IsKeyFrame);
@@ -734,7 +741,9 @@ partial class Index
 					fd.MinBytePosition <= position &&
 					!(fd.MaxBytePosition < position)))
 				{
-					return each.GetNearestFrameByBytePosition(new TempFrame() { BytePosition = position });
+					var thisResult = each.PreviousKeyFrameBeforeBytePosition(position);
+					if (thisResult is not null)
+						return thisResult;
 				}
 				return null;
 			}
