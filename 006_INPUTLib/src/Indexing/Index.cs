@@ -360,9 +360,9 @@ public partial class Index : Disposable, IIndex
 			// The stream entry is created here when missing, so a lookup can register a stream.
 			frames = GetStreamFrames(frameData.StreamIndex, true);
 
+			// The search runs under the read lock, together with the dictionary lookup.
+			return frames?.GetClosestFrame(frameData, IsLoaded);
 		}
-		// The search runs outside the read lock because only the dictionary lookup is protected.
-		return frames?.GetClosestFrame(frameData, IsLoaded);
 	}
 
 	public Frame GetNearestFrameByOriginalBytePosition(Frame originalFrame)
@@ -377,8 +377,8 @@ public partial class Index : Disposable, IIndex
 		lock (_ReadLock)
 		{
 			frames = GetStreamFrames(originalFrame.StreamIndex, true);
+			return frames?.GetClosestFrameByOriginalBytePosition(originalFrame);
 		}
-		return frames?.GetClosestFrameByOriginalBytePosition(originalFrame);
 	}
 
 	public IEnumerable<Frame> GetAllStreamFrames(int index)
@@ -449,9 +449,9 @@ public partial class Index : Disposable, IIndex
 		if (frameData is null)
 			throw new ArgumentNullException(nameof(frameData));
 
-		// This takes a Monitor lock on the semaphore and does not hold _ReadLock, so it does not
-		// wait for an async holder of _WriteLock.
-		lock (_WriteLock)
+		// This takes _ReadLock and not the semaphore, so it does not wait for an async holder of
+		// _WriteLock.
+		lock (_ReadLock)
 		{
 			GetStreamFrames(streamIndex, true)?
 				.AddTransientFrames(frameData, streamIndex, seekMode);
@@ -476,24 +476,27 @@ public partial class Index : Disposable, IIndex
 		if (originalFrame?.OriginalBytePosition == null)
 			return default;
 
-		var index = originalFrame.StreamIndex;
-		// This method reads the dictionary without taking _ReadLock.
-		var frames = GetStreamFrames(index);
-		
-		var result = frames?.GetFrameByOriginalBytePosition(originalFrame);
-		// If there's no result, look for a match in other streams
-		if (result == null)
+		lock (_ReadLock)
 		{
-			// Streams are searched in dictionary order and the first match wins.
-			foreach (var stream in _FramesByStream.Values)
+			var index = originalFrame.StreamIndex;
+			// This method reads the dictionary under _ReadLock.
+			var frames = GetStreamFrames(index);
+
+			var result = frames?.GetFrameByOriginalBytePosition(originalFrame);
+			// If there's no result, look for a match in other streams
+			if (result == null)
 			{
-				result = stream.GetFrameByOriginalBytePosition(originalFrame);
-				if (result != null)
-					break;
+				// Streams are searched in dictionary order and the first match wins.
+				foreach (var stream in _FramesByStream.Values)
+				{
+					result = stream.GetFrameByOriginalBytePosition(originalFrame);
+					if (result != null)
+						break;
+				}
 			}
+
+			return new ValueTask<Frame>(result);
 		}
-		
-		return new ValueTask<Frame>(result);
 	}
 
 	public ValueTask<Frame> GetNearestFrameByPts(Frame originalFrame)
@@ -501,21 +504,24 @@ public partial class Index : Disposable, IIndex
 		if (originalFrame?.Pts == null)
 			return default;
 
-		var index = originalFrame.StreamIndex;
-		var frames = GetStreamFrames(index);
-		
-		var result = frames?.GetClosestFrameByPts(originalFrame);
-		// If there's no result, look for a match in other streams
-		if (result == null)
+		lock (_ReadLock)
 		{
-			foreach (var stream in _FramesByStream.Values)
+			var index = originalFrame.StreamIndex;
+			var frames = GetStreamFrames(index);
+
+			var result = frames?.GetClosestFrameByPts(originalFrame);
+			// If there's no result, look for a match in other streams
+			if (result == null)
 			{
-				result = stream.GetClosestFrameByPts(originalFrame);
-				if (result != null)
-					break;
+				foreach (var stream in _FramesByStream.Values)
+				{
+					result = stream.GetClosestFrameByPts(originalFrame);
+					if (result != null)
+						break;
+				}
 			}
+
+			return new ValueTask<Frame>(result);
 		}
-		
-		return new ValueTask<Frame>(result);
 	}
 }
