@@ -231,6 +231,13 @@ public class FrameRangeIndex : Disposable
     {
         if (foundIndex is int idx)
         {
+            if (!isAtBeginning && frames.Take(idx + 1).Count(x => x.IsKeyFrame) < range.KeyFramesBefore)
+            {
+                Log("Not enough key frames before");
+                foundFrames = [];
+                return Seek.Earlier;
+            }
+
             // Not enough frames after the target have been read yet, so keep reading this pass.
             if (frames.Count < idx + range.FramesAfter + 1 && !isAtEnd)
             {
