@@ -74,11 +74,10 @@ public sealed class RemoteIndex
 				.ForEachAwaitAsync(async item =>
 				{
 					var (weak, data) = item;
-					// A request whose index has been collected throws here, the catch below
-					// swallows it and the shared loop ends, so no later request from any index is
-					// served after that.
-					ObjectDisposedException.ThrowIf(
-						!weak.TryGetTarget(out var index), weak);
+					// A request whose index has been collected is skipped, and the shared loop
+					// goes on to serve later requests.
+					if (!weak.TryGetTarget(out var index))
+						return;
 
 					// Frames already indexed are skipped, so asking again for a loaded frame costs
 					// no remote fetch.
