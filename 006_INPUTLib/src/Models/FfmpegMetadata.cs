@@ -168,7 +168,7 @@ public class FfmpegMetadata : IEquatable<FfmpegMetadata>
 	}
 
 	/// <inheritdoc />
-	public override int GetHashCode() => (Format?.GetHashCode() ?? 0) ^ (397 * (Streams?.GetHashCode() ?? 0)) ^ (397 * (int)LoadedWithCodec) ^ (397 * (int)ProcessedWithCodec);
+	public override int GetHashCode() => (Format?.GetHashCode() ?? 0) ^ (397 * (Streams?.Aggregate(17, (h, s) => unchecked((h * 31) + (s?.GetHashCode() ?? 0))) ?? 0)) ^ (397 * (int)LoadedWithCodec) ^ (397 * (int)ProcessedWithCodec);
 
 	/// <summary>
 	/// Two null lists compare equal, one null list does not, and otherwise streams must match in
