@@ -49,6 +49,6 @@ public class AddSubtitleNodeData : INodeData
 
     public override int GetHashCode()
     {
-        return HashCode.Combine(base.GetHashCode(), SubtitleStreamNodeData.GetHashCode());
+        return HashCode.Combine(Source);
     }
 }
