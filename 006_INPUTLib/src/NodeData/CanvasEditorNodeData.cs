@@ -71,12 +71,9 @@ public class CanvasEditorNodeData(
 
     public static string GetFontFilePath()
     {
-        // The backslashes and colon are escaped for use inside an ffmpeg filter argument, where a
-        // colon separates options. Returns null when the font file is absent, so callers must
-        // handle a missing font.
-        var fontPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "arialbd.ttf")
-            .Replace("\\", "\\\\", StringComparison.Ordinal)
-            .Replace(":", "\\:", StringComparison.Ordinal);
+        // The plain path is returned; DrawTextFilter escapes it for the ffmpeg filter argument.
+        // Returns null when the font file is absent, so callers must handle a missing font.
+        var fontPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "arialbd.ttf");
 
         return File.Exists(fontPath) ? fontPath : null;
     }
