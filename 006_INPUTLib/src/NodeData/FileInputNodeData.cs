@@ -121,9 +121,9 @@ public class FileInputNodeData : BaseFileInputNodeData, IHaveStreamTypes, IUpdat
     /// With no streams in the metadata and a fallback set, the fallback is used. Otherwise the
     /// types of all streams are OR-ed together, and with no file info the result is default.
     /// </summary>
-    public override NodeDataTypes OutputTypes => FileInfo?.Metadata.Streams?.Any() != true && FallbackOutputType.HasValue
+    public override NodeDataTypes OutputTypes => FileInfo?.Metadata?.Streams?.Any() != true && FallbackOutputType.HasValue
         ? FallbackOutputType.Value
-        : FileInfo?.Metadata.Streams?.Aggregate(NodeDataTypes.SameAsSource,
+        : FileInfo?.Metadata?.Streams?.Aggregate(NodeDataTypes.SameAsSource,
             (cur, stream) => cur | stream.GetNodeDataType(FileInfo?.Metadata?.Format?.FormatName)) ?? default;
 
 
