@@ -149,15 +149,19 @@ public class GenerateOnScreenTextNodeData : BaseNodeData
     
     protected bool Equals(GenerateOnScreenTextNodeData other)
     {
-        // PositionY, Width, Height and Opacity are not compared, so overlays that differ only in
-        // those count as equal while hashing differently.
+        // Opacity is compared here but not hashed, so overlays that count as equal still hash
+        // alike.
         return base.Equals(other) &&
                string.Equals(FontFilePath, other.FontFilePath, StringComparison.Ordinal) &&
                string.Equals(Text, other.Text, StringComparison.Ordinal) &&
                Size == other.Size &&
                ForeColor.Equals(other.ForeColor) &&
                BackgroundColor.Equals(other.BackgroundColor) &&
-               PositionX == other.PositionX;
+               PositionX == other.PositionX &&
+               PositionY == other.PositionY &&
+               Width == other.Width &&
+               Height == other.Height &&
+               Opacity.Equals(other.Opacity);
     }
 
     public override bool Equals(INodeData? other)
