@@ -306,6 +306,24 @@ public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>, IDisposable
     }
 
     [Fact]
+    public void LensDatabase_WritesNumbersWithAPointUnderACommaCulture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+        try
+        {
+            var lens = XDocument.Parse(new LensfunNodeData(new object()) { K1 = 0.25, CropFactor = 1.5 }.GetDbXml(1.5)).Descendants("lens").Single();
+
+            Assert.Equal(("1.5", "1.5", "0.25"), (lens.Element("cropfactor")!.Value, lens.Element("aspect-ratio")!.Value,
+                lens.Descendants("distortion").Single().Attribute("k1")!.Value));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public async Task OutputFileName_TakesTokensFromTheInput()
     {
         var names = _Sp.GetRequiredService<IProcessFileNameHelper>();

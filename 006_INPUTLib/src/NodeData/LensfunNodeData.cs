@@ -23,7 +23,7 @@ public class LensfunNodeData : BaseNodeData, IEquatable<LensfunNodeData>
     /// </summary>
     public string GetDbXml(double? aspectRatio = default)
     {
-        return $@"<?xml version=""1.0"" encoding=""UTF-8""?>
+        return FormattableString.Invariant($@"<?xml version=""1.0"" encoding=""UTF-8""?>
 <lensdatabase version=""1"">
   <camera>
     <maker>{Maker}</maker>
@@ -43,7 +43,7 @@ public class LensfunNodeData : BaseNodeData, IEquatable<LensfunNodeData>
       <distortion model=""poly5"" focal=""35"" k1=""{K1}"" k2=""{K2}""/>
     </calibration>
   </lens>
-</lensdatabase>";
+</lensdatabase>");
     }
 
     public override bool Equals(object? other) => other is LensfunNodeData l && Equals(l);
