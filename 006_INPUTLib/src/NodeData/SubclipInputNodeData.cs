@@ -38,8 +38,15 @@ public class SubclipInputNodeData : FileInputNodeData, INPUT.Lib.NodeData.ISubcl
     }
 
     /// <summary>
-    /// Overrides object.Equals; the INodeData overload inherited from the base still does the
-    /// comparison for INodeData callers.
+    /// Equals(INodeData) defers to this override, so both compare the Subclip.
+    /// </summary>
+    public override bool Equals(INodeData other)
+    {
+        return this.Equals((object)other);
+    }
+
+    /// <summary>
+    /// Overrides object.Equals; compares the type, the base data and the Subclip.
     /// </summary>
     public override bool Equals(object obj)
     {

@@ -34,8 +34,15 @@ public class SubclipStreamInputNodeData : StreamInputNodeData, ISubclipNodeData,
     }
 
     /// <summary>
-    /// Overrides object.Equals; the inherited Equals(INodeData) still casts to StreamInputNodeData,
-    /// so it does not compare the Subclip.
+    /// Equals(INodeData) defers to this override, so both compare the Subclip.
+    /// </summary>
+    public override bool Equals(INodeData other)
+    {
+        return this.Equals((object)other);
+    }
+
+    /// <summary>
+    /// Overrides object.Equals; compares the type, the base data and the Subclip.
     /// </summary>
     public override bool Equals(object obj)
     {
