@@ -9,5 +9,5 @@ public record struct ProcessingProgress(IReadOnlyDictionary<FileSystemInfo, doub
     /// 0.25. An empty or null dictionary yields 0.
     /// </summary>
     public readonly double TotalProgress =>
-        (IndividualItemProgress?.Values.Sum(x => x ?? 0) / IndividualItemProgress?.Count) ?? 0;
+        IndividualItemProgress is { Count: > 0 } items ? items.Values.Sum(x => x ?? 0) / items.Count : 0;
 }
