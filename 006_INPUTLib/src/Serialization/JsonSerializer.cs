@@ -59,7 +59,7 @@ public class JsonSerializer : ISerializer
         public override bool CanRead { get; }
     }
 
-    private class ProjectTypeBinder : DefaultSerializationBinder
+    public class ProjectTypeBinder : DefaultSerializationBinder
     {
         private const string InputLib = "INPUT.Lib";
 
@@ -102,7 +102,43 @@ public class JsonSerializer : ISerializer
                 }
             }
 
-            return base.BindToType(assemblyName, typeName);
+            Type type = base.BindToType(assemblyName, typeName);
+
+            if (!IsAllowedType(type))
+            {
+                throw new JsonSerializationException($"Type '{typeName}' is not allowed.");
+            }
+
+            return type;
+        }
+
+        private static bool IsAllowedType(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsAllowedType(type.GetElementType()!);
+            }
+
+            if (type.IsGenericType && !type.IsGenericTypeDefinition)
+            {
+                foreach (Type argument in type.GetGenericArguments())
+                {
+                    if (!IsAllowedType(argument))
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            string name = type.Assembly.GetName().Name ?? string.Empty;
+
+            return type.Assembly == typeof(object).Assembly
+                || type.Assembly == typeof(Queue<>).Assembly
+                || type.Assembly == typeof(System.Collections.ObjectModel.ObservableCollection<>).Assembly
+                || name.StartsWith("INPUT", StringComparison.Ordinal)
+                || name.StartsWith("Norderio", StringComparison.Ordinal)
+                // Lightboard points (OpenCvSharp.Point2f) and camera-match point arrays (System.Windows.Point)
+                || name is "OpenCvSharp" or "WindowsBase";
         }
     }
 }

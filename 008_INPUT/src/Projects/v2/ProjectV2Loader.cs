@@ -49,7 +49,8 @@ internal static class ProjectV2Loader
                 {
                     TypeNameHandling = TypeNameHandling.All,
                     PreserveReferencesHandling = PreserveReferencesHandling.Objects,
-                    ReferenceLoopHandling = ReferenceLoopHandling.Serialize
+                    ReferenceLoopHandling = ReferenceLoopHandling.Serialize,
+                    SerializationBinder = new INPUT.Lib.Serialization.JsonSerializer.ProjectTypeBinder()
                 });
 
                 INPUT.Projects.ProjectViewModel project = new()
