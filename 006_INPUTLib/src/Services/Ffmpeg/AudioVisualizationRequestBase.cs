@@ -27,7 +27,7 @@ public abstract record AudioVisualizationRequestBase(VideoFileInfo File, int Str
             // Filter names are blanked so that only the filter settings, not their labels, change
             // the fingerprint.
             var text = $"{path}|{StreamIndex}|{Size.Width}x{Size.Height}|{Duration:c}|{string.Join('|', Filters.Select(x => x with { Name = string.Empty }))}";
-            return SHA1.HashData(Encoding.ASCII.GetBytes(text)).AsSpan().ToHexString(false);
+            return SHA1.HashData(Encoding.UTF8.GetBytes(text)).AsSpan().ToHexString(false);
         }
     }
 }
