@@ -141,6 +141,17 @@ public sealed class ParserTests : IDisposable
         Assert.Equal(["a.media", "b.media", "x.bin"], node.AggregateInfo.RelatedFiles.Select(f => Path.GetFileName(f.Path)));
     }
 
+    [Fact]
+    public void Aac_header_of_eight_channels_goes_back_to_its_bytes()
+    {
+        // ADTS: AAC LC, 48 kHz, channel configuration 7 (eight channels), 100 bytes of payload.
+        byte[] adts = [0xFF, 0xF1, 0x4D, 0xC0, 0x0D, 0x7F, 0xFC];
+
+        Assert.True(INPUT.Lib.Utilities.AacHeader.TryParse(adts, out var header));
+        Assert.Equal((8, 100L), (header!.Value.ChannelCount, header.Value.Length));
+        Assert.Equal(adts, (byte[])header.Value);
+    }
+
     [Theory]
     [InlineData("g64", "G64")]
     [InlineData("dcr", "DCR")]

@@ -116,12 +116,14 @@ public readonly record struct AacHeader : IEnumerable<byte>
             return false;
         }
 
+        ulong channelConfig = BitHelper.ExtractRange(data_, 30, 3);
+
         header = new()
         {
             MpegVersion = (MpegVersionFlag)BitHelper.ExtractRange(data_, 43, 1),
             Profile = (Mpeg4AudioObject)BitHelper.ExtractRange(data_, 38, 2) + 1,
             SampleRate = sampleRate,
-            ChannelCount = (int)BitHelper.ExtractRange(data_, 30, 3),
+            ChannelCount = channelConfig is 7 ? 8 : (int)channelConfig,
             Length = (long)BitHelper.ExtractRange(data_, 13, 13) - 7,
         };
 
