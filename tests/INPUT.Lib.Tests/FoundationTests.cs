@@ -148,6 +148,19 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
     }
 
     [Fact]
+    public void ReplacingAnIndexedItemKeepsTheOtherItemsWithItsKey()
+    {
+        var list = new IndexedList<(int Key, string Name)>();
+        var key = list.AddIndex(x => x.Key);
+        list.Add((1, "a"));
+        list.Add((1, "b"));
+
+        list[0] = (2, "c");
+
+        Assert.Equal((1, 0), (list.IndexOfValue(1, key), list.IndexOfValue(2, key)));
+    }
+
+    [Fact]
     public async Task TimeAndPtsConvertBothWays()
     {
         var metadata = await clip.Get<IMetadataService>().GetMetadataAsync(new FileInputFormat(clip.File));

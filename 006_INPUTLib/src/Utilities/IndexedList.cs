@@ -33,6 +33,7 @@ namespace INPUT.Lib.Utilities
 
     public void Add(T item)
     {
+      EnsureCanAdd(item, _BackingList.Count);
       _BackingList.Add(item);
       // Update *all* indexes
       foreach (var kvp in _Indexes)
@@ -67,6 +68,7 @@ namespace INPUT.Lib.Utilities
     {
       foreach (var item in items)
       {
+        EnsureCanAdd(item, _BackingList.Count);
         _BackingList.Add(item);
         // Update *all* indexes
         foreach (var kvp in _Indexes)
@@ -278,16 +280,17 @@ namespace INPUT.Lib.Utilities
     public T this[int index]
     {
       get => _BackingList[index];
-      // A non-unique index drops every entry that shares the old key, which also removes entries
-      // for other list positions with the same key.
+      // Only the entry for this list position is dropped, so other items with the same key stay
+      // indexed.
       set
       {
-        // Remove *all* items from old index, and add the item to the new index
+        // Remove the old item from each index, and add the item to the new index
+        EnsureCanAdd(value, index);
         var oldItem = _BackingList[index];
         _BackingList[index] = value;
         foreach (var kvp in _Indexes)
         {
-          kvp.Value.Remove(oldItem);
+          kvp.Value.Remove(oldItem, index);
           kvp.Value.Add(value, index);
         }
       }
@@ -328,6 +331,17 @@ namespace INPUT.Lib.Utilities
         throw new InvalidOperationException($"The index '{indexKey}' cannot be used with values of type {typeof(TValue).FullName}");
       }
       return typedIndex;
+    }
+
+    private void EnsureCanAdd(T item, int index)
+    {
+      foreach (var kvp in _Indexes)
+      {
+        if (!kvp.Value.CanAdd(item, index))
+        {
+          throw new ArgumentException($"An item with the same key already exists in index '{kvp.Key}'", nameof(item));
+        }
+      }
     }
 
     private IIndex GetIndex(string indexKey)
@@ -371,6 +385,8 @@ namespace INPUT.Lib.Utilities
       void Add(T item, int index);
       void Clear();
       void Remove(T item);
+      void Remove(T item, int index);
+      bool CanAdd(T item, int index);
 
       BaseIndexIterator GetIterator(IList<T> sourceList);
     }
@@ -454,6 +470,19 @@ namespace INPUT.Lib.Utilities
       public void Remove(T item)
       {
         _Values.Remove(_Accessor(item));
+      }
+
+      public void Remove(T item, int index)
+      {
+        if (_Values.TryGetValue(_Accessor(item), out var existing) && existing == index)
+        {
+          _Values.Remove(_Accessor(item));
+        }
+      }
+
+      public bool CanAdd(T item, int index)
+      {
+        return !_Values.TryGetValue(_Accessor(item), out var existing) || existing == index;
       }
 
       public BaseIndexIterator GetIterator(IList<T> sourceList)
@@ -687,6 +716,20 @@ namespace INPUT.Lib.Utilities
           // Removes by key, not by position, so every item sharing the key loses its entry.
           _Values.RemoveAll(x => KeyComparer.Default.Compare(x, kvp) == 0);
         }
+      }
+
+      public void Remove(T item, int index)
+      {
+        lock (_Lock)
+        {
+          var kvp = new KeyValuePair<TIndex, int>(_Accessor(item), index);
+          _Values.RemoveAll(x => x.Value == index && KeyComparer.Default.Compare(x, kvp) == 0);
+        }
+      }
+
+      public bool CanAdd(T item, int index)
+      {
+        return true;
       }
 
       public BaseIndexIterator GetIterator(IList<T> sourceList)
