@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -67,6 +68,15 @@ public class TokenizeBehavior : Behavior<TextBlock>
         {
             return;
         }
+        if (Text is null)
+        {
+            return;
+        }
+        if (Tokens is null || !Tokens.Any())
+        {
+            inlines.Add(Text);
+            return;
+        }
 
         TextBlock? block = null;
         int pos = 0;
@@ -81,8 +91,8 @@ public class TokenizeBehavior : Behavior<TextBlock>
                 @$"<TextBlock xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation""
                               xmlns:x=""http://schemas.microsoft.com/winfx/2006/xaml"">
                       <Hyperlink Command=""{{Binding Path=DataContext.TokenCommand,RelativeSource={{RelativeSource AncestorType=Window}}}}""
-                                    CommandParameter=""{Tokens.First(x => string.Equals(x, match.Groups[1].Value, StringComparison.OrdinalIgnoreCase))}"">
-                           <Run Text=""{Localize(Tokens.First(x => string.Equals(x, match.Groups[1].Value, StringComparison.OrdinalIgnoreCase)))}"" />
+                                    CommandParameter=""{SecurityElement.Escape(Tokens.First(x => string.Equals(x, match.Groups[1].Value, StringComparison.OrdinalIgnoreCase)))}"">
+                           <Run Text=""{SecurityElement.Escape(Localize(Tokens.First(x => string.Equals(x, match.Groups[1].Value, StringComparison.OrdinalIgnoreCase))))}"" />
                       </Hyperlink>
                   </TextBlock>");
             inlines.Add(block);
