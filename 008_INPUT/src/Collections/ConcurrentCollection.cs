@@ -360,7 +360,7 @@ public class ConcurrentCollection<T> : ObservableObject, IList<T>, IList, IReadO
         // back, so it is never stopped here.
         long _ReentrancyCount = this._ReentrancyCount;
 
-        if (_ReentrancyCount > 0)
+        if (_ReentrancyCount > 0 && Lock.IsWriteLockHeld)
         {
             if (ContextChanged is { } ce && ce.Callbacks.Count > 1)
             {
@@ -500,26 +500,20 @@ public class ConcurrentCollection<T> : ObservableObject, IList<T>, IList, IReadO
     private ContextCollectionChanged? ContextChanged { get; set; }
 
     /// <summary>
-    /// This is an iterator, so the read lock is taken on the first MoveNext and held until
-    /// enumeration ends or the enumerator is disposed. A foreach that is left open therefore blocks
-    /// every writer. The count is captured once at the start.
+    /// This is an iterator, so on the first MoveNext the items are copied under the read lock, and
+    /// the copy is then enumerated without holding the lock. The count is captured once at the start.
     /// </summary>
     public IEnumerator<T> GetEnumerator()
     {
-        int threadId = Environment.CurrentManagedThreadId;
+        T[] items;
+        using (ReaderLock _ = new(Lock))
+            items = this.Items.ToArray();
 
-        using ReaderLock _ = new(Lock);
-
-        int count = this.Items.Count;
+        int count = items.Length;
 
         for (int i = 0; i < count; i++)
         {
-            yield return this.Items[i];
-
-            // A read lock taken by ReaderWriterLockSlim has to be released by the same thread, so
-            // resuming on another thread is rejected.
-            if (Environment.CurrentManagedThreadId != threadId)
-                throw new InvalidOperationException("Enumeration must continue on the thread that started it.");
+            yield return items[i];
         }
     }
 
