@@ -71,7 +71,7 @@ internal static class Buttons
         }
 
         next.Closing += Window_Closing;
-        next.SetBinding(FrameworkElement.DataContextProperty, new Binding(nameof(obj)) { Source = obj });
+        next.SetBinding(FrameworkElement.DataContextProperty, new Binding(nameof(FrameworkElement.DataContext)) { Source = obj });
     }
 
     public static readonly DependencyProperty FlyoutProperty = DependencyProperty.RegisterAttached(
