@@ -62,7 +62,7 @@ public class DateTimePickerEx : DateTimePicker
 
         // Pads date parts to fixed width, e.g. "d/M/yy" becomes "dd/MM/yyyy", so text always has
         // the same length as the mask.
-        dateFormat = Regex.Replace(dateFormat, @"(?![Mm])y+(?<![Yy])", "yyyy");
+        dateFormat = Regex.Replace(dateFormat, @"(?<![Yy])y+(?![Yy])", "yyyy");
         dateFormat = Regex.Replace(dateFormat, @"(?<![dM])M(?!M)", "MM");
         dateFormat = Regex.Replace(dateFormat, @"(?<![d])d(?!d)", "dd");
         culture.DateTimeFormat.ShortDatePattern = dateFormat;
@@ -82,7 +82,7 @@ public class DateTimePickerEx : DateTimePicker
     private void OnCancelPopup()
     {
         SelectedDateTime = originalSelectedDateTime;
-        IsDropDownOpen = true;
+        IsDropDownOpen = false;
     }
 
     protected override string GetValueForTextBox()
