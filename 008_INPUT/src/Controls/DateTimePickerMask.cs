@@ -37,7 +37,7 @@ public class DateTimePickerMask : MarkupExtension
             var shortDatePattern = dateTimeFormat.ShortDatePattern;
 
             // Normalize Year
-            string currentMask = Regex.Replace(shortDatePattern, @"(?![Mm])y+(?<![Yy])", "yyyy");
+            string currentMask = Regex.Replace(shortDatePattern, @"(?<![Yy])y+(?![Yy])", "yyyy");
 
             // Normalize month
             currentMask = Regex.Replace(currentMask, @"(?<![dM])M(?!M)", "MM");
