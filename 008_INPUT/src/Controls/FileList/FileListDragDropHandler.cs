@@ -110,9 +110,8 @@ public partial class FileListDragDropHandler : DefaultDropHandler, IDropTarget
                 {
                     // Append to a group
                     parentNode = group;
-                    // The count of generated child containers is the index after the group's last
-                    // shown child.
-                    index = target.GetChildren().Count();
+                    // The count of the group's children is the index after its last child.
+                    index = group.Children.Count;
                 }
 
                 _Messenger.Send(new FileListPathsDropped(parentNode, index, paths));
