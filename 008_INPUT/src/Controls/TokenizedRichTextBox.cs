@@ -71,6 +71,8 @@ public class TokenizedRichTextBox : RichTextBox
             // one.
             if (Document.Blocks.FirstBlock is not Paragraph paragraph)
                 throw new InvalidOperationException();
+            while (paragraph.NextBlock is not null)
+                Document.Blocks.Remove(paragraph.NextBlock);
 
             paragraph.Inlines.Clear();
             paragraph.Inlines.Add(text);
@@ -94,8 +96,8 @@ public class TokenizedRichTextBox : RichTextBox
                 AcceptsReturn = false;
                 // The code after this runs later, once the key has been handled.
                 await Task.Yield();
-                // Removes the local value, including the one set in OnApplyTemplate.
-                ClearValue(AcceptsReturnProperty);
+                // Restores the value set in OnApplyTemplate.
+                AcceptsReturn = Parent.AcceptsReturn;
             }
         }
         base.OnPreviewKeyDown(e);
@@ -140,7 +142,7 @@ public class TokenizedRichTextBox : RichTextBox
 
     private void Tokenize(Paragraph paragraph)
     {
-        if (Parent is null)
+        if (Parent is null || !Parent.Tokens.Any())
             return;
 
         for (Inline inline = paragraph.Inlines.FirstInline; inline is not null; inline = inline.NextInline)
@@ -165,6 +167,7 @@ public class TokenizedRichTextBox : RichTextBox
                 + $"</TextBlock.ToolTip>"
                 + $"</TextBlock>";
             var child = (TextBlock)XamlReader.Parse(xaml);
+            child.Tag = token;
 
             // Checks whether the caret sits right after the matched text. If it does, the caret is
             // moved behind the new label so typing continues after it.
