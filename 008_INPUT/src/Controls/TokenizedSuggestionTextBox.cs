@@ -119,7 +119,7 @@ public class TokenizedSuggestionTextBox : RadAutoSuggestBox
     {
         base.OnQuerySubmitted(query, suggestion);
 
-        string? value = suggestion.ToString();
+        string? value = suggestion?.ToString();
         var control = RichTextBox;
 
         if (control is null || string.IsNullOrEmpty(value))
