@@ -73,22 +73,22 @@ namespace INPUT.Controls
         private int StepInterval => (Maximum - Minimum) / 10;
 
         /// <summary>
-        /// The check runs before the step, so ZoomValue can end below Minimum when the distance
-        /// left is smaller than StepInterval.
+        /// The step is clamped, so ZoomValue stops at Minimum when the distance left is smaller
+        /// than StepInterval.
         /// </summary>
         private void decreaseTimelineZoom_Click(object sender, RoutedEventArgs e)
         {
             if (ZoomValue > Minimum)
-                ZoomValue -= StepInterval;
+                ZoomValue = Math.Max(Minimum, ZoomValue - StepInterval);
         }
 
         /// <summary>
-        /// The same applies upwards: ZoomValue can end above Maximum.
+        /// The same applies upwards: ZoomValue stops at Maximum.
         /// </summary>
         private void increaseTimelineZoom_Click(object sender, RoutedEventArgs e)
         {
             if (ZoomValue < Maximum)
-                ZoomValue += StepInterval;
+                ZoomValue = Math.Min(Maximum, ZoomValue + StepInterval);
         }
 
         /// <summary>
