@@ -120,7 +120,7 @@ public partial class FrameTimeMultiValueConverter : MarkupMultiValueConverter, I
                 }
             }
         }
-        if (inputNode.InputFrameRate is null && frame.Pts is { } pts)
+        if (inputNode.InputFrameRate is null && frame.Pts is { } pts && pts != Norderio.Ffmpeg.Constants.NoPtsValue)
         {
             var converter = TimeConverter;
             var offset = GetTimeSpanFromPts(frame, metadata, pts, converter);
