@@ -8,6 +8,6 @@ public class GlyphIconConverter : GlyphIconConverterBase
     /// <summary>
     /// Loaded once on first use and shared by all instances.
     /// </summary>
-    private static Lazy<GlyphTypeface> IconTypeface { get; } = new(() => LoadTypeface(@"\Assets\Fonts\INPUT-Icons.ttf"));
+    private static Lazy<GlyphTypeface> IconTypeface { get; } = new(() => LoadTypeface(@"Assets\Fonts\INPUT-Icons.ttf"));
 
 }

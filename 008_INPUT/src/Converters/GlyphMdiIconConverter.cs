@@ -8,5 +8,5 @@ public class GlyphMdiIconConverter : GlyphIconConverterBase
     /// <summary>
     /// Loaded once on first use and shared by every instance.
     /// </summary>
-    private static Lazy<GlyphTypeface> IconTypeface { get; } = new(() => LoadTypeface(@"\Assets\Fonts\materialdesignicons-webfont.ttf"));
+    private static Lazy<GlyphTypeface> IconTypeface { get; } = new(() => LoadTypeface(@"Assets\Fonts\materialdesignicons-webfont.ttf"));
 }
