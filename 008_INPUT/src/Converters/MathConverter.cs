@@ -76,6 +76,7 @@ public class MathConverter : MarkupValueConverter
                 {
                     // A group on the right of an operator is reduced into the following slot,
                     // index + 1.
+                    mathEquation = mathEquation.Remove(0, part2.Length);
                     EvaluateMathString(ref mathEquation, ref numbers, index + 1);
                 }
 
