@@ -17,6 +17,11 @@ public class MultiplyMultiValueConverter : MarkupMultiValueConverter
 
         // Aggregate with no seed throws on an empty array, which includes a null input.
         values ??= [];
+        if (values.Contains(DependencyProperty.UnsetValue))
+        {
+            return DependencyProperty.UnsetValue;
+        }
+
         return values.Select(System.Convert.ToDouble).Aggregate((x, y) => x * y);
     }
 }
