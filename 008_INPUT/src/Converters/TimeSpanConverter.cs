@@ -26,7 +26,7 @@ public partial class TimeSpanConverter : IValueConverter
 
         // Rewrites a comma between word characters to a period before parsing, so comma-decimal
         // input can reach TimeSpan.TryParse.
-        input = Regex.Replace(input, @"\b,.\b", ".");
+        input = Regex.Replace(input, @"\b,\b", ".");
 
         // Parsing uses the binding's culture, so separators follow that culture.
         if (TimeSpan.TryParse(input, culture, out TimeSpan span))
