@@ -68,6 +68,21 @@ public class LightboardReportTests
     }
 
     [Fact]
+    public void RowWithoutAFrameIsSkipped()
+    {
+        var path = CustomerWorkbook(ws =>
+        {
+            ws.Cell("A3").Value = "Group";
+            ws.Cell("A4").Value = 12;
+            ws.Cell("B4").Value = "4";
+            ws.Cell("B5").Value = "7";
+        });
+
+        using var reader = new CustomerWorksheetReader(path);
+        Assert.Equal(new Dictionary<string, string> { ["12"] = "4" }, reader.ReadFrameAndLedData());
+    }
+
+    [Fact]
     public void WorkbookWithoutGroupHeaderIsRefused()
     {
         var path = CustomerWorkbook(ws => { ws.Cell("A1").Value = "Frame"; ws.Cell("A2").Value = 1; });

@@ -34,9 +34,9 @@ public class CustomerWorksheetReader : Disposable
         // Rows at or above the header row are skipped, including the header itself.
         foreach (Row? row in WorksheetData.Elements<Row>().Where(x => x.RowIndex! > _HeaderRow))
         {
-            Cell[]? rowCells = row.Elements<Cell>().ToArray();
-            // Rows with an empty first cell are skipped; a row with fewer than two cells throws.
-            if (rowCells[0].CellValue is null)
+            Cell[]? rowCells = CellsByColumn(row, 2);
+            // Rows with an empty first cell are skipped; an empty second cell gives an empty string.
+            if (rowCells[0]?.CellValue is null)
                 continue;
             string frame;
             if (rowCells[0].DataType is not null && rowCells[0].DataType == CellValues.SharedString)
@@ -44,14 +44,40 @@ public class CustomerWorksheetReader : Disposable
             else
                 frame = rowCells[0].CellValue!.Text;
             string led;
-            if (rowCells[1].DataType is not null && rowCells[1].DataType == CellValues.SharedString)
+            if (rowCells[1]?.DataType is not null && rowCells[1].DataType == CellValues.SharedString)
                 led = RetrieveValueFromStringTable(rowCells, 1);
             else
-                led = rowCells[1].CellValue!.Text;
+                led = rowCells[1]?.CellValue?.Text ?? "";
             // Frame values are dictionary keys, so a repeated frame throws instead of overwriting.
             data.Add(frame, led);
         }
         return data;
+    }
+
+    private static Cell[] CellsByColumn(Row row, int count)
+    {
+        Cell[] cells = new Cell[count];
+        int pos = 0;
+        foreach (Cell cell in row.Elements<Cell>())
+        {
+            int col = pos;
+            string? reference = cell.CellReference?.Value;
+            if (!string.IsNullOrEmpty(reference))
+            {
+                col = 0;
+                foreach (char c in reference)
+                {
+                    if (!char.IsLetter(c))
+                        break;
+                    col = col * 26 + (char.ToUpperInvariant(c) - 'A' + 1);
+                }
+                col -= 1;
+            }
+            if (col >= 0 && col < count)
+                cells[col] = cell;
+            pos = col + 1;
+        }
+        return cells;
     }
 
     private string RetrieveValueFromStringTable(Cell[] rowCells, int columnNumber)
