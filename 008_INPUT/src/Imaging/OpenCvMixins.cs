@@ -99,7 +99,10 @@ internal static class OpenCvMixins
         Mat paddedImage = Mat.Zeros(targetSize, MatType.MakeType(image.Depth(), 4)); // Initialize to all zeros
 
         using var mat = image.ToBgra();
-        paddedImage[top, bottom, left, right] = mat;
+        var sourceLeft = Math.Max((image.Width - targetSize.Width) / 2, 0);
+        var sourceTop = Math.Max((image.Height - targetSize.Height) / 2, 0);
+        using var source = mat[new Rect(sourceLeft, sourceTop, right - left, bottom - top)];
+        paddedImage[top, bottom, left, right] = source;
 
         return paddedImage;
     }
