@@ -233,12 +233,12 @@ public partial class ProjectMapClipService : IProjectMapClipService
             // part to have the same number of rows.
             if (frameMap.Rows < combinedHeight)
             {
-                frameMap.Resize(combinedHeight);
+                Cv2.CopyMakeBorder(frameMap, frameMap, 0, combinedHeight - frameMap.Rows, 0, 0, BorderTypes.Constant, Scalar.Black);
             }
 
             if (frameVideoClip.Rows < combinedHeight)
             {
-                frameVideoClip.Resize(combinedHeight);
+                Cv2.CopyMakeBorder(frameVideoClip, frameVideoClip, 0, combinedHeight - frameVideoClip.Rows, 0, 0, BorderTypes.Constant, Scalar.Black);
             }
 
             Cv2.HConcat([frameMap, separator, frameVideoClip], combined);
