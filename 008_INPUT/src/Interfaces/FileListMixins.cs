@@ -141,6 +141,7 @@ public static class FileListMixins {
         }
         list.ForEach(x => {
             x.FileDateTime = timeStamp;
+            currentGroup.Children.Add(x);
         });
     }
 
