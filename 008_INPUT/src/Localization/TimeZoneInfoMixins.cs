@@ -17,20 +17,20 @@ public static class TimeZoneInfoMixins
             return $"{timeZoneInfo.Id} ({timeZoneInfo.GetUtcOffsetString(dateTime)})";
         }
 
-        // Example: for UTC+02:00 yields "(UTC 02+00)" with that Id and an invariant-culture sign.
+        // Example: for UTC+02:00 yields "(UTC +02:00)" with that Id and the current culture's sign.
         public string GetDisplayUtcOffset(DateTime dateTime) => $"({TimeZoneInfo.Utc.Id} {timeZoneInfo.GetUtcOffsetString(dateTime)})";
 
-        // The "hh" specifier drops the sign, so the culture's sign is inserted as a literal
-        // between hours and minutes; for a -05:30 offset this gives "05-30".
+        // The "hh" specifier drops the sign, so the culture's sign is prepended
+        // before the hours; for a -05:30 offset this gives "-05:30".
         private string GetUtcOffsetString(DateTime dateTime)
         {
             var utcOffset = timeZoneInfo.GetUtcOffset(dateTime);
             if (utcOffset < TimeSpan.Zero)
             {
-                return utcOffset.ToString(@"hh\" + CultureInfo.CurrentCulture.NumberFormat.NegativeSign + @"mm", CultureInfo.InvariantCulture);
+                return CultureInfo.CurrentCulture.NumberFormat.NegativeSign + utcOffset.ToString(@"hh\:mm", CultureInfo.InvariantCulture);
             }
 
-            return utcOffset.ToString(@"hh\" + CultureInfo.CurrentCulture.NumberFormat.PositiveSign + @"mm", CultureInfo.InvariantCulture);
+            return CultureInfo.CurrentCulture.NumberFormat.PositiveSign + utcOffset.ToString(@"hh\:mm", CultureInfo.InvariantCulture);
         }
     }
 }
