@@ -13,7 +13,7 @@ internal partial class IsCourtApp : MarkupExtension {
     public override object ProvideValue( IServiceProvider serviceProvider ) {
         var isCourtApp = true;
 
-        if ( !Invert ) {
+        if ( Invert ) {
             isCourtApp = !isCourtApp;
         }
 
