@@ -165,9 +165,9 @@ namespace INPUT.Models
         /// <returns>The <see cref="Mat"/>.</returns>
         public Mat CreateMat()
         {
-            // Always treats the pixels as four 8-bit channels, matching the stride only when
-            // BytesPerPixel is 4.
-            return Mat.FromPixelData(Height, Width, MatType.CV_8UC4, Buffer, Stride);
+            // Treats the pixels as one 8-bit channel per byte, so the channel count always
+            // matches BytesPerPixel and the stride.
+            return Mat.FromPixelData(Height, Width, MatType.CV_8UC(BytesPerPixel), Buffer, Stride);
         }
 
         /// <summary>
