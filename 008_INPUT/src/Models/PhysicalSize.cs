@@ -128,9 +128,8 @@ public class PhysicalSize : IEquatable<PhysicalSize>,
     /// <inheritdoc cref="object" />
     public override string ToString()
     {
-        // Custom format "o.o" has no digit placeholders, so the number part is the literal text
-        // rather than the value.
-        return ToString("o.o", System.Globalization.CultureInfo.CurrentCulture);
+        // Custom format "0.0" shows the value rounded to one decimal place.
+        return ToString("0.0", System.Globalization.CultureInfo.CurrentCulture);
     }
 
     #endregion
