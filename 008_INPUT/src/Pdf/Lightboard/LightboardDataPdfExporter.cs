@@ -307,9 +307,9 @@ public sealed partial class LightboardDataPdfExporter : ILightboardDataPdfExport
 		{
 			Header = fromStart != 1 ? Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_GraphIntervals_Text, fromStart) : Loc.GetString(LocalizationKey.VfrLightboard_TimingReport_GraphSingleInterval_Text),
 		};
-		// Skip(interval) drops the first interval entries before index interval - 1 is read.
+		// Every entry is considered, and index interval - 1 is read from each.
 		// Entries whose IntervalCalculations list is too short for this interval are left out.
-		var currentIntervalCalc = lightboardCalculations.Skip(interval)
+		var currentIntervalCalc = lightboardCalculations
 			.Where(x => x.IntervalCalculations.Count > 0 && (interval - 1) < x.IntervalCalculations.Count)
 			.Select(x => x.IntervalCalculations[interval - 1])
 			.ToArray();
