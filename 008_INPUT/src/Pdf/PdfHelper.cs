@@ -45,6 +45,8 @@ public static class PdfHelper
             DestinationHeight = height!.Value
         });
 
+        stream.Position = 0;
+
         System.Windows.Media.Imaging.BitmapImage bitmap = new();
         bitmap.BeginInit();
         // OnLoad decodes the whole stream during EndInit, so the bitmap no longer needs the stream

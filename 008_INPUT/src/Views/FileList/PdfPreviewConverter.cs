@@ -49,6 +49,8 @@ public partial class PdfPreviewConverter : MarkupValueConverter {
                 }
             );
 
+            stream.Position = 0;
+
             var source = new BitmapImage();
             source.BeginInit();
             source.StreamSource = stream;
