@@ -17,4 +17,15 @@ public class ProjectMigrationJobTests
         Assert.Contains($"\"{typeof(MarkedSection).FullName}, INPUT.Lib\"", migrated);
         Assert.Equal(old, ProjectFileUpdater.UpgradePreviousVersionToCurrentVersion(old, 6));
     }
+
+    [Fact]
+    public void NamesEndingInAnotherOldNameKeepTheirOwnType()
+    {
+        const string old = """{"Mark":{"$type":"MarkInFrame,"},"Probe":{"$type":"FfmpegMetadata,"}}""";
+
+        var migrated = ProjectFileUpdater.UpgradePreviousVersionToCurrentVersion(old, 5);
+
+        Assert.Contains($"\"{typeof(MarkInFrame).FullName}, INPUT.Lib\"", migrated);
+        Assert.Contains($"\"{typeof(FfmpegMetadata).FullName}, INPUT.Lib\"", migrated);
+    }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using INPUT.Lib.Models;
 using INPUT.Lib.Models.Framing;
 
@@ -70,10 +71,10 @@ public static class ProjectFileUpdater
         yield return ("Format,", GetTypeAndAssemblyName(typeof(Lib.Models.Format)));
         yield return ("TagCollection,", GetTypeAndAssemblyName(typeof(Lib.Models.TagCollection)));
         yield return ("Stream,", GetTypeAndAssemblyName(typeof(Lib.Models.Stream)));
-        // Replacements run in this order over the same text, and the old strings are plain
-        // substrings: "Metadata," also occurs inside "FfmpegMetadata," and "IndexMetadata,", and
-        // "Frame," inside "MarkInFrame,". An earlier rewrite can therefore be matched again by a
-        // later one, so reordering or adding entries changes the output.
+        // Replacements run in this order over the same text. An old string only matches where it
+        // is not preceded by a letter, digit or underscore, so "Metadata," does not match inside
+        // "FfmpegMetadata," or "IndexMetadata,", nor "Frame," inside "MarkInFrame,", whether
+        // those names are rewritten yet or not.
         yield return ("Metadata,", GetTypeAndAssemblyName(typeof(Lib.NodeData.Metadata)));
         yield return ("IndexMetadata,", GetTypeAndAssemblyName(typeof(Lib.Models.IndexMetadata)));
         // This old name maps onto the IndexMetadata type. If the assembly cannot be found, the
@@ -101,9 +102,9 @@ public static class ProjectFileUpdater
     {
         foreach ((string oldString, string newString) in toReplace)
         {
-            // Replacement is ordinal and case-sensitive, and applies to every occurrence anywhere
-            // in the text, not only to type-name fields.
-            data = data.Replace(oldString, newString, StringComparison.Ordinal);
+            // Replacement is case-sensitive, and applies to every occurrence in the text that is
+            // not preceded by a word character, not only to type-name fields.
+            data = Regex.Replace(data, @"(?<!\w)" + Regex.Escape(oldString), _ => newString);
         }
 
         return data;
