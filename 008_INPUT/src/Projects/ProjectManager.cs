@@ -668,7 +668,9 @@ public partial class ProjectManager : IProjectManager, IProjectModifier, IDispos
 
     private static async Task SaveProjectViewModelAsync(ZipArchiveEntry entry, ProjectViewModel project, ISerializer serializer)
     {
-        using var writer = new StreamWriter(entry.Open(), Encoding.UTF8);
+        var entryStream = entry.Open();
+        entryStream.SetLength(0);
+        using var writer = new StreamWriter(entryStream, Encoding.UTF8);
 
         string json = serializer.Serialize(project);
         json = EncryptHelper.Encrypt(json);
