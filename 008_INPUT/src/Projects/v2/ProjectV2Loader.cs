@@ -30,8 +30,8 @@ internal static class ProjectV2Loader
         localizer ??= Locator.GetRequiredService<ILocalizer>();
         messenger ??= Locator.GetRequiredService<IMessenger>();
 
-        using var fileStream = File.Open(path, FileMode.Open, FileAccess.ReadWrite);
-        using (var archive = new ZipArchive(fileStream, ZipArchiveMode.Update))
+        using var fileStream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read);
+        using (var archive = new ZipArchive(fileStream, ZipArchiveMode.Read))
         {
             // get JSON text
             var json = archive.GetEntry("data.json");
@@ -43,7 +43,7 @@ internal static class ProjectV2Loader
                 var text = await stream.ReadToEndAsync().ConfigureAwait(false);
 
                 text = EncryptHelper.Decrypt(text);
-                text = UpdateClassNamespace.Replace(text, $"{typeof(ProjectViewModel).Namespace}.%ClassName%, ProjectManager\"");
+                text = UpdateClassNamespace.Replace(text, $"\"{typeof(ProjectViewModel).FullName}, {typeof(ProjectViewModel).Assembly.GetName().Name}\"");
 
                 var projectV2 = JsonConvert.DeserializeObject<ProjectViewModel>(text, new JsonSerializerSettings
                 {
