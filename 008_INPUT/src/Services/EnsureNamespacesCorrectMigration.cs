@@ -38,7 +38,7 @@ internal class EnsureNamespacesCorrectMigration : IMigration<ZipArchive>
             foreach (var match in new Regex("<\\b(a|b|d|p|r|s|xdr)\\b[^>]*>").Matches(textContent))
             {
                 // Both a: and r: become a16:, so repeated runs never turn a16: back into a:.
-                var correctedMatch = match.ToString()?.Replace("a:", "a16:", StringComparison.Ordinal).Replace("r:", "a16:", StringComparison.Ordinal);
+                var correctedMatch = Regex.Replace(match.ToString()?.Replace("a:", "a16:", StringComparison.Ordinal) ?? string.Empty, "(?<!xd)r:", "a16:");
 
                 // Replace hits every copy of the tag text, so later duplicate matches find nothing
                 // left to change.
