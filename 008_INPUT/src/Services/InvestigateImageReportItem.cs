@@ -48,6 +48,7 @@ public class InvestigateImageReportItem : ImageReportItemBase
 	public InvestigateImageReportItem(BaseInputNode node, IFileLoader loader, ITempFileManager tempFileManager, IBitmapService bitmapService, IFileList fileList, ILocalizer stringLocalizer, IPdfAttachmentOutputProcessor pdfInputNodeProcessor) : base(node.NodeMetadata.Clone())
 	{
 		_Node = node ?? throw new ArgumentNullException(nameof(node));
+		NodeMetadata = Metadata;
 		_Loader = loader ?? throw new ArgumentNullException(nameof(loader));
 		_TempFileManager = tempFileManager ?? throw new ArgumentNullException(nameof(tempFileManager));
 		_BitmapService = bitmapService ?? throw new ArgumentNullException(nameof(bitmapService));
