@@ -80,6 +80,7 @@ public sealed class LibraryManagerService : ILibraryManagerService
         // With no path, the file goes into the library directory under "{name}_{id}.workflow";
         // otherwise the caller's path is used as given.
         string savePath = isImport ? GetWorkflowPath(workflow)! : path!;
+        string tempPath = savePath + ".tmp";
 
         try
         {
@@ -91,9 +92,9 @@ public sealed class LibraryManagerService : ILibraryManagerService
                 _ = Directory.CreateDirectory(directory);
             }
 
-            // FileMode.Create truncates an existing file, so a failure partway through can leave a
-            // partial archive at savePath.
-            using (var fileStream = File.Open(savePath, FileMode.Create, FileAccess.Write, FileShare.None))
+            // The archive is written to a temporary file first and only then moved over savePath,
+            // so a failure partway through leaves any existing file at savePath intact.
+            using (var fileStream = File.Open(tempPath, FileMode.Create, FileAccess.Write, FileShare.None))
             using (var archive = new ZipArchive(fileStream, ZipArchiveMode.Create))
             {
                 // The workflow entry is written and disposed before the metadata, so its content
@@ -110,6 +111,7 @@ public sealed class LibraryManagerService : ILibraryManagerService
                 await Metadata.SetMetadataAsync(archive, metadata, this._Serializer).ConfigureAwait(false);
             }
 
+            File.Move(tempPath, savePath, true);
             Logger.Debug($"library manager service - Saved workflow to path {path}");
         }
         catch (Exception ex)
@@ -120,6 +122,8 @@ public sealed class LibraryManagerService : ILibraryManagerService
             {
                 WeakReferenceMessenger.Default.Send<DiskFullMessage>();
             }
+
+            try { File.Delete(tempPath); } catch (Exception) { }
 
             Logger.Error(ex, $"library manager service - Failed saving workflow {id} to path {path}");
             return (false, Guid.Empty);
@@ -194,12 +198,19 @@ public sealed class LibraryManagerService : ILibraryManagerService
                 var file = files[i];
                 var workflow = await this.LoadWorkflow(file).ConfigureAwait(false);
                 // A file whose name no longer contains the workflow's name (for example after a
-                // rename) is moved to "{name}_{id}.workflow". A target that already exists makes
-                // File.Move throw, which ends the whole directory load.
+                // rename) is moved to "{name}_{id}.workflow". A move that fails, for example because
+                // the target already exists, is logged and the file is left in place.
                 if ((workflow is not null) &&
                     !file.Contains(workflow.Name, StringComparison.OrdinalIgnoreCase))
                 {
-                    File.Move(file, GetPersistencePath(workflow.Name, workflow.PersistenceId)!);
+                    try
+                    {
+                        File.Move(file, GetPersistencePath(workflow.Name, workflow.PersistenceId)!);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Error(ex, "library manager service - Failed to rename workflow file " + file);
+                    }
                 }
             }
 
