@@ -99,6 +99,11 @@ public class EvidenceUploadService : BackgroundService, IRecipient<UploadPartner
                 {
                     await this.Upload(item, stoppingToken).ConfigureAwait(false);
                 }
+                catch (Exception ex) when (ex is not OperationCanceledException || !stoppingToken.IsCancellationRequested)
+                {
+                    this._logger.LogError(ex, "Uploading queued evidence item failed.");
+                    item.Fail(ex);
+                }
                 finally
                 {
                     // Removal runs in finally so a failed or throwing upload still leaves the
