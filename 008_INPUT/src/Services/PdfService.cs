@@ -522,7 +522,7 @@ namespace INPUT.Services
         }
 
         internal static string? GetNodeMatchValue(string javascriptAction) =>
-            Regex.Matches(javascriptAction, @"file://([0-9A-Za-z-]+)", RegexOptions.IgnoreCase).SingleOrDefault()?.Value;
+            Regex.Matches(javascriptAction, @"file://([0-9A-Za-z-]+)", RegexOptions.IgnoreCase).SingleOrDefault()?.Groups[1].Value;
 
         private SignatureResult? CreateSignature(FileInfo localExistingPdfFile)
         {
