@@ -80,7 +80,7 @@ public partial class RadDocumentManager : IRadDocumentManager {
             if (newSpans.Count == 1) {
                 int index = AllParagraphs.ToList().IndexOf(newSpans.First());
                 int length = AllParagraphs.Count() - _PreviousParagraphs.Count;
-                newSpans.AddRange(AllParagraphs.Skip(index).Take(length - 1));
+                newSpans.AddRange(AllParagraphs.Skip(index + 1).Take(length - 1));
             }
 
             // With no unmatched Tag, the last paragraph is taken as the new one.
