@@ -34,19 +34,19 @@ public partial class RadDocumentManager : IRadDocumentManager
         if (!visible)
         {
             // Ensure that neither diagram has a selected item.
-            Diagram.SelectedItem = null;
-            DrawingDiagram.SelectedItem = null;
+            if (Diagram is not null) Diagram.SelectedItem = null;
+            if (DrawingDiagram is not null) DrawingDiagram.SelectedItem = null;
 
             // A brush for the current editing fore color is returned only when the caret is inside
             // a Span; otherwise the caller gets null.
-            if (Editor.Document.CaretPosition.GetCurrentInline() is Span)
+            if (Editor?.Document.CaretPosition.GetCurrentInline() is Span)
                 foreground = new SolidColorBrush(((IDocumentEditorPresenterContainer)Editor).CurrentEditingStyle.SpanProperties.ForeColor);
         }
 
         // Both diagrams return to the pointer tool whether the layer is shown or hidden, so no
         // drawing or connector tool stays active.
-        Diagram.ActiveTool = MouseTool.PointerTool;
-        DrawingDiagram.ActiveTool = MouseTool.PointerTool;
+        if (Diagram is not null) Diagram.ActiveTool = MouseTool.PointerTool;
+        if (DrawingDiagram is not null) DrawingDiagram.ActiveTool = MouseTool.PointerTool;
 
         // Shapes and connections are re-anchored only when the layer is hidden.
         if (!visible)
