@@ -94,10 +94,10 @@ public partial class RadDocumentManager : IRadDocumentManager
 
         #region snippet_FindingTheParagraphToRelocate
             
-        // In the top margin the first paragraph whose start symbol ends at or above the point is
+        // In the top margin the first paragraph whose start symbol starts at or below the point is
         // taken; elsewhere, the last one starting at or above it.
         var span = p.IsInTopMargin(Editor?.Document) 
-            ? spans.FirstOrDefault(x => x.GetLayoutBoxParagraphStartFormattingSymbolBounds()!.Value.Bottom <= p.Y) :
+            ? spans.FirstOrDefault(x => x.GetLayoutBoxParagraphStartFormattingSymbolBounds()!.Value.Top >= p.Y) :
             spans.LastOrDefault(x => x.GetLayoutBoxParagraphStartFormattingSymbolBounds()!.Value.Top <= p.Y);
         
         if (span != null)
@@ -128,7 +128,7 @@ public partial class RadDocumentManager : IRadDocumentManager
         var rectangle = new RadDiagramConnection
         {
             StartPoint = new Point(Math.Max(0, connection.StartPoint.X), Math.Max(0, connection.StartPoint.Y)),
-            EndPoint = new Point(Math.Min(width, connection.EndPoint.X), Math.Min(height, connection.EndPoint.Y))
+            EndPoint = new Point(Math.Min(width, connection.EndPoint.X), Math.Min(pageBounds.Bottom, connection.EndPoint.Y))
         };
 
         return DiagramUtils.IsConnectionInsideBounds(rectangle, pageBounds);
