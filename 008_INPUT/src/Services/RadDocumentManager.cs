@@ -339,11 +339,12 @@ namespace INPUT.Services
 
             // Deleting once backward and once forward removes the selected range and then any
             // character left at the join.
+            bool wasLastPage = PageCount == page;
             Editor?.Delete(true);
             Editor?.Delete(false);
 
             // If this was the last page, handle document cleanup
-            if (PageCount == page) {
+            if (wasLastPage) {
                 Editor?.Delete(true);
             }
         }
