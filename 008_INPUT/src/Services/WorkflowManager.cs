@@ -246,7 +246,10 @@ public class WorkflowManager : ObservableRecipient, IWorkflowManager
         // Remove this item from the library (if it is there)
         if (_LibraryManagerService.RemoveWorkflowFromLibrary(workflow))
         {
-            Workflows.RemoveWhere(x => x.PersistenceId == workflow.PersistenceId);
+            lock (_SyncLock)
+            {
+                Workflows.RemoveWhere(x => x.PersistenceId == workflow.PersistenceId);
+            }
         }
     });
 
