@@ -33,6 +33,8 @@ public class WorkflowPersist(IWriteableOptions<WorkflowOptions> settings) : IWor
             return;
         }
 
+        LoadSettings();
+
         // Removing the old entry first keeps each workflow once, so reuse only moves it to the
         // newest position.
         if (_MostRecentlyUsedWorkflows.Values.Contains(workflowPersistenceId))
