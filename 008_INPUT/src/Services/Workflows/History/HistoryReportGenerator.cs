@@ -115,7 +115,7 @@ public class HistoryReportGenerator(ILocalizer stringLocalizer, IDispatcher disp
         image.Frames.Add(BitmapFrame.Create(renderBitmap));
         image.Save(bytes);
 
-        window.Hide();
+        window.Close();
 
         return bytes.ToArray();
     }
