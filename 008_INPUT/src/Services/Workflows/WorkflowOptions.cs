@@ -20,7 +20,7 @@ public class WorkflowOptions
     /// <summary>
     /// Strips the characters : &lt; &gt; " / \ | ? * that Windows rejects in file names.
     /// </summary>
-    private Regex Pattern { get; } = new(":|<|>|\"|/|\\|\\||\\?|\\*", RegexOptions.Compiled);
+    private Regex Pattern { get; } = new(":|<|>|\"|/|\\\\|\\||\\?|\\*", RegexOptions.Compiled);
 
     public string BestSaveDirectory()
     {
