@@ -47,7 +47,6 @@ public class UsbMonitorManager : DeviceChangeManager, IDisposable
                 // Unregister first, while the handle is still valid, then detach the hook.
                 Unregister();
                 _HwndSource?.RemoveHook(HwndHandler);
-                _HwndSource?.Dispose();
             }
 
             _Disposed = true;
