@@ -13,7 +13,7 @@ public class ExtensionValidation : ValidationRule
 {
     public override ValidationResult Validate(object value, CultureInfo cultureInfo)
     {
-        var pattern = @"^.?" + Regex.Escape(new string(Path.GetInvalidFileNameChars())) + @".?$";
+        var pattern = "[" + Regex.Escape(new string(Path.GetInvalidFileNameChars())) + "]";
         // Null input never matches, so it is returned as valid.
         var text = value?.ToString();
         var matches = text != null && Regex.IsMatch(text, pattern);
