@@ -53,9 +53,11 @@ public partial class CaseListViewModel : ObservableObject
                                               .ConfigureAwait(false);
 
             // The total comes from the first page only and is kept for the rest of the walk, so
-            // the loop stops once that many items have arrived.
+            // the loop stops once that many items have arrived or a page comes back empty.
             total ??= response.Meta.Count;
             count +=  response.Data.Count;
+
+            if (response.Data.Count == 0) yield break;
 
             foreach (var e in response.Data) yield return e;
         }
