@@ -92,10 +92,9 @@ public class OpenWithImporter : Disposable, IOpenWithImporter
         var importJob = importJobFactory.Invoke();
         importJob.State = ProgressState.Processing;
 
-        // Only one import runs at a time; a call made while another holds the lock returns at once
-        // instead of queuing. The job created above is then left in Processing.
-        if (!_ImportingEvidenceLock.Wait(0))
-            return;
+        // Only one import runs at a time; a call made while another holds the lock waits for it
+        // to be released.
+        await _ImportingEvidenceLock.WaitAsync().ConfigureAwait(false);
 
         try
         {
