@@ -132,7 +132,15 @@ namespace INPUT.ViewModels.Dialogs
             // and its result is disposed instead of shown.
             var token = _CancellationManager.GetNextToken();
 
-            var image = await Task.Run(() => CreatePreviewImage(token), token).ConfigureAwait(false);
+            Mat? image;
+            try
+            {
+                image = await Task.Run(() => CreatePreviewImage(token), token).ConfigureAwait(false);
+            }
+            catch (OperationCanceledException)
+            {
+                return;
+            }
             if (!token.IsCancellationRequested)
             {
                 Image = image;
