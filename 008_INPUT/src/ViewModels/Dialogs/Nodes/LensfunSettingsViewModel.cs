@@ -87,7 +87,7 @@ public partial class LensfunSettingsViewModel : DialogViewModel, INodeDialogView
 
             var request = new LensDistortionRequest
             {
-                Lines = _Lines,
+                Lines = _Lines.ToList(),
                 SourceSize = size,
                 TargetSize = size
             };
