@@ -120,14 +120,14 @@ public sealed partial class OffsetDateTimeViewModel : ResultDialog<string>
             );
             changedProperties.Add(fileDateTimeProperty);
 
-            fileNode.FileDateTime = startTime;
-
             // OriginalDateTime is set only on the first change and never overwritten, preserving
             // the earliest recorded value.
             if (fileNode.OriginalDateTime is null)
             {
-                fileNode.OriginalDateTime = startTime;
+                fileNode.OriginalDateTime = fileNode.FileDateTime;
             }
+
+            fileNode.FileDateTime = startTime;
 
             NodeSettingsUpdated nodeAdjusted = new(FileNode, changedProperties);
             Messenger.Send(nodeAdjusted);
