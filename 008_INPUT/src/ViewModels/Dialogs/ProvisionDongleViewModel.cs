@@ -35,6 +35,8 @@ public partial class ProvisionDongleViewModel : DialogViewModel
     [OrderNumberValidator] 
     private string _OrderNumber = string.Empty;
 
+    partial void OnOrderNumberChanged(string value) => (AffirmativeCommand as IRelayCommand)?.NotifyCanExecuteChanged();
+
     public string EncryptedDongleData => DongleService.EncryptedDongleInfo;
 
     public string DongleCode => DongleService.DongleKey;
