@@ -120,7 +120,14 @@ public partial class RegionSelectorViewModel : ObservableObject
         if( value is { HasInstrumentationKey: false})
         {
             var temp = value;
-            temp.InstrumentationKey = await _RegionProvider.GetInstrumentationKeyForRegionAsync(value.Ids[0], CancellationToken.None);
+            try
+            {
+                temp.InstrumentationKey = await _RegionProvider.GetInstrumentationKeyForRegionAsync(value.Ids[0], CancellationToken.None);
+            }
+            catch( Exception )
+            {
+                // The key stays unset, so a later selection of this region fetches it again.
+            }
             // The fetch may return no usable key; telemetry is switched only when one was actually
             // obtained.
             if( value.HasInstrumentationKey)
