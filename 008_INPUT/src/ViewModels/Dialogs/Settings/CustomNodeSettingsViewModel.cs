@@ -32,6 +32,13 @@ public partial class CustomNodeSettingsViewModel : ObservableValidator
                 this.CustomMetadata.Updated +=CustomMetadata_Updated;
                 this.OriginalMetadata = nodeMetadata.Clone();
             }
+            else
+            {
+                // Reset so metadata loaded from an earlier node does not carry over when this view
+                // model is reused.
+                this.CustomMetadata = null!;
+                this.OriginalMetadata = null!;
+            }
 
             if (value is IHaveTimelineIndicatorColor tigColor)
             {
