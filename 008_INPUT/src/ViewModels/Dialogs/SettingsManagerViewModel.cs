@@ -249,15 +249,19 @@ public partial class SettingsManagerViewModel : DialogViewModel
                     // Read again after the update so the copy goes to the new location; a failed
                     // copy is logged inside CopyFolderContents and does not stop the switch.
                     var currentTempDirectory = _TempFileManager.GetTempDirectory();
-                    CopyFolderContents(tempDirectory, currentTempDirectory, "copying");
+                    var copied = CopyFolderContents(tempDirectory, currentTempDirectory, "copying");
 
-                    try
+                    // The old temp directory is kept when the copy did not complete.
+                    if (copied)
                     {
-                        Directory.Delete(tempDirectory, recursive: true);
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Info(ex, $"Could not delete old temp directory {tempDirectory}.");
+                        try
+                        {
+                            Directory.Delete(tempDirectory, recursive: true);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Info(ex, $"Could not delete old temp directory {tempDirectory}.");
+                        }
                     }
 
                     OnPropertyChanged();
