@@ -71,8 +71,8 @@ public partial class UniversalAuthLoginViewModel : DialogViewModel
 
         try
         {
-            // ConfigureAwait(false) means the property updates below may run off the UI thread.
-            var result = await LoginService.Login(AgencyDomain, cts).ConfigureAwait(false);
+            // ConfigureAwait(true) keeps the property updates below on the UI thread.
+            var result = await LoginService.Login(AgencyDomain, cts).ConfigureAwait(true);
 
             // Setting AuthResult re-evaluates AffirmativeCommand, which is enabled only for a
             // successful result.
