@@ -103,7 +103,10 @@ public partial class VideoPlayerViewModel : ObservableRecipient, IUseVideoPlayer
             SubtitlesSource = path_;
             IsDoubleHeight = false;
 
-            await player.OpenVideo(sourceFile).ConfigureAwait(false);
+            if (!await player.OpenVideo(sourceFile).ConfigureAwait(false))
+            {
+                return false;
+            }
         }
 
         // Speed is applied on every local or unresolved open, but not after a successful remote
