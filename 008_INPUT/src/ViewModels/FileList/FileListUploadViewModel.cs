@@ -147,9 +147,9 @@ public partial class FileListUploadViewModel : DialogViewModel
             }
 
             var name = CategoryInput.Trim();
-            // ConfigureAwait(false) means the category is added and the flags are reset off the UI
+            // The delay resumes on the captured context, so the category is added on the UI
             // thread.
-            await Task.Delay(2000).ConfigureAwait(false);
+            await Task.Delay(2000);
             Categories.Add(new Category(name));
         }
         catch (ApiException e)
