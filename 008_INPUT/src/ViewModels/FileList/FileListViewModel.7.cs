@@ -146,9 +146,9 @@ public partial class FileListViewModel : ObservableRecipient
                         .ToListAsync();
 
                     // FileGroups is copied with ToList before removing. Removing from the list
-                    // while the lazy Cast sequence enumerates it would throw.
+                    // while the lazy Where sequence enumerates it would throw.
                     var userGroups = FileGroups
-                        .Cast<FileGroupInputNode>();
+                        .Where(g => g.Name == DefaultGroupName && g.Children.Count == 0);
 
                     userGroups
                         .ToList()
@@ -158,8 +158,8 @@ public partial class FileListViewModel : ObservableRecipient
                             FileGroups.Remove(g);
                         });
 
-                    // The aggregated groups replace every group that was in the list, including
-                    // any zip groups added above.
+                    // The aggregated groups replace an empty default group, if any. Other groups,
+                    // including any zip groups added above, are kept.
                     AddGroups(groups);
 
                     // The captions check runs on the new groups before their files are queued in
@@ -867,10 +867,10 @@ public partial class FileListViewModel : ObservableRecipient
                 {
                     var groups = FileGroups;
                     ObservableRangeCollection<FileGroupInputNode> wrappers;
-                    var fileGroup = groups.FirstOrDefault();
-                    var fileIndex = 0;
+                    var fileGroup = groups.FirstOrDefault(g => g.Children.Contains(args.File));
+                    var fileIndex = fileGroup?.Children.IndexOf(args.File) ?? 0;
 
-                    // With no groups at all, the new wrapper becomes a group of its own.
+                    // When no group holds the file, the new wrapper becomes a group of its own.
                     if (fileGroup == null)
                     {
                         wrappers = new ObservableRangeCollection<FileGroupInputNode>(
@@ -893,8 +893,8 @@ public partial class FileListViewModel : ObservableRecipient
                         _FileLoader,
                         _CryptographyVerifier.CurrentCryptographicStyle);
 
-                    // fileIndex is always 0, so the wrapper always replaces the first child of the
-                    // first group.
+                    // The wrapper replaces the file at its own position in the group that holds
+                    // it.
                     groupNode.Children[fileIndex] = parentWrapper;
 
                     wrappers = new ObservableRangeCollection<FileGroupInputNode>([groupNode]);
@@ -917,8 +917,8 @@ public partial class FileListViewModel : ObservableRecipient
 
                     ObservableRangeCollection<FileGroupInputNode> wrappers;
 
-                    var fileGroup = groups.FirstOrDefault();
-                    var fileIndex = 0;
+                    var fileGroup = groups.FirstOrDefault(g => g.Children.Contains(args.File));
+                    var fileIndex = fileGroup?.Children.IndexOf(args.File) ?? 0;
 
                     if (fileGroup == null)
                     {
@@ -977,8 +977,7 @@ public partial class FileListViewModel : ObservableRecipient
         FileGroupInputNode zipGroup)
     {
         var result = await _FileAggregator
-            .AggregateFiles([path])
-            .ConfigureAwait(false);
+            .AggregateFiles([path]);
 
         // An archive that yields nothing has its placeholder group removed and the count
         // refreshed.
@@ -993,8 +992,7 @@ public partial class FileListViewModel : ObservableRecipient
 
         var task = await _AggregatorConverter
             .ToGroups(result)
-            .ToListAsync()
-            .ConfigureAwait(false);
+            .ToListAsync();
 
         // Single requires the converter to return exactly one group for one archive path. Zero or
         // several throw.
@@ -1442,7 +1440,7 @@ public partial class FileListViewModel : ObservableRecipient
 
         foreach (var group in FileGroups.ToList())
         {
-            if (group.Id == groupId)
+            if (group.Id == groupId && files.Count > 0)
             {
                 // At least one node must have been created, since files[0] seeds the replacement
                 // group and its media type decides whether the first child starts expanded.
@@ -1466,11 +1464,13 @@ public partial class FileListViewModel : ObservableRecipient
                 }
                 #pragma warning restore S1751
 
-                // The old group is emptied and removed. The replacement is not added to FileGroups
-                // here.
+                // The old group is emptied and removed, and the replacement is added to
+                // FileGroups.
                 group.Children.Clear();
 
                 FileGroups.Remove(group);
+
+                AddGroups(wrapper);
 
                 if (string.IsNullOrEmpty(wrapper.Name))
                 {
@@ -1479,34 +1479,18 @@ public partial class FileListViewModel : ObservableRecipient
 
                 var newNodes = new List<BaseFileInputNode>();
 
-                // This pass awaits each creation in turn, so newNodes is filled without a lock. It
-                // walks inputNodes as given, without flattening.
-                foreach (var node in inputNodes)
+                // This pass reuses the nodes created above, so each file is created once and the
+                // first file, already in the group, is not added again.
+                foreach (var file in files)
                 {
-                    await BaseFileInputNodeInstantiation.TryCreateBaseFileInputNode(
-                        path: node.FilePath,
-                        windowService: null!,
-                        onPasswordProtectedFound: null!,
-                        onEncryptedFileFound: null!,
-                        onGeneralClosedCaptionDataFound: null!,
-                        logger: null!,
-                        progress: null!)
-                        .ContinueWith(
-                        t =>
-                        {
-                            if (t.IsCompletedSuccessfully && t.Result is (BaseFileInputNode f,_))
-                            {
-                                f.Parent = wrapper;
+                    file.Parent = wrapper;
 
-                                wrapper.Children.Add(f);
+                    if (!ReferenceEquals(file, files[0]))
+                    {
+                        wrapper.Children.Add(file);
+                    }
 
-                                newNodes.Add(f);
-                            }
-                            else
-                            {
-                                _Logger.LogError("RemoteFileNodes could not be instantiated");
-                            }
-                        });
+                    newNodes.Add(file);
                 }
 
                 await Task.WhenAll(newNodes
@@ -1520,7 +1504,7 @@ public partial class FileListViewModel : ObservableRecipient
             }
         }
 
-        // wrapper stays null when no group has the given Id.
+        // wrapper stays null when no group has the given Id or no node could be created.
         Messenger.Send(new RemoteFilesAddedToFileListMessage(wrapper));
 
         RegisterAll();
