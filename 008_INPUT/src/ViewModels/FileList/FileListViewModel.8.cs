@@ -175,7 +175,7 @@ public partial class FileListViewModel : ObservableRecipient,
 
 		RecheckConvertedFiles(allNodes.ToList(), clearedGroups);
 
-		foreach (var x in nodesIn)
+		foreach (var x in nodesIn.Where(n => n is FileGroupInputNode or StreamInputNode))
 			OnNodeRemoved(x, clearedGroups);
 
 		// Nothing is reloaded when none of the removed nodes had been loaded.
