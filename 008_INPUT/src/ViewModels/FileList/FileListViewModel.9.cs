@@ -95,7 +95,7 @@ namespace INPUT.ViewModels.FileList
 
                 await imageNode.ShowSettingsCommand.ExecuteAsync(NodeSettingsTab.General).ConfigureAwait(false);
 
-                this.AddFilesToFileGroup([imageNode], newFileGroup);
+                await this.AddFilesToFileGroup([imageNode], newFileGroup).ConfigureAwait(false);
             } else {
                 _ = this.CreateNewFileGroup(dialog.FileGroupName);
             }
