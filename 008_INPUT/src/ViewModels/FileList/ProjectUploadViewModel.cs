@@ -81,7 +81,7 @@ public partial class ProjectUploadViewModel
     /// list is empty, not null.
     /// </summary>
     public IEnumerable<UploadItem> GetUploadItems() =>
-        UploadItems.Select(i => new UploadItem(i.FileNode)
+        UploadItems.Where(i => i.IsSelected).Select(i => new UploadItem(i.FileNode)
         {
             CaseId = SelectedCase?.Id,
             Categories = [.. SelectedCategories?.OfType<Category>()
