@@ -35,7 +35,8 @@ public class SnapToResolver : ISnapToResolver
             return null;
 
         // Arm order matters: a non-interval TimeSpan value that fails TimeSpan parsing falls
-        // through to the later arm, which reads it as seconds. Unmatched types or unparsable
+        // through to the later arm, which reads it as seconds. An interval value is always read
+        // as seconds, so "5" steps five seconds, not five days. Unmatched types or unparsable
         // values yield null.
         var rce = message.MessageType switch
         {
@@ -44,7 +45,7 @@ public class SnapToResolver : ISnapToResolver
             SnapToMessageType.TimeSpan     when !message.IsInterval && TimeSpan.TryParse( message.Value, out var ts )   => await IndexByTimeAsync( ts, inputNode ).ConfigureAwait( false ),
             SnapToMessageType.Frame        when int.TryParse( message.Value, out var f )                                => await IndexByFrameIndexAsync( f ).ConfigureAwait( false ),
             SnapToMessageType.FrameType    when message.IsInterval && int.TryParse( message.Value, out var ft )         => await IndexByFrameTypeAsync( ft ).ConfigureAwait( false ),
-            SnapToMessageType.TimeSpan     when !message.IsInterval && double.TryParse( message.Value, out var sec )    => await IndexByTimeAsync( TimeSpan.FromSeconds( sec ), inputNode ).ConfigureAwait( false ),
+            SnapToMessageType.TimeSpan     when double.TryParse( message.Value, out var sec )                           => await IndexByTimeAsync( TimeSpan.FromSeconds( sec ), inputNode ).ConfigureAwait( false ),
             _                                                                                                           => null,
         };
 
