@@ -26,7 +26,7 @@ public sealed class FlyoutMapViewModel : MapViewModel, IDisposable
     {
       Node.NodeMetadata.Updated -= NodeMetadataUpdated;
 
-      LoadFromNode(Node);
+      base.LoadFromNode(Node);
 
       Node.NodeMetadata.Updated += NodeMetadataUpdated;
     }
