@@ -41,7 +41,7 @@ public partial class MapViewModel : ObservableObject
     {
         // When the feature is disabled this method does nothing and the current name, address and
         // points stay.
-        if (await featureManager.IsEnabledAsync(Feature.RequireFullApp).ConfigureAwait(false))
+        if (await featureManager.IsEnabledAsync(Feature.RequireFullApp).ConfigureAwait(true))
         {
             LocationName = string.Empty;
             LocationAddress = string.Empty;
