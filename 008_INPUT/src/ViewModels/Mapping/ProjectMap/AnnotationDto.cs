@@ -6,12 +6,49 @@ using INPUT.Lib.Extensions;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations;
 using INPUT.ViewModels.Mapping.ProjectMap.Annotations.Filters;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace INPUT.ViewModels.Mapping.ProjectMap;
 
 public record AnnotationDto
 {
-    private static JsonSerializerSettings SerializerSettings { get; } = new() { TypeNameHandling = TypeNameHandling.All };
+    private static JsonSerializerSettings SerializerSettings { get; } = new()
+    {
+        TypeNameHandling = TypeNameHandling.All,
+        SerializationBinder = new FilterTypeBinder()
+    };
+
+    private sealed class FilterTypeBinder : DefaultSerializationBinder
+    {
+        public override Type BindToType(string? assemblyName, string typeName)
+        {
+            var type = base.BindToType(assemblyName, typeName);
+            if (!IsAllowed(type))
+            {
+                throw new JsonSerializationException("Type not allowed: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsAllowed(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsAllowed(type.GetElementType()!);
+            }
+            if (type.IsGenericType)
+            {
+                var ns = type.GetGenericTypeDefinition().Namespace;
+                if (ns != "System.Collections.Generic" && ns != "System.Collections.ObjectModel" && !type.IsValueType
+                    && type.Assembly != typeof(AnnotationFilterViewModel).Assembly)
+                {
+                    return false;
+                }
+                return Array.TrueForAll(type.GetGenericArguments(), IsAllowed);
+            }
+            return type.IsValueType || type == typeof(string) || type.Assembly == typeof(AnnotationFilterViewModel).Assembly;
+        }
+    }
 
     [JsonConstructor]
     public AnnotationDto(string type, double left, double top, bool isVisible, Color? foregroundColor, double thickness)
