@@ -149,6 +149,40 @@ public partial class AnnotationFilterPreviewDialogViewModel : DialogViewModel
                 filter.PropertyChanged -= FilterValueChangedHandler;
         }
 
+        protected override void InsertItem(int index, AnnotationFilterViewModel item)
+        {
+            base.InsertItem(index, item);
+            Watch(item);
+            FiltersChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void SetItem(int index, AnnotationFilterViewModel item)
+        {
+            var oldItem = this[index];
+            base.SetItem(index, item);
+            if (!Contains(oldItem))
+                Unwatch(oldItem);
+            Watch(item);
+            FiltersChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            var oldItem = this[index];
+            base.RemoveItem(index);
+            if (!Contains(oldItem))
+                Unwatch(oldItem);
+            FiltersChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (var item in this)
+                Unwatch(item);
+            base.ClearItems();
+            FiltersChanged?.Invoke(this, EventArgs.Empty);
+        }
+
         private void FilterValueChangedHandler(object? sender, PropertyChangedEventArgs args)
         {
             // Copied to a local so an unsubscribe between the check and the call cannot leave it
