@@ -23,7 +23,8 @@ public partial class BrightnessFilter : AnnotationFilterViewModel
                 // Axes are shrunk by the thickness so the adjusted area stays inside the drawn
                 // outline; a width of 100 with thickness 4 gives a half-axis of 46.
                 var axes = new Size((ea.Width * 0.5) - annotation.Thickness, (ea.Height * 0.5) - annotation.Thickness);
-                Cv2.Ellipse(mask, center, axes, 0, 0, 360, Scalar.White, -1);
+                if (axes.Width >= 0 && axes.Height >= 0)
+                    Cv2.Ellipse(mask, center, axes, 0, 0, 360, Scalar.White, -1);
             }
             else if (annotation is RectangleAnnotation ra)
             {
