@@ -133,14 +133,13 @@ public partial class CameraViewModel : ObservableObject, IRecipient<MapPlayerTim
 
     /// <summary>
     /// Only dynamic annotations follow the player frame, and only for frames of this camera's
-    /// stream. Single() throws unless exactly one input node exists, but it runs only when a
-    /// dynamic annotation is present.
+    /// streams. A frame matches when any input node of this camera has its stream index.
     /// </summary>
     public void Receive(MapPlayerCurrentFrameChanged message)
     {
         foreach (var window in Annotations.OfType<DynamicAnnotation>())
         {
-            if (message.Frame?.StreamIndex != InputNodes.Single().Stream.Index)
+            if (message.Frame is not { } frame || !InputNodes.Any(x => x.Stream.Index == frame.StreamIndex))
                 continue;
 
             window.CurrentFrame = message.Frame;
@@ -349,8 +348,8 @@ public partial class CameraViewModel : ObservableObject, IRecipient<MapPlayerTim
         {
             var frame = PlaybackViewModel.CurrentFrame;
 
-            // Single() throws unless the camera has exactly one input node.
-            if (frame is not null && frame.StreamIndex == InputNodes.Single().Stream.Index)
+            // Seeds only frames from one of this camera's input node streams.
+            if (frame is not null && InputNodes.Any(x => x.Stream.Index == frame.StreamIndex))
                 window.OnAddedToCamera(frame);
         }
     }
