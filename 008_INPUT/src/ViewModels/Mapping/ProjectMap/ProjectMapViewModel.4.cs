@@ -162,6 +162,9 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
     [RelayCommand]
     private async Task PlayCamera(CameraViewModel? camera)
     {
+        if (camera is null)
+            return;
+
         EnsureCameraInitialized(camera);
 
         var filter = camera.Filters.FirstOrDefault();
