@@ -81,9 +81,9 @@ public partial class MetadataFilterItem : ObservableObject
     private string? _Value;
     partial void OnKeyChanged(string? value)
     {
-        // First throws when no current category has this display name, including when Key is set
-        // to null.
-        MetadataKey = Provider.GetCurrentCategories().First(x=>x.DisplayName == value).MetadataKey;
+        // MetadataKey becomes empty when no current category has this display name, including when
+        // Key is set to null.
+        MetadataKey = Provider.GetCurrentCategories().Where(x=>x.DisplayName == value).Select(x=>x.MetadataKey).FirstOrDefault() ?? string.Empty;
     }
     private INodeMetadataCategoriesProvider Provider { get; }
     public bool IsValid => !string.IsNullOrEmpty(Key) && !string.IsNullOrEmpty(Value);
