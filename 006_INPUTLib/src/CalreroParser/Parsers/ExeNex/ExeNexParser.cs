@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using CommunityToolkit.Diagnostics;
 using CommunityToolkit.HighPerformance.Buffers;
 using System.Buffers;
 using System.Buffers.Binary;
@@ -506,20 +505,6 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
 
         stream.Seek(0x100400, SeekOrigin.Begin);
         return CustomParserHelpers.MatchesPattern(stream, NexPatternBytes.Span);
-    }
-
-    private bool IsExeNexFormat(string fileName)
-    {
-        Guard.IsNotNull(fileName);
-
-        if (!File.Exists(fileName))
-        {
-            return false;
-        }
-
-        using var stream = File.OpenRead(fileName);
-
-        return Supports(stream);
     }
 
     public bool Supports(Stream stream)

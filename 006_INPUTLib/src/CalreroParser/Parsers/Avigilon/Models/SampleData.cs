@@ -235,6 +235,8 @@ public record SampleData(XElement? element = null) : AtomBase<SampleData>(elemen
                         {
                             for (var i = 0; i < rawCount; i++)
                             {
+                                // Each slice is a window onto the shared array, not a copy, so the
+                                // conversion changes PacketSizeData itself.
                                 ConvertZigZag(data8.Slice(rawOffset, rawSize));
                                 rawOffset += rawSize;
                             }
@@ -251,13 +253,8 @@ public record SampleData(XElement? element = null) : AtomBase<SampleData>(elemen
                         
                         for (var i = 0; i < count; i++)
                         {
-                            // Each slice is a window onto the shared array, not a copy, so the
-                            // conversion below changes PacketSizeData itself.
                             var data = data8.Slice(offset, size);
 
-                            if (ArePacketSizesRaw)
-                                ConvertZigZag(data);
-                            
                             yield return data;
 
                             offset += size;
