@@ -63,16 +63,7 @@ public class CustomerWorksheetReader : Disposable
             int col = pos;
             string? reference = cell.CellReference?.Value;
             if (!string.IsNullOrEmpty(reference))
-            {
-                col = 0;
-                foreach (char c in reference)
-                {
-                    if (!char.IsLetter(c))
-                        break;
-                    col = col * 26 + (char.ToUpperInvariant(c) - 'A' + 1);
-                }
-                col -= 1;
-            }
+                col = ExcelExtensions.GetColumnName(reference).Aggregate(0, (n, c) => n * 26 + (char.ToUpperInvariant(c) - 'A' + 1)) - 1;
             if (col >= 0 && col < count)
                 cells[col] = cell;
             pos = col + 1;

@@ -34,7 +34,7 @@ namespace INPUT.Excel
             throw new InvalidOperationException("Unable to locate header row");
         }
 
-        private static string GetColumnName(string? cellName)
+        internal static string GetColumnName(string? cellName)
         {
             // A null reference yields an empty column name, which matches neither "A" nor "B". For
             // "AB12" the letter run is "AB".
