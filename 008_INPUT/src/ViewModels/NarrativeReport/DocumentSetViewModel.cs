@@ -75,11 +75,17 @@ namespace INPUT.ViewModels.NarrativeReport {
             // set.
             if (_Documents.Count == 0)
                 ResetDefault();
+            else if (Current == viewModel)
+                Current = _Documents[Math.Min(idx, _Documents.Count - 1)];
         }
 
         void IRecipient<InputRemovedMessage>.Receive(InputRemovedMessage message) {
-            // Current is not reassigned here and may still point at a removed document.
+            // Current is moved to a remaining document, or a fresh default when none remain.
             _Documents.RemoveWhere(x => x.Report == message.Node);
+            if (_Documents.Count == 0)
+                ResetDefault();
+            else if (!_Documents.Contains(Current))
+                Current = _Documents[0];
         }
 
     }
