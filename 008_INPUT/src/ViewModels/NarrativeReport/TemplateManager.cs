@@ -51,7 +51,7 @@ public partial class TemplateManager : ObservableObject
 		new[] {ReportTemplate.Blank}
 			.Concat(
 				TemplatesDirectory
-					.EnumerateFiles("*.zip", SearchOption.TopDirectoryOnly)
+					.EnumerateFiles("*", SearchOption.TopDirectoryOnly)
 					.Where(fi => FileSystemName.MatchesSimpleExpression("*.zip".AsSpan(), fi.Name) ||
 					             FileSystemName.MatchesSimpleExpression("*.docx".AsSpan(), fi.Name))
 					.Select(x =>
@@ -186,7 +186,7 @@ public partial class TemplateManager : ObservableObject
 		}
 		var docxBytes = Array.Empty<byte>();
 		string? diagram = null;
-		if (FileSystemName.MatchesSimpleExpression("*.dgm".AsSpan(), file.Name))
+		if (FileSystemName.MatchesSimpleExpression("*.zip".AsSpan(), file.Name))
 		{
 			using var stream = file.OpenRead();
 			using var archive = new ZipArchive(stream, ZipArchiveMode.Read);
