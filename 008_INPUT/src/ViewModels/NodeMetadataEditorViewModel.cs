@@ -37,9 +37,9 @@ namespace INPUT.ViewModels
          // Reached only after a Category change; a display-flag change returns before the category
          // sync.
          AddCustomCategory(row, categories);
-         // Drops categories with a key that no row uses by display name any more; categories whose
-         // key is null are kept.
-         categories.RemoveWhere(x => x.MetadataKey != null && !rows.Any(r => string.Equals(r.Category, x.DisplayName, StringComparison.Ordinal)));
+         // Drops categories made without a key (the display name stands in as key) that no row
+         // uses by display name any more; categories with a key of their own are kept.
+         categories.RemoveWhere(x => x.MetadataKey == x.DisplayName && !rows.Any(r => string.Equals(r.Category, x.DisplayName, StringComparison.Ordinal)));
       }
 
       /// <summary>
