@@ -86,8 +86,8 @@ public abstract class NodeOperationViewModelBase : ObservableRecipient
             return null;
         }
 
-        // IndexLoaded is cleared before the index load starts. Nothing in this class sets it back
-        // to true.
+        // IndexLoaded is cleared before the index load starts and set back to true once the
+        // index has loaded.
         IndexLoaded = false;
 
         await file.LoadIndexAsync(token).ConfigureAwait(false);
@@ -95,6 +95,7 @@ public abstract class NodeOperationViewModelBase : ObservableRecipient
         // CurrentFile is assigned only after the index load completes, so a failed, missing or
         // cancelled load leaves the previous file in place.
         CurrentFile = file;
+        IndexLoaded = true;
         return file;
     }
 
