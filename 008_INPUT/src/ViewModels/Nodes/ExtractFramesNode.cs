@@ -60,16 +60,24 @@ public class ExtractFramesNode : BaseNode, IRequiresImageOutputNode
     if (await dialogService.ShowDialog(viewModel).ConfigureAwait(false))
     {
       FrameType = viewModel.FrameType;
-      // Text that does not parse leaves the previous value in place, so a cleared field never
-      // resets it to null.
+      // A cleared field resets the value to null; other text that does not parse leaves the
+      // previous value in place.
       if (int.TryParse(viewModel.MaximumFrames, out var maximum))
       {
         MaximumFrames = maximum;
+      }
+      else if (string.IsNullOrWhiteSpace(viewModel.MaximumFrames))
+      {
+        MaximumFrames = null;
       }
 
       if (int.TryParse(viewModel.EveryNthFrame, out var every))
       {
         EveryNthFrame = every;
+      }
+      else if (string.IsNullOrWhiteSpace(viewModel.EveryNthFrame))
+      {
+        EveryNthFrame = null;
       }
     }
   }
