@@ -153,9 +153,10 @@ public sealed partial class FileGroupInputNode : BaseInputNode, IHaveChildNodes,
         get => base.InputFrameRate;
         set
         {
-            // Only direct file children get the rate; nested groups are skipped, and the group's
-            // own stored value is never set.
-            foreach (var file in Children.OfType<BaseFileInputNode>())
+            // The group stores the rate and passes it to every child; nested groups pass it on in turn.
+            base.InputFrameRate = value;
+
+            foreach (var file in Children)
             {
                 file.InputFrameRate = value;
             }
