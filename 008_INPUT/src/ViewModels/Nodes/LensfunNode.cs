@@ -47,12 +47,11 @@ public class LensfunNode : BaseNode
         // The dialog edits these values as text, and they are parsed back with the invariant
         // culture once the dialog is accepted.
         Locator.GetRequiredServices(out IDialogService dialogService, out LensfunSettingsViewModel viewModel);
-        // Interpolation formats with the current culture. A culture that writes a comma decimal
-        // separator would then fail the invariant parse below.
-        viewModel.K1 = $"{this.K1}";
-        viewModel.K2 = $"{this.K2}";
-        viewModel.CropFactor = $"{this.CropFactor}";
-        viewModel.Scale = $"{this.Scale}";
+        // Values are formatted with the invariant culture, matching the invariant parse below.
+        viewModel.K1 = this.K1.ToString(CultureInfo.InvariantCulture);
+        viewModel.K2 = this.K2.ToString(CultureInfo.InvariantCulture);
+        viewModel.CropFactor = this.CropFactor.ToString(CultureInfo.InvariantCulture);
+        viewModel.Scale = this.Scale.ToString(CultureInfo.InvariantCulture);
         viewModel.Node = this;
         // This adds to the view model's list rather than replacing it. If a resolved view model
         // already holds lines, they would be added to as well.
