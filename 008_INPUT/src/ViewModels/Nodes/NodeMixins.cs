@@ -220,10 +220,10 @@ public static partial class NodeMixins
   public static IEnumerable<IOutputNode> GetOutputNodes(this INode node)
   {
     HashSet<INode> hashSet = new HashSet<INode>(ReferenceEqualityComparer.Instance);
-    // TakeWhile stops the whole enumeration at the first node seen a second time, so a loop ends
-    // the walk instead of repeating. The comparer is by reference, so nodes that are equal but
+    // Each node is returned and expanded only once, so a loop or merging branches end that path
+    // instead of repeating. The comparer is by reference, so nodes that are equal but
     // distinct still count as new.
-    return node.GetAllDescendantNodes(null, includeRootNode: false).TakeWhile(hashSet.Add).OfType<IOutputNode>();
+    return node.GetAllDescendantNodes(hashSet.Add, includeRootNode: false).Where(n => !hashSet.Contains(n)).OfType<IOutputNode>();
   }
 
   public static IEnumerable<IInputNode> GetInputNodes(this INode node)
