@@ -122,6 +122,7 @@ namespace INPUT.ViewModels.Nodes
                 case OutputCodec.Jpeg:
                 case OutputCodec.Png:
                 case OutputCodec.Bmp:
+                case OutputCodec.Tif:
                     return true;
                 default:
                     return false;
