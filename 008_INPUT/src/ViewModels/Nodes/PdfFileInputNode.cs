@@ -67,8 +67,8 @@ public class PdfFileInputNode : FileInputNode
             return;
         }
 
-        // ConfigureAwait(false) means the lines after this may run off the calling thread.
-        var attachments = await PdfService.LoadEmbeddedAttachments(this).ConfigureAwait(false);
+        // The lines after this resume on the calling context, so the list and notifications stay on its thread.
+        var attachments = await PdfService.LoadEmbeddedAttachments(this);
         _Attachments.AddRange(attachments);
         // Expands the item only when something was found, so an empty document stays collapsed.
         IsItemExpanded = attachments.Count > 0;
@@ -76,7 +76,7 @@ public class PdfFileInputNode : FileInputNode
     }
 
     /// <summary>
-    /// An async void override, so an exception rethrown here is not observed by the caller.
+    /// An async void override, so exceptions are handled here rather than passed to the caller.
     /// </summary>
     protected override async void OnExpanded(bool isExpanded)
     {
@@ -93,7 +93,6 @@ public class PdfFileInputNode : FileInputNode
         {
             // Clears the flag after a failure so that a later expansion retries the load.
             _AttachmentsLoaded = 0;
-            throw;
         }
     }
 }
