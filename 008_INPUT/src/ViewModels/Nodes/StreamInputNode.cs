@@ -130,7 +130,7 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
             SetProperty(oldValue, newValue, delegate (GpsLocation? v)
             {
                 NodeMetadata.SetLocationLatLong(v);
-            }, "StreamInputNode.cs");
+            }, "StartLocation");
         }
     }
 
@@ -147,7 +147,7 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
             SetProperty(oldValue, newValue, delegate (DateTime? v)
             {
                 NodeMetadata.SetOriginalDateTime(v);
-            }, "StreamInputNode.cs");
+            }, "OriginalDateTime");
         }
     }
 
@@ -164,7 +164,7 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
             SetProperty(oldValue, newValue, delegate (DateTime? v)
             {
                 NodeMetadata.SetFileDateTime(v, null);
-            }, "StreamInputNode.cs");
+            }, "FileDateTime");
         }
     }
 
