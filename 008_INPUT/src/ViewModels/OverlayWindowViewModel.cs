@@ -20,7 +20,7 @@ internal partial class OverlayWindowViewModel : ObservableObject
         {
             // Clamping keeps the frame inside the range before it becomes an index. For example,
             // with StartFrame 10, setting 5 gives 10 and index 0.
-            value = value.Clamp(StartFrame, EndFrame);
+            value = value.Clamp(StartFrame, System.Math.Max(StartFrame, EndFrame - 1));
             if (SetProperty(ref _FrameNumber, value))
             {
                 CurrentImage = ImageCollection[value - StartFrame];
@@ -97,7 +97,7 @@ internal partial class OverlayWindowViewModel : ObservableObject
 
     private void OnPreviousImage() => FrameNumber--;
 
-    private bool CanNextImage() => FrameNumber < EndFrame;
+    private bool CanNextImage() => FrameNumber < EndFrame - 1;
 
     private void OnNextImage() => FrameNumber++;
 
