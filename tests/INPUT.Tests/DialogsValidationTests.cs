@@ -2,6 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using INPUT.ComponentModel.Validation;
 using INPUT.ViewModels.Dialogs;
+using INPUT.ViewModels.Settings;
 
 namespace INPUT.Tests;
 
@@ -61,6 +62,23 @@ public class DialogsValidationTests
         var holder = new OrderHolder();
         Assert.False(Validator.TryValidateObject(holder, new ValidationContext(holder), results, true));
         Assert.Equal(nameof(OrderHolder.OrderNumber), Assert.Single(Assert.Single(results).MemberNames));
+    }
+
+    [Fact]
+    public void NodeSetting_SliderDoubleOnAnIntProperty_IsValidatedNotThrown()
+    {
+        var node = new PassesHolder();
+        var setting = new RangeSetting(typeof(PassesHolder).GetProperty(nameof(PassesHolder.Passes))!, node, new Localizer());
+
+        setting.Value = 20.0;
+
+        Assert.True(setting.HasErrors);
+    }
+
+    private sealed class PassesHolder
+    {
+        [Display(Name = "Passes"), Range(0, 10)]
+        public int Passes { get; set; } = 2;
     }
 
     private sealed class OrderHolder

@@ -153,10 +153,10 @@ public abstract class Setting
 
         // Validates against the data annotations of the source property itself, so the wrapped
         // property's rules apply to the edited value. Only the first failure is reported.
-        return !Validator.TryValidateProperty(value, new ValidationContext(settings.Source)
+        return !Validator.TryValidateValue(value, new ValidationContext(settings.Source)
                                                      {
                                                          MemberName = settings._Property.Name,
-                                                     }, results)
+                                                     }, results, settings._Property.GetCustomAttributes<ValidationAttribute>())
             ? results.FirstOrDefault()
             : ValidationResult.Success;
     }
