@@ -88,14 +88,14 @@ public partial class InterrogateTabViewModel
 		var indices = InputPoints
 			.Select(x =>
 			{
-				// Markers map to int.MinValue, so the greater-than filter below always drops them.
-				if (x is MarkerInputNode)
-					return int.MinValue;
+				// Markers map to their frame index; markers without a frame map to int.MinValue, so
+				// the greater-than filter below drops them.
+				if (x is MarkerInputNode markerNode)
+					return markerNode.SourceFrame?.Index ?? int.MinValue;
 
-				// Subclips give the current index minus their start index, not the start index
-				// itself.
+				// Subclips give their start index.
 				if (x is ISubclipNode { Subclip.StartingFrame.Index: var i })
-					return currentFrame.Index - i;
+					return i;
 
 				return int.MaxValue;
 			});
@@ -141,9 +141,9 @@ public partial class InterrogateTabViewModel
 			OutputTypes: NodeDataTypes.Video | NodeDataTypes.Audio,
 		} fileNode)
 		{
-			// Takes the stream whose index equals the first frame index reported for that stream.
+			// Takes the stream whose index equals the stream of the first video frame.
 			var stream = fileNode.Streams
-				.FirstOrDefault(x => x.Stream.Index == CurrentFile!.Index.GetFirstStreamFrameIndex(x.Stream.Index));
+				.FirstOrDefault(x => x.Stream.Index == CurrentFile!.Index.GetFirstStreamFrameIndex(Input.Video)?.Stream.Index);
 
 			// Don't mark a file whose stream consists of a single frame
 			if (stream is not null
@@ -357,8 +357,8 @@ public partial class InterrogateTabViewModel
 					foundEnd = null;
 				}
 
-				// When the indexing request returns true, no subclip is created.
-				if (await CurrentFileIndex.RequestIndexing(offsetFrame.Index)) return;
+				// When the end frame is still missing and the indexing request returns false, no subclip is created.
+				if (foundEnd is null && !await CurrentFileIndex.RequestIndexing(offsetFrame.Index)) return;
 			} while (foundEnd is null || foundEnd is OffsetFrame);
 		}
 
