@@ -167,7 +167,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
             if (IsByteMode)
                 return PercentageFramePositionConverter.GetPercentagePosition(CurrentFrame, CurrentFile) ?? -1;
 
-            return CurrentFrame.AdjustedTimePosition ?? 0;
+            return CurrentFrame?.AdjustedTimePosition ?? 0;
         }
     }
 
