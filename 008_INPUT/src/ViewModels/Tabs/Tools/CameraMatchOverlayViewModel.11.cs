@@ -88,6 +88,8 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
                               },
                               cancelToken);
 
+               cancelToken.ThrowIfCancellationRequested();
+
                var (k1, k2) = res;
 
                // A NaN coefficient means the fit gave no value; the previous measured value is
