@@ -160,6 +160,12 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
                 return alignment.Result!;
             },
                                              token);
+            if (token.IsCancellationRequested)
+            {
+                destination?.Dispose();
+                return;
+            }
+
             AlignedImage = destination;
             await UpdateCroppedImage();
         }
@@ -193,6 +199,12 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
                                                               return UndistortOverlayForDisplay(_OriginalOverlayImage, out _);
                                                           },
                                                           token);
+            if (token.IsCancellationRequested)
+            {
+                undistorted?.Dispose();
+                return;
+            }
+
             // The exchange swaps in the new original and disposes the previous one, so superseded
             // Mats are released.
             Interlocked.Exchange(ref _OriginalUndistortedImage, undistorted)?.Dispose();
