@@ -71,9 +71,15 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
         // files finish.
         totalFiles = files.Count;
 
-        // Each file is corrected on its own thread; the loop returns only after every file is
-        // done.
-        Parallel.ForEach(files, ProcessFile);
+        // Each file is corrected on its own thread; the loop returns once every file is done or
+        // the run is cancelled.
+        try
+        {
+            await Task.Run(() => Parallel.ForEach(files, new ParallelOptions { CancellationToken = token }, ProcessFile), token);
+        }
+        catch (OperationCanceledException)
+        {
+        }
 
         // A cancelled run saves nothing and leaves the working folder where it is.
         if (token.IsCancellationRequested) return;
