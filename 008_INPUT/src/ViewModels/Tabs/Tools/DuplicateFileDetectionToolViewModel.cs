@@ -162,15 +162,15 @@ public class DuplicateFileDetectionToolViewModel : ObservableRecipient
             ProgressMaximum = grouping.Count;
             var logMessage = DeDupe(grouping);
 
-            using (var writeLogFile = new StreamWriter(Path.Combine(OutputDirectory!, HASH_LOG)))
+            using (var writeLogFile = new StreamWriter(Path.Combine(OutputDirectory!, DUP_LOG_NAME)))
             {
-                await writeLogFile.WriteLineAsync("File\tHash");
+                await writeLogFile.WriteLineAsync("FileName\tMatches");
                 await writeLogFile.WriteAsync(logMessage);
             }
 
-            using (var writeHashLog = new StreamWriter(Path.Combine(InputDirectory!, DUP_LOG_NAME)))
+            using (var writeHashLog = new StreamWriter(Path.Combine(OutputDirectory!, HASH_LOG)))
             {
-                await writeHashLog.WriteLineAsync("FileName\tMatches");
+                await writeHashLog.WriteLineAsync("File\tHash");
                 foreach (var hashLog in fileHashes)
                 {
                     await writeHashLog.WriteLineAsync($"{hashLog.File.FullName}\t{hashLog.Hash}");
@@ -240,9 +240,9 @@ public class DuplicateFileDetectionToolViewModel : ObservableRecipient
 
                 var copyNumber = 0;
                 // Copies one file per hash group into the output folder. The first attempt uses
-                // the plain name, then " (1)", " (2)" and so on. Each failed CopyTo with an
-                // IOException moves on to the next suffix, because CopyTo without overwrite throws
-                // when the target already exists.
+                // the plain name, then " (1)", " (2)" and so on. A CopyTo that fails while the
+                // target already exists moves on to the next suffix, because CopyTo without
+                // overwrite throws then; any other IOException propagates.
                 while (true)
                 {
                     var outputFile = Path.Combine(OutputDirectory!, originalFile.Name);
@@ -258,7 +258,7 @@ public class DuplicateFileDetectionToolViewModel : ObservableRecipient
                         originalFile.CopyTo(outputFile);
                         break;
                     }
-                    catch (IOException)
+                    catch (IOException) when (File.Exists(outputFile))
                     {
                     }
                 }
