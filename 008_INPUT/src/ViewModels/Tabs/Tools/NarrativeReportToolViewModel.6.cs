@@ -678,6 +678,10 @@ namespace INPUT.ViewModels.Tabs.Tools
             {
                 _IsGeneratingFinalPdf = false;
 
+                Effect = null;
+
+                HideReportProgressViewModel();
+
                 MessageBox.Show("Please create a page with content before generating report.");
 
                 return;
