@@ -30,11 +30,11 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient,
         if (await _DialogService.ShowDialog(dialog).ConfigureAwait(false))
         {
             NarrativeReportNode? report = Report;
-            IList<ExternalPdf> reportAppendedPdfs = report?.AppendedPdfs ?? Array.Empty<ExternalPdf>();
+            IList<ExternalPdf> reportAppendedPdfs = report?.AppendedPdfs ?? new List<ExternalPdf>();
             HashSet<Guid> current = [..reportAppendedPdfs.Select(x => x.Id)];
             // Only selections whose Id is not already appended are added, so choosing a PDF twice
-            // does not duplicate it. When there is no report, the target is an empty array, which
-            // cannot take new items.
+            // does not duplicate it. When there is no report, the target is a throwaway list, so
+            // nothing is kept.
             reportAppendedPdfs.AddRange(dialog.Selection.Select(x => new ExternalPdf(x))
                                               .Where(x => !current.Contains(x.Id)));
 
