@@ -207,9 +207,9 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
                     }
 
                     // drop the primary image off first
-                    double primaryImageHeight = DropImage(primaryImage, dropPosition);
+                    double primaryImageHeight = DropImage(primaryImage, new Point(imageXPosition, imageYPosition));
                     previousPosition.X = imageXPosition;
-                    previousPosition.Y = imagesToDrop.Count > 1 ? (primaryImageHeight + ImageSpacing) : imageYPosition;
+                    previousPosition.Y = imagesToDrop.Count > 1 ? (imageYPosition + primaryImageHeight + ImageSpacing) : imageYPosition;
 
                     // drop all alternate images off
                     foreach (NarrativeReportToolViewModelDropImage image in imagesToDrop.Skip(1)) 
@@ -236,7 +236,7 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
             // when there are exactly two.
             if (imagesToDrop.Count > 1)
             {
-                dropPosition.Y = firstImageHeight + ImageSpacing;
+                dropPosition.Y += firstImageHeight + ImageSpacing;
                 DropImage(imagesToDrop.Last(), dropPosition);
             }
         }
