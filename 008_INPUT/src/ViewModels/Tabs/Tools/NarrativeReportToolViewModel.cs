@@ -118,7 +118,7 @@ public partial class NarrativeReportToolViewModel
         // makes both commands do nothing, and a value listed twice makes SingleOrDefault throw.
         var selectedFontSize = ShapesLayerVisible
             ? FontSizes.SingleOrDefault(t => t.Value == ShapeFontSize)
-            : FontSizes.SingleOrDefault(t => t.Value == FontSize);
+            : FontSizes.SingleOrDefault(t => t.Size == FontSize);
 
         if (selectedFontSize is null)
         {
@@ -160,7 +160,7 @@ public partial class NarrativeReportToolViewModel
     [RelayCommand]
     private void DecreaseFontSize() => IncreaseDecreaseFontSizeOnCommand(false);
 
-    private bool AreMultipleItemsSelected() => !(DocumentManager?.IsMultipleItemsSelected ?? true);
+    private bool AreMultipleItemsSelected() => DocumentManager?.IsMultipleItemsSelected ?? false;
 
     [RelayCommand(CanExecute = nameof(AreMultipleItemsSelected))]
     private void GroupShapes() => DocumentManager?.GroupShapes();
