@@ -102,15 +102,17 @@ namespace INPUT.ViewModels.Tabs
                     // the same name once the saved one is added.
                     Workflows?.Remove(workflowWithSameName);
 
-                    // The stored file with this name is deleted before the new one is written, so
-                    // a failure between the two calls leaves neither on disk.
-                    await _WorkflowManager.RemoveWorkflowFromDisk(workflowWithSameName);
+                    // The stored file with this name is deleted only after the new one is written,
+                    // so a failed write leaves the old one on disk; a workflow saved over its own
+                    // file keeps it, since the write already replaced it.
                     // The new copy is created from the selection held before any list changes,
                     // under the confirmed existing name; the clone only supplies that name.
                     var savedWorkflow = await _WorkflowManager.CreateWorkflowAsync(selectedWorkflow, workflowToSave.Name, false);
 
                     if (savedWorkflow is not null)
                     {
+                        if (workflowWithSameName.PersistenceId != savedWorkflow.PersistenceId)
+                            await _WorkflowManager.RemoveWorkflowFromDisk(workflowWithSameName);
                         savedWorkflow.IsModified = false;
                         Workflows?.Add(savedWorkflow);
                     }
@@ -134,6 +136,7 @@ namespace INPUT.ViewModels.Tabs
                         }
                     }
                     _SelectedWorkflow = savedWorkflow;
+                    OnPropertyChanged(nameof(SelectedWorkflow));
                 }
             }
             else
