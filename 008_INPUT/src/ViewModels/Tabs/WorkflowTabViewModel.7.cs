@@ -113,9 +113,8 @@ namespace INPUT.ViewModels.Tabs {
             foreach (var item in MemoryMarshal.ToEnumerable(message.Paths).Where(x => !string.IsNullOrEmpty(x))) {
                 var file = await _WorkflowManager.ImportWorkflowAsync(new FileInfo(item));
                 // Only an import that yields exactly one workflow is kept; null, empty or
-                // multi-workflow results are ignored, and SingleOrDefault throws if more than one
-                // is returned.
-                var viewModel = file?.SingleOrDefault();
+                // multi-workflow results are ignored.
+                var viewModel = file?.Count() == 1 ? file.First() : null;
                 if (viewModel != null) {
                     workflow.Add(viewModel);
                 }
