@@ -51,7 +51,7 @@ namespace INPUT.ViewModels.Transcripts
         {
             // Does nothing until a result has been selected; the commands alone never pick the
             // first match.
-            if (CurrentSelectedSearchResult is not null)
+            if (CurrentSelectedSearchResult is not null && SearchResults.Count > 0)
             {
                 int searchResultIndex = SearchResults.IndexOf(CurrentSelectedSearchResult);
                 // Adding Count before the modulo keeps the index non-negative, so stepping back
@@ -64,7 +64,7 @@ namespace INPUT.ViewModels.Transcripts
         [RelayCommand(CanExecute = "NextOccurrenceCanExecute")]
         private void NextOccurrence()
         {
-            if (CurrentSelectedSearchResult is not null)
+            if (CurrentSelectedSearchResult is not null && SearchResults.Count > 0)
             {
                 int searchResultIndex = SearchResults.IndexOf(CurrentSelectedSearchResult);
                 // Wraps to the first result after the last, e.g. index 3 of 4 gives 0.
