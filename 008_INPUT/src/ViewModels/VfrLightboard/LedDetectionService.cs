@@ -380,7 +380,7 @@ public partial class LedDetectionService : ILedDetectionService
     private static Mat PrepareFrame(Mat image)
     {
         using var filtered = image.BilateralFilter(11, 25 * 5, 25 * 5, BorderTypes.Reflect101);
-        return image.CvtColor(ColorConversionCodes.BGR2Lab);
+        return filtered.CvtColor(ColorConversionCodes.BGR2Lab);
     }
 
     /// <summary>
@@ -436,7 +436,7 @@ public partial class LedDetectionService : ILedDetectionService
     {
         using var yMax = UvDistance(left, right, 0, Cv2.Max);
         using var uMax = UvDistance(left, right, 1, MoreSaturated);
-        using var vMax = UvDistance(left, right, 2, LessSaturated);
+        using var vMax = UvDistance(left, right, 2, MoreSaturated);
 
         Cv2.Merge([yMax, uMax, vMax], dst);
     }
