@@ -175,7 +175,6 @@ namespace INPUT.ViewModels.VfrLightboard
 
                 await LoadFromNode(node, token).ConfigureAwait(false);
 
-                _TaskRunner.Run(() => UpdateDetectionImageAsync(), token);
                 await UpdateDetectionImageAsync().ConfigureAwait(false);
             }
             catch (OperationCanceledException)
