@@ -45,6 +45,8 @@ partial class VfrLightboardViewModel {
 
                             fileInputNode.Metadata.Md5Hash = md5hash;
                         }
+                    } else {
+                        md5hash = fileInputNode.FilePath is not null ? await MD5HashMixins.ComputeMD5HashAsync(new(fileInputNode.FilePath), token) : null;
                     }
 
                     // The path from the load result wins over the node's own original path.
