@@ -26,9 +26,9 @@ internal static class WindowMixins
         if (d is not Window window) return;
         if (e.NewValue is not bool isTransparent) return;
 
-        // Before initialization the window has no handle yet, so the style change is deferred to
+        // Until the window has a handle, the style change is deferred to
         // SourceInitialized, where the handle exists.
-        if (!window.IsInitialized)
+        if (new WindowInteropHelper(window).Handle == IntPtr.Zero)
         {
             void OnTransparentWindowSourceInitialized(object? sender, EventArgs args)
             {
@@ -47,7 +47,7 @@ internal static class WindowMixins
             return;
         }
 
-        // Can occur at anytime after IsInitialized
+        // Can occur at anytime once the handle exists
         NativeMethods.SetWindowExTransparent(window, isTransparent);
     }
 
