@@ -78,8 +78,9 @@ public class WorkflowViewModel : ObservableRecipient, ICloneable
     }
 
     /// <summary>
-    /// Covers add, remove, move and reset alike, but only on the collection first built in the
-    /// constructor. Replacing Nodes leaves the new collection unwatched.
+    /// Covers add, remove, move and reset alike, but only on collections it is attached to: the
+    /// one built in the constructor and the one set by Clone. Replacing Nodes leaves the new
+    /// collection unwatched.
     /// </summary>
     private void Nodes_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {
@@ -103,6 +104,7 @@ public class WorkflowViewModel : ObservableRecipient, ICloneable
             nodes.Add(n);
 
         workflow.Nodes            = nodes;
+        nodes.CollectionChanged  += workflow.Nodes_CollectionChanged;
         // Guid.Empty separates the copy from the original's persisted identity. IsDefault and
         // BelongToMacroblockAnalysis are not copied and keep their default false.
         workflow.PersistenceId    = Guid.Empty;
