@@ -77,13 +77,15 @@ public class DragThumb : Thumb
             top = double.IsNaN(top) ? 0 : top;
 
             // Update based on conditions
-            item.UpdateMove(ref deltaHorizontal, ref deltaVertical);
+            var itemDeltaHorizontal = deltaHorizontal;
+            var itemDeltaVertical = deltaVertical;
+            item.UpdateMove(ref itemDeltaHorizontal, ref itemDeltaVertical);
 
             // Apply delta changes
-            left += deltaHorizontal;
-            // UpdateMove takes the deltas by ref, so any change it makes also applies to every
-            // later item in this loop.
-            top += deltaVertical;
+            left += itemDeltaHorizontal;
+            // UpdateMove takes per-item copies of the deltas, so any change it makes applies to
+            // this item only.
+            top += itemDeltaVertical;
 
             // Set left and top only when both are valid
             if (!double.IsNaN(left) && !double.IsNaN(top))
