@@ -39,10 +39,10 @@ public partial class MessageDialog : BaseMetroDialog
             // Anything else falls back to the affirmative button.
             var namesToTry = defaultButtonFocus switch
             {
-                MessageDialogResult.Negative when ButtonStyle >= MessageDialogStyle.AffirmativeAndNegative => "ButtonNegative",
-                MessageDialogResult.FirstAuxiliary when ButtonStyle >= MessageDialogStyle.AffirmativeAndNegativeAndSingleAuxiliary => "ButtonAuxiliary1",
-                MessageDialogResult.SecondAuxiliary when ButtonStyle >= MessageDialogStyle.AffirmativeAndNegativeAndDoubleAuxiliary => "ButtonAuxiliary2",
-                _ => "ButtonAffirmative"
+                MessageDialogResult.Negative when ButtonStyle >= MessageDialogStyle.AffirmativeAndNegative => "Negative",
+                MessageDialogResult.FirstAuxiliary when ButtonStyle >= MessageDialogStyle.AffirmativeAndNegativeAndSingleAuxiliary => "Auxiliary1",
+                MessageDialogResult.SecondAuxiliary when ButtonStyle >= MessageDialogStyle.AffirmativeAndNegativeAndDoubleAuxiliary => "Auxiliary2",
+                _ => "Affirmative"
             };
 
             // The template part names follow "PART_<name>Button", so this returns null before the
@@ -115,10 +115,10 @@ public partial class MessageDialog : BaseMetroDialog
         // remover, so absent auxiliary buttons are skipped.
         List<Action> removalList = new[]
         {
-            ("PART_AffirmativeButton", MessageDialogResult.Affirmative),
-            ("PART_NegativeButton", MessageDialogResult.Negative),
-            ("PART_Auxiliary1Button", MessageDialogResult.FirstAuxiliary),
-            ("PART_Auxiliary2Button", MessageDialogResult.SecondAuxiliary)
+            ("Affirmative", MessageDialogResult.Affirmative),
+            ("Negative", MessageDialogResult.Negative),
+            ("Auxiliary1", MessageDialogResult.FirstAuxiliary),
+            ("Auxiliary2", MessageDialogResult.SecondAuxiliary)
         }.Select(DialogButtonAction).ToList();
 
         KeyDown += MessageDialog_KeyDown;
