@@ -493,12 +493,12 @@ public abstract class NodeSettingsDialogBase : BaseDialog
                     // A size holding this literal key stands for "keep the original size" and is
                     // replaced by the measured input size; it stays a placeholder when no preview
                     // was obtained.
-                    if (string.Equals(sizeSetting.Width, "SizeSetting_OriginalSize_Text", StringComparison.Ordinal))
+                    if (preview is not null && string.Equals(sizeSetting.Width, "SizeSetting_OriginalSize_Text", StringComparison.Ordinal))
                     {
                         sizeSetting.Width = OriginalImageWidth;
                     }
 
-                    if (string.Equals(sizeSetting.Height, "SizeSetting_OriginalSize_Text", StringComparison.Ordinal))
+                    if (preview is not null && string.Equals(sizeSetting.Height, "SizeSetting_OriginalSize_Text", StringComparison.Ordinal))
                     {
                         sizeSetting.Height = OriginalImageHeight;
                     }
