@@ -106,7 +106,8 @@ public partial class LensfunSettingsDialog : UserControl
         // ignore duplicate separators
         if (e.Text == separator)
         {
-            if (e.OriginalSource is TextBox textBox && textBox.SelectionLength == 0)
+            if (e.OriginalSource is TextBox textBox && textBox.SelectionLength == 0
+                && textBox.Text.Contains(separator, StringComparison.Ordinal))
             {
                 e.Handled = true;
 
