@@ -80,6 +80,7 @@ namespace INPUT.Views.Ffplay {
         protected override void OnClosed(System.EventArgs e) {
             this._ButtonVisibilityTimer?.Dispose();
             this._ButtonVisibilityTimer = null;
+            base.OnClosed(e);
         }
     }
 
