@@ -30,6 +30,8 @@ public class MirrorZoomboxBehavior : Behavior<Zoombox>
     private static void OnSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         var behavior = d as MirrorZoomboxBehavior;
+        if (behavior != null && e.OldValue is Zoombox oldZoombox)
+            oldZoombox.CurrentViewChanged -= behavior.SourceViewChanged;
         behavior?.MirrorContent();
     }
 
@@ -88,14 +90,14 @@ public class MirrorZoomboxBehavior : Behavior<Zoombox>
             return leftAndRight.Any(pair => Math.Abs(pair.Item1 - pair.Item2) >= 0.5);
         }
 
-        // Half-pixel moves are ignored, so tiny rounding differences do not restart the mirror's
-        // animation.
-        if (!IsSignificantChange(rect, sourceZoombox.Viewport))
-            return;
-
         // inflate to fit the zoombox
         rect.Inflate((zoombox.RenderSize.Width / view.Scale - width) / 2,
             (zoombox.RenderSize.Height / view.Scale - height) / 2);
+
+        // Half-pixel moves are ignored, so tiny rounding differences do not restart the mirror's
+        // animation.
+        if (!IsSignificantChange(rect, zoombox.Viewport))
+            return;
 
         zoombox.ZoomTo(rect);
         // Animation is switched back on after the jump so later non-pan changes transition
