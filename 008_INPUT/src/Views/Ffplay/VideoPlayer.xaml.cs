@@ -167,7 +167,7 @@ namespace INPUT.Views.Ffplay
             if (audioStream == null) { return; }
 
             // Seek-end audio reports are suppressed while any other seek is still in flight.
-            if (IsSeeking) { return; }
+            if (Volatile.Read(ref _IsSeeking) > 1) { return; }
 
             AudioSeekCompleted?.Invoke(this, new AudioFrameData(mediaElement.FramePosition.TotalSeconds, posInMs, audioStream));
         }
