@@ -294,10 +294,13 @@ internal partial class MainWindow : MahApps.Metro.Controls.MetroWindow,
         // The window is sized to the working area, so the taskbar stays uncovered while the window
         // is not yet maximized.
         var screenSize = screen.WorkingArea;
-        toolWindow.Left = screenSize.X;
-        toolWindow.Top = screenSize.Y;
-        toolWindow.Width = screenSize.Width;
-        toolWindow.Height = screenSize.Height;
+        var fromDevice = PresentationSource.FromVisual(Application.Current.MainWindow)?.CompositionTarget?.TransformFromDevice ?? System.Windows.Media.Matrix.Identity;
+        var topLeft = fromDevice.Transform(new Point(screenSize.X, screenSize.Y));
+        var size = fromDevice.Transform(new Vector(screenSize.Width, screenSize.Height));
+        toolWindow.Left = topLeft.X;
+        toolWindow.Top = topLeft.Y;
+        toolWindow.Width = size.X;
+        toolWindow.Height = size.Y;
         toolWindow.WindowState = WindowState.Minimized;
 
         messenger.Send(new FitVideoToWindowMessage());
