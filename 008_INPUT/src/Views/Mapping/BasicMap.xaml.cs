@@ -124,10 +124,17 @@ namespace INPUT.Views.Mapping
 
       if (this.MapView != null)
       {
-        var result = await this.GetGeocodeResult(address);
-        if (result != null)
+        try
         {
-          await this.MapView.SetViewpointAsync(new Viewpoint(result.Extent), TimeSpan.FromSeconds(2));
+          var result = await this.GetGeocodeResult(address);
+          if (result != null)
+          {
+            await this.MapView.SetViewpointAsync(new Viewpoint(result.Extent), TimeSpan.FromSeconds(2));
+          }
+        }
+        catch (Exception exception)
+        {
+          Logger.LogError(exception, "Error updating map search.");
         }
       }
     }
