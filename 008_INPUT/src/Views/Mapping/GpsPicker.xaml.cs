@@ -58,6 +58,8 @@ public partial class GpsPicker : ContentControl
 
     private int _PinsInvalidated;
 
+    private bool _IsSyncingLatLong;
+
     private Viewpoint? SeekViewpoint { get; set; }
     private LocatorTask? Geocoder { get; set; }
 
@@ -229,7 +231,7 @@ public partial class GpsPicker : ContentControl
 
     private static void OnLatLongChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        if (d is not GpsPicker gpsPicker)
+        if (d is not GpsPicker gpsPicker || gpsPicker._IsSyncingLatLong)
         {
             return;
         }
@@ -321,16 +323,24 @@ public partial class GpsPicker : ContentControl
         }
 
         //Update Picker if only 1 location
-        if (mapPoints.Count == 1)
+        _IsSyncingLatLong = true;
+        try
         {
-            MapGps singlePoint = mapPoints.Single();
-            Longitude = singlePoint.Longitude;
-            Latitude = singlePoint.Latitude;
+            if (mapPoints.Count == 1)
+            {
+                MapGps singlePoint = mapPoints.Single();
+                Longitude = singlePoint.Longitude;
+                Latitude = singlePoint.Latitude;
+            }
+            else
+            {
+                Latitude = null;
+                Longitude = null;
+            }
         }
-        else
+        finally
         {
-            Latitude = null;
-            Longitude = null;
+            _IsSyncingLatLong = false;
         }
 
         //Zoom in to just show points
@@ -733,7 +743,14 @@ public partial class GpsPicker : ContentControl
     {
         LocationAddress = address;
 
-        await UpdateSearch(address);
+        try
+        {
+            await UpdateSearch(address);
+        }
+        catch (Exception e)
+        {
+            Logger.LogError(e, "Unable to search address");
+        }
     }
 
     private async Task UpdateSearch(string address)
