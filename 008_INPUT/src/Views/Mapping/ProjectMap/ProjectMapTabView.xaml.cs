@@ -838,9 +838,9 @@ public partial class ProjectMapTabView : Page
 
     private static void BindSize(FrameworkElement captureElement, FrameworkElement sourceElement)
     {
-        // An empty path binds to the source element itself, so Width and Height receive the
-        // FrameworkElement object rather than a number; this binding cannot produce a size value.
-        captureElement.SetBinding(FrameworkElement.WidthProperty, new Binding("") { Source = sourceElement });
-        captureElement.SetBinding(FrameworkElement.HeightProperty, new Binding("") { Source = sourceElement });
+        // Width and Height follow the rendered size of the source element, so the capture
+        // element takes the same dimensions as on screen.
+        captureElement.SetBinding(FrameworkElement.WidthProperty, new Binding(nameof(FrameworkElement.ActualWidth)) { Source = sourceElement });
+        captureElement.SetBinding(FrameworkElement.HeightProperty, new Binding(nameof(FrameworkElement.ActualHeight)) { Source = sourceElement });
     }
 }
