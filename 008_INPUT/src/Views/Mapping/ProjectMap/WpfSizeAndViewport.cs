@@ -19,7 +19,7 @@ public class WpfSizeConverter : INPUT.Converters.MarkupMultiValueConverter
         // the binding falls back instead of throwing.
         if (values is { Length: 2 } && values[0] is double value1 && values[1] is double height)
         {
-            return new Size(height, value1);
+            return new Size(value1, height);
         }
 
         return System.Windows.DependencyProperty.UnsetValue;
