@@ -52,33 +52,40 @@ public class TemplatePreviewConverter : MarkupValueConverter
     /// </summary>
     async static void Load(Border parent, FileInfo file)
     {
-        BitmapImage preview = await TemplateManager.GetPreview(file).ConfigureAwait(true);
-        if (preview is not null)
+        try
         {
-            parent.Child = new Image { Source = preview };
-            return;
-        }
-
-        // ConfigureAwait(true) brings execution back to the UI thread, which is required before
-        // creating controls and setting Child.
-        RadDocument document = await ReadDocument(file).ConfigureAwait(true);
-        parent.Child = document is not null && !document.IsEmpty
-            ? new RadRichTextBox
+            BitmapImage preview = await TemplateManager.GetPreview(file).ConfigureAwait(true);
+            if (preview is not null)
             {
-                Document = document,
-                IsReadOnly = true,
-                IsFocusable = false,
-                IsSelectionEnabled = false,
-                IsContextMenuEnabled = false,
-                IsSelectionMiniToolBarEnabled = false,
-                HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled,
-                VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
-                Padding = new Thickness(),
-                BorderThickness = new Thickness(),
-                Clip = new RectangleGeometry(new Rect(20, 20, 10000, 10000)),
-                Margin = new Thickness(-20),
+                parent.Child = new Image { Source = preview };
+                return;
             }
-            : Fallback;
+
+            // ConfigureAwait(true) brings execution back to the UI thread, which is required before
+            // creating controls and setting Child.
+            RadDocument document = await ReadDocument(file).ConfigureAwait(true);
+            parent.Child = document is not null && !document.IsEmpty
+                ? new RadRichTextBox
+                {
+                    Document = document,
+                    IsReadOnly = true,
+                    IsFocusable = false,
+                    IsSelectionEnabled = false,
+                    IsContextMenuEnabled = false,
+                    IsSelectionMiniToolBarEnabled = false,
+                    HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled,
+                    VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
+                    Padding = new Thickness(),
+                    BorderThickness = new Thickness(),
+                    Clip = new RectangleGeometry(new Rect(20, 20, 10000, 10000)),
+                    Margin = new Thickness(-20),
+                }
+                : Fallback;
+        }
+        catch (Exception)
+        {
+            parent.Child = Fallback;
+        }
     }
 
     async static Task<RadDocument> ReadDocument(FileInfo file)
