@@ -136,6 +136,12 @@ namespace INPUT.Views.Tabs
                 notifyPropertyChanged.PropertyChanged -= ViewModel_PropertyChanged;
             }
 
+            // Drop the handlers registered on the previous view model's channel.
+            if (e.OldValue is InterrogateTabViewModel oldViewModel)
+            {
+                _Messenger.UnregisterAll(this, oldViewModel.MessengerId);
+            }
+
             // Ensure the data context is set.
             if (ViewModel is InterrogateTabViewModel interrogateTabViewModel)
             {
