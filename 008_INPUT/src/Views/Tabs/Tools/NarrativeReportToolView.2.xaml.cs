@@ -208,13 +208,10 @@ namespace INPUT.Views.Tabs.Tools
             _syncDiagram = true;
 
             // Task.Delay with an infinite timeout never completes on its own; the continuation
-            // runs only if Cts is cancelled, and OnlyOnRanToCompletion then stops it from running
-            // at all. Ct is checked again so a cancelled token ends the continuation before it
-            // touches the UI.
+            // runs only once Cts is cancelled, which OnlyOnCanceled allows.
             await Task.Delay(Timeout.Infinite, Cts.Token)
                 .ContinueWith(delegate
                 {
-                    Ct.ThrowIfCancellationRequested();
                     Dispatcher.Invoke(delegate
                     {
                         // By the time this runs the view may be unloaded, the document's diagram
@@ -235,7 +232,7 @@ namespace INPUT.Views.Tabs.Tools
 
                         Document.IsEditorDirty = false;
                     });
-                }, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion,
+                }, CancellationToken.None, TaskContinuationOptions.OnlyOnCanceled,
                     TaskScheduler.FromCurrentSynchronizationContext());
         }
 
