@@ -185,7 +185,7 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
                     RadContextMenu.SetContextMenu(shape, ViewModel.ImageContextMenu);
                     shape.Padding = diagramShape.Padding;
                     var existingImageVideoAssets =
-                        ViewModel.Report?.ImageVideoAssets?.SingleOrDefault(a => a.Id == existingShape.Id);
+                        ViewModel.Report?.ImageVideoAssets?.FirstOrDefault(a => a.Id == existingShape.Id);
                     if (existingImageVideoAssets is null)
                     {
                         continue;
@@ -228,6 +228,7 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
 
                     // Connectors saved when a shape was removed are put back on the shape under
                     // the start point. Any connection mapped to them is attached again.
+                    if (connectionShape is not null)
                     foreach (var connector in _RemovedShapeConnectors)
                     {
                         var item = connector;
