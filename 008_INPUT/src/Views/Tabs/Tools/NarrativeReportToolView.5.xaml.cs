@@ -195,9 +195,9 @@ internal partial class NarrativeReportToolView :
 				// Get the shapes that are inside the drawn rectangle
 				List<IDiagramItem> groupItems = diagram.DiagramItems()
 					.Where( x =>
-						x is not RadDiagramShapeBase xShape ||
-						xShape.Height != shape.Height ||
-						xShape.Width != shape.Width &&
+						x is RadDiagramShapeBase xShape &&
+						( xShape.Height != shape.Height ||
+						xShape.Width != shape.Width ) &&
 						ShapeBounds( xShape.Bounds, shape.Bounds )
 				).ToList();
 
