@@ -274,7 +274,7 @@ internal partial class NarrativeReportToolView : UserControl, IRecipient<SaveRep
     }
 
     /// <summary>
-    /// Only permit digits, tab and enter in a font size box.
+    /// Only permit digits, editing and navigation keys, tab and enter in a font size box.
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
@@ -282,10 +282,12 @@ internal partial class NarrativeReportToolView : UserControl, IRecipient<SaveRep
     {
         var key = e.Key;
 
-        // Only the top-row and keypad digit ranges pass, so signs, decimal points and Backspace
-        // are all blocked, and a font size can only be a whole number typed forward.
+        // Only digits plus editing and navigation keys pass, so signs and decimal points are
+        // blocked, and a font size can only be a whole number.
         var isAllowed = (key >= Key.D0 && key <= Key.D9 ||
                          key >= Key.NumPad0 && key <= Key.NumPad9 ||
+                         key == Key.Back || key == Key.Delete ||
+                         key == Key.Left || key == Key.Right || key == Key.Home || key == Key.End ||
                          key == Key.Tab || key == Key.Enter);
 
         if (isAllowed)
