@@ -19,8 +19,8 @@ namespace INPUT.Views.Tabs.Tools
         public bool IsRedoExecuting { get; set; }
         public bool IsUndoExecuting { get; set; }
         /// <summary>
-        /// Snapshot of the editor's own undo list at the last call; the difference in count is how
-        /// many new document edits arrived.
+        /// Snapshot of the editor's own undo list at the last call; entries newer than its first one
+        /// are the new document edits that arrived.
         /// </summary>
         List<MultipleUndoPoint> _PreviousUndoPoints = new List<MultipleUndoPoint>();
         readonly Stack<MultipleUndoPointEx> _DocumentUndoPoints = new Stack<MultipleUndoPointEx>();
@@ -44,8 +44,8 @@ namespace INPUT.Views.Tabs.Tools
         {
             try
             {
-                // Up to 1000 of the editor's most recent undo commands; the count comparison below
-                // works only inside this window.
+                // Up to 1000 of the editor's most recent undo commands; new entries are found
+                // within this window.
                 var history = this.Editor.Document.History.GetLastUndoCommands(1000);
 
                 // This bit computes the new entries since the last time this was invoked and adds them to the undo history.
@@ -63,9 +63,10 @@ namespace INPUT.Views.Tabs.Tools
 
                     // Example: 5 entries now against 3 seen before pushes the first 2, the newest
                     // ones, each clearing the redo stack.
-                    if (history.Count > this._PreviousUndoPoints.Count)
+                    var newCount = this._PreviousUndoPoints.Count == 0 ? history.Count : history.IndexOf(this._PreviousUndoPoints[0]);
+                    if (newCount > 0)
                     {
-                        history.Take(history.Count - this._PreviousUndoPoints.Count)
+                        history.Take(newCount)
                             .ForEach(x => { this.PushUndoPoint(new MultipleUndoPointEx(x, UndoItemType.Document), !this.IsRedoExecuting); });
                     }
                 }
@@ -140,7 +141,6 @@ namespace INPUT.Views.Tabs.Tools
         public void Redo()
         {
             if (!_DocumentRedoPoints.Any()) return;
-            IsRedoExecuting = true;
             
             var redoItem = PopRedoPoint();
             PushUndoPoint(redoItem);
@@ -181,6 +181,7 @@ namespace INPUT.Views.Tabs.Tools
                 Diagram.AddShape(item);
                 return;
             }
+            IsRedoExecuting = true;
             Editor.Redo();
         }
 
