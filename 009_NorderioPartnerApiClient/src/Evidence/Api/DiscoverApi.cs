@@ -1220,11 +1220,18 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
                 // the hyphenated "D" format, so no escaping is needed.
                 uriBuilder.Query = $"evidenceId={evidenceId}&agencyId={agencyId}";
                 // This call goes straight through ApiClient.HttpClient. It bypasses
-                // RequestOptions, so no Authorization or Accept header from Configuration is added
-                // here. It also reads ApiClient, which the constructor taking
+                // RequestOptions, so the bearer token from Configuration is set on the request here
+                // and no Accept header is added. It also reads ApiClient, which the constructor taking
                 // ISynchronousClient/IAsynchronousClient never sets. With that constructor the
                 // null dereference is caught and the method returns false.
-                var response = await ApiClient.HttpClient.GetFromJsonAsync<System.Text.Json.Nodes.JsonObject>(uriBuilder.Uri, cancellationToken).ConfigureAwait(false);
+                using var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, uriBuilder.Uri);
+                if (!String.IsNullOrEmpty(this.Configuration.AccessToken))
+                {
+                    request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", this.Configuration.AccessToken);
+                }
+                using var httpResponse = await ApiClient.HttpClient.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                httpResponse.EnsureSuccessStatusCode();
+                var response = await httpResponse.Content.ReadFromJsonAsync<System.Text.Json.Nodes.JsonObject>(cancellationToken: cancellationToken).ConfigureAwait(false);
                 // Each null-conditional step lets a missing key yield null instead of throwing.
                 // AsObject still throws if the final node exists but is not a JSON object.
                 var accessResult = response?["key1"]?["key2"]?["key3"]?["key4"]?["key5"]?.AsObject();
