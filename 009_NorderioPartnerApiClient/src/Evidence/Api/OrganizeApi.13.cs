@@ -57,10 +57,10 @@ namespace Norderio.Partner.Api.Client.Evidence.Api;
         /// <returns>Task of Object(void)</returns>
         public async System.Threading.Tasks.Task V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostAsync(Guid agencyId, V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest v2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest, System.Threading.CancellationToken cancellationToken = default(CancellationToken))
         {
-            // Unlike the other two wrappers, this await has no ConfigureAwait(false), so it
-            // resumes on the caller's captured context; when callers block on the returned task
-            // under a single-threaded context this can deadlock.
-            await V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostWithHttpInfoAsync(agencyId, v2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest, cancellationToken);
+            // Like the other two wrappers, this await uses ConfigureAwait(false), so it does not
+            // resume on the caller's captured context and does not need that context's thread
+            // when callers block on the returned task under a single-threaded context.
+            await V2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostWithHttpInfoAsync(agencyId, v2AgenciesAgencyIdEvidenceManagedMetadataAsyncPostRequest, cancellationToken).ConfigureAwait(false);
         }
         /// <summary>
         /// Organize a batch of evidence by relationships Asynchronously Configure and submit a job to organize a batch of evidence by relationships. Each job will create a separate row in the response with a corresponding &#x60;executionId&#x60; for individual tracking. To retrieve the status of the job, use the &#x60;executionId&#x60; to query the **Execution Status** endpoint.
