@@ -24,9 +24,9 @@ namespace Norderio.Partner.Api.Client.Shared
         /// <returns>The sanitized filename</returns>
         public static string SanitizeFilename(string filename)
         {
-            // Only the platform's own separator is looked for, so on Linux "a\\b.gif" keeps its
+            // Only the platform's own separators are looked for, so on Linux "a\\b.gif" keeps its
             // backslash. Example: "../../sun.gif" has its last '/' at 5 and yields "sun.gif".
-            int pos = filename.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+            int pos = filename.LastIndexOfAny(new[] { System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar });
             if (pos >= 0)
             {
                 return filename.Substring(pos + 1);
