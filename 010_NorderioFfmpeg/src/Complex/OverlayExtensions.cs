@@ -241,6 +241,6 @@ public static class OverlayExtensions
 
         graph.SendFrame(frame, source);
 
-        Native.avutil.C.av_frame_unref(frame.Native);
+        frame.Free();
     }
 }
