@@ -122,6 +122,14 @@ public class CodecTests
     }
 
     [Fact]
+    public void ReadsAChainOfFiltersWithOptionsAsALavfiInput()
+    {
+        using var context = new FormatContext(new LibAVFilterInput(new CompositeFilter(new ColorVideoInput(64, 48), new ScaleFilter { Width = "32", Height = "24" })));
+
+        Assert.Equal((32, 24), context.Decode(0).Select(f => (f.Width, f.Height)).First());
+    }
+
+    [Fact]
     public void TranscodesToH264InMp4KeepingEveryFrameAndTheDuration()
     {
         var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "h264.mp4"));

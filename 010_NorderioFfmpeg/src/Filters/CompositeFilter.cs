@@ -16,9 +16,9 @@ public record CompositeFilter(IReadOnlyList<FilterSpecBase> Filters) : FilterSpe
 
     protected override IEnumerable<string> Arguments()
     {
-        // Each child becomes "name:options", dropping blank parts, so a child with no options
+        // Each child becomes "name=options", dropping blank parts, so a child with no options
         // yields just its name.
-        yield return string.Join(',', Filters.Select(f => string.Join(':', new[] { f.Filter, f.Options }.Where(x => !string.IsNullOrWhiteSpace(x)))));
+        yield return string.Join(',', Filters.Select(f => string.Join('=', new[] { f.Filter, f.Options }.Where(x => !string.IsNullOrWhiteSpace(x)))));
     }
 
     /// <summary>
