@@ -130,6 +130,14 @@ public class CodecTests
     }
 
     [Fact]
+    public void RunsTheDecimateFilterWithItsThresholds()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        Assert.NotEmpty(context.Decode(0).Filter(BufferSinkFilter.Video, new DecimateFilter { HighThreshold = 768, LowThreshold = 320, Frac = 0.33M }));
+    }
+
+    [Fact]
     public void TranscodesToH264InMp4KeepingEveryFrameAndTheDuration()
     {
         var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "h264.mp4"));

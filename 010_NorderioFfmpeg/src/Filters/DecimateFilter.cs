@@ -2,11 +2,11 @@ using System.Text;
 
 namespace Norderio.Ffmpeg.Filters;
 
-// ref: https://ffmpeg.org/ffmpeg-filters.html#decimate
+// ref: https://ffmpeg.org/ffmpeg-filters.html#mpdecimate
 public record DecimateFilter : FilterSpecBase
 {
     readonly MediaTypes inputs = MediaTypes.Video;
-    readonly string filter = "decimate";
+    readonly string filter = "mpdecimate";
     protected override Type EqualityContract => typeof(DecimateFilter);
 
     public override MediaTypes Inputs => inputs;
