@@ -356,7 +356,7 @@ public class Graph<T> : IEquatable<Graph<T>>, IEnumerable<T>
     /// </summary>
     public IEnumerable<T> GetAllItemsFromRoot()
     {
-        // A vertex below two roots, or reachable through several paths, appears more than once.
+        // A vertex below two roots appears once per root.
         // Vertices on a cycle that have no root are never reached.
         return GetRootItems().SelectMany(x => GetAllNextItems(x, true));
     }
@@ -423,14 +423,22 @@ public class Graph<T> : IEquatable<Graph<T>>, IEnumerable<T>
 
         Graph<TProjection> graph = new();
 
-        // Values reachable backwards from the leaves are projected first, sources before sinks, so
-        // project runs in flow order. Items.Keys is then appended so unlinked vertices are still
-        // converted. Deduplication uses reference identity, so project runs once per instance. A
-        // value-equal but distinct value type would be boxed separately and projected twice, and
-        // ToDictionary would then throw on the duplicate key.
-        var convertedItems = GetLeafItems().SelectMany(x => GetAllPreviousItems(x, true).Reverse())
-            .Concat(Items.Keys).DistinctBy(x => (object)x, ReferenceEqualityComparer.Instance)
-            .ToDictionary(x => x, x => project(x));
+        // Each vertex is listed after all of its inputs, sources before sinks, so project runs in
+        // flow order, even where a vertex is reached by paths of different lengths. The visited
+        // set uses the same default equality as the graph's keys, so project runs once per vertex.
+        List<T> ordered = [];
+        HashSet<T> visited = [];
+        void Visit(T item)
+        {
+            if (!visited.Add(item))
+                return;
+
+            Items[item].Inputs.ForEach(Visit);
+            ordered.Add(item);
+        }
+
+        Items.Keys.ForEach(Visit);
+        var convertedItems = ordered.ToDictionary(x => x, x => project(x));
 
         foreach (var (value, vertex) in Items)
         {
@@ -463,14 +471,15 @@ public class Graph<T> : IEquatable<Graph<T>>, IEnumerable<T>
     }
 
     /// <summary>
-    /// This walk keeps no visited set. A node reachable by several paths is yielded once per path,
-    /// and a cycle makes the walk endless. The graph itself never prevents a cycle, since Connect
+    /// This walk keeps a visited set, so a node reachable by several paths or through a cycle is
+    /// yielded only once. The graph itself never prevents a cycle, since Connect
     /// and the insert methods accept any pair.
     /// </summary>
     private static IEnumerable<T> GetAllBfs(T startingItem, Func<T, IEnumerable<T>> getNextItems,
         bool includeInput)
     {
         Queue<T> queue = new();
+        HashSet<T> visited = new();
 
         if (includeInput)
         {
@@ -490,6 +499,12 @@ public class Graph<T> : IEquatable<Graph<T>>, IEnumerable<T>
         while (queue.Count > 0)
         {
             brk = queue.Dequeue();
+
+            if (!visited.Add(brk))
+            {
+                brk = default;
+                continue;
+            }
 
             yield return brk;
 
