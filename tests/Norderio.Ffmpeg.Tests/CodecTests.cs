@@ -138,6 +138,15 @@ public class CodecTests
     }
 
     [Fact]
+    public void MakesSilenceInALayoutWithoutAName()
+    {
+        var layout = new ChannelLayout(6, ChannelMask.Surround_3Point1Point2);
+        using var context = new FormatContext(new LibAVFilterInput(new NullAudbriveTo(layout, 8000, 0)));
+
+        Assert.Equal(6, context.Decode(0).Select(f => f.ChannelLayout.Channels).First());
+    }
+
+    [Fact]
     public void TranscodesToH264InMp4KeepingEveryFrameAndTheDuration()
     {
         var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "h264.mp4"));

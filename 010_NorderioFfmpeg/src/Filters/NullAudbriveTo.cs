@@ -60,7 +60,9 @@ public record NullAudbriveTo(ChannelLayout ChannelLayout, int SampleRate, int Fr
         if (_ChannelLayouts.TryGetValue(ChannelLayout.Mask, out var layout))
             yield return $"channel_layout={layout.Name}";
         else
-            yield return $"channels={layout.Channels}";
+            yield return ChannelLayout.Order == ChannelOrder.Native
+                ? $"channel_layout=0x{(ulong)ChannelLayout.Mask:X}"
+                : $"channel_layout={ChannelLayout.Channels}C";
         yield return $"sample_rate={SampleRate}";
         // With no Duration, no d argument is written and the length is left to the engine.
         if (Duration is TimeSpan duration)
