@@ -147,6 +147,17 @@ public class CodecTests
     }
 
     [Fact]
+    public void RotatesFramesIntoTheRotatedBounds()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        var sizes = context.Decode(0).Filter(BufferSinkFilter.Video, new RotateFilter { Angle = Math.PI / 2 }).Select(f => (f.Width, f.Height)).ToList();
+
+        Assert.Equal(50, sizes.Count);
+        Assert.All(sizes, s => Assert.Equal((240, 320), s));
+    }
+
+    [Fact]
     public void TranscodesToH264InMp4KeepingEveryFrameAndTheDuration()
     {
         var target = new FileInfo(Path.Combine(Clip.File.DirectoryName!, "h264.mp4"));

@@ -32,7 +32,7 @@ public record RotateFilter : FilterSpecBase
 
     /// <summary>
     /// Produces a single argument string, e.g. an angle of 0.5 gives
-    /// "angle=0.5:ow=rotw(angle=0.5):oh=roth(angle=0.5)", so the output size follows the rotated
+    /// "angle=0.5:ow=rotw(0.5):oh=roth(0.5)", so the output size follows the rotated
     /// bounds.
     /// </summary>
     protected override IEnumerable<string> Arguments()
@@ -40,7 +40,7 @@ public record RotateFilter : FilterSpecBase
         // Invariant formatting keeps the decimal point a dot whatever the current culture, since a
         // comma would split the option list.
         string baseArgs = FormattableString.Invariant($"angle={Angle}");
-        string overrideArgs = FormattableString.Invariant($"ow=rotw({baseArgs}):oh=roth({baseArgs})");
+        string overrideArgs = FormattableString.Invariant($"ow=rotw({Angle}):oh=roth({Angle})");
         
         baseArgs +=  ":" + overrideArgs;
         
