@@ -44,7 +44,7 @@ namespace Norderio.Ffmpeg.Filters
 		/// <summary>
 		/// video frame type
 		/// </summary>
-		public string Type { get; init; } = "output";
+		public string Type { get; init; } = "carpet";
 
 		/// <inheritdoc />
 		protected override IEnumerable<string> Arguments()
