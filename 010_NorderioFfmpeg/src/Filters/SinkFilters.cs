@@ -63,6 +63,10 @@ public abstract record BufferSinkFilter : FilterSpecBase
             && EqualityComparer<string>.Default.Equals(name, other.name);
     }
 
+    protected BufferSinkFilter()
+    {
+    }
+
     /// <summary>
     /// Copy constructor used by `with`; it keeps the name so clones keep their label.
     /// </summary>
