@@ -51,11 +51,11 @@ public record SubtitlesFilter : FilterSpecBase
          Style: Norderio,{FontName},{FontSize},{Color.ToSsaColor()},&H000000FF,&H80000000,1,1,0,0,0,{Position.ToSsaAlignment()} ,100,100,0,0,0,0
          
          [Events]
-         Format: Layer, Start, End, Text, Name, MarginL, MarginR, MarginV, Effect, Style
+         Format: Layer, Start, End, Style, Name, MarginL, MarginR, MarginV, Effect, Text
          Comment: 0,0:00:00.00,0:00:00.00,,NTP,0000,0000,0000,!Effect,
          {string.Join(Environment.NewLine,
              Entries.Select(e =>
-                 $"Dialogue: 0,{e.Start.ToSsaTime()},{e.End.ToSsaTime()},{{\\fad({e.FadeIn.TotalMilliseconds},{e.FadeOut.TotalMilliseconds})}}{Regex.Replace(e.Text, "\n", @"\N")},Default,0000,0000,0,,Norderio"))}
+                 $"Dialogue: 0,{e.Start.ToSsaTime()},{e.End.ToSsaTime()},Norderio,Default,0000,0000,0,,{{\\fad({e.FadeIn.TotalMilliseconds},{e.FadeOut.TotalMilliseconds})}}{Regex.Replace(e.Text, "\n", @"\N")}"))}
          """;
 }
 
