@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Extensions;
 using Norderio.Ffmpeg.Format;
@@ -32,6 +33,15 @@ public class FormatContextTests
         context.Seek(SeekOperation.PtsSeek(video[35], 0), NullLogger.Instance);
 
         Assert.Equal(video[30], context.Packets(CancellationToken.None).Where(p => p.StreamIndex == 0).Select(p => p.Pts).First());
+    }
+
+    [Fact]
+    public void ReadsAClipFromAPipeToItsEnd()
+    {
+        using var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", $"-v error -i \"{Clip.File.FullName}\" -c copy -f mpegts -") { RedirectStandardOutput = true })!;
+        using var context = new FormatContext(ffmpeg.StandardOutput.BaseStream);
+
+        Assert.Equal(50, context.Packets(CancellationToken.None).Count(p => p.StreamIndex == 0));
     }
 
     [Fact]

@@ -108,9 +108,9 @@ internal sealed class MediaOutput : IDisposable
       var target = new Span<byte>(targetBuffer, targetBufferSize);
       var bytesRead = stream.Read(target);
 
-      // Zero bytes read means end of data only once the position has reached the length; otherwise
-      // zero is returned as is.
-      return bytesRead is 0 && stream.Position >= stream.Length
+      // Zero bytes read means end of data for a non-seekable stream, or once the position has reached
+      // the length; otherwise zero is returned as is.
+      return bytesRead is 0 && (!stream.CanSeek || stream.Position >= stream.Length)
         ? AvErrorEof
         : bytesRead;
     }
