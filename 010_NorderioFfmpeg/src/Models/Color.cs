@@ -27,9 +27,9 @@ public record struct Color(
 
     public readonly string GetFfmpegColorString()
     {
-        // Opaque colours omit the alpha suffix; any other alpha is appended as "@" plus its
-        // decimal byte value.
-        var alpha = A == 0xFF ? "" : $"@{A}";
+        // Opaque colours omit the alpha suffix; any other alpha is appended as "@0x" plus its
+        // hexadecimal byte value.
+        var alpha = A == 0xFF ? "" : $"@0x{A:x2}";
         return FormattableString.Invariant($"#{R:x2}{G:x2}{B:x2}{alpha}");
     }
 
