@@ -172,6 +172,7 @@ public sealed partial class ParserContext : IDisposable, IFrameParser
             if (!shouldDecode)
                 return;
 
+            await FlushBuffer(token).ConfigureAwait(false);
             var decoder = await Decoder(token).ConfigureAwait(false);
             await decoder.SendPacket(packet, token).ConfigureAwait(false);
             while (decoder.TryRead(out frame))
