@@ -1,7 +1,10 @@
 using System.Diagnostics;
 using Norderio.Ffmpeg.Channels;
 using Norderio.Ffmpeg.Extensions;
+using Norderio.Ffmpeg.Filters;
 using Norderio.Ffmpeg.Format;
+using Norderio.Ffmpeg.Models;
+using Norderio.Ffmpeg.Sources;
 using Norderio.Ffmpeg.Util;
 using Microsoft.Extensions.Logging.Abstractions;
 
@@ -42,6 +45,14 @@ public class FormatContextTests
         using var context = new FormatContext(ffmpeg.StandardOutput.BaseStream);
 
         Assert.Equal(50, context.Packets(CancellationToken.None).Count(p => p.StreamIndex == 0));
+    }
+
+    [Fact]
+    public void OpensAGeneratedInputOfATranslucentColourAndSilence()
+    {
+        using var context = new FormatContext(new LibAVFilterInput(new ColorVideoInput { Color = new Color(0, 0, 255, 128) }, new NullAudbriveTo()));
+
+        Assert.Equal(2, context.Streams.Count);
     }
 
     [Fact]

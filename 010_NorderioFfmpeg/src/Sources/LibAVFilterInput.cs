@@ -13,9 +13,9 @@ public record LibAVFilterInput(IReadOnlyList<FilterSpecBase> Streams) : IInputSo
     public string Format => "lavfi";
     /// <summary>
     /// Joins each filter and its non-blank options with "=", labels the result out0, out1 and so
-    /// on, and separates streams with ":".
+    /// on, and separates streams with ";".
     /// </summary>
-    public string Url => string.Join(":", Streams
+    public string Url => string.Join(";", Streams
         .Select(f => string.Join("=", new[] { f.Filter, f.Options }
             .Where(x => !string.IsNullOrWhiteSpace(x))))
         .Select((f, i) => $"{f}[out{i}]"));
