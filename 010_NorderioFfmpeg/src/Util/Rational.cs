@@ -102,11 +102,11 @@ public readonly struct Rational : IComparable<Rational>, IEquatable<Rational>
         => $"{Num}/{Den}";
 
     /// <summary>
-    /// Round-trips through double, so the returned fraction is the nearest one that the double
-    /// conversion produces, not the exact input.
+    /// Returns whichever candidate lies nearer to this value; when both are equally near, the
+    /// left one is returned.
     /// </summary>
     public Rational Nearer(Rational left, Rational right) =>
-        (Rational)(double)C.av_nearer_q((AVRational)this, (AVRational)left, (AVRational)right);
+        C.av_nearer_q((AVRational)this, (AVRational)left, (AVRational)right) < 0 ? right : left;
 
     public Rational GreatestCommon(Rational other, int maxDenominator, Rational fallback) =>
         (Rational)C.av_gcd_q((AVRational)this, (AVRational)other, maxDenominator, (AVRational)fallback);
