@@ -420,8 +420,15 @@ internal sealed class DeflateDecoder
 
         internal void ReadRawBytes(byte[] buffer, int offset, int count)
         {
-            var read = _stream.Read(buffer, offset, count);
-            BitPosition += read << 3;
+            while (count > 0)
+            {
+                var read = _stream.Read(buffer, offset, count);
+                if (read <= 0)
+                    throw new EndOfStreamException("Stored block ended before all of its bytes were read.");
+                BitPosition += read << 3;
+                offset += read;
+                count -= read;
+            }
         }
     }
 
