@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-// The helpers ResourceStrings (012_part) and AesStreamDecryptor (Core.cs) call under their obfuscated names. They
+// The helpers ResourceStrings (ResourceStrings.cs) and AesStreamDecryptor (Core.cs) call under their obfuscated names. They
 // serve only the hidden string table, which is not part of the source: each throws.
 
 /// <summary>

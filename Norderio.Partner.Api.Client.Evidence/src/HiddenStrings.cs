@@ -3,7 +3,7 @@ using System.IO;
 
 // Helpers of the obfuscated string lookups of this assembly. The hidden string table itself is not part of
 // the source: kj.axh and EncodedStrings.Get throw, and so does cg.pb, the decryptor of StringTable (compiled in
-// from 003_Users/src/Br.g.cs, used only by ShareApi).
+// from Norderio.Partner.Api.Client.Users/src/Br.g.cs, used only by ShareApi).
 
 /// <summary>
 /// The lookup the models call; its table is not part of the source.
