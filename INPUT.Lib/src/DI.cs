@@ -252,8 +252,8 @@ public static partial class DI
         // instance within a scope. Registering each interface directly against the type would
         // create a separate instance per interface.
         return services.AddScoped<TImplementation>()
-            .AddScoped<TInterface1>(isp=>(TInterface1)isp.GetRequiredService<TImplementation>())
-            .AddScoped<TInterface2>(isp=>(TInterface2)isp.GetRequiredService<TImplementation>());
+            .AddScoped<TInterface1>(isp=>isp.GetRequiredService<TImplementation>())
+            .AddScoped<TInterface2>(isp=>isp.GetRequiredService<TImplementation>());
     }
     
     /// <summary>
@@ -270,8 +270,8 @@ public static partial class DI
         // Same as above, except the shared instance comes from implementationFactory, once per
         // scope.
         return services.AddScoped(implementationFactory)
-            .AddScoped<TInterface1>(isp=>(TInterface1)isp.GetRequiredService<TImplementation>())
-            .AddScoped<TInterface2>(isp=>(TInterface2)isp.GetRequiredService<TImplementation>());
+            .AddScoped<TInterface1>(isp=>isp.GetRequiredService<TImplementation>())
+            .AddScoped<TInterface2>(isp=>isp.GetRequiredService<TImplementation>());
     }
 
     /// <summary>
@@ -292,7 +292,7 @@ public static partial class DI
         // Reuses the two-interface overload, then forwards the third interface to the same scoped
         // instance.
         return services.AddScoped<TInterface1, TInterface2, TImplementation>()
-            .AddScoped<TInterface3>(isp => (TInterface3)isp.GetRequiredService<TImplementation>());
+            .AddScoped<TInterface3>(isp => isp.GetRequiredService<TImplementation>());
     }
 
     private static IServiceCollection AddFactories(this IServiceCollection services)

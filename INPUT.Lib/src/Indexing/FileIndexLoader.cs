@@ -58,7 +58,7 @@ internal class FileIndexLoader : Disposable, IIndexLoader, IIndexFrameSource, II
         IEnumerable<IndexMetadata> metadata,
         ITempFileManager tempFileManager,
         ILogger<FileIndexLoader> logger)
-     : this(metadata, tempFileManager, (ILogger)logger)
+     : this(metadata, tempFileManager, logger)
     {
         ArgumentNullException.ThrowIfNull(sourceStream);
 

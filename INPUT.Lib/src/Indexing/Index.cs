@@ -347,7 +347,7 @@ public partial class Index : Disposable, IIndex
 
 		// With no match, a TempFrame built from the request stands in, so callers always get a
 		// frame.
-		return await frame.ConfigureAwait(false) ?? (Frame)new TempFrame(frameData);
+		return await frame.ConfigureAwait(false) ?? new TempFrame(frameData);
 	}
 
 	public Frame GetNearestFrame(Frame frameData)

@@ -216,7 +216,7 @@ public partial class IndexService : IIndexService
     private async Task<VideoFileInfo?> Handle(SubclipInputNodeData node, CancellationToken token)
     {
         // The cast picks the file handler overload, not this one, so the call does not recurse.
-        var rv = await this.Handle((FileInputNodeData)node, null, token).ConfigureAwait(false);
+        var rv = await this.Handle(node, null, token).ConfigureAwait(false);
         UpdateSubclip(node.Subclip, rv);
         return rv;
     }

@@ -59,7 +59,7 @@ public sealed class Ratio
     {
         ArgumentNullException.ThrowIfNull(ratio);
         // Multiplies before dividing to keep precision, e.g. 90000 * 1/90000 = 1.000000.
-        return decimal.Round((decimal)value * ratio.Numerator / ratio.Denominator, 6);
+        return decimal.Round(value * ratio.Numerator / ratio.Denominator, 6);
     }
 
     public static decimal operator *(double value, Ratio ratio)

@@ -129,7 +129,7 @@ public abstract class OutputNodeData : INPUT.Lib.Arguments.NodeVisitors.IOutputN
     {
         if (obj == null)
             return false;
-        if ((object)this == obj)
+        if (this == obj)
             return true;
         if (obj.GetType() != this.GetType())
             return false;

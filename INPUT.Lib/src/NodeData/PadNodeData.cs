@@ -36,7 +36,7 @@ public class PadNodeData : BaseNodeData
     /// </summary>
     protected bool Equals(PadNodeData other)
     {
-        if (base.Equals((BaseNodeData)other) && this.ShowSettings == other.ShowSettings && this.Size.Equals(other.Size) && string.Equals(this.X, other.X, System.StringComparison.Ordinal))
+        if (base.Equals(other) && this.ShowSettings == other.ShowSettings && this.Size.Equals(other.Size) && string.Equals(this.X, other.X, System.StringComparison.Ordinal))
             return string.Equals(this.Y, other.Y, System.StringComparison.Ordinal);
 
         return false;
@@ -49,7 +49,7 @@ public class PadNodeData : BaseNodeData
     {
         if (other == null)
             return false;
-        if ((object)this == (object)other)
+        if (this == other)
             return true;
         if (other.GetType() != this.GetType())
             return false;

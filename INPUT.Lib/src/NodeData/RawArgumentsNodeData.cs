@@ -31,7 +31,7 @@ public class RawArgumentsNodeData : BaseNodeData
     {
         if (other == null)
             return false;
-        if ((object)this == (object)other)
+        if (this == other)
             return true;
         if (other.GetType() != this.GetType())
             return false;

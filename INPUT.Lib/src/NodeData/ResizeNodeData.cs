@@ -37,7 +37,7 @@ public class ResizeNodeData : BaseNodeData
     {
         if (other == null)
             return false;
-        if ((object)this == (object)other)
+        if (this == other)
             return true;
         if (other.GetType() != this.GetType())
             return false;

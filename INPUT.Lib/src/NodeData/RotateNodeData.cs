@@ -34,7 +34,7 @@ public class RotateNodeData : BaseNodeData
     {
         if (other == null)
             return false;
-        if ((object)this == (object)other)
+        if (this == other)
             return true;
         if (other.GetType() != this.GetType())
             return false;

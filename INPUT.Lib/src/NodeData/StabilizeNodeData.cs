@@ -33,7 +33,7 @@ public class StabilizeNodeData : BaseNodeData
     {
         if (other == null)
             return false;
-        if ((object)this == (object)other)
+        if (this == other)
             return true;
         if (other.GetType() != this.GetType())
             return false;

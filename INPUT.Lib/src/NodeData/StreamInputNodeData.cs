@@ -52,14 +52,14 @@ public class StreamInputNodeData : BaseInputNodeData, INamedStream, IHaveStreamT
     /// </summary>
     protected bool Equals(StreamInputNodeData other)
     {
-        return base.Equals(other) && object.Equals((object)this.Stream, (object)other.Stream) && object.Equals((object)this.FileNodeData, (object)other.FileNodeData);
+        return base.Equals(other) && object.Equals(this.Stream, other.Stream) && object.Equals(this.FileNodeData, other.FileNodeData);
     }
 
     public override bool Equals(INodeData other)
     {
         if (other == null)
             return false;
-        if ((object)this == (object)other)
+        if (this == other)
             return true;
         if (other.GetType() != this.GetType())
             return false;

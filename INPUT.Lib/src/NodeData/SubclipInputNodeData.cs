@@ -34,7 +34,7 @@ public class SubclipInputNodeData : FileInputNodeData, INPUT.Lib.NodeData.ISubcl
 
     protected bool Equals(SubclipInputNodeData other)
     {
-        return base.Equals(other) && object.Equals((object)this.Subclip, (object)other.Subclip);
+        return base.Equals(other) && object.Equals(this.Subclip, other.Subclip);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public class SubclipInputNodeData : FileInputNodeData, INPUT.Lib.NodeData.ISubcl
     {
         if (obj == null)
             return false;
-        if ((object)this == obj)
+        if (this == obj)
             return true;
         if (obj.GetType() != this.GetType())
             return false;
@@ -61,6 +61,6 @@ public class SubclipInputNodeData : FileInputNodeData, INPUT.Lib.NodeData.ISubcl
 
     public override int GetHashCode()
     {
-        return base.GetHashCode() * 397 ^ (this.Subclip != (Subclip)null ? this.Subclip.GetHashCode() : 0);
+        return base.GetHashCode() * 397 ^ (this.Subclip != null ? this.Subclip.GetHashCode() : 0);
     }
 }

@@ -30,7 +30,7 @@ public class SubclipStreamInputNodeData : StreamInputNodeData, ISubclipNodeData,
 
     protected bool Equals(SubclipStreamInputNodeData other)
     {
-        return base.Equals(other) && object.Equals((object)this.Subclip, (object)other.Subclip);
+        return base.Equals(other) && object.Equals(this.Subclip, other.Subclip);
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ public class SubclipStreamInputNodeData : StreamInputNodeData, ISubclipNodeData,
     {
         if (obj == null)
             return false;
-        if ((object)this == obj)
+        if (this == obj)
             return true;
         if (obj.GetType() != this.GetType())
             return false;
@@ -59,6 +59,6 @@ public class SubclipStreamInputNodeData : StreamInputNodeData, ISubclipNodeData,
     {
         // A null Subclip adds 0 to the hash, matching object.Equals, which treats two null
         // subclips as equal.
-        return base.GetHashCode() * 397 ^ (this.Subclip != (Subclip)null ? this.Subclip.GetHashCode() : 0);
+        return base.GetHashCode() * 397 ^ (this.Subclip != null ? this.Subclip.GetHashCode() : 0);
     }
 }

@@ -97,7 +97,7 @@ public class KeyedJumpTable<TKey, TResult> : JumpTableBase, System.Collections.I
     /// </summary>
     public void Add(TKey key, Delegate handler)
     {
-        base.Set((object)key!, handler);
+        base.Set(key!, handler);
     }
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() =>
@@ -105,17 +105,17 @@ public class KeyedJumpTable<TKey, TResult> : JumpTableBase, System.Collections.I
 
     public void Set<TParam>(TKey key, Func<TParam, TResult> handler)
     {
-        base.Set((object)key!, handler);
+        base.Set(key!, handler);
     }
 
     public void Set<TParam1, TParam2>(TKey key, Func<TParam1, TParam2, TResult> handler)
     {
-        base.Set((object)key!, handler);
+        base.Set(key!, handler);
     }
 
     public TResult? Process(TKey key, params object?[] parameters)
     {
-        var result = base.Process((object)key!, parameters);
+        var result = base.Process(key!, parameters);
         return result.Handled ? (TResult?)result.Value : default(TResult?);
     }
 

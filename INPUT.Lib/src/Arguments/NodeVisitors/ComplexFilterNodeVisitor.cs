@@ -637,7 +637,7 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
    }
 
    private IEnumerable<FileLabelContainer> GetInputs(ConcatenateInputNodeData node) {
-      return (node.Input is { } input ? InputLabelHandlers.Process((INodeData)input) : null) ?? [];
+      return (node.Input is { } input ? InputLabelHandlers.Process(input) : null) ?? [];
    }
 
    private static IEnumerable<FileLabelContainer> GetInputs(AddSubtitleNodeData node) {

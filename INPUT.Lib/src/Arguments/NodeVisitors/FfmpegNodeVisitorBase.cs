@@ -630,7 +630,7 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
         if (nodeData.IncludeColorizedRepresentation)
             yield return new InputDebugArgument("vis_mb_type");
 
-        foreach (var option in Handle((VisualizeMacroblockNodeData)nodeData))
+        foreach (var option in Handle(nodeData))
             yield return option;
     }
 
@@ -639,7 +639,7 @@ public abstract class FfmpegNodeVisitorBase<TFilterVisitor> : INodeVisitor<Argum
         if (node.IncludeColorizedRepresentation)
             yield return new InputDebugArgument("vis_qp");
 
-        foreach (var option in Handle((VisualizeMacroblockNodeData)node))
+        foreach (var option in Handle(node))
             yield return option;
     }
 }

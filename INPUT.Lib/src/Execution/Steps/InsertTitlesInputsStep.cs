@@ -31,7 +31,7 @@ public class InsertTitlesInputsStep(ExecutionGraph graph, ITimeZoneProvider time
         foreach (var titleConfig in Graph.GetLeafItems()
             .SelectMany(x => Graph.GetAllPreviousItems(x, true)
                 .Reverse())
-            .DistinctBy(x => (object)x, ReferenceEqualityComparer.Instance)
+            .DistinctBy(x => x, ReferenceEqualityComparer.Instance)
             .OfType<VideoTitleNodeData>()
             .ToList())
         {
@@ -145,7 +145,7 @@ public class InsertTitlesInputsStep(ExecutionGraph graph, ITimeZoneProvider time
                 },
                 CreateSubtitle(streamNode, titleConfig, context)
             ),
-            var _ when stream.IsAudio => new NullAudbriveTo() as FilterSpecBase,
+            var _ when stream.IsAudio => new NullAudbriveTo(),
             _ => null
         };
     }

@@ -46,7 +46,7 @@ internal static class CobsStreamMixins
 
                     if (lastCode == 0)
                     {
-                        var item = Serializer.Deserialize<T>((ReadOnlySpan<byte>)decoded.AsSpan());
+                        var item = Serializer.Deserialize<T>(decoded.AsSpan());
                         yield return item;
                         decoded.Clear();
                         // Set to 1 so the decrement below leaves it at 0 and the next byte is read
