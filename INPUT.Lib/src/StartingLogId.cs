@@ -13,9 +13,9 @@ internal static class StartingLogId
     /// the block index to 99.
     /// </summary>
     public const int InputLibStart = 100_000;
-    public const int FileList = 100_000 + 1 * 100;
-    public const int Indexing = 100_000 + 2 * 100;
-    public const int Arguments = 100_000 + 5 * 100;
-    public const int Execution = 100_000 + 10 * 100;
-    public const int Steps = 100_000 + 11 * 100;
+    public const int FileList = InputLibStart + 1 * 100;
+    public const int Indexing = InputLibStart + 2 * 100;
+    public const int Arguments = InputLibStart + 5 * 100;
+    public const int Execution = InputLibStart + 10 * 100;
+    public const int Steps = InputLibStart + 11 * 100;
 }

@@ -19,7 +19,7 @@ namespace INPUT.Lib.Ffmpeg
 
 		public int GopCount { get; init; } = 1;
 
-		public int MinimumFrames { get; init; } = 20;
+		public int MinimumFrames { get; init; } = DefaultMinimumFrames;
 
 		public AvFrameWrapperCacheRequest(
 			VideoFileInfo videoFile,

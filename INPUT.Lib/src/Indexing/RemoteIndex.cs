@@ -14,8 +14,7 @@ public sealed class RemoteIndex
 	: Disposable, IIndex
 {
 	/// <summary>
-	/// Values used by GetDistance; LoadFramesAsync writes the same numbers inline instead of
-	/// reading these constants.
+	/// Values used by GetDistance, and the window LoadFramesAsync fetches when no range is given.
 	/// </summary>
 	const int FramesBefore = 30;  // default behavior if not specified
 	const int FramesAfter = 30;
@@ -368,9 +367,9 @@ public sealed class RemoteIndex
 			SeekInTime = seekMode == SeekMode.Time,
 			Range = range ?? new FrameRange
 			{
-				FramesBefore = 30,
-				KeyFramesBefore = 1,
-				FramesAfter = 30
+				FramesBefore = FramesBefore,
+				KeyFramesBefore = KeyframesBefore,
+				FramesAfter = FramesAfter
 			}
 		};
 

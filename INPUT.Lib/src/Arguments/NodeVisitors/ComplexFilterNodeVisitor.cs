@@ -290,9 +290,9 @@ public class ComplexFilterNodeVisitor(ILoggerFactory loggerFactory)
       // The threshold is clamped to the range 0 to 100 and scaled to a fraction. For example, 50
       // becomes 0.5, which then sets each decimate parameter within its range.
       var percent = (decimal)node.Threshold.Between(0.0, 100.0) / 100;
-      var valor = MathMixins.GetLinerValue(1, 0.33M, percent);
-      var high = (int?)MathMixins.GetLinerValue(64, 768, percent);
-      var low = (int?)MathMixins.GetLinerValue(64, 320, percent);
+      var valor = MathMixins.GetLinerValue(DecimateNodeData.MinFrac, DecimateNodeData.MaxFrac, percent);
+      var high = (int?)MathMixins.GetLinerValue(DecimateNodeData.MinHigh, DecimateNodeData.MaxHigh, percent);
+      var low = (int?)MathMixins.GetLinerValue(DecimateNodeData.MinLow, DecimateNodeData.MaxLow, percent);
 
       yield return new ComplexFilterArgument<DecimateFilter>(new() {
          Frac = valor,
