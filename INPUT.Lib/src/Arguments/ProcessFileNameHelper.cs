@@ -85,8 +85,8 @@ namespace INPUT.Lib.Arguments
         /// The input node check comes first so its own OutputTypes is used before the base node's.
         /// </summary>
         private string OutputTypes(INodeData node)
-            => node is BaseInputNodeData input4 ? input4.OutputTypes.ToString()
-                : node is BaseNodeData input3 ? input3.OutputTypes.ToString()
+            => node is BaseInputNodeData inputNode ? inputNode.OutputTypes.ToString()
+                : node is BaseNodeData baseNode ? baseNode.OutputTypes.ToString()
                 : NotApplicable;
 
         private string FromStreamName(INodeData node)
@@ -113,8 +113,8 @@ namespace INPUT.Lib.Arguments
         private string FromDateTime(INodeData node)
         {
             // A missing or MinValue date is treated as unknown and gives "NA".
-            return node is BaseInputNodeData input3
-                && input3.OriginalDateTime is { } original
+            return node is BaseInputNodeData inputNode
+                && inputNode.OriginalDateTime is { } original
                 && !original.Equals(DateTime.MinValue)
                 ? FromDateTime(original)
                 : NotApplicable;

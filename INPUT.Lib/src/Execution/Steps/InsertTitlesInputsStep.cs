@@ -42,24 +42,24 @@ public class InsertTitlesInputsStep(ExecutionGraph graph, ITimeZoneProvider time
             // A title fed by exactly one concatenation gets a single title clip inside that
             // concatenation's file list instead of one clip per input.
             if (previousNodes is [{ } firstPreviousNode] &&
-                firstPreviousNode is ConcatenateNodeData concatNode1)
+                firstPreviousNode is ConcatenateNodeData precedingConcat)
             {
                 // The first file or stream input upstream supplies the dimensions and metadata for
                 // the title clip; First throws if there is none.
-                var fileListNode = Graph.GetAllPreviousItems(concatNode1)
+                var fileListNode = Graph.GetAllPreviousItems(precedingConcat)
                     .First(x => x is FileInputNodeData or  StreamInputNodeData);
 
                 var titleNode = TitleInputNodeData(fileListNode, titleConfig);
                 Graph.Add(titleNode);
 
-                Graph.Connect(titleNode, concatNode1);
+                Graph.Connect(titleNode, precedingConcat);
                 var newFileList = (titleConfig.IsPlacedBefore
-                    ? new[] { titleNode }.Concat(concatNode1.FileList)
-                    : concatNode1.FileList.Concat(new[] { titleNode })).ToList();
+                    ? new[] { titleNode }.Concat(precedingConcat.FileList)
+                    : precedingConcat.FileList.Concat(new[] { titleNode })).ToList();
                 // The concatenation is rebuilt and swapped in rather than edited, keeping its
                 // source and output types.
-                var concatNode2 = new ConcatenateNodeData(concatNode1.Source, concatNode1.OutputTypes, newFileList);
-                Graph.Replace(concatNode1, concatNode2);
+                var rebuiltConcat = new ConcatenateNodeData(precedingConcat.Source, precedingConcat.OutputTypes, newFileList);
+                Graph.Replace(precedingConcat, rebuiltConcat);
                 Graph.Remove(titleConfig, true);
 
                 continue;
@@ -77,13 +77,13 @@ public class InsertTitlesInputsStep(ExecutionGraph graph, ITimeZoneProvider time
 
             if ((titleConfig.IsPlacedBefore
                     ? Graph.GetNextItems(titleConfig).OfType<ConcatenateNodeData>()
-                    : Graph.GetNextItems(titleConfig).OfType<ConcatenateNodeData>()).FirstOrDefault() is { } concatNode3)
+                    : Graph.GetNextItems(titleConfig).OfType<ConcatenateNodeData>()).FirstOrDefault() is { } followingConcat)
             {
                 // When a concatenation follows the title, each predecessor in its file list gets
                 // its title inserted beside it.
-                var newConcatFiles = InsertTitle(concatNode3.FileList, titleConfig.IsPlacedBefore, pairs).ToList();
-                var concatNode4 = new ConcatenateNodeData(concatNode3.Source, concatNode3.OutputTypes, newConcatFiles);
-                Graph.Replace(concatNode3, concatNode4);
+                var newConcatFiles = InsertTitle(followingConcat.FileList, titleConfig.IsPlacedBefore, pairs).ToList();
+                var rebuiltFollowingConcat = new ConcatenateNodeData(followingConcat.Source, followingConcat.OutputTypes, newConcatFiles);
+                Graph.Replace(followingConcat, rebuiltFollowingConcat);
                 Graph.Remove(titleConfig, true);
                 continue;
             }
