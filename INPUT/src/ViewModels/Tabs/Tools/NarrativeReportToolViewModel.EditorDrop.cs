@@ -58,7 +58,7 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
     {
         if (DocumentContentChanged)
         {
-            if (((MessageDialogResult)await _DialogService.ShowMessageAsync(
+            if ((await _DialogService.ShowMessageAsync(
                 _StringLocalizer.GetString(LocalizationKey.NarrativeReportTool_NewDocument_UnsavedChanges_Title),
                 _StringLocalizer.GetString(LocalizationKey.NarrativeReportTool_NewDocument_UnsavedChanges_Message),
                 MessageDialogStyle.AffirmativeAndNegative)) is MessageDialogResult.Canceled or MessageDialogResult.Negative)

@@ -136,7 +136,7 @@ internal partial class NarrativeReportToolView : IRecipient<SaveReportMessage>, 
             if (ViewModel.ShouldSkipNextScroll)
             {
                 // Only the current target may be brought into view.
-                if (ViewModel.TargetObject == null || (object)e.TargetObject != ViewModel.TargetObject)
+                if (ViewModel.TargetObject == null || e.TargetObject != ViewModel.TargetObject)
                 {
                     e.Handled = true;
 

@@ -74,8 +74,8 @@ internal partial class NarrativeReportToolView :
 
 					// Show the shapes layer
 					ViewModel.ToggleShapesLayer( true );
-					( drawingDiagram as FrameworkElement ).Cursor = System.Windows.Input.Cursors.Cross;
-					( diagram as FrameworkElement ).Cursor = System.Windows.Input.Cursors.Cross;
+					drawingDiagram.Cursor = System.Windows.Input.Cursors.Cross;
+					diagram.Cursor = System.Windows.Input.Cursors.Cross;
 					diagram.ActiveTool = MouseTool.PointerTool;
 					// No item stays selected while the new shape is drawn.
 					diagram.SelectedItem = null;

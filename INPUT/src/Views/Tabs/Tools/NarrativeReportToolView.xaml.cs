@@ -90,7 +90,7 @@ namespace INPUT.Views.Tabs.Tools
 
             UpdateTimer = new DispatcherTimer(DispatcherPriority.Background);
 
-			((FrameworkElement)diagramScrollViewer).Tag = string.Empty;
+			diagramScrollViewer.Tag = string.Empty;
 
             // These bindings have no explicit source, so they resolve against the DataContext and
             // follow it when the view model changes.
