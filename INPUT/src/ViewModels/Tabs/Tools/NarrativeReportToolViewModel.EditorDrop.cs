@@ -115,7 +115,7 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient, IRecipi
             // Drops arriving within one second of the last accepted drop are ignored, so one
             // gesture is handled only once. The timestamp is set further down, so ignored drops do
             // not extend the window.
-            if (DateTime.Now - _LastDropTime < TimeSpan.FromSeconds(1))
+            if (DateTime.Now - _LastDropTime < TimeSpan.FromSeconds(MinimumDropIntervalSeconds))
             {
                 return;
             }
