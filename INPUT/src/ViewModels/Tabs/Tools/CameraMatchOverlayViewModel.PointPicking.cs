@@ -235,7 +235,7 @@ namespace INPUT.ViewModels.Tabs.Tools
       if (ProcessingProgress is not null && !double.IsNaN(ProcessingProgress.Value))
         return false;
 
-      var result = CurrentStepIndex switch
+      return CurrentStepIndex switch
                    {
                        CameraMatchStep.LoadData          => BaseImage is not null && OverlayImage is not null,
                        CameraMatchStep.PickLines         => true,
@@ -246,8 +246,6 @@ namespace INPUT.ViewModels.Tabs.Tools
                        CameraMatchStep.PickKnownLines     => MeasuredLines.Any(),
                        _                                  => false,
                    };
-
-      return result;
     }
 
     private bool CanShowMarginOfError() => CurrentStepIndex == CameraMatchStep.Crop && CanNextStep();
