@@ -29,8 +29,7 @@ namespace INPUT.Lib.Ffmpeg
 			System.ArgumentNullException.ThrowIfNull(input);
 			try
 			{
-				var result = new FormatContext(input);
-				return result;
+				return new FormatContext(input);
 			}
 			catch (InvalidDataException)
 			{
