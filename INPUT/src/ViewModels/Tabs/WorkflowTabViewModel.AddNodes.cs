@@ -48,7 +48,7 @@ namespace INPUT.ViewModels.Tabs
                     if (hasInputNodes.Inputs[j] is not IInputNode input) continue;
                     if (!inputNodes.TryGetValue(input.Id, out IInputNode? replacement)) continue;
 
-                    hasInputNodes.Inputs[j] = (INode)replacement;
+                    hasInputNodes.Inputs[j] = replacement;
 
                     // This cast throws if a shared input node does not implement IHaveOutputNodes.
                     var outputs = (IHaveOutputNodes)replacement;
