@@ -88,8 +88,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
                 new FileInfo(filePath) is { } fileInfo &&
                 fileInfo.Exists)
             {
-                long size = fileInfo.Length;
-                subclip.FileSize = size;
+                subclip.FileSize = fileInfo.Length;
             }
 
             // The focused subclip is set before the seek, so it is already updated if the seek

@@ -206,9 +206,7 @@ namespace INPUT.ViewModels.Tabs
                 return;
             }
 
-            var cframe = CurrentFrame;
-
-            var currentFrame = cframe;
+            var currentFrame = CurrentFrame;
 
             if (currentFrame is null)
             {

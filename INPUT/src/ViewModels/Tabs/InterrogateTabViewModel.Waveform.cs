@@ -51,8 +51,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
         RangeStart = 0;
 
         // Resets the focus range to the full 0 to 100 span.
-        var range = 100d;
-        RangeEnd = range;
+        RangeEnd = 100d;
     }
 
     void IRecipient<ProjectSettingsChangedMessage>.Receive(ProjectSettingsChangedMessage message)
