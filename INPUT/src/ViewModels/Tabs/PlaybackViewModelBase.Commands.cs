@@ -55,7 +55,7 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
       return;
 
     // The step is abandoned after 15 seconds even if the caller's token never fires.
-    using var playbackCancellationManager = new CancellationTokenSource(TimeSpan.FromSeconds(15));
+    using var playbackCancellationManager = new CancellationTokenSource(TimeSpan.FromSeconds(FrameStepTimeoutSeconds));
     using var linkedTokenSource = CancellationTokenSource.CreateLinkedTokenSource(token, playbackCancellationManager.Token);
     try {
       // Registered so the step can be cancelled from outside while it is in flight; the finally
