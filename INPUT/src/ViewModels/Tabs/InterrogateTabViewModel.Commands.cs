@@ -97,7 +97,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
     /// running.
     /// </summary>
     [RelayCommand(AllowConcurrentExecutions = true)] private async Task RunProgram(InterrogateTool? tool) => await RunProgramImplementation(tool ?? InterrogateTool.Unknown);
-    [RelayCommand] private async Task CycleProgram() => await CaptureNodeCurrentFrame(CurrentFileNode);
+    [RelayCommand] private async Task CycleProgram() => await CycleProgramAndResetDuration(CurrentFileNode);
     [RelayCommand] private async Task OpenOffsetDateTime() => await ShowOffsetAsync();
     [RelayCommand(CanExecute = nameof(CanExportCurrentFrame))] private async Task ExportCurrentFrame() => await SaveMapImage();
     /// <summary>

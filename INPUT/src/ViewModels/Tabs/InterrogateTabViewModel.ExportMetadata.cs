@@ -41,7 +41,7 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase,
         IRecipient<ProjectLoadedMessage>,
         IWaveformPlayer
 {
-    private async Task CaptureNodeCurrentFrame(BaseInputNode? inputNode)
+    private async Task CycleProgramAndResetDuration(BaseInputNode? inputNode)
     {
         // Switching programs changes the stream, so the cached duration is dropped and both
         // bindings are refreshed to pick up the new values.
