@@ -71,8 +71,8 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             // Guids are turned into their string form for substitution into the {agencyId} and
             // {evidenceId} placeholders of the route; both placeholder names must match the path
             // template exactly.
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString((object)agencyId, null)); // path parameter
-            localVarRequestOptions.PathParameters.Add("evidenceId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString((object)evidenceId, null)); // path parameter
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, null)); // path parameter
+            localVarRequestOptions.PathParameters.Add("evidenceId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(evidenceId, null)); // path parameter
             // A null request is allowed by the signature and is passed through as the body as-is;
             // this method does no validation of the tags it carries.
             localVarRequestOptions.Data = addEvidenceTagsRequest;
@@ -141,7 +141,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
 
             // The key "agencyId" must match the {agencyId} placeholder in
             // "/v2/agencies/{agencyId}/evidence/tags/async".
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString((object)agencyId, null)); // path parameter
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, null)); // path parameter
             // The request model is sent as the JSON body; a null value is forwarded unchanged.
             localVarRequestOptions.Data = v2AgenciesAgencyIdEvidenceTagsAsyncPostRequest;
 
@@ -202,7 +202,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Api
             if (localVarHttpHeaderAccept != null)
                 localVarRequestOptions.HeaderParameters.Add("Accept", localVarHttpHeaderAccept);
 
-            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString((object)agencyId, null)); // path parameter
+            localVarRequestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId, null)); // path parameter
             localVarRequestOptions.Data = v2AgenciesAgencyIdEvidenceTagsAsyncPostRequest;
 
             // authentication (OAuth2) required

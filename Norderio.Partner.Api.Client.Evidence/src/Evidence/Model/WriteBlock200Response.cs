@@ -78,7 +78,7 @@ namespace Norderio.Partner.Api.Client.Evidence.Model
         {
             // Serializes with Newtonsoft.Json, indented; members whose value is the default are
             // left out because of EmitDefaultValue false.
-            return Newtonsoft.Json.JsonConvert.SerializeObject((object)this, Newtonsoft.Json.Formatting.Indented);
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this, Newtonsoft.Json.Formatting.Indented);
         }
 
         /// <summary>
