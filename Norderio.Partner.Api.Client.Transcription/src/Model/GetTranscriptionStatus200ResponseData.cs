@@ -153,7 +153,7 @@ namespace Norderio.Partner.Api.Client.Transcription.Model {
         System.Collections.Generic.IEnumerable<System.ComponentModel.DataAnnotations.ValidationResult> System.ComponentModel.DataAnnotations.IValidatableObject.Validate(System.ComponentModel.DataAnnotations.ValidationContext validationContext)
         {
             // VarVersion (int) minimum
-            if (this.VarVersion < (int)1)
+            if (this.VarVersion < 1)
             {
                 // VarVersion must be at least 1. An instance built with the constructor's default
                 // version of 0 reports this error.

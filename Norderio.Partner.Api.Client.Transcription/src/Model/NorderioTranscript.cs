@@ -267,7 +267,7 @@ namespace Norderio.Partner.Api.Client.Transcription.Model
         IEnumerable<ValidationResult> IValidatableObject.Validate(ValidationContext validationContext)
         {
             // VarVersion (int) minimum
-            if (this.VarVersion < (int)1)
+            if (this.VarVersion < 1)
             {
                 // Zero or a negative version fails, so an instance built with the default version
                 // never validates.
@@ -275,14 +275,14 @@ namespace Norderio.Partner.Api.Client.Transcription.Model
             }
 
             // AverageConfidenceScore (double) maximum
-            if (this.AverageConfidenceScore > (double)1)
+            if (this.AverageConfidenceScore > 1)
             {
                 // The bounds are inclusive: exactly 1.0 passes and 1.0001 fails.
                 yield return new ValidationResult("Invalid value for AverageConfidenceScore, must be a value less than or equal to 1.", new [] { "AverageConfidenceScore" });
             }
 
             // AverageConfidenceScore (double) minimum
-            if (this.AverageConfidenceScore < (double)0)
+            if (this.AverageConfidenceScore < 0)
             {
                 // The bounds are inclusive: exactly 0.0 passes. Both checks run, but one value can
                 // fail only one of them.
