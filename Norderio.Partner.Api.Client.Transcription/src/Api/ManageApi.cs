@@ -169,8 +169,7 @@ namespace Norderio.Partner.Api.Client.Transcription.Api
                 {
                     // Only an ApiClient held by this instance is disposed; if the property was set
                     // to null, nothing is disposed.
-                    var c = ApiClient;
-                    c?.Dispose();
+                    ApiClient?.Dispose();
                 }
                 this._isDisposed = true;
             }
