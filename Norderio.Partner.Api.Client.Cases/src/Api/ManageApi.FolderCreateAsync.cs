@@ -5,8 +5,8 @@ public partial class ManageApi : System.IDisposable, IManageApi, IManageApiSync,
         // A null request body is rejected locally with status 400 before any header is built or
         // any call is made.
         if ((v3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostRequest == null ? 0 : 1) == 0) {
-            string aru = jg.ard(52933);
-            throw new Norderio.Partner.Api.Client.Shared.ApiException(400, aru);
+            string message = jg.ard(52933);
+            throw new Norderio.Partner.Api.Client.Shared.ApiException(400, message);
         }
         Norderio.Partner.Api.Client.Shared.RequestOptions requestOptions = new Norderio.Partner.Api.Client.Shared.RequestOptions {};
         string[] contentTypes = new string[]{jg.ard(52652)};
