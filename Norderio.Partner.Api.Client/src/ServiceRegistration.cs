@@ -358,7 +358,7 @@ public static class ServiceRegistration
         });
 
         // Register named HttpClient with retry policy
-        services.AddHttpClient("Norderio.PartnerApi.Client")
+        services.AddHttpClient(NorderioPartnerApiHttpClientName)
             .ConfigureHttpClient(client =>
             {
                 // Every request from this named client carries this request-id header with a fixed
