@@ -289,7 +289,7 @@ public class CalreroParser : ICalreroParser
                             // the offset is -1:59:54 and this starts at 10:00:06. The first
                             // segment is never shifted.
                             var duration = request is not { MaintainTimes: false } || si == 0
-                                               ? (TimeSpan?)null
+                                               ? null
                                                : (LastDate(segments[si - 1]) - (FirstDate(segment) - TimeSpan.FromSeconds(1)));
                             // Null timestamps make the difference null, so such a segment keeps
                             // its times unshifted rather than failing.

@@ -29,7 +29,7 @@ public record PsmhAtom : AtomBase<PsmhAtom> , IReadOnlyList<PsmhAtom.Entry>
         var buffer = new byte[4 + 4 + 2 + 4 + 2];
         // Widened to long so a huge count cannot overflow; e.g. 1000 entries need 16000 bytes left
         // in the box.
-        if ((long)entryCount * buffer.Length > reader.BaseStream.Length - reader.BaseStream.Position)
+        if (entryCount * buffer.Length > reader.BaseStream.Length - reader.BaseStream.Position)
         {
             throw new InvalidDataException("psmh entry count exceeds the box data.");
         }

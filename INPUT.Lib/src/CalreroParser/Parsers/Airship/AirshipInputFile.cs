@@ -68,7 +68,7 @@ public partial record AirshipInputFile
 		// Frame records of 18 bytes follow the block table in order, block after block, as many as
 		// each block's FrameCount; this relies on the stream position the block read left behind.
 		IReadOnlyDictionary<AirshipEncoding, IReadOnlyList<FrameInfo>> streams = blocks
-			.SelectMany(x => Enumerable.Range(1, (int)x.FrameCount))
+			.SelectMany(x => Enumerable.Range(1, x.FrameCount))
 			.Select(_ => FrameInfo.Parse(buffer.Span[..stream.Read(buffer.Span[..18])]))
 			.Select(x =>
 				{

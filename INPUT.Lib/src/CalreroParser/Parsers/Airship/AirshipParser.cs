@@ -75,7 +75,7 @@ public class AirshipParser : IAirshipParser
 
 					frames.Add(new CalreroParsedFrame
 					           {
-						           OriginalOffset = (long?)Frame.Offset,
+						           OriginalOffset = Frame.Offset,
 						           BytePosition = outputStream.Position,
 						           FrameType = Frame.FrameType switch
 						                       {

@@ -49,7 +49,7 @@ public class Av3aFormat : Av3FileFormatBase
 					Index = x.Index,
 					FrameType = CalreroParsedFrame.FrameTypes.Audio,
 					Timestamp = psmh.Timestamp,
-					FrameLength = (uint)frame.Size,
+					FrameLength = frame.Size,
 					BytePosition = stream.Position,
 				};
 				tmp.CopyTo(stream, tmp.Position, frame.Size);

@@ -320,7 +320,7 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
                 using var inputStream = File.OpenRead(segmentFilePath);
                 long toSkip = 0;
                 if (hasDuplicateVideoFrame) // always stripping out the first frame
-                    toSkip += (uint)segment.Frames.First().FrameLength.GetValueOrDefault();
+                    toSkip += segment.Frames.First().FrameLength.GetValueOrDefault();
 
                 // If Audio, skip the header bytes as we wont use it
                 if (segment.SegmentType is CalreroParsedSegmentType.Audio && rootAudioHeader.IsWavFormat)

@@ -46,7 +46,7 @@ public record Chunk(long? Offset) : CarbonAtomBase<Chunk>(Offset)
             // Caps the count at the number of 4-byte sizes that fit before the chunk end or the
             // stream end, so a corrupt count cannot force a huge allocation or a read past the
             // data.
-            Guard.IsBetweenOrEqualTo((long)subCount, 0L, Math.Max(0L, available) / sizeof(uint));
+            Guard.IsBetweenOrEqualTo(subCount, 0L, Math.Max(0L, available) / sizeof(uint));
             Span<long> sizes = new long[subCount];
             for (int i = 0; i < subCount; i++)
                 sizes[i] = reader.ReadUInt32();

@@ -183,7 +183,7 @@ public class ExeNexParser(ILogger<ExeNexParser> logger) : IFileFormat
                     var frameDataLength = BinaryPrimitives.ReadInt32LittleEndian(streamLength);
                     // Position is now frameStart + 24, so this check allows for the 24 extra bytes
                     // that the frame read below consumes past the payload.
-                    if (frameDataLength < 0 || stream.Position + (long)frameDataLength + 48 > stream.Length)
+                    if (frameDataLength < 0 || stream.Position + frameDataLength + 48 > stream.Length)
                     {
                         throw new InvalidDataException("Frame length exceeds the bounds of the file");
                     }

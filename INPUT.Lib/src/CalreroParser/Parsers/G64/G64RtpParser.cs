@@ -35,7 +35,7 @@ internal abstract record G64RtpParser : G64StreamParserBase
 		{
 			// Clamps the read to the bytes left in the stream; an offset past the end gives zero
 			// length, not a negative one.
-			var length = (int)Math.Min((long)frame.DataLength, Math.Max(0L, stream.Length - (long)frame.DataOffset));
+			var length = (int)Math.Min(frame.DataLength, Math.Max(0L, stream.Length - frame.DataOffset));
 
 			if (buffer.Length < length)
 			{

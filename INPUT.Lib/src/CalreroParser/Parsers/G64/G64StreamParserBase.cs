@@ -93,7 +93,7 @@ internal abstract record G64StreamParserBase
 
 			// Clamped like in detection, so a frame running past the end of the stream is cut
 			// short instead of failing.
-			var length = (int)Math.Min((long)frame.DataLength, Math.Max(0L, inputStream.Length - (long)frame.DataOffset));
+			var length = (int)Math.Min(frame.DataLength, Math.Max(0L, inputStream.Length - frame.DataOffset));
 
 			// The buffer only grows and is reused across frames, so payloads written for one frame
 			// must not be kept after the next read.

@@ -111,7 +111,7 @@ public class ViconAggregate : IAggregateFormat, IDirectoryFormat
 
         return metadataFile is not null && indexFile is not null && mediaFile is not null
           ? ViconIndex.Parse(metadataFile, indexFile, mediaFile, isAudio)
-          : null as ViconIndex;
+          : null;
       })
       .OfType<ViconIndex>()
       .OrderBy(index => index.Start)

@@ -39,9 +39,9 @@ public readonly record struct NalHeader(
     /// example, 0x67 gives false, 3, 7.
     /// </summary>
     public NalHeader(byte nalUnit) : this(
-        BitHelper.HasFlag((uint)nalUnit, 7),
-        (byte)BitHelper.ExtractRange((uint)nalUnit, 5, 2),
-        (NalUnitType)(int)BitHelper.ExtractRange((uint)nalUnit, 0, 5))
+        BitHelper.HasFlag(nalUnit, 7),
+        (byte)BitHelper.ExtractRange(nalUnit, 5, 2),
+        (NalUnitType)(int)BitHelper.ExtractRange(nalUnit, 0, 5))
     {
     }
 

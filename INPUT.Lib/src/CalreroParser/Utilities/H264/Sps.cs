@@ -196,7 +196,7 @@ public class Sps
                                 // remaining entries repeat lastScale.
                                 if (nextScale != 0)
                                 {
-                                    int deltaScale = (int)reader.SignedEncode();
+                                    int deltaScale = reader.SignedEncode();
                                     // Wraps into 0..255. For example, lastScale 8 with delta -10
                                     // gives (8 - 10 + 256) & 0xff = 254.
                                     nextScale = ((lastScale + deltaScale) + 256) & 0xff;
@@ -221,7 +221,7 @@ public class Sps
 
         if (sps.PicOrderCntType == 0)
         {
-            sps.Log2MaxPicOrderCountLsb = (int)(reader.UnsignedEncode() + 4);
+            sps.Log2MaxPicOrderCountLsb = reader.UnsignedEncode() + 4;
         }
         else if (sps.PicOrderCntType == 1)
         {
@@ -239,11 +239,11 @@ public class Sps
 
             for (int i = 0; i < sps.NumRefFramesInPicOrderCntCycle; i++)
             {
-                sps.OffsetForRefFrame[i] = (int)reader.SignedEncode();
+                sps.OffsetForRefFrame[i] = reader.SignedEncode();
             }
         }
 
-        sps.MaxNumRefFrames = (int)reader.UnsignedEncode();
+        sps.MaxNumRefFrames = reader.UnsignedEncode();
         sps.GapsInFrameNumAllowedFlag = Convert.ToBoolean(reader.Next(1));
         // Both dimensions are coded minus 1. A coded 119 gives 120 macroblocks, so Width is 1920.
         sps.PicWidthInMbs = reader.UnsignedEncode() + 1;

@@ -60,7 +60,7 @@ public record SampleData(XElement? element = null) : AtomBase<SampleData>(elemen
 
         // Length includes the 8 bytes already consumed before Parse is called, so only the rest is
         // copied. If Length is under 8, remaining is not positive and nothing is read.
-        var remaining = (long) size - 8;
+        var remaining = size - 8;
         using var buffer = new ArrayPoolBufferWriter<byte>();
 
         while (remaining > 0)

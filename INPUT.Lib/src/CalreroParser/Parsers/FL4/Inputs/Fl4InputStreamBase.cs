@@ -54,7 +54,7 @@ internal abstract class Fl4InputStreamBase
 				iStream.Position = inputStreamPosition;
 
 				var available   = Math.Max(0L, iStream.Length - iStream.Position);
-				var frameLength = (int)Math.Min((long)read.FrameLength, available);
+				var frameLength = (int)Math.Min(read.FrameLength, available);
 
 				EnsureEnoughSpace(frameLength, ref buffer);
 				var length = iStream.Read(buffer.Span[..frameLength]);

@@ -211,7 +211,7 @@ public static partial class Dates
 
         var ms = bytes.Length switch
         {
-            5 => (uint)bytes[4] * 10u, // epochbe-short3-long
+            5 => bytes[4] * 10u, // epochbe-short3-long
             6 => BinaryPrimitives.ReadUInt16BigEndian(bytes[4..]),
             8 => BinaryPrimitives.ReadUInt32BigEndian(bytes[4..]),
             _ => 0u
@@ -303,7 +303,7 @@ public static partial class Dates
         var mm = bytes[7];
         var yyyy = BinaryPrimitives.ReadUInt16BigEndian(bytes.Slice(9));
 
-        return new DateTime((int)yyyy, dd, mm) + TimeSpan.FromMilliseconds(ms);
+        return new DateTime(yyyy, dd, mm) + TimeSpan.FromMilliseconds(ms);
     }
 
     public static DateTime? Richox(ReadOnlySpan<byte> bytes)

@@ -49,7 +49,7 @@ internal record VisionHeader : VisionMetadataBase
     /// <summary>
     /// Adds no fields of its own, so equality falls back to the base Record comparison.
     /// </summary>
-    public virtual bool Equals(VisionHeader? other) => (object)this == other || base.Equals((VisionMetadataBase?)other);
+    public virtual bool Equals(VisionHeader? other) => (object)this == other || base.Equals(other);
 
     protected VisionHeader(VisionHeader original) : base(original) { }
 

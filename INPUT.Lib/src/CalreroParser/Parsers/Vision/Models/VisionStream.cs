@@ -172,7 +172,7 @@ internal record VisionStream : VisionMetadataBase
         builder.Append(", ChannelNumber = ");
         builder.Append(ChannelNumber);
         builder.Append(", PreFrame = ");
-        builder.Append((object?)PreFrame);
+        builder.Append(PreFrame);
         builder.Append(", WaveFormat = ");
         builder.Append(WaveFormat);
         builder.Append(", SegmentType = ");
@@ -189,7 +189,7 @@ internal record VisionStream : VisionMetadataBase
     /// Two streams are equal only when they share the same Frames list instance, since List
     /// equality is by reference.
     /// </summary>
-    public virtual bool Equals(VisionStream? other) => (object)this == other || base.Equals((VisionMetadataBase?)other) && EqualityComparer<List<(long offset, int size)>>.Default.Equals(Frames, other.Frames);
+    public virtual bool Equals(VisionStream? other) => (object)this == other || base.Equals(other) && EqualityComparer<List<(long offset, int size)>>.Default.Equals(Frames, other.Frames);
 
     /// <summary>
     /// The copy shares the Frames list with the original; changing one list changes both.
