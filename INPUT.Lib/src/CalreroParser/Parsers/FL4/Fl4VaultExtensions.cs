@@ -8,7 +8,7 @@ using System.Xml.XPath;
 
 namespace INPUT.Lib.CalreroParser.Parsers.FL4;
 
-internal static class Cu
+internal static class Fl4VaultExtensions
 {
 	public static IEnumerable<IVaultFrame> Frames(this BaseFileInputNodeData nodeData)
 	{
