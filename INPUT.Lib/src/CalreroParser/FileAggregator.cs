@@ -179,7 +179,7 @@ namespace INPUT.Lib.CalreroParser
 			consumedFiles.AddRange(related);
 
 			// Any files that isnt linked to a stdObject file should be added as themselves
-			var files2 = dataFiles
+			var looseFiles = dataFiles
 				.ToAsyncEnumerable()
 				.Where(x => !consumed.Contains(x))
 				.Select(x => new FileInfo(x))
@@ -190,7 +190,7 @@ namespace INPUT.Lib.CalreroParser
 				.Select(FromAggregate)
 				.OfType<AggregatorItemBase>()
 				.ToAsyncEnumerable()
-				.Concat(files2)
+				.Concat(looseFiles)
 				.Select(MarkConsumed)
 				.OrderBy(x => x.Name);
 

@@ -94,10 +94,10 @@ public class DATFormat(ITempFileManager tempFileManager,
                 new IPFrameProcessor.FrameInfo(file, x.StartOfVideo ?? throw new InvalidDataException(),
                     (uint)(x.EndOfVideo - x.StartOfVideo ?? throw new InvalidDataException()), x.FrameType == CalreroParsedFrame.FrameTypes.Reference)));
 
-            IReadOnlyList<IPFrameProcessor.FrameInfo> frames1 = new ReadOnlyCollection<IPFrameProcessor.FrameInfo>(frameInfo);
+            IReadOnlyList<IPFrameProcessor.FrameInfo> frameInfoList = new ReadOnlyCollection<IPFrameProcessor.FrameInfo>(frameInfo);
             var finalFile = options.TemporaryDirectory.NewRandomFile();
 
-            var decoded = pframeProcessor.Decode(frames1, finalFile);
+            var decoded = pframeProcessor.Decode(frameInfoList, finalFile);
 
             // Each group holds at least one frame because GroupBy never yields empty groups, so
             // index 0 exists.

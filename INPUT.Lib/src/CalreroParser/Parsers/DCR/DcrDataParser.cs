@@ -92,9 +92,9 @@ internal class DcrDataParser(Stream stream, DcrHeader header)
     
     private static async ValueTask<FileInfo> Merge(DirectoryInfo directory, IReadOnlyList<DcrSegment> segments, CancellationToken cancellationToken)
     {
-        FileInfo output1 = directory.NewRandomFile();
+        FileInfo outputFile = directory.NewRandomFile();
 
-        using var outputFileStream = output1.Create();
+        using var outputFileStream = outputFile.Create();
 
         using FormatContext output = new(OutputFormat.Avi, outputFileStream);
         var inputs = new List<FormatContext>();
@@ -150,6 +150,6 @@ internal class DcrDataParser(Stream stream, DcrHeader header)
             inputs.ForEach(f => f.Dispose());
         }
 
-        return output1;
+        return outputFile;
     }
 }

@@ -129,9 +129,9 @@ public partial class OmcAggregate : IAggregateFormat, IDirectoryFormat
 		var segments = new List<CalreroParsedSegment>();
 		// The cameras.json entry among the related files marks the base folder; if it is absent
 		// the path is null and the DirectoryInfo constructor throws.
-		var base1 = new DirectoryInfo(Path.GetDirectoryName(aggregate.FirstOrDefault(p => Path.GetFileName(p.Path) == "cameras.json")?.Path)!);
-		var camerasJson = base1.Search("cameras.json").FirstOrDefault();
-		foreach (var videostore in base1.EnumerateDirectories("videostore", SearchOption.TopDirectoryOnly).SelectMany(v => v.EnumerateDirectories()).ToList())
+		var baseDirectory = new DirectoryInfo(Path.GetDirectoryName(aggregate.FirstOrDefault(p => Path.GetFileName(p.Path) == "cameras.json")?.Path)!);
+		var camerasJson = baseDirectory.Search("cameras.json").FirstOrDefault();
+		foreach (var videostore in baseDirectory.EnumerateDirectories("videostore", SearchOption.TopDirectoryOnly).SelectMany(v => v.EnumerateDirectories()).ToList())
 		{
 			var media = new DirectoryInfo(Path.Combine(videostore.FullName, "default", "media"));
 			// Only the first matching segment folder and the first media file in it are read for
@@ -166,7 +166,7 @@ public partial class OmcAggregate : IAggregateFormat, IDirectoryFormat
 					readStream.CopyTo(outputStream, frames[i].StartOfVideo!.Value, frames[i].FrameLength!.Value);
 				}
 
-				var segment2 = new CalreroParsedSegment()
+				var parsedSegment = new CalreroParsedSegment()
 				{
 					FileLocation = output.FullName,
 					SegmentType = CalreroParsedSegmentType.Video,
@@ -174,7 +174,7 @@ public partial class OmcAggregate : IAggregateFormat, IDirectoryFormat
 					Frames = frames,
 				};
 
-				segments.Add(segment2);
+				segments.Add(parsedSegment);
 			}
 		}
 
