@@ -149,10 +149,10 @@ public static partial class Dates
     }
 
     public static DateTime? Date4Byte1970(ReadOnlySpan<byte> bytes) =>
-        Date4Byte(bytes, 1970);
+        Date4Byte(bytes, ByteArrays.UNIX_YEAR_1970);
 
     public static DateTime? Date4Byte2000(ReadOnlySpan<byte> bytes) =>
-        Date4Byte(bytes, 2000);
+        Date4Byte(bytes, ByteArrays.UNIX_YEAR_2000);
 
     public static DateTime? Date4Byte(ReadOnlySpan<byte> bytes, int yearOffset)
     {
@@ -185,7 +185,7 @@ public static partial class Dates
         var date = BinaryPrimitives.ReadInt16LittleEndian(bytes);
         var time = BinaryPrimitives.ReadInt32LittleEndian(bytes.Slice(2));
 
-        var year = ((date >> 9) & 0x3F) + 2000;
+        var year = ((date >> 9) & 0x3F) + ByteArrays.UNIX_YEAR_2000;
         var month = (date >> 5) & 0x0F;
         var day = date & 0x1F;
         var tod = TimeSpan.FromMilliseconds(time);
@@ -353,14 +353,14 @@ public static partial class Dates
         var mi = bytes[4];
         var ss = bytes[5];
 
-        return new DateTime(y2 + 2000, mm, dd, hh, mi, ss);
+        return new DateTime(y2 + ByteArrays.UNIX_YEAR_2000, mm, dd, hh, mi, ss);
     }
 
     public static DateTime? Actw(ReadOnlySpan<byte> bytes)
     {
         Guard.HasSizeEqualTo<byte>(bytes, 6 * ByteArrays.SIZE_OF_UINT8);
 
-        return new DateTime(Bcd(bytes[0]) + 2000, Bcd(bytes[1]), Bcd(bytes[2]), Bcd(bytes[3]), Bcd(bytes[4]), Bcd(bytes[5]));
+        return new DateTime(Bcd(bytes[0]) + ByteArrays.UNIX_YEAR_2000, Bcd(bytes[1]), Bcd(bytes[2]), Bcd(bytes[3]), Bcd(bytes[4]), Bcd(bytes[5]));
     }
 
     public static DateTime OleAutomation(ReadOnlySpan<byte> bytes) => DateTime.FromOADate(
