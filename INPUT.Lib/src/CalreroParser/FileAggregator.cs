@@ -169,17 +169,13 @@ namespace INPUT.Lib.CalreroParser
 				.Select(x => x.FullName)
 				);
 
-			var dataFiles = files;
-
-			var consumedFiles = consumed;
-
 			// Every path claimed by a group is recorded before the loose files are read, so a
 			// grouped file is not also emitted as a single file.
 			var related = aggregate.SelectMany(afi => afi.AggregatedFilePaths, (afi, api) => api.Path).ToList();
-			consumedFiles.AddRange(related);
+			consumed.AddRange(related);
 
 			// Any files that isnt linked to a stdObject file should be added as themselves
-			var looseFiles = dataFiles
+			var looseFiles = files
 				.ToAsyncEnumerable()
 				.Where(x => !consumed.Contains(x))
 				.Select(x => new FileInfo(x))

@@ -77,9 +77,7 @@ public partial record AirshipInputFile
 					DateTime frameTime = x.FrameTime + index.TimeZoneOffset;
 					frameTime = DateTime.SpecifyKind(frameTime, DateTimeKind.Utc);
 
-					FrameInfo newFrame = x with {FrameTime = frameTime};
-
-					return newFrame;
+					return x with {FrameTime = frameTime};
 				}
 			)
 			.GroupBy(f => f.EncodeType)

@@ -103,10 +103,8 @@ namespace INPUT.Lib.CalreroParser.Parsers.Blk
 
                     // The channel becomes the node name, which is copied onto the parsed segment
                     // as its ChannelName. A null channel becomes an empty name.
-                    var relatedPath = new FileInputNodeData(x, x.Channel ?? string.Empty, ForceInputCodec.Auto, null, dataType,
+                    return new FileInputNodeData(x, x.Channel ?? string.Empty, ForceInputCodec.Auto, null, dataType,
                         new Metadata(), x.Path, x.Path, InputNodeState.BeingInterrogated, 1, null);
-
-                    return relatedPath;
                 }).ToList();
 
                 await FileLoader.Value.LoadNodeData(nodes, token: cancellationToken).ConfigureAwait(false);

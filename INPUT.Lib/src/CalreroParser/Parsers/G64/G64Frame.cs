@@ -68,8 +68,7 @@ internal readonly record struct G64Frame
         // actually begins.
         frame = frame with { NextFrameOffset = frame.DataOffset + frame.DataLength };
 
-        var validFrame = Validate(reader, frame);
-        return validFrame;
+        return Validate(reader, frame);
     }
 
     /// <summary>

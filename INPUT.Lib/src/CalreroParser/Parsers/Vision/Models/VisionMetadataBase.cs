@@ -17,9 +17,7 @@ internal abstract partial record VisionMetadataBase
     public static T Parse<T>(Stream stream) where T : VisionMetadataBase, new()
     {
         var metadata = NrbfDecoder.DecodeClassRecord(stream, leaveOpen: true);
-        var visionMeta = new T { Record = metadata };
-
-        return visionMeta;
+        return new T { Record = metadata };
     }
 
     protected short? Int16(string member)
