@@ -69,7 +69,7 @@ public partial record AirshipInputFile
 		// each block's FrameCount; this relies on the stream position the block read left behind.
 		IReadOnlyDictionary<AirshipEncoding, IReadOnlyList<FrameInfo>> streams = blocks
 			.SelectMany(x => Enumerable.Range(1, x.FrameCount))
-			.Select(_ => FrameInfo.Parse(buffer.Span[..stream.Read(buffer.Span[..18])]))
+			.Select(_ => FrameInfo.Parse(buffer.Span[..stream.Read(buffer.Span[..FrameInfo.DataSize])]))
 			.Select(x =>
 				{
 					// Frame times are shifted by the index's time zone offset and then marked UTC
@@ -108,9 +108,9 @@ public partial record AirshipInputFile
 	/// </summary>
 	internal static IdxFileInfo Parse(Stream stream)
 	{
-		stream.Seek(-74, SeekOrigin.End);
+		stream.Seek(-IdxFileInfo.DataSize, SeekOrigin.End);
 
-		Span<byte> buffer = stackalloc byte[74];
+		Span<byte> buffer = stackalloc byte[IdxFileInfo.DataSize];
 
 		stream.ReadExactly(buffer);
 
