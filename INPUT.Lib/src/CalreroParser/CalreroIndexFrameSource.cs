@@ -35,12 +35,12 @@ public class CalreroIndexFrameSource : IndexFrameSourceBase
 
     public FfmpegMetadata? FfmpegData { get; }
 
-    public override IEnumerable<IndexMetadata> Metadata { get => Generator(); }
+    public override IEnumerable<IndexMetadata> Metadata { get => EnumerateMetadata(); }
 
     /// <summary>
     /// Stream file keys are numbered from zero in segment order.
     /// </summary>
-    private IEnumerable<IndexMetadata> Generator() { yield return new IndexMetadata { Key = "IndexType", Value = nameof(CalreroIndexFrameSource) }; var streamIndex = 0; foreach (var segment in Result.ParsedSegments) { yield return new IndexMetadata { Key = $"StreamFile{streamIndex++}", Value = segment.FileLocation }; } }
+    private IEnumerable<IndexMetadata> EnumerateMetadata() { yield return new IndexMetadata { Key = "IndexType", Value = nameof(CalreroIndexFrameSource) }; var streamIndex = 0; foreach (var segment in Result.ParsedSegments) { yield return new IndexMetadata { Key = $"StreamFile{streamIndex++}", Value = segment.FileLocation }; } }
     public override UserFileType UserFileType => UserFileType.AceFormat;
 
     protected override async ValueTask<Frame?> NewFrame(IndexFrame indexFrame)

@@ -16,7 +16,7 @@ public class FormatBuilderFrameProcessor : IFrameProcessor
         // finishes or is disposed.
         using var _ = CountingChannelNumber.Use();
 
-        var FIprocessor = new FrameIndicatorRuleProcessor(format);
+        var frameIndicatorProcessor = new FrameIndicatorRuleProcessor(format);
         var output = new List<CalreroParsedFrame>();
 
         double progressTotal = 100.0;
@@ -24,7 +24,7 @@ public class FormatBuilderFrameProcessor : IFrameProcessor
         // The length is scaled by 100 here, e.g. a 2,000-byte stream passes 200,000.
         var localStreamLength = stream.Length * progressTotal;
 
-        foreach (var frame in FIprocessor.Process(stream, localStreamLength, false, token))
+        foreach (var frame in frameIndicatorProcessor.Process(stream, localStreamLength, false, token))
         {
             yield return frame;
         }
