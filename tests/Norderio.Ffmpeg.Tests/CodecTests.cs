@@ -141,7 +141,7 @@ public class CodecTests
     public void MakesSilenceInALayoutWithoutAName()
     {
         var layout = new ChannelLayout(6, ChannelMask.Surround_3Point1Point2);
-        using var context = new FormatContext(new LibAVFilterInput(new NullAudbriveTo(layout, 8000, 0)));
+        using var context = new FormatContext(new LibAVFilterInput(new NullAudioInput(layout, 8000, 0)));
 
         Assert.Equal(6, context.Decode(0).Select(f => f.ChannelLayout.Channels).First());
     }

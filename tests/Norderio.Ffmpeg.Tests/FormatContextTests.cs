@@ -50,7 +50,7 @@ public class FormatContextTests
     [Fact]
     public void OpensAGeneratedInputOfATranslucentColourAndSilence()
     {
-        using var context = new FormatContext(new LibAVFilterInput(new ColorVideoInput { Color = new Color(0, 0, 255, 128) }, new NullAudbriveTo()));
+        using var context = new FormatContext(new LibAVFilterInput(new ColorVideoInput { Color = new Color(0, 0, 255, 128) }, new NullAudioInput()));
 
         Assert.Equal(2, context.Streams.Count);
     }

@@ -608,7 +608,7 @@ public class PtsInjectionService : IPtsInjectService
             {
                 Rate = new Rational { Num = 1, Den = 1 },
             })),
-            { CodecType: MediaType.Audio } audio => new FormatContext(new LibAVFilterInput(new NullAudbriveTo(audio)
+            { CodecType: MediaType.Audio } audio => new FormatContext(new LibAVFilterInput(new NullAudioInput(audio)
             {
                 FrameSize = GetFrameSize(outputStream),
             })),

@@ -69,7 +69,7 @@ public class BalanceStitchInputsStep(ExecutionGraph graph) : StitchTogetherRewri
                 Rate = new Rational { Num = 1, Den = 1 }
             };
 
-            var audio = new NullAudbriveTo
+            var audio = new NullAudioInput
             {
                 Duration = TimeSpan.FromSeconds(0.001)
             };

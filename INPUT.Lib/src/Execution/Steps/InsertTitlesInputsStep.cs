@@ -145,7 +145,7 @@ public class InsertTitlesInputsStep(ExecutionGraph graph, ITimeZoneProvider time
                 },
                 CreateSubtitle(streamNode, titleConfig, context)
             ),
-            var _ when stream.IsAudio => new NullAudbriveTo(),
+            var _ when stream.IsAudio => new NullAudioInput(),
             _ => null
         };
     }

@@ -3,7 +3,7 @@ namespace Norderio.Ffmpeg.Filters;
 using Norderio.Ffmpeg.Codec;
 using Norderio.Ffmpeg.Util;
 
-public record NullAudbriveTo(ChannelLayout ChannelLayout, int SampleRate, int FrameSize) : FilterSpecBase
+public record NullAudioInput(ChannelLayout ChannelLayout, int SampleRate, int FrameSize) : FilterSpecBase
 {
     /// <summary>
     /// Maps each known channel mask to the layout name the engine accepts and its channel count;
@@ -45,12 +45,12 @@ public record NullAudbriveTo(ChannelLayout ChannelLayout, int SampleRate, int Fr
     /// <summary>
     /// Defaults to stereo at 44100 Hz with a frame size of 0, so no nb_samples argument is emitted.
     /// </summary>
-    public NullAudbriveTo() : this(ChannelLayout.Stereo, 44100, 0) { }
+    public NullAudioInput() : this(ChannelLayout.Stereo, 44100, 0) { }
 #pragma warning restore IDE0060
     /// <summary>
     /// Takes layout and sample rate from the stream's codec parameters; frame size is left at 0.
     /// </summary>
-    public NullAudbriveTo(CodecParameters parameters)
+    public NullAudioInput(CodecParameters parameters)
         : this(parameters.Layout, parameters.SampleRate, 0) { }
     public override MediaTypes Inputs => MediaTypes.Audio;
     public override string Filter => "anullsrc";
