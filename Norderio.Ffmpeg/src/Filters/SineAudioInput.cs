@@ -4,7 +4,7 @@ namespace Norderio.Ffmpeg.Filters;
 /// <summary>
 /// Represents a sine wave input for testing purposes of FFmpeg.
 /// </summary>
-public record SineAudbriveTo : FilterSpecBase
+public record SineAudioInput : FilterSpecBase
 {
     /// <summary>
     /// All settings are nullable; null leaves the FFmpeg default of that option in place.
