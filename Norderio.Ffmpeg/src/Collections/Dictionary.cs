@@ -77,7 +77,7 @@ public readonly partial struct Dictionary : IDictionary<string, string>, IDispos
     /// Flag 1 asks for a case-sensitive key match. Passing null as the previous entry returns the
     /// first match.
     /// </summary>
-    private unsafe AVDictionaryEntry* Entry(string key) => C.av_dict_get(*(AVDictionary**) Native, key, null, 1);
+    private unsafe AVDictionaryEntry* Entry(string key) => C.av_dict_get(*Native, key, null, 1);
 
     public ICollection<string> Keys
     {
@@ -109,7 +109,7 @@ public readonly partial struct Dictionary : IDictionary<string, string>, IDispos
             var count = 0;
 
             AVDictionaryEntry* entry = null;
-            while ((entry = C.av_dict_iterate(*(AVDictionary**) Native, entry)) != null)
+            while ((entry = C.av_dict_iterate(*Native, entry)) != null)
             {
                 count++;
             }
@@ -177,7 +177,7 @@ public readonly partial struct Dictionary : IDictionary<string, string>, IDispos
     /// </summary>
     public unsafe IEnumerator<KeyValuePair<string, string>> GetEnumerator()
     {
-        return new Iterator(*(AVDictionary**) Native);
+        return new Iterator(*Native);
     }
 
     public bool Remove(string key) => throw new NotSupportedException();

@@ -118,7 +118,7 @@ public record AudioBufferSinkFilter : BufferSinkFilter
         // before any of its fields are read.
         if ((object)this != other)
         {
-            if (base.Equals((BufferSinkFilter?)other) && EqualityComparer<MediaTypes>.Default.Equals(sc, other.sc) && EqualityComparer<MediaTypes>.Default.Equals(se, other.se) && EqualityComparer<string>.Default.Equals(sf, other.sf) && EqualityComparer<int>.Default.Equals(sg, other.sg) && EqualityComparer<SampleFormat>.Default.Equals(sh, other.sh))
+            if (base.Equals(other) && EqualityComparer<MediaTypes>.Default.Equals(sc, other.sc) && EqualityComparer<MediaTypes>.Default.Equals(se, other.se) && EqualityComparer<string>.Default.Equals(sf, other.sf) && EqualityComparer<int>.Default.Equals(sg, other.sg) && EqualityComparer<SampleFormat>.Default.Equals(sh, other.sh))
             {
                 return EqualityComparer<ChannelLayout>.Default.Equals(si, other.si);
             }

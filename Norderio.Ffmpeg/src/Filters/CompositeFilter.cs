@@ -10,7 +10,7 @@ public record CompositeFilter(IReadOnlyList<FilterSpecBase> Filters) : FilterSpe
 {
     public CompositeFilter(params FilterSpecBase[] filters) : this((IReadOnlyList<FilterSpecBase>)filters) {}
 
-    public CompositeFilter(IEnumerable<FilterSpecBase> filters) : this((IReadOnlyList<FilterSpecBase>)filters.ToList()) {}
+    public CompositeFilter(IEnumerable<FilterSpecBase> filters) : this(filters.ToList()) {}
 
     public override string Filter => string.Empty;
 

@@ -127,7 +127,7 @@ public abstract record ShowSpectrumFilterBase : FilterSpecBase {
 		// base.Equals returns false for null and compares EqualityContract, so records of
 		// different concrete types never compare equal. Because && short-circuits, the reads of
 		// other's members below only happen after that check has passed.
-		if (base.Equals((FilterSpecBase?)other)
+		if (base.Equals(other)
 			&& EqualityComparer<MediaTypes>.Default.Equals(_inputs, other._inputs)
 			&& EqualityComparer<MediaTypes>.Default.Equals(_outputs, other._outputs)
 			&& EqualityComparer<System.Nullable<Norderio.Ffmpeg.Models.Size>>.Default.Equals(Size, other.Size)
@@ -144,7 +144,7 @@ public abstract record ShowSpectrumFilterBase : FilterSpecBase {
 
 	/// <inheritdoc/>
 	protected ShowSpectrumFilterBase(ShowSpectrumFilterBase original)
-		: base((FilterSpecBase)original) {
+		: base(original) {
 		// This is the copy constructor that `with` expressions use. Any new field or property must
 		// be copied here, or copies will silently go back to the default value.
 		_inputs = original._inputs;
@@ -293,7 +293,7 @@ public record ShowSpectrumPicFilter : ShowSpectrumFilterBase {
 		if ((object)this == other) {
 			return true;
 		}
-		if (base.Equals((ShowSpectrumFilterBase?)other)) {
+		if (base.Equals(other)) {
 			return EqualityComparer<string>.Default.Equals(_filter, other._filter);
 		}
 		return false;
@@ -301,7 +301,7 @@ public record ShowSpectrumPicFilter : ShowSpectrumFilterBase {
 
 	/// <inheritdoc/>
 	protected ShowSpectrumPicFilter(ShowSpectrumPicFilter original)
-		: base((ShowSpectrumFilterBase)original) {
+		: base(original) {
 		// Copies the filter name rather than resetting it, so a copy keeps whatever name the
 		// original held.
 		_filter = original._filter;
@@ -363,7 +363,7 @@ public record ShowSpectrumFilter : ShowSpectrumFilterBase {
 		}
 		// _filter is compared even though every instance of this type sets it to "showspectrum".
 		// This keeps equality consistent with GetHashCode, which also includes it.
-		if (base.Equals((ShowSpectrumFilterBase?)other) && EqualityComparer<string>.Default.Equals(_filter, other._filter)) {
+		if (base.Equals(other) && EqualityComparer<string>.Default.Equals(_filter, other._filter)) {
 			return EqualityComparer<System.Nullable<SpectrumSlide>>.Default.Equals(Slide, other.Slide);
 		}
 		return false;
@@ -371,7 +371,7 @@ public record ShowSpectrumFilter : ShowSpectrumFilterBase {
 
 	/// <inheritdoc/>
 	protected ShowSpectrumFilter(ShowSpectrumFilter original)
-		: base((ShowSpectrumFilterBase)original) {
+		: base(original) {
 		_filter = original._filter;
 		// Slide is copied like the base members, so `with` copies keep the slide direction unless
 		// it is overridden.

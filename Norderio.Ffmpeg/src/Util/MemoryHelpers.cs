@@ -10,7 +10,7 @@ public static unsafe class MemoryHelpers
     /// </summary>
     public static void* Allocate([NativeTypeName("size_t")] nuint size)
     {
-        return (void*)C.av_malloc(size);
+        return C.av_malloc(size);
     }
 
     public static void Free(void* ptr)
