@@ -272,7 +272,7 @@ public static class FrameEncoding
         {
             // Only a return of -11 makes the caller drain packets and send the same frame again.
             // Any other code, including errors, moves on to the next frame.
-            return this.context.SendFrame(frame) == -11;
+            return this.context.SendFrame(frame) == Constants.EAGAIN;
         }
     }
 }

@@ -72,7 +72,7 @@ public sealed class ParserDecoder(CodecContext codec, MediaStream stream) : IDis
 
             // The send is retried only while it returns -11, draining decoded frames between
             // attempts so the decoder can accept the packet.
-            if (ret != -11) break;
+            if (ret != Constants.EAGAIN) break;
         }
     }
 
