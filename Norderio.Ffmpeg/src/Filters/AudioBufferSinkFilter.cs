@@ -7,12 +7,12 @@ namespace Norderio.Ffmpeg.Filters;
 
 public record AudioBufferSinkFilter : BufferSinkFilter
 {
-    private readonly MediaTypes sc;
-    private readonly MediaTypes se;
-    private readonly string sf;
-    private readonly int sg;
-    private readonly SampleFormat sh;
-    private readonly ChannelLayout si;
+    private readonly MediaTypes inputs;
+    private readonly MediaTypes outputs;
+    private readonly string filter;
+    private readonly int sampleRate;
+    private readonly SampleFormat sampleFormat;
+    private readonly ChannelLayout layout;
 
     protected override Type EqualityContract
     {
@@ -26,7 +26,7 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     {
         get
         {
-            return sc;
+            return inputs;
         }
     }
 
@@ -34,7 +34,7 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     {
         get
         {
-            return se;
+            return outputs;
         }
     }
 
@@ -42,7 +42,7 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     {
         get
         {
-            return sf;
+            return filter;
         }
     }
 
@@ -50,11 +50,11 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     {
         get
         {
-            return sg;
+            return sampleRate;
         }
         init
         {
-            sg = value;
+            sampleRate = value;
         }
     }
 
@@ -62,11 +62,11 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     {
         get
         {
-            return sh;
+            return sampleFormat;
         }
         init
         {
-            sh = value;
+            sampleFormat = value;
         }
     }
 
@@ -74,11 +74,11 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     {
         get
         {
-            return si;
+            return layout;
         }
         init
         {
-            si = value;
+            layout = value;
         }
     }
 
@@ -109,7 +109,7 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     public override int GetHashCode()
     {
         // Uses the same field set as Equals, so two filters that compare equal also hash equal.
-        return (((((base.GetHashCode() * -1521134295 + EqualityComparer<MediaTypes>.Default.GetHashCode(sc)) * -1521134295 + EqualityComparer<MediaTypes>.Default.GetHashCode(se)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(sf)) * -1521134295 + EqualityComparer<int>.Default.GetHashCode(sg)) * -1521134295 + EqualityComparer<SampleFormat>.Default.GetHashCode(sh)) * -1521134295 + EqualityComparer<ChannelLayout>.Default.GetHashCode(si);
+        return (((((base.GetHashCode() * -1521134295 + EqualityComparer<MediaTypes>.Default.GetHashCode(inputs)) * -1521134295 + EqualityComparer<MediaTypes>.Default.GetHashCode(outputs)) * -1521134295 + EqualityComparer<string>.Default.GetHashCode(filter)) * -1521134295 + EqualityComparer<int>.Default.GetHashCode(sampleRate)) * -1521134295 + EqualityComparer<SampleFormat>.Default.GetHashCode(sampleFormat)) * -1521134295 + EqualityComparer<ChannelLayout>.Default.GetHashCode(layout);
     }
 
     public virtual bool Equals(AudioBufferSinkFilter? other)
@@ -118,9 +118,9 @@ public record AudioBufferSinkFilter : BufferSinkFilter
         // before any of its fields are read.
         if ((object)this != other)
         {
-            if (base.Equals(other) && EqualityComparer<MediaTypes>.Default.Equals(sc, other.sc) && EqualityComparer<MediaTypes>.Default.Equals(se, other.se) && EqualityComparer<string>.Default.Equals(sf, other.sf) && EqualityComparer<int>.Default.Equals(sg, other.sg) && EqualityComparer<SampleFormat>.Default.Equals(sh, other.sh))
+            if (base.Equals(other) && EqualityComparer<MediaTypes>.Default.Equals(inputs, other.inputs) && EqualityComparer<MediaTypes>.Default.Equals(outputs, other.outputs) && EqualityComparer<string>.Default.Equals(filter, other.filter) && EqualityComparer<int>.Default.Equals(sampleRate, other.sampleRate) && EqualityComparer<SampleFormat>.Default.Equals(sampleFormat, other.sampleFormat))
             {
-                return EqualityComparer<ChannelLayout>.Default.Equals(si, other.si);
+                return EqualityComparer<ChannelLayout>.Default.Equals(layout, other.layout);
             }
             return false;
         }
@@ -134,19 +134,19 @@ public record AudioBufferSinkFilter : BufferSinkFilter
     protected AudioBufferSinkFilter(AudioBufferSinkFilter original)
         : base(original)
     {
-        sc = original.sc;
-        se = original.se;
-        sg = original.sg;
-        si = original.si;
-        sf = original.sf;
-        sh = original.sh;
+        inputs = original.inputs;
+        outputs = original.outputs;
+        sampleRate = original.sampleRate;
+        layout = original.layout;
+        filter = original.filter;
+        sampleFormat = original.sampleFormat;
     }
 
     public AudioBufferSinkFilter()
     {
         // This sink accepts audio and has no typed output, being the end of the chain.
-        sc = MediaTypes.Audio;
-        se = MediaTypes.Unknown;
-        sf = "abuffersink";
+        inputs = MediaTypes.Audio;
+        outputs = MediaTypes.Unknown;
+        filter = "abuffersink";
     }
 }
