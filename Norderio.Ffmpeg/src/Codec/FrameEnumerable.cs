@@ -44,7 +44,7 @@ public class FrameEnumerable(IFormatContext formatContext, int streamIndex, ILog
             yield break;
 
         foreach (var frame in Frames(decoder, Logger)
-                     .Filter(stream, all(stream.Rotation).ToArray()))
+                     .Filter(stream, RotationFilters(stream.Rotation).ToArray()))
             yield return frame;
     }
 
@@ -121,7 +121,7 @@ public class FrameEnumerable(IFormatContext formatContext, int streamIndex, ILog
 
     #region Convenience
 
-    internal static IEnumerable<FilterSpecBase> all(double angle)
+    internal static IEnumerable<FilterSpecBase> RotationFilters(double angle)
     {
         switch (angle)
         {
