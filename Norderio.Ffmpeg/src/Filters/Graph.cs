@@ -493,29 +493,29 @@ public class Graph<T> : IEquatable<Graph<T>>, IEnumerable<T>
             }
         }
 
-        // brk only holds the current item for the length of one loop step.
-        T? brk = default;
+        // current only holds the current item for the length of one loop step.
+        T? current = default;
 
         while (queue.Count > 0)
         {
-            brk = queue.Dequeue();
+            current = queue.Dequeue();
 
-            if (!visited.Add(brk))
+            if (!visited.Add(current))
             {
-                brk = default;
+                current = default;
                 continue;
             }
 
-            yield return brk;
+            yield return current;
 
-            var nextItems = getNextItems(brk);
+            var nextItems = getNextItems(current);
 
             foreach (var nextItem in nextItems)
             {
                 queue.Enqueue(nextItem);
             }
 
-            brk = default;
+            current = default;
         }
     }
 
