@@ -591,7 +591,7 @@ public sealed partial record CodecContext : IDisposable
 
             if ((error = avcodec_open2(context.Native, codec.Native, default)) is < 0)
 			{
-				logger?.LogWarning(Messages.AvcodecOpenFailed2, error, error.GetErrorMessage());
+				logger?.LogWarning(Messages.DecoderOpenFailed, error, error.GetErrorMessage());
 				return null;
 			}
 
@@ -733,7 +733,7 @@ public sealed partial record CodecContext : IDisposable
 
 				if ((error = avcodec_open2(context.Native, codec.Native, dict.Native)) is < 0)
 				{
-					logger?.LogWarning(Messages.AvcodecOpenFailed, error, error.GetErrorMessage());
+					logger?.LogWarning(Messages.EncoderOpenFailed, error, error.GetErrorMessage());
 					return null;
 				}
 

@@ -5,7 +5,7 @@ namespace Norderio.Ffmpeg.Codec;
 /// </summary>
 internal static class Messages
 {
-	public const string AvcodecOpenFailed = "Opening the encoder failed with error {Error}: {Message}";
+	public const string EncoderOpenFailed = "Opening the encoder failed with error {Error}: {Message}";
 
-	public const string AvcodecOpenFailed2 = "Opening the decoder failed with error {Error}: {Message}";
+	public const string DecoderOpenFailed = "Opening the decoder failed with error {Error}: {Message}";
 }
