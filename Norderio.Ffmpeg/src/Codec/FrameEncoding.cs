@@ -131,8 +131,7 @@ public static class FrameEncoding
         using IEnumerator<Packet> enumerator = Encode(RescaleTS(frames, frames.TimeBase, codecContext.TimeBase), codecContext).RescaleTS(codecContext.TimeBase, stream.TimeBase).GetEnumerator();
         while (enumerator.MoveNext())
         {
-            Packet current = enumerator.Current;
-            yield return current;
+            yield return enumerator.Current;
         }
     }
     public static IEnumerable<Packet> Encode(this IFrameSource frames, CodecParameters parameters)
@@ -141,8 +140,7 @@ public static class FrameEncoding
         using IEnumerator<Packet> enumerator = Encode(RescaleTS(frames, context.TimeBase), context).GetEnumerator();
         while (enumerator.MoveNext())
         {
-            Packet current = enumerator.Current;
-            yield return current;
+            yield return enumerator.Current;
         }
     }
     internal static unsafe CodecContext CreateEncodingContext(CodecParameters parameters)
@@ -178,8 +176,7 @@ public static class FrameEncoding
                 again = enumerator.SendFrame(current);
                 while (enumerator.MoveNext())
                 {
-                    Packet current2 = enumerator.Current;
-                    yield return current2;
+                    yield return enumerator.Current;
                 }
             }
             while (again);
