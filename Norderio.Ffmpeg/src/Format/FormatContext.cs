@@ -163,9 +163,9 @@ public IOContext IOContext {
         Native = context;
         Native->pb = ioContext;
         Native->strict_std_compliance = -1;
-        Native->flags |= 1024;
+        Native->flags |= (int)FormatContextOptions.BitExact;
         if (ioContext is not null)
-            Native->flags |= 128;
+            Native->flags |= (int)FormatContextOptions.CustomIO;
     }
 
     /// <summary>
