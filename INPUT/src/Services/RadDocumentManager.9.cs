@@ -1,7 +1,0 @@
-using INPUT.Interfaces;
-
-namespace INPUT.Services;
-
-public partial class RadDocumentManager : IRadDocumentManager
-{
-}
