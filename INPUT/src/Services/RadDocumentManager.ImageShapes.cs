@@ -200,8 +200,8 @@ public partial class RadDocumentManager : IRadDocumentManager
     
     public event EventHandler? DiagramSizeChanged
     {
-        add => lty += value;
-        remove => lty -= value;
+        add => _DiagramSizeChanged += value;
+        remove => _DiagramSizeChanged -= value;
     }
 
     public (List<IShape> Shapes, Dictionary<string, RectangleF> Bounds) GenerateShapesAndBounds()

@@ -138,27 +138,27 @@ namespace INPUT.Services
             return (int)SectionDefaultPageSizeHeight + (int)Diagram.Margin.Top - pageOffset;
         }
 
-        private EventHandler? ltz;
-        private EventHandler? lua;
-        private System.Windows.Controls.SelectionChangedEventHandler? lub;
-        private EventHandler? lty;
+        private EventHandler? _RefreshThumbnails;
+        private EventHandler? _EditorDocumentContentChanged;
+        private System.Windows.Controls.SelectionChangedEventHandler? _DiagramSelectionChanged;
+        private EventHandler? _DiagramSizeChanged;
 
         public event EventHandler? RefreshThumbnails
         {
-            add => ltz += value;
-            remove => ltz -= value;
+            add => _RefreshThumbnails += value;
+            remove => _RefreshThumbnails -= value;
         }
 
         public event EventHandler? EditorDocumentContentChanged
         {
-            add => lua += value;
-            remove => lua -= value;
+            add => _EditorDocumentContentChanged += value;
+            remove => _EditorDocumentContentChanged -= value;
         }
 
         public event System.Windows.Controls.SelectionChangedEventHandler? DiagramSelectionChanged
         {
-            add => lub += value;
-            remove => lub -= value;
+            add => _DiagramSelectionChanged += value;
+            remove => _DiagramSelectionChanged -= value;
         }
     }
 }

@@ -69,7 +69,7 @@ namespace INPUT.Services
                 if (c == Colors.White)
                 {
                     ((SolidColorBrush)shape.Background).Color = Colors.Transparent;
-                    ltz?.Invoke(shape, EventArgs.Empty);
+                    _RefreshThumbnails?.Invoke(shape, EventArgs.Empty);
                 }
             }
         }
@@ -111,7 +111,7 @@ namespace INPUT.Services
                     _SpanLocationDictionary.Add(span.Tag, newLocation);
                     // NaN marks the first time a span is seen, when it has no previous top.
                     LayoutDiagrams(span, new SpanLocationChangedEventArgs(double.NaN, newLocation.Top));
-                    lty?.Invoke(span, EventArgs.Empty);
+                    _DiagramSizeChanged?.Invoke(span, EventArgs.Empty);
                 }
                 else
                 {
@@ -120,7 +120,7 @@ namespace INPUT.Services
                         var eventArgs = new SpanLocationChangedEventArgs(_SpanLocationDictionary[span.Tag].Top, newLocation.Top);
                         LayoutDiagrams(span, eventArgs);
                 
-                        lty?.Invoke(span, EventArgs.Empty);
+                        _DiagramSizeChanged?.Invoke(span, EventArgs.Empty);
                     }
                     // The stored rectangle is refreshed even when only its height or horizontal
                     // position changed. Diagrams are laid out again only when the top moves.

@@ -51,14 +51,14 @@ public partial class RadDocumentManager : IRadDocumentManager
     {
         if (Diagram != null)
         {
-            Diagram.SelectionChanged += lub;
+            Diagram.SelectionChanged += _DiagramSelectionChanged;
             Diagram.ItemsChanged += Diagram_ItemsChanged;
         }
 
         if (Editor != null)
         {
             Editor.Loaded += EditorOnLoaded;
-            Editor.DocumentContentChanged += lua;
+            Editor.DocumentContentChanged += _EditorDocumentContentChanged;
         }
     }
 
@@ -71,7 +71,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             if (isBold && shape.FontWeight != FontWeights.Bold || !isBold && shape.FontWeight != FontWeights.Normal)
             {
                 shape.FontWeight = isBold ? FontWeights.Bold : FontWeights.Normal;
-                ltz?.Invoke(this, EventArgs.Empty);
+                _RefreshThumbnails?.Invoke(this, EventArgs.Empty);
             }
         }
     }
@@ -83,7 +83,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             if (isItalics && shape.FontStyle != FontStyles.Italic || !isItalics && shape.FontStyle != FontStyles.Normal)
             {
                 shape.FontStyle = isItalics ? FontStyles.Italic : FontStyles.Normal;
-                ltz?.Invoke(this, EventArgs.Empty);
+                _RefreshThumbnails?.Invoke(this, EventArgs.Empty);
             }
         }
     }
@@ -103,7 +103,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             }
 
             shape.Foreground = foreground;
-            ltz?.Invoke(this, EventArgs.Empty);
+            _RefreshThumbnails?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -124,7 +124,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             }
 
             shape.FontFamily = fontFamily;
-            ltz?.Invoke(this, EventArgs.Empty);
+            _RefreshThumbnails?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -144,7 +144,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             }
 
             shape.FontSize = fontSize;
-            ltz?.Invoke(this, EventArgs.Empty);
+            _RefreshThumbnails?.Invoke(this, EventArgs.Empty);
         }
     }
 
