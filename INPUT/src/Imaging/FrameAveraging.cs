@@ -62,8 +62,8 @@ public class FrameAveraging(ILogger<FrameAveraging> logger) : IFrameAverager
                 }
 
                 using var division = new Mat(accumLate.Size(), MatType.CV_32FC(accumLate.Channels()), scalars);
-                using var nio = new Mat(accumLate.Size(), MatType.CV_32FC(accumLate.Channels()), scalars);
-                Cv2.Divide(accumLate, nio, division);
+                using var divisor = new Mat(accumLate.Size(), MatType.CV_32FC(accumLate.Channels()), scalars);
+                Cv2.Divide(accumLate, divisor, division);
 
                 Cv2.ImWrite(outputFile,division);
             }

@@ -256,11 +256,11 @@ public sealed partial class LightboardDataPdfExporter : ILightboardDataPdfExport
 		// Graph files are read back from the folder instead of kept in a list, so their order here
 		// rests on creation time, newest first. Graphs were rendered from intervalEnd down to
 		// intervalStart, so newest first puts the intervalStart graph first in the report.
-		var alphabetical = directory.EnumerateFiles("*.bmp").OrderByDescending(x => x.CreationTime);
+		var graphFiles = directory.EnumerateFiles("*.bmp").OrderByDescending(x => x.CreationTime);
 
-		foreach (var alh in alphabetical)
+		foreach (var graphFile in graphFiles)
 		{
-			mainTable.Cells.Add(new PdfTableCell(new PdfImage(alh)) { Padding = 5 });
+			mainTable.Cells.Add(new PdfTableCell(new PdfImage(graphFile)) { Padding = 5 });
 		}
 
 		return mainTable;

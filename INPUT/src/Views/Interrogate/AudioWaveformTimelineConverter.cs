@@ -48,8 +48,8 @@ public partial class AudioWaveformTimelineConverter : MarkupMultiValueConverter
         {
             // Four bytes per pixel; the rented buffer may be longer than this, so only the first
             // stride bytes are read.
-            var njb = bitmap.PixelWidth * 4;
-            var row = ArrayPool<byte>.Shared.Rent(njb);
+            var stride = bitmap.PixelWidth * 4;
+            var row = ArrayPool<byte>.Shared.Rent(stride);
 
             try
             {
@@ -58,11 +58,11 @@ public partial class AudioWaveformTimelineConverter : MarkupMultiValueConverter
                 foreach (var r in rows)
                 {
                     var rect = new Int32Rect(0, r, bitmap.PixelWidth, 1);
-                    bitmap.CopyPixels(rect, row, njb, 0);
+                    bitmap.CopyPixels(rect, row, stride, 0);
 
                     // The last pixel of each row is never compared because the loop stops at
                     // stride minus 4.
-                    for (int x = 0, value; x < njb - 4; x += 4)
+                    for (int x = 0, value; x < stride - 4; x += 4)
                     {
                         value = BinaryPrimitives.ReadInt32LittleEndian(row.AsSpan(x));
 
