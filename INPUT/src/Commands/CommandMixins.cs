@@ -9,7 +9,7 @@ public static class CommandMixins
     {
         // Cast so the check uses the ICommand contract; returns false without running when not
         // allowed.
-        if (((ICommand)command).CanExecute(parameter))
+        if (command.CanExecute(parameter))
         {
             await command.ExecuteAsync(parameter);
             return true;

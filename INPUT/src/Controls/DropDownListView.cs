@@ -114,7 +114,7 @@ public class DropDownListView : ListView
     /// The localized format receives the count as its only argument, e.g. with three items
     /// selected, index 0 is replaced by 3.
     /// </summary>
-    internal static string FormatSomeSelected(IList selected) { string format = Locator.GetRequiredService<ILocalizer>()[LocalizationKey.ItemsSelected_Some]; return string.Format(CultureInfo.CurrentCulture, format, (object) selected.Count); }
+    internal static string FormatSomeSelected(IList selected) { string format = Locator.GetRequiredService<ILocalizer>()[LocalizationKey.ItemsSelected_Some]; return string.Format(CultureInfo.CurrentCulture, format, selected.Count); }
 
     #endregion
 }

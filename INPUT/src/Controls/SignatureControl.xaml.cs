@@ -75,6 +75,6 @@ public static class SignatureValidator
         // reflect the latest edit.
         radRichTextBox.Document.MeasureAndArrangeInDefaultSize();
         // The last section's page number is used as the total page count.
-        return ((SectionLayoutBox)((LayoutBox)radRichTextBox.Document.DocumentLayoutBox).ChildLayoutBoxes.Last).PageNumber;
+        return ((SectionLayoutBox)radRichTextBox.Document.DocumentLayoutBox.ChildLayoutBoxes.Last).PageNumber;
     }
 }

@@ -38,10 +38,10 @@ namespace INPUT.Converters
 
                 // Origin is clamped inside the image and size to what remains, e.g. a 100 wide
                 // image with X 90 and Width 30 gives x 90, w 10.
-                x = (int)Math.Round(block.X).Clamp(0, (double)bitmap.PixelWidth);
-                y = (int)Math.Round(block.Y).Clamp(0, (double)bitmap.PixelHeight);
-                w = (int)Math.Round(block.Width).Clamp(0, (double)(bitmap.PixelWidth - x));
-                h = (int)Math.Round(block.Height).Clamp(0, (double)(bitmap.PixelHeight - y));
+                x = (int)Math.Round(block.X).Clamp(0, bitmap.PixelWidth);
+                y = (int)Math.Round(block.Y).Clamp(0, bitmap.PixelHeight);
+                w = (int)Math.Round(block.Width).Clamp(0, bitmap.PixelWidth - x);
+                h = (int)Math.Round(block.Height).Clamp(0, bitmap.PixelHeight - y);
 
                 // A zero-area crop is rejected because CroppedBitmap cannot represent it.
                 if (w <= 0 || h <= 0)

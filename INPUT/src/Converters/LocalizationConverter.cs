@@ -65,7 +65,7 @@ public class LocalizationConverter : MarkupValueConverter
         {
             // Library keys are resolved through the library's localizer interface on the same
             // service.
-            return ((ILib)StringLocalizer).GetString(typeKeyProp2.Value);
+            return StringLocalizer.GetString(typeKeyProp2.Value);
         }
 
         // Values with no localization pass through unchanged.

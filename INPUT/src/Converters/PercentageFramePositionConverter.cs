@@ -47,7 +47,7 @@ public class PercentageFramePositionConverter : MarkupMultiValueConverter
         }
         else if (videoFile.Metadata is not { } metadata || metadata.SkipInitialBytes <= 0)
         {
-            val = (double)frame.BytePosition / (double)fi.Length;
+            val = (double)frame.BytePosition / fi.Length;
         }
         else
         {

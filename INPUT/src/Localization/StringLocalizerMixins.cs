@@ -11,6 +11,6 @@ public static class StringLocalizerMixins
         // language.
         public string GetString(LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, localizer.GetString(key), args);
         // Casts to the library interface to pick its GetString for library keys.
-        public string GetString(Lib.Properties.LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, ((Lib.Properties.ILocalizer)localizer).GetString(key), args);
+        public string GetString(Lib.Properties.LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, localizer.GetString(key), args);
     }
 }

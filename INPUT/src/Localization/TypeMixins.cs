@@ -23,7 +23,7 @@ public static class TypeMixins
             var coreLocalizationKey = Lib.Extensions.TypeMixins.GetLocalization(type);
             if (coreLocalizationKey.IsValid())
             {
-                return ((Lib.Properties.ILocalizer)stringLocalizer).GetString(coreLocalizationKey.Value);
+                return stringLocalizer.GetString(coreLocalizationKey.Value);
             }
 
             return type.GetDescription();

@@ -76,7 +76,7 @@ public partial class ImageContextMenuService : IImageContextMenuService
         var rdShape = ImageContextMenu.GetClickedElement<RadDiagramShape>();
 
         // The shape is cast without a null check, so a click outside a diagram shape throws here.
-        var image = ((ContentControl)rdShape!).Content as Image;
+        var image = rdShape!.Content as Image;
         if (image == null) return;
 
         // store current Size.
@@ -135,15 +135,15 @@ public partial class ImageContextMenuService : IImageContextMenuService
                 {
                     Source = evm.ImageEditorUI.ImageEditor.Image.Bitmap,
                     // adjust the image size to real size.
-                    RenderSize = new Size((double)evm.ImageEditorUI.ImageEditor.Image.Width, (double)evm.ImageEditorUI.ImageEditor.Image.Height),
+                    RenderSize = new Size(evm.ImageEditorUI.ImageEditor.Image.Width, evm.ImageEditorUI.ImageEditor.Image.Height),
                 };
             }
 
           // Set the image on the rad shape.
           rdShape.Content = imageCopy;
 
-            ((FrameworkElement)rdShape).Width = imageCopy.RenderSize.Width;
-            ((FrameworkElement)rdShape).Height = imageCopy.RenderSize.Height;
+            rdShape.Width = imageCopy.RenderSize.Width;
+            rdShape.Height = imageCopy.RenderSize.Height;
         }
     }
 }

@@ -729,7 +729,7 @@ namespace INPUT.Services
             }
 
             // All nodes' data is loaded in one batch after they have all been created.
-            await _FileLoader.LoadNodeData(attachments.Select(x => ((INode)x).GetData()).ToList()).ConfigureAwait(false);
+            await _FileLoader.LoadNodeData(attachments.Select(x => x.GetData()).ToList()).ConfigureAwait(false);
             return attachments;
         }
     }

@@ -56,7 +56,7 @@ public partial class RadDocumentManager : IRadDocumentManager {
         int nextPage = FindPageForPoint(Editor.Document.CaretPosition.Location);
         // Adds paragraphs until the layout pushes the caret at least one page past the start.
         while (nextPage < startPage + 1) {
-            ((IDocumentEditor)Editor).InsertParagraph();
+            Editor.InsertParagraph();
             nextPage = FindPageForPoint(Editor.Document.CaretPosition.Location);
         }
 

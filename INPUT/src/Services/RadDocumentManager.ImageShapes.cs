@@ -40,7 +40,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             // A brush for the current editing fore color is returned only when the caret is inside
             // a Span; otherwise the caller gets null.
             if (Editor?.Document.CaretPosition.GetCurrentInline() is Span)
-                foreground = new SolidColorBrush(((IDocumentEditorPresenterContainer)Editor).CurrentEditingStyle.SpanProperties.ForeColor);
+                foreground = new SolidColorBrush(Editor.CurrentEditingStyle.SpanProperties.ForeColor);
         }
 
         // Both diagrams return to the pointer tool whether the layer is shown or hidden, so no
@@ -100,7 +100,7 @@ public partial class RadDocumentManager : IRadDocumentManager
         // The image is dropped at the drop point's height but pinned horizontally to a quarter of
         // the section's default left page margin, so it sits in the margin beside the text. For
         // example, a 96 left margin places the shape at X = 24.
-        IShape addedImageShape = ((IGraph)Diagram).AddShape(imageShape, settings.DropPoint with { X = Editor.Document.SectionDefaultPageMargin.Left / 4 }, false);
+        IShape addedImageShape = Diagram.AddShape(imageShape, settings.DropPoint with { X = Editor.Document.SectionDefaultPageMargin.Left / 4 }, false);
         RadDiagramShape? addedCaptionShape = null;
         if (image.HasCaption)
         {
@@ -131,22 +131,22 @@ public partial class RadDocumentManager : IRadDocumentManager
             
             // The caption is placed at the image's top-right corner and shares the image's height,
             // so the pair reads as one row 375 wider than the image.
-            addedCaptionShape = (RadDiagramShape)((IGraph)Diagram).AddShape(captionShape, addedImageShape.Bounds.TopRight, false);
+            addedCaptionShape = (RadDiagramShape)Diagram.AddShape(captionShape, addedImageShape.Bounds.TopRight, false);
 
             // Grouping keeps image and caption moving together; the group's bounds are also used
             // below to report the bottom of the pair.
-            group = ((IGraph)Diagram).Group(Guid.NewGuid().ToString(), addedImageShape, addedCaptionShape);
+            group = Diagram.Group(Guid.NewGuid().ToString(), addedImageShape, addedCaptionShape);
 
             if (captionShape is not null)
             {
                 captionShape.FontSize = settings.ShapeFontSize;
             }
 
-            ((Control)addedCaptionShape).FontSize = settings.ShapeFontSize;
-            ((Control)addedCaptionShape).FontWeight = settings.ShapesLayerVisible && settings.SelectedShape is not null
+            addedCaptionShape.FontSize = settings.ShapeFontSize;
+            addedCaptionShape.FontWeight = settings.ShapesLayerVisible && settings.SelectedShape is not null
                 ? ((Control)settings.SelectedShape).FontWeight
                 : EditorCurrentFontWeight;
-            ((Control)addedCaptionShape).FontStyle = settings.ShapesLayerVisible && settings.SelectedShape is not null
+            addedCaptionShape.FontStyle = settings.ShapesLayerVisible && settings.SelectedShape is not null
                 ? ((Control)settings.SelectedShape).FontStyle
                 : EditorCurrentFontStyle;
         }
@@ -220,8 +220,8 @@ public partial class RadDocumentManager : IRadDocumentManager
                 shapes.Add(shape);
                 
                 var shapeBounds = shape.Bounds;
-                var imageWidth = ((Image)((IDiagramItem)shape).Content).ActualWidth;
-                var imageHeight = ((Image)((IDiagramItem)shape).Content).ActualHeight;
+                var imageWidth = ((Image)shape.Content).ActualWidth;
+                var imageHeight = ((Image)shape.Content).ActualHeight;
 
                 // The shape may be larger than the rendered image, so the rectangle is shrunk by
                 // the same amount on each side to the image's actual size. For example, a 200-wide

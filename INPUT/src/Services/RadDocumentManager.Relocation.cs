@@ -185,23 +185,23 @@ namespace INPUT.Services
                     spanLocationChangedEventArgs.NewTop += distanceToSpanEndOnPage - shape.Bounds.Height - shapeInfo.YOffset - 1;
 
                 var newTop = GetShapeVerticalPosition(shape, spanLocationChangedEventArgs.NewTop);
-                var newPosition = ((IDiagramItem)shape).Position;
+                var newPosition = shape.Position;
                 if (newTop.Equals(newPosition.Y))
                     continue;
 
-                newPosition = ((IDiagramItem)shape).Position;
+                newPosition = shape.Position;
                 newPosition.Y = newTop;
                 // The computed top would land on a later page than the span. If that top is within
                 // 5 px of where the shape already is, the shape is pinned to the bottom of the
                 // span's page instead.
                 if (FindPageForPoint(newPosition.ToPointF()) > pageOfChangedSpan)
                 {
-                    newPosition = ((IDiagramItem)shape).Position;
+                    newPosition = shape.Position;
                     if (Math.Abs(newPosition.Y - newTop) < 5)
-                        newTop = spanLocationChangedEventArgs.NewTop + distanceToSpanEndOnPage - ((IDiagramItem)shape).Bounds.Height - 1;
+                        newTop = spanLocationChangedEventArgs.NewTop + distanceToSpanEndOnPage - shape.Bounds.Height - 1;
                 }
 
-                var position = ((IDiagramItem)shape).Position;
+                var position = shape.Position;
                 position.Y = newTop;
                 shape.MoveToPosition(position);
                 relocatedShapes.Add(shape);

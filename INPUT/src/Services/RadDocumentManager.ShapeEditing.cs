@@ -38,7 +38,7 @@ public partial class RadDocumentManager : IRadDocumentManager
             caretLocation = Editor.Document.CaretPosition.Location;
             if (previousY.Equals(caretLocation.Y))
             {
-                ((IDocumentEditor)Editor).InsertParagraph();
+                Editor.InsertParagraph();
             }
 
             // The location is read again after a possible insert so the loop condition tests the

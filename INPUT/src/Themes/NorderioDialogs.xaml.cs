@@ -32,8 +32,8 @@ public partial class NorderioDialogs
 
 		void AttemptDialogButtonStylingFind<T>(string part) where T : DependencyObject
 		{
-			T val = ((DependencyObject)dialog).FindChild<T>(part);
-			if ((object)val == null)
+			T val = dialog.FindChild<T>(part);
+			if (val == null)
 			{
 				return;
 			}

@@ -401,7 +401,7 @@ namespace INPUT.Controls.FileList
 
             // Create lookup table of all of our connector points.
             var connectors = this.FindChildren<Connector>(true)
-                .ToLookup(static x => (object)x.DataContext);
+                .ToLookup(static x => x.DataContext);
 
             // Nodes from Locate are walked in reverse, so the last node in that list with a
             // realized Connector wins, and the first connector bound to it is used.

@@ -115,13 +115,13 @@ public class SummaryReport : IFrameReport
             result.RunningTime = FormatRunningTime(probeRow.PtsTime, runningTimeFormat);
             double? durationTime = probeRow.DurationTime;
             // Duration is rounded to three decimals, so 0.0416667 becomes 0.042.
-            result.Duration = ((durationTime.HasValue) ? new double?(Math.Round(durationTime.GetValueOrDefault(), 3)) : ((double?)null));
+            result.Duration = ((durationTime.HasValue) ? new double?(Math.Round(durationTime.GetValueOrDefault(), 3)) : null);
             result.DateTime = frame.Timestamp;
             result.AdjustedDateTime = frame.UserDateTime(streamInputNodeData);
             // Byte position and size are filled in only for ACE-format files and stay empty
             // otherwise.
-            result.Position = (isAceFormat ? frame.OriginalBytePosition : ((long?)null));
-            result.Size = (isAceFormat ? new long?(probeRow.Size) : ((long?)null));
+            result.Position = (isAceFormat ? frame.OriginalBytePosition : null);
+            result.Size = (isAceFormat ? new long?(probeRow.Size) : null);
             result.CalculatedGps = gpsIndex?.GetTimestampedGpsLocation(frame, timeZoneProvider.Current)?.ToString();
             result.Hash = probeRow.Hash;
             result.MarkedImageName = ((markerInputNodeData == null) ? null : markerInputNodeData.Name);

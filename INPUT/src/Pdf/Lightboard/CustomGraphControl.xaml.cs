@@ -76,7 +76,7 @@ public partial class CustomGraphControl : UserControl
 
         // Using this scale, calculate to where the min and average points are plotted vertically on the graph
         var minimumPointY = (max - min) / (double)delta * RowHeight + bottomOfFirstRow;
-        var averagePointY = (max - average) / (double)delta * RowHeight + bottomOfFirstRow;
+        var averagePointY = (max - average) / delta * RowHeight + bottomOfFirstRow;
 
         // If both the min and average dots' y values equal the max dot's y value, all three points coincide.
         var displaySingleAverage = Math.Abs(bottomOfFirstRow - minimumPointY) < double.Epsilon &&

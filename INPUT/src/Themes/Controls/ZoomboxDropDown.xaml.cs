@@ -41,13 +41,13 @@ public partial class ZoomboxDropDown
 		{
 			// Only a Viewbox whose child is a FrameworkElement can be measured; any other content
 			// leaves the view unchanged.
-			if (!(((ContentControl)target).Content is Viewbox { Child: FrameworkElement child }))
+			if (!(target.Content is Viewbox { Child: FrameworkElement child }))
 			{
 				return;
 			}
 			// Scale 1 with the child centred, e.g. a 200-wide child in an 800-wide Zoombox gets an
 			// offset of 300.
-			Target.ZoomTo(new ZoomboxView(1.0, (((FrameworkElement)Target).ActualWidth - child.ActualWidth) / 2.0, (((FrameworkElement)Target).ActualHeight - child.ActualHeight) / 2.0));
+			Target.ZoomTo(new ZoomboxView(1.0, (Target.ActualWidth - child.ActualWidth) / 2.0, (Target.ActualHeight - child.ActualHeight) / 2.0));
 		}
 	}
 }

@@ -123,7 +123,7 @@ internal partial class CanvasEditorSettingsDialog : UserControl
 
             // The colour is built in B, G, R, A order from the WPF colour, and vertical padding is
             // passed before horizontal.
-            var data = new CanvasEditorNodeData((object?)null,
+            var data = new CanvasEditorNodeData(null,
                 new FfmpegSize(verticalPadding, horizontalPadding), new Color(background.B, background.G, background.R, background.A),
                 node.CanvasText, Color.Black, node.CanvasTextFontSize, node.CanvasTextPosition
                     is { } pos

@@ -65,7 +65,7 @@ namespace INPUT.Views.Ffplay
 
         #endregion
         private bool _HasBeenVisible;
-        public static readonly DependencyProperty PlayerHeightProperty = System.Windows.DependencyProperty.Register("PlayerHeight", typeof(double), typeof(VideoPlayer), new System.Windows.PropertyMetadata(((double)(0d))));
+        public static readonly DependencyProperty PlayerHeightProperty = System.Windows.DependencyProperty.Register("PlayerHeight", typeof(double), typeof(VideoPlayer), new System.Windows.PropertyMetadata(0d));
         private Guid _SeekId = Guid.NewGuid();
         private int _IsSeeking;
         private VideoPlayerViewModel ViewModel { get; set; }
@@ -155,7 +155,7 @@ namespace INPUT.Views.Ffplay
             if (sender is not MediaElement mediaElement || mediaElement.MediaCore.State.AudioStreamIndex < 0) { return; }
 
             // The audio stream's time base converts the position into stream units.
-            var ratio = new Ratio((Rational)mediaElement.MediaCore.MediaInfo.Streams[mediaElement.MediaCore.State.AudioStreamIndex].TimeBase);
+            var ratio = new Ratio(mediaElement.MediaCore.MediaInfo.Streams[mediaElement.MediaCore.State.AudioStreamIndex].TimeBase);
 
             var actualPosition = mediaElement.ActualPosition;
             if (!actualPosition.HasValue) { return; }

@@ -54,7 +54,7 @@ namespace INPUT.Views.Tabs
                 nameof(Label),
                 typeof(string),
                 typeof(HotKeyDescription),
-                new PropertyMetadata((PropertyChangedCallback?)null));
+                new PropertyMetadata(null));
 
         /// <summary>
         /// The command property
@@ -64,7 +64,7 @@ namespace INPUT.Views.Tabs
                 nameof(Command),
                 typeof(ICommand),
                 typeof(HotKeyDescription),
-                new PropertyMetadata((PropertyChangedCallback?)null));
+                new PropertyMetadata(null));
 
         /// <summary>
         /// Determines whether the specified item is, or is eligible to be, its own container.

@@ -18,7 +18,7 @@ public partial class LightTogglerControl :
     private SelectionAdorner _SelectionAdorner;
 
     public static readonly DependencyProperty RegionOfInterestProperty =
-        DependencyProperty.Register(nameof(RegionOfInterest), typeof(Rect), typeof(LightTogglerControl), new((PropertyChangedCallback)null));
+        DependencyProperty.Register(nameof(RegionOfInterest), typeof(Rect), typeof(LightTogglerControl), new(null));
 
     public static readonly DependencyProperty LightSizeProperty =
         DependencyProperty.Register(nameof(LightSize), typeof(double), typeof(LightTogglerControl), new FrameworkPropertyMetadata(0d, FrameworkPropertyMetadataOptions.AffectsRender));

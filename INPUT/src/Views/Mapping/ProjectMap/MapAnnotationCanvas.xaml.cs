@@ -44,7 +44,7 @@ public partial class MapAnnotationCanvas : UserControl, IRecipient<FocusAnnotati
 
     public static readonly DependencyProperty ViewportProperty = DependencyProperty.Register("Viewport", typeof(Rect), typeof(MapAnnotationCanvas), new PropertyMetadata(Rect.Empty, delegate(DependencyObject o, DependencyPropertyChangedEventArgs args)
     {
-        if (o is MapAnnotationCanvas mapAnnotationCanvas && ((FrameworkElement)mapAnnotationCanvas).DataContext is MapCanvasViewModel mapCanvasViewModel && args.NewValue is Rect rect)
+        if (o is MapAnnotationCanvas mapAnnotationCanvas && mapAnnotationCanvas.DataContext is MapCanvasViewModel mapCanvasViewModel && args.NewValue is Rect rect)
         {
             mapCanvasViewModel.Viewport = rect;
         }
@@ -196,14 +196,14 @@ public partial class MapAnnotationCanvas : UserControl, IRecipient<FocusAnnotati
             // Focus goes to the template root, the first visual child of the ContentPresenter,
             // because that Focusable shape carries ShapeClicked; a container with no children yet
             // yields null and is dropped.
-            var t = q.Select((Func<FrameworkElement, DependencyObject>)((FrameworkElement c) => {
+            var t = q.Select((FrameworkElement c) => {
                 if (VisualTreeHelper.GetChildrenCount(c) <= 0)
                 {
                     return null;
                 }
 
                 return VisualTreeHelper.GetChild(c, 0);
-            })).OfType<UIElement>().FirstOrDefault();
+            }).OfType<UIElement>().FirstOrDefault();
             if (t == null)
             {
                 return;

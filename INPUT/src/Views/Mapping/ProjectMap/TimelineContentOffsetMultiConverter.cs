@@ -32,7 +32,7 @@ public class TimelineContentWidthMultiConverter : MarkupMultiValueConverter
             var result = actualWidth * (1d / ((noUnitUpper - noUnitLower) / 100d));
 
             // Equal bounds divide by zero, so NaN or infinity collapses to zero width.
-            return double.IsNaN(result) || double.IsInfinity(result) ? (double)0 : result;
+            return double.IsNaN(result) || double.IsInfinity(result) ? 0 : result;
         }
 
         // Any wrong count or non-double input also yields zero.
