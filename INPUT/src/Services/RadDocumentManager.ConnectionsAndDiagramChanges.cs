@@ -120,7 +120,7 @@ public partial class RadDocumentManager : IRadDocumentManager
         var height = SectionDefaultPageSizeHeight;
 
         // The page band is stacked by page index with no gap between pages.
-        Rect pageBounds = new Rect(0, page * height + page * 0f, Diagram.Width, height);
+        Rect pageBounds = new Rect(0, page * height + page * RadDocumentPageSpacing, Diagram.Width, height);
         double width = Editor.Document.SectionDefaultPageSize.Width;
 
         // The ends are clamped to the page's width and height before the inside check, so a
@@ -142,7 +142,7 @@ public partial class RadDocumentManager : IRadDocumentManager
         }
         
         var height = SectionDefaultPageSizeHeight;
-        Rect pageBounds = new Rect(0, page * height + page * 0f, Diagram.Width, height);
+        Rect pageBounds = new Rect(0, page * height + page * RadDocumentPageSpacing, Diagram.Width, height);
         double width = Editor.Document.SectionDefaultPageSize.Width;
         // The shape is clamped the same way: origin not below zero, size no larger than a page.
         var rectangle = new RadDiagramShape

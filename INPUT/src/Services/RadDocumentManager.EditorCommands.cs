@@ -41,7 +41,7 @@ public partial class RadDocumentManager : IRadDocumentManager {
 
         using var mainStream = File.Open($"{tempFileDirectory}\\page{page + 1}.png", FileMode.Create);
         Diagram?.ExportToImage(mainStream, encoder,
-            new Rect(0, page * pageHeight + page * 0f, Diagram.Width, pageHeight),
+            new Rect(0, page * pageHeight + page * RadDocumentPageSpacing, Diagram.Width, pageHeight),
             new Size(Diagram.Width, pageHeight), dpi: dpi * multiplier);
     }
 
