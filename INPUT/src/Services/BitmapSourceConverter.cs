@@ -15,7 +15,6 @@ public class BitmapSourceConverter(IDispatcher dispatcher) : IBitmapSourceConver
     {
         // The bitmap is built on the UI thread so it belongs to that thread's dispatcher and can
         // be shown there.
-        var bitmap = await _Dispatcher.InvokeAsync(() => frame.ToWriteableBitmap());
-        return bitmap;
+        return await _Dispatcher.InvokeAsync(() => frame.ToWriteableBitmap());
     }
 }

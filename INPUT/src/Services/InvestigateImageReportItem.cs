@@ -114,8 +114,7 @@ public class InvestigateImageReportItem : ImageReportItemBase
 
 		try
 		{
-			var image = await File.ReadAllBytesAsync(location).ConfigureAwait(false);
-			return image;
+			return await File.ReadAllBytesAsync(location).ConfigureAwait(false);
 		}
 		finally
 		{

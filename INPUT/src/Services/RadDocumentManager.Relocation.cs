@@ -289,8 +289,7 @@ namespace INPUT.Services
         private float GetOffsetForConnection(Point newPoint)
         {
             var page = FindPageForPoint(newPoint);
-            var offset = page * RadDocumentPageSpacing;
-            return offset;
+            return page * RadDocumentPageSpacing;
         }
     }
 }

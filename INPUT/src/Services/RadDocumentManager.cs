@@ -237,9 +237,7 @@ namespace INPUT.Services
             get {
                 if (this.Editor is not null)
                 {
-                    var width = this.Editor.Document.DesiredSize.Width;
-
-                    return width;
+                    return this.Editor.Document.DesiredSize.Width;
                 }
 
                 return 0f;

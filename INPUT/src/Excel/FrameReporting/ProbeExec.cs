@@ -200,7 +200,6 @@ static class ProbeExec
         encoder.SendFrame(ref flush);
         int error = default;
         using Packet packet = encoder.ReceivePacket(out error);
-        string hash = System.Security.Cryptography.MD5.HashData(packet.Data).ToHexString(true);
-        return hash;
+        return System.Security.Cryptography.MD5.HashData(packet.Data).ToHexString(true);
     }
 }
