@@ -40,7 +40,7 @@ internal static class StreamUtils
 }
 
 /// <summary>
-/// The lookup ShareApi.4 calls; its table is not part of the source.
+/// The lookup ShareApi.SecureLink calls; its table is not part of the source.
 /// </summary>
 internal static class EncodedStrings
 {

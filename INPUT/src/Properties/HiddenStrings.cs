@@ -2,7 +2,7 @@
 // The hidden string table itself is not part of the source: each lookup throws.
 
 /// <summary>
-/// The lookup Resources.2 and other files call; its table is not part of the source.
+/// The lookup Resources.FileListToInterrogate and other files call; its table is not part of the source.
 /// </summary>
 internal static class bvb
 {
@@ -10,7 +10,7 @@ internal static class bvb
 }
 
 /// <summary>
-/// The lookup Resources.3 (Lookup), Resources.9 and Resources.Part06 (Get) call; its table is not part of the source.
+/// The lookup Resources.InterrogateTabToLicenseDialog (Lookup), Resources.VfrLightboardToZoomBox and Resources.MiddleNodeToNarrativeReportDesign (Get) call; its table is not part of the source.
 /// </summary>
 internal static class StringTable
 {
@@ -20,7 +20,7 @@ internal static class StringTable
 }
 
 /// <summary>
-/// The lookup Resources.5 calls; its table is not part of the source.
+/// The lookup Resources.NarrativeReportDesignToNumberList calls; its table is not part of the source.
 /// </summary>
 internal static class ResourceKeys
 {
