@@ -32,7 +32,7 @@ namespace INPUT.ViewModels
                 if (SetProperty(ref _FrameTime, value))
                 {
                     DateTime? tempVal =
-                        value.HasValue ? Converter.GetFileDateTimeFromFrame(FileNode, CurrentFrame, CurrentFile.Metadata, value.GetValueOrDefault()) : (DateTime?)null;
+                        value.HasValue ? Converter.GetFileDateTimeFromFrame(FileNode, CurrentFrame, CurrentFile.Metadata, value.GetValueOrDefault()) : null;
                     StartTime = tempVal;
                 }
             }

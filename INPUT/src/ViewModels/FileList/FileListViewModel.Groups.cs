@@ -99,7 +99,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList,
             // Matches a remote group to an existing one by its source file details; FirstOrDefault
             // gives null when no group has them, and only the first match is taken if several do.
             var oldGroup = FileGroups.FirstOrDefault(g =>
-                g.SourceFileDetails == (SourceFileDetails)remoteGroup.SourceFileDetails);
+                g.SourceFileDetails == remoteGroup.SourceFileDetails);
 
             var newGroup = ReplaceExistingGroup(remoteGroup, oldGroup);
 

@@ -49,7 +49,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList, IRecipi
         if (string.IsNullOrEmpty(newFilePath)) {
             return;
         }
-        foreach (IInputNode node in ((IFileList)this).GetAllDescendants()) {
+        foreach (IInputNode node in this.GetAllDescendants()) {
             switch (node) {
                 case SubclipInputNode subclip when subclip.FilePath == oldFilePath:
                     subclip.FilePath = newFilePath;
@@ -100,7 +100,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList, IRecipi
         // If any group is expanded, the toggle collapses all of them. Only when every group is
         // collapsed does it expand them all.
         var allCollapsed = AreAllFileGroupsVisiblyCollapsed();
-        var fileGroups = ((IFileList)this).GetAllInputNodes().OfType<FileGroupInputNode>();
+        var fileGroups = this.GetAllInputNodes().OfType<FileGroupInputNode>();
         if (allCollapsed)
         {
             // Groups are expanded in reverse order; collapsing keeps the natural order.
@@ -125,7 +125,7 @@ public partial class FileListViewModel : ObservableRecipient, IFileList, IRecipi
         // but is shared.
         var activeAudio = GetActiveVideoStream(message.Interrogating, message.ActiveAudioStream);
         var state = new InterrogateState(message.Interrogating, activeVideo, activeAudio);
-        foreach (var node in ((IFileList)this).GetAllDescendants().OfType<BaseInputNode>()) {
+        foreach (var node in this.GetAllDescendants().OfType<BaseInputNode>()) {
             UpdateNodeState(node, state);
         }
         if (message.Interrogating is not null) {

@@ -140,9 +140,9 @@ namespace INPUT.ViewModels.Nodes
         {
             var node = this;
             return new CellebriteUfdrOutputNodeData(node, 
-                (Lib.NodeData.TranscodeVideo?)node.TranscodeVideo, this.OutputPath, Name, this.OutputCodec,
-                this.Compression, this.PixelFormat, this.InputFrameRate, this.FrameRate, this.GopInterval, (Lib.NodeData.TranscodeAudio?)this.TranscodeAudio, HasVideoSettings(),
-                IgnoreDeltaFrames, (Lib.NodeData.H264Preset?)this.H264Preset, IsBestPerformance, CopyToFilePath, H264ForceEvenSize,
+                node.TranscodeVideo, this.OutputPath, Name, this.OutputCodec,
+                this.Compression, this.PixelFormat, this.InputFrameRate, this.FrameRate, this.GopInterval, this.TranscodeAudio, HasVideoSettings(),
+                IgnoreDeltaFrames, this.H264Preset, IsBestPerformance, CopyToFilePath, H264ForceEvenSize,
                 SendOutputToFileListPane, SetMaxMuxCacheSize);
         }
     }

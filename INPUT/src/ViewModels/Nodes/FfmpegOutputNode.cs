@@ -94,9 +94,9 @@ namespace INPUT.ViewModels.Nodes
     /// </summary>
     protected override INodeData CreateData()
     {
-      return new FfmpegOutputNodeData(this, (INPUT.Lib.NodeData.TranscodeVideo?)TranscodeVideo, OutputPath, Name, OutputCodec, Compression, PixelFormat,
+      return new FfmpegOutputNodeData(this, TranscodeVideo, OutputPath, Name, OutputCodec, Compression, PixelFormat,
         InputFrameRate,
-        FrameRate, GopInterval, (INPUT.Lib.NodeData.TranscodeAudio?)TranscodeAudio, HasVideoSettings(), IgnoreDeltaFrames, (INPUT.Lib.NodeData.H264Preset?)H264Preset,
+        FrameRate, GopInterval, TranscodeAudio, HasVideoSettings(), IgnoreDeltaFrames, H264Preset,
         IsBestPerformance, CopyToFilePath, H264ForceEvenSize, SendOutputToFileListPane, SetMaxMuxCacheSize, MovFastStart);
     }
   }

@@ -20,7 +20,7 @@ public static class ForceInputCodecExtensions
         // The auto label appears only when no codec is forced (the default value) and a format was
         // detected. A forced codec always shows its own description.
         return !string.IsNullOrWhiteSpace(detectedString) && value == default
-            ? $"{detectedString} ({((INPUT.Lib.Properties.ILocalizer)localizer).GetString(INPUT.Lib.Properties.LocalizationKey._Auto)})"
+            ? $"{detectedString} ({localizer.GetString(INPUT.Lib.Properties.LocalizationKey._Auto)})"
             : value.GetDescription();
     }
 }

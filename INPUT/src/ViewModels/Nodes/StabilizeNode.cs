@@ -39,8 +39,8 @@ public class StabilizeNode : BaseNode
         Locator.GetRequiredServices(out IDialogService dialogService, out StabilizeSettingsViewModel stabilizeSettingsModel);
 
         stabilizeSettingsModel.Node = this;
-        stabilizeSettingsModel.Shakiness = ((string)$"{Shakiness}");
-        stabilizeSettingsModel.Smoothing = ((string)$"{Smoothing}");
+        stabilizeSettingsModel.Shakiness = $"{Shakiness}";
+        stabilizeSettingsModel.Smoothing = $"{Smoothing}";
 
         // A cancelled or closed dialog leaves Shakiness and Smoothing unchanged.
         if (!await dialogService.ShowDialog(stabilizeSettingsModel).ConfigureAwait(continueOnCapturedContext: false))
@@ -63,6 +63,6 @@ public class StabilizeNode : BaseNode
 
     protected override INodeData CreateData()
     {
-        return new StabilizeNodeData((object)this, Shakiness, Smoothing, OutputTypes);
+        return new StabilizeNodeData(this, Shakiness, Smoothing, OutputTypes);
     }
 }

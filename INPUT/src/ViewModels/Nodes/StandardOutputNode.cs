@@ -89,7 +89,7 @@ public class StandardOutputNode : FfmpegOutputNode
             }
         }
 
-        return new StandardOutputNodeData((object)this, (INPUT.Lib.NodeData.TranscodeVideo?)TranscodeVideo, outputPath, Name, OutputCodec, Compression, PixelFormat, InputFrameRate, FrameRate, GopInterval, (INPUT.Lib.NodeData.TranscodeAudio?)TranscodeAudio, HasVideoSettings(), IgnoreDeltaFrames, (INPUT.Lib.NodeData.H264Preset?)H264Preset, IsBestPerformance, CopyToFilePath, H264ForceEvenSize, SendOutputToFileListPane, SetMaxMuxCacheSize, MovFastStart);
+        return new StandardOutputNodeData(this, TranscodeVideo, outputPath, Name, OutputCodec, Compression, PixelFormat, InputFrameRate, FrameRate, GopInterval, TranscodeAudio, HasVideoSettings(), IgnoreDeltaFrames, H264Preset, IsBestPerformance, CopyToFilePath, H264ForceEvenSize, SendOutputToFileListPane, SetMaxMuxCacheSize, MovFastStart);
     }
 
     protected override DialogData GetDialogData()

@@ -272,9 +272,7 @@ public abstract class Setting
         Lib.Localization.LocalizationAttribute? old = FindAttribute<Lib.Localization.LocalizationAttribute>(property);
         if (old is not null && old.LocalizationKey.IsValid())
         {
-            // This relies on the localizer also implementing the older ILocalizer interface.
-            // Otherwise the cast throws.
-            return ((Lib.Properties.ILocalizer)StringLocalizer).GetString(old.LocalizationKey);
+            return StringLocalizer.GetString(old.LocalizationKey);
         }
 
         DisplayAttribute? display = FindAttribute<DisplayAttribute>(property);

@@ -56,13 +56,13 @@ namespace INPUT.ViewModels.VfrLightboard
                     FileName = string.Format(CultureInfo.InvariantCulture, bvb.pvx(38773), _WorkflowOptions.CurrentValue.DefaultOutputFileName ?? bvb.pvx(38765), _StringLocalizer.GetString(LocalizationKey.Export_LightboardReport_Suffix_Text))
                 };
 
-                var dialog = _PdfOutputDialogFactory(new INodeData[] { ((INode)node).GetData() }, dataModel);
+                var dialog = _PdfOutputDialogFactory(new INodeData[] { node.GetData() }, dataModel);
 
                 // Only a dialog result of exactly true proceeds; false or null (cancelled) does
                 // nothing.
                 if (await _DialogService.ShowDialog(dialog).ConfigureAwait(false) is true)
                 {
-                    var outputPath = dialog.OutputPath(((INode)node).GetData());
+                    var outputPath = dialog.OutputPath(node.GetData());
 
                     try
                     {

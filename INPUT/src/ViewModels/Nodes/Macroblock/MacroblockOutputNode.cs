@@ -84,8 +84,8 @@ namespace INPUT.ViewModels.Nodes.Macroblock
 
         protected override INodeData CreateData()
         {
-            return new MacroblockOutputNodeData(this, (INPUT.Lib.NodeData.TranscodeVideo?)this.TranscodeVideo, this.OutputPath, this.Name, this.OutputCodec, this.Compression, this.PixelFormat,
-                this.InputFrameRate, this.FrameRate, this.GopInterval, (INPUT.Lib.NodeData.TranscodeAudio?)this.TranscodeAudio, this.HasVideoSettings(), this.IgnoreDeltaFrames, (INPUT.Lib.NodeData.H264Preset?)this.H264Preset,
+            return new MacroblockOutputNodeData(this, this.TranscodeVideo, this.OutputPath, this.Name, this.OutputCodec, this.Compression, this.PixelFormat,
+                this.InputFrameRate, this.FrameRate, this.GopInterval, this.TranscodeAudio, this.HasVideoSettings(), this.IgnoreDeltaFrames, this.H264Preset,
                 this.IsBestPerformance, this.CopyToFilePath, this.H264ForceEvenSize, this.SendOutputToFileListPane, this.SetMaxMuxCacheSize, this.MovFastStart)
             {
             };
