@@ -185,7 +185,7 @@ public partial class StreamInputNode : BaseInputNode, INamedStream, IHaveDateMet
     /// fills them.
     /// </summary>
     [JsonConstructor]
-    [Description("#7453 We need a DVC because Newtonsoft doesn't address their GitHub issues around reference loop handling")]
+    [Description("We need a DVC because Newtonsoft doesn't address their GitHub issues around reference loop handling")]
     protected StreamInputNode()
         : this(null)
     {
