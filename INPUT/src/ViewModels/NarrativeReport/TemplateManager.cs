@@ -200,7 +200,7 @@ public partial class TemplateManager : ObservableObject
 				docxBytes = memoryStream.ToArray();
 			}
 
-			// 02/13/2024 RED-2674 Don't error if Diagram.dgm doesn't exist
+			// Don't error if Diagram.dgm doesn't exist
 			var diagramEntry = archive.GetEntry(DiagramName);
 			if (diagramEntry is not null)
 			{
