@@ -38,7 +38,7 @@ public class SnapToResolver : ISnapToResolver
         // through to the later arm, which reads it as seconds. An interval value is always read
         // as seconds, so "5" steps five seconds, not five days. Unmatched types or unparsable
         // values yield null.
-        var rce = message.MessageType switch
+        var resolvedFrame = message.MessageType switch
         {
             SnapToMessageType.BytePosition when long.TryParse( message.Value, out var pos )                             => currentFrame?.OriginalBytePosition is not null ? IndexByOriginalBytePosition( pos ) : IndexByBytePosition( pos ),
             SnapToMessageType.DateTime     when !message.IsInterval && DateTime.TryParse( message.Value, out var dt )   => await IndexByDateTimeAsync( dt, inputNode ).ConfigureAwait( false ),
@@ -51,24 +51,24 @@ public class SnapToResolver : ISnapToResolver
 
         // Steps only when an interval resolved back onto the very frame already shown, so the user
         // never stays put. "END" is taken as the final target and never stepped past.
-        if( rce is null || !ReferenceEquals( currentFrame, rce ) || !message.IsInterval || message.Value.Equals( "END", StringComparison.Ordinal ) )
-            return rce;
+        if( resolvedFrame is null || !ReferenceEquals( currentFrame, resolvedFrame ) || !message.IsInterval || message.Value.Equals( "END", StringComparison.Ordinal ) )
+            return resolvedFrame;
 
         switch( message.StepDirection )
         {
             case FrameStep.Forward:  {
-                rce = await index.GetNextFrame( rce, inputFile.Metadata.SeekMode, token ).ConfigureAwait( false );
+                resolvedFrame = await index.GetNextFrame( resolvedFrame, inputFile.Metadata.SeekMode, token ).ConfigureAwait( false );
 
                 break;
             }
             case FrameStep.Backward:  {
-                rce = await index.GetPreviousFrame( rce, inputFile.Metadata.SeekMode, token ).ConfigureAwait( false );
+                resolvedFrame = await index.GetPreviousFrame( resolvedFrame, inputFile.Metadata.SeekMode, token ).ConfigureAwait( false );
 
                 break;
             }
         }
 
-        return rce;
+        return resolvedFrame;
 
         #region Helpers
         Frame? IndexByBytePosition( long position )

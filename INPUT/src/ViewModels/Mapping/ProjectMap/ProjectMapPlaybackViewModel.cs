@@ -123,12 +123,12 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
 
         // Stream nodes take their file info from their file node; plain file nodes use their own.
         // Any other node type yields no file info and the method returns false.
-        var bia = node as StreamInputNode;
+        var streamNode = node as StreamInputNode;
         var f = node as FileInputNode;
 
-        (VideoFileInfo? fileInfo, double? frameRate) = bia switch
+        (VideoFileInfo? fileInfo, double? frameRate) = streamNode switch
         {
-            not null => (bia.FileNode.FileInfo, bia.InputFrameRate),
+            not null => (streamNode.FileNode.FileInfo, streamNode.InputFrameRate),
             _ => f switch
             {
                 not null => (f.FileInfo, f.InputFrameRate),
