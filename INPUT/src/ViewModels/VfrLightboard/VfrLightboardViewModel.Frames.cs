@@ -129,9 +129,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
 
     protected override async Task<VideoFileInfo?> LoadNodeData(IInputNodeData nodeData, CancellationToken token)
     {
-        var info = await base.LoadNodeData(nodeData, token);
-
-        return info;
+        return await base.LoadNodeData(nodeData, token);
     }
 
     protected override Task OnFileNotFound(string filePath, CancellationToken token) => Task.CompletedTask;

@@ -127,8 +127,7 @@ public partial class CameraViewModel : ObservableObject, IRecipient<MapPlayerTim
 
     private StreamInputNode? GetStreamInRangeOfTime(DateTime time)
     {
-        var stream = InputNodes.FirstOrDefault();
-        return stream;
+        return InputNodes.FirstOrDefault();
     }
 
     /// <summary>

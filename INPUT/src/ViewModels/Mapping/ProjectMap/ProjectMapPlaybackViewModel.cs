@@ -164,9 +164,7 @@ public class ProjectMapPlaybackViewModel : PlaybackViewModelBase, IPlaybackViewM
         var frame = await GetFrameAtTimestampAsync(timestamp).ConfigureAwait(false);
         if (frame != null)
         {
-            var success = await VideoPlayerViewModel.PlayFromFrameAsync(frame).ConfigureAwait(false);
-
-            return success;
+            return await VideoPlayerViewModel.PlayFromFrameAsync(frame).ConfigureAwait(false);
         }
 
         return await PlayAsync().ConfigureAwait(false);
