@@ -28,7 +28,7 @@ internal static class ResourceKeys
 }
 
 /// <summary>
-/// The lookup resources.7 calls; its table is not part of the source.
+/// The lookup Resources.NodeSettingsToSetAgencyDialog calls; its table is not part of the source.
 /// </summary>
 internal static class StringStore
 {
