@@ -215,7 +215,7 @@ public partial class IndexService : IIndexService
     }
     private async Task<VideoFileInfo?> Handle(SubclipInputNodeData node, CancellationToken token)
     {
-        // The cast picks the file handler overload, not this one, so the call does not recurse.
+        // The three-argument call is the file handler overload, not this one, so it does not recurse.
         var rv = await this.Handle(node, null, token).ConfigureAwait(false);
         UpdateSubclip(node.Subclip, rv);
         return rv;

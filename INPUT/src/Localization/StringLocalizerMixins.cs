@@ -10,7 +10,7 @@ public static class StringLocalizerMixins
         // Formats with the current culture, so numbers and dates in arguments follow the UI
         // language.
         public string GetString(LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, localizer.GetString(key), args);
-        // Casts to the library interface to pick its GetString for library keys.
+        // Library keys go to the GetString that ILocalizer inherits from the library interface.
         public string GetString(Lib.Properties.LocalizationKey key, params object[] args) => string.Format(CultureInfo.CurrentCulture, localizer.GetString(key), args);
     }
 }

@@ -75,7 +75,7 @@ public partial class ImageContextMenuService : IImageContextMenuService
     {
         var rdShape = ImageContextMenu.GetClickedElement<RadDiagramShape>();
 
-        // The shape is cast without a null check, so a click outside a diagram shape throws here.
+        // The shape is used without a null check, so a click outside a diagram shape throws here.
         var image = rdShape!.Content as Image;
         if (image == null) return;
 
