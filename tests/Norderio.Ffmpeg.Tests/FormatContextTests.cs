@@ -69,6 +69,12 @@ public class FormatContextTests
     }
 
     [Fact]
+    public void ProbingAFileThatCannotBeOpenedThrows()
+    {
+        Assert.Throws<ArgumentOutOfRangeException>(() => InputFormat.Probe(Path.Combine(Clip.File.DirectoryName!, "missing.mp4")));
+    }
+
+    [Fact]
     public void AFailedSeekThrows()
     {
         using var context = new FormatContext(Clip.File);

@@ -141,7 +141,7 @@ public readonly partial struct InputFormat : IEquatable<InputFormat>
 
         try
         {
-            Guard.IsGreaterThanOrEqualTo(0, C.avio_open(&ioContext, input, (int)IOFlags.Read));
+            Guard.IsGreaterThanOrEqualTo(C.avio_open(&ioContext, input, (int)IOFlags.Read), 0);
             // Probes at most 65536 bytes, starting at offset 0, to guess the format.
             Guard.IsGreaterThanOrEqualTo(0, C.av_probe_input_buffer(ioContext, &format, input, null, 0, 65536));
         }
