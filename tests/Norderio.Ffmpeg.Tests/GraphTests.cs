@@ -1,4 +1,7 @@
+using Norderio.Ffmpeg.Channels;
+using Norderio.Ffmpeg.Codec;
 using Norderio.Ffmpeg.Filters;
+using Norderio.Ffmpeg.Format;
 
 namespace Norderio.Ffmpeg.Tests;
 
@@ -25,5 +28,15 @@ public class GraphTests
         var projected = graph.Project(x => x * 10);
 
         Assert.Equal([20], projected.GetNextItems(10));
+    }
+
+    [Fact]
+    public void AFilterGraphThatFailsToConfigureThrows()
+    {
+        using var context = new FormatContext(Clip.File);
+
+        // crop cannot cut 640x480 out of the 320x240 clip, so the graph does not configure.
+        Assert.Throws<ArgumentOutOfRangeException>(() =>
+            context.Decode(0).Filter(BufferSinkFilter.Video, new CropFilter { Width = "640", Height = "480" }).ToList());
     }
 }

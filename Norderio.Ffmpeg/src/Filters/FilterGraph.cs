@@ -112,7 +112,7 @@ public unsafe class FilterGraph : Graph<FilterSpecBase>, IDisposable
         Sources = GetRootItems().ToDictionary (x => x.Name, x => contexts[x]);
         // Single throws unless the graph ends in exactly one leaf, the sink.
         _Sink   = contexts[GetLeafItems().Single()];
-        LibAVFilter.avfilter_graph_config (Native, log_ctx: null);
+        Guard.IsGreaterThanOrEqualTo (LibAVFilter.avfilter_graph_config (Native, log_ctx: null), 0, "avfilter_graph_config");
 
         //Send buffered frames
         while (Buffer.TryDequeue (out var pair))
