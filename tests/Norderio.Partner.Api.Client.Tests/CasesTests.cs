@@ -126,6 +126,18 @@ public sealed class CasesTests : IClassFixture<PartnerServiceFixture>, IDisposab
     }
 
     [Fact]
+    public async Task LinkCaseToFolder_PostsToTheFoldersOfTheGivenCase()
+    {
+        var caseId = await CreateCaseAsync("Forgery");
+
+        // The case's folder route answers, with a 400 for a body that names no folder; a path without the case is a 404.
+        var error = await Assert.ThrowsAsync<ApiException>(() => ((ManageApi)_Cases.Manage)
+            .V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostAsync(_AgencyId, caseId, new V2AgenciesAgencyIdCasesPostRequest("Forgery")));
+
+        Assert.Equal(400, error.ErrorCode);
+    }
+
+    [Fact]
     public async Task ShareCase_AddsTheMembersToTheAccessList()
     {
         var caseId = await CreateCaseAsync("Assault");

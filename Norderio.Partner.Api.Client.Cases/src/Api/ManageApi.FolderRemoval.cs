@@ -20,10 +20,11 @@ namespace Norderio.Partner.Api.Client.Cases.Api
         /// </summary>
         /// <exception cref="Norderio.Partner.Api.Client.Shared.ApiException">Thrown when fails to make API call</exception>
         /// <param name="agencyId">ID of the agency to which this case belongs.</param>
+        /// <param name="caseId">Case identifier.</param>
         /// <param name="v2AgenciesAgencyIdCasesPostRequest"></param>
         /// <param name="cancellationToken">Cancellation Token to cancel the request.</param>
         /// <returns>Task of ApiResponse (V2AgenciesAgencyIdCasesPost201Response)</returns>
-        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V2AgenciesAgencyIdCasesPost201Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostAsync(Guid agencyId, V2AgenciesAgencyIdCasesPostRequest v2AgenciesAgencyIdCasesPostRequest, System.Threading.CancellationToken cancellationToken = default)
+        public async System.Threading.Tasks.Task<Norderio.Partner.Api.Client.Shared.ApiResponse<V2AgenciesAgencyIdCasesPost201Response>> V3AgenciesAgencyIdCasesCaseIdRelationshipsFoldersPostAsync(Guid agencyId, Guid caseId, V2AgenciesAgencyIdCasesPostRequest v2AgenciesAgencyIdCasesPostRequest, System.Threading.CancellationToken cancellationToken = default)
         {
             // verify the required parameter 'v2AgenciesAgencyIdCasesPostRequest' is set
             if (v2AgenciesAgencyIdCasesPostRequest == null)
@@ -52,9 +53,10 @@ namespace Norderio.Partner.Api.Client.Cases.Api
             if (localVarAccept != null)
                 requestOptions.HeaderParameters.Add("Accept", localVarAccept);
 
-            // The key must match the placeholder name in the path template exactly, since the
+            // Each key must match a placeholder name in the path template exactly, since the
             // template is filled from these keys.
             requestOptions.PathParameters.Add("agencyId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(agencyId)); // path parameter
+            requestOptions.PathParameters.Add("caseId", Norderio.Partner.Api.Client.Shared.ClientUtils.ParameterToString(caseId)); // path parameter
             // The request object becomes the body, and the client serializes it when the call is
             // made.
             requestOptions.Data = v2AgenciesAgencyIdCasesPostRequest;
