@@ -180,6 +180,18 @@ public sealed class ParserTests : IDisposable
     }
 
     [Fact]
+    public void Unreadable_user_format_is_skipped_by_a_manager_without_a_logger()
+    {
+        var file = new FileInfo(Path.Combine(PathManager.FormatBuilderDirectoryPath, "parsertest_unreadable.aceformat"));
+        file.Directory!.Create();
+        File.WriteAllText(file.FullName, "not an encrypted format");
+        _Formats.Add(file);
+        using var manager = new INPUT.Lib.CalreroParser.Parsers.FormatBuilder.FileFormatManager(_ => null!, null);
+
+        Assert.Null(manager.GetNamedFormat("parsertest_unreadable"));
+    }
+
+    [Fact]
     public async Task Epoch_2000_dates_count_seconds_from_2000()
     {
         // The frame holds big-endian seconds since 2000-01-01: 2024-03-01, past the leap day.

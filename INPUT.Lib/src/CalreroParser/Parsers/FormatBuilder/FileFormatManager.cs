@@ -163,7 +163,7 @@ public partial class FileFormatManager : Disposable, IFileFormatCollection
             // formats, an empty identifier list is accepted here.
             if (builder.FormatIdentifiers.Any(x => x.ByteSequence is null))
             {
-                Logger.LogError(message: "Not adding format builder {formatResource} because one of its byte sequences is null",
+                Logger?.LogError(message: "Not adding format builder {formatResource} because one of its byte sequences is null",
                     name);
                 return null;
             }
@@ -253,21 +253,21 @@ public partial class FileFormatManager : Disposable, IFileFormatCollection
                     }
                     else
                     {
-                        Logger.LogError(message: "Not adding format builder {formatFile} because one of its byte sequences is null",
+                        Logger?.LogError(message: "Not adding format builder {formatFile} because one of its byte sequences is null",
                             file.FullName);
                     }
                 }
                 catch (Exception ex)
                 {
                     // One bad file is logged and skipped, and the other files still load.
-                    Logger.LogError(ex, message: "Error in file {formatFile}", file.FullName);
+                    Logger?.LogError(ex, message: "Error in file {formatFile}", file.FullName);
                 }
             }
         }
         catch (Exception e) when (e is IOException or UnauthorizedAccessException)
         {
             // A folder-level failure returns the formats read so far.
-            Logger.LogError(e, message: "Error accessing FormatBuilderDirectoryPath");
+            Logger?.LogError(e, message: "Error accessing FormatBuilderDirectoryPath");
         }
 
         return rVal;
