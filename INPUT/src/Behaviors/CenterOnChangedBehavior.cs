@@ -80,13 +80,14 @@ namespace INPUT.Behaviors
         }
 
         /// <summary>
-        /// Any visual state group starting a change sets this to true. Only the completion of a
-        /// Reset zoom sets it back to false.
+        /// Any visual state group starting a change sets this to true. The end of that change, or
+        /// the completion of a Reset zoom, sets it back to false.
         /// </summary>
         private void OnCurrentStateChanging(object sender, VisualStateChangedEventArgs e) =>
             IsAnimating = true;
 
-        private void OnCurrentStateChanged(object sender, VisualStateChangedEventArgs e) { }
+        private void OnCurrentStateChanged(object sender, VisualStateChangedEventArgs e) =>
+            IsAnimating = false;
 
         private void Reset()
         {
