@@ -1,6 +1,7 @@
 using System.Globalization;
 using CommunityToolkit.Mvvm.Messaging;
 using INPUT.Converters;
+using INPUT.Extensions;
 using INPUT.Interfaces;
 using INPUT.Utilities;
 using INPUT.ViewModels;
@@ -47,5 +48,14 @@ public class OffsetCalculatorTests
         // With a time missing the button passes nothing and the fields stay.
         calculator.CalculateOffsetCommand.Execute(Parameter(dvr, null));
         Assert.Equal(actual, calculator.ActualDateTime);
+    }
+
+    [Fact]
+    public void TheOffsetTextBorrowsFromTheLargerUnitsWhenASmallerOneGoesNegative()
+    {
+        var culture = CultureInfo.GetCultureInfo("en-US");
+        // An hour short of a month, and five days short of a year.
+        Assert.Equal("30 days, 23 hours", new DateTime(2024, 3, 5, 14, 0, 0).HumanizeOffsetRelativeTo(new DateTime(2024, 4, 5, 13, 0, 0), 6, culture));
+        Assert.Equal("11 months, 26 days", new DateTime(2020, 1, 15).HumanizeOffsetRelativeTo(new DateTime(2021, 1, 10), 6, culture));
     }
 }

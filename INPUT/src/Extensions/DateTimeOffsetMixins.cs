@@ -30,10 +30,29 @@ public static class DateTimeOffsetMixins
         var milliseconds = endDate.Millisecond - startDate.Millisecond;
 
         //if timescales went negative - bump next highest unit and add time remaining to be non-negative again
-        if (months < 0)
+        // Smaller units borrow first, so a unit that a borrow takes below zero borrows in turn. Each
+        // uses a fixed size: 1000 ms, 60 seconds, 60 minutes, 24 hours.
+        if (milliseconds < 0)
         {
-            months += 12;
-            years--;
+            seconds--;
+            milliseconds += 1000;
+        }
+
+        if (seconds < 0)
+        {
+            minutes--;
+
+            seconds += 60;
+        }
+        if (minutes < 0)
+        {
+            hours--;
+            minutes += 60;
+        }
+        if (hours < 0)
+        {
+            days--;
+            hours += 24;
         }
         // A negative day count borrows a month and adds that month's length. For example, Jan 15
         // to Mar 10 gives 2 months and -5 days, which becomes 1 month and 23 days (February has 28
@@ -44,29 +63,10 @@ public static class DateTimeOffsetMixins
             var monthStart = new DateTime(startDate.Year, startDate.Month, 1).AddMonths(years * 12 + months);
             days += DateTime.DaysInMonth(monthStart.Year, monthStart.Month);
         }
-        // Each smaller unit borrows from the next larger one using a fixed size: 24 hours, 60
-        // minutes, 60 seconds, 1000 ms.
-        if (hours < 0)
+        if (months < 0)
         {
-            days--;
-            hours += 24;
-        }
-        if (minutes < 0)
-        {
-            hours--;
-            minutes += 60;
-        }
-        if (seconds < 0)
-        {
-            minutes--;
-
-            seconds += 60;
-        }
-
-        if (milliseconds < 0)
-        {
-            seconds--;
-            milliseconds += 1000;
+            months += 12;
+            years--;
         }
 
         var formatter = Humanizer.Configurator.Formatters.ResolveForCulture(culture);
