@@ -70,4 +70,12 @@ public sealed class AboutLicenceJobTests : IDisposable
         Assert.True(descriptor.Contains(PdfName.Fontfile2) || descriptor.Contains(PdfName.Fontfile3));
         pdf.Close();
     }
+
+    [Fact]
+    public void AManagerMadeFromAStreamAloneHasTheDefaultMargins()
+    {
+        using var manager = new INPUT.Pdf.PdfExportManager(new MemoryStream());
+        var margin = new INPUT.Pdf.PdfDocumentConfiguration().Margin;
+        Assert.Equal((margin.Left, margin.Bottom), (manager.Document.LeftMargin, manager.Document.BottomMargin));
+    }
 }

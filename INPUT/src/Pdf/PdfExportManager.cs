@@ -29,7 +29,7 @@ public sealed partial class PdfExportManager : Disposable
 	readonly Dictionary<PdfFontStyle, FontSelector> _Fonts = BuildFonts();
 
 	public PdfExportManager(Stream stream)
-		: this(default, stream)
+		: this(new(), stream)
 	{
 	}
 
