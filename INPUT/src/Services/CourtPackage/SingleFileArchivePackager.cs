@@ -61,16 +61,17 @@ public class SingleFileArchivePackager(ITempFileManager tempFileManager, IProjec
         else
             ProjectFileName = DefaultProjectName;
 
+        DirectoryInfo sourceTemp = new DirectoryInfo(_TempFileManager.GetTempDirectory()).NewRandomDirectory();
+        // The project file path is redirected into a fresh temp folder before being saved and
+        // queued, so the original project file stays as it is and the package entry is taken from
+        // that temp location.
+        SelectedItemsProject.ProjectFilePath = Path.Combine(sourceTemp.FullName, ProjectFileName);
+
         // The save runs after CopyNode has rewritten file and eform paths to their
         // package-relative destinations, so the saved project refers to files inside the package.
         var saveStatus = await _ProjectManager.SaveCourtProjectAsync(SelectedItemsProject, SelectedItemsProject.ProjectFilePath).ConfigureAwait(false);
         if (!saveStatus)
             throw new InvalidOperationException("Failed to save court project");
-
-        DirectoryInfo sourceTemp = new DirectoryInfo(_TempFileManager.GetTempDirectory()).NewRandomDirectory();
-        // The project file path is redirected into a fresh temp folder before being queued, so the
-        // package entry is taken from that temp location rather than the original project folder.
-        SelectedItemsProject.ProjectFilePath = Path.Combine(sourceTemp.FullName, ProjectFileName);
 
         // bundle the viewer application, named after the project
         var viewerExe = _BundledProvider.GetApplication(); 
