@@ -227,6 +227,13 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 			.ConfigureAwait(false))
 			return false;
 
+		// A retry in the disk check can have the user choose another folder; the paths set above
+		// then move to it.
+		if (EvidenceDownloadDirectory is { } chosenDirectory && chosenDirectory.FullName != mediaDirectory.FullName)
+			foreach (var x in nodesList.Where(x => !File.Exists(x.n.FilePath)))
+				if (x.data is { OriginalFileId: { } id, Name: { } name })
+					x.n.FilePath = Path.Combine(chosenDirectory.FullName, $"{id}_{name}");
+
 		// All nodes are offered, including ones already on disk. TryAdd skips nodes already in
 		// flight, so a node is never queued twice. Pending is set only once the write has been
 		// accepted.
