@@ -75,10 +75,10 @@ public partial class HistoryNodeDescriptor
             Loc.GetString(LocalizationKey.WorkflowHistory_Report_InsertTitles_Background_Text, Color(node.Background.ToWindowsColor())),
             Loc.GetString(LocalizationKey.WorkflowHistory_Report_InsertTitles_Position_Text, node.Position.GetLocalizedDisplayName(Loc))
         ]);
-        // Drops any leading line breaks from each line of the title text, then replaces that
-        // line's whole content with eight spaces. With Multiline, ^ and $ match per line, so every
-        // non-empty line becomes blank padding.
-        var text = Regex.Replace(node.Text, @"^(?:\r\n|\r|\n)*(.+)$", new string(' ', 8), RegexOptions.Multiline);
+        // Drops any leading line breaks from each line of the title text, then indents that line's
+        // content by eight spaces. With Multiline, ^ and $ match per line, so every non-empty line
+        // is indented.
+        var text = Regex.Replace(node.Text, @"^(?:\r\n|\r|\n)*(.+)$", new string(' ', 8) + "$1", RegexOptions.Multiline);
 
         // The %-delimited tokens found by MatchToken are placed on a new line after the
         // comma-joined property list, so the properties stay on one line above the title body.
