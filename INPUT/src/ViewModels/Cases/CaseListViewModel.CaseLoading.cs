@@ -73,7 +73,7 @@ public partial class CaseListViewModel : ObservableObject
 						var item = new CaseListItemViewModel(caseData.Id, caseData.Attributes);
 						Cases.Add(item);
 					}
-					LoadOwnerExternalNamesAsync(authResult.AgencyId.Value, token, casesResponse);
+					await LoadOwnerExternalNamesAsync(authResult.AgencyId.Value, token, casesResponse).ConfigureAwait(false);
 				}
 			}
 			catch (Exception ex)
