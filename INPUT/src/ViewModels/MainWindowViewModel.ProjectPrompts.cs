@@ -16,7 +16,7 @@ public sealed partial class MainWindowViewModel : ObservableRecipient, IRequestC
     {
         RedockPanes();
 
-        string dialogText = _StringLocalizer.GetString(Properties.LocalizationKey.MainWindow_Dialog_CourtSaveProject_Body_Text, CurrentProject?.Name ?? string.Empty);
+        string dialogText = _StringLocalizer.GetString(Properties.LocalizationKey.MainWindow_Dialog_SaveProject_Body_Text, CurrentProject?.Name ?? string.Empty);
         // The second paragraph is added only when the prompt comes from creating a court package.
         if (FromCreateCourt is true)
         {
