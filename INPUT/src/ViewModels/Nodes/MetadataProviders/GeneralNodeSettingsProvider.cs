@@ -136,10 +136,10 @@ public class GeneralNodeSettingsProvider
                     ? fileNode.FileInfo?.DetectedFormat
                     : fileNode.AutoDetectedCodec?.GetDescription();
 
-                // The suffix is added when the codec is Unknown, so the forced label appears only
-                // for nodes without an explicit codec. For example, an auto-detected codec
-                // described as H264 on an Unknown node reads "H264 (Forced)".
-                return (currentNode.ForceInputCodec == ForceInputCodec.Auto)
+                // The suffix is added when a codec is forced, so the forced label appears only
+                // for nodes with an explicit codec. For example, an auto-detected codec
+                // described as H264 on a node forced to H264 reads "H264 (Forced)".
+                return (currentNode.ForceInputCodec != ForceInputCodec.Auto)
                     ? $"{codecName} ({stringLocalizer.GetString(LocalizationKey.Forced)})"
                     : codecName;
             default:
