@@ -113,10 +113,10 @@ public partial class InterrogateTabViewModel
     private Task AddMarker() => HandleAddMarker(true);
 
     /// <summary>
-    /// Capture is the same as pressing Home, a jump to the start of the recording.
+    /// Capture saves the frame the player shows into the capture directory.
     /// </summary>
     [RelayCommand(CanExecute = nameof(CanCapture))]
-    private Task Capture() => HandleHotKeyFrameJump(Key.Home);
+    private Task Capture() => CapturePresenterModeVideo();
 
     /// <summary>
     /// The user is asked for a directory only once; the choice is kept in CaptureDirectory after
