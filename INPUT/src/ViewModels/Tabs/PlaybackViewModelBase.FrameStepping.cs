@@ -97,8 +97,8 @@ public abstract partial class PlaybackViewModelBase : ObservableRecipient, IHand
         await VideoPlayerViewModel.Pause();
 
         // Through Throttle, so repeated presses do not start overlapping steps; this path runs the
-        // backward step.
-        await ThrottleAsync(PreviousFrameImplementation).ConfigureAwait(false);
+        // forward step.
+        await ThrottleAsync(FrameStepAsync).ConfigureAwait(false);
     }
 
     #region Frame Stepping
