@@ -165,11 +165,11 @@ public class CameraPinManager
         }
         else
         {
-            if (args.NewItems is { Count: > 0 })
-                await AddCamerasAsync(args.NewItems.OfType<CameraViewModel>()).ConfigureAwait(false);
-
             if (args.OldItems is { Count: > 0 })
                 await RemoveCamerasAsync(args.OldItems.OfType<CameraViewModel>()).ConfigureAwait(false);
+
+            if (args.NewItems is { Count: > 0 })
+                await AddCamerasAsync(args.NewItems.OfType<CameraViewModel>()).ConfigureAwait(false);
         }
 
         SyncSelectionVisuals();
