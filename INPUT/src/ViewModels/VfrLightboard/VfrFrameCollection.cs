@@ -62,13 +62,22 @@ public class VfrFrameCollection : ObservableObject, IEnumerable<VfrFrame>
 
             while (last < index)
             {
-                _Frames.GetOrAdd(last, (t) => new VfrFrame() { Index = t });
+                _Frames.GetOrAdd(last, NewFrame);
                 last++;
             }
 
-            return _Frames.GetOrAdd(index, (i) => new VfrFrame { Index = i });
+            return _Frames.GetOrAdd(index, NewFrame);
         }
     }
+
+    // A new frame holds every light of a full board, none of them set yet: reference lights 1 to
+    // 54 and revolution lights 1 to 9.
+    private static VfrFrame NewFrame(int index) => new()
+    {
+        Index = index,
+        Lights = [.. Enumerable.Range(1, 54).Select(i => new VfrLight { Kind = LightKind.Reference, Index = i })],
+        RevLights = [.. Enumerable.Range(1, 9).Select(i => new VfrLight { Kind = LightKind.Revolution, Index = i })]
+    };
 
     public VfrFrame? Current
     {
