@@ -111,8 +111,9 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
                 break;
         }
 
-        // Set processed images.
-        data.ProcessedImages = files;
+        // Set processed images: the corrected copies, which lens correction wrote next to the
+        // graph's own files under new names.
+        data.ProcessedImages = workingDirectory.EnumerateFiles().ExceptBy(files.Select(f => f.FullName), f => f.FullName).ToList();
 
         // The images are only moved once the overlay is saved, so a failed save leaves them in the
         // working folder.
