@@ -75,7 +75,7 @@ public class VfrFrameCollection : ObservableObject, IEnumerable<VfrFrame>
     private static VfrFrame NewFrame(int index) => new()
     {
         Index = index,
-        Lights = [.. Enumerable.Range(1, 54).Select(i => new VfrLight { Kind = LightKind.Reference, Index = i })],
+        Lights = [.. Enumerable.Range(1, VfrLightboardViewModel.NumberOfReferenceLights).Select(i => new VfrLight { Kind = LightKind.Reference, Index = i })],
         RevLights = [.. Enumerable.Range(1, 9).Select(i => new VfrLight { Kind = LightKind.Revolution, Index = i })]
     };
 
