@@ -76,6 +76,7 @@ public sealed class AboutLicenceJobTests : IDisposable
     {
         using var manager = new INPUT.Pdf.PdfExportManager(new MemoryStream());
         var margin = new INPUT.Pdf.PdfDocumentConfiguration().Margin;
-        Assert.Equal((margin.Left, margin.Bottom), (manager.Document.LeftMargin, manager.Document.BottomMargin));
+        Assert.Equal((margin.Left, margin.Top, margin.Right, margin.Bottom),
+            (manager.Document.LeftMargin, manager.Document.TopMargin, manager.Document.RightMargin, manager.Document.BottomMargin));
     }
 }

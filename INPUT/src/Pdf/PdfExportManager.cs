@@ -37,7 +37,7 @@ public sealed partial class PdfExportManager : Disposable
 	{
 		ArgumentNullException.ThrowIfNull(stream);
 
-		(float left, float right, float top, float bottom) = configuration.Margin;
+		(float left, float top, float right, float bottom) = configuration.Margin;
 		// Margins come from the configuration; a default configuration gives whatever its Margin
 		// deconstruction yields.
 		Document = new Document(PageSize.A4, left, right, top, bottom);
