@@ -132,7 +132,8 @@ public readonly partial struct InputFormat : IEquatable<InputFormat>
     public static InputFormat Probe(FileInfo file) => Probe(file.FullName);
     /// <summary>
     /// Opens the input only long enough to probe it, and always closes the I/O context, even when a
-    /// guard throws. A negative return from opening or probing makes the guard throw.
+    /// guard throws. A negative return from opening makes the guard throw; the probe's guard never
+    /// does, so data no format claims gives Auto.
     /// </summary>
     public static unsafe InputFormat Probe(string input)
     {
