@@ -204,13 +204,17 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 
 		// Nodes without a local file get the path "{OriginalFileId}_{Name}" in the download
 		// folder. Nodes lacking either value keep their current path.
-		foreach (var x in nodesList.Where(x => !File.Exists(x.n.FilePath)))
+		void SetDownloadPaths(DirectoryInfo directory)
 		{
-			if (x.data is not { OriginalFileId: { } id, Name: { } name })
-				continue;
+			foreach (var x in nodesList.Where(x => !File.Exists(x.n.FilePath)))
+			{
+				if (x.data is not { OriginalFileId: { } id, Name: { } name })
+					continue;
 
-			x.n.FilePath = Path.Combine(mediaDirectory.FullName, $"{id}_{name}");
+				x.n.FilePath = Path.Combine(directory.FullName, $"{id}_{name}");
+			}
 		}
+		SetDownloadPaths(mediaDirectory);
 
 		// This is lazy and reads the queued set when the filter runs, not when it is declared.
 		var queuedFiles = QueuedItems.Keys.Select(qn => qn.FilePath);
@@ -230,9 +234,7 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 		// A retry in the disk check can have the user choose another folder; the paths set above
 		// then move to it.
 		if (EvidenceDownloadDirectory is { } chosenDirectory && chosenDirectory.FullName != mediaDirectory.FullName)
-			foreach (var x in nodesList.Where(x => !File.Exists(x.n.FilePath)))
-				if (x.data is { OriginalFileId: { } id, Name: { } name })
-					x.n.FilePath = Path.Combine(chosenDirectory.FullName, $"{id}_{name}");
+			SetDownloadPaths(chosenDirectory);
 
 		// All nodes are offered, including ones already on disk. TryAdd skips nodes already in
 		// flight, so a node is never queued twice. Pending is set only once the write has been
