@@ -75,6 +75,15 @@ public class FormatContextTests
     }
 
     [Fact]
+    public void AFailedOpenFromAStreamReleasesTheStream()
+    {
+        var stream = new MemoryStream(new byte[4096]);
+
+        Assert.Throws<InvalidDataException>(() => new FormatContext(stream));
+        Assert.False(stream.CanRead);
+    }
+
+    [Fact]
     public void AFailedSeekThrows()
     {
         using var context = new FormatContext(Clip.File);

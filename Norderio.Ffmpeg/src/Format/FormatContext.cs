@@ -264,10 +264,19 @@ public IOContext IOContext {
             var formatContext = Native;
 
             // avformat_open_input frees the context itself on failure, so Native is cleared before
-            // Dispose to avoid releasing the same context a second time.
+            // Dispose to avoid releasing the same context a second time. It leaves a custom I/O
+            // context to its caller, so that is released here with its stream registration.
             if (avformat_open_input(&formatContext, url, format.Native, dictionary.Native) is not 0) {
                 Native = null;
                 Dispose();
+                if (ioContext is not null) {
+                    var handle = GCHandle.FromIntPtr((nint)ioContext->opaque);
+                    if (handle.Target is MediaOutput output)
+                        output.Dispose();
+                    handle.Free();
+                    av_free(ioContext->buffer);
+                    avio_context_free(&ioContext);
+                }
                 throw new InvalidDataException($"Could not open format {format.Name} for {url}");
             }
 
