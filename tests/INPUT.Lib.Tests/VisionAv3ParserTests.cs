@@ -97,6 +97,15 @@ public sealed class VisionAv3ParserTests : IDisposable
     }
 
     [Fact]
+    public async Task Av3_body_with_64_bit_chunk_offsets_reads_its_frames_there()
+    {
+        var node = await Node(Save("v1.av3", Av3(false, true, (0, [1, 1, 1]), (1, [2, 2]))));
+
+        var video = Assert.Single(await Parser.ParseSegments(node, _Dir.CreateSubdirectory("out")));
+        Assert.Equal([1, 1, 1, 2, 2], File.ReadAllBytes(video.FileLocation!));
+    }
+
+    [Fact]
     public async Task Av3_gps_reads_its_dot_decimals_under_a_comma_decimal_culture()
     {
         Save("v1.av3", Av3(false, (0, [1, 1, 1])));
@@ -151,7 +160,10 @@ public sealed class VisionAv3ParserTests : IDisposable
     /// moov/trak holding one chunk of the frames (stsz, stco, stsc, stss: the first frame is the key frame) and the
     /// psmh times (16-byte entries, epoch seconds at 4), then mdat with the frames.
     /// </summary>
-    private static byte[] Av3(bool audio, params (int Second, byte[] Data)[] frames)
+    private static byte[] Av3(bool audio, params (int Second, byte[] Data)[] frames) => Av3(audio, false, frames);
+
+    /// <summary>The same body, with a co64 box (64-bit chunk offsets) in place of stco when co64 is set.</summary>
+    private static byte[] Av3(bool audio, bool co64, params (int Second, byte[] Data)[] frames)
     {
         var head = new byte[1016];
         "WJ-VR30"u8.CopyTo(head.AsSpan(572 - 8));
@@ -165,7 +177,7 @@ public sealed class VisionAv3ParserTests : IDisposable
         var n = (uint)frames.Length;
         byte[] Full(string type, params uint[] values) => Box(type, [0, 0, 0, 0, .. values.SelectMany(Be32)]);
         byte[] Moov(uint dataAt) => Box("moov", Box("trak", [
-            .. Box("mdia", Box("minf", Box("stbl", [.. Full("stsz", [0, n, .. frames.Select(f => (uint)f.Data.Length)]), .. Full("stco", 1, dataAt),
+            .. Box("mdia", Box("minf", Box("stbl", [.. Full("stsz", [0, n, .. frames.Select(f => (uint)f.Data.Length)]), .. (co64 ? Full("co64", 1, 0, dataAt) : Full("stco", 1, dataAt)),
                 .. Full("stsc", 1, 1, n, 1), .. Full("stss", 1, 1)]))),
             .. Box("psmh", [.. new byte[14], .. Be32(n), .. frames.SelectMany(f => (byte[])[0, 0, 0, 0, .. Be32((uint)(1_704_067_200 + f.Second)), 0, 0, 0, 0, 0, 0, 0, 0])])]));
         return [.. Box("free", head), .. Moov((uint)(1024 + Moov(0).Length + 8)), .. Box("mdat", [.. frames.SelectMany(f => f.Data)])];

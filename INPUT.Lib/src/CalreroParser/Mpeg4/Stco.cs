@@ -23,6 +23,8 @@ public record Stco(XElement? element = null) : AtomBase<Stco>(element), IReadOnl
 	protected override Stco Parse(BigEndianReader reader)
 	{
 		var result = this with { Version = reader.ReadByte(), Flags = reader.ReadBytes(3), };
+		if (element?.Name.LocalName == "co64")
+			return result.Parse64(reader);
 		var count = reader.ReadInt32();
 		var list = new List<long>();
 		for (int i = 0; i < count; i++)
