@@ -105,7 +105,7 @@ internal class BlkAudioHelper
             header.ExtraSize = br.ReadUInt16();
             extraBytes -= 2;
             if (extraBytes > 0)
-                br.BaseStream.Seek(extraBytes, SeekOrigin.Current);
+                header.ExtraBytes = br.ReadBytes(extraBytes);
         }
     }
     public static void WriteWavHeader(Stream outputStream, AudioHeaderInfo header, bool closeStream= false)
@@ -130,7 +130,12 @@ internal class BlkAudioHelper
         bw.Write(header.SamplesPerSec);
         bw.Write(header.AvgBytesPerSec);
         bw.Write(header.BlockAlign);
-        bw.Write(header.BitsPerSample);
+        bw.Write((ushort)header.BitsPerSample);
+        if (header.FmtSize >= 18)
+        {
+            bw.Write(header.ExtraSize);
+            bw.Write(header.ExtraBytes);
+        }
 
         // fact subchunk
         WriteString("fact");

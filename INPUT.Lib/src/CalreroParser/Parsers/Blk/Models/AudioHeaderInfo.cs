@@ -29,6 +29,8 @@ internal class AudioHeaderInfo
 
     public ushort ExtraSize { get; set; }
 
+    public byte[] ExtraBytes { get; set; } = [];
+
     /// <summary>
     /// A long, unlike the uint size fields, so it can hold a byte offset into the file.
     /// </summary>
