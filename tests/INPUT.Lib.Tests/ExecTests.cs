@@ -8,6 +8,7 @@ using INPUT.Lib.Arguments.NodeVisitors;
 using INPUT.Lib.Execution;
 using INPUT.Lib.Execution.Processors;
 using INPUT.Lib.Execution.Steps;
+using INPUT.Lib.Extensions;
 using INPUT.Lib.FileList;
 using INPUT.Lib.Ffmpeg;
 using INPUT.Lib.Graphs;
@@ -264,6 +265,19 @@ public class ExecTests(ExecFixture fx) : IClassFixture<ExecFixture>, IDisposable
         // The 1 s clip is padded to the 2 s clip's length; the input outside the canvas is left alone.
         Assert.Equal(TimeSpan.FromSeconds(1), Assert.IsType<TimePadNodeData>(Assert.Single(graph.GetNextItems(b))).StopDuration);
         Assert.Empty(graph.GetNextItems(other));
+    }
+
+    [Fact]
+    public async Task TimePadding_PadsAStreamOfUnknownDurationToTheLongestClip()
+    {
+        var a = await Input(fx.ClipA);
+        StreamInputNodeData Stream(Models.Stream stream) => new(new object(), "", ForceInputCodec.Auto, null, NodeDataTypes.SameAsSource, new Metadata(), a, stream,
+            InputNodeState.None, null);
+
+        var padding = new INodeData[] { Stream(a.Metadata.Streams[0]), Stream(new Models.Stream()) }
+            .CalculateTimePadding(false, _Sp.GetRequiredService<ITimeZoneProvider>()).ToList();
+
+        Assert.Equal([(null, TimeSpan.Zero), (null, TimeSpan.FromSeconds(a.Metadata.Streams[0].Duration))], padding);
     }
 
     [Fact]

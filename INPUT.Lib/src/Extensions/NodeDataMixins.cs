@@ -484,7 +484,7 @@ public static class NodeDataMixins
     /// </summary>
     /// <param name="l"></param>
     /// <returns></returns>
-    private static TimeSpan CalcuateByteSeekingTimeSpan(StreamInputNodeData l)
+    private static TimeSpan? CalcuateByteSeekingTimeSpan(StreamInputNodeData l)
     {
         // A stream with no usable stored duration can still be estimated from the index count
         // divided by fps. For example, 300 indexed entries at 25 fps give 12 s.
@@ -506,9 +506,8 @@ public static class NodeDataMixins
                 return TimeSpan.FromSeconds(index.Count / frameStream.FramesPerSecond.Value);
             }
 
-            // MinValue, rather than null, marks an unknown duration here. CalculateGapTimes
-            // rejects it through its TotalSeconds >= 0 check.
-            return TimeSpan.MinValue;
+            // Null marks an unknown duration, as for any other node without one.
+            return null;
         }
 
         return TimeSpan.FromSeconds(l.Stream.Duration);
