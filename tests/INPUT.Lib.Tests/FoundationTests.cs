@@ -161,6 +161,17 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
     }
 
     [Fact]
+    public void SettingAValueOverOneOfAnotherTypeReplacesIt()
+    {
+        var metadata = new Metadata();
+        metadata.Set("Camera", "north gate");
+
+        metadata.Set("Camera", 5);
+
+        Assert.Equal(5, metadata.Get<object>("Camera"));
+    }
+
+    [Fact]
     public async Task TimeAndPtsConvertBothWays()
     {
         var metadata = await clip.Get<IMetadataService>().GetMetadataAsync(new FileInputFormat(clip.File));

@@ -111,8 +111,19 @@ public class Metadata : ICollection<KeyValuePair<string, object>>,IEquatable<Met
         ArgumentNullException.ThrowIfNull(key);
 
         // Events fire only for a new key or a changed value; the comparison uses Get<T>, so a
-        // stored "5" set again as int 5 converts equal and stays the string.
-        if (!_Values.ContainsKey(key) || !EqualityComparer<T>.Default.Equals(value, Get<T>(key)))
+        // stored "5" set again as int 5 converts equal and stays the string. A stored value that
+        // cannot be converted to T counts as changed.
+        bool unchanged;
+        try
+        {
+            unchanged = _Values.ContainsKey(key) && EqualityComparer<T>.Default.Equals(value, Get<T>(key));
+        }
+        catch (Exception e) when (e is ArgumentException or FormatException or InvalidCastException or OverflowException or NotSupportedException)
+        {
+            unchanged = false;
+        }
+
+        if (!unchanged)
         {
             _Values[key] = value;
             OnUpdated(key);
