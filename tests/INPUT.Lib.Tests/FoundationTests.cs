@@ -161,6 +161,18 @@ public class FoundationTests(FoundationClip clip) : IClassFixture<FoundationClip
     }
 
     [Fact]
+    public void WalkingFromAnItemOfARepeatedKeyTakesEveryItemWithThatKey()
+    {
+        var list = new IndexedList<(int Key, string Name)>();
+        var key = list.AddIndex(x => x.Key);
+        list.AddRange([(1, "a"), (1, "b"), (1, "c"), (2, "d")]);
+
+        Assert.Equal(["a", "b", "c", "d"], list.OrderBy(key, (1, "a")).Select(x => x.Name));
+        Assert.Equal(["c", "b", "a"], list.OrderByDescending(key, (1, "a")).Select(x => x.Name));
+        Assert.Equal(1, list.IndexOfValue(1, key, 1));
+    }
+
+    [Fact]
     public void SettingAValueOverOneOfAnotherTypeReplacesIt()
     {
         var metadata = new Metadata();

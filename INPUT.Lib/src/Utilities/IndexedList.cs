@@ -173,8 +173,7 @@ namespace INPUT.Lib.Utilities
       if (index >= 0 && offset != 0)
       {
         var iterator = typedIndex.GetIterator(_BackingList);
-        // Positions on the item at the found position, which for duplicate keys may be a different
-        // entry than the first match.
+        // Positions on the first entry with the value, the one found above.
         if (iterator.MoveTo(this[index]))
         {
           // move through the iterator offset times
@@ -262,6 +261,12 @@ namespace INPUT.Lib.Utilities
       var iterator = index.GetIterator(_BackingList);
       if (iterator.MoveTo(startingItem))
       {
+        // MoveTo lands on the first item with the starting item's key; walking down starts from
+        // the last one.
+        for (var i = index.GetIndexes(startingItem).Count(); i > 1; i--)
+        {
+          iterator.MoveNext();
+        }
         return iterator.Enumerate(() => iterator.MovePrevious());
       }
       return [];
@@ -762,11 +767,15 @@ namespace INPUT.Lib.Utilities
         {
           // keysort ensures comparing using keys only
           var kvp = new KeyValuePair<TIndex, int>(index._Accessor(item), default);
-          // Any entry with a matching key may be found, not necessarily the first of equal keys.
-          // The iterator also reads the entries without taking the lock.
+          // BinarySearch may land anywhere in a run of equal keys, so the loop below steps back to
+          // the first one. The iterator also reads the entries without taking the lock.
           var itemIndex = index._Values.BinarySearch(kvp, KeyComparer.Default);
           if (itemIndex >= 0)
           {
+            while (itemIndex > 0 && KeyComparer.Default.Compare(index._Values[itemIndex - 1], kvp) == 0)
+            {
+              itemIndex--;
+            }
             _IndexKeyPosition = itemIndex;
             _SourceListPosition = index._Values[itemIndex].Value;
             return true;
