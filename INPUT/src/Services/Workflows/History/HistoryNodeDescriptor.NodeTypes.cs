@@ -166,7 +166,7 @@ public partial class HistoryNodeDescriptor
                 string.Join(", ", rec),
                 Environment.NewLine,
                 Loc.GetString(LocalizationKey.WorkflowHistory_Report_Path_Text) + ": ",
-                .. InternalBuildTextElementsFromTokenString(node?.OutputPath ?? string.Empty, format)
+                .. InternalBuildTextElementsFromTokenString(node?.OutputPath ?? string.Empty, "%")
             ]
         };
 
