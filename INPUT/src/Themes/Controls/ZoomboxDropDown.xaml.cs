@@ -24,10 +24,10 @@ public partial class ZoomboxDropDown
 
 	public ZoomboxDropDown()
 	{
-		// Captured before InitializeComponent and then given to the listed elements, so their
-		// names resolve in the same scope as this control.
-		INameScope scope = NameScope.GetNameScope(this);
+		// Read after InitializeComponent, which attaches the scope, and then given to the listed
+		// elements, so their names resolve in the same scope as this control.
 		InitializeComponent();
+		INameScope scope = NameScope.GetNameScope(this);
 		new DependencyObject[4] { ButtonContent, Reset, Fit, Fill }.ForEach(delegate(DependencyObject x)
 		{
 			NameScope.SetNameScope(x, scope);
