@@ -104,7 +104,10 @@ public class OpenWithImporter : Disposable, IOpenWithImporter
 
             // Without an agency for the current login nothing is imported.
             if (auth?.AgencyId is not Guid agencyId)
+            {
+                importJob.State = ProgressState.Failure;
                 return;
+            }
 
             // Evidence ids take precedence: when both lists are non-empty, the case ids are
             // ignored.
@@ -116,7 +119,10 @@ public class OpenWithImporter : Disposable, IOpenWithImporter
 
             // No group is named or sent when every lookup failed or returned nothing.
             if (results.Count == 0)
+            {
+                importJob.State = ProgressState.Failure;
                 return;
+            }
 
             var newGroup = new FileGroupInputNode(fileList.Value.NextGroupName());
             // Streaming details must be loaded before filtering, because the filter below needs
