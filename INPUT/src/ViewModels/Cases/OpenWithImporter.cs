@@ -148,10 +148,10 @@ public class OpenWithImporter : Disposable, IOpenWithImporter
                     newGroup
                 ]);
             messenger.Send(message);
-            // The job becomes Success only when the download wait completes normally; a fault or
-            // cancellation leaves it in Processing. This continuation is not awaited, so Import
-            // returns before the download ends.
-            message.WaitAsync().ContinueWith(_ => { importJob.State = ProgressState.Success; }, CancellationToken.None, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+            // The job becomes Success only when the download wait completes normally; a fault
+            // makes it Failure and a cancellation Cancelled. This continuation is not awaited, so
+            // Import returns before the download ends.
+            message.WaitAsync().ContinueWith(t => { importJob.State = t.IsCanceled ? ProgressState.Cancelled : t.IsFaulted ? ProgressState.Failure : ProgressState.Success; }, CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.Default);
             #endregion
         }
         finally
