@@ -60,10 +60,6 @@ public class FileListExportImageSequenceService : FileListExportServiceBase, IFi
 
 		foreach (var node in nodes)
 		{
-			// Each source's existing outputs are cleared first, so after this call it feeds only
-			// the export node.
-			if (node?.Outputs is { } outputs)
-				outputs.Clear();
 			node.LinkOutputTo(destination);
 		}
 

@@ -111,13 +111,6 @@ public class FileListExportStandardOutputService : FileListExportServiceBase, IF
 
         foreach (IInputNode node in nodes)
         {
-            // Each input's existing outputs are cleared so it links only to this export's merge
-            // node.
-            if (node is { Outputs: { } iproperty2 })
-            {
-                iproperty2.Clear();
-            }
-
             node.LinkOutputTo(mergeNode);
         }
 
