@@ -128,14 +128,21 @@ public partial class CaseListViewModel : ObservableObject
 					var folderVm = FolderFactory();
 					folderVm.Initialize(folder.Id, folder.Attributes.Name);
 
-					var evidenceResponse = await PartnerClient.Evidence.Discover
-						.ListEvidenceAsync(agencyId, caseId: userCase.Id.ToString(), folderId: folder.Id)
-						.ConfigureAwait(false);
-					foreach (var evidence in evidenceResponse.Data)
+					// The folder's evidence is listed a page at a time until its total has arrived or a
+					// page comes back empty.
+					for (int count = 0, total = 1; count < total;)
 					{
-						if (loadedEvidence.TryGetValue(evidence.Id, out var evidenceData))
+						var evidenceResponse = await PartnerClient.Evidence.Discover
+							.ListEvidenceAsync(agencyId, caseId: userCase.Id.ToString(), folderId: folder.Id, offset: count)
+							.ConfigureAwait(false);
+						total = evidenceResponse.Data.Count > 0 ? evidenceResponse.Meta.Count : 0;
+						count += evidenceResponse.Data.Count;
+						foreach (var evidence in evidenceResponse.Data)
 						{
-							folderVm.Children.Add(EvidenceFactory(userCase, agencyId, evidenceData));
+							if (loadedEvidence.TryGetValue(evidence.Id, out var evidenceData))
+							{
+								folderVm.Children.Add(EvidenceFactory(userCase, agencyId, evidenceData));
+							}
 						}
 					}
 

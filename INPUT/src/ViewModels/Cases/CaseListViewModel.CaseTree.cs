@@ -238,25 +238,30 @@ public partial class CaseListViewModel(
       var folderViewModel = FolderFactory.Invoke();
       folderViewModel.Initialize(folder.Id, folder.Attributes.Name);
 
-      // One request per folder: evidence is listed by folder ID, so a tree of N folders costs N
-      // evidence calls plus N folder calls, all issued concurrently per level through
-      // Task.WhenAll.
-      var evidenceResponse = await PartnerClient.Evidence.Discover.ListEvidenceAsync(
-         ctx.agencyId,
-         null, null, null, null, null, null, null,
-         null, null, null, null, null, null, null,
-         folder.Id
-      ).ConfigureAwait(false);
-      foreach (var evidence in evidenceResponse.Data) {
-         // Evidence whose ID does not parse as a Guid is skipped without logging, so it never
-         // appears in the folder.
-         if (Guid.TryParse(evidence.Id, out var evidenceId)) {
-            var evidenceViewModel = EvidenceFactory.Invoke(
-               ctx.userCase,
-               ctx.agencyId,
-               ctx.loadedEvidence[evidenceId]
-            );
-            folderViewModel.Children.Add(evidenceViewModel);
+      // Evidence is listed by folder ID a page at a time, each request continuing after the items
+      // already returned, until the folder's total has arrived or a page comes back empty; a tree
+      // of N folders costs at least N evidence calls plus N folder calls, all issued
+      // concurrently per level through Task.WhenAll.
+      for (int count = 0, total = 1; count < total;) {
+         var evidenceResponse = await PartnerClient.Evidence.Discover.ListEvidenceAsync(
+            ctx.agencyId,
+            null, null, null, null, null, null, null,
+            null, null, null, null, null, null, null,
+            folder.Id, offset: count
+         ).ConfigureAwait(false);
+         total = evidenceResponse.Data.Count > 0 ? evidenceResponse.Meta.Count : 0;
+         count += evidenceResponse.Data.Count;
+         foreach (var evidence in evidenceResponse.Data) {
+            // Evidence whose ID does not parse as a Guid is skipped without logging, so it never
+            // appears in the folder.
+            if (Guid.TryParse(evidence.Id, out var evidenceId)) {
+               var evidenceViewModel = EvidenceFactory.Invoke(
+                  ctx.userCase,
+                  ctx.agencyId,
+                  ctx.loadedEvidence[evidenceId]
+               );
+               folderViewModel.Children.Add(evidenceViewModel);
+            }
          }
       }
 

@@ -186,15 +186,25 @@ public class OpenWithImporter : Disposable, IOpenWithImporter
                         .GetCaseAsync(agencyId, id)
                         .ConfigureAwait(false);
 
-                    var evidence = await partnerClient.Evidence.Discover.ListEvidenceAsync(
-                        agencyId,
-                        caseId: id.ToString(),
-                        cancellationToken: token)
-                        .ConfigureAwait(false);
+                    // The case's evidence is listed a page at a time until its total has arrived or
+                    // a page comes back empty; the slot is filled only once every page has arrived.
+                    var caseEvidence = new List<CaseEvidenceViewModel>();
+                    for (int count = 0, total = 1; count < total;)
+                    {
+                        var evidence = await partnerClient.Evidence.Discover.ListEvidenceAsync(
+                            agencyId,
+                            caseId: id.ToString(),
+                            offset: count,
+                            cancellationToken: token)
+                            .ConfigureAwait(false);
+                        total = evidence.Data.Count > 0 ? evidence.Meta.Count : 0;
+                        count += evidence.Data.Count;
 
-                    results[index] = evidence.Data
-                        .Select(evidence => caseEvidenceFactory.Invoke(response.Data, agencyId, evidence))
-                        .ToList();
+                        caseEvidence.AddRange(evidence.Data
+                            .Select(evidence => caseEvidenceFactory.Invoke(response.Data, agencyId, evidence)));
+                    }
+
+                    results[index] = caseEvidence;
                 }
                 catch (Exception e)
                 {
