@@ -403,11 +403,22 @@ public class EvidenceDownloadService : BackgroundService, IRecipient<DownloadPar
 				filePath = Path.Combine(mediaDirectory.FullName, name);
 				var file = new FileInfo(filePath);
 				// An existing image file of the same name is reused, not overwritten.
-				if (!file.Exists)
+				try
 				{
-					using var fileStream = file.Create();
-					await fileStream.WriteAsync(picture.GetFileDataByteArray(), token)
-						.ConfigureAwait(false);
+					if (!file.Exists)
+					{
+						using var fileStream = file.Create();
+						await fileStream.WriteAsync(picture.GetFileDataByteArray(), token)
+							.ConfigureAwait(false);
+					}
+				}
+				catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
+				{
+					// A partly written image is removed, else a requeue would reuse it. FormSuccess
+					// stays unset, so the node is reported as failed and a requeue retries the forms.
+					File.Delete(filePath);
+					EvidenceLog.ErrorDownloadingCertificateMedia(_logger, id, agencyId, ex);
+					return;
 				}
 			}
 
