@@ -94,8 +94,11 @@ public partial class InterrogateTabViewModel : PlaybackViewModelBase, IDisposabl
                         SnapToMessageType.TimeSpan,
                         IsInterval: false, VideoPlayerViewModel.GetCurrentStreamIndex());
 
+                    // The frame found for the mark is taken when there is no subclip, or when it
+                    // lies within the subclip, by the same rule as the mark above.
                     await SnapTo(snapToMessage,
-                        frm => frm.AdjustedTimePosition == subclip.StartingFrame.AdjustedTimePosition,
+                        frm => subclip is null || (frm.AdjustedTimePosition >= subclip.StartingFrame.AdjustedTimePosition &&
+                            frm.AdjustedTimePosition <= subclip.EndingFrame.AdjustedTimePosition),
                         LoadCancelManager.GetNextToken()).ConfigureAwait(false);
                 }
                 else
