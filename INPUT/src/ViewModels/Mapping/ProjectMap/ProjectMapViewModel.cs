@@ -249,10 +249,11 @@ public partial class ProjectMapViewModel : ObservableObject, IProjectMapSaveData
         // one is "Camera 4". Names can repeat after a camera is removed, because only the count is
         // used.
         camera.Name = name ?? $"Camera {Cameras.Count + 1}";
-        // Uses the configured default color when it parses to a Color; otherwise takes the first
-        // generated random color. A setting that converts to some non-Color type also falls back
-        // through the "as" cast.
-        camera.Color = System.Windows.Media.ColorConverter.ConvertFromString(_Settings.CurrentValue.DefaultCameraColor) as System.Windows.Media.Color? ?? ColorGenerator.Random().First();
+        // Uses the configured default color when it parses to a Color; otherwise (no setting, an
+        // empty one or text that is no color) takes the first generated random color. A setting
+        // that converts to some non-Color type also falls back through the "as" cast.
+        string? defaultColor = _Settings.CurrentValue.DefaultCameraColor;
+        camera.Color = (new System.Windows.Media.ColorConverter().IsValid(defaultColor) ? System.Windows.Media.ColorConverter.ConvertFromString(defaultColor) : null) as System.Windows.Media.Color? ?? ColorGenerator.Random().First();
         // A stream without a location leaves GpsData unset, so the camera is added without a map
         // position until one is set later.
         GpsLocation? gpsLocation = streamNode.NodeMetadata.GetLocationLatLong();
