@@ -237,10 +237,15 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
             var veryStrong = 1 + veryStrongLimit;
             var opaque = 2;
             var error = 1 + errorLimit;
-            // The image is converted to BGRA here so that the transform below has an alpha channel
-            // to write.
-            projectedOverlayImage.ConvertScaleAbs(dimmed + visibility, 0);
-            projectedOverlayImage.CvtColor(ColorConversionCodes.BGR2BGRA);
+            // The image is scaled and converted to BGRA here so that the transform below has an
+            // alpha channel to write. The projected clone is released once scaled; the original
+            // overlay is left as it is.
+            using var scaledImage = projectedOverlayImage.ConvertScaleAbs(dimmed + visibility, 0);
+            if(!ReferenceEquals(projectedOverlayImage, _OriginalOverlayImage))
+            {
+                projectedOverlayImage.Dispose();
+            }
+            projectedOverlayImage = scaledImage.CvtColor(ColorConversionCodes.BGR2BGRA);
             // The derived coefficients are 1 + 0.25 / 0.5 = 1.5, 1 + 0.5 / 0.25 = 3 and 1 + 3 /
             // 0.25 = 13.
             Cv2.Transform(projectedOverlayImage, projectedOverlayImage, InputArray.Create(new double[]
