@@ -260,6 +260,12 @@ public partial class CameraMatchOverlayViewModel : ObservableRecipient, IHandleK
             }));
             UndistortedImage = projectedOverlayImage;
         }
+        else if(startedProcessing)
+        {
+            // Before the measured-points step, or without an overlay, the Start above is still
+            // paired with a Complete.
+            Complete();
+        }
 
         CalculateGlobalMarginOfError();
 
