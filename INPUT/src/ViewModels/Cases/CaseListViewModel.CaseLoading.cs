@@ -128,21 +128,11 @@ public partial class CaseListViewModel : ObservableObject
 					var folderVm = FolderFactory();
 					folderVm.Initialize(folder.Id, folder.Attributes.Name);
 
-					// The folder's evidence is listed a page at a time until its total has arrived or a
-					// page comes back empty.
-					for (int count = 0, total = 1; count < total;)
+					await foreach (var evidence in GetCaseEvidenceAsync(agencyId, userCase, folder.Id).ConfigureAwait(false))
 					{
-						var evidenceResponse = await PartnerClient.Evidence.Discover
-							.ListEvidenceAsync(agencyId, caseId: userCase.Id.ToString(), folderId: folder.Id, offset: count)
-							.ConfigureAwait(false);
-						total = evidenceResponse.Data.Count > 0 ? evidenceResponse.Meta.Count : 0;
-						count += evidenceResponse.Data.Count;
-						foreach (var evidence in evidenceResponse.Data)
+						if (loadedEvidence.TryGetValue(evidence.Id, out var evidenceData))
 						{
-							if (loadedEvidence.TryGetValue(evidence.Id, out var evidenceData))
-							{
-								folderVm.Children.Add(EvidenceFactory(userCase, agencyId, evidenceData));
-							}
+							folderVm.Children.Add(EvidenceFactory(userCase, agencyId, evidenceData));
 						}
 					}
 

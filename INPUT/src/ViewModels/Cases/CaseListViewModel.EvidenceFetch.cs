@@ -35,19 +35,20 @@ public partial class CaseListViewModel : ObservableObject
                                     async (vm, _) => await vm.FetchStreamingInfo());
     }
 
-    private async IAsyncEnumerable<ListEvidence200ResponseDataInner> GetCaseEvidenceAsync(Guid agencyId, GetCase200ResponseData userCase) {
+    private async IAsyncEnumerable<ListEvidence200ResponseDataInner> GetCaseEvidenceAsync(Guid agencyId, GetCase200ResponseData userCase, string? folderId = null) {
         int? total = null;
         var  count = 0;
 
         // A null total forces the first request before anything is known about the size.
         while (total is null || count < total) {
             // The running count is passed as the last argument, so each request continues after
-            // the items already returned; the only filter set is the case id.
+            // the items already returned; the only filters set are the case id and, when given, the
+            // folder id.
             var response = await PartnerClient.Evidence.Discover.ListEvidenceAsync(agencyId,
                                                                                    null, null, null, null, null, null, null,
                                                                                    null, null, null, null, null, null,
                                                                                    userCase.Id.ToString(),
-                                                                                   null, null, null, null, null, null, null,
+                                                                                   folderId, null, null, null, null, null, null,
                                                                                    null,
                                                                                    count)
                                               .ConfigureAwait(false);
