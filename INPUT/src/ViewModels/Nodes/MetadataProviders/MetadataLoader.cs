@@ -292,7 +292,7 @@ public partial class MetadataLoader(
 			node is BaseFileInputNode { AggregateInfo.RelatedFiles: { Count: > 0 } } n ?
 				n.AggregateInfo.RelatedFiles.Where(a => a.Path is { }).Select(a => a.Path) :
 				node is StreamInputNode {FileNode.AggregateInfo.RelatedFiles.Count: > 0} s ?
-					s.FileNode.AggregateInfo.RelatedFiles.Where(a => a.Channel == s.Stream.ChannelName && a.StreamType == s.Stream.Types).Select(a => a.Path) :
+					s.FileNode.AggregateInfo.RelatedFiles.Where(a => a.Path is { } && a.Channel == s.Stream.ChannelName && a.StreamType == s.Stream.Types).Select(a => a.Path) :
 					new[] { filePath }
 		;
 
