@@ -106,7 +106,8 @@ namespace INPUT.ViewModels
             if (projectFile is null)
                 return;
             // The UI is reset to a blank project before loading, so lists from the previous
-            // project are cleared even if the load then returns no project.
+            // project are cleared; if the load then returns no project, the previous one is sent
+            // again below.
             Messenger.Send(
                  new ProjectLoadedMessage(new ProjectViewModel())
                  { ClearFileList = true });
@@ -117,12 +118,16 @@ namespace INPUT.ViewModels
             var result = await _ProjectManager.LoadProjectAsync(projectFile)
                                               .ConfigureAwait(false);
 
-            // A failed load leaves CurrentProject as it was, while the views already show the
-            // blank project sent above.
+            // A failed load leaves CurrentProject as it was and sends it again, so the views that
+            // got the blank project above show what a save would write.
             if (result.Project is not null)
             {
                 CurrentProject = result.Project;
                 Messenger.Send(new ProjectLoadedMessage(result.Project));
+            }
+            else
+            {
+                Messenger.Send(new ProjectLoadedMessage(CurrentProject));
             }
 
             if (result.Messages.Any())
