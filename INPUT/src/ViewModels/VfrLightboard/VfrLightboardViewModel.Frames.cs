@@ -72,7 +72,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
             if (SetProperty(ref _CropRegion, value))
             {
                 // Every crop change starts a full reload of lights. Only the latest task is kept
-                // in the field, and earlier runs are not awaited or cancelled here.
+                // in the field; earlier runs are not awaited, and UpdateLedsAsync cancels them.
                 _UpdateLedsTask = UpdateLedsAsync();
             }
         }
@@ -175,6 +175,7 @@ public partial class VfrLightboardViewModel : NodeOperationViewModelBase, INotif
         try
         {
             var grid = await _LedDetection.DetectLeds(new LedDetectionRequest(preview, CropRegion), token).ConfigureAwait(false);
+            token.ThrowIfCancellationRequested();
             await _Dispatcher.InvokeAsync(() => LightFrames.Lightboard = grid).ConfigureAwait(false);
         }
         catch (OperationCanceledException)
