@@ -146,8 +146,8 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient,
         if (distance is null)
             return;
 
-        // Truncates toward zero, so a fractional distance such as 12.9 becomes 12 before the fit
-        // check.
+        // Truncates toward zero, so a fractional distance such as 12.9 becomes 12. Each image's fit
+        // check measures the space again at the end of the document.
         int distanceToEndOfPage = (int)distance.Value;
 
         IList<FileInputNode> linkedItems = LinkedInputFiles
@@ -173,6 +173,9 @@ public partial class NarrativeReportToolViewModel : ObservableRecipient,
             foreach (NarrativeReportToolViewModelDropImage image in imagesToDrop)
             {
                 DocumentManager.MoveToEnd();
+                // The space left is measured again at the end, below the images already placed.
+                if (DocumentManager.CaretLocation is { } endLocation)
+                    distanceToEndOfPage = DocumentManager.GetDistanceToEndOfPage(endLocation.ToPoint());
                 bool result = WillImageFitOnCurrentPage(distanceToEndOfPage, image, 0);
                 // An image that does not fit in the remaining space starts at the top of the next
                 // page.
